@@ -1,0 +1,43 @@
+using System;
+using System.Drawing;
+using ScanToPDF;
+
+namespace ScanToPDF.Plugin.BarcodeRecognition
+{
+	/// <summary>
+	/// Immutable record of one recognized barcode; all values are fixed by the constructor and the
+	/// corner points are kept as given.
+	/// </summary>
+	public class BarcodeToken : IBarcodeToken, IToken
+	{
+        public String Text { get; private set; }
+        public float Angle { get; private set; }
+        public RectangleF Coordinates { get; private set; }
+        /// <summary>
+        /// True only when this barcode's whole rectangle lies inside the given area; partial
+        /// overlap returns false.
+        /// </summary>
+        public bool ContainedIn(RectangleF coordinates)
+        {
+            return coordinates.Contains(Coordinates);
+        }
+        public BarcodeType Type { get; private set; }
+        public BarcodeDirection Direction { get; private set; }
+        public PointF TopLeftPoint { get; private set; }
+        public PointF BottomLeftPoint { get; private set; }
+        public PointF TopRightPoint { get; private set; }
+        public PointF BottomRightPoint { get; private set; }
+		public BarcodeToken(String barcodeString, BarcodeType type, BarcodeDirection direction, RectangleF coordinates, PointF topLeftPoint, PointF bottomLeftPoint, PointF topRightPoint, PointF bottomRightPoint, float angle)
+		{
+			Type = type;
+			Direction = direction;
+			Text = barcodeString;
+			Coordinates = coordinates;
+			TopLeftPoint = topLeftPoint;
+			BottomLeftPoint = bottomLeftPoint;
+			TopRightPoint = topRightPoint;
+			BottomRightPoint = bottomRightPoint;
+			Angle = angle;
+		}
+	}
+}

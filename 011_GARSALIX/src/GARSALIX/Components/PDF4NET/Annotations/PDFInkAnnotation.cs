@@ -1,0 +1,84 @@
+namespace GARSALIX.Components.PDF4NET.Annotations {
+    using GARSALIX.Components.PDF4NET;
+    using GARSALIX.Components.PDF4NET.Cos;
+    using GARSALIX.Components.PDF4NET.Graphics;
+    using System;
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+
+    /// <summary>
+    /// Freehand ink annotation. Its strokes are kept in Points and copied into /InkList.
+    /// </summary>
+    public class PDFInkAnnotation : PDFBaseMarkupAnnotation {
+        private PDFPointsCollection points;
+        private PDFAnnotationBorder border;
+
+        public PDFInkAnnotation() {
+            base.RawAnnotation.enl("/Subtype", "/Ink");
+            base.RawAnnotation.enh("/InkList", new PDFArray());
+            this.Border = new PDFAnnotationBorder();
+            this.Color = new PDFRgbColor((byte)0xff, (byte)0, (byte)0);
+            this.annotationType = PDFAnnotationType.Ink;
+            this.points = new PDFPointsCollection(this);
+            // The change handler is attached only here, so /InkList is rewritten on edits only for
+            // annotations created with this constructor.
+            this.points.CollectionChanged += new EventHandler(this.OnPointsCollectionChanged);
+            this.pdf4net_symbol02();
+        }
+
+        internal PDFInkAnnotation(PDFCosObject rawAnnotation)
+            : base(rawAnnotation) {
+            PDFDictionary borderStyle = base.RawAnnotation.pdf4net_symbol01("/BS", null);
+            if (borderStyle != null) {
+                this.border = new PDFAnnotationBorder(borderStyle);
+            }
+            this.points = new PDFPointsCollection(this);
+            PDFArray inkList = base.RawAnnotation.pdf4net_symbol01("/InkList", null);
+            if (inkList != null) {
+                for (int i = 0; i < inkList.Length; i++) {
+                    // Each /InkList entry is assumed to be an array of numbers, one stroke per
+                    // entry.
+                    double[] numArray = (inkList.pdf4net_symbol01(i) as PDFArray).emv();
+                    this.points.Add(numArray);
+                }
+            }
+            this.annotationType = PDFAnnotationType.Ink;
+        }
+
+        public PDFPointsCollection Points {
+            get {
+                return this.points;
+            }
+        }
+
+        public PDFAnnotationBorder Border {
+            get {
+                return this.border;
+            }
+            set {
+                // Setting the same instance again does nothing. Setting null removes /BS.
+                if (!object.ReferenceEquals(value, this.border)) {
+                    this.border = value;
+                    if (this.border != null) {
+                        base.RawAnnotation.enn("/BS", this.border.RawBorder);
+                    } else {
+                        base.RawAnnotation.pdf4net_symbol05("/BS");
+                    }
+                    this.pdf4net_symbol02();
+                }
+            }
+        }
+
+        /// <summary>
+        /// /InkList is rebuilt in full from Points on every change, one array per stroke.
+        /// </summary>
+        private void OnPointsCollectionChanged(object sender, EventArgs e) {
+            PDFArray array = new PDFArray();
+            for (int i = 0; i < this.points.Count; i++) {
+                PDFArray array2 = new PDFArray(this.points[i]);
+                array.Add(array2);
+            }
+            base.RawAnnotation.enh("/InkList", array);
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections;
+using GARSALIX.Components.PDF4NET;
+using GARSALIX.Components.PDF4NET.Security;
+
+namespace GARSALIX.Components.PDF4NET.Cos 
+{	
+	internal class pdf4net_symbol02 : PDFObject 
+	{
+		#region Members
+		private object m_data;	// an object
+		#endregion
+
+		#region Public Methods
+		internal pdf4net_symbol02() {}
+
+		internal pdf4net_symbol02(object data) 
+		{
+			m_data = data;
+		}
+		#endregion Public Methods
+
+		#region Public Properties
+		internal object Data
+		{
+			get
+			{
+				return m_data;
+			}
+			set
+			{
+				m_data	= value;
+			}
+		}
+		#endregion Public Properties
+
+		#region Internal/private Methods
+		internal override void pdf4net_symbol00(pdf4net_symbol031 context, PDFSecurityManager securityManager, Int64 objID)
+		{
+			// Always writes the literal "null", whatever Data holds.
+			WriteValueToStream(context.DestinationStream, ToString());
+		}
+		#endregion Internal/private Methods
+
+		#region Public Methods
+		/// <summary>Returns string representation for null (that is, "null").</summary>
+		/// <returns>A string representation of a PDFNull.</returns>
+		public override string ToString() 
+		{
+			return "null";
+		}
+
+        /// <summary>Clones this PDFObject.</summary>
+        /// <param name="cloningCache">Cache to use for preventing infinite cyclic references</param>
+        /// <returns>Returns the clone</returns>
+        protected internal override PDFObject CloneObject(System.Collections.Hashtable cloningCache)
+        {
+            // The cache is not used; Data is passed on by reference, not copied.
+            return new pdf4net_symbol02(m_data);
+        }
+
+        /// <summary>Returns true if given object is a logical match with this object.</summary>
+        /// <param name="objectToMatch">Object to match.</param>
+        /// <returns>true when logical match.</returns>
+        protected internal override bool IsLogicalMatch(PDFObject objectToMatch)
+        {
+            pdf4net_symbol02 other = objectToMatch as pdf4net_symbol02;
+            // Returns true for any other instance, including a non-matching type, and false only
+            // when the object is compared with itself.
+            return other != this;
+        }
+		#endregion Public Methods
+	}
+}

@@ -1,0 +1,112 @@
+namespace GARSALIX.Components.PDF4NET.Forms
+{
+	using System;
+
+	using GARSALIX.Components.PDF4NET.Annotations;
+	using GARSALIX.Components.PDF4NET.Cos;
+	using GARSALIX.Components.PDF4NET.Forms;
+	using GARSALIX.Components.PDF4NET.Graphics.Fonts;
+
+	/// <summary>
+	/// Represents a PushButton field
+	/// </summary>
+	/// <remarks>For more information, refer to 8.6.3 Field Types from PDF 1.7 Reference</remarks>
+	public class PDFPushButtonField : PDFField
+	{
+		/// <summary>
+		/// Creates a new instance of <see cref="PDFPushButtonField"/> class.
+		/// </summary>
+		/// <param name="name">Name of the pushButton field.</param>
+		public PDFPushButtonField(string name)
+			: base(name)
+		{
+			this.CreateField(name);
+			this.Type = PDFFieldType.PushButton;
+			this.FieldObject.Dictionary.SetEntry("/FT", "/Btn");
+			this.FieldObject.Dictionary.SetStringEntry("/T", name);
+			this.FieldObject.Dictionary.SetEntry("/Type", "/Annot");
+			this.FieldObject.Dictionary.SetEntry("/Subtype", "/Widget");
+			// /H /I sets the highlight mode that inverts the button when it is pressed.
+			this.FieldObject.Dictionary.SetEntry("/H", "/I");
+			double[] rect = { 0, 0, 0, 0 };
+			PDFArray rectangle = new PDFArray(rect);
+			this.FieldObject.Dictionary.SetEntry("/Rect", rectangle);
+			this.FieldObject.Dictionary.SetEntry("/F", 4);
+			// 65536 is bit 17, the push-button flag, which tells push buttons apart from check
+			// boxes and radio buttons sharing /Btn.
+			this.FieldObject.Dictionary.SetEntry("/Ff", 65536);
+			this.TopParentObject = PDFExtremeTweak.PDFAcroForm.GetTopLevelField(this.FieldObject);
+			this.InitAcrobatWidget();
+			this.Widgets[0].Font = new PDFFont(PDFFontFace.Helvetica, 10);
+			this.Widgets[0].TextColor = new Graphics.PDFRgbColor(0, 0, 0);
+		}
+		
+		/// <summary>
+		/// Used for page extraction only..
+		/// </summary>
+		/// <param name="fieldObject">Field object.</param>
+		/// <param name="name">Field name.</param>
+		/// <param name="isPageExtraction">Extraction page.</param>
+        internal PDFPushButtonField(string name, PDFCosObject fieldObject, bool isPageExtraction)
+			: base(name)
+		{
+			this.Type = PDFFieldType.PushButton;
+			this.FieldObject = fieldObject;
+			if (isPageExtraction == true)
+			{
+				this.name = name;
+				this.TopParentObject = PDFExtremeTweak.PDFAcroForm.GetTopLevelField(this.FieldObject);
+			}
+			this.InitAcrobatWidget();
+		}
+
+		/// <summary>
+		/// Caption of the button.
+		/// </summary>
+		public string Caption
+		{
+            // The caption is read from the first widget's /MK /CA; an empty string is returned
+            // when either is missing.
+            get
+            {
+                // Caption
+
+                string caption = "";
+
+                PDFFieldWidget widget = this.Widgets[0] as PDFFieldWidget;
+                PDFDictionary appChar = widget.RawAnnotation.GetObjectValue("/MK", null);
+                if (appChar != null)
+                {
+                    // text to display
+                    // Caption
+
+                    caption = (appChar as PDFDictionary).GetStringValue("/CA", "");
+                }
+
+                return caption;
+			}
+		}
+
+		/// <value>Gets/Sets button's tooltip (alias name)</value>
+		public override string Tooltip
+		{
+			get
+			{
+				string tooltip = base.Tooltip;
+
+				// An empty tooltip falls back to the caption, which leaves the stored value
+				// unchanged.
+				if (tooltip == "")
+				{
+					tooltip = Caption;
+				}
+
+				return tooltip;
+			}
+			set
+			{
+				base.Tooltip = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,107 @@
+using System;
+
+namespace GARSALIX.Components.PDF4NET.Functions
+{
+	#region PDF Specification
+	//
+	//
+	// TYPE 3: STITCHING FUNCTIONS
+	// DOMAIN 1
+	// RANGE n
+	//
+	// Functions: k1, k2, ..., kk
+	// Bounds: b1, b2, ..., bk-1
+	// Encode: c1, d1, c2, d2, ..., ck, dk
+	//
+	//
+	//
+	//		for b0 <= s < b1:  value = f0(e0(s))
+	//		for b1 <= s < b2: value = f1(e1(s))
+	//		.
+	//		.
+	//		.
+	//		for bk-1 <= s < bk: value = X fk-1(ek-1(s))
+	//
+	//
+	#endregion
+
+	public class PDFType3Function : PDFFunction
+	{
+		protected PDFFunctionCollection functions;
+
+		protected float[] bounds;
+
+		internal PDFType3Function(Cos.PDFCosObject rawFunction) : base(rawFunction) 
+		{
+			GARSALIX.Components.PDF4NET.Cos.PDFArray functionArray = this.RawFunction.Dictionary.pdf4net_symbol01("/Functions", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
+			if (functionArray == null)
+			{
+				functionArray = new GARSALIX.Components.PDF4NET.Cos.PDFArray();
+				this.RawFunction.Dictionary.enh("/Functions", functionArray);
+			}
+			this.functions = new PDFFunctionCollection(functionArray);
+		}
+
+		public PDFType3Function()
+		{
+			GARSALIX.Components.PDF4NET.Cos.PDFArray functionArray = new GARSALIX.Components.PDF4NET.Cos.PDFArray();
+			this.RawFunction.Dictionary.enh("/Functions", functionArray);
+			this.functions = new PDFFunctionCollection(functionArray);
+			this.RawFunction.Dictionary.enk("/FunctionType", 3);
+		}
+
+		public PDFFunctionCollection Functions
+		{
+			get
+			{ 
+				return this.functions;
+			}
+
+		}
+
+		public double[] Bounds
+		{
+			get
+			{
+				double[] bounds = null;
+				GARSALIX.Components.PDF4NET.Cos.PDFArray a = this.RawFunction.Dictionary.pdf4net_symbol01("/Bounds", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
+				if (a != null)
+				{
+					bounds = a.emv();
+				}
+				return bounds;
+			}
+			set
+			{
+				if (value == null)
+				{
+					throw new ArgumentNullException("Bounds", "Bounds cannot be null.");
+				}
+				this.RawFunction.Dictionary.enh("/Bounds", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
+			}
+		}
+
+		public double[] Encode
+		{
+			get
+			{
+				double[] encode = null;
+				GARSALIX.Components.PDF4NET.Cos.PDFArray a = this.RawFunction.Dictionary.pdf4net_symbol01("/Encode", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
+				if (a != null)
+				{
+					encode = a.emv();
+				}
+				return encode;
+			}
+
+			set
+			{
+				if (value == null)
+				{
+					throw new ArgumentNullException("Encode", "Encode cannot be null.");
+				}
+				this.RawFunction.Dictionary.enh("/Encode", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
+			}
+		}
+	}
+}

@@ -1,0 +1,74 @@
+namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
+{
+	using System.Drawing;
+	
+	/// <summary>
+	/// POSTNET is a height-modulated code with '*' frame bars and one digit-sum check digit.
+	/// </summary>
+	public class PDFPostNetBarcode : PDFHeightModulatedBarcode
+	{
+		public PDFPostNetBarcode():base()
+		{
+		}
+
+		public PDFPostNetBarcode(string data, double left, double top):base(data, left, top)
+		{
+		}
+
+		public PDFPostNetBarcode(string data):this(data, 0, 0)
+		{
+		}
+		
+		protected override void Initialize()
+		{
+            base.Initialize();
+            this.startSymbol = '*';
+            this.stopSymbol = '*';
+            this.enableCheckSum = true;
+            allowedSymbols = "0123456789";
+            // Only 5, 9 or 11 data digits are accepted.
+            this.requiredLength = new int[] { 5, 9, 11 };
+            // The patterns are the same as PLANET's, with the bar heights swapped: a 2 here is
+            // where PLANET has a 1.
+            barcodeSymbols['0'] = new pdf4net_symbol011.pdf4net_symbol051('0', 0, new byte[] { 2, 2, 1, 1, 1 });
+            barcodeSymbols['1'] = new pdf4net_symbol011.pdf4net_symbol051('1', 1, new byte[] { 1, 1, 1, 2, 2 });
+            barcodeSymbols['2'] = new pdf4net_symbol011.pdf4net_symbol051('2', 2, new byte[] { 1, 1, 2, 1, 2 });
+            barcodeSymbols['3'] = new pdf4net_symbol011.pdf4net_symbol051('3', 3, new byte[] { 1, 1, 2, 2, 1 });
+            barcodeSymbols['4'] = new pdf4net_symbol011.pdf4net_symbol051('4', 4, new byte[] { 1, 2, 1, 1, 2 });
+            barcodeSymbols['5'] = new pdf4net_symbol011.pdf4net_symbol051('5', 5, new byte[] { 1, 2, 1, 2, 1 });
+            barcodeSymbols['6'] = new pdf4net_symbol011.pdf4net_symbol051('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+            barcodeSymbols['7'] = new pdf4net_symbol011.pdf4net_symbol051('7', 7, new byte[] { 2, 1, 1, 1, 2 });
+            barcodeSymbols['8'] = new pdf4net_symbol011.pdf4net_symbol051('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+            barcodeSymbols['9'] = new pdf4net_symbol011.pdf4net_symbol051('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+            // The same '*' symbol serves as both the start and the stop bar.
+            barcodeSymbols['*'] = new pdf4net_symbol011.pdf4net_symbol051('*', 0, new byte[] { 2 });
+        }
+		
+		protected internal override char[] GetCheckSumSymbols()
+		{
+            if (this.enableCheckSum)
+			{
+				char[] checkSymbols = new char[1];
+				int checkSum = 0;
+				// This is a plain digit sum. For "12345" the sum is 15, so the check digit is 10 -
+				// 5 = 5.
+				for (int i = data.Length - 1; i >= 0; i--)
+				{
+					int value = data[i] - 48;
+					checkSum += value;
+				}
+				// A sum that is already a multiple of 10 gets '0' instead of 10.
+				if ((checkSum % 10) == 0)
+				{
+					checkSymbols[0] = '0';
+				}
+				else
+				{
+					checkSymbols[0] = (char)(48 + (10 - (checkSum % 10)));
+				}
+				return checkSymbols;
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,65 @@
+using System;
+
+using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
+
+namespace GARSALIX.Components.PDF4NET.Graphics
+{
+    /// <summary>
+    /// Abstract base class for all PDF Color types
+    /// </summary>
+    public abstract class PDFColor : ICloneable
+    {
+        private PDFColorSpace colorSpace;
+
+        public PDFColor(PDFColorSpace colorSpace)
+        {
+            this.colorSpace = colorSpace;
+        }
+
+        /// <summary>
+        /// Gets the color space.
+        /// </summary>
+        public PDFColorSpace ColorSpace
+        {
+            get
+            {
+                return this.colorSpace;
+            }
+        }
+
+        /// <summary>
+        /// Uses reference identity, the same as object.GetHashCode.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        internal virtual string GetStrokingColorOperator()
+        {
+            // Writes the color values followed by the stroking operator, relying on ToString
+            // giving the operand list.
+            return this.ToString() + " SC";
+        }
+
+        internal virtual string GetNonStrokingColorOperator()
+        {
+            return this.ToString() + " sc";
+        }
+
+        internal abstract double[] GetColorValues();
+
+        internal virtual void SetColorValues(double[] values)
+        {
+
+        }
+
+        internal virtual PDFRgbColor GetRgb()
+        {
+            // Subclasses that do not override this get black.
+            return new PDFRgbColor(0, 0, 0);
+        }
+        
+        public abstract object Clone();
+    }
+}

@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using GARSALIX.Components.PDF4NET.Cos;
+
+namespace GARSALIX.Components.PDF4NET.Graphics
+{
+	/// <summary>
+	/// Defines a PDF dictionary of type /ExtGState holding rendering parameters.
+	/// </summary>
+	public class PDFExtendedGraphicState
+	{
+		/// <summary>
+		/// The PDF4NET-made state gets a /Name of "GS_" plus 32 uppercase hex digits from a new
+		/// GUID, so every instance has its own resource name.
+		/// </summary>
+		private PDFCosObject extGStateObject;
+		public PDFExtendedGraphicState()
+			: this(new PDFCosObject())
+		{
+			extGStateObject.Dictionary.SetValue(PDFName.Get("Type"), PDFName.Get("ExtGState"));
+
+			Guid guid = Guid.NewGuid();
+			string guidString = guid.ToString("N").ToUpper();
+
+			extGStateObject.Dictionary.SetValue(PDFName.Get("Name"), PDFName.Get("GS_" + guidString));
+		}
+		internal PDFExtendedGraphicState(PDFCosObject extGStateObject)
+		{
+			this.extGStateObject = extGStateObject;
+		}
+		internal PDFCosObject ExtendedGraphicStateObject
+		{
+			get
+			{
+				return extGStateObject;
+			}
+			set
+			{
+				extGStateObject = value;
+			}
+		}
+
+		internal string Name
+		{
+			get
+			{
+				return extGStateObject.Dictionary.GetName("/Name", "");
+			}
+		}
+		/// <summary>
+		/// Gets the underlying dictionary where the parameters are stored.
+		/// </summary>
+		public PDFDictionary Dictionary
+		{
+			get
+			{
+				return extGStateObject.Dictionary;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets a value indicating whether stroking operations (for any overprint mode) 
+		/// shall be performed with overprinting.
+		/// </summary>
+		public bool StrokeOverprint
+		{
+			get
+			{
+				return extGStateObject.Dictionary.GetBoolean("/OP", false);
+			}
+			set
+			{
+				extGStateObject.Dictionary.SetValue(PDFName.Get("OP"), value);
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets a value indicating whether nonstroking operations shall be performed
+		/// with overprinting.
+		/// </summary>
+		public bool FillOverprint
+		{
+			get
+			{
+				return extGStateObject.Dictionary.GetBoolean("/op", false);
+			}
+			set
+			{
+				extGStateObject.Dictionary.SetValue(PDFName.Get("op"), value);
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the current blend mode to be used in the transparent imaging model.
+		/// </summary>
+		public PDFBlendMode BlendMode
+		{
+			get
+			{
+				// A missing or unrecognized /BM name falls back to None; parse errors are
+				// swallowed.
+				PDFBlendMode mode = PDFBlendMode.None;
+				string blendMode = extGStateObject.Dictionary.GetName("/BM", "/None");
+				try
+				{
+					// Substring(1) drops the leading slash of the stored name, and the match
+					// ignores case.
+					mode = (PDFBlendMode)Enum.Parse(typeof(PDFBlendMode), blendMode.Substring(1), true);
+				}
+				catch { }
+
+				return mode;
+			}
+			set
+			{
+				// None is never written; the /BM entry is removed so the mode can be inherited.
+				if (value == PDFBlendMode.None)
+				{
+					extGStateObject.Dictionary.Delete("/BM");
+					return;
+				}
+
+				extGStateObject.Dictionary.SetValue(PDFName.Get("BM"), PDFName.Get(value.ToString()));
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the constant shape or constant opacity value to be used for stroking operations
+		/// in the transparent imaging model. Expresed as a precentage between 0 and 100. If the value is equal to -1
+		/// then the stroke Alpha PDFObject doesn't exist in the PDF Dictionary, and thus can be inherited from a 
+		/// previous PDFGraphicState.
+		/// </summary>
+		public double StrokeAlpha
+		{
+			get
+			{
+				// Stored as 0..1 and shown as a percentage; a missing /CA reads as 100. A cleared
+				// value therefore reads back as 100, not -1.
+				return extGStateObject.Dictionary.GetDouble("/CA", 1.0) * 100.0;
+			}
+			set
+			{
+				// Only exactly -1 removes the entry. Any other value is clamped to 0..100, so -5
+				// gives 0 and 150 gives 1.0 in the dictionary.
+				if (value == -1)
+				{
+					extGStateObject.Dictionary.Delete("/CA");
+					return;
+				}
+				if (value < 0)
+				{
+					value = 0;
+				}
+				if (value > 100)
+				{
+					value = 100;
+				}
+				extGStateObject.Dictionary.SetValue(PDFName.Get("CA"), (double)value / 100.0);
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the constant shape or constant opacity value to be used for nonstroking operations
+		/// in the transparent imaging model. Expressed as a precentage between 0 and 100. If the value is
+		/// equal to -1 then the brush Alpha PDFObject doesn't exist in the PDF Dictionary, and thus can be
+		/// inherited from a previous PDFGraphicState.
+		/// </summary>
+		public double FillAlpha
+		{
+			get
+			{
+				// Same scale as StrokeAlpha: for example, setting 40 stores /ca 0.4 and reads back
+				// as 40.
+				return extGStateObject.Dictionary.GetDouble("/ca", 1.0) * 100.0;
+			}
+			set
+			{
+				// Only exactly -1 removes /ca. Other values are clamped to 0..100 before being
+				// divided by 100.
+				if (value == -1)
+				{
+					extGStateObject.Dictionary.Delete("/ca");
+					return;
+				}
+				if (value < 0)
+				{
+					value = 0;
+				}
+				if (value > 100)
+				{
+					value = 100;
+				}
+				extGStateObject.Dictionary.SetValue(PDFName.Get("ca"), (double)value / 100.0);
+			}
+		}
+	}
+}

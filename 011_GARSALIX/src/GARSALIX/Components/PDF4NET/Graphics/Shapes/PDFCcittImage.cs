@@ -1,0 +1,94 @@
+using GARSALIX.Components.PDF4NET.Cos;
+using System;
+
+namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
+{
+	/// <summary>
+	/// Image XObject holding CCITT fax data; Width and Height must be set so /Columns and /Rows in
+	/// /DecodeParms match the stream before the PDF is written.
+	/// </summary>
+	public class PDFCcittImage : PDFImage
+	{
+		public PDFCcittImage(byte[] imageData)
+		{
+			this.ImageObject.Stream = imageData;
+			this.ImageObject.Dictionary.enl("/Filter", "/CCITTFaxDecode");
+			this.ImageObject.Dictionary.enk("/BitsPerComponent", 1);
+			this.ImageObject.Dictionary.enl("/ColorSpace", "/DeviceGray") ;
+			PDFDictionary pDFDictionary = new PDFDictionary() ;
+			// K of -1 selects pure two-dimensional Group 4 coding, the default until Compression
+			// is changed.
+			pDFDictionary.enk("/K", -1);
+			// Must exist before any property setter runs, since they fetch /DecodeParms with a
+			// null default and write into it.
+			this.ImageObject.Dictionary.enn("/DecodeParms", pDFDictionary) ;
+			Guid guid = Guid.NewGuid();
+			string text = guid.ToString("N").ToUpper();
+			this.ImageObject.Dictionary.enl("/Name", "/Image_" + text);
+		}
+		public override int Width
+		{
+			get
+			{
+				return this.ImageObject.Dictionary.pdf4net_symbol01("/Width", 0);
+			}
+			set
+			{
+				if (value <= 0)
+				{
+					throw new ArgumentOutOfRangeException("Width", "Width cannot be less than zero.");
+				}
+				this.ImageObject.Dictionary.enk("/Width", value);
+				// Columns must equal Width or the decoder splits the bit stream into wrong-length
+				// lines.
+				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null) ;
+				pDFDictionary.enk("/Columns", value);
+			}
+		}
+		public override int Height
+		{
+			get
+			{
+				return this.ImageObject.Dictionary.pdf4net_symbol01("/Height", 0);
+			}
+			set
+			{
+				if (value <= 0)
+				{
+					throw new ArgumentOutOfRangeException("Height", "Height cannot be less than zero.");
+				}
+				this.ImageObject.Dictionary.enk("/Height", value);
+				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null) ;
+				// Rows mirrors Height so the decoder stops after the last scan line.
+				pDFDictionary.enk("/Rows", value);
+			}
+		}
+		public PDFCcittFaxCompression Compression
+		{
+			get
+			{
+				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null) ;
+				return (PDFCcittFaxCompression)pDFDictionary.pdf4net_symbol01("/K", 0);
+			}
+			set
+			{
+				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null) ;
+				pDFDictionary.enk("/K", (int)value);
+			}
+		}
+		public bool BlackIs1
+		{
+			get
+			{
+				PDFDictionary pDFDictionary =  this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null);
+				return pDFDictionary.pdf4net_symbol01("/BlackIs1", false);
+			}
+			set
+			{
+				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null) ;
+				// When false, 0 bits decode as black, the CCITT default.
+				pDFDictionary.enm("/BlackIs1", value);
+			}
+		}
+	}
+}

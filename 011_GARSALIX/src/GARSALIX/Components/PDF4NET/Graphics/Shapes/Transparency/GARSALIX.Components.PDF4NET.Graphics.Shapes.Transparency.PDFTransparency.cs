@@ -1,0 +1,140 @@
+using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Graphics;
+using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
+using GARSALIX.Components.PDF4NET.IO;
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+
+namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
+{
+	public abstract class PDFBaseImageMask
+	{
+		public PDFBaseImageMask()
+		{
+		}
+		internal virtual PDFObject CreateMaskObject()
+		{
+			throw new NotSupportedException();
+		}
+	}
+	/// <summary>
+	/// Only 8bpp indexed bitmaps are accepted; the palette index of each pixel supplies the mask
+	/// values.
+	/// </summary>
+	public class PDFAlphaChannelMask : PDFImageMask
+	{
+		public PDFAlphaChannelMask(string fileName)
+		{
+			// The bitmap is disposed once the mask object has been built, so the mask must not
+			// depend on it afterwards.
+			using (Bitmap bitmap = new Bitmap(fileName))
+			{
+				if (bitmap.PixelFormat != PixelFormat.Format8bppIndexed)
+				{
+					throw new ArgumentOutOfRangeException("fileName", "Image is not a valid 8bpp indexed image.");
+				}
+				this.maskObject = PDFMasks.CreateAlphaChannelMask(bitmap);
+			}
+		}
+		public PDFAlphaChannelMask(Stream stream)
+		{
+			using (Bitmap bitmap = new Bitmap(stream))
+			{
+				if (bitmap.PixelFormat != PixelFormat.Format8bppIndexed)
+				{
+					throw new ArgumentOutOfRangeException("stream", "Image is not a valid 8bpp indexed image.");
+				}
+				this.maskObject = PDFMasks.CreateAlphaChannelMask(bitmap);
+			}
+		}
+		public PDFAlphaChannelMask(Bitmap image)
+		{
+			if (image.PixelFormat != PixelFormat.Format8bppIndexed)
+			{
+				throw new ArgumentOutOfRangeException("image", "Image is not a valid 8bpp indexed image.");
+			}
+			this.maskObject = PDFMasks.CreateAlphaChannelMask(image);
+		}
+	}
+	public sealed class PDFColorImageMask : PDFBaseImageMask
+	{
+		private PDFColor startColor;
+		private PDFColor endColor;
+		public PDFColorImageMask()
+		{
+		}
+		public PDFColorImageMask(PDFColor startColor, PDFColor endColor)
+		{
+			this.startColor = startColor;
+			this.endColor = endColor;
+		}
+		public PDFColor StartColor
+		{
+			get
+			{
+				return this.startColor;
+			}
+			set
+			{
+				this.startColor = value;
+			}
+		}
+		public PDFColor EndColor
+		{
+			get
+			{
+				return this.endColor;
+			}
+			set
+			{
+				this.endColor = value;
+			}
+		}
+		/// <summary>
+		/// Builds an array of min/max pairs per component (start then end), so 255-scaled RGB (0.0
+		/// to 1.0) becomes integers; e.g. start 1,0,0 and end 1,0.5,0 give 255 255 0 128 0 0.
+		/// Returns null unless both colors are set.
+		/// </summary>
+		internal override PDFObject CreateMaskObject()
+		{
+			PDFArray pDFArray = null;
+			if (this.startColor != null && this.endColor != null)
+			{
+				double[] array = this.startColor.GetRGB();
+				if (array.Length == 3)
+				{
+					// Three-component results are rounded to the nearest 0 to 255 integer, e.g.
+					// 0.5 becomes (int)128.0 = 128; other lengths are passed through unscaled.
+					array = new double[]
+					{
+						(int)(array[0] * 255.0 + 0.5),
+						(int)(array[1] * 255.0 + 0.5),
+						(int)(array[2] * 255.0 + 0.5)
+					};
+				}
+				double[] array2 = this.endColor.GetRGB();
+				if (array2.Length == 3)
+				{
+					array2 = new double[]
+					{
+						(int)(array2[0] * 255.0 + 0.5),
+						(int)(array2[1] * 255.0 + 0.5),
+						(int)(array2[2] * 255.0 + 0.5)
+					};
+				}
+				pDFArray = new PDFArray();
+				// If the two colors return different component counts, only the shared leading
+				// components are paired.
+				int num = Math.Min(array.Length, array2.Length);
+				for (int i = 0; i < num; i++)
+				{
+					pDFArray.Add(new PDFNumber(array[i]));
+					pDFArray.Add(new PDFNumber(array2[i]));
+				}
+			}
+			return pDFArray;
+		}
+	}
+}

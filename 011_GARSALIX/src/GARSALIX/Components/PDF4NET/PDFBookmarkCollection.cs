@@ -1,0 +1,302 @@
+using System;
+using System.Collections.Generic;
+using GARSALIX.Components.PDF4NET;
+using GARSALIX.Components.PDF4NET.Actions;
+using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Graphics;
+
+namespace GARSALIX.Components.PDF4NET
+{
+ /// <summary>
+ /// Represents a collection of <see cref="PDFBookmark"/>s.
+ /// </summary>
+ public class PDFBookmarkCollection : PDFCollection<PDFBookmark, PDFBookmark>
+ {
+ private PDFDocument document;
+
+ internal PDFBookmarkCollection(PDFBookmark parent) : base(parent)
+ {}
+
+ internal PDFDocument Document
+ {
+ get { return document; }
+ set { document = value; }
+ }
+
+ protected override void InsertItem(int index, PDFBookmark newItem)
+ {
+ if (newItem == null)
+ {
+ throw new ArgumentNullException("bookmark", "Bookmark cannot be null");
+ }
+
+ base.InsertItem(index, newItem);
+
+ // Parent is set before /Parent is overwritten with the /Outlines object for top-level items; the
+ // order matters because setting Parent to null removes /Parent.
+ newItem.Parent = parent;
+
+ // set parent ref to /Outlines instead
+ if (parent == null)
+ {
+ PDFCosObject outlines = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFCosObject)null);
+ if (outlines != null)
+ {
+ newItem.Dictionary["/Parent"] = outlines;
+ }
+ }
+
+ LinkSiblings(index, newItem);
+
+ PDFDictionary outlineDictionary = null;
+
+ if (parent != null)
+ {
+ outlineDictionary = parent.RawBookmark.Dictionary;
+ }
+ else
+ {
+ outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+ }
+ // Only the magnitude of /Count grows; its sign keeps the expanded or collapsed state. For
+ // example, 3 becomes 4 and -3 becomes -4, while 0 becomes -1.
+ int count = outlineDictionary.pdf4net_symbol01("/Count", 0);
+ if (count > 0)
+ {
+ count++;
+ }
+ else
+ {
+ count--;
+ }
+
+ outlineDictionary.enk("/Count", count);
+ }
+
+ protected override void SetItem(int index, PDFBookmark newItem)
+ {
+ if (newItem == null)
+ {
+ throw new ArgumentNullException("bookmark", "Bookmark cannot be null");
+ }
+
+ // The replaced bookmark is detached from its sibling chain before the new one is linked in.
+ // /Count is unchanged because the number of children stays the same.
+ PDFBookmark oldItem = Items[index];
+
+ oldItem.RawBookmark.Dictionary.pdf4net_symbol05("/Prev");
+ oldItem.RawBookmark.Dictionary.pdf4net_symbol05("/Next");
+ oldItem.Parent = null;
+
+ base.SetItem(index, newItem);
+
+ newItem.Parent = parent;
+
+ LinkSiblings(index, newItem);
+ }
+
+ protected override void RemoveItem(int index)
+ {
+ PDFBookmark removedItem = Items[index];
+
+ base.RemoveItem(index);
+
+ // The removed item's /Prev and /Next are read after the list change, but the item still holds its
+ // own links, so its neighbours can be joined to each other.
+ PDFDictionary prevDictionary = removedItem.RawBookmark.Dictionary.pdf4net_symbol01("/Prev", (PDFDictionary)null);
+ if (prevDictionary != null)
+ {
+ prevDictionary.pdf4net_symbol05("/Next");
+ }
+
+ PDFDictionary nextDictionary = removedItem.RawBookmark.Dictionary.pdf4net_symbol01("/Next", (PDFDictionary)null);
+ if (nextDictionary != null)
+ {
+ nextDictionary.pdf4net_symbol05("/Prev");
+ }
+
+ if (prevDictionary != null && nextDictionary != null)
+ {
+ prevDictionary.pdf4net_symbol01("/Next", removedItem.RawBookmark.Dictionary.enf("/Next"));
+ nextDictionary.pdf4net_symbol01("/Prev", removedItem.RawBookmark.Dictionary.enf("/Prev"));
+ }
+
+ removedItem.RawBookmark.Dictionary.pdf4net_symbol05("/Prev");
+ removedItem.RawBookmark.Dictionary.pdf4net_symbol05("/Next");
+
+ PDFDictionary outlineDictionary = null;
+
+ if (parent != null)
+ {
+ outlineDictionary = parent.RawBookmark.Dictionary;
+ }
+ else
+ {
+ outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+ }
+
+ // After removal, Count is the new size; index == Count means the last item was removed.
+ if (index == 0)
+ {
+ outlineDictionary.pdf4net_symbol05("/First");
+ if (Count > 0)
+ {
+ outlineDictionary.pdf4net_symbol01("/First", Items[0].RawBookmark);
+ }
+ }
+ if (index == Count)
+ {
+ outlineDictionary.pdf4net_symbol05("/Last");
+ if (Count > 0)
+ {
+ outlineDictionary.pdf4net_symbol01("/Last", Items[Count - 1].RawBookmark);
+ }
+ }
+
+ int count = outlineDictionary.pdf4net_symbol01("/Count", 0);
+ // The magnitude shrinks and the sign is kept; a negative count moves toward zero.
+ if (count > 0)
+ {
+ count--;
+ }
+ else
+ {
+ count++;
+ }
+ outlineDictionary.enk("/Count", count);
+
+ removedItem.Parent = null;
+ }
+
+ protected override void ClearItems()
+ {
+ PDFDictionary outlineDictionary = null;
+
+ if (parent != null)
+ {
+ outlineDictionary = parent.RawBookmark.Dictionary;
+ }
+ else
+ {
+ outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+ }
+
+ outlineDictionary.pdf4net_symbol05("/First");
+ outlineDictionary.pdf4net_symbol05("/Last");
+ outlineDictionary.enk("/Count", 0);
+
+ // Children are cleared recursively before the list itself, so nested outline dictionaries are
+ // also reset.
+ foreach (PDFBookmark bookmark in Items)
+ {
+ bookmark.Bookmarks.Clear();
+ }
+ base.ClearItems();
+ }
+
+ /// <summary>
+ /// Runs after the item is already in the list, so Count includes it. Neighbour dictionaries are
+ /// marked unmodified after relinking.
+ /// </summary>
+ private void LinkSiblings(int index, PDFBookmark bookmark)
+ {
+ if (index == 0)
+ {
+ bookmark.RawBookmark.Dictionary.pdf4net_symbol05("/Prev");
+ if (Count > 1)
+ {
+ bookmark.RawBookmark.Dictionary.pdf4net_symbol01("/Next", Items[1].RawBookmark);
+ Items[1].RawBookmark.Dictionary.pdf4net_symbol01("/Prev", bookmark.RawBookmark);
+ Items[1].RawBookmark.Dictionary.Modified = false;
+ }
+ else
+ {
+ bookmark.RawBookmark.Dictionary.pdf4net_symbol05("/Next");
+ }
+
+ PDFDictionary outlineDictionary = null;
+
+ if (parent != null)
+ {
+ outlineDictionary = parent.RawBookmark.Dictionary;
+ }
+ else
+ {
+ outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+ }
+
+ outlineDictionary.pdf4net_symbol01("/First", bookmark.RawBookmark);
+ }
+ if (index == Count - 1)
+ {
+ bookmark.RawBookmark.Dictionary.pdf4net_symbol05("/Next");
+ if (Count > 1)
+ {
+ bookmark.RawBookmark.Dictionary.pdf4net_symbol01("/Prev", Items[index - 1].RawBookmark);
+ Items[index - 1].RawBookmark.Dictionary.pdf4net_symbol01("/Next", bookmark.RawBookmark);
+ Items[index - 1].RawBookmark.Dictionary.Modified = false;
+ }
+ else
+ {
+ bookmark.RawBookmark.Dictionary.pdf4net_symbol05("/Prev");
+ }
+
+ PDFDictionary outlineDictionary = null;
+
+ if (parent != null)
+ {
+ outlineDictionary = parent.RawBookmark.Dictionary;
+ }
+ else
+ {
+ outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+ }
+
+ outlineDictionary.pdf4net_symbol01("/Last", bookmark.RawBookmark);
+ }
+ // Only an item in the middle needs links on both sides; the first and last cases are handled
+ // above and can both apply when the list holds a single item.
+ if (index > 0 && index < Count - 1)
+ {
+ bookmark.RawBookmark.Dictionary.pdf4net_symbol01("/Prev", Items[index - 1].RawBookmark);
+ Items[index - 1].RawBookmark.Dictionary.pdf4net_symbol01("/Next", bookmark.RawBookmark);
+ Items[index - 1].RawBookmark.Dictionary.Modified = false;
+
+ bookmark.RawBookmark.Dictionary.pdf4net_symbol01("/Next", Items[index + 1].RawBookmark);
+ Items[index + 1].RawBookmark.Dictionary.pdf4net_symbol01("/Prev", bookmark.RawBookmark);
+ Items[index + 1].RawBookmark.Dictionary.Modified = false;
+ }
+ }
+
+ /// <summary>
+ /// Creates a bookmark, add it to the bookmarks collection and then return it.
+ /// </summary>
+ /// <param name="title">The title of the bookmark.</param>
+ /// <param name="bookmarkColor">The color to be used by the bookmark in the document outline.</param>
+ /// <param name="expanded"><see langword="true"/> to indicate that the bookmark is expanded; otherwise, <see langword="false"/>.</param>
+ /// <param name="displayStyle">The display style of the bookmark in the document outline.</param>
+ /// <param name="destinationPage">The page to which the bookmark should jump on selection.</param>
+ /// <param name="topDestination">The position in the destination page where the page should be scrolled until it appears at the top of the page.</param>
+ /// <returns>The added bookmark.</returns>
+ public PDFBookmark Add(string title, PDFRgbColor bookmarkColor, bool expanded, PDFBookmarkDisplayStyle displayStyle, PDFPage destinationPage, double topDestination)
+ {
+ PDFBookmark bookmark = new PDFBookmark();
+ bookmark.Title = title;
+ bookmark.Color = bookmarkColor;
+ bookmark.Expanded = expanded;
+ bookmark.DisplayStyle = displayStyle;
+
+ PDFGoToAction action = new PDFGoToAction();
+ action.Destination = new PDFPageDestination();
+ action.Destination.Page = destinationPage;
+ action.Destination.Top = topDestination;
+ bookmark.Action = action;
+
+ // The bookmark is fully configured before it is added, so the collection's linking and /Count
+ // update apply to a complete object.
+ base.Add(bookmark);
+
+ return bookmark;
+ }
+ }
+}

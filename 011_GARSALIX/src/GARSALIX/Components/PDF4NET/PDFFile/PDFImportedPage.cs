@@ -1,0 +1,647 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using GARSALIX.Components.PDF4NET;
+using GARSALIX.Components.PDF4NET.Actions;
+using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Graphics;
+using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
+using GARSALIX.Components.PDF4NET.Graphics.Shapes;
+using GARSALIX.Components.PDF4NET.Text;
+
+namespace GARSALIX.Components.PDF4NET.PDFFile
+{
+	/// <summary> Represents an imported PDF page.</summary>
+	/// <remarks>
+	/// Please look at <a href="pdf4net_Namespace.htm">GARSALIX.Components.PDF4NET Namespace</ a> for a full list of PDF Components.
+	/// </remarks>
+	public class PDFImportedPage : PDFPage
+	{
+		private const PixelFormat Format32bppCmyk = (PixelFormat)8207;
+
+		private PDFCanvas underCanvas;
+
+		internal override int LayerCount
+		{
+			get
+			{
+				if (Canvas != null)
+				{
+					return UnderCanvas.Layers.Count + Canvas.Layers.Count;
+				}
+				return base.LayerCount;
+			}
+		}
+
+		/// <summary>
+		/// Gets Canvas behind text, images and vector graphics.
+		/// </summary>
+		public PDFCanvas UnderCanvas => underCanvas;
+
+		/// <summary>
+		/// Gets the visible left of the page.
+		/// </summary>
+		public double VisibleLeft
+		{
+			get
+			{
+				PDFRectangle pDFRectangle = ((CropBox != null) ? CropBox : MediaBox);
+				return pDFRectangle.LLX - MediaBox.LLX;
+			}
+		}
+
+		/// <summary>
+		/// Gets the visible top of the page.
+		/// </summary>
+		public double VisibleTop
+		{
+			get
+			{
+				PDFRectangle pDFRectangle = ((CropBox != null) ? CropBox : MediaBox);
+				return MediaBox.URY - pDFRectangle.URY;
+			}
+		}
+
+		/// <summary>
+		/// Gets the visible width of the page.
+		/// </summary>
+		public double VisibleWidth
+		{
+			get
+			{
+				PDFRectangle pDFRectangle = ((CropBox != null) ? CropBox : MediaBox);
+				return pDFRectangle.Width;
+			}
+		}
+
+		/// <summary>
+		/// Gets the visible height of the page.
+		/// </summary>
+		public double VisibleHeight
+		{
+			get
+			{
+				PDFRectangle pDFRectangle = ((CropBox != null) ? CropBox : MediaBox);
+				return pDFRectangle.Height;
+			}
+		}
+
+		/// <summary>
+		/// Gets the content stream of the page in its raw format.
+		/// </summary>
+		public byte[] ContentStream
+		{
+			get
+			{
+				byte[] result = null;
+				PDFArray contents = ((PDFGraphicsContainer)this).GraphicsContainerObject.Dictionary.pdf4net_symbol01("/Contents", (PDFArray)null);
+				if (contents != null)
+				{
+					MemoryStream memoryStream = new MemoryStream();
+					for (int i = 0; i < contents.Length; i++)
+					{
+						PDFCosObject pDFCosObject = contents.emx(i);
+						string text = pDFCosObject.Dictionary.pdf4net_symbol01("/PDF4NET:Type", "");
+						if (text == "")
+						{
+							byte[] decodedStream = pDFCosObject.DecodedStream;
+							memoryStream.Write(decodedStream, 0, decodedStream.Length);
+							memoryStream.WriteByte(32);
+						}
+					}
+					result = memoryStream.ToArray();
+					memoryStream.Close();
+					memoryStream = null;
+				}
+				return result;
+			}
+		}
+
+		internal PDFImportedPage(PDFCosObject rawPage, bool createPageCanvas)
+			: base(rawPage, createPageCanvas)
+		{
+			if (createPageCanvas)
+			{
+				underCanvas = new PDFCanvas(this);
+				((PDFBasicCanvas)underCanvas).RawStream.Dictionary.enl("/PDF4NET:Type", "/UnderCanvas");
+				PDFArray pDFArray = ((PDFGraphicsContainer)this).GraphicsContainerObject.Dictionary.pdf4net_symbol01("/Contents", (PDFArray)null);
+				pDFArray.Insert(0, ((PDFBasicCanvas)underCanvas).RawStream);
+				underCanvas.BoundingRectangle = ((CropBox != null) ? CropBox.fas() : MediaBox.fas());
+			}
+			PDFDictionary pDFDictionary = rawPage.Dictionary.pdf4net_symbol01("/AA", (PDFDictionary)null);
+			if (pDFDictionary != null)
+			{
+				PDFDictionary pDFDictionary2 = pDFDictionary.pdf4net_symbol01("/O", (PDFDictionary)null);
+				if (pDFDictionary2 != null)
+				{
+					openAction = PDFAction.pdf4net_symbol00(pDFDictionary2);
+				}
+				PDFDictionary pDFDictionary3 = pDFDictionary.pdf4net_symbol01("/PC", (PDFDictionary)null);
+				if (pDFDictionary3 != null)
+				{
+					closeAction = PDFAction.pdf4net_symbol00(pDFDictionary3);
+				}
+			}
+			if (rawPage.Dictionary["/ParentResources"] != null && rawPage.Dictionary["/Resources"] == null)
+			{
+				rawPage.Dictionary["/Resources"] = rawPage.Dictionary["/ParentResources"];
+			}
+			rawPage.Dictionary["/ParentResources"] = null;
+		}
+
+		internal override PDFArray pdf4net_symbol06()
+		{
+			PDFArray pDFArray = new PDFArray();
+			if (Canvas != null)
+			{
+				PDFArray pDFArray2 = UnderCanvas.Layers.pdf4net_symbol01();
+				for (int num = 0; num < pDFArray2.Length; num++)
+				{
+					pDFArray.Add(pDFArray2[num]);
+				}
+				PDFArray pDFArray3 = Canvas.Layers.pdf4net_symbol01();
+				for (int i = 0; i < pDFArray3.Length; i++)
+				{
+					pDFArray.Add(pDFArray3[i]);
+				}
+			}
+			return pDFArray;
+		}
+
+		internal override PDFArray pdf4net_symbol07()
+		{
+			PDFArray pDFArray = new PDFArray();
+			if (Canvas != null)
+			{
+				PDFArray pDFArray2 = UnderCanvas.Layers.pdf4net_symbol02();
+				for (int num = 0; num < pDFArray2.Length; num++)
+				{
+					pDFArray.Add(pDFArray2[num]);
+				}
+				PDFArray pDFArray3 = Canvas.Layers.pdf4net_symbol02();
+				for (int i = 0; i < pDFArray3.Length; i++)
+				{
+					pDFArray.Add(pDFArray3[i]);
+				}
+			}
+			return pDFArray;
+		}
+
+		internal override PDFArray pdf4net_symbol08()
+		{
+			PDFArray pDFArray = new PDFArray();
+			if (Canvas != null)
+			{
+				PDFArray pDFArray2 = UnderCanvas.Layers.pdf4net_symbol03();
+				for (int num = 0; num < pDFArray2.Length; num++)
+				{
+					pDFArray.Add(pDFArray2[num]);
+				}
+				PDFArray pDFArray3 = Canvas.Layers.pdf4net_symbol03();
+				for (int i = 0; i < pDFArray3.Length; i++)
+				{
+					pDFArray.Add(pDFArray3[i]);
+				}
+			}
+			return pDFArray;
+		}
+
+		internal override PDFArray pdf4net_symbol09()
+		{
+			PDFArray pDFArray = new PDFArray();
+			if (Canvas != null)
+			{
+				PDFArray pDFArray2 = UnderCanvas.Layers.pdf4net_symbol04();
+				for (int num = 0; num < pDFArray2.Length; num++)
+				{
+					pDFArray.Add(pDFArray2[num]);
+				}
+				PDFArray pDFArray3 = Canvas.Layers.pdf4net_symbol04();
+				for (int i = 0; i < pDFArray3.Length; i++)
+				{
+					pDFArray.Add(pDFArray3[i]);
+				}
+			}
+			return pDFArray;
+		}
+
+		/// <summary> Extracts all the images available on the page.</summary>
+		/// <returns>An array of images available on the page.>. </returns>
+		public Bitmap[] ExtractImages()
+		{
+			List<Bitmap> list = new List<Bitmap>();
+			PDFDictionary pDFDictionary = Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			if (pDFDictionary != null)
+			{
+				CollectImages(pDFDictionary, list);
+			}
+			return list.ToArray();
+		}
+
+		/// <summary> Replaces an image available on the page.</summary>
+		/// <param name="imageID">The ID assigned to image  when it was inserted in the page. </param>
+		/// <param name="newImage">A new image that should replace the old one. </param>
+		/// <exception cref="T:System.ArgumentNullException">When imageID is null or empty.</exception>
+		public void ReplaceImage(string imageID, PDFImage newImage)
+		{
+			if (string.IsNullOrEmpty(imageID))
+			{
+				throw new ArgumentNullException("imageID", "ImageID cannot be null or empty.");
+			}
+			PDFDictionary pDFDictionary = Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			if (pDFDictionary != null)
+			{
+				PDFDictionary pDFDictionary2 = pDFDictionary.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+				if (pDFDictionary2 != null && pDFDictionary2["/" + imageID] != null)
+				{
+					pDFDictionary2["/" + imageID] = newImage.ImageObject;
+				}
+			}
+		}
+
+		/// <summary> Replaces an image available on the page.</summary>
+		/// <param name="imageIndex">The index of the image within the page's images. </param>
+		/// <param name="newImage">A new image that should replace the old one. </param>
+		/// <exception cref="T:System.ArgumentOutOfRangeException">When imageIndex is out of the range.</exception>
+		public void ReplaceImage(int imageIndex, PDFImage newImage)
+		{
+			if (imageIndex < 0)
+			{
+				throw new ArgumentOutOfRangeException("imageIndex", "ImageIndex cannot be less than zero.");
+			}
+			PDFDictionary pDFDictionary = Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			if (pDFDictionary == null)
+			{
+				return;
+			}
+			PDFDictionary pDFDictionary2 = pDFDictionary.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+			if (pDFDictionary2 != null)
+			{
+				int num = 0;
+				string text = "";
+				string[] keys = pDFDictionary2.Keys;
+				foreach (string pDFString in keys)
+				{
+					if (num == imageIndex)
+					{
+						text = pDFString;
+						break;
+					}
+					num++;
+				}
+				if (text == "")
+				{
+					throw new ArgumentOutOfRangeException("imageIndex", "imageIndex cannot be greater than number of images on the page.");
+				}
+				pDFDictionary2[text] = newImage.ImageObject;
+			}
+		}
+
+		/// <summary> Extracts all text contents on page. Also the position of text extracted on page can be found using the PDFTextRun class.</summary>
+		/// <returns>PDFTextRunCollection which conatins all the available text on page.</returns>
+		public PDFTextRunCollection ExtractTextRuns()
+		{
+			Hashtable colorspaces = new Hashtable();
+			PDFDictionary resources = Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			pdf4net_symbol08.pdf4net_symbol031 extractor = new pdf4net_symbol08.pdf4net_symbol031(ContentStream, resources, colorspaces);
+			List<PDFTextRun> list = extractor.pdf4net_symbol01();
+			extractor.Dispose();
+			for (int i = 0; i < list.Count; i++)
+			{
+				double dr = global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(list[i].TextMatrix.Elements);
+				list[i].Orientation = 180.0 * dr / Math.PI;
+				PDFRectangle pDFBounds = list[i].PDFBounds;
+				global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out double x, out double y);
+				pDFBounds.URX = x;
+				if (pDFBounds.LLX > pDFBounds.URX)
+				{
+					double lLX = pDFBounds.LLX;
+					pDFBounds.LLX = pDFBounds.URX;
+					pDFBounds.URX = lLX;
+				}
+				pDFBounds.URY = y;
+				if (pDFBounds.LLY > pDFBounds.URY)
+				{
+					double lLY = pDFBounds.LLY;
+					pDFBounds.LLY = pDFBounds.URY;
+					pDFBounds.URY = lLY;
+				}
+				list[i].DisplayBounds = global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(list[i].PDFBounds, this);
+				for (int j = 0; j < list[i].Glyphs.Count; j++)
+				{
+					pDFBounds = list[i].Glyphs[j].PDFBounds;
+					global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out x, out y);
+					pDFBounds.URX = x;
+					if (pDFBounds.LLX > pDFBounds.URX)
+					{
+						double lLX = pDFBounds.LLX;
+						pDFBounds.LLX = pDFBounds.URX;
+						pDFBounds.URX = lLX;
+					}
+					pDFBounds.URY = y;
+					if (pDFBounds.LLY > pDFBounds.URY)
+					{
+						double lLY = pDFBounds.LLY;
+						pDFBounds.LLY = pDFBounds.URY;
+						pDFBounds.URY = lLY;
+					}
+					list[i].Glyphs[j].DisplayBounds = global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(list[i].Glyphs[j].PDFBounds, this);
+				}
+			}
+			return new PDFTextRunCollection(list);
+		}
+
+		/// <summary> Extrcats the text contents of the page in a String.</summary>
+		/// <returns>A string which contains all the text on the page.</returns>
+		public string ExtractText()
+		{
+			StringBuilder stringBuilder = new StringBuilder();
+			Matrix matrix = null;
+			double num = 0.0;
+			PDFTextRunCollection pDFTextRunCollection = ExtractTextRuns();
+			Matrix matrix2 = new Matrix();
+			PDFRectangle pDFRectangle = CropBox;
+			if (pDFRectangle == null)
+			{
+				pDFRectangle = MediaBox;
+			}
+			global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(pDFRectangle.LLX, pDFRectangle.LLY, pDFRectangle.URX, pDFRectangle.URY, (int)Rotation, matrix2);
+			for (int i = 0; i < pDFTextRunCollection.Count; i++)
+			{
+				if (matrix != null)
+				{
+					Matrix matrix3 = matrix2.Clone();
+					matrix3.Multiply(matrix, MatrixOrder.Prepend);
+					Matrix matrix4 = matrix2.Clone();
+					matrix4.Multiply(pDFTextRunCollection[i].TextMatrix, MatrixOrder.Prepend);
+					if (Math.Abs(matrix3.OffsetY - matrix4.OffsetY) > 0.8999999761581421 * pDFTextRunCollection[i].FontSize)
+					{
+						stringBuilder.Append(Environment.NewLine);
+					}
+					else if (Math.Abs(matrix4.OffsetX - (matrix3.OffsetX + num)) > 0.30000001192092896 * pDFTextRunCollection[i].FontSize)
+					{
+						stringBuilder.Append(" ");
+					}
+				}
+				stringBuilder.Append(pDFTextRunCollection[i].Text);
+				matrix = pDFTextRunCollection[i].TextMatrix;
+				num = pDFTextRunCollection[i].PDFBounds.Width;
+			}
+			return stringBuilder.ToString();
+		}
+
+		private List<global::pdf4net_symbol05.pdf4net_symbol00> FindMatches(string searchText)
+		{
+			searchText = searchText.ToLower();
+			PDFTextRunCollection pDFTextRunCollection = ExtractTextRuns();
+			List<global::pdf4net_symbol05.pdf4net_symbol00> list = MatchText(searchText, pDFTextRunCollection);
+			CollectMatchedRuns(list, pDFTextRunCollection, searchText);
+			return list;
+		}
+
+		private List<global::pdf4net_symbol05.pdf4net_symbol00> MatchText(string searchText, PDFTextRunCollection textRuns)
+		{
+			Matrix matrix = null;
+			double num = 0.0;
+			Matrix matrix2 = new Matrix();
+			double[] array = ((CropBox != null) ? CropBox.fas() : MediaBox.fas());
+			global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(array[0], array[1], array[2], array[3], (int)Rotation, matrix2);
+			int num2 = 0;
+			global::pdf4net_symbol05.pdf4net_symbol00 match = null;
+			List<global::pdf4net_symbol05.pdf4net_symbol00> list = new List<global::pdf4net_symbol05.pdf4net_symbol00>();
+			for (int i = 0; i < textRuns.Count; i++)
+			{
+				bool flag = false;
+				if (matrix != null)
+				{
+					Matrix matrix3 = matrix2.Clone();
+					matrix3.Multiply(matrix, MatrixOrder.Prepend);
+					Matrix matrix4 = matrix2.Clone();
+					matrix4.Multiply(textRuns[i].TextMatrix, MatrixOrder.Prepend);
+					if (Math.Abs(matrix3.OffsetY - matrix4.OffsetY) > 0.8999999761581421 * textRuns[i].FontSize)
+					{
+						flag = true;
+					}
+					else if (Math.Abs(matrix4.OffsetX - (matrix3.OffsetX + num)) > 0.30000001192092896 * textRuns[i].FontSize)
+					{
+						flag = true;
+					}
+				}
+				if (flag)
+				{
+					while (num2 < searchText.Length && (searchText[num2] == ' ' || searchText[num2] == '\r' || searchText[num2] == '\n' || searchText[num2] == '\t'))
+					{
+						num2++;
+					}
+				}
+				string text = textRuns[i].Text.ToLower();
+				for (int j = 0; j < text.Length; j++)
+				{
+					if (text[j] == searchText[num2])
+					{
+						if (match == null)
+						{
+							match = new global::pdf4net_symbol05.pdf4net_symbol00();
+							match.MatchedTextRun = i;
+							match.MatchPosition = j;
+						}
+						bool flag2 = true;
+						int num3 = Math.Min(text.Length - j, searchText.Length - num2);
+						for (int k = 0; k < num3; k++)
+						{
+							if (text[j + k] != searchText[num2 + k])
+							{
+								flag2 = false;
+								match = null;
+								if (num2 > 0)
+								{
+									j--;
+								}
+								num2 = 0;
+								break;
+							}
+						}
+						if (flag2)
+						{
+							j += num3;
+							if (num3 == searchText.Length - num2)
+							{
+								list.Add(match);
+								match = null;
+								num2 = 0;
+							}
+							else
+							{
+								num2 += num3;
+							}
+						}
+					}
+					else
+					{
+						if (num2 > 0)
+						{
+							j--;
+						}
+						num2 = 0;
+						match = null;
+					}
+				}
+				matrix = textRuns[i].TextMatrix;
+				num = textRuns[i].PDFBounds.Width;
+			}
+			return list;
+		}
+
+		private void CollectMatchedRuns(List<global::pdf4net_symbol05.pdf4net_symbol00> matches, PDFTextRunCollection textRuns, string searchText)
+		{
+			for (int i = 0; i < matches.Count; i++)
+			{
+				int num = searchText.Length;
+				string text = searchText;
+				int matchPosition = matches[i].MatchPosition;
+				for (int j = matches[i].MatchedTextRun; j < textRuns.Count; j++)
+				{
+					PDFTextRun pDFTextRun = textRuns[j].pdf4net_symbol00(matchPosition, num);
+					if (pDFTextRun != null)
+					{
+						matches[i].TextRuns.Add(pDFTextRun);
+						int num2 = text.IndexOf(pDFTextRun.Text);
+						text = text.Substring(num2 + pDFTextRun.Text.Length);
+					}
+					num -= textRuns[j].Text.Length - matchPosition;
+					matchPosition = 0;
+					if (num <= 0 || text.Length == 0)
+					{
+						break;
+					}
+				}
+			}
+		}
+
+		/// <summary> Search specific text on the page.</summary>
+		/// <param name="text">Text that should searched on the page.</param>
+		/// <returns>An instance of PDFSearchTextResultCollection which contains all found results.</returns>
+		public PDFSearchTextResultCollection SearchText(string text)
+		{
+			PDFSearchTextResultCollection result = null;
+			List<global::pdf4net_symbol05.pdf4net_symbol00> list = FindMatches(text);
+			if (list.Count > 0)
+			{
+				List<PDFSearchTextResult> list2 = new List<PDFSearchTextResult>();
+				for (int i = 0; i < list.Count; i++)
+				{
+					PDFSearchTextResult pDFSearchTextResult = new PDFSearchTextResult(list[i]);
+					for (int j = 0; j < pDFSearchTextResult.TextRuns.Count; j++)
+					{
+						pDFSearchTextResult.TextRuns[j].DisplayBounds = global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(pDFSearchTextResult.TextRuns[j].PDFBounds, this);
+						for (int k = 0; k < pDFSearchTextResult.TextRuns[j].Glyphs.Count; k++)
+						{
+							pDFSearchTextResult.TextRuns[j].Glyphs[k].DisplayBounds = global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(pDFSearchTextResult.TextRuns[j].Glyphs[k].PDFBounds, this);
+						}
+					}
+					list2.Add(pDFSearchTextResult);
+				}
+				result = new PDFSearchTextResultCollection(list2);
+			}
+			return result;
+		}
+
+		private void CollectImages(PDFDictionary resources, List<Bitmap> images)
+		{
+			PDFDictionary pDFDictionary = resources.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+			if (pDFDictionary == null)
+			{
+				return;
+			}
+			string[] keys = pDFDictionary.Keys;
+			foreach (string pDFString in keys)
+			{
+				PDFCosObject pDFCosObject = pDFDictionary.pdf4net_symbol01(pDFString, (PDFCosObject)null);
+				if (pDFCosObject == null)
+				{
+					continue;
+				}
+				if (pDFCosObject.Dictionary.pdf4net_symbol01("/Subtype", "") == "/Form")
+				{
+					PDFDictionary pDFDictionary2 = pDFCosObject.Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+					if (pDFDictionary2 != null)
+					{
+						CollectImages(pDFDictionary2, images);
+					}
+					continue;
+				}
+				global::pdf4net_symbol03.pdf4net_symbol06 pDFObject = new global::pdf4net_symbol03.pdf4net_symbol06(pDFCosObject);
+				Bitmap bitmap = pDFObject.pdf4net_symbol00();
+				bool flag = false;
+				if (Document != null)
+				{
+					flag = Document.IsValidSerialNumber;
+				}
+				if (!PDFFile.IsValidSerialNumber && !flag)
+				{
+					string text = "";
+					string bytes = Encoding.Default.GetString(Convert.FromBase64String(text));
+					Version version = Assembly.GetExecutingAssembly().GetName().Version;
+					bytes = string.Format(bytes, version.Major, version.Minor, version.Build, version.Revision);
+					if (bitmap != null)
+					{
+						if (bitmap.PixelFormat == PixelFormat.Format1bppIndexed || bitmap.PixelFormat == PixelFormat.Format8bppIndexed)
+						{
+							Bitmap bitmap2 = new Bitmap(bitmap.Width, bitmap.Height);
+							System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap2);
+							graphics.DrawImage(bitmap, 0, 0, bitmap.Width, bitmap.Height);
+							Font font = new Font("Verdana", 16f, FontStyle.Bold, GraphicsUnit.Point);
+							graphics.DrawString(bytes, font, Brushes.Red, 0f, 0f);
+							font.Dispose();
+							graphics.Dispose();
+							bitmap.Dispose();
+							bitmap = null;
+							bitmap = bitmap2;
+						}
+						else if (bitmap.PixelFormat != Format32bppCmyk)
+						{
+							System.Drawing.Graphics graphics2 = System.Drawing.Graphics.FromImage(bitmap);
+							Font font2 = new Font("Verdana", 16f, FontStyle.Bold, GraphicsUnit.Point);
+							graphics2.DrawString(bytes, font2, Brushes.Red, 0f, 0f);
+							font2.Dispose();
+							graphics2.Dispose();
+						}
+					}
+				}
+				if (bitmap != null)
+				{
+					bitmap.Tag = pDFString;
+					images.Add(bitmap);
+				}
+			}
+		}
+
+		/// <summary> Returns the color spaces used on the page.</summary>
+		/// <returns> A <see cref="T:GARSALIX.Components.PDF4NET.Graphics.ColorSpaces.PDFColorSpaceCollection" /> object which represents a collection of <see cref="T:GARSALIX.Components.PDF4NET.Graphics.ColorSpaces.PDFColorSpace" /> objects available on the page.</returns>
+		public PDFColorSpaceCollection ExtractColorSpaces()
+		{
+			List<PDFColorSpace> list = new List<PDFColorSpace>();
+			PDFDictionary resources = Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			if (resources != null)
+			{
+				PDFDictionary pDFDictionary = resources.pdf4net_symbol01("/ColorSpace", (PDFDictionary)null);
+				if (pDFDictionary != null)
+				{
+					string[] keys = pDFDictionary.Keys;
+					foreach (string pDFString in keys)
+					{
+						PDFColorSpace item = PDFColorSpace.eqn(pDFDictionary[pDFString]);
+						list.Add(item);
+					}
+				}
+			}
+			return new PDFColorSpaceCollection(list);
+		}
+	}
+}

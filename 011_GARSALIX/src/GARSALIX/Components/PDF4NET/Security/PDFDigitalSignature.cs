@@ -1,0 +1,187 @@
+using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Document;
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+
+namespace GARSALIX.Components.PDF4NET.Security
+{
+	/// <summary>
+	/// Signature dictionary with fixed-size placeholders, so its byte offsets stay valid when the
+	/// real values are written in later.
+	/// </summary>
+	public class PDFDigitalSignature : PDFObject
+	{
+		private PDFCosObject signatureObject;
+
+		private X509Certificate2 certificate;
+
+		/// <summary>
+		/// Size of the zero-filled /Contents placeholder reserved for the signature.
+		/// </summary>
+		private int contentsLength = 3072;
+
+		public PDFDigitalSignature()
+		{
+			this.signatureObject = new PDFCosObject(new pdf4net_symbol04());
+			// Padded with spaces so the real byte range can overwrite it in place without changing
+			// the file length.
+			this.signatureObject.Dictionary.pdf4net_symbol06("/ByteRange", "[                                ]");
+			this.signatureObject.Dictionary.enl("/Type", "/Sig");
+			this.signatureObject.Dictionary.enl("/Filter", "/Adobe.PPKMS");
+			this.signatureObject.Dictionary.enl("/SubFilter", "/adbe.pkcs7.sha1");
+			// This time is taken at construction, not when the signature is applied.
+			this.signatureObject.Dictionary.pdf4net_symbol01("/M", DateTime.Now);
+			string text = pdf4net_symbol03.pdf4net_symbol01(new byte[this.contentsLength]);
+			this.signatureObject.Dictionary.pdf4net_symbol06("/Contents", text);
+		}
+
+		internal PDFDigitalSignature(PDFCosObject signatureObject)
+		{
+			// Rewrap the dictionary so the offset properties below can cast it. Clearing Modified
+			// keeps loading from marking the signature as changed.
+			pdf4net_symbol04 dictionary = new pdf4net_symbol04(signatureObject.Dictionary);
+			this.signatureObject = signatureObject;
+			signatureObject.Dictionary = dictionary;
+			signatureObject.Dictionary.Modified = false;
+			signatureObject.Modified = false;
+		}
+
+		internal PDFCosObject SignatureObject
+		{
+			get
+			{
+				return this.signatureObject;
+			}
+		}
+
+		internal int ContentsLength
+		{
+			get
+			{
+				return this.contentsLength;
+			}
+		}
+
+		internal long ContentsStartOffset
+		{
+			get
+			{
+				pdf4net_symbol04 dictionary = this.signatureObject.Dictionary as pdf4net_symbol04;
+				return dictionary.ContentsStartOffset;
+			}
+		}
+
+		internal long ContentsEndOffset
+		{
+			get
+			{
+				pdf4net_symbol04 dictionary = this.signatureObject.Dictionary as pdf4net_symbol04;
+				return dictionary.ContentsEndOffset;
+			}
+		}
+
+		internal long ByteRangeOffset
+		{
+			get
+			{
+				pdf4net_symbol04 dictionary = this.signatureObject.Dictionary as pdf4net_symbol04;
+				return dictionary.ByteRangeOffset;
+			}
+		}
+
+		public string Location
+		{
+			get
+			{
+				return this.signatureObject.Dictionary.pdf4net_symbol01("/Location", "");
+			}
+			set
+			{
+				// Null removes the entry, and the getter then returns an empty string.
+				if (value == null)
+				{
+					this.signatureObject.Dictionary.pdf4net_symbol05("/Location");
+				}
+				else
+				{
+					this.signatureObject.Dictionary.pdf4net_symbol05("/Location", value);
+				}
+			}
+		}
+
+		public string Reason
+		{
+			get
+			{
+				return this.signatureObject.Dictionary.pdf4net_symbol01("/Reason", "");
+			}
+			set
+			{
+				if (value == null)
+				{
+					this.signatureObject.Dictionary.pdf4net_symbol05("/Reason");
+				}
+				else
+				{
+					this.signatureObject.Dictionary.pdf4net_symbol05("/Reason", value);
+				}
+			}
+		}
+
+		public string Name
+		{
+			get
+			{
+				return this.signatureObject.Dictionary.pdf4net_symbol01("/Name", "");
+			}
+			set
+			{
+				if (value == null)
+				{
+					this.signatureObject.Dictionary.pdf4net_symbol05("/Name");
+				}
+				else
+				{
+					this.signatureObject.Dictionary.pdf4net_symbol05("/Name", value);
+				}
+			}
+		}
+
+		public string ContactInfo
+		{
+			get
+			{
+				return this.signatureObject.Dictionary.pdf4net_symbol01("/ContactInfo", "");
+			}
+			set
+			{
+				if (value == null)
+				{
+					this.signatureObject.Dictionary.pdf4net_symbol05("/ContactInfo");
+				}
+				else
+				{
+					this.signatureObject.Dictionary.pdf4net_symbol05("/ContactInfo", value);
+				}
+			}
+		}
+
+		public X509Certificate2 Certificate
+		{
+			get
+			{
+				return this.certificate;
+			}
+			set
+			{
+				this.certificate = value;
+				if (this.certificate != null)
+				{
+					// Overwrites any Name set earlier. Assigning null leaves Name unchanged.
+					this.Name = this.certificate.GetNameInfo(X509NameType.EmailName, false);
+				}
+			}
+		}
+	}
+}

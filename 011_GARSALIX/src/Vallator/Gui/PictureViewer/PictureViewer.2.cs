@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Forms;
+using Vallator.ToolKit.Log.TraceLog;
+
+namespace Vallator.Gui.PictureViewer
+{
+    /// <summary>
+    /// Raised with the details of a rubber band selection.
+    /// </summary>
+    public delegate void RubberBandSelectEvent(object sender, RubberBandSelectEventArgs e);
+
+    public delegate void SimpleImageEvent(object sender, System.EventArgs e);
+}

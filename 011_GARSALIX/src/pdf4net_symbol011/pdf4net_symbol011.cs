@@ -1,0 +1,2735 @@
+using System;
+using System.IO;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
+using GARSALIX.Components.PDF4NET;
+using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Security;
+using PDFCatalog = GARSALIX.Components.PDF4NET.Cos.ac;
+using PDFObjectList = GARSALIX.Components.PDF4NET.Cos.ab;
+using PDFReference = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol06;
+using PDFWriterContext = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031;
+using PDFLexer = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001;
+using PDFType = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol09;
+using PDFObjectStream = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol07;
+using PDFByteSearch = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol00;
+using PDFDictionaryTokens = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol011;
+using PDFIO = GARSALIX.Components.PDF4NET.pdf4net_symbol04;
+using PDFStringHelper = GARSALIX.Components.PDF4NET.pdf4net_symbol03;
+using PDFResourceMerger = global::pdf4net_symbol06.pdf4net_symbol04;
+using PDFContentParser = global::pdf4net_symbol09.pdf4net_symbol04;
+
+namespace pdf4net_symbol011
+{
+    internal class pdf4net_symbol011 : IDisposable
+    {
+        private long xrefOffset;
+        private byte[] fileIdentifier;
+        private PDFCosObject documentInformation;
+        private PDFCosObject encryptionDictionary;
+        private bool pageContentLoaded;
+        private bool documentLevelResources;
+        private bool hasXrefStream;
+        private bool isFdf;
+        private string sourceFilePath;
+        private BinaryReader reader;
+        private Dictionary<int, PDFObject> loadedObjects;
+        private Hashtable pdfObjects = new Hashtable();
+        private bool removeUnusedResources;
+        private bool keepSourceObjectIDs;
+        private PDFDocumentLoadOptions loadOptions;
+        private PDFDocumentSaveOptions saveOptions;
+        private PDFCatalog catalog;
+        private bool isRepaired;
+        private byte[] passwordBytes;
+        private string passwordText;
+        private PDFReference infoReference;
+        private PDFReference encryptReference;
+        private PDFSecurityManager decryptionManager;
+        private long startXrefOffset;
+        private long highestObjectNumber;
+        private int objectCount;
+        internal pdf4net_symbol011()
+        {
+            PDFCosObject cos = new PDFCosObject();
+            cos.Dictionary.enl("/Type", "/Pages");
+            cos.Dictionary.enk("/Count", 0);
+            cos.Dictionary.enh("/Kids", new PDFArray());
+            catalog = new PDFCatalog();
+            catalog.Dictionary.enl("/Type", "/Catalog");
+            catalog.Dictionary.enl("/Version", "/1.4");
+            catalog.Dictionary.eni("/Pages", cos);
+            sourceFilePath = "";
+            highestObjectNumber = 0;
+            keepSourceObjectIDs = true;
+            loadedObjects = new Dictionary<int, PDFObject>();
+            documentLevelResources = false;
+            removeUnusedResources = false;
+        }
+
+        internal bool DocumentLevelResources
+        {
+            get { return documentLevelResources; }
+        }
+        internal bool RemoveUnusedResources
+        {
+            get { return removeUnusedResources; }
+            set { removeUnusedResources = value; }
+        }
+        internal PDFDocumentLoadOptions LoadOptions
+        {
+            get { return loadOptions; }
+            set { loadOptions = value; }
+        }
+        internal PDFDocumentSaveOptions SaveOptions
+        {
+            get { return saveOptions; }
+            set { saveOptions = value; }
+        }
+        internal PDFCosObject DocumentInformation
+        {
+            get { return documentInformation; }
+            set { documentInformation = value; }
+        }
+        internal PDFCosObject DocumentCatalog
+        {
+            get { return catalog; }
+        }
+
+        public bool IsRepaired
+        {
+            get { return isRepaired; }
+        }
+
+        internal PDFSecurityManager SecurityManager
+        {
+            get { return decryptionManager; }
+        }
+
+        private int ObjectCount
+        {
+            get { return objectCount; }
+        }
+
+        private Hashtable PdfObjects
+        {
+            get { return pdfObjects; }
+        }
+
+        internal void pdf4net_symbol00(Stream source)
+        {
+            pdf4net_symbol00(source, null, "");
+        }
+
+        internal void pdf4net_symbol00(Stream source, byte[] password, string unicodePassword)
+        {
+            Load("", source, password, unicodePassword);
+        }
+
+        internal void pdf4net_symbol00(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
+        {
+            SaveDocument(writer, securityManager, documentID);
+        }
+        public void Dispose()
+        {
+            pdf4net_symbol01(true);
+        }
+
+        internal void ezc()
+        {
+            loadedObjects.Clear();
+        }
+        internal void pdf4net_symbol01(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
+        {
+            if (documentID == null)
+            {
+                fileIdentifier = GenerateDocumentID();
+            }
+            else
+            {
+                fileIdentifier = documentID;
+            }
+            if (securityManager != null)
+            {
+                securityManager.DocumentID = fileIdentifier;
+                securityManager.pdf4net_symbol01((byte[])null);
+            }
+            writer.IsIncrementalUpdate = false;
+            writer.IsPartialFlush = true;
+            writer.Xref = new Dictionary<long, long>();
+
+            string version = catalog.Dictionary.pdf4net_symbol01("/Version", "/1.4").Substring(1);
+            byte[] buffer = PDFIO.pdf4net_symbol00(version);
+            writer.DestinationStream.Write(buffer, 0, buffer.Length);
+            long objectID = 1;
+
+            if (securityManager != null)
+            {
+                encryptionDictionary = securityManager.ezs();
+                encryptionDictionary.ObjectID = objectID;
+                encryptionDictionary.pdf4net_symbol00(writer, null, objectID);
+                objectID++;
+            }
+            else
+            {
+                encryptionDictionary = null;
+            }
+            if (documentInformation != null)
+            {
+                documentInformation.ObjectID = objectID;
+                documentInformation.pdf4net_symbol00(writer, securityManager, objectID);
+                objectID++;
+            }
+            catalog.ObjectID = objectID;
+            catalog.SaveSessionID = writer.SessionID;
+            objectID++;
+            PDFCosObject root = catalog.Dictionary.pdf4net_symbol01("/Pages", (PDFCosObject)null);
+            root.ObjectID = objectID;
+            root.SaveSessionID = writer.SessionID;
+            objectID++;
+            writer.LastAssignedObjectID = objectID;
+        }
+
+        internal void pdf4net_symbol00(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject root)
+        {
+            writer.LastAssignedObjectID = root.pdf4net_symbol04(writer, writer.LastAssignedObjectID, true);
+            writer.AssignedObjects.Clear();
+            
+            PDFArray annots = root.Dictionary.pdf4net_symbol01("/Annots", (PDFArray)null);
+            if (annots != null)
+            {
+                for (int i = 0; i < annots.Length; i++)
+                {
+                    PDFDictionary annot = annots.enc(i);
+                    if (annot != null)
+                    {
+                        string subtype = annot.pdf4net_symbol01("/Subtype", "");
+                        if (subtype == "/Link")
+                        {
+                            PDFArray dest = annot.pdf4net_symbol01("/Dest", (PDFArray)null);
+                            if (dest == null)
+                            {
+                                PDFDictionary a = annot.pdf4net_symbol01("/A", (PDFDictionary)null);
+                                if (a != null)
+                                {
+                                    dest = a.pdf4net_symbol01("/D", (PDFArray)null);
+                                }
+                            }
+                            if (dest != null)
+                            {
+                                PDFCosObject destObject = dest.emx(0);
+                                if (destObject != null)
+                                {
+                                    PDFReference refObject = new PDFReference((int)destObject.ObjectID, 0);
+                                    dest[0] = refObject;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+
+            root.pdf4net_symbol00(writer, securityManager, root.ObjectID);
+        }
+
+        internal void pdf4net_symbol01(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject page)
+        {
+            writer.LastAssignedObjectID = page.pdf4net_symbol04(writer, writer.LastAssignedObjectID, true);
+            PDFDictionary resources = page.Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+            if (resources != null)
+            {
+                PDFDictionary xobjects = resources.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+                if (xobjects != null)
+                {
+                    string[] keys = xobjects.Keys;
+                    foreach (string key in keys)
+                    {
+                        PDFCosObject image = xobjects[key] as PDFCosObject;
+                        if (image != null)
+                        {
+                            image.pdf4net_symbol00(writer, securityManager, image.ObjectID);
+                            PDFReference refImage = new PDFReference();
+                            refImage.RefObjectId = image.ObjectID;
+                            xobjects[key] = refImage; 
+                        }
+                    }
+                }
+            }
+
+            //Save page content array
+            PDFArray contents = page.Dictionary.pdf4net_symbol01("/Contents", (PDFArray)null);
+            if (contents != null)
+            {
+                for (int i = 0; i < contents.Length; i++)
+                {
+                    PDFCosObject cosContent = contents[i] as PDFCosObject;
+                    if (cosContent != null)
+                    {
+                        string type = cosContent.Dictionary.pdf4net_symbol01("/PDF4NET:Type", "");
+                        if (type == "/Canvas")
+                        {
+                            cosContent.pdf4net_symbol00(writer, securityManager, cosContent.ObjectID);
+                        }
+                    }
+                }
+            }
+        }
+
+        internal void pdf4net_symbol02(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
+        {
+            writer.LastAssignedObjectID = catalog.pdf4net_symbol09(writer, writer.LastAssignedObjectID);
+            catalog.pdf4net_symbol00(writer, securityManager, catalog.ObjectID);
+            string xrefValues = string.Format(System.Globalization.CultureInfo.InvariantCulture, "xref\n0 {0}\n0000000000 65535 f \n", writer.LastAssignedObjectID);
+            xrefOffset = writer.DestinationStream.Position;
+            byte[] buffer = Encoding.ASCII.GetBytes(xrefValues);
+            writer.DestinationStream.Write(buffer, 0, buffer.Length);
+
+            long[] objectIDs = new long[writer.Xref.Count];
+            writer.Xref.Keys.CopyTo(objectIDs, 0);
+            Array.Sort<long>(objectIDs);
+            StringBuilder tmp = new StringBuilder();
+            for (int i = 0; i < objectIDs.Length; i++)
+            {
+                tmp.AppendFormat("{0:0000000000} 00000 n \n", writer.Xref[objectIDs[i]]);
+            }
+            buffer = Encoding.ASCII.GetBytes(tmp.ToString());
+            writer.DestinationStream.Write(buffer, 0, buffer.Length);
+            tmp = null;
+
+            fileIdentifier = documentID;
+
+            WriteTrailer(writer.DestinationStream, writer.LastAssignedObjectID, false);
+            writer.DestinationStream.Flush();
+        }
+
+        protected void pdf4net_symbol01(bool disposing)
+        {
+            if (disposing)
+            {
+                //Clear Pdf objects
+                foreach (DictionaryEntry entry in pdfObjects)
+                {
+                    if (entry.Value is object[])
+                    {
+                        object[] linearizedPdfObject = (object[])entry.Value;
+                        for (int i = 0; i < linearizedPdfObject.Length; i++)
+                        {
+                            linearizedPdfObject[i] = null;
+                        }
+                    }
+                }
+                pdfObjects.Clear();
+                pdfObjects = null;
+                catalog = null;
+            }
+
+            if (sourceFilePath.Length > 0)
+            {
+                reader.BaseStream.Close();
+            }
+        }
+
+        private void SaveDocument(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
+        {
+            if (documentID == null)
+            {
+                fileIdentifier = GenerateDocumentID();
+            }
+            else
+            {
+                fileIdentifier = documentID;
+            }
+            if (securityManager != null)
+            {
+                securityManager.DocumentID = fileIdentifier;
+                securityManager.pdf4net_symbol01((byte[])null);
+            }
+            bool isIncrementalUpdate = false;
+            if (saveOptions.IncrementalUpdate && securityManager == null && reader != null)
+            {
+                writer.DestinationStream.Seek(0, SeekOrigin.End);
+                writer.DestinationStream.WriteByte(10);
+                isIncrementalUpdate = true;
+            }
+            else 
+            {
+                string version = catalog.Dictionary.pdf4net_symbol01("/Version", "/1.4").Substring(1);
+                byte[] buffer = PDFIO.pdf4net_symbol00(version);
+                writer.DestinationStream.Write(buffer, 0, buffer.Length);
+            }
+
+            if (isIncrementalUpdate)
+            {
+                writer.Xref = new Dictionary<long, long>();
+            }
+            long writtenObjects = WriteObjects(writer, securityManager);
+            long lastObjNo = isIncrementalUpdate ? highestObjectNumber + writtenObjects - 1 : writtenObjects;
+            if (isIncrementalUpdate && hasXrefStream)
+            {
+                //Writting xref stream
+                PDFCosObject xrefStm = CreateXrefStream(writer, writtenObjects);
+                WriteXrefStreamTrailer(writer, xrefStm, lastObjNo, true);
+            }
+            else
+            {
+                WriteXrefTable(writer, writtenObjects);
+                WriteTrailer(writer.DestinationStream, lastObjNo, isIncrementalUpdate);
+            }
+            highestObjectNumber += writtenObjects;
+        }
+
+        private long WriteObjects(PDFWriterContext scope, PDFSecurityManager securityManager)
+        {
+            long objectID = scope.IsIncrementalUpdate ? highestObjectNumber : 1;
+            if (securityManager != null)
+            {
+                encryptionDictionary = securityManager.ezs();
+                encryptionDictionary.ObjectID = objectID;
+                encryptionDictionary.pdf4net_symbol00(scope, null, objectID);
+                objectID++;
+            }
+            else
+            {
+                encryptionDictionary = null;
+            }
+
+            //Assigning object ID to the remaining objects
+            if (documentInformation != null)
+            {
+                if (documentInformation.Modified && scope.IsIncrementalUpdate || !scope.IsIncrementalUpdate)
+                {
+                    if (!scope.IsIncrementalUpdate)
+                    {
+                        objectID = documentInformation.pdf4net_symbol04(scope, objectID);
+                        if (scope.AssignedObjects.ContainsKey(documentInformation))
+                        {
+                            scope.AssignedObjects.Remove(documentInformation);
+                        }
+                    }
+                    documentInformation.pdf4net_symbol00(scope, securityManager, documentInformation.ObjectID);
+                }
+            }
+            objectID = catalog.pdf4net_symbol04(scope, objectID);
+
+            if (scope.IsIncrementalUpdate)
+            {
+                catalog.pdf4net_symbol00(scope, securityManager, objectID);
+                objectID -= highestObjectNumber;
+            }
+            else
+            {
+                foreach (KeyValuePair<PDFCosObject, bool> kvp in scope.AssignedObjects)
+                {
+                    kvp.Key.pdf4net_symbol00(scope, securityManager, kvp.Key.ObjectID);
+                }
+            }
+            return objectID;
+        }
+
+        private void WriteXrefTable(PDFWriterContext scope, long writtenObjects)
+        {
+            long startValue = 0;
+            if (scope.IsIncrementalUpdate)
+            {
+                startValue = highestObjectNumber;
+            }
+            string xrefValues = "";
+            if (!scope.IsIncrementalUpdate)
+            {
+                xrefValues = string.Format(System.Globalization.CultureInfo.InvariantCulture, "xref\n{0} {1}\n0000000000 65535 f \n", startValue, writtenObjects);
+            }
+            else
+            {
+                xrefValues = string.Format(System.Globalization.CultureInfo.InvariantCulture, "xref\n0 1\n0000000000 65535 f \n", startValue, writtenObjects);
+            }
+            xrefOffset = scope.DestinationStream.Position;
+            byte[] buffer = Encoding.ASCII.GetBytes(xrefValues);
+            scope.DestinationStream.Write(buffer, 0, buffer.Length);
+
+            if (encryptionDictionary != null)
+            {
+                encryptionDictionary.pdf4net_symbol01(scope);
+            }
+
+            if (documentInformation != null)
+            {
+                if (documentInformation.Modified && scope.IsIncrementalUpdate || !scope.IsIncrementalUpdate)
+                {
+                    documentInformation.pdf4net_symbol01(scope);
+                }
+            }
+
+            if (scope.IsIncrementalUpdate)
+            {
+                catalog.pdf4net_symbol01(scope);
+            }
+            else
+            {
+                foreach (KeyValuePair<PDFCosObject, bool> kvp in scope.AssignedObjects)
+                {
+                    string tmp = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0000000000} 00000 n \n", kvp.Key.ObjectOffset);
+                    buffer = Encoding.ASCII.GetBytes(tmp.ToString());
+                    scope.DestinationStream.Write(buffer, 0, buffer.Length);
+                }
+            }
+
+            StringBuilder tmp2 = new StringBuilder();
+            if (scope.IsIncrementalUpdate)
+            {
+                long[] objectIDs = new long[scope.Xref.Count];
+                scope.Xref.Keys.CopyTo(objectIDs, 0);
+                Array.Sort<long>(objectIDs);
+
+                long start = 0, size = 0;
+                for (int i = 0; i < objectIDs.Length; i++)
+                {
+                    start = objectIDs[i];
+                    size = 1;
+                    for (int j = i + 1; (j < objectIDs.Length) && ((objectIDs[j] - objectIDs[i]) == 1); j++, i++)
+                    {
+                        size++;
+                    }
+
+                    tmp2.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}\n", start, size);
+                    for (int p = 0; p < size; p++)
+                    {
+                        tmp2.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0000000000} 00000 n \n", scope.Xref[start + p]);
+                    }
+                }
+
+                buffer = Encoding.ASCII.GetBytes(tmp2.ToString());
+                scope.DestinationStream.Write(buffer, 0, buffer.Length);
+            }
+        }
+        private PDFCosObject CreateXrefStream(PDFWriterContext scope, long objectID)
+        {
+            if (encryptionDictionary != null)
+            {
+                encryptionDictionary.pdf4net_symbol01(scope);
+            }
+
+            if (documentInformation != null)
+            {
+                if (documentInformation.Modified && scope.IsIncrementalUpdate || !scope.IsIncrementalUpdate)
+                {
+                    documentInformation.pdf4net_symbol01(scope);
+                }
+            }
+
+            catalog.pdf4net_symbol01(scope);
+
+            MemoryStream streamData = new MemoryStream();
+            BinaryWriter tmp2 = new BinaryWriter(streamData);
+            PDFArray index = new PDFArray();
+            long[] objectIDs = new long[scope.Xref.Count];
+            scope.Xref.Keys.CopyTo(objectIDs, 0);
+            Array.Sort<long>(objectIDs);
+
+            long start = 0, size = 0;
+            for (int i = 0; i < objectIDs.Length; i++)
+            {
+                start = objectIDs[i];
+                size = 1;
+                for (int j = i + 1; (j < objectIDs.Length) && ((objectIDs[j] - objectIDs[i]) == 1); j++, i++)
+                {
+                    size++;
+                }
+                index.Add(new PDFNumber((int)start));
+                index.Add(new PDFNumber((int)size));
+                for (int p = 0; p < size; p++)
+                {
+                    tmp2.Write((byte)0x01);
+                    long offset = scope.Xref[start + p];
+                    tmp2.Write((byte)((offset >> 0x18) & 0xff));
+                    tmp2.Write((byte)((offset >> 0x10) & 0xff));
+                    tmp2.Write((byte)((offset >> 0x8) & 0xff));
+                    tmp2.Write((byte)(offset & 0xff));
+                    tmp2.Write((byte)0x00);
+                }
+            }
+
+            PDFCosObject xref = new PDFCosObject();
+            xref.ObjectID = objectID;
+
+            xrefOffset = (int)scope.DestinationStream.Position;
+            xref.Dictionary.enl("/Type", "/XRef");
+            xref.Dictionary.enk("/XrefOffset", (int)xrefOffset);
+            PDFArray tmpArr = new PDFArray(new double[] { 1, 4, 1 });
+            xref.Dictionary.enh("/W", tmpArr);
+            xref.Dictionary.enh("/Index", index);
+
+            xref.Stream = streamData.ToArray();
+
+            tmp2.Close();
+            streamData.Close();
+
+            return xref;
+        }
+        private void WriteTrailer(Stream scope, long objectID, bool isIncremental)
+        {
+            string tempString = "";
+            string tempEncrypt = "";
+            if (encryptionDictionary != null)
+            {
+                tempEncrypt = string.Format(System.Globalization.CultureInfo.InvariantCulture, "/Encrypt {0} 0 R\n", encryptionDictionary.ObjectID);
+            }
+            string tempInfo = "";
+            if (documentInformation != null)
+            {
+                tempInfo = string.Format(System.Globalization.CultureInfo.InvariantCulture, "/Info {0} 0 R\n", documentInformation.ObjectID);
+            }
+            string tempPrev = "";
+            if (isIncremental)
+            {
+                tempPrev = string.Format(System.Globalization.CultureInfo.InvariantCulture, "/Prev {0}\n", startXrefOffset);
+            }
+            if (isIncremental)
+            {
+                objectID = objectID + 1;
+            }
+            string documentHash = PDFStringHelper.pdf4net_symbol01(fileIdentifier);
+            tempString = string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "trailer\n<<\n/Size {0}\n/Root {1} 0 R\n{4}{5}{6}/ID [{3}{3}]\n>>\nstartxref\n{2}\n%%EOF", objectID, catalog.ObjectID, xrefOffset,
+                documentHash, tempEncrypt, tempInfo, tempPrev);
+            byte[] buffer = Encoding.ASCII.GetBytes(tempString);
+            scope.Write(buffer, 0, buffer.Length);
+        }
+
+        private byte[] GenerateDocumentID()
+        {
+            byte[] hash = new byte[16];
+            using (System.Security.Cryptography.RandomNumberGenerator random = System.Security.Cryptography.RandomNumberGenerator.Create())
+            {
+                random.GetBytes(hash);
+            }
+            return hash;
+        }
+
+        private void WriteXrefStreamTrailer(PDFWriterContext scope, PDFCosObject trailer, long objectID, bool isIncremental)
+        {
+            if (encryptionDictionary != null)
+            {
+                trailer.Dictionary.eni("/Encrypt", encryptionDictionary);
+            }
+            if (documentInformation != null)
+            {
+                trailer.Dictionary.eni("/Info", documentInformation);
+            }
+            if (isIncremental)
+            {
+                trailer.Dictionary.enj("/Prev", (double)startXrefOffset);
+            }
+            objectID = objectID + 1;
+            trailer.ObjectID = objectID;
+            objectID = objectID + 1;
+            trailer.Dictionary.enk("/Size", (int)objectID);
+            trailer.Dictionary.eni("/Root", (PDFCosObject)catalog);
+            string documentHash = PDFStringHelper.pdf4net_symbol01(fileIdentifier);
+            trailer.Dictionary.pdf4net_symbol06("/ID", string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0}{0}]", documentHash));
+            string startxref = string.Format(System.Globalization.CultureInfo.InvariantCulture, "startxref\n{0}\n%%EOF", xrefOffset);
+            trailer.pdf4net_symbol00(scope, null, trailer.ObjectID);
+            byte[] buffer = Encoding.ASCII.GetBytes(startxref);
+            scope.DestinationStream.Write(buffer, 0, buffer.Length);
+        }
+        private void Load(string filePath, Stream source, byte[] password, string unicodePassword)
+        {
+            sourceFilePath = filePath;
+            catalog = null;
+            ReadDocument(source, password, unicodePassword);
+        }
+
+        private void ReadDocument(Stream sourceStream, byte[] password, string unicodePassword)
+        {
+            passwordBytes = password;
+            passwordText = unicodePassword;
+            reader = new BinaryReader(sourceStream, Encoding.ASCII);
+            reader.BaseStream.Seek(0, SeekOrigin.Begin);
+            string tempStr = ReadLine(reader);
+            bool flag = false;
+            string version = "";
+            for (int i = 0; (tempStr != null && (tempStr.StartsWith("%") || tempStr.StartsWith("ï»¿%") || tempStr.IndexOf("%PDF-") != -1 || tempStr.IndexOf("%FDF-") != -1 || i < 32)); i++)
+            {
+                int index = tempStr.IndexOf("%PDF-");
+                if (index != -1 || tempStr.IndexOf("%FDF-") != -1)
+                {
+                    flag = true;
+                    isFdf = tempStr.IndexOf("%FDF-") != -1;
+                    if (isFdf || index + 5 >= tempStr.Length)
+                    {
+                        break;
+                    }
+                    version = tempStr.Substring(index + 5, 3);
+                    break;
+                }
+                tempStr = ReadLine(reader);
+            }
+
+            if (!flag)
+            {
+                throw new PDFParserException("The source is not a valid PDF/FDF file because it does not start with\"%PDF-\"");
+            }
+            pdfObjects["objectStreams"] = new Hashtable();
+            //Reading file references
+            if (!ReadCrossReference())
+            {
+                if (!loadOptions.TryRepairDamagedFiles)
+                {
+                    throw new PDFParserException("PDF stream is damaged and it could not be loaded.");
+                }
+                else
+                {
+                    if (!RepairCrossReference())
+                    {
+                        throw new PDFParserException("PDF stream is damaged and it could not be loaded.");
+                    }
+                }
+            }
+
+            if (encryptReference != null)
+            {
+                decryptionManager = CreateSecurityManager(encryptReference, fileIdentifier);
+            }
+
+            //Reading document catalog
+            PDFReference pagesObject = catalog.Dictionary.enf("/Pages") as PDFReference;
+            if (pagesObject != null)
+            {
+                PDFCosObject pagesCosObject = LoadPageTree(pagesObject, null, loadOptions.LoadPageContent);
+                PDFArray kids = new PDFArray();
+                FlattenPageTree(pagesCosObject, pagesCosObject, kids);
+                kids.Modified = false;
+                pagesCosObject.SourceObjectID = pagesObject.RefObjectId;
+                pagesCosObject.Dictionary.enh("/Kids", kids);
+                pagesCosObject.Modified = false;
+                catalog.Dictionary.eni("/Pages", pagesCosObject);
+            }
+
+            string[] keys = catalog.Dictionary.Keys;
+            foreach (string key in keys)
+            {
+                switch (key)
+                {
+                    case "/Outlines":
+                        if (!loadOptions.LoadBookmarks)
+                            continue;
+                        else
+                            ResolveEntry(catalog.Dictionary, key);
+                        continue;
+                    case "/AcroForm":
+                        if (!loadOptions.LoadFormFields)
+                            continue;
+                        else
+                            ResolveEntry(catalog.Dictionary, key);
+                        continue;
+                    case "/Threads":
+                        if (!loadOptions.LoadThreads)
+                            continue;
+                        else
+                            ResolveEntry(catalog.Dictionary, key);
+                        continue;
+                    case "/StructTreeRoot":
+                        if (!loadOptions.LoadStructureTree)
+                            continue;
+                        else
+                            ResolveEntry(catalog.Dictionary, key);
+                        continue;
+                    case "/Names":
+                        if (!loadOptions.LoadDestinations && !loadOptions.LoadJavaScript && !loadOptions.LoadDocumentAttachments)
+                            continue;
+                        else
+                            LoadNames();
+                        continue;
+                    default:
+                        ResolveEntry(catalog.Dictionary, key);
+                        break;
+                }
+            }
+            //Check for Version within catalog
+            if (catalog.Dictionary["/Version"] == null)
+            {
+                if (version != "")
+                {
+                    catalog.Dictionary["/Version"] = new PDFName("/" + version);
+                }
+            }
+            catalog.Modified = false;
+            catalog.Dictionary.pdf4net_symbol05(false);
+
+            //Reading Document Information object
+            if (infoReference != null)
+            {
+                PDFObject obj = LoadObject(infoReference, true);
+                if (obj != null)
+                {
+                    documentInformation = obj as PDFCosObject;
+                    if (documentInformation == null)
+                    {
+                        PDFDictionary dict = obj as PDFDictionary;
+                        if (dict != null)
+                        {
+                            documentInformation = new PDFCosObject(dict);
+                            documentInformation.ObjectID = infoReference.RefObjectId;
+                            documentInformation.SequenceNumber = infoReference.RefSeqNo;
+                        }
+                    }
+                }
+            }
+        }
+
+        private void LoadNames()
+        {
+            object namesEntry = catalog.Dictionary.enf("/Names");
+            if (namesEntry != null)
+            {
+                PDFDictionary name = catalog.Dictionary.pdf4net_symbol01("/Names", (PDFDictionary)null);
+                if (name == null)
+                {
+                    PDFReference nameObject = namesEntry as PDFReference;
+                    PDFCosObject cosObject = LoadObject(nameObject, false) as PDFCosObject;
+                    if (cosObject != null)
+                    {
+                        catalog.Dictionary.eni("/Names", cosObject);
+                        name = cosObject.Dictionary;
+                    }
+                }
+                if (name != null)
+                {
+                    string[] keys = name.Keys;
+                    foreach (string key in keys)
+                    {
+                        switch (key)
+                        {
+                            case "/Dests":
+                                if (!loadOptions.LoadDestinations)
+                                    continue;
+                                else
+                                    ResolveEntry(name, key);
+                                continue;
+                            case "/JavaScript":
+                                if (!loadOptions.LoadJavaScript)
+                                    continue;
+                                else
+                                    ResolveEntry(name, key);
+                                continue;
+                            case "/EmbeddedFiles":
+                                if (!loadOptions.LoadDocumentAttachments)
+                                    continue;
+                                else
+                                    ResolveEntry(name, key);
+                                continue;
+                            default:
+                                ResolveEntry(name, key);
+                                break;
+                        }
+                    }
+                }
+            }
+        }
+
+        private PDFObject ReadObject(PDFReference tmp, bool isRoot)
+        {
+            byte[] buffer = Encoding.ASCII.GetBytes(tmp.ToString());
+            return pdf4net_symbol00(buffer, tmp.RefObjectId, tmp.RefSeqNo, isRoot);
+        }
+
+        internal PDFObject pdf4net_symbol00(byte[] data, long objectNumber, long generation, bool resolveReferences)
+        {
+            int objectID = -1, seqNo = -1;
+            PDFObject pdfObject = null;
+            byte[] buffer = data;
+            if (PDFLexer.pdf4net_symbol00(buffer))
+            {
+                pdfObject = GetLoadedObject(buffer);
+                if (pdfObject != null)
+                {
+                    return pdfObject;
+                }
+                PDFLexer.pdf4net_symbol00(data, out objectID, out seqNo);
+                buffer = ReadObjectBytes(data);
+            }
+
+            PDFType type = PDFLexer.eom(buffer);
+            if (type == PDFType.ObjectStart)
+            {
+                byte[] objBuffer = PDFLexer.pdf4net_symbol07(buffer);
+                type = PDFLexer.eom(objBuffer);
+                if (type == PDFType.Dictionary)
+                {
+                    int offset = 0;
+                    PDFCosObject cosObject = new PDFCosObject();
+                    CacheLoadedObject(buffer, cosObject);
+                    int objNo = PDFLexer.pdf4net_symbol00(buffer, out offset);
+                    cosObject.ObjectID = keepSourceObjectIDs ? objNo : 0;
+                    cosObject.SourceObjectID = keepSourceObjectIDs ? cosObject.ObjectID : 0;
+                    cosObject.SequenceNumber = PDFLexer.pdf4net_symbol00(buffer, offset, out offset);
+                    cosObject.Dictionary = pdf4net_symbol00(objBuffer, objNo, cosObject.SequenceNumber, resolveReferences) as PDFDictionary;
+                    if (cosObject.Dictionary["/Length"] != null)
+                    {
+                        PDFNumber length = cosObject.Dictionary["/Length"] as PDFNumber;
+                        if (length == null)
+                        {
+                            PDFReference lengthObj = cosObject.Dictionary["/Length"] as PDFReference;
+                            if (lengthObj != null)
+                            {
+                                length = ReadObject(lengthObj, true) as PDFNumber;
+                            }
+                        }
+                        if (length != null)
+                        {
+                            cosObject.Stream = PDFLexer.eor(buffer, (int)length.Value);
+                            cosObject.Stream = PDFIO.pdf4net_symbol02(decryptionManager, (int)cosObject.ObjectID, (int)cosObject.SequenceNumber, cosObject.Stream);
+                        }
+                    }
+                    cosObject.Modified = !keepSourceObjectIDs;
+                    pdfObject = cosObject;
+                }
+                else
+                {
+                    pdfObject = pdf4net_symbol00(objBuffer, objectNumber, generation, resolveReferences);
+                }
+            }
+            else
+            {
+                switch (type)
+                {
+                    case PDFType.Array:
+                        ArrayList arrayInnerElements = PDFLexer.eoj(buffer);
+                        PDFObjectList arrayTmp = new PDFObjectList();
+                        for (int i = 0; i < arrayInnerElements.Count; i++)
+                        {
+                            byte[] tmp = (byte[])arrayInnerElements[i];
+                            if (PDFLexer.pdf4net_symbol00(tmp))
+                            {
+                                if (resolveReferences)
+                                {
+                                    PDFObject obj = pdf4net_symbol00(tmp, objectNumber, generation, resolveReferences);
+                                    if (obj != null)
+                                    {
+                                        arrayTmp.Add(obj);
+                                    }
+                                }
+                                else
+                                {
+                                    int tmpObjectId = 0, tmpSeqNo = 0;
+                                    PDFLexer.pdf4net_symbol00(tmp, out tmpObjectId, out tmpSeqNo);
+                                    arrayTmp.Add(new PDFReference(tmpObjectId, tmpSeqNo));
+                                }
+                            }
+                            else
+                            {
+                                PDFObject obj = pdf4net_symbol00(tmp, objectNumber, generation, resolveReferences);
+                                if (obj != null)
+                                {
+                                    arrayTmp.Add(obj);
+                                }
+                            }
+                        }
+                        pdfObject = new PDFArray(arrayTmp) { Modified = false };
+                        break;
+                    case PDFType.Boolean:
+                        bool boolValue = Encoding.ASCII.GetString(buffer) == "true";
+                        pdfObject = new PDFBoolean(boolValue);
+                        break;
+                    case PDFType.Dictionary:
+                        PDFCosObject dictCosTmp = null;
+                        PDFDictionary dictTmp = new PDFDictionary();
+                        pdfObject = dictTmp;
+                        if (objectID > 0)
+                        {
+                            dictCosTmp = new PDFCosObject(dictTmp);
+                            dictCosTmp.ObjectID = keepSourceObjectIDs ? objectID : 0;
+                            dictCosTmp.SourceObjectID = keepSourceObjectIDs ? objectID : 0;
+                            dictCosTmp.SequenceNumber = seqNo;
+                            CacheLoadedObject(data, dictCosTmp);
+                            dictCosTmp.Modified = !keepSourceObjectIDs;
+                        }
+                        PDFDictionaryTokens table = PDFLexer.pdf4net_symbol00(buffer, (Hashtable)null);
+                        foreach (DictionaryEntry entry in table.Keys)
+                        {
+                            string key = entry.Key as string;
+                            byte[] valueBytes = (byte[])entry.Value;
+                            PDFObject value = null;
+                            if (PDFLexer.pdf4net_symbol00(valueBytes))
+                            {
+                                if (resolveReferences)
+                                {
+                                    value = pdf4net_symbol00(valueBytes, objectNumber, generation, resolveReferences);
+                                }
+                                else
+                                {
+                                    int tmpObjectId = 0, tmpSeqNo = 0;
+                                    PDFLexer.pdf4net_symbol00(valueBytes, out tmpObjectId, out tmpSeqNo);
+                                    value = new PDFReference(tmpObjectId, tmpSeqNo);
+                                }
+                            }
+                            else
+                            {
+                                value = pdf4net_symbol00(valueBytes, objectNumber, generation, resolveReferences);
+                            }
+                            if (value != null && key != "" && key != "/")
+                            {
+                                dictTmp[key] = value;
+                            }
+                        }
+                        if (dictCosTmp != null)
+                        {
+                            pdfObject = dictCosTmp;
+                        }
+                        dictTmp.Modified = false;
+                        break;
+                    case PDFType.Name:
+                        string nameValue = Encoding.ASCII.GetString(buffer);
+                        pdfObject = new PDFName(nameValue);
+                        break;
+                    case PDFType.Null:
+                        pdfObject = new PDFNull();
+                        break;
+                    case PDFType.Number:
+                        string numberString = Encoding.ASCII.GetString(buffer);
+                        double numberValue = 0;
+                        if (!double.TryParse(numberString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out numberValue))
+                        {
+                            break;
+                        }
+                        pdfObject = new PDFNumber(numberValue);
+                        break;
+                    case PDFType.String:
+                        byte[] buffer2 = DecodeString(buffer, "", (int)objectNumber, (int)generation);
+                        pdfObject = new PDFString(PDFStringHelper.pdf4net_symbol02(buffer2));
+                        (pdfObject as PDFString).BinaryValue = buffer2;
+                        break;
+                    default:
+                        break;
+                }
+            }
+            return pdfObject;
+        }
+
+        private PDFObject LoadObject(PDFReference tmp, bool isRoot)
+        {
+            byte[] buffer = Encoding.ASCII.GetBytes(tmp.ToString());
+            return LoadObject(buffer, tmp.RefObjectId, tmp.RefSeqNo, isRoot);
+        }
+
+        private PDFObject LoadObject(byte[] data, long objectNumber, long generation, bool isRoot)
+        {
+            PDFObject obj = pdf4net_symbol00(data, objectNumber, generation, false);
+            if ((obj is PDFDictionary) || (obj is PDFCosObject))
+            {
+                PDFDictionary dict = obj as PDFDictionary;
+                if (dict == null)
+                {
+                    dict = (obj as PDFCosObject).Dictionary;
+                }
+                ResolveReferences(dict, isRoot);
+            }
+
+            if (obj is PDFArray)
+            {
+                PDFArray arrayKeys = obj as PDFArray;
+                for (int i = 0; i < arrayKeys.Length; i++)
+                {
+                    PDFReference refObj = arrayKeys.pdf4net_symbol01(i) as PDFReference;
+                    if (refObj != null)
+                    {
+                        PDFObject tmp = ReadObject(refObj, isRoot);
+                        if (tmp != null)
+                        {
+                            arrayKeys[i] = tmp;
+                        }
+                    }
+                    PDFDictionary refDict = arrayKeys.pdf4net_symbol01(i) as PDFDictionary;
+                    if (refDict != null)
+                    {
+                        ResolveReferences(refDict, isRoot);
+                    }
+                }
+                arrayKeys.Modified = false;
+            }
+            return obj;
+        }
+
+        private void ResolveReferences(PDFDictionary dict, bool isRoot)
+        {
+            Stack<PDFObject> stack = new Stack<PDFObject>();
+            stack.Push(dict);
+            while (stack.Count > 0)
+            {
+                PDFObject obj = stack.Pop(); 
+                PDFDictionary tmp = obj as PDFDictionary;
+                if (tmp != null)
+                {
+                    string[] keys = tmp.Keys;
+                    foreach (string key in keys)
+                    {
+                        PDFReference refObj = tmp[key] as PDFReference;
+                        if (refObj != null)
+                        {
+                            if (isRoot)
+                            {
+                                PDFObject tmp2 = ReadObject(refObj, false);
+                                if (tmp2 is PDFDictionary || tmp2 is PDFCosObject)
+                                {
+                                    PDFDictionary tmp3 = tmp2 as PDFDictionary;
+                                    if (tmp3 == null)
+                                    {
+                                        tmp3 = (tmp2 as PDFCosObject).Dictionary;
+                                    }
+                                    stack.Push(tmp3);
+                                }
+                                tmp[key] = tmp2;
+                            }
+                        }
+                        PDFDictionary tmpDict = tmp[key] as PDFDictionary;
+                        if (tmpDict != null)
+                        {
+                            stack.Push(tmpDict);
+                        }
+                        PDFArray tmpArray = tmp[key] as PDFArray;
+                        if (tmpArray != null)
+                        {
+                            stack.Push(tmpArray);
+                        }
+                    }
+                    tmp.Modified = false;
+                }
+                else
+                {
+                    PDFArray arrayKeys = obj as PDFArray;
+                    for (int i = 0; i < arrayKeys.Length; i++)
+                    {
+                        PDFReference refObj = arrayKeys.pdf4net_symbol01(i) as PDFReference;
+                        if (refObj != null)
+                        {
+                            if (isRoot)
+                            {
+                                PDFObject tmp2 = ReadObject(refObj, false);
+                                if (tmp2 is PDFDictionary || tmp2 is PDFCosObject)
+                                {
+                                    PDFDictionary tmp3 = tmp2 as PDFDictionary;
+                                    if (tmp3 == null)
+                                    {
+                                        tmp3 = (tmp2 as PDFCosObject).Dictionary;
+                                    }
+                                    stack.Push(tmp3);
+                                }
+                                if (tmp2 != null)
+                                {
+                                    arrayKeys[i] = tmp2;
+                                }
+                            }
+                        }
+                        PDFDictionary tmpDict = arrayKeys.pdf4net_symbol01(i) as PDFDictionary;
+                        if (tmpDict != null)
+                        {
+                            stack.Push(tmpDict);
+                        }
+                        PDFArray tmpArray = arrayKeys.pdf4net_symbol01(i) as PDFArray;
+                        if (tmpArray != null)
+                        {
+                            stack.Push(tmpArray);
+                        }
+                        arrayKeys.Modified = false;
+                    }
+                }
+            }
+        }
+
+        private void ResolveEntry(PDFDictionary dict, string key)
+        {
+            object obj = dict.enf(key);
+            if (obj != null)
+            {
+                if (obj is PDFReference)
+                {
+                    PDFObject tmp = LoadObject(obj as PDFReference, true);
+                    if (tmp != null)
+                    {
+                        dict.pdf4net_symbol01(key, tmp);
+                    }
+                }
+                else
+                {
+                    PDFArray tmpArray = obj as PDFArray;
+                    if (tmpArray != null)
+                    {
+                        ResolveArray(tmpArray);
+                    }
+                    else
+                    {
+                        PDFDictionary tmpDict = obj as PDFDictionary;
+                        if (tmpDict != null)
+                        {
+                            ResolveDictionary(tmpDict);
+                        }
+                    }
+                    dict.pdf4net_symbol01(key, obj as PDFObject);
+                }
+            }
+        }
+
+        private void ResolveDictionary(PDFDictionary dict)
+        {
+            string[] keys = dict.Keys;
+            foreach (string key in keys)
+            {
+                PDFReference refObj = dict[key] as PDFReference;
+                if (refObj != null)
+                {
+                    PDFObject tmp = LoadObject(refObj, true);
+                    if (tmp != null)
+                    {
+                        dict.pdf4net_symbol01(key, tmp);
+                    }
+                }
+                else
+                {
+                    PDFArray tmpArray = dict[key] as PDFArray;
+                    if (tmpArray != null)
+                    {
+                        ResolveArray(tmpArray);
+                    }
+                    else
+                    {
+                        PDFDictionary tmpDict = dict[key] as PDFDictionary;
+                        if (tmpDict != null)
+                        {
+                            ResolveDictionary(tmpDict);
+                        }
+                    }
+                }
+            }
+        }
+
+        private void ResolveArray(PDFArray array)
+        {
+            PDFArray arrayCopy = new PDFArray();
+            for (int i = 0; i < array.Length; i++)
+            {
+                arrayCopy.Add(array[i]);
+            }
+            for (int i = array.Length - 1; i >= 0; i--)
+            {
+                PDFReference refObj = arrayCopy.pdf4net_symbol01(i) as PDFReference;
+                if (refObj != null)
+                {
+                    PDFObject tmp = LoadObject(refObj, true);
+                    if (tmp != null)
+                    {
+                        array[i] = tmp;
+                    }
+                    else
+                    {
+                        array.RemoveAt(i);
+                    }
+                }
+                else
+                {
+                    PDFCosObject tmpObj = arrayCopy.pdf4net_symbol01(i) as PDFCosObject;
+                    if (tmpObj != null)
+                    {
+                        if (loadedObjects.ContainsKey((int)tmpObj.SourceObjectID) && tmpObj.SourceObjectID != 0)
+                        {
+                            array[i] = loadedObjects[(int)tmpObj.SourceObjectID];
+                        }
+                        else
+                        {
+                            ResolveDictionary(tmpObj.Dictionary);
+                        }
+                    }
+                    else
+                    {
+                        PDFDictionary tmpDict = arrayCopy.pdf4net_symbol01(i) as PDFDictionary;
+                        if (tmpDict != null)
+                        {
+                            ResolveDictionary(tmpDict);
+                        }
+                        else
+                        {
+                            PDFArray tmpArray = arrayCopy.pdf4net_symbol01(i) as PDFArray;
+                            if (tmpArray != null)
+                            {
+                                ResolveArray(tmpArray);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private PDFObject GetLoadedObject(byte[] objNoAndSeq)
+        {
+            int key = PDFLexer.eon(objNoAndSeq);
+            if (loadedObjects.ContainsKey(key))
+            {
+                return loadedObjects[key];
+            }
+            return null;
+        }
+
+        private void CacheLoadedObject(byte[] objNoAndSeq, PDFObject value)
+        {
+            int key = PDFLexer.eon(objNoAndSeq);
+            loadedObjects[key] = value;
+        }
+
+        private byte[] DecodeString(byte[] buffer, string value, int objNo, int seq)
+        {
+            if (buffer == null)
+            {
+                return PDFStringHelper.fai(value);
+            }
+
+            byte[] buffer2 = new byte[buffer.Length - 1];
+            Array.Copy(buffer, 1, buffer2, 0, buffer2.Length);
+
+            object[] offset = (object[])pdfObjects[objNo];
+            if (offset != null)
+            {
+                long fileOffset = (long)offset[0];
+                if (fileOffset > 0)
+                {
+                    buffer2 = PDFIO.pdf4net_symbol02(decryptionManager, objNo, seq, buffer2);
+                }
+            }
+            return buffer2;
+        }
+
+        private byte[] ReadCompressedObject(long streamObjectNumber, int index)
+        {
+            PDFObjectStream tmpStream = null;
+            Hashtable streamTable = (Hashtable)pdfObjects["objectStreams"];
+            if (streamTable[streamObjectNumber.ToString(CultureInfo.InvariantCulture)] == null)
+            {
+                string objNoAndSeq = streamObjectNumber + " 0 R";
+                PDFCosObject streamCosObj = LoadObject(Encoding.ASCII.GetBytes(objNoAndSeq), streamObjectNumber, 0, true) as PDFCosObject;
+                if (streamCosObj != null)
+                {
+                    tmpStream = new PDFObjectStream();
+                    tmpStream.Filter = streamCosObj.Dictionary.pdf4net_symbol01("/Filter", "");
+                    tmpStream.N = streamCosObj.Dictionary.pdf4net_symbol01("/N", -1);
+                    tmpStream.First = streamCosObj.Dictionary.pdf4net_symbol01("/First", -1);
+                    tmpStream.Stream = PDFIO.pdf4net_symbol00(streamCosObj.Stream, tmpStream.Filter);
+                    if (tmpStream.Stream != null)
+                    {
+                        tmpStream.eno();
+                        streamTable[streamObjectNumber.ToString(CultureInfo.InvariantCulture)] = tmpStream;
+                    }
+                }
+            }
+            tmpStream = (PDFObjectStream)streamTable[streamObjectNumber.ToString(CultureInfo.InvariantCulture)];
+            if (tmpStream == null)
+            {
+                return null;
+            }
+            return tmpStream.enp(index);
+        }
+
+        private bool IsObjectInXref(byte[] objNoAndSeq)
+        {
+            bool result = false;
+            if (PDFLexer.pdf4net_symbol00(objNoAndSeq))
+            {
+                int key = PDFLexer.eon(objNoAndSeq);
+                object[] offset = (object[])pdfObjects[key];
+                if (offset != null)
+                {
+                    result = true;
+                }
+            }
+            return result;
+        }
+
+        private byte[] ReadObjectAt(int position)
+        {
+            return ReadBytesAt(position, true);
+        }
+
+        private byte[] ReadObjectBytes(byte[] objNoAndSeq)
+        {
+            return ReadObjectBytes(objNoAndSeq, true);
+        }
+
+        private byte[] ReadObjectBytes(byte[] objNoAndSeq, bool useKnownOffsets)
+        {
+            if (PDFLexer.pdf4net_symbol00(objNoAndSeq))
+            {
+                int key = PDFLexer.eon(objNoAndSeq);
+                object[] offset = (object[])pdfObjects[key];
+                if (offset == null)
+                {
+                    return null;
+                }
+                long tmp = 0;
+                if (offset[0] != null)
+                {
+                    tmp = (long)offset[0];
+                    if (tmp > 0)
+                    {
+                        return ReadBytesAt(tmp, useKnownOffsets);
+                    }
+                }
+
+                if (offset[1] != null)
+                {
+                    int num = (int)offset[1];
+                    if (tmp == 0 && (num == 0 || num == 65535))
+                    {
+                        return null;
+                    }
+                    else
+                    {
+                        return ReadCompressedObject(-tmp, num);
+                    }
+                }
+            }
+            return objNoAndSeq;
+        }
+
+        private byte[] ReadBytesAt(long position, bool useKnownOffsets)
+        {
+            if (useKnownOffsets)
+            {
+                long[] fileOffsets = (long[])pdfObjects["fileOffsets"];
+                int result = Array.BinarySearch<long>(fileOffsets, position);
+                result++;
+                if (result > 0 && result < fileOffsets.Length) 
+                {
+                    long tmp = fileOffsets[result];
+                    while (tmp == position)
+                    {
+                        result++;
+                        if (result >= fileOffsets.Length)
+                        {
+                            break;
+                        }
+                        tmp = fileOffsets[result];
+                    }
+                    reader.BaseStream.Seek(position, SeekOrigin.Begin);
+                    return reader.ReadBytes((int)(tmp - position));
+                }
+            }
+            reader.BaseStream.Seek(position, SeekOrigin.Begin);
+            byte value = 0xff;
+            byte[] buffer2 = new byte[7];
+            int offset = 0;
+            MemoryStream output = new MemoryStream();
+            try
+            {
+                do
+                {
+                    value = reader.ReadByte();
+                    output.WriteByte(value);
+
+                    if (offset == buffer2.Length)
+                    {
+                        offset--;
+                        for (int i = 1; i < buffer2.Length; i++)
+                        {
+                            buffer2[i - 1] = buffer2[i];
+                        }
+                    }
+                    buffer2[offset] = value;
+                    offset++;
+                    string tempString = Encoding.ASCII.GetString(buffer2).Trim();
+                    if (tempString.ToLower().EndsWith("endobj") && (PDFLexer.pdf4net_symbol00(buffer2[0]) || PDFLexer.pdf4net_symbol01(buffer2[0])))
+                    {
+                        return output.ToArray();
+                    }
+                } while (true);
+            }
+            catch (Exception)
+            {
+                PDFLexer.pdf4net_symbol00("Can not read PDF object from file", output.ToArray(), 0);
+            }
+            return null;
+        }
+
+        private long FindStartXref()
+        {
+            int bytesToRead = 320;
+            byte[] number = new byte[10];
+            long initPosition = reader.BaseStream.Length - bytesToRead;
+            if (initPosition < 0)
+            {
+                initPosition = 0;
+            }
+            reader.BaseStream.Seek(initPosition, SeekOrigin.Begin);
+            byte[] buffer = reader.ReadBytes(bytesToRead);
+            int index = PDFByteSearch.ni(Encoding.ASCII.GetBytes("startxref"), buffer, 0);
+            if (index >= 0) 
+            {
+                int nextIndex = PDFByteSearch.ni(Encoding.ASCII.GetBytes("startxref"), buffer, index + 9);
+                if (nextIndex > index)
+                {
+                    index = nextIndex;
+                }
+            }
+            if (index != -1)
+            {
+                for (int i = (index + 9); i < bytesToRead; i++)
+                {
+                    if (buffer[i] >= 0x30 && buffer[i] <= 0x39)
+                    {
+                        int offset = 0;
+                        number[offset++] = buffer[i++];
+                        while (offset < number.Length && i < bytesToRead && (buffer[i] >= 0x30 && buffer[i] <= 0x39))
+                        {
+                            number[offset++] = buffer[i++];
+                        }
+                        if (i >= bytesToRead)
+                        {
+                            return -1;
+                        }
+                        string strValue = Encoding.ASCII.GetString(number, 0, offset);
+                        return long.Parse(strValue);
+                    }
+                }
+            }
+            return -1;
+        }
+
+        private string ReadToken(BinaryReader reader)
+        {
+            byte[] buffer = new byte[2048];
+            int offset = 0;
+            while (true)
+            {
+                int currentChar = reader.PeekChar();
+                if (currentChar == -1)
+                {
+                    break;
+                }
+                else
+                {
+                    if (currentChar <= 0x20 || currentChar == 0x3c)
+                    {
+                        if (currentChar <= 0x20)
+                        {
+                            reader.ReadByte();
+                        }
+                        if (offset > 0)
+                        {
+                            break;
+                        }
+                        else if (currentChar == 0x3c)
+                        {
+                            if (offset != 0)
+                            {
+                                continue;
+                            }
+                            else
+                            {
+                                break;
+                            }
+                        }
+                        else
+                        {
+                            continue;
+                        }
+                    }
+                    buffer[offset] = (byte)currentChar;
+                    offset++;
+                    reader.ReadByte();
+                }
+            }
+
+            if (offset <= 0)
+            {
+                return null;
+            }
+            string text = Encoding.ASCII.GetString(buffer, 0, offset);
+            return text;
+        }
+
+        private string ReadLine(BinaryReader reader)
+        {
+            byte[] buffer = new byte[1024];
+            int offset = 0;
+            try
+            {
+                buffer[offset] = reader.ReadByte();
+                while ((buffer[offset] != 0x0a) && (buffer[offset] != 0x0d))
+                {
+                    offset++;
+                    if ((offset) >= buffer.Length)
+                    {
+                        break;
+                    }
+                    buffer[offset] = reader.ReadByte();
+                }
+
+                if (offset < buffer.Length)
+                {
+                    if (buffer[offset] == 0x0d && reader.PeekChar() == 0x0a)
+                    {
+                        reader.ReadByte();
+                    }
+                }
+                
+                string text = Encoding.GetEncoding("windows-1252").GetString(buffer, 0, offset);
+                return text;
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        private bool ReadCrossReference()
+        {
+            bool flag = false;
+            xrefOffset = FindStartXref();
+            startXrefOffset = xrefOffset;
+            if (xrefOffset == -1)
+            {
+                return flag;
+            }
+            try
+            {
+                while (ReadXrefSection());
+
+                flag = true;
+                long[] offsets = (long[])pdfObjects["fileOffsets"];
+                Array.Sort<long>(offsets);
+                for (int i = 0; i < offsets.Length - 1; i++)
+                {
+                    long tmp = offsets[i + 1] - offsets[i];
+                    if (tmp > 0 && tmp < 16)
+                    {
+                        flag = false;
+                        break;
+                    }
+                }
+            }
+            catch
+            {
+                flag = false;
+            }
+            return flag;
+        }
+
+        private bool RepairCrossReference()
+        {
+            reader.BaseStream.Seek(0, SeekOrigin.Begin);
+            byte[] buffer = reader.ReadBytes((int)reader.BaseStream.Length);
+            ArrayList fileOffsets = new ArrayList();
+            ArrayList trailers = new ArrayList();
+            bool flag = false;
+            long lineStart = 0;
+            int offset = 0;
+            int objNo = 0, seqNo = 0;
+            while (offset < buffer.Length)
+            {
+                while ((offset < buffer.Length) && ((buffer[offset] == 0x0a) || (buffer[offset] == 0x0d)))
+                {
+                    offset += 1;
+                }
+                if (offset < buffer.Length)
+                {
+                    lineStart = offset;
+                    PDFType token = PDFLexer.pdf4net_symbol00(buffer, offset, 0);
+                    if (token == PDFType.ObjectStart)
+                    {
+                        objNo = PDFLexer.pdf4net_symbol00(buffer, offset, out offset);
+                        seqNo = PDFLexer.pdf4net_symbol00(buffer, offset, out offset);
+                        object[] items = new object[3] { lineStart, seqNo, null };
+                        pdfObjects[objNo] = items;
+                        fileOffsets.Add(lineStart);
+                    }
+                    else if (token == PDFType.Trailer)
+                    {
+                        PDFLexer.eoy(buffer, offset, out offset);
+                        token = PDFLexer.pdf4net_symbol00(buffer, offset, 0);
+                        if (token == PDFType.Dictionary)
+                        {
+                            byte[] buffer3 = PDFLexer.pdf4net_symbol08(buffer, offset, out offset);
+                            trailers.Add(buffer3);
+                            fileOffsets.Add(lineStart);
+                        }
+                    }
+
+                    while ((offset < buffer.Length) && ((buffer[offset] != 0x0a) && (buffer[offset] != 0x0d)))
+                    {
+                        offset += 1;
+                    }
+                }
+            }
+            long[] objectOffsets = (long[])(fileOffsets.ToArray(typeof(long)));
+            Array.Sort<long>(objectOffsets);
+            pdfObjects["fileOffsets"] = objectOffsets;
+            if (trailers.Count > 0)
+            {
+                //Process trailer
+                offset = trailers.Count - 1;
+                for (; offset >= 0; offset--)
+                {
+                    byte[] buffer2 = (byte[])trailers[offset];
+                    
+                    PDFDictionary reference = LoadObject(buffer2, 0, 0, false) as PDFDictionary;
+                    ProcessTrailer(reference);
+                }
+                isRepaired = true;
+                return true;
+            }
+            return flag;
+        }
+
+        private bool ReadXrefSection()
+        {
+            bool continueLoading = false;
+            //read xref offsets;
+            long[] fileOffsets = (long[])pdfObjects["fileOffsets"];
+            long[] value;
+            if (fileOffsets != null)
+            {
+                value = new long[fileOffsets.Length + 1];
+                value[0] = xrefOffset;
+                Array.Copy(fileOffsets, 0, value, 1, fileOffsets.Length);
+                fileOffsets = value;
+                value = null;
+            }
+            else
+            {
+                fileOffsets = new long[] { xrefOffset };
+            }
+            pdfObjects["fileOffsets"] = fileOffsets;
+            reader.BaseStream.Seek(xrefOffset, SeekOrigin.Begin);
+            string tempStr = ReadToken(reader).Trim();
+            while (tempStr == "")
+            {
+                tempStr = ReadToken(reader).Trim();
+            }
+            if (!tempStr.StartsWith( "xref"))
+            {
+                string tempStr2 = ReadToken(reader);
+                string tempStr3 = ReadToken(reader);
+                string tmpRegexString = tempStr + " " + tempStr2 + " " + tempStr3;
+                Regex regex = new Regex(@"\d+\s+\d+\s+obj", RegexOptions.None);
+                if (regex.IsMatch(tmpRegexString))
+                {
+                    return ReadXrefStream(xrefOffset);
+                }
+                else
+                {
+                    throw new PDFParserException("Damaged pdf file. \"xref\" tag not found.");
+                }
+            }
+            int objectCounter = 0;
+            int objectNumber = 0;
+            while (true)
+            {
+                tempStr = ReadToken(reader);
+                if (tempStr.StartsWith("trailer"))
+                {
+                    string buffer = "";
+                    if (tempStr.EndsWith("<<"))
+                    {
+                        buffer = "<<";
+                    }
+                    if (tempStr.IndexOf(">>") != -1)
+                    {
+                        int first = tempStr.IndexOf("<<");
+                        int last = tempStr.IndexOf(">>");
+                        buffer = tempStr.Substring(first, last - first + 2);
+                    }
+                    PDFDictionary reference = ReadTrailer(buffer);
+                    continueLoading = ProcessTrailer(reference);
+
+                    //Checking for new Version XREF
+                    long offset = (long)reference.pdf4net_symbol01("/XRefStm", -1d);
+                    if (offset > 0)
+                    {
+                        reader.BaseStream.Seek(offset, SeekOrigin.Begin);
+                        ReadXrefStream(offset);
+                        break;
+                    }
+                    break;
+                }
+                else
+                {
+                    try
+                    {
+                        objectNumber = int.Parse(tempStr);
+                        tempStr = ReadToken(reader);
+                        objectCounter = int.Parse(tempStr);
+                    }
+                    catch (Exception ex)
+                    {
+                        throw new PDFParserException("Invalid xref counter line. Error: " + ex.Message + "; Line value: " + tempStr);
+                    }
+                    ReadXrefSubsection(objectNumber, objectCounter);
+                    objectCount += objectCounter;
+                }
+            }
+            if (!continueLoading)
+            {
+                PDFReference tmpObj = catalog.Dictionary.enf("/Pages") as PDFReference;
+                bool flag = false;
+                if (tmpObj != null)
+                {
+                    flag = IsObjectInXref(Encoding.ASCII.GetBytes(tmpObj.ToString()));
+                }
+                if (!flag)
+                {
+                    throw new PDFParserException("Root /Pages object does not exist.");
+                }
+            }
+            return continueLoading;
+        }
+
+        private void ReadXrefSubsection(int objNo, int objSeq)
+        {
+            int size = 20;
+            long remaining = reader.BaseStream.Length - reader.BaseStream.Position;
+            if (objNo < 0 || objSeq < 0 || (long)objSeq * size > remaining || (long)objNo + objSeq > int.MaxValue)
+            {
+                throw new PDFParserException("Invalid xref counter line. Start: " + objNo + "; Count: " + objSeq);
+            }
+            byte[] buffer = reader.ReadBytes((objSeq * size));
+            int bufferOffset = 0;
+            ArrayList offsets = new ArrayList();
+            for (int i = objNo; i < objNo + objSeq; i++)
+            {
+                int offset = bufferOffset;
+                object[] xref = (object[])pdfObjects[i];
+                if (xref == null)
+                {
+                    try
+                    {
+                        long offsetPosition = (long)PDFLexer.eox(buffer, offset, out offset);
+                        int sequenceNumber = PDFLexer.pdf4net_symbol00(buffer, offset, out offset);
+                        while (PDFLexer.pdf4net_symbol00(buffer[offset]))
+                        {
+                            offset++;
+                        }
+                        if (buffer[offset] == 'n' && offsetPosition != 0)
+                        {
+                            xref = new object[3];
+                            pdfObjects[i] = xref;
+                            xref[0] = offsetPosition;
+                            xref[1] = sequenceNumber;
+                            xref[2] = null;
+                            offsets.Add(offsetPosition);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        throw new PDFParserException("Invalid xref offset line. Error: " + ex.Message);
+                    }
+                }
+                bufferOffset += size;
+            }
+
+            long[] tmp = new long[0];
+            if (pdfObjects["fileOffsets"] != null)
+            {
+                tmp = (long[])pdfObjects["fileOffsets"];
+            }
+            long[] offsetsArr = (long[])(offsets.ToArray(typeof(long)));
+            long[] offsetsArr2 = new long[tmp.Length + offsetsArr.Length];
+            Array.Copy(tmp, 0, offsetsArr2, 0, tmp.Length);
+            Array.Copy(offsetsArr, 0, offsetsArr2, tmp.Length, offsetsArr.Length);
+            Array.Sort<long>(offsetsArr2);
+            pdfObjects["fileOffsets"] = offsetsArr2;
+            if (objNo + objSeq > highestObjectNumber)
+            {
+                highestObjectNumber = objNo + objSeq;
+            }
+        }
+
+        private PDFDictionary ReadTrailer(string prefix)
+        {
+            MemoryStream memStream = new MemoryStream();
+            byte[] buffer;
+            if (prefix != "")
+            {
+                buffer = Encoding.ASCII.GetBytes(prefix);
+                memStream.Write(buffer, 0, buffer.Length);
+            }
+            int nestingCount = 0;
+
+            while (!prefix.EndsWith(">>"))
+            {
+                try
+                {
+                    byte value = reader.ReadByte();
+                    memStream.WriteByte(value);
+                    if (value == 0x3c)
+                    {
+                        value = reader.ReadByte();
+                        memStream.WriteByte(value);
+                        if (value == 0x3c)
+                        {
+                            nestingCount++;
+                        }
+                    }
+                    if (value == 0x3e)
+                    {
+                        value = reader.ReadByte();
+                        memStream.WriteByte(value);
+                        if (value == 0x3e)
+                        {
+                            nestingCount--;
+                            if (nestingCount == 0)
+                            {
+                                break;
+                            }
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    throw new PDFParserException("Can not read file trailer. Exception: " + ex.Message + "\r\nTrailer data: " + Encoding.ASCII.GetString(memStream.ToArray()));
+                }
+            }
+            return LoadObject(memStream.ToArray(), 0, 0, false) as PDFDictionary;
+        }
+
+        private bool ProcessTrailer(PDFDictionary trailer)
+        {
+            bool continueLoading = false;
+            if (encryptReference == null)
+            {
+                encryptReference = trailer.enf("/Encrypt") as PDFReference;
+            }
+
+            PDFArray tmp = trailer.enf("/ID") as PDFArray;
+            if (tmp != null)
+            {
+                fileIdentifier = (tmp.pdf4net_symbol01(0) as PDFString).BinaryValue;
+            }
+            
+            PDFReference rootReference = trailer.enf("/Root") as PDFReference;
+            if (rootReference != null && catalog == null)
+            {
+                object[] rootEntry = (object[])pdfObjects[(int)rootReference.RefObjectId];
+                if (rootEntry != null)
+                {
+                    if (encryptReference != null)
+                    {
+                        decryptionManager = CreateSecurityManager(encryptReference, fileIdentifier);
+                    }
+
+                    PDFCosObject catalogObject = LoadObject(rootReference, false) as PDFCosObject;
+                    catalog = new PDFCatalog(catalogObject.Dictionary);
+                    catalog.SourceObjectID = catalogObject.SourceObjectID;
+                    catalog.ObjectID = catalogObject.ObjectID;
+                    catalog.Modified = false;
+
+                    string type = catalog.Dictionary.pdf4net_symbol01("/Type", "");
+                    if (type != "/Catalog" && !isFdf && catalog.Dictionary["/Pages"] == null)
+                    {
+                        catalog = null;
+                        throw new PDFParserException("Invalid file catalog.");
+                    }
+                }
+            }
+
+            if (trailer.enf("/Prev") != null)
+            {
+                xrefOffset = (long)trailer.pdf4net_symbol01("/Prev", 0d);
+                continueLoading = true;
+            }
+            
+            PDFReference infoRef = trailer.enf("/Info") as PDFReference;
+            if (infoReference == null)
+            {
+                infoReference = infoRef;
+            }
+            return continueLoading;
+        }
+
+        private PDFCosObject LoadPageTree(PDFReference objRef, PDFCosObject parent, bool loadContent)
+        {
+            PDFObject obj = LoadObject(objRef, loadContent);
+            if (obj == null)
+            {
+                throw new PDFParserException("/Pages object cannot be found");
+            }
+            pageContentLoaded = loadContent;
+            PDFCosObject cosObj = obj as PDFCosObject;
+            PDFDictionary dict = null;
+            if (cosObj == null)
+            {
+                dict = obj as PDFDictionary;
+                cosObj = new PDFCosObject(dict);
+            }
+            else
+            {
+                dict = cosObj.Dictionary;
+            }
+
+            if (parent != null)
+            {
+                dict.eni("/Parent", parent); 
+            }
+            
+            string type = dict.pdf4net_symbol01("/Type", "");
+            if (type.Length == 0)
+            {
+                if (dict.enf("/Kids") != null)
+                {
+                    type = "/Pages";
+                    dict.enl("/Type", "/Pages");
+                }
+                else
+                {
+                    type = "/Page";
+                    dict.enl("/Type", "/Page");
+                }
+            }
+            if (type == "/Pages" && (dict["/Kids"] == null && dict["/Contents"] != null))
+            {
+                type = "/Page";
+                dict.enl("/Type", "/Page");
+            }
+            if (type.StartsWith("/Pages"))
+            {
+                PDFObject kidsArrayObj = dict.enf("/Kids");
+                if (kidsArrayObj == null)
+                {
+                    throw new PDFParserException("Invalid pdf object. The key \"Kids\" does not exist in \"Pages\" object.");
+                }
+                if (kidsArrayObj is PDFReference)
+                {
+                    kidsArrayObj = LoadObject(kidsArrayObj as PDFReference, false);
+                }
+                if (dict.enf("/Resources") != null)
+                {
+                    documentLevelResources = true;
+                }
+
+                if (dict.enf("/MediaBox") != null)
+                {
+                    PDFReference mediaBox = dict.enf("/MediaBox") as PDFReference;
+                    if (mediaBox != null)
+                    {
+                        dict.pdf4net_symbol01("/MediaBox", LoadObject(mediaBox, true));
+                    }
+                    else
+                    {
+                        PDFArray mediaBoxArray = dict.pdf4net_symbol01("/MediaBox", (PDFArray)null);
+                        if (mediaBoxArray != null)
+                        {
+                            dict.enh("/MediaBox", mediaBoxArray);
+                        }
+                    }
+                }
+
+                if (dict.enf("/CropBox") != null)
+                {
+                    PDFReference cropBox = dict.enf("/CropBox") as PDFReference;
+                    if (cropBox != null)
+                    {
+                        dict.pdf4net_symbol01("/CropBox", LoadObject(cropBox, true));
+                    }
+                    else
+                    {
+                        PDFArray cropBoxArray = dict.pdf4net_symbol01("/CropBox", (PDFArray)null);
+                        if (cropBoxArray != null)
+                        {
+                            dict.enh("/CropBox", cropBoxArray);
+                        }
+                    }
+                }
+
+                if (dict.enf("/Rotate") != null)
+                {
+                    PDFReference rotate = dict.enf("/Rotate") as PDFReference;
+                    if (rotate != null)
+                    {
+                        dict.pdf4net_symbol01("/Rotate", LoadObject(rotate, true));
+                    }
+                    else
+                    {
+                        PDFNumber rotateNumber = dict.enf("/Rotate") as PDFNumber;
+                        if (rotateNumber != null)
+                        {
+                            dict.pdf4net_symbol01("/Rotate", (PDFObject)rotateNumber);
+                        }
+                    }
+                }
+
+                PDFArray kids = kidsArrayObj as PDFArray;
+                for (int i = 0; i < kids.Length; i++)
+                {
+                    PDFReference kidObj = kids.pdf4net_symbol01(i) as PDFReference;
+                    if (kidObj != null)
+                    {
+                        PDFCosObject kidObjRef = LoadPageTree(kidObj, cosObj, loadContent);
+                        kids[i] = kidObjRef;
+                    }
+                }
+            }
+            else
+            {
+                if (!loadContent)
+                {
+                    PDFDictionary resources = dict.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+                    if (resources == null)
+                    {
+                        PDFReference tmpResources = dict.enf("/Resources") as PDFReference;
+                        if (tmpResources != null)
+                        {
+                            PDFObject tmpObj = LoadObject(tmpResources, false);
+                            resources = tmpObj as PDFDictionary;
+                            if (resources == null)
+                            {
+                                PDFCosObject tmpCosObj = tmpObj as PDFCosObject;
+                                resources = tmpCosObj.Dictionary;
+                            }
+                            dict.pdf4net_symbol01("/Resources", (PDFObject)resources);
+                        }
+                    }
+                    if (resources != null)
+                    {
+                        LoadResourceCategory(resources, "/XObject");
+                        LoadResourceCategory(resources, "/Font");
+                        LoadResourceCategory(resources, "/ColorSpace");
+                        LoadResourceCategory(resources, "/ExtGState");
+                        LoadResourceCategory(resources, "/Pattern");
+                        LoadResourceCategory(resources, "/Shading");
+                        LoadResourceCategory(resources, "/Properties");
+                    }
+                }
+            }
+            return cosObj;
+        }
+
+        private void LoadResourceCategory(PDFDictionary dict, string key)
+        {
+            PDFReference refObj = dict.enf(key) as PDFReference;
+            if (refObj != null)
+            {
+                PDFCosObject tmp = LoadObject(refObj, false) as PDFCosObject;
+                if (tmp != null)
+                {
+                    dict[key] = tmp;
+                }
+            }
+        }
+
+        private void MergePageResources(PDFDictionary page, PDFDictionary parent)
+        {
+            PDFDictionary resources = page.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+            if (resources == null)
+            {
+                PDFReference tmpResources = page.enf("/Resources") as PDFReference;
+                if (tmpResources != null)
+                {
+                    PDFObject tmpObj = LoadObject(tmpResources, false);
+                    resources = tmpObj as PDFDictionary;
+                    if (resources == null)
+                    {
+                        PDFCosObject tmpCosObj = tmpObj as PDFCosObject; 
+                        resources = tmpCosObj.Dictionary;
+                    }
+                    page.pdf4net_symbol01("/Resources", (PDFObject)resources);
+                }
+            }
+
+            PDFDictionary parentResources = page.pdf4net_symbol01("/ParentResources", (PDFDictionary)null);
+            if (parentResources == null)
+            {
+                PDFReference tmpResources = page.enf("/ParentResources") as PDFReference;
+                if (tmpResources != null)
+                {
+                    PDFObject tmpObj = LoadObject(tmpResources, false);
+                    loadedObjects.Remove((int)tmpResources.RefObjectId);
+                    parentResources = tmpObj as PDFDictionary;
+                    if (parentResources == null)
+                    {
+                        PDFCosObject tmpCosObj = tmpObj as PDFCosObject;
+                        parentResources = tmpCosObj.Dictionary;
+                    }
+                }
+            }
+            page.pdf4net_symbol05("/ParentResources");
+
+            PDFDictionary tmpResources2 = null;
+            if (resources != null)
+            {
+                tmpResources2 = (PDFDictionary)(resources.pdf4net_symbol04());
+                LoadResources(tmpResources2, "/ProcSet", parent);
+                LoadResources(tmpResources2, "/XObject", parent);
+                LoadResources(tmpResources2, "/Font", parent);
+                LoadResources(tmpResources2, "/ColorSpace", parent);
+                LoadResources(tmpResources2, "/ExtGState", parent);
+                LoadResources(tmpResources2, "/Pattern", parent);
+                LoadResources(tmpResources2, "/Shading", parent);
+                LoadResources(tmpResources2, "/Properties", parent);
+            }
+            if (parentResources != null)
+            {
+                LoadResources(parentResources, "/ProcSet", parent);
+                LoadResources(parentResources, "/XObject", parent);
+                LoadResources(parentResources, "/Font", parent);
+                LoadResources(parentResources, "/ColorSpace", parent);
+                LoadResources(parentResources, "/ExtGState", parent);
+                LoadResources(parentResources, "/Pattern", parent);
+                LoadResources(parentResources, "/Shading", parent);
+                LoadResources(parentResources, "/Properties", parent);
+            }
+
+            tmpResources2 = PDFResourceMerger.pdf4net_symbol00(parentResources, tmpResources2);
+            page["/Resources"] = tmpResources2;
+        }
+
+        private void LoadResources(PDFDictionary page, string key, PDFDictionary parentResources)
+        {
+            if (parentResources != null)
+            {
+                parentResources = parentResources[key] as PDFDictionary;
+            }
+            PDFDictionary resources = page.pdf4net_symbol01(key, (PDFDictionary)null);
+            if (resources == null)
+            {
+                PDFReference tmpResources = page.enf(key) as PDFReference;
+                if (tmpResources != null)
+                {
+                    PDFObject tmpObj = LoadObject(tmpResources, false);
+                    PDFCosObject resCosObj = tmpObj as PDFCosObject;
+                    if (resCosObj != null)
+                    {
+                        page.pdf4net_symbol01(key, (PDFObject)resCosObj.Dictionary);
+                        resources = resCosObj.Dictionary;
+                    }
+                    else
+                    {
+                        page.pdf4net_symbol01(key, tmpObj);
+                        resources = tmpObj as PDFDictionary;
+                    }
+                }
+            }
+
+            string[] resourcesKeys = null;
+            if (parentResources != null)
+            {
+                resourcesKeys = parentResources.Keys;
+            }
+            else if (resources != null)
+            {
+                resourcesKeys = resources.Keys;
+            }
+            if (resourcesKeys != null && resources != null)
+            {
+                PDFDictionary tmpResources = new PDFDictionary();
+                foreach (string innerKey in resourcesKeys)
+                {
+                    PDFReference tmpObj = resources[innerKey] as PDFReference;
+                    if (tmpObj != null)
+                    {
+                        tmpResources[innerKey] = LoadObject(tmpObj, true);
+                    }
+                    else 
+                    {
+                        PDFCosObject cosObj = resources[innerKey] as PDFCosObject;
+                        if (cosObj != null)
+                        {
+                            tmpResources[innerKey] = cosObj;
+                        }
+                        else 
+                        {
+                            PDFDictionary dictObj = resources[innerKey] as PDFDictionary;
+                            if (dictObj != null)
+                            {
+                                tmpResources[innerKey] = dictObj;
+                            }
+                            else 
+                            {
+                                PDFArray arrayObj = resources[innerKey] as PDFArray;
+                                if (arrayObj != null)
+                                {
+                                    tmpResources[innerKey] = arrayObj;
+                                }
+                                else 
+                                {
+                                    PDFName key2Obj = resources[innerKey] as PDFName;
+                                    if (key2Obj != null)
+                                    {
+                                        tmpResources[innerKey] = key2Obj;
+                                    }
+                                }
+                            }
+                        } 
+                    }
+                }
+                resources.ene();
+                foreach (string innerKey in resourcesKeys)
+                {
+                    resources[innerKey] = tmpResources[innerKey];
+                }
+                tmpResources.ene();
+            }
+        }
+
+        private void FlattenPageTree(PDFCosObject root, PDFCosObject pages, PDFArray kids)
+        {
+            string type = pages.Dictionary.pdf4net_symbol01("/Type", "");
+            if (type == "/Pages" && pages.Dictionary["/Kids"] != null)
+            {
+                if (pages.Dictionary["/IsProcessing"] != null)
+                {
+                    return;
+                }
+                pages.Dictionary["/IsProcessing"] = new PDFBoolean(true);
+                PDFCosObject tmpContainer = pages;
+                PDFArray tmpKids = pages.Dictionary.pdf4net_symbol01("/Kids", (PDFArray)null);
+                if (tmpKids == null)
+                {
+                    PDFReference refObj = pages.Dictionary.enf("/Kids") as PDFReference;
+                    if (refObj != null)
+                    {
+                       tmpKids = LoadObject(refObj, false) as PDFArray;
+                    }
+                }
+                for (int i = 0; i < tmpKids.Length; i++)
+                {
+                    pages = tmpKids.pdf4net_symbol01(i) as PDFCosObject;
+                    if (pages == null)
+                    {
+                        PDFReference refObj = tmpKids.pdf4net_symbol01(i) as PDFReference;
+                        if (refObj != null)
+                        {
+                            pages = LoadObject(refObj, false) as PDFCosObject;
+                        }
+                    }
+                    if (pages != null)
+                    {
+                        FlattenPageTree(root, pages, kids);
+                    }
+                }
+                tmpContainer.Dictionary.pdf4net_symbol05("/IsProcessing");
+                pages.Dictionary.Modified = false;
+            }
+            else if (type == "/Page" || type == "/Pages")
+            {
+                PDFCosObject parent = pages.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                if (parent == null)
+                {
+                    parent = root;
+                }
+                if (parent.Dictionary["/Resources"] != null)
+                {
+                    pages.Dictionary["/ParentResources"] = parent.Dictionary["/Resources"];
+                }
+                if (pages.Dictionary["/MediaBox"] == null)
+                {
+                    PDFArray mediaBox = parent.Dictionary["/MediaBox"] as PDFArray;
+                    while (parent != null && mediaBox == null)
+                    {
+                        parent = parent.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                        if (parent != null)
+                        {
+                            mediaBox = parent.Dictionary["/MediaBox"] as PDFArray;
+                        }
+                    }
+                    if (mediaBox != null)
+                    {
+                        pages.Dictionary["/MediaBox"] = mediaBox;
+                    }
+                }
+
+                parent = pages.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                if (parent != null && pages.Dictionary["/CropBox"] == null)
+                {
+                    PDFArray cropBox = parent.Dictionary["/CropBox"] as PDFArray;
+                    while (parent != null && cropBox == null)
+                    {
+                        parent = parent.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                        if (parent != null)
+                        {
+                            cropBox = parent.Dictionary["/CropBox"] as PDFArray;
+                        }
+                    }
+                    if (cropBox != null)
+                    {
+                        pages.Dictionary["/CropBox"] = cropBox;
+                    }
+                }
+
+                parent = pages.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                if (parent != null && pages.Dictionary["/Rotate"] == null)
+                {
+                    PDFNumber rotate = parent.Dictionary["/Rotate"] as PDFNumber;
+                    while (parent != null && rotate == null)
+                    {
+                        parent = parent.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                        if (parent != null)
+                        {
+                            rotate = parent.Dictionary["/Rotate"] as PDFNumber;
+                        }
+                    }
+                    if (rotate != null)
+                    {
+                        pages.Dictionary["/Rotate"] = rotate;
+                    }
+                }
+                kids.Add(pages);
+                pages.Dictionary.eni("/Parent", root);
+                pages.Dictionary.Modified = false;
+            }
+        }
+
+        private bool ReadXrefStream(long position)
+        {
+            byte[] buffer = ReadBytesAt(position, false);
+            PDFSecurityManager backupSecurityManager = decryptionManager;
+            decryptionManager = null;
+            PDFCosObject streamObj = LoadObject(buffer, 0, 0, false) as PDFCosObject;
+            decryptionManager = backupSecurityManager;
+            object[] entry = (object[])pdfObjects[(int)streamObj.ObjectID];
+            if (entry == null)
+            {
+                entry = new object[3];
+                entry[2] = streamObj;
+                pdfObjects[(int)streamObj.ObjectID] = entry;
+            }
+            string filter = streamObj.Dictionary.pdf4net_symbol01("/Filter", "");
+            byte[] decodedBuffer = PDFIO.pdf4net_symbol00(streamObj.Stream, filter);
+            if (streamObj.Dictionary.enf("/DecodeParms") != null)
+            {
+                PDFDictionary decodedDict = null;
+                PDFCosObject decodedCosObj = streamObj.Dictionary.enf("/DecodeParms") as PDFCosObject;
+                if (decodedCosObj != null)
+                {
+                    decodedDict = streamObj.Dictionary;
+                }
+                else
+                {
+                    decodedDict = streamObj.Dictionary.enf("/DecodeParms") as PDFDictionary;
+                }
+                int predictor = decodedDict.pdf4net_symbol01("/Predictor", 0);
+                int columns = decodedDict.pdf4net_symbol01("/Columns", 0);
+                if (predictor > 1)
+                {
+                    decodedBuffer = PDFIO.pdf4net_symbol00(decodedBuffer, predictor, 8, decodedBuffer.Length / (columns + 1), columns, 1);
+                }
+            }
+
+            PDFArray w = streamObj.Dictionary.enf("/W") as PDFArray;
+            if (w != null)
+            {
+                int size = streamObj.Dictionary.pdf4net_symbol01("/Size", 0);
+                int[] wi = w.emu();
+                int[] indexi = null;
+                PDFArray index = streamObj.Dictionary.enf("/Index") as PDFArray;
+                if (index != null)
+                {
+                    indexi = index.emu();
+                }
+                else
+                {
+                    string indexStr = "[0 " + size.ToString() + "]";
+                    indexi = PDFLexer.eol(Encoding.ASCII.GetBytes(indexStr));
+                }
+
+                ParseXrefStream(decodedBuffer, wi, indexi, size);
+            }
+
+            return ProcessTrailer(streamObj.Dictionary);
+        }
+
+        private void ParseXrefStream(byte[] data, int[] widths, int[] sections, int size)
+        {
+            int total = 0;
+            int index;
+            for (index = 0; index < widths.Length; index++)
+            {
+                total += widths[index];
+            }
+            int offset = 0;
+            int objNo, objSeq;
+            int fileType;
+            long offsetPos;
+            int seqNo;
+            ArrayList offsets = new ArrayList();
+            for (int i = 0; i < sections.Length; i += 2)
+            {
+                index = sections[i];
+                objSeq = sections[i + 1];
+                for (objNo = index; objNo < index + objSeq; objNo++)
+                {
+                    fileType = PDFIO.pdf4net_symbol00(data, offset, widths[0]);
+                    offsetPos = PDFIO.pdf4net_symbol00(data, offset + widths[0], widths[1]);
+                    seqNo = PDFIO.pdf4net_symbol00(data, offset + widths[0] + widths[1], widths[2]);
+                    object[] xref = (object[])pdfObjects[objNo];
+                    if (xref == null)
+                    {
+                        xref = new object[3];
+                        pdfObjects[objNo] = xref;
+                        xref[0] = fileType == 2 ? -offsetPos : offsetPos;
+                        xref[1] = seqNo;
+                        xref[2] = null;
+                        if (fileType == 1)
+                        {
+                            offsets.Add(offsetPos);
+                        }
+                    }
+                    offset += total;
+                }
+            }
+
+            long[] tmp = new long[0];
+            if (pdfObjects["fileOffsets"] != null)
+            {
+                tmp = (long[])pdfObjects["fileOffsets"];
+            }
+            long[] offsetsArr = (long[])(offsets.ToArray(typeof(long)));
+            long[] offsetsArr2 = new long[tmp.Length + offsetsArr.Length];
+            Array.Copy(tmp, 0, offsetsArr2, 0, tmp.Length);
+            Array.Copy(offsetsArr, 0, offsetsArr2, tmp.Length, offsetsArr.Length);
+            Array.Sort<long>(offsetsArr2);
+            pdfObjects["fileOffsets"] = offsetsArr2;
+            hasXrefStream = true;
+            if (highestObjectNumber < size)
+            {
+                highestObjectNumber = size;
+            }
+        }
+
+        private PDFSecurityManager CreateSecurityManager(PDFReference sourceObj, byte[] documentHash)
+        {
+            if (sourceObj == null)
+            {
+                return null;
+            }
+            PDFSecurityManager encryption = new PDFSecurityManager();
+            encryption.IsImported = true;
+            encryption.UserPassword = passwordBytes;
+            encryption.OwnerPassword = passwordBytes;
+            encryption.UnicodeUserPassword = passwordText;
+            encryption.UnicodeOwnerPassword = passwordText;
+            encryption.DocumentID = documentHash;
+
+            PDFCosObject cosObj = LoadObject(sourceObj, true) as PDFCosObject;
+
+            string filter = cosObj.Dictionary.pdf4net_symbol01("/Filter", "");
+            if (filter != "/Standard")
+            {
+                throw new PDFParserException("Can not decrypt pdf file. Unknown encryption filter used.");
+            }
+
+            int sub = cosObj.Dictionary.pdf4net_symbol01("/V", -1);
+            int rev = cosObj.Dictionary.pdf4net_symbol01("/R", -1);
+            if ((sub != 1 || rev != 2) &&
+                (sub != 1 || rev != 3) &&
+                (sub != 2 || rev != 3) &&
+                (sub != 2 || rev != 2) &&
+                (sub != 5 || rev != 5) &&
+                (sub != 4 || rev != 4)
+                )
+            {
+                throw new PDFParserException("Can not decrypt pdf file. Unknown encryption algorithm used.");
+            }
+            
+            encryption.SourceRevision = rev;
+            encryption.ImportedPermissions = (long)cosObj.Dictionary.pdf4net_symbol01("/P", -1d);
+            int length = cosObj.Dictionary.pdf4net_symbol01("/Length", -1);
+            byte[] u = cosObj.Dictionary.pdf4net_symbol01("/U", (byte[])null);
+            if (u == null)
+            {
+                throw new PDFParserException("Can not decrypt pdf file. /U key does not exist.");
+            }
+
+            byte[] o = cosObj.Dictionary.pdf4net_symbol01("/O", (byte[])null);
+
+            if ((sub == 4 && rev == 4) || (sub == 5 && rev == 5))
+            {
+                //Aes: encryption
+                string stmF = cosObj.Dictionary.pdf4net_symbol01("/StmF", "");
+                PDFDictionary cfDict = cosObj.Dictionary.enf("/CF") as PDFDictionary;
+                if (cfDict != null)
+                {
+                    PDFDictionary stdDict = cfDict.enf(stmF) as PDFDictionary;
+                    if (stdDict != null)
+                    {
+                        string cfm = stdDict.pdf4net_symbol01("/CFM", "");
+                        if (cfm == "/AESV2" || cfm == "/AESV3")
+                        {
+                            encryption.EncryptionAlgorithm = EncryptionAlgorithm.Aes;
+                        }
+                        else
+                        {
+                            encryption.EncryptionAlgorithm = EncryptionAlgorithm.RC4;
+                        }
+                    }
+                }
+                //Check if metadata stream is encrypted:
+                encryption.EncryptMetadata = cosObj.Dictionary.pdf4net_symbol01("/EncryptMetadata", true);
+            }
+
+            //Permissions
+            encryption.AllowPrint = (encryption.ImportedPermissions & 0x0004) == 0x0004;
+            encryption.FullQualityPrint = (encryption.ImportedPermissions & 0x0800) == 0x0800;
+            encryption.AllowModifyDocument = (encryption.ImportedPermissions & 0x0008) == 0x0008;
+            encryption.AllowExtractContent = (encryption.ImportedPermissions & 0x0010) == 0x0010;
+            encryption.AllowInteractiveEdit = (encryption.ImportedPermissions & 0x0020) == 0x0020;
+            encryption.AllowFormsFill = (encryption.ImportedPermissions & 0x0100) == 0x0100;
+            encryption.AllowAccessibilityExtractContent = (encryption.ImportedPermissions & 0x0200) == 0x0200;
+            encryption.AllowAssembleDocument = (encryption.ImportedPermissions & 0x0400) == 0x0400;
+
+            if (sub == 1)
+            {
+                encryption.KeySize = EncryptionKeySize.Use40BitKey;
+            }
+            else
+            {
+                switch (length)
+                {
+                    case 40:
+                        encryption.KeySize = EncryptionKeySize.Use40BitKey;
+                        break;
+                    case 128:
+                        encryption.KeySize = EncryptionKeySize.Use128BitKey;
+                        break;
+                    case 256:
+                        encryption.KeySize = EncryptionKeySize.Use256BitKey;
+                        break;
+                }
+            }
+
+            bool isUser = encryption.pdf4net_symbol00(u, o);
+            if (!isUser)
+            {
+                bool isOwner = encryption.pdf4net_symbol01(u, o);
+                if (!isOwner)
+                {
+                    throw new PDFInvalidPasswordException("Can not decrypt pdf file. Invalid password.");
+                }
+            }
+
+            if (encryption.KeySize == EncryptionKeySize.Use256BitKey)
+            {
+                byte[] ue = cosObj.Dictionary.pdf4net_symbol01("/UE", (byte[])null);
+                byte[] oe = cosObj.Dictionary.pdf4net_symbol01("/OE", (byte[])null);
+                byte[] perms = cosObj.Dictionary.pdf4net_symbol01("/Perms", (byte[])null);
+                encryption.pdf4net_symbol00(isUser, u, ue, o, oe, perms);
+            }
+            return encryption;
+        }
+        internal PDFCosObject ezk(int index)
+        {
+            PDFDictionary nodePageDict = catalog.Dictionary.pdf4net_symbol01("/Pages", (PDFDictionary)null);
+            PDFArray array = nodePageDict.pdf4net_symbol01("/Kids", (PDFArray)null);
+            PDFCosObject cosPage = array.emx(index);
+            long sourceObjId = cosPage.SourceObjectID;
+            PDFDictionary page = cosPage.Dictionary.pdf4net_symbol04() as PDFDictionary;
+            page.pdf4net_symbol05("/Parent");
+
+            PDFDictionary parentResources = null;
+            if (removeUnusedResources)
+            {
+                parentResources = new PDFDictionary();
+                ResolveEntry(page, "/Contents");
+                PDFArray array2 = page.pdf4net_symbol01("/Contents", (PDFArray)null);
+                if (array2 == null)
+                {
+                    array2 = new PDFArray();
+                    PDFCosObject array3 = page.pdf4net_symbol01("/Contents", (PDFCosObject)null);
+                    if (array3 != null)
+                    {
+                        array2.Add(array3);
+                    }
+                }
+                for (int i = 0; i < array2.Length; i++)
+                {
+                    PDFCosObject content = array2[i] as PDFCosObject;
+                    PDFContentParser contentStream = new PDFContentParser(content.DecodedStream, page.pdf4net_symbol01("/Resources", (PDFDictionary)null));
+                    PDFDictionary resources = contentStream.pdf4net_symbol01();
+                    contentStream.Dispose();
+                    parentResources = PDFResourceMerger.pdf4net_symbol00(parentResources, resources);
+                }
+            }
+            MergePageResources(page, parentResources);
+
+            cosPage = new PDFCosObject(page);
+            cosPage.SourceObjectID = sourceObjId;
+            loadedObjects[(int)sourceObjId] = cosPage;
+
+            PDFArray annots = page.pdf4net_symbol01("/Annots", (PDFArray)null);
+            page.pdf4net_symbol05("/Annots");
+            if (!pageContentLoaded)
+            {
+                ResolveDictionary(page);
+            }
+          
+            if (annots != null)
+            {
+                LoadAnnotations(annots);
+                page["/Annots"] = annots;
+            }
+
+            cosPage.ObjectID = -1;
+            cosPage.end();
+            return cosPage;
+        }
+
+        private void LoadAnnotations(PDFArray annots)
+        {
+            for (int i = 0; i < annots.Length; i++)
+            {
+                PDFDictionary annot = annots.enc(i);
+                if (annot == null)
+                {
+                    PDFReference refObj = annots[i] as PDFReference;
+                    if (refObj != null)
+                    {
+                        PDFCosObject cosObj = ReadObject(refObj, false) as PDFCosObject;
+                        annots[i] = cosObj;
+                        annot = cosObj.Dictionary;
+                    }
+                }
+                string subtype = annot.pdf4net_symbol01("/Subtype", "");
+                if (subtype == "/Link")
+                {
+                    PDFArray dest = annot.pdf4net_symbol01("/Dest", (PDFArray)null);
+                    annot.pdf4net_symbol05("/Dest");
+                    PDFDictionary a = annot.pdf4net_symbol01("/A", (PDFDictionary)null);
+                    if (a == null)
+                    {
+                        PDFReference aObj = annot["/A"] as PDFReference;
+                        if (aObj != null)
+                        {
+                            PDFCosObject aCosObj = ReadObject(aObj, false) as PDFCosObject;
+                            if (aCosObj != null)
+                            {
+                                annot["/A"] = aCosObj;
+                            }
+                        }
+                    }
+                    ResolveDictionary(annot);
+                    if (dest != null)
+                    {
+                        annot["/Dest"] = dest;
+                    }
+                }
+                else
+                {
+                    ResolveDictionary(annot);
+                }
+            }
+        }
+
+        internal PDFCosObject pdf4net_symbol00(int pageIndex, string[] keysToLoad)
+        {
+            PDFDictionary nodePageDict = catalog.Dictionary.pdf4net_symbol01("/Pages", (PDFDictionary)null);
+            PDFArray array = nodePageDict.pdf4net_symbol01("/Kids", (PDFArray)null);
+            PDFCosObject page = array.emx(pageIndex);
+            string[] keys = page.Dictionary.Keys;
+            foreach (string key in keys)
+            {
+                if (Array.IndexOf<string>(keysToLoad, key) != -1)
+                {
+                    ResolveEntry(page.Dictionary, key);
+                }
+            }
+            loadedObjects.Clear();
+            return page;
+        }
+    }
+}

@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Drawing.Text;
+using System.IO;
+using System.Runtime.InteropServices;
+using pdf4net_symbol01;
+using pdf4net_symbol031;
+
+namespace pdf4net_symbol04
+{
+    /// <summary>
+    /// Summary description for WinFontParser.
+    /// </summary>
+    internal class pdf4net_symbol03: global::pdf4net_symbol01.pdf4net_symbol061
+	{
+		/// <summary>
+		/// GDI+ font whose handle is selected into a display device context so that raw table bytes
+		/// can be read from it.
+		/// </summary>
+		private Font m_gdiFont;
+		private IntPtr m_deviceContext;
+		private IntPtr m_hfont;
+
+		#region DllImport
+		[DllImport("gdi32.dll")]
+		public static extern IntPtr CreateDC(string lpszDriver, string lpszDevice, string lpszOutput, IntPtr lpInitData);
+
+		[DllImport("gdi32.dll")]
+		public static extern int DeleteDC(IntPtr hdc);
+
+		[DllImport("gdi32.dll")]
+		public static extern int DeleteObject(IntPtr ho);
+
+		[DllImport("gdi32.dll")]
+		public static extern IntPtr SelectObject(IntPtr hdc, IntPtr ho);
+
+		[DllImport("gdi32.dll")]
+		public static extern uint GetFontData(IntPtr hdc, uint dwTable, uint dwOffset,
+			[In, Out] Byte[] buffer, uint cbData);
+		#endregion
+
+		internal pdf4net_symbol03(Font gdiFont)
+		{
+			m_gdiFont = gdiFont;
+		}
+
+		/// <summary>
+		/// Opens a display device context, selects the font into it and reads the table directory.
+		/// It then pulls loca, glyf, cvt, fpgm and prep so their bytes are held before the handles
+		/// are released.
+		/// </summary>
+		protected override void pdf4net_symbol00()
+		{
+			try
+			{
+				m_deviceContext = CreateDC("DISPLAY", null, null, IntPtr.Zero);
+				m_hfont = m_gdiFont.ToHfont();
+				SelectObject(m_deviceContext, m_hfont);
+
+				adu = new Dictionary<string, global::pdf4net_symbol031.pdf4net_symbol021>();
+				erg();
+
+				// here we are getting these to immediately dump memory
+				adu["loca"] = this.pdf4net_symbol01("loca");
+				adu["glyf"] = this.pdf4net_symbol01("glyf");
+				adu["cvt "] = this.pdf4net_symbol01("cvt ");
+				adu["fpgm"] = this.pdf4net_symbol01("fpgm");
+				adu["prep"] = this.pdf4net_symbol01("prep");
+
+				// The reader over the last fetched table's bytes is dropped once all tables are
+				// cached.
+				ado = null;
+			}
+			finally
+			{
+				// Runs even when a read throws, so the font handle and device context are released
+				// on every path.
+				DeleteObject(m_hfont);
+				DeleteDC(m_deviceContext);
+			}
+		}
+
+		/// <summary>
+		/// Returns a cached table when one exists. Otherwise it asks GDI for the table and caches
+		/// the bytes, so each tag is fetched from GDI at most once. Returns null when the font has
+		/// no such table.
+		/// </summary>
+		protected override global::pdf4net_symbol031.pdf4net_symbol021 pdf4net_symbol01(string tagName)
+		{
+			global::pdf4net_symbol031.pdf4net_symbol021 table = null;
+			if(this.TableDirectory.ContainsKey(tagName))
+				table = this.TableDirectory[tagName];
+			else
+			{
+				byte[] arrayBytes = ReadFontTable(tagName);
+				if(arrayBytes != null)
+				{
+					adn = new MemoryStream(arrayBytes);
+					ado = new BinaryReader(adn);
+
+					table = new global::pdf4net_symbol031.pdf4net_symbol021();
+					table.pdf4net_symbol03 = (uint)arrayBytes.Length;
+					table.aen = arrayBytes;
+					this.TableDirectory[tagName] = table;
+				}
+			}
+			return table;
+		}
+
+		private byte[] ReadFontTable(string tagName)
+		{
+			uint tag = erc(tagName);
+			// A null buffer with zero size asks GDI only for the table length.
+			uint length = GetFontData(m_deviceContext, tag, 0, null, 0);
+			// GetFontData returns 0xFFFFFFFF when the table is absent or the call fails, and
+			// callers then get null.
+			if(length == 0xFFFFFFFF)
+			{
+				return null;
+			}
+
+			byte[] retval = new byte[length + 1];
+			GetFontData(m_deviceContext, tag, 0, retval, length);
+
+			return retval;
+		}
+	}
+}

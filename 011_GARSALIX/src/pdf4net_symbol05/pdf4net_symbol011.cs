@@ -1,0 +1,131 @@
+using System;
+
+namespace pdf4net_symbol05
+{
+    using System.IO;
+    using System.Collections.Generic;
+    using pdf4net_symbol031;
+    using pdf4net_symbol001;
+    using pdf4net_symbol01;
+
+	/// <summary>
+	/// Summary description for pdf4net_symbol011.
+	/// </summary>
+	internal class pdf4net_symbol011: global::pdf4net_symbol01.pdf4net_symbol061
+	{
+		/// <summary>
+		/// We need this for TTC files that contain more than font in a single .ttc file.
+		/// </summary>
+		private int m_fontIndex;
+
+        internal pdf4net_symbol011(Stream stream)
+		{
+			adn = stream;
+		}
+
+		internal int FontIndex
+		{
+			get
+			{
+				return m_fontIndex;
+			}
+			set
+			{
+				m_fontIndex = value;
+			}
+		}
+
+		/// <summary>
+		/// Reads the sfnt header and table directory from the stream. For a collection it first
+		/// jumps to the font chosen by FontIndex. Any other header leaves the directory unread and
+		/// skips the rest of loading.
+		/// </summary>
+		protected override void pdf4net_symbol00()
+		{
+			bool bldn_t_get_info = true;
+
+			if(adn != null)
+			{
+                ado = new BinaryReader(adn);
+				uint ttFontTag = 0x74727565; // "true"
+				uint OtFontTag = 0x4F54544F; // "OTTO"
+				uint TtcFontTag = 0x74746366; // "ttcf"
+
+				uint fontTag = erk(ado);
+				if(fontTag == TtcFontTag)
+				{
+					// we read the version and discard it
+					erk(ado);
+					uint numFonts = erk(ado);
+					// The comparison promotes both sides to long, so a negative index is caught by
+					// the first test and never wraps.
+					if(m_fontIndex < 0 || m_fontIndex >= numFonts)
+						throw new ArgumentOutOfRangeException("fontIndex", 
+							"Font index cannot be less than zero or greater than number of fonts in the collection.");
+                    
+					uint fontOffset = 0;
+					// Offsets follow the count, one per font. Reading index + 1 of them leaves the
+					// chosen font's offset; for example, index 2 reads three offsets and keeps the
+					// third.
+					for(int i = 0; i <= m_fontIndex; i++)
+					{
+						fontOffset = erk(ado);
+					}
+
+					ado.BaseStream.Seek(fontOffset, SeekOrigin.Begin);
+					fontTag = erk(ado);
+				}
+
+				adr = new global::pdf4net_symbol001.pdf4net_symbol05();
+				// The sfnt version is a 16.16 fixed-point number, so 0x00010000 gives 1.0.
+				adr.pdf4net_symbol00 = (float)fontTag/65536;
+				if(adr.pdf4net_symbol00 == 1.0 || 
+                    fontTag == ttFontTag || 
+                    fontTag == OtFontTag)
+				{
+					adr.ael = erl(ado);
+					adr.pdf4net_symbol01 = erl(ado);
+					adr.pdf4net_symbol02 = erl(ado);
+					adr.pdf4net_symbol03 = erl(ado);
+
+					adu = new Dictionary<string, global::pdf4net_symbol031.pdf4net_symbol021>();
+					// Each directory entry is four 32-bit values: tag, checksum, offset and
+					// length.
+					for(int i = 0; i < adr.ael; i++)
+					{
+						global::pdf4net_symbol031.pdf4net_symbol021 table = new global::pdf4net_symbol031.pdf4net_symbol021();
+						table.aem = erk(ado);
+						table.pdf4net_symbol01 = erk(ado);
+						table.pdf4net_symbol02 = erk(ado);
+						table.pdf4net_symbol03 = erk(ado);
+
+						// A repeated tag replaces the earlier entry.
+						this.TableDirectory[table.TagName] = table;
+					}
+                }
+                else
+                {
+                    // we can not parse file using current TrueType reader
+                    bldn_t_get_info = false;
+                }
+			}
+
+			if(bldn_t_get_info)
+			{
+				erg();
+				ado = null;
+			}
+		}
+
+		/// <summary>
+		/// Looks only in the directory read at load time and returns null for unknown tags.
+		/// </summary>
+		protected override global::pdf4net_symbol031.pdf4net_symbol021 pdf4net_symbol01(string tagName)
+		{
+			global::pdf4net_symbol031.pdf4net_symbol021 table = null;
+			if(this.TableDirectory.ContainsKey(tagName))
+				table = this.TableDirectory[tagName];
+			return table;
+		}
+	}
+}

@@ -1,0 +1,647 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using System.Drawing.Drawing2D;
+using GARSALIX.Components.PDF4NET;
+using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Text;
+
+namespace pdf4net_symbol08
+{
+	/// <summary>
+	/// Parses a content stream and extracts the text runs with their positions.
+	/// </summary>
+	internal class pdf4net_symbol031 : global::pdf4net_symbol011.ad
+	{
+		private List<PDFTextRun> textRuns;
+
+		// object ids of the form xobjects whose content is being executed by this parser or its callers
+		private HashSet<long> formsInProgress = new HashSet<long>();
+
+		/// <summary>
+		/// 
+		/// </summary>
+		/// <param name="contentStream"></param>
+		/// <param name="resources"></param>
+		/// <param name="globalCache"></param>
+		public pdf4net_symbol031( byte[] contentStream, PDFDictionary resources, Hashtable globalCache )
+			: base( contentStream, resources, globalCache )
+		{
+		}
+
+		/// <summary>
+		/// Executes the content stream and returns the extracted text runs.
+		/// </summary>
+		internal List<PDFTextRun> pdf4net_symbol01()
+		{
+			// The list is live only during execution; operator handlers append to it.
+			this.textRuns = new List<PDFTextRun>(); // create list of PDF insight elements that will be returned back to application
+			eoe();//execute content stream and extract actual text and its positions
+			List<PDFTextRun> result = this.textRuns;
+			// The field is cleared after the run, so operator handlers must not be called outside
+			// this method.
+			this.textRuns = null; // clean up memory
+
+			return result;
+		}
+
+		/// <summary>
+		/// Executes a single content stream operator.
+		/// </summary>
+		/// <param name="operatorCode"></param>
+		protected internal override void pdf4net_symbol00( global::pdf4net_symbol00.pdf4net_symbol061 operatorCode )
+		{
+			switch( operatorCode )
+			{
+				case global::pdf4net_symbol00.pdf4net_symbol061.q:
+					SaveGraphicsState();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Q:
+					RestoreGraphicsState();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.cm:
+					ConcatenateMatrix();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.ID:
+					BuildInlineImageDictionary();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Do:
+					InvokeXObject(this.textRuns);
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.BT:
+					BeginText();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.ET:
+					EndText();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Tm:
+					SetTextMatrix();//set active text matrix
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Tc:
+					SetCharSpacing();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Tw:
+					SetWordSpacing();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Tz:
+					SetTextScaling();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.TL:
+					SetTextLeading();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Tf:
+					SetFont();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Td:
+					MoveTextPosition();
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.TD:
+					MoveTextPositionSetLeading();
+					break;//set leading and move to next line
+				case global::pdf4net_symbol00.pdf4net_symbol061.TStar:
+					MoveToNextLine();//next line;
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Tj:
+				case global::pdf4net_symbol00.pdf4net_symbol061.TJ:
+					ShowText(this.textRuns);//show text
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Tnl:
+					MoveToNextLineAndShowText(this.textRuns);//move to next line and show text
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Tnls:
+					SetSpacingAndShowText(this.textRuns);//set word and char spacing and show text with next line
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.Tr:
+				case global::pdf4net_symbol00.pdf4net_symbol061.Ts:
+					break;
+				case global::pdf4net_symbol00.pdf4net_symbol061.BI:
+				case global::pdf4net_symbol00.pdf4net_symbol061.EI:
+				case global::pdf4net_symbol00.pdf4net_symbol061.S:
+				case global::pdf4net_symbol00.pdf4net_symbol061.s:
+				case global::pdf4net_symbol00.pdf4net_symbol061.f:
+				case global::pdf4net_symbol00.pdf4net_symbol061.fStar:
+				case global::pdf4net_symbol00.pdf4net_symbol061.B:
+				case global::pdf4net_symbol00.pdf4net_symbol061.b:
+				case global::pdf4net_symbol00.pdf4net_symbol061.BStar:
+				case global::pdf4net_symbol00.pdf4net_symbol061.bStar:
+				case global::pdf4net_symbol00.pdf4net_symbol061.W:
+				case global::pdf4net_symbol00.pdf4net_symbol061.WStar:
+					// do nothing for non-text section of content stream
+					break;
+			}
+
+			// clear operands array
+			if( operatorCode != global::pdf4net_symbol00.pdf4net_symbol061.ID )//we can clean stack after next operator
+			{
+				rn.Clear();
+			}
+		}
+
+		//save graphic state
+		private void SaveGraphicsState()
+		{
+			// push copy of active graphic state onto the stack
+			global::pdf4net_symbol001.pdf4net_symbol03 gs = new global::pdf4net_symbol001.pdf4net_symbol03( base.ActiveGraphicState );
+			// A copy is pushed so later changes to the active state do not alter the saved one.
+			rh.Push( gs );
+		}
+
+		//restore graphic state
+		private void RestoreGraphicsState()
+		{
+			// The bottom graphics state is never popped, so an unbalanced Q cannot empty the
+			// stack.
+			if( rh.Count > 1 )
+			{
+				rh.Pop();
+			}
+		}
+		//concatenate matrix
+		private void ConcatenateMatrix()
+		{
+			double[] matrixItems = new double[ 6 ];
+			// Operands come off the stack in reverse, so f is popped first and a last.
+			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // f
+			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // e
+			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // d
+			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // c
+			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // b
+			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // a
+			Matrix curTr = new Matrix( (float)( matrixItems[ 0 ] ), (float)( matrixItems[ 1 ] ), (float)( matrixItems[ 2 ] ),
+			                           (float)( matrixItems[ 3 ] ), (float)( matrixItems[ 4 ] ), (float)( matrixItems[ 5 ] ) );
+			// Prepend applies the new matrix before the existing transform, which is the order cm
+			// requires.
+			base.ActiveGraphicState.GdiMatrix.Multiply( curTr, MatrixOrder.Prepend );
+			// Changing the transform also resets the text matrix to it, so text positions are
+			// always relative to the current transform.
+			base.ActiveGraphicState.TextMatrix = base.ActiveGraphicState.GdiMatrix.Clone(); // reset the original text matrix
+		}
+
+		private void BuildInlineImageDictionary()
+		{
+			object[] _tmpObj = rn.ToArray();
+			// estimate total size of bytearray to be allocated to put content of image dictionary+content in one byte array
+			int newArr = 4;// total size to make arr for image dictionary+content
+			// The stack enumerates from the top, so walking the array backwards restores the
+			// original key and value order.
+			for ( int i = _tmpObj.Length - 1; i >= 0; i-- )
+			{
+				byte[] tmpArr = (byte[])_tmpObj[ i ];
+				newArr = newArr + tmpArr.Length + 1;// key or value size +1 for space
+			}
+			// create new byte array to contain image dictionary+content
+			byte[] _strDict = new byte[ newArr ];
+			_strDict[ 0 ] = (byte)'<';
+			_strDict[ 1 ] = (byte)'<';
+
+			int locator = 2;
+			for ( int i = _tmpObj.Length - 1; i >= 0; i-- )
+			{
+				byte[] tmpArr = (byte[])_tmpObj[ i ];
+				Array.Copy( tmpArr, 0, _strDict, locator, tmpArr.Length );
+				locator = locator + tmpArr.Length;
+				_strDict[ locator ] = (byte)' ';
+				locator++;
+
+			}
+			_strDict[ locator ] = (byte)'>';
+			_strDict[ locator + 1 ] = (byte)'>';
+
+			global::pdf4net_symbol011.pdf4net_symbol011 parser = new global::pdf4net_symbol011.pdf4net_symbol011();
+			PDFDictionary dict = (PDFDictionary)parser.pdf4net_symbol00( _strDict, 0, 0, false );
+			rn.Clear();
+			// The stack is replaced with the parsed dictionary as the single operand for the image
+			// data.
+			rn.Push( dict );
+		}
+		/// <summary>
+		/// implementation of the operator Do
+		/// </summary>
+		private void InvokeXObject( List<PDFTextRun> runs )
+		{
+			// The name keeps its leading slash, as resource dictionary keys are looked up in that
+			// form.
+			string strXformLabel = System.Text.Encoding.ASCII.GetString((byte[])rn.Pop()); // get name assigned to XObject to be invoked in content stream, ignoring other semantics of Do , being only about text here
+			if( rk != null )
+			{
+				PDFDictionary xobjEntry = rk.pdf4net_symbol01( "/XObject", (PDFDictionary)null );
+                if (xobjEntry != null)
+				{
+					PDFCosObject xobjCos = xobjEntry[ strXformLabel ] as PDFCosObject; // get xobject associated with the label eventually
+
+					if( xobjCos != null )
+					{
+						string subtype = xobjCos.Dictionary.pdf4net_symbol01( "/Subtype", "" );
+						long formId = xobjCos.SourceObjectID;
+						if( subtype == "/Form" && !this.formsInProgress.Contains( formId ) ) // form xobject not already being executed
+						{
+							// execute form procedures
+							byte[] buffer = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00( xobjCos.Stream, xobjCos.Dictionary.pdf4net_symbol01( "/Filter", "" ) );
+							// The form gets its own resources but shares the cache, so fonts
+							// loaded once are reused across forms.
+							pdf4net_symbol031 parser = new pdf4net_symbol031( buffer, xobjCos.Dictionary.pdf4net_symbol01( "/Resources", (PDFDictionary)null ), this.rl );
+							// The set of forms being executed is copied, not shared, so sibling
+							// calls to the same form still run while a form that invokes itself
+							// directly or indirectly is skipped.
+							parser.formsInProgress = new HashSet<long>( this.formsInProgress );
+							parser.formsInProgress.Add( formId );
+							// The form starts from the caller's current transformation at the time
+							// of Do; its own Matrix entry is prepended so it applies in form space
+							// before the page transform.
+							parser.ActiveGraphicState.GdiMatrix = this.ActiveGraphicState.GdiMatrix.Clone(); // keep current transformation matrix at call time
+							PDFArray matrix = xobjCos.Dictionary[ "/Matrix" ] as PDFArray;
+							if( matrix != null )
+							{
+								double[] xobjm = matrix.emv();
+								Matrix xobjmatrix = new Matrix( (float)xobjm[ 0 ], (float)xobjm[ 1 ], (float)xobjm[ 2 ],
+															(float)xobjm[ 3 ], (float)xobjm[ 4 ], (float)xobjm[ 5 ] );
+								parser.ActiveGraphicState.GdiMatrix.Multiply( xobjmatrix, MatrixOrder.Prepend );
+
+							}
+							List<PDFTextRun> result = parser.pdf4net_symbol01();
+							// Runs from the form are appended in execution order, between the
+							// caller's runs before and after the Do.
+							runs.AddRange(result);
+							parser.Dispose();
+						}
+					}
+				}
+			}
+
+		}
+
+		//begin text section
+		private void BeginText()
+		{
+			// reset the text matrices at the start of text section
+			base.ActiveGraphicState.TextMatrix = base.ActiveGraphicState.GdiMatrix.Clone();
+			// Both the line start matrix and the draw position matrix restart at the current
+			// transform.
+			base.ActiveGraphicState.TextDrawMatrix = base.ActiveGraphicState.GdiMatrix.Clone();
+
+		}
+		//end text section
+		private void EndText()
+		{
+			// reset the text matrices at the end of text section
+			base.ActiveGraphicState.TextMatrix = base.ActiveGraphicState.GdiMatrix.Clone();
+			base.ActiveGraphicState.TextDrawMatrix = base.ActiveGraphicState.GdiMatrix.Clone();
+		}
+
+		/// <summary>
+		/// implementation of the operator Tm
+		/// </summary>
+		private void SetTextMatrix()
+		{
+			double[] matrixItems = new double[ 6 ];
+			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // f
+			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // e
+			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // d
+			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // c
+			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // b
+			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // a
+
+			//start from the gdi transform matrix
+			base.ActiveGraphicState.TextMatrix = base.ActiveGraphicState.GdiMatrix.Clone();
+
+			Matrix curTr = new Matrix( (float)( matrixItems[ 0 ] ), (float)( matrixItems[ 1 ] ), (float)( matrixItems[ 2 ] ),
+			                           (float)( matrixItems[ 3 ] ), (float)( matrixItems[ 4 ] ), (float)( matrixItems[ 5 ] ) );
+			// final user space = gdi loaded matrix * gdi matrix
+			base.ActiveGraphicState.TextMatrix.Multiply( curTr, MatrixOrder.Prepend );
+			// The draw position restarts at the new text matrix origin.
+			base.ActiveGraphicState.TextDrawMatrix = base.ActiveGraphicState.TextMatrix.Clone(); // reset the original text matrix
+		}
+
+		private void SetCharSpacing()
+		{
+			double charSpacing = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			base.ActiveGraphicState.CharSpacing = charSpacing;
+		}
+
+		private void SetWordSpacing()
+		{
+			double wordSpacing = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			base.ActiveGraphicState.WordSpacing = wordSpacing;
+		}
+
+		private void SetTextScaling()
+		{
+			double scaling = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			base.ActiveGraphicState.TextScaling = scaling;
+
+		}
+
+		private void SetTextLeading()
+		{
+			double leading = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			base.ActiveGraphicState.TextLeading = leading;
+		}
+
+		private void SetFont()
+		{
+			double fontSize = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			string fontLabel = System.Text.Encoding.ASCII.GetString((byte[])rn.Pop()); // get name assigned to font label in resource dict
+
+			global::pdf4net_symbol041.pdf4net_symbol09 fontData = null;
+			PDFDictionary fontEntry = rk != null ? rk.pdf4net_symbol01( "/Font", (PDFDictionary)null ) : null;
+			if( fontEntry != null )
+			{
+				PDFCosObject fontCos = fontEntry[ fontLabel ] as PDFCosObject; // get pdfdictionary associated with the fontlabel eventually
+
+				if( fontCos != null )
+				{
+					long objid = fontCos.SourceObjectID;
+					string key = objid.ToString( System.Globalization.CultureInfo.InvariantCulture );
+					// Fonts are cached by object id in the shared cache, so the same font object
+					// is parsed only once across the page and its forms.
+					if( this.rl[ key ] != null )
+					{
+						fontData = this.rl[ key ] as global::pdf4net_symbol041.pdf4net_symbol09; // font already exist in the collection use it
+					}
+					else
+					{
+						fontData = global::pdf4net_symbol041.pdf4net_symbol09.pdf4net_symbol01( fontCos.Dictionary );
+						this.rl[ key ] = fontData;
+					}
+				}
+			}
+			// When the font cannot be found the font data is set to null, so later text is skipped
+			// until another Tf.
+			base.ActiveGraphicState.FontData = fontData;
+			base.ActiveGraphicState.FontSize = fontSize;
+			base.ActiveGraphicState.FontLabel = fontLabel;
+		}
+
+		/// <summary>
+		/// Moves the text position by the given offsets
+		/// </summary>
+		private void MoveTextPosition()
+		{
+			double ty = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			double tx = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			base.ActiveGraphicState.TextMatrix.Translate( (float)( tx ), (float)( ty ), MatrixOrder.Prepend );
+			base.ActiveGraphicState.TextDrawMatrix = base.ActiveGraphicState.TextMatrix.Clone();
+		}
+
+		private void MoveTextPositionSetLeading()
+		{
+			double ty = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			double tx = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+
+			base.ActiveGraphicState.TextMatrix.Translate( (float)( tx ), (float)( ty ), MatrixOrder.Prepend );
+			// TD sets the leading to the negative of the vertical offset, so a following T* moves
+			// down by the same step.
+			base.ActiveGraphicState.TextLeading = -ty;
+			base.ActiveGraphicState.TextDrawMatrix = base.ActiveGraphicState.TextMatrix.Clone();
+		}
+		//move next line
+		private void MoveToNextLine()
+		{
+			// Moving down by the leading means translating by its negative in y.
+			base.ActiveGraphicState.TextMatrix.Translate( 0, (float)( -( base.ActiveGraphicState.TextLeading ) ), MatrixOrder.Prepend );
+			base.ActiveGraphicState.TextDrawMatrix = base.ActiveGraphicState.TextMatrix.Clone();
+		}
+
+		private void MoveToNextLineAndShowText(List<PDFTextRun> runs)
+		{
+			this.MoveToNextLine();// point to next line
+			this.ShowText( runs );
+
+		}
+		private void SetSpacingAndShowText(List<PDFTextRun> runs)
+		{
+			// takes three parameters in the following order, wordspace, charspace and last object array operand
+			//pop last operand as buffer to store text
+			byte[] strData = (byte[])rn.Pop();
+
+			double charSpaceDouble = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			double wordspace = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+
+			base.ActiveGraphicState.WordSpacing = wordspace;
+			base.ActiveGraphicState.CharSpacing = charSpaceDouble;
+			//push last operand back to operand stack
+			rn.Push( strData );
+			this.MoveToNextLine();// point to next line
+			this.ShowText( runs );
+
+		}
+
+		private void ShowText( List<PDFTextRun> runs)
+		{
+			// PSEUDO CODE for text operator
+			/*
+			 * retrieve string object, may be array or string
+			 * if string object parse it into chars and get the width of each char then do calculations
+			 * if obj array, iterate array and  parse if elements are string, otherwise applyt the number adjustment
+			 */
+			byte[] strData = (byte[])rn.Pop();
+			PDFTextRun run = new PDFTextRun();
+			if( base.ActiveGraphicState.FontData != null ) // required if there is no Tf operator specified
+			{
+
+				List<PDFGlyph> measurements = base.ActiveGraphicState.FontData.fag( strData );
+
+				StringBuilder textBuilder = new StringBuilder();
+				for( int i = 0; i < measurements.Count; i++ )
+				{
+					textBuilder.Append( measurements[ i ].Text );
+				}
+				for( int i = 0; i < textBuilder.Length; i++ )
+				{
+					// When one of these three characters is followed by another, the two are
+					// swapped so the mark follows the next character. The index then skips the
+					// moved pair so it is not swapped back.
+					if (textBuilder[i] == 3014 || // &#xbc6;
+						textBuilder[i] == 3015 || // &#xbc7;
+						textBuilder[i] == 3016)   // &#xbc8;
+					{
+						// A mark at the very end has nothing to swap with and is left in place.
+						if (i < textBuilder.Length - 1)
+						{
+							char resultChar = textBuilder[i + 1];
+							textBuilder[i + 1] = textBuilder[i];
+							textBuilder[i] = resultChar;
+							i++;
+						}
+					}
+				}
+				run.Text = textBuilder.ToString();
+				run.Glyphs = new PDFGlyphCollection( measurements );
+			}
+
+			// Runs are only added when the font yields at least one glyph; a missing font leaves
+			// Glyphs null, so the run is dropped.
+			if( run.Glyphs != null && run.Glyphs.Count > 0 ) // Do not add empty text runs
+			{
+				run.FontName = base.ActiveGraphicState.FontData.BaseFont;
+				run.FontSize = base.ActiveGraphicState.FontSize;
+				run.TextMatrix = base.ActiveGraphicState.TextDrawMatrix.Clone();
+
+				List<PDFRectangle> boxes = ComputeGlyphBoxes( strData );
+
+				run.PDFBounds = boxes[ 0 ];
+				boxes.RemoveAt( 0 );
+
+				// text matrix is updated here, this is also the end of the text showing operation
+				base.ActiveGraphicState.TextDrawMatrix.Translate( (float)( run.PDFBounds.Width ), 0, MatrixOrder.Prepend );
+
+				for( int i = 0; i < run.Glyphs.Count; i++ )
+				{
+					// This relies on the box count after removing the run box matching the glyph
+					// count returned by the font.
+					run.Glyphs[ i ].PDFBounds = boxes[ i ];
+				}
+				run.pdf4net_symbol00();
+
+				runs.Add( run );
+			}
+		}
+
+		private List<PDFRectangle> ComputeGlyphBoxes( byte[] tStr )
+		{
+			List<PDFRectangle> boxes = new List<PDFRectangle>();
+			global::pdf4net_symbol001.pdf4net_symbol03 gs = this.ActiveGraphicState;
+			global::pdf4net_symbol041.pdf4net_symbol09 fontRes = gs.FontData;
+			if (fontRes == null)
+			{
+				// Without a font the result still holds one element, so index 0 is always present
+				// for the caller.
+				boxes.Add(new PDFRectangle(0.0, 0.0, 0.0, 0.0));
+				return boxes;
+			}
+			double glyphHeight = fontRes.CapHeight > 0 ? fontRes.CapHeight : fontRes.Ascent;
+			if (glyphHeight == 0 && fontRes.FontBBox != null)
+			{
+				glyphHeight = fontRes.FontBBox[3];
+			}
+			// Widths are in thousandths of an em; 1000 is the divisor for font size and the
+			// default width when none is known.
+			double glyphwidth = 1000; // all glyphs last widths in TJ operator have been normalized specially the ones from type0 which override the base class methods
+
+			ArrayList items = null;
+			//special case if the input is an array with number eles in it
+			if( tStr[ 0 ] == (int)'[' )//special case, convert the bytes collection greedily into strings
+			{
+				items = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001.eoj( tStr );
+			}
+			else
+			{
+				items = new ArrayList();
+				items.Add( tStr );
+			}
+
+			double tm = 0; // accumulates the glyph width
+			double glyphTotalWidth = 0; // current glyph width, used to build the boxes
+			double yScaleFactor = (gs.FontSize / glyphwidth) * (gs.TextScaling / 100.0);
+			double xScaleFactor = Math.Abs(gs.FontSize / glyphwidth);
+			for( int i = 0; i < items.Count; i++ )
+			{
+				tStr = (byte[])items[ i ];
+				if( GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001.eom( tStr ) == GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol09.Number )
+				{
+					// In an array operand a number shifts the following glyphs left by that many
+					// thousandths of an em; it creates no box of its own.
+					double adj = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001.eoo( tStr );//special case adjust the accumulated space
+					tm -= adj;
+				}
+				else if( fontRes.IsComposite ) // treated as 2byte strings
+				{
+					int cidVal = 0;
+					// Each character code is two bytes, read big-endian from offset 1; the leading
+					// byte is skipped as the string delimiter. For an even length the upper bound
+					// drops the last byte, which is taken as the closing delimiter, so
+					// "<00410042>" style data of 5 bytes yields codes at 1-2 and 3-4.
+					for( int j = tStr.Length % 2 == 0 ? tStr.Length - 1 : tStr.Length, k = 1; k < j; k += 2 )
+					{
+						// Example: bytes 0x01 0x2C give 1 * 256 + 44 = 300, looked up as
+						// "CID:300".
+						cidVal = tStr[ k ] * 256 + tStr[ k + 1 ];
+						// find the glyph width in the cid sequence of the descendant font of type0 font
+						if( fontRes.CidWidths != null )
+						{
+							string cidLabel = "CID:" + cidVal.ToString( System.Globalization.CultureInfo.InvariantCulture );
+							if( fontRes.CidWidths.ContainsKey( cidLabel ) )
+							{
+								// Widths missing from the table fall back to the 1000 unit default
+								// width.
+								glyphTotalWidth = (int)fontRes.CidWidths[ cidLabel ];
+							}
+							else
+							{
+								glyphTotalWidth = glyphwidth;
+							}
+						}
+						else
+						{
+							glyphTotalWidth = glyphwidth;
+						}
+						if( gs.FontSize != 0 )
+						{
+							// Character spacing is in text space units, so it is scaled by 1000 /
+							// font size to match the glyph widths, which are in thousandths of an
+							// em. Example: spacing 1 at size 10 adds 100 units.
+							glyphTotalWidth += gs.CharSpacing * glyphwidth / gs.FontSize; // normalize to meet the last glyph width normalization 
+						}
+						else
+						{
+							// A zero font size would divide by zero, so the glyph gets no width
+							// and collapses to a point.
+							glyphTotalWidth = 0;
+						}
+						tm += glyphTotalWidth;
+						PDFRectangle glyphBox = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
+						// Box edges come from the running total in thousandths of an em times size
+						// / 1000 and horizontal scaling / 100. Example: size 12, scaling 100, 500
+						// units gives 6 points.
+						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm - glyphTotalWidth) * yScaleFactor);
+						glyphBox.LLY = gs.TextDrawMatrix.OffsetY;
+						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm) * yScaleFactor);
+						// Box height uses cap height, else ascent, else the font box top, scaled
+						// by size / 1000 without horizontal scaling.
+						glyphBox.URY = (glyphBox.LLY + (glyphHeight * xScaleFactor)) ;
+						boxes.Add( glyphBox );
+					}
+				}
+				else
+				{
+					// handle single byte strings
+					for( int j = 1; j < tStr.Length; j++ )
+					{
+						if( gs.FontSize != 0 )
+						{
+							glyphTotalWidth = fontRes.Widths[ tStr[ j ] ] + gs.CharSpacing * glyphwidth / gs.FontSize;                        
+						}
+						else
+						{
+							glyphTotalWidth = 0;
+						}
+						// Word spacing applies only to byte 32, and only in single byte fonts,
+						// never to two byte codes.
+						if( tStr[ j ] == 32 && gs.FontSize != 0 )
+						{
+							glyphTotalWidth += gs.WordSpacing * glyphwidth / gs.FontSize;
+						}
+						tm += glyphTotalWidth;
+						PDFRectangle glyphBox = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
+						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm - glyphTotalWidth) * yScaleFactor);
+						glyphBox.LLY = gs.TextDrawMatrix.OffsetY;
+						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs(tm * yScaleFactor);
+						glyphBox.URY = (glyphBox.LLY + (glyphHeight * xScaleFactor));
+						boxes.Add( glyphBox );
+					}
+				}
+			}
+			// The run box is inserted at index 0 ahead of the glyph boxes, so callers must remove
+			// it first to keep glyph boxes aligned with glyph indexes.
+			PDFRectangle rect = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
+			rect.LLX = gs.TextDrawMatrix.OffsetX;
+			rect.LLY = gs.TextDrawMatrix.OffsetY;
+			rect.URX = rect.LLX + Math.Abs(tm * yScaleFactor);
+			rect.URY = (rect.LLY + (glyphHeight * xScaleFactor));
+			boxes.Insert(0, rect);
+
+			return boxes;
+		}
+	}
+}
