@@ -33,7 +33,7 @@ namespace ScanToPDF.KeyActivation
         {
             get
             {
-                const string cApplicationExename = "scantopdf.exe";
+                const string cApplicationExename = "ScanToPDF.exe";
                 // The main application is expected in the same folder as this launcher.
                 return Path.Combine(Application.StartupPath, cApplicationExename);
             }
