@@ -21,13 +21,14 @@ namespace ScanToPDF
     using ScanToPDF.Plugin;
     using System.Xml;
     using ScanToPDF.Core.ThumbnailManagement;
+    using ScanToPDF.UI;
 
     using System.Collections.Generic;
 
     /// <summary>
     /// Summary description for MainFrame.
     /// </summary>
-    public partial class MainFrame : Form, IInternalScanToPDFInstance, IScanToPDF, IScanToPDFUI, Vallator.Core.Localisation.ILocalisable
+    public partial class MainFrame : Form, IScanToPDFUI, Vallator.Core.Localisation.ILocalisable
     {
         #region Other derived classes
         /// <summary>
@@ -88,7 +89,21 @@ namespace ScanToPDF
         /// 
         /// </summary>
         public MainFrame(string[] Args)
+            : this(new ScanToPDFCore(ScanToPDFMode.Default, Args), null)
         {
+        }
+
+        /// <summary>
+        /// Builds the main window for the core, which has read the command line and hosts the
+        /// plug-ins; with a tabbed frame this window lives inside it as a tab.
+        /// </summary>
+        public MainFrame(ScanToPDFCore scanToPDFCore, TabbedMainFrame tabbedMainFrame)
+        {
+            this.scanToPDFCore = scanToPDFCore;
+            this.tabbedMainFrame = tabbedMainFrame;
+            theMainFrameSingleton = this;
+            var Args = scanToPDFCore.CommandLineArguments;
+
             // Keeps the form hidden throughout construction; OnStarted decides later whether to
             // show it.
             this.Visible = false;
@@ -103,9 +118,9 @@ namespace ScanToPDF
 
             // Guarantees a non-null argument set, so the property getters that index
             // StaticCommandLineArguments never dereference null.
-            if (this.StaticCommandLineArguments == null)
+            if (StaticCommandLineArguments == null)
             {
-                this.StaticCommandLineArguments = new Vallator.Core.CommandLine.CommandLineArguments(string.Empty);
+                StaticCommandLineArguments = new Vallator.Core.CommandLine.CommandLineArguments(string.Empty);
             }
 
             DealWithSwitch("kmaintenance");
@@ -126,22 +141,22 @@ namespace ScanToPDF
                 }
             }
 
-            languageMaster = new LanguageMaster(this);
-            resourceMaster = new ResourceMaster(this);
+            languageMaster = (LanguageMaster)scanToPDFCore.Localiser;
+            resourceMaster = new ResourceMaster(scanToPDFCore);
 
             LanguageEventArgs = new LanguageEventArgs(this, Localiser);
 
-            UserPreferences = new UserPreferences(this);
+            UserPreferences = scanToPDFCore.CoreSettings;
 
             plugInParametersManagement += new EventHandler<ParametersManagementEventArgs>(ParametersManagementHandler);
 
-            var preferencesFile = ScanToPDFStaticCore.UserPreferencesFilePath;
+            var preferencesFile = scanToPDFCore.UserPreferencesFilePath;
 
             // Preference lookup order: the current user's file, then the all-users file, then an
             // empty path, which LoadUserPreferencesFromFile treats as nothing to load.
             if (!File.Exists(preferencesFile))
             {
-                preferencesFile = ScanToPDFStaticCore.AllUsersPreferencesFilePath;
+                preferencesFile = scanToPDFCore.AllUsersPreferencesFilePath;
             }
 
             if (!File.Exists(preferencesFile))
@@ -236,7 +251,7 @@ namespace ScanToPDF
             SetPictureViewerInterpolation();
             pictureViewer.DoRotateBeforeEvent = false;
 
-            UIEventArgs = new UIEventArgs(this);
+            UIEventArgs = new UIEventArgs(scanToPDFCore);
 
 
             // Variable and function names are matched without regard to case.
@@ -394,7 +409,7 @@ namespace ScanToPDF
                 Trace.WriteLine("ConstructorAfterHandleCreated()");
             }
 
-            ScanToPDFLicence = new ScanToPDFLicence(this);
+            ScanToPDFLicence = scanToPDFCore.ScanToPDFLicence;
 
             this.Text = Resourcer.ProductName;
             this.Icon = Resourcer.GetResource(ResourceMaster.ProductIconResourceId) as Icon;
@@ -422,7 +437,7 @@ namespace ScanToPDF
                     _DocumentProfileName = "Default";
                 }
 
-                PlugInCollection = new ScanToPDFPlugInCollection(this);
+                PlugInCollection = new ScanToPDFPlugInCollection(scanToPDFCore);
 
                 // The e-mail build never loads any plugins, so plugin language resources and the
                 // plugin module flags stay empty for it.
@@ -470,7 +485,7 @@ namespace ScanToPDF
                     #endregion
 
                     #region load interface to standard plugins
-                    var pluginLoadEventArgs = new PlugInLoadEventArgs(this);
+                    var pluginLoadEventArgs = new PlugInLoadEventArgs(scanToPDFCore);
                     PlugInCollection.LoadPlugInInterfaces(pluginLoadEventArgs);
                     // Plugins may add the modules they require, and these are ORed into the
                     // requested set before the licence is checked.
@@ -482,11 +497,11 @@ namespace ScanToPDF
 
                 #region Notice interested plugins before activating
                 ActivationEventArgs = new ActivationEventArgs(
-                    this,
+                    scanToPDFCore,
                     ScanToPDFLicence.SerialNo,
                     ScanToPDFLicence.FixedSerial,
                     this.RequestedModules,
-                    null);
+                    ScanToPDF.ScanToPDFModule.ScanToPDFModuleID.None);
                 // Plugins can cancel activation here; that cancel flag decides every later startup
                 // branch.
                 LoadScanToPDFLicence(EventTriggerId.GetActivationKey);
@@ -709,7 +724,7 @@ namespace ScanToPDF
                         var assignExpressions = assignExpression.Split(";".ToCharArray());
                         foreach (var expr in assignExpressions)
                         {
-                            var assignVar = GetVarFromAssignmentExpression(expr);
+                            scanToPDFCore.GetVarFromAssignmentExpression(expr, out ScanToPDFVariable assignVar);
                             if (assignVar != null)
                             {
                                 if (!string.IsNullOrEmpty(assignVar.Name))

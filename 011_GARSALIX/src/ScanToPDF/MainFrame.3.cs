@@ -13,6 +13,7 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using ScanToPDF.Core;
 using ScanToPDF.Plugin;
+using Vallator.ToolKit.PDF;
 using Vallator.Core.Localisation;
 using ScanToPDF.Core.Security;
 using System.Threading;
@@ -28,7 +29,7 @@ using ICSharpCode.SharpZipLib.Zip;
 
 namespace ScanToPDF
 {
-	public partial class MainFrame : Form, IInternalScanToPDFInstance
+	public partial class MainFrame : Form
 	{
 		#region WIA Events
 		/// <summary>
@@ -97,7 +98,7 @@ namespace ScanToPDF
 
 				// Plugins receive a clone. Their edits reach the stored definition only through
 				// Set, and only when they return an ImportSourceDefinition.
-				GetVariableValueEventArgs gvv = new GetVariableValueEventArgs(this, STR_ImportSourceDefinition);
+				GetVariableValueEventArgs gvv = new GetVariableValueEventArgs(scanToPDFCore, STR_ImportSourceDefinition);
 				gvv.Value = _ImportSourceDefinition.Clone();
 				if (TriggerPlugInEvent("plugInGetVariableValue", plugInGetVariableValue, gvv, EventTriggerId.GetVariableValue, null, false))
 				{
@@ -119,7 +120,7 @@ namespace ScanToPDF
 				{
 					return _SaveOptionsDefinition; // do not reset this throughout a save operation
 				}
-				GetVariableValueEventArgs gvv = new GetVariableValueEventArgs(this, STR_SaveOptionsDefinition);
+				GetVariableValueEventArgs gvv = new GetVariableValueEventArgs(scanToPDFCore, STR_SaveOptionsDefinition);
 
 				// The stored copy is cloned from the user preferences, so plugin edits never
 				// change the preferences themselves.
@@ -244,7 +245,7 @@ namespace ScanToPDF
 					WriteLine(string.Format("Importing={0} {1}", effectiveImported, file.Name));
 				}
 
-				ImportFileEventArgs importEvArgs = new ImportFileEventArgs(this, file.FullName);
+				ImportFileEventArgs importEvArgs = new ImportFileEventArgs(scanToPDFCore, file.FullName);
 				ImportSingleFile(this, importEvArgs);
 				// Skipped files count neither toward the limit nor toward cancel.
 				if (!importEvArgs.Skip)
@@ -703,7 +704,7 @@ namespace ScanToPDF
 			{
 				// RenderText is set before the plugin runs, which marks the file as text-based.
 				evArgs.RenderText = true;
-				DocumentImportEventArgs dieArgs = new DocumentImportEventArgs(this, new ScanToPDFDocument(), evArgs.FilePath);
+				DocumentImportEventArgs dieArgs = new DocumentImportEventArgs(scanToPDFCore, new ScanToPDFDocument(), evArgs.FilePath);
 				TriggerPlugInEvent("plugInConvertTextBasedPDF", plugInConvertTextBasedPDF, dieArgs, EventTriggerId.ConvertTextBasedPDF);
 				if (dieArgs.Cancel)
 				{
@@ -784,7 +785,7 @@ namespace ScanToPDF
 			ScanToPDFPage singlePageDoc = new ScanToPDFPage(bitmap, false);
 			singlePageDoc.ImportFilePath = importFile; // Trace file & frame where page was captured
 			singlePageDoc.ImportFrame = importFrame;
-			ImportBitmap(this, new ImageEventArgs(this, singlePageDoc));
+			ImportBitmap(this, new ImageEventArgs(scanToPDFCore, singlePageDoc));
 		}
 		private bool StartDeviceUI
 		{
@@ -871,12 +872,12 @@ namespace ScanToPDF
 			// Clicks on the scan and save buttons are not dispatched from this handler.
 			if ((buttonName != "tbScanButton") && (buttonName != "tbSaveButton"))
 			{
-				ButtonClick(this, new ButtonClickEventArgs(this, buttonName));
+				ButtonClick(this, new ButtonClickEventArgs(scanToPDFCore, buttonName));
 			}
 		}
 		private void SplitButtonClick(object sender, EventArgs e)
 		{
-			ButtonClick(this, new ButtonClickEventArgs(this, ((ToolStripItem)sender).Name));
+			ButtonClick(this, new ButtonClickEventArgs(scanToPDFCore, ((ToolStripItem)sender).Name));
 		}
 
 		public ImageList ToolBarImages
@@ -899,7 +900,7 @@ namespace ScanToPDF
 			
 			try
 			{
-				var methodArgs = new ButtonClickEventArgs(this, buttonName);
+				var methodArgs = new ButtonClickEventArgs(scanToPDFCore, buttonName);
 				// ReSharper disable once RedundantDelegateCreation
 				new EventHandler<ButtonClickEventArgs>(ButtonClick).DynamicInvoke(new object[] { this, methodArgs });
 			}
@@ -976,7 +977,7 @@ namespace ScanToPDF
 				// The state is Save before plugins are told, and it returns to Idle if they
 				// cancel.
 				CurrentApplicationState = ApplicationState.Save;
-				StartOfSaveBatchEventArgs eventArgs = new StartOfSaveBatchEventArgs(this, CapturedPageCollection);
+				StartOfSaveBatchEventArgs eventArgs = new StartOfSaveBatchEventArgs(scanToPDFCore, CapturedPageCollection);
 				TriggerPlugInEvent("plugInStartOfSaveBatch", plugInStartOfSaveHandler, eventArgs, EventTriggerId.StartOfSaveBatch);
 				if (eventArgs.Cancel)
 				{
@@ -997,7 +998,7 @@ namespace ScanToPDF
 			}	
 			else if (evArgs.ButtonName == "CaptureComplete")
 			{
-				CaptureCompleted(this, new ScanToPDFBaseEventArgs(this));
+				CaptureCompleted(this, new ScanToPDFBaseEventArgs(scanToPDFCore));
 			}
 			// Main Commands that don't start an operation ------------------------------------------------------
 			else if (evArgs.ButtonName == "tbExit")

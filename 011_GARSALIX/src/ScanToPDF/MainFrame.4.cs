@@ -25,7 +25,7 @@ using Vallator.Core.Xml;
 
 namespace ScanToPDF
 {
-    public partial class MainFrame : Form, IInternalScanToPDFInstance
+    public partial class MainFrame : Form
     {
 
 		#region Host Application Event Handlers
@@ -88,7 +88,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 				{
 				//	send on notification of completion of acquisition
 				ScanToPDFPage page=new ScanToPDFPage(bitmap,false);
-				ScannedImage(this,new ImageEventArgs(this,page));
+				ScannedImage(this,new ImageEventArgs(scanToPDFCore,page));
 				
 				}
 				
@@ -116,34 +116,34 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 		void menuScan_Click(object sender, EventArgs e)
 		{
 
-			ButtonClick(this,new ButtonClickEventArgs(this,"tbScanFromSelectedDevice"));
+			ButtonClick(this,new ButtonClickEventArgs(scanToPDFCore,"tbScanFromSelectedDevice"));
 		}
 		void menuImportFromFolder_Click(object sender, EventArgs e)
 		{
-				ButtonClick(this,new ButtonClickEventArgs(this,"tbScanFromFolder"));
+				ButtonClick(this,new ButtonClickEventArgs(scanToPDFCore,"tbScanFromFolder"));
 		}
 		void menuImportSingleFile_Click(object sender, EventArgs e)
 		{	
 			
-			ButtonClick(this,new ButtonClickEventArgs(this,"tbImportSingleFile"));
+			ButtonClick(this,new ButtonClickEventArgs(scanToPDFCore,"tbImportSingleFile"));
 
 		}
 		void menuShowDeviceUI_Click(object sender, EventArgs e)
 		{
-				ButtonClick(this,new ButtonClickEventArgs(this,"tbShowDeviceUI"));
+				ButtonClick(this,new ButtonClickEventArgs(scanToPDFCore,"tbShowDeviceUI"));
 		}
 		void menuShowMailUI_Click(object sender, EventArgs e)
 		{
-		ButtonClick(this,new ButtonClickEventArgs(this,"tbShowMailUI"));
+		ButtonClick(this,new ButtonClickEventArgs(scanToPDFCore,"tbShowMailUI"));
 		}
 		void menuSave_Click(object sender, EventArgs e)
 		{
 			
-			ButtonClick(this,new ButtonClickEventArgs(this,"tbSaveButton"));
+			ButtonClick(this,new ButtonClickEventArgs(scanToPDFCore,"tbSaveButton"));
 		}
 		void menuSend_Click(object sender, EventArgs e)
 		{
-				ButtonClick(this,new ButtonClickEventArgs(this,"tbSendOnlyButton"));
+				ButtonClick(this,new ButtonClickEventArgs(scanToPDFCore,"tbSendOnlyButton"));
 		}
 		void menuOpenSaveFolder_Click(object sender, EventArgs e)
 		{
@@ -157,7 +157,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 		void menuClear_Click(object sender, EventArgs e)
 		{
 		
-		ButtonClick(this,new ButtonClickEventArgs(this,"tbClearButton"));
+		ButtonClick(this,new ButtonClickEventArgs(scanToPDFCore,"tbClearButton"));
 		}
 		void menuShowHelp_Click(object sender, EventArgs e)
 		{
@@ -281,7 +281,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 			ToolStripItem[] arrTIContextMenuItems=null;
 			
 			// In scan-to-email mode the save items are left out entirely rather than disabled.
-			if(this.IsScanToEmail)
+			if(IsScanToEmail)
 				arrTIContextMenuItems=new ToolStripItem[]{miSelectAllPages
 																						,miClearSelection
 																						,new ToolStripSeparator()
@@ -313,7 +313,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 			contextMenu.Items.AddRange(arrTIContextMenuItems);
 
 	                                                                                    
-	         BuildContextMenuEventArgs e1=new BuildContextMenuEventArgs(this,e.Page,contextMenu);                                                                       
+	         BuildContextMenuEventArgs e1=new BuildContextMenuEventArgs(scanToPDFCore,e.Page,contextMenu);                                                                       
 			// Plug-ins receive the finished menu and the clicked page, so items they add or remove
 			// are in place before Show.
 			this.TriggerPlugInEvent("plugInBuildThumbnailMenu",this.dj,e1,EventTriggerId.BuildThumbmailMenu);
@@ -550,7 +550,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 		{
 			if(this.fl!=null)
 			{
-				ImageEventArgs e2=new ImageEventArgs(this,e.Page);
+				ImageEventArgs e2=new ImageEventArgs(scanToPDFCore,e.Page);
 				
 				this.TriggerPlugInEvent("plugInThumbnailListItemToolTip",this.fl,e2,EventTriggerId.ListBoxItemToolTip);
 				
@@ -607,14 +607,14 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 					AssignViewerToPage(page);
 						if(this.ef!=null)
 						{
-							DragDropEventArgs e2=new DragDropEventArgs(this,page);
+							DragDropEventArgs e2=new DragDropEventArgs(scanToPDFCore,page);
 				
 							this.TriggerPlugInEvent("plugInDragDropImages",this.ef,e2,EventTriggerId.DragDropImages);
 						}
 					}
 					
 					if(this.eh!=null)
-						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.eh,new DocumentJobEventArgs(this,this.CapturedPageCollection),EventTriggerId.DragDropImages);
+						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.eh,new DocumentJobEventArgs(scanToPDFCore,this.CapturedPageCollection),EventTriggerId.DragDropImages);
 				}
 			}
 			catch{}
@@ -624,7 +624,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 		#region Support Routines
 		void ActOnScanToEMailUI()
 		{
-			bool isEmailUI=this.IsScanToEmail;
+			bool isEmailUI=IsScanToEmail;
 			
 			// Email mode hides the save entries and disables save and send. The mail-UI toggle is
 			// hidden only in email mode; leaving email mode does not show it again.
@@ -752,7 +752,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 		
 			// Silent runs never show the dialog, and the result is always an empty string.
 			// Cancelling also returns an empty string.
-			if(!this.Silent)	// 	i.e. if not running from the command line
+			if(!Silent)	// 	i.e. if not running from the command line
 			{
 			using(FolderBrowserDialog fbd=new FolderBrowserDialog())
 			{
@@ -867,7 +867,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 					ScanToPDFPage pageToDelete=this.CapturedPageCollection[position];
 
 					//	potentially tell userlibrary controller to remove image
-					ImageEventArgs e=new ImageEventArgs(this,pageToDelete);
+					ImageEventArgs e=new ImageEventArgs(scanToPDFCore,pageToDelete);
 
 					// Plug-ins see the page before anything is removed and can veto the removal by
 					// setting Cancel.
@@ -883,7 +883,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 					
 					
 					if(this.eh!=null)
-						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.eh,new DocumentJobEventArgs(this,this.CapturedPageCollection),EventTriggerId.DeletePage);
+						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.eh,new DocumentJobEventArgs(scanToPDFCore,this.CapturedPageCollection),EventTriggerId.DeletePage);
 				}
 			
 		
@@ -945,7 +945,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 		void ClearTheBatch(ScanToPDFDocument pagesSaved)
 		{
 			
-			DocumentJobEventArgs e=new DocumentJobEventArgs(this,pagesSaved);
+			DocumentJobEventArgs e=new DocumentJobEventArgs(scanToPDFCore,pagesSaved);
 	
 			this.TriggerPlugInEvent("plugInClearBatch",this.el,e,EventTriggerId.ClearBatch);
 			

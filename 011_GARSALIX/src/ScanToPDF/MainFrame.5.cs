@@ -4,7 +4,7 @@ using ScanToPDF.Plugin;
 using Vallator.Core.Localisation;
 namespace ScanToPDF
 {
-    public partial class MainFrame : Form, IScanToPDF, IInternalScanToPDFInstance, IScanToPDFUI, ILocalisable
+    public partial class MainFrame : Form, IScanToPDFUI, ILocalisable
     {
         /// <summary>
         /// Each plug-in event below forwards add and remove to a private delegate field of the same

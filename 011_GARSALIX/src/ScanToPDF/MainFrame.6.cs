@@ -7,7 +7,7 @@ using ScanToPDF.Plugin;
 
 namespace ScanToPDF
 {
-    public partial class MainFrame : Form, IInternalScanToPDFInstance, IScanToPDF, IScanToPDFUI, ILocalisable
+    public partial class MainFrame : Form, IScanToPDFUI, ILocalisable
     {
         #region Events
         /// <summary>

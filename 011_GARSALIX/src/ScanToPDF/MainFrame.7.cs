@@ -13,7 +13,7 @@ using ScanToPDF.Plugin;
 
 namespace ScanToPDF
 {
-    public partial class MainFrame : Form, IInternalScanToPDFInstance, IScanToPDF, IScanToPDFUI, ILocalisable
+    public partial class MainFrame : Form, IScanToPDFUI, ILocalisable
     {
         /// <summary>
         /// Each plug-in event only forwards subscriptions to its backing delegate field, which
@@ -145,7 +145,7 @@ namespace ScanToPDF
             if (fr != null)
             {
                 ModuleCommunicationEventArgs modCommEvArgs
-                    = new ModuleCommunicationEventArgs(this, moduleID);
+                    = new ModuleCommunicationEventArgs(scanToPDFCore, moduleID);
                 this.TriggerPlugInEvent("plugInModuleCommunication",
                     this.fr, modCommEvArgs,
                     EventTriggerId.None);
@@ -167,7 +167,7 @@ namespace ScanToPDF
                 // The None module ID asks the handlers for their module names rather than for a
                 // licence check.
                 ModuleCommunicationEventArgs modCommEvArgs
-                    = new ModuleCommunicationEventArgs(this, ScanToPDFModule.ScanToPDFModuleID.None);
+                    = new ModuleCommunicationEventArgs(scanToPDFCore, ScanToPDFModule.ScanToPDFModuleID.None);
                 this.TriggerPlugInEvent("plugInModuleCommunication",
                     this.fr, modCommEvArgs,
                     EventTriggerId.None);
@@ -203,7 +203,7 @@ namespace ScanToPDF
                 && regExtPlugIn.ActivatedInstance != null)
             {
                 PlugInLoadEventArgs plugInLoadEvArgs
-                    = new PlugInLoadEventArgs(this);
+                    = new PlugInLoadEventArgs(scanToPDFCore);
                 // Load runs before the plug-in is added, so the modules it asks for are merged
                 // even when AddPlugIn then returns false.
                 regExtPlugIn.ActivatedInstance.Load(this, plugInLoadEvArgs);
@@ -250,8 +250,8 @@ namespace ScanToPDF
         }
         public ScanToPDFDocument CapturedPageCollection
         {
-            get;
-            private set;
+            get { return scanToPDFCore.CapturedPageCollection; }
+            private set { scanToPDFCore.CapturedPageCollection = value; }
         }
         public ScanToPDFDocumentCollection DocumentSavedCollection
         {
@@ -275,7 +275,7 @@ namespace ScanToPDF
                 if (value != null && value != this._DocumentProfileName)
                 {
                     DocumentProfileEventArgs documentProfileEvArgs 
-                        = new DocumentProfileEventArgs(this,
+                        = new DocumentProfileEventArgs(scanToPDFCore,
                             this._DocumentProfileName, value);
 
                     this.TriggerPlugInEvent("plugInDocumentProfileChanged",

@@ -17,12 +17,13 @@ using Vallator.Gui;
 using Vallator.Core.Generic;
 using Vallator.Core.Localisation;
 using ScanToPDF.Plugin;
+using Vallator.ToolKit.PDF;
 using Vallator.Gui.ThumbnailListBox;
 using System.Management;
 
 namespace ScanToPDF
 {
-	public partial class MainFrame: Form, IInternalScanToPDFInstance
+	public partial class MainFrame: Form
 	{
 		#region plugIn interfaces
 		/// <summary>
@@ -151,7 +152,7 @@ namespace ScanToPDF
 
 			if (ret == null)
 			{
-				GetVariableValueEventArgs getVariableValueEventArgs = new GetVariableValueEventArgs(this, document, varName);
+				GetVariableValueEventArgs getVariableValueEventArgs = new GetVariableValueEventArgs(scanToPDFCore, document, varName);
 				if (this.TriggerPlugInEvent("plugInGetVariableValue",
 					this.onGetVariableValueHandler, getVariableValueEventArgs, EventTriggerId.GetVariableValue, null, false)
 					&& getVariableValueEventArgs.HasValue)
@@ -208,7 +209,7 @@ namespace ScanToPDF
 			}
 			if (ret == null)
 			{
-				GetVariableValueEventArgs getVariableValueEventArgs = new GetVariableValueEventArgs(this, page, varName);
+				GetVariableValueEventArgs getVariableValueEventArgs = new GetVariableValueEventArgs(scanToPDFCore, page, varName);
 				if (this.TriggerPlugInEvent("plugInGetVariableValue",
 					this.onGetVariableValueHandler, getVariableValueEventArgs, EventTriggerId.GetVariableValue, null, false)
 					&& getVariableValueEventArgs.HasValue)
@@ -223,7 +224,7 @@ namespace ScanToPDF
 		{
 			if (this.onListBoxItemPaintHandler != null)
 			{
-				ThumbnailListItemPaintEventArgs thumbnailListItemPaintEventArgs = new ThumbnailListItemPaintEventArgs(this, thumbnailListBoxItem, itemDrawEventArgs);
+				ThumbnailListItemPaintEventArgs thumbnailListItemPaintEventArgs = new ThumbnailListItemPaintEventArgs(scanToPDFCore, thumbnailListBoxItem, itemDrawEventArgs);
 				// The item's page is made current before the plug-in paints, so variable lookups
 				// made during painting resolve against this item.
 				this.CurrentlyProcessedPage = thumbnailListBoxItem.Page;
@@ -243,7 +244,7 @@ namespace ScanToPDF
 		}
 		public Object EvaluateExternalFunction(string functionName, string unparsedFunctionParameters, List<object> funcParameters, ScanToPDFDocument document, ScanToPDFPage page)
 		{
-			EvaluateFunctionEventArgs evaluateFunctionEventArgs = new EvaluateFunctionEventArgs(this, document, page, functionName, unparsedFunctionParameters, funcParameters);
+			EvaluateFunctionEventArgs evaluateFunctionEventArgs = new EvaluateFunctionEventArgs(scanToPDFCore, document, page, functionName, unparsedFunctionParameters, funcParameters);
 			if (this.TriggerPlugInEvent("plugInEvaluateFunction",
 				this.onEvaluateExternalFunctionHandler, evaluateFunctionEventArgs, EventTriggerId.EvaluateFunction, null, false)
 		   && evaluateFunctionEventArgs.HasValue)
@@ -258,7 +259,7 @@ namespace ScanToPDF
 			Object returnValue = null;
 			if (this.onRunDynamicCodeHandler != null)
 			{
-				RunScriptEventArgs runScriptEventArgs = new RunScriptEventArgs(this, dynamicCodeScript);
+				RunScriptEventArgs runScriptEventArgs = new RunScriptEventArgs(scanToPDFCore, dynamicCodeScript);
 				this.TriggerPlugInEvent("plugInRunDynamicCode",
 					this.onRunDynamicCodeHandler, runScriptEventArgs, EventTriggerId.ScriptCode);
 				// The result is read only when the plug-in reports success, so a failed script
@@ -276,7 +277,7 @@ namespace ScanToPDF
 			evArgs = null;
 			if (this.onDecodeRegularExpressionHandler != null)
 			{
-				evArgs = new RegularExpressionDecodeEventArgs(this, regularExpression);
+				evArgs = new RegularExpressionDecodeEventArgs(scanToPDFCore, regularExpression);
 				this.TriggerPlugInEvent("plugInDecodeRegularExpression",
 					this.onDecodeRegularExpressionHandler, evArgs, EventTriggerId.DecodeRegularExpression);
 				// This returns true whenever a handler is registered, whether or not the plug-in
@@ -315,11 +316,10 @@ namespace ScanToPDF
 
 		#region Events handlers
 
-		bool restartHasOccured = false;
 		private void IdlenessConstructor()
 		{
 			// Idle-restart monitoring is only enabled when the executable is named "obralio".
-			if (this.ExeNameWithoutExtension != "obralio")
+			if (ExeNameWithoutExtension != "obralio")
 				return;
 
 			// Idle is counted only while CPU usage stays below this threshold.
@@ -329,7 +329,7 @@ namespace ScanToPDF
 		}
 		private void IdlenessDestructor()
 		{
-			if (this.ExeNameWithoutExtension != "obralio")
+			if (ExeNameWithoutExtension != "obralio")
 				return;
 
 			// This unsubscribes with a new delegate instance; removal still works because
@@ -360,7 +360,7 @@ namespace ScanToPDF
 				int ret = 5;
 				try
 				{
-					ret = Convert.ToInt32(this.StaticCommandLineArguments["minminutesidleness"]);
+					ret = Convert.ToInt32(StaticCommandLineArguments["minminutesidleness"]);
 				}
 				catch (Exception)
 				{ }
@@ -379,7 +379,7 @@ namespace ScanToPDF
 				long ret = 10000000L;
 				try
 				{
-					ret = Convert.ToInt64(this.StaticCommandLineArguments["minmemoryusage"]);
+					ret = Convert.ToInt64(StaticCommandLineArguments["minmemoryusage"]);
 				}
 				catch (Exception)
 				{ }
@@ -569,7 +569,7 @@ namespace ScanToPDF
 
 		private void DealWithGetNextPageToDisplayEvent(ScanToPDFDocument document, EventTriggerId eventTriggerId)
 		{
-			GetNextPageToDisplayEvent args = new GetNextPageToDisplayEvent(this, document, UserManuallySelectedPages);
+			GetNextPageToDisplayEvent args = new GetNextPageToDisplayEvent(scanToPDFCore, document, UserManuallySelectedPages);
 			this.TriggerPlugInEvent("plugInGetNextPageToDisplay",
 				this.onGetNextPageToDisplayHandler, args, eventTriggerId);
 			if (args.PageToSelect != null)
@@ -785,7 +785,7 @@ namespace ScanToPDF
 			}
 
 			this.CurrentApplicationState = ApplicationState.Idle;
-			StatusDocumentJobEventArgs evArgs = new StatusDocumentJobEventArgs(this, this.CapturedPageCollection, null);
+			StatusDocumentJobEventArgs evArgs = new StatusDocumentJobEventArgs(scanToPDFCore, this.CapturedPageCollection, null);
 			this.TriggerPlugInEvent("plugInCaptureComplete",
 				this.onCaptureCompleteHandler, evArgs, EventTriggerId.CaptureComplete);
 			if (!evArgs.Cancel)
@@ -804,7 +804,7 @@ namespace ScanToPDF
 							// reanalysing it. A cancel stops the loop and the automatic save.
 							if ((page.AnalysisState & AnalysisType.Page) == 0)
 							{
-								ImageEventArgs imageEventArgs = new ImageEventArgs(this, page);
+								ImageEventArgs imageEventArgs = new ImageEventArgs(scanToPDFCore, page);
 								this.CurrentlyProcessedPage = page;
 								this.TriggerPlugInEvent("plugInPageAnalysis",
 										this.onPageAnalysisHandler, imageEventArgs, EventTriggerId.PageAnalysis);
@@ -825,7 +825,7 @@ namespace ScanToPDF
 						this.onDocumentVisualisationHandler, evArgs, EventTriggerId.CaptureComplete);
 				}
 
-				if (!evArgs.Cancel && this.CapturedPageCollection.Count > 0 && (this.AutomaticSave || this.IsScanToEmail))
+				if (!evArgs.Cancel && this.CapturedPageCollection.Count > 0 && (this.AutomaticSave || IsScanToEmail))
 				{
 					// Saving is queued as a button click rather than called directly, so it runs
 					// after this handler returns.
@@ -833,14 +833,14 @@ namespace ScanToPDF
 				}
 				else
 				{
-					ScanToPDFCancelBaseEventArgs cancelEventArgs = new ScanToPDFCancelBaseEventArgs(this);
+					ScanToPDFCancelBaseEventArgs cancelEventArgs = new ScanToPDFCancelBaseEventArgs(scanToPDFCore);
 					if (this.onEndOfProcessIdleCallbackHandler != null)
 						this.TriggerPlugInEvent("plugInEndOfProcessIdleCallback",
 							this.onEndOfProcessIdleCallbackHandler, cancelEventArgs, EventTriggerId.CaptureComplete);
 
 					// An unattended run with nothing captured exits instead of waiting for the
 					// user.
-					if (cancelEventArgs.Cancel || (this.Unattended && this.CapturedPageCollection.Count == 0))
+					if (cancelEventArgs.Cancel || (Unattended && this.CapturedPageCollection.Count == 0))
 					{
 						this.ExitApplication();
 					}
@@ -851,12 +851,12 @@ namespace ScanToPDF
 		private void BatchSeparation(object sender, ScanToPDFBaseEventArgs e)
 		{
 			this.ActiveOutputDocument = this.CreateEmptyActiveDocument();
-			DocumentJobEventArgs evArgs = new DocumentJobEventArgs(this, ActiveOutputDocument);
+			DocumentJobEventArgs evArgs = new DocumentJobEventArgs(scanToPDFCore, ActiveOutputDocument);
 			this.TriggerPlugInEvent("plugInBatchSeparation",
 				this.onBatchSeparationHandler, evArgs, EventTriggerId.BatchSeparation);
 			if (evArgs.Cancel)
 			{
-				this.SaveHasBeenCancelled(this, new SaveCancelledEventArgs(this, SaveCancellationReason.PageSelectionCancelled));
+				this.SaveHasBeenCancelled(this, new SaveCancelledEventArgs(scanToPDFCore, ScanToPDF.Plugin.SaveCancellationReason.PageSelectionCancelled));
 				return;
 			}
 			// The captured pages are copied in only when the plug-in neither did the job nor added
@@ -873,7 +873,7 @@ namespace ScanToPDF
 			}
 			else
 			{
-				DocumentJobEventArgs evArgs1 = new DocumentJobEventArgs(this, this.ActiveOutputDocument);
+				DocumentJobEventArgs evArgs1 = new DocumentJobEventArgs(scanToPDFCore, this.ActiveOutputDocument);
 				this.DocumentSaved(this, evArgs1);
 			}
 		}
@@ -888,7 +888,7 @@ namespace ScanToPDF
 					// processed a second time.
 					if ((page.AnalysisState & AnalysisType.DocumentPage) == 0)
 					{
-						ImageEventArgs imageEventArgs = new ImageEventArgs(this, page);
+						ImageEventArgs imageEventArgs = new ImageEventArgs(scanToPDFCore, page);
 						this.CurrentlyProcessedPage = page;
 						this.TriggerPlugInEvent("plugInDocumentPagesAnalysis",
 								this.onDocumentPagesAnalysisHandler, imageEventArgs, EventTriggerId.DocumentPagesAnalysis);
@@ -897,15 +897,15 @@ namespace ScanToPDF
 				}
 			}
 
-			DecideOnDocumentProfileEventArgs decideOnDocumentProfileEventArgs = new DecideOnDocumentProfileEventArgs(this, this.ActiveOutputDocument);
+			DecideOnDocumentProfileEventArgs decideOnDocumentProfileEventArgs = new DecideOnDocumentProfileEventArgs(scanToPDFCore, this.ActiveOutputDocument);
 			this.TriggerPlugInEvent("plugInDecideOnDocumentProfile",
 					this.onDecideOnDocumentProfileHandler, decideOnDocumentProfileEventArgs, EventTriggerId.DecideOnDocumentProfile);
 			if (decideOnDocumentProfileEventArgs.Cancel)
 			{
-				this.SaveHasBeenCancelled(this, new SaveCancelledEventArgs(this, SaveCancellationReason.DocumentProfileDecisionCancelled));
+				this.SaveHasBeenCancelled(this, new SaveCancelledEventArgs(scanToPDFCore, ScanToPDF.Plugin.SaveCancellationReason.DocumentProfileDecisionCancelled));
 				return;
 			}
-			DocumentDialogEventArgs evArgs = new DocumentDialogEventArgs(this, this.ActiveOutputDocument);
+			DocumentDialogEventArgs evArgs = new DocumentDialogEventArgs(scanToPDFCore, this.ActiveOutputDocument);
 			this.MetadataDialog(this, evArgs);
 		}
 
@@ -917,10 +917,10 @@ namespace ScanToPDF
 			// Any dialog result other than OK, including none set, cancels the save.
 			if (e.Cancel || e.DialogResult != DialogResult.OK)
 			{
-				this.SaveHasBeenCancelled(this, new SaveCancelledEventArgs(this, SaveCancellationReason.MetadataDialogCancelled));
+				this.SaveHasBeenCancelled(this, new SaveCancelledEventArgs(scanToPDFCore, ScanToPDF.Plugin.SaveCancellationReason.MetadataDialogCancelled));
 				return;
 			}
-			DocumentJobEventArgs evArgs = new DocumentJobEventArgs(this, this.ActiveOutputDocument);
+			DocumentJobEventArgs evArgs = new DocumentJobEventArgs(scanToPDFCore, this.ActiveOutputDocument);
 			this.TriggerPlugInEvent("plugInSetMetaData",
 					this.onSetMetaDataHandler, evArgs, EventTriggerId.SetMetaData, null, false);
 			// Output-path selection can be deferred until plug-ins report idle; otherwise it

@@ -9,6 +9,7 @@ using System.Security;
 using System.Security.Permissions;
 using System.Windows.Forms;
 using ScanToPDF.Plugin;
+using Vallator.ToolKit.PDF;
 using ScanToPDF.Core;
 using Vallator.Gui.ThumbnailListBox;
 
@@ -17,7 +18,7 @@ namespace ScanToPDF
     /// <summary>
     /// Represents an ScanToPDF instance and its user interface.
     /// </summary>
-    public partial class MainFrame : Form, IInternalScanToPDFInstance
+    public partial class MainFrame : Form
     {
         /// <summary>
         /// Handles the PlugInGetPossibleOutputFileFormats event.
@@ -28,12 +29,12 @@ namespace ScanToPDF
             // baseline. They may add formats or cancel.
             ActiveOutputDocument.AllowedOutputFormats = OutputFormat.PDF;
 
-            DocumentJobEventArgs evArgs = new DocumentJobEventArgs(this, this.ActiveOutputDocument);
+            DocumentJobEventArgs evArgs = new DocumentJobEventArgs(scanToPDFCore, this.ActiveOutputDocument);
             TriggerPlugInEvent("plugInGetPossibleOutputFileFormats",
                 PlugInGetPossibleOutputFileFormats, evArgs, EventTriggerId.GetPossibleOutputFileFormats);
             if (evArgs.Cancel)
             {
-                SaveHasBeenCancelled(this, new SaveCancelledEventArgs(this, SaveCancellationReason.NoSupportedFormats));
+                SaveHasBeenCancelled(this, new SaveCancelledEventArgs(scanToPDFCore, ScanToPDF.Plugin.SaveCancellationReason.NoSupportedFormats));
                 return;
             }
 
@@ -48,7 +49,7 @@ namespace ScanToPDF
             // A preset path skips both the path event and the save dialog.
             this.ActiveOutputDocument.OutputFilePath = this.GetPresetPdfFilePath();
 
-            OutputPathEventArgs evArgs1 = new OutputPathEventArgs(this, ActiveOutputDocument, defaultSaveFolder);
+            OutputPathEventArgs evArgs1 = new OutputPathEventArgs(scanToPDFCore, ActiveOutputDocument, defaultSaveFolder);
 
             if (string.IsNullOrEmpty(this.ActiveOutputDocument.OutputFilePath))
             {
@@ -91,7 +92,7 @@ namespace ScanToPDF
                     // rewritten the path.
                     if (Directory.Exists(Path.GetDirectoryName(evArgs1.Document.OutputFilePath)))
                     {
-                        MakeOutputFile(this, new DocumentDialogEventArgs(this, this.ActiveOutputDocument));
+                        MakeOutputFile(this, new DocumentDialogEventArgs(scanToPDFCore, this.ActiveOutputDocument));
                         return;
                     }
                     else
@@ -100,7 +101,7 @@ namespace ScanToPDF
                     }
                 }
             }
-            SaveHasBeenCancelled(this, new SaveCancelledEventArgs(this, SaveCancellationReason.SaveDialogCancelled));
+            SaveHasBeenCancelled(this, new SaveCancelledEventArgs(scanToPDFCore, ScanToPDF.Plugin.SaveCancellationReason.SaveDialogCancelled));
         }
 
         private string GetDefaultSaveFolder()
@@ -266,7 +267,7 @@ namespace ScanToPDF
         /// </summary>
         public void MakeOutputFile(object sender, DocumentDialogEventArgs evArgs)
         {
-            SaveCancellationReason cancellationReason = SaveCancellationReason.None;
+            ScanToPDF.Plugin.SaveCancellationReason cancellationReason = ScanToPDF.Plugin.SaveCancellationReason.None;
             
             // An existing temporary file is deleted silently. An existing file in a multi-page
             // format offers append. Other existing files go on without a prompt.
@@ -301,7 +302,7 @@ namespace ScanToPDF
                         {
                             // Only a declined append sets a specific reason; other cancellations
                             // arrive here with None.
-                            cancellationReason = SaveCancellationReason.AppendChoiceDialogCancelled;
+                            cancellationReason = ScanToPDF.Plugin.SaveCancellationReason.AppendChoiceDialogCancelled;
                         }
                     }
                 }
@@ -310,7 +311,7 @@ namespace ScanToPDF
             if (evArgs.Cancel || (evArgs.DialogResult != DialogResult.OK))
             {
                 SaveHasBeenCancelled(this,
-                    new SaveCancelledEventArgs(this, cancellationReason));
+                    new SaveCancelledEventArgs(scanToPDFCore, cancellationReason));
             }
             else
             {
@@ -426,7 +427,7 @@ namespace ScanToPDF
         {
             bool producedOk = false;
 
-            BuildOutputDocumentEventArgs evArgs = new BuildOutputDocumentEventArgs(this, this.ActiveOutputDocument);
+            BuildOutputDocumentEventArgs evArgs = new BuildOutputDocumentEventArgs(scanToPDFCore, this.ActiveOutputDocument);
 
             // Each stamp starts from a built-in value that a resource entry, when present,
             // replaces.
@@ -466,7 +467,7 @@ namespace ScanToPDF
             if (evArgs.Cancel)
             {
                 SaveHasBeenCancelled(this,
-                    new SaveCancelledEventArgs(this, SaveCancellationReason.BuildPDFFileFailed));
+                    new SaveCancelledEventArgs(scanToPDFCore, ScanToPDF.Plugin.SaveCancellationReason.BuildPDFFileFailed));
             }
             else if (evArgs.JobDoneByPlugIn)
             {
@@ -480,7 +481,7 @@ namespace ScanToPDF
                 {
                     if (this.ActiveOutputDocument.IsValidExtension)
                     {
-                        SaveCancellationReason reason = SaveCancellationReason.BuildPDFFileFailed;
+                        ScanToPDF.Plugin.SaveCancellationReason reason = ScanToPDF.Plugin.SaveCancellationReason.BuildPDFFileFailed;
                         EventTriggerId eventTriggerId = EventTriggerId.BuildOutputDocument;
                         switch (this.ActiveOutputDocument.OutputFormat)
                         {
@@ -499,7 +500,7 @@ namespace ScanToPDF
                         TriggerPlugInEvent("plugInBuildOutputDocument", PlugInBuildOutputDocument, evArgs, eventTriggerId);
                         if (evArgs.Cancel)
                         {
-                            reason = SaveCancellationReason.BuildPDFFileFailed;
+                            reason = ScanToPDF.Plugin.SaveCancellationReason.BuildPDFFileFailed;
                         }
                         else if (evArgs.JobDoneByPlugIn)
                         {
@@ -547,7 +548,7 @@ namespace ScanToPDF
                         if (!producedOk)
                         {
                             SaveHasBeenCancelled(this,
-                                new SaveCancelledEventArgs(this, reason));
+                                new SaveCancelledEventArgs(scanToPDFCore, reason));
                         }
                     }
                     else
@@ -556,7 +557,7 @@ namespace ScanToPDF
                         ScanToPDFUI.MessageBoxError(Localiser.ResourceString("Error.InvalidFileNameExtension",
                             this.ActiveOutputDocument.OutputFilePath, validExtensions));
                         SaveHasBeenCancelled(this,
-                            new SaveCancelledEventArgs(this, SaveCancellationReason.InvalidFileName));
+                            new SaveCancelledEventArgs(scanToPDFCore, ScanToPDF.Plugin.SaveCancellationReason.InvalidFileName));
                     }
                 }
                 else
@@ -564,7 +565,7 @@ namespace ScanToPDF
                     ScanToPDFUI.MessageBoxError(Localiser.ResourceString("Error.InvalidFileName",
                         this.ActiveOutputDocument.OutputFilePath));
                     SaveHasBeenCancelled(this,
-                        new SaveCancelledEventArgs(this, SaveCancellationReason.InvalidFileName));
+                        new SaveCancelledEventArgs(scanToPDFCore, ScanToPDF.Plugin.SaveCancellationReason.InvalidFileName));
                 }
             }
 
@@ -572,7 +573,7 @@ namespace ScanToPDF
             // a successful build by either the producer or a plug-in.
             if (producedOk)
             {
-                DocumentJobEventArgs documentSavedEventArgs = new DocumentJobEventArgs(this, this.ActiveOutputDocument);
+                DocumentJobEventArgs documentSavedEventArgs = new DocumentJobEventArgs(scanToPDFCore, this.ActiveOutputDocument);
                 DocumentSaved(this, documentSavedEventArgs);
             }
         }
@@ -592,7 +593,7 @@ namespace ScanToPDF
                     this.ViewLastSavedFile(false);
                 }
 
-                SendMailEventArgs sendMailEvArgs = new SendMailEventArgs(this, this.ActiveOutputDocument);
+                SendMailEventArgs sendMailEvArgs = new SendMailEventArgs(scanToPDFCore, this.ActiveOutputDocument);
                 TriggerPlugInEvent("plugInSendMail", PlugInSendMail, sendMailEvArgs, EventTriggerId.SendMail);
                 if (!sendMailEvArgs.Cancel)
                 {
@@ -642,7 +643,7 @@ namespace ScanToPDF
                 ClearActiveDocument();
             }
 
-            DecideOnLoopSaveEventArgs loopSaveEvArgs = new DecideOnLoopSaveEventArgs(this, this.UserManuallySelectedPages, this.RetainImagesAfterSave);
+            DecideOnLoopSaveEventArgs loopSaveEvArgs = new DecideOnLoopSaveEventArgs(scanToPDFCore, this.UserManuallySelectedPages, this.RetainImagesAfterSave);
             TriggerPlugInEvent("plugInDecideOnLoopSave", PlugInDecideOnLoopSave, loopSaveEvArgs, EventTriggerId.DecideOnLoopSave);
 
             // Loop save restarts the whole save sequence on the remaining pages, showing the first
@@ -665,7 +666,7 @@ namespace ScanToPDF
                 {
                     savedPageNumberingText = Localiser.ResourceString("StatusBar.ScannedPages", this.DocumentSavedCollection.StartOfSaveCapturedPageCount, this.DocumentSavedCollection.TotalIncludedPageCount, this.DocumentSavedCollection.Count);
                 }
-                EndOfSaveBatchEventArgs endOfSaveBatchArgs = new EndOfSaveBatchEventArgs(this, this.ActiveOutputDocument, true, savedPageNumberingText);
+                EndOfSaveBatchEventArgs endOfSaveBatchArgs = new EndOfSaveBatchEventArgs(scanToPDFCore, this.ActiveOutputDocument, true, savedPageNumberingText);
                 TriggerPlugInEvent("plugInEndOfSaveBatch", PlugInEndOfSaveBatch, endOfSaveBatchArgs, EventTriggerId.EndOfSaveBatch);
                 // The plug-in supplied end-of-batch message is shown only in the
                 // multiple-files-per-batch mode.
@@ -678,7 +679,7 @@ namespace ScanToPDF
                 {
                     this.DocumentSavedCollection.Clear();
                 }
-                ScanToPDFCancelBaseEventArgs cancelArgs = new ScanToPDFCancelBaseEventArgs(this);
+                ScanToPDFCancelBaseEventArgs cancelArgs = new ScanToPDFCancelBaseEventArgs(scanToPDFCore);
                 if (this.PlugInCancelIdle != null)
                 {
                     TriggerPlugInEvent("plugInEndOfProcessIdleCallback",
@@ -708,7 +709,7 @@ namespace ScanToPDF
             // null document and a false success flag.
             this.ActiveOutputDocument = null;
             this.CurrentApplicationState = ApplicationState.Idle;
-            EndOfSaveBatchEventArgs endOfSaveBatchArgs = new EndOfSaveBatchEventArgs(this, this.ActiveOutputDocument, false, null); 
+            EndOfSaveBatchEventArgs endOfSaveBatchArgs = new EndOfSaveBatchEventArgs(scanToPDFCore, this.ActiveOutputDocument, false, null); 
             TriggerPlugInEvent("plugInEndOfSaveBatch", PlugInEndOfSaveBatch, endOfSaveBatchArgs, EventTriggerId.EndOfSaveBatch);
             if (!string.IsNullOrEmpty(endOfSaveBatchArgs.StatusBarMessage))
             {
@@ -772,7 +773,7 @@ namespace ScanToPDF
         /// </summary>
         public bool TriggerPlugInMessage(string msgName, object message)
         {
-            MessageEventArgs mEvArgs = new MessageEventArgs(this, msgName, message);
+            MessageEventArgs mEvArgs = new MessageEventArgs(scanToPDFCore, msgName, message);
             return TriggerPlugInEvent("plugInPlugInMessage", PlugInMessage, mEvArgs, EventTriggerId.Message);
         }
 
@@ -825,7 +826,7 @@ namespace ScanToPDF
                         {
                             // A plug-in exception is reported and the remaining handlers still
                             // run, unless ThrowPluginException asks for it to propagate.
-                            PlugInUnhandledExceptionEvent pexc = new PlugInUnhandledExceptionEvent(this, eventName, eventTriggerId, d, evArgs, exc);
+                            PlugInUnhandledExceptionEvent pexc = new PlugInUnhandledExceptionEvent(scanToPDFCore, eventName, eventTriggerId, d, evArgs, exc);
                             HandlePluginException(this, pexc);
                             if (ThrowPluginException)
                             {

@@ -26,7 +26,7 @@ namespace ScanToPDF
     /// <summary>
     /// Summary description for MainFrame.
     /// </summary>
-    public partial class MainFrame : Form, IScanToPDF, IScanToPDFUI
+    public partial class MainFrame : Form, IScanToPDFUI
     {
         #region Mail support properties
         /// <summary>
@@ -76,7 +76,7 @@ namespace ScanToPDF
         {
             // Replaces every earlier argument, including those added from application settings at
             // startup, before the switches are re-applied.
-            this.StaticCommandLineArguments = new Vallator.Core.CommandLine.CommandLineArguments(commandLineStr);
+            StaticCommandLineArguments = new Vallator.Core.CommandLine.CommandLineArguments(commandLineStr);
             ReloadCommandLinesValues(true);
         }
 
@@ -87,7 +87,7 @@ namespace ScanToPDF
         {
             // Adds to the existing argument set rather than replacing it, so earlier switches stay
             // in force.
-            this.StaticCommandLineArguments.AddArgument(arg);
+            StaticCommandLineArguments.AddArgument(arg);
             ReloadCommandLinesValues(true);
         }
 
@@ -156,7 +156,7 @@ namespace ScanToPDF
         /// <summary>
         /// Set/get ActivationEventArgs
         /// </summary>
-        public ActivationEventArgs ActivationEventArgs { get; set; }
+        public ActivationEventArgs ActivationEventArgs { get { return scanToPDFCore.ActivationEventArgs; } set { scanToPDFCore.ActivationEventArgs = value; } }
 
         /// <summary>
         /// Returns true if the PDF file has to be saved automatically instead of
@@ -168,7 +168,7 @@ namespace ScanToPDF
             {
                 // Any one of these sources is enough to skip the save prompt: unattended mode, the
                 // autosave switch, the saved save options, or scan-and-send.
-                return (this.Unattended || Convert.ToBoolean(StaticCommandLineArguments["autosave"]) || this.SaveOptionsDefinition.AutomaticSave ||
+                return (Unattended || Convert.ToBoolean(StaticCommandLineArguments["autosave"]) || this.SaveOptionsDefinition.AutomaticSave ||
                         captureProperties.ScanAndSend);
             }
         }

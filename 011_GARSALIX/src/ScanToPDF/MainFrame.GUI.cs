@@ -11,6 +11,7 @@ using Microsoft.Win32;
 using ScanToPDF;
 using ScanToPDF.Core;
 using ScanToPDF.Plugin;
+using Vallator.ToolKit.PDF;
 using AutoSizeFormClass;
 using Vallator.Gui.ThumbnailListBox;
 using Vallator.ToolKit;

@@ -25,7 +25,7 @@ using ScanToPDF.Plugin;
 using ScanToPDF.Interaction;
 
 namespace ScanToPDF {
-    public partial class MainFrame : Form, IInternalScanToPDFInstance, IScanToPDF, IScanToPDFUI, ILocalisable 
+    public partial class MainFrame : Form, IScanToPDFUI, ILocalisable
     {
       private const String STR_FilterDelimitor="|";
       /// <summary>
@@ -549,9 +549,9 @@ namespace ScanToPDF {
           
       public static ScanToPDF.Plugin.IScanToPDF  GetScanToPDFInstance() {
         ScanToPDF.Plugin.IScanToPDF res=null;
-        // The plug-in interface is served by the same singleton frame, so plug-ins and the UI
+        // The plug-in interface is served by the singleton frame's core, so plug-ins and the UI
         // share one state.
-        res=(ScanToPDF.Plugin.IScanToPDF)GetMainFrameSingleton();
+        res=GetMainFrameSingleton().scanToPDFCore;
         return res;
       }
 
@@ -629,7 +629,7 @@ namespace ScanToPDF {
 
       //--------------------------------------------------------------------------------------
 
-      public IScanToPDFPlugInCollection PlugInCollection { get; private set; }
+      public ScanToPDFPlugInCollection PlugInCollection { get { return scanToPDFCore.PlugInCollection; } private set { scanToPDFCore.PlugInCollection = value; } }
             
       //--------------------------------------------------------------------------------------
 
@@ -708,7 +708,7 @@ namespace ScanToPDF {
 
       //--------------------------------------------------------------------------------------------
       
-      public IResourcer Resourcer { get { return this.resourceMaster; } }
+      public ResourceMaster Resourcer { get { return this.resourceMaster; } }
 
 
       //--------------------------------------------------------------------------------------------
@@ -731,7 +731,7 @@ namespace ScanToPDF {
         return false;
       } }
 
-      public Core.UserPreferences UserPreferences { get; set; }
+      public Core.CoreSettings UserPreferences { get; set; }
 
       internal static bool IsCustomProduct {
         get {

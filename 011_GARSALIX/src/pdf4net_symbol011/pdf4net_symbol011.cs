@@ -8,19 +8,20 @@ using System.Text.RegularExpressions;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Security;
-using PDFCatalog = GARSALIX.Components.PDF4NET.Cos.ac;
-using PDFObjectList = GARSALIX.Components.PDF4NET.Cos.ab;
-using PDFReference = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol06;
+using PDFCatalog = GARSALIX.Components.PDF4NET.Cos.PdfCatalogCosObject;
+using PDFObjectList = GARSALIX.Components.PDF4NET.Cos.ArrayItems;
+using PDFReference = GARSALIX.Components.PDF4NET.Cos.PDFReference;
+using PDFObject = GARSALIX.Components.PDF4NET.Cos.PDFObject;
 using PDFWriterContext = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031;
-using PDFLexer = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001;
-using PDFType = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol09;
-using PDFObjectStream = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol07;
-using PDFByteSearch = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol00;
+using PDFLexer = GARSALIX.Components.PDF4NET.Cos.CosParserHelper;
+using PDFType = GARSALIX.Components.PDF4NET.Cos.PDFTokenType;
+using PDFObjectStream = GARSALIX.Components.PDF4NET.Cos.PdfObjectStream;
+using PDFByteSearch = GARSALIX.Components.PDF4NET.Cos.BytePatternSearch;
 using PDFDictionaryTokens = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol011;
 using PDFIO = GARSALIX.Components.PDF4NET.pdf4net_symbol04;
 using PDFStringHelper = GARSALIX.Components.PDF4NET.pdf4net_symbol03;
-using PDFResourceMerger = global::pdf4net_symbol06.pdf4net_symbol04;
-using PDFContentParser = global::pdf4net_symbol09.pdf4net_symbol04;
+using PDFResourceMerger = global::pdf4net_symbol06.PageGeometry;
+using PDFContentParser = global::pdf4net_symbol09.ResourceUsageCollector;
 
 namespace pdf4net_symbol011
 {
@@ -55,13 +56,13 @@ namespace pdf4net_symbol011
         internal pdf4net_symbol011()
         {
             PDFCosObject cos = new PDFCosObject();
-            cos.Dictionary.enl("/Type", "/Pages");
-            cos.Dictionary.enk("/Count", 0);
-            cos.Dictionary.enh("/Kids", new PDFArray());
+            cos.Dictionary.SetName("/Type", "/Pages");
+            cos.Dictionary.SetInt("/Count", 0);
+            cos.Dictionary.SetArray("/Kids", new PDFArray());
             catalog = new PDFCatalog();
-            catalog.Dictionary.enl("/Type", "/Catalog");
-            catalog.Dictionary.enl("/Version", "/1.4");
-            catalog.Dictionary.eni("/Pages", cos);
+            catalog.Dictionary.SetName("/Type", "/Catalog");
+            catalog.Dictionary.SetName("/Version", "/1.4");
+            catalog.Dictionary.SetCosObject("/Pages", cos);
             sourceFilePath = "";
             highestObjectNumber = 0;
             keepSourceObjectIDs = true;
@@ -155,22 +156,22 @@ namespace pdf4net_symbol011
             if (securityManager != null)
             {
                 securityManager.DocumentID = fileIdentifier;
-                securityManager.pdf4net_symbol01((byte[])null);
+                securityManager.InitializeEncryption((byte[])null);
             }
             writer.IsIncrementalUpdate = false;
             writer.IsPartialFlush = true;
             writer.Xref = new Dictionary<long, long>();
 
-            string version = catalog.Dictionary.pdf4net_symbol01("/Version", "/1.4").Substring(1);
+            string version = catalog.Dictionary.GetValue("/Version", "/1.4").Substring(1);
             byte[] buffer = PDFIO.pdf4net_symbol00(version);
             writer.DestinationStream.Write(buffer, 0, buffer.Length);
             long objectID = 1;
 
             if (securityManager != null)
             {
-                encryptionDictionary = securityManager.ezs();
+                encryptionDictionary = securityManager.CreateEncryptionDictionary();
                 encryptionDictionary.ObjectID = objectID;
-                encryptionDictionary.pdf4net_symbol00(writer, null, objectID);
+                encryptionDictionary.WriteObject(writer, null, objectID);
                 objectID++;
             }
             else
@@ -180,13 +181,13 @@ namespace pdf4net_symbol011
             if (documentInformation != null)
             {
                 documentInformation.ObjectID = objectID;
-                documentInformation.pdf4net_symbol00(writer, securityManager, objectID);
+                documentInformation.WriteObject(writer, securityManager, objectID);
                 objectID++;
             }
             catalog.ObjectID = objectID;
             catalog.SaveSessionID = writer.SessionID;
             objectID++;
-            PDFCosObject root = catalog.Dictionary.pdf4net_symbol01("/Pages", (PDFCosObject)null);
+            PDFCosObject root = catalog.Dictionary.GetValue("/Pages", (PDFCosObject)null);
             root.ObjectID = objectID;
             root.SaveSessionID = writer.SessionID;
             objectID++;
@@ -195,32 +196,32 @@ namespace pdf4net_symbol011
 
         internal void pdf4net_symbol00(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject root)
         {
-            writer.LastAssignedObjectID = root.pdf4net_symbol04(writer, writer.LastAssignedObjectID, true);
+            writer.LastAssignedObjectID = root.EstimateLength(writer, writer.LastAssignedObjectID, true);
             writer.AssignedObjects.Clear();
             
-            PDFArray annots = root.Dictionary.pdf4net_symbol01("/Annots", (PDFArray)null);
+            PDFArray annots = root.Dictionary.GetValue("/Annots", (PDFArray)null);
             if (annots != null)
             {
                 for (int i = 0; i < annots.Length; i++)
                 {
-                    PDFDictionary annot = annots.enc(i);
+                    PDFDictionary annot = annots.dictItem(i);
                     if (annot != null)
                     {
-                        string subtype = annot.pdf4net_symbol01("/Subtype", "");
+                        string subtype = annot.GetValue("/Subtype", "");
                         if (subtype == "/Link")
                         {
-                            PDFArray dest = annot.pdf4net_symbol01("/Dest", (PDFArray)null);
+                            PDFArray dest = annot.GetValue("/Dest", (PDFArray)null);
                             if (dest == null)
                             {
-                                PDFDictionary a = annot.pdf4net_symbol01("/A", (PDFDictionary)null);
+                                PDFDictionary a = annot.GetValue("/A", (PDFDictionary)null);
                                 if (a != null)
                                 {
-                                    dest = a.pdf4net_symbol01("/D", (PDFArray)null);
+                                    dest = a.GetValue("/D", (PDFArray)null);
                                 }
                             }
                             if (dest != null)
                             {
-                                PDFCosObject destObject = dest.emx(0);
+                                PDFCosObject destObject = dest.cosObjectItem(0);
                                 if (destObject != null)
                                 {
                                     PDFReference refObject = new PDFReference((int)destObject.ObjectID, 0);
@@ -232,16 +233,16 @@ namespace pdf4net_symbol011
                 }
             }
 
-            root.pdf4net_symbol00(writer, securityManager, root.ObjectID);
+            root.WriteObject(writer, securityManager, root.ObjectID);
         }
 
         internal void pdf4net_symbol01(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject page)
         {
-            writer.LastAssignedObjectID = page.pdf4net_symbol04(writer, writer.LastAssignedObjectID, true);
-            PDFDictionary resources = page.Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+            writer.LastAssignedObjectID = page.EstimateLength(writer, writer.LastAssignedObjectID, true);
+            PDFDictionary resources = page.Dictionary.GetValue("/Resources", (PDFDictionary)null);
             if (resources != null)
             {
-                PDFDictionary xobjects = resources.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+                PDFDictionary xobjects = resources.GetValue("/XObject", (PDFDictionary)null);
                 if (xobjects != null)
                 {
                     string[] keys = xobjects.Keys;
@@ -250,7 +251,7 @@ namespace pdf4net_symbol011
                         PDFCosObject image = xobjects[key] as PDFCosObject;
                         if (image != null)
                         {
-                            image.pdf4net_symbol00(writer, securityManager, image.ObjectID);
+                            image.WriteObject(writer, securityManager, image.ObjectID);
                             PDFReference refImage = new PDFReference();
                             refImage.RefObjectId = image.ObjectID;
                             xobjects[key] = refImage; 
@@ -260,7 +261,7 @@ namespace pdf4net_symbol011
             }
 
             //Save page content array
-            PDFArray contents = page.Dictionary.pdf4net_symbol01("/Contents", (PDFArray)null);
+            PDFArray contents = page.Dictionary.GetValue("/Contents", (PDFArray)null);
             if (contents != null)
             {
                 for (int i = 0; i < contents.Length; i++)
@@ -268,10 +269,10 @@ namespace pdf4net_symbol011
                     PDFCosObject cosContent = contents[i] as PDFCosObject;
                     if (cosContent != null)
                     {
-                        string type = cosContent.Dictionary.pdf4net_symbol01("/PDF4NET:Type", "");
+                        string type = cosContent.Dictionary.GetValue("/PDF4NET:Type", "");
                         if (type == "/Canvas")
                         {
-                            cosContent.pdf4net_symbol00(writer, securityManager, cosContent.ObjectID);
+                            cosContent.WriteObject(writer, securityManager, cosContent.ObjectID);
                         }
                     }
                 }
@@ -281,7 +282,7 @@ namespace pdf4net_symbol011
         internal void pdf4net_symbol02(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
         {
             writer.LastAssignedObjectID = catalog.pdf4net_symbol09(writer, writer.LastAssignedObjectID);
-            catalog.pdf4net_symbol00(writer, securityManager, catalog.ObjectID);
+            catalog.WriteObject(writer, securityManager, catalog.ObjectID);
             string xrefValues = string.Format(System.Globalization.CultureInfo.InvariantCulture, "xref\n0 {0}\n0000000000 65535 f \n", writer.LastAssignedObjectID);
             xrefOffset = writer.DestinationStream.Position;
             byte[] buffer = Encoding.ASCII.GetBytes(xrefValues);
@@ -345,7 +346,7 @@ namespace pdf4net_symbol011
             if (securityManager != null)
             {
                 securityManager.DocumentID = fileIdentifier;
-                securityManager.pdf4net_symbol01((byte[])null);
+                securityManager.InitializeEncryption((byte[])null);
             }
             bool isIncrementalUpdate = false;
             if (saveOptions.IncrementalUpdate && securityManager == null && reader != null)
@@ -356,7 +357,7 @@ namespace pdf4net_symbol011
             }
             else 
             {
-                string version = catalog.Dictionary.pdf4net_symbol01("/Version", "/1.4").Substring(1);
+                string version = catalog.Dictionary.GetValue("/Version", "/1.4").Substring(1);
                 byte[] buffer = PDFIO.pdf4net_symbol00(version);
                 writer.DestinationStream.Write(buffer, 0, buffer.Length);
             }
@@ -386,9 +387,9 @@ namespace pdf4net_symbol011
             long objectID = scope.IsIncrementalUpdate ? highestObjectNumber : 1;
             if (securityManager != null)
             {
-                encryptionDictionary = securityManager.ezs();
+                encryptionDictionary = securityManager.CreateEncryptionDictionary();
                 encryptionDictionary.ObjectID = objectID;
-                encryptionDictionary.pdf4net_symbol00(scope, null, objectID);
+                encryptionDictionary.WriteObject(scope, null, objectID);
                 objectID++;
             }
             else
@@ -403,27 +404,27 @@ namespace pdf4net_symbol011
                 {
                     if (!scope.IsIncrementalUpdate)
                     {
-                        objectID = documentInformation.pdf4net_symbol04(scope, objectID);
+                        objectID = documentInformation.EstimateLength(scope, objectID);
                         if (scope.AssignedObjects.ContainsKey(documentInformation))
                         {
                             scope.AssignedObjects.Remove(documentInformation);
                         }
                     }
-                    documentInformation.pdf4net_symbol00(scope, securityManager, documentInformation.ObjectID);
+                    documentInformation.WriteObject(scope, securityManager, documentInformation.ObjectID);
                 }
             }
-            objectID = catalog.pdf4net_symbol04(scope, objectID);
+            objectID = catalog.EstimateLength(scope, objectID);
 
             if (scope.IsIncrementalUpdate)
             {
-                catalog.pdf4net_symbol00(scope, securityManager, objectID);
+                catalog.WriteObject(scope, securityManager, objectID);
                 objectID -= highestObjectNumber;
             }
             else
             {
                 foreach (KeyValuePair<PDFCosObject, bool> kvp in scope.AssignedObjects)
                 {
-                    kvp.Key.pdf4net_symbol00(scope, securityManager, kvp.Key.ObjectID);
+                    kvp.Key.WriteObject(scope, securityManager, kvp.Key.ObjectID);
                 }
             }
             return objectID;
@@ -451,20 +452,20 @@ namespace pdf4net_symbol011
 
             if (encryptionDictionary != null)
             {
-                encryptionDictionary.pdf4net_symbol01(scope);
+                encryptionDictionary.WriteXref(scope);
             }
 
             if (documentInformation != null)
             {
                 if (documentInformation.Modified && scope.IsIncrementalUpdate || !scope.IsIncrementalUpdate)
                 {
-                    documentInformation.pdf4net_symbol01(scope);
+                    documentInformation.WriteXref(scope);
                 }
             }
 
             if (scope.IsIncrementalUpdate)
             {
-                catalog.pdf4net_symbol01(scope);
+                catalog.WriteXref(scope);
             }
             else
             {
@@ -508,18 +509,18 @@ namespace pdf4net_symbol011
         {
             if (encryptionDictionary != null)
             {
-                encryptionDictionary.pdf4net_symbol01(scope);
+                encryptionDictionary.WriteXref(scope);
             }
 
             if (documentInformation != null)
             {
                 if (documentInformation.Modified && scope.IsIncrementalUpdate || !scope.IsIncrementalUpdate)
                 {
-                    documentInformation.pdf4net_symbol01(scope);
+                    documentInformation.WriteXref(scope);
                 }
             }
 
-            catalog.pdf4net_symbol01(scope);
+            catalog.WriteXref(scope);
 
             MemoryStream streamData = new MemoryStream();
             BinaryWriter tmp2 = new BinaryWriter(streamData);
@@ -555,11 +556,11 @@ namespace pdf4net_symbol011
             xref.ObjectID = objectID;
 
             xrefOffset = (int)scope.DestinationStream.Position;
-            xref.Dictionary.enl("/Type", "/XRef");
-            xref.Dictionary.enk("/XrefOffset", (int)xrefOffset);
+            xref.Dictionary.SetName("/Type", "/XRef");
+            xref.Dictionary.SetInt("/XrefOffset", (int)xrefOffset);
             PDFArray tmpArr = new PDFArray(new double[] { 1, 4, 1 });
-            xref.Dictionary.enh("/W", tmpArr);
-            xref.Dictionary.enh("/Index", index);
+            xref.Dictionary.SetArray("/W", tmpArr);
+            xref.Dictionary.SetArray("/Index", index);
 
             xref.Stream = streamData.ToArray();
 
@@ -612,25 +613,25 @@ namespace pdf4net_symbol011
         {
             if (encryptionDictionary != null)
             {
-                trailer.Dictionary.eni("/Encrypt", encryptionDictionary);
+                trailer.Dictionary.SetCosObject("/Encrypt", encryptionDictionary);
             }
             if (documentInformation != null)
             {
-                trailer.Dictionary.eni("/Info", documentInformation);
+                trailer.Dictionary.SetCosObject("/Info", documentInformation);
             }
             if (isIncremental)
             {
-                trailer.Dictionary.enj("/Prev", (double)startXrefOffset);
+                trailer.Dictionary.SetDouble("/Prev", (double)startXrefOffset);
             }
             objectID = objectID + 1;
             trailer.ObjectID = objectID;
             objectID = objectID + 1;
-            trailer.Dictionary.enk("/Size", (int)objectID);
-            trailer.Dictionary.eni("/Root", (PDFCosObject)catalog);
+            trailer.Dictionary.SetInt("/Size", (int)objectID);
+            trailer.Dictionary.SetCosObject("/Root", (PDFCosObject)catalog);
             string documentHash = PDFStringHelper.pdf4net_symbol01(fileIdentifier);
-            trailer.Dictionary.pdf4net_symbol06("/ID", string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0}{0}]", documentHash));
+            trailer.Dictionary.SetStringAsData("/ID", string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0}{0}]", documentHash));
             string startxref = string.Format(System.Globalization.CultureInfo.InvariantCulture, "startxref\n{0}\n%%EOF", xrefOffset);
-            trailer.pdf4net_symbol00(scope, null, trailer.ObjectID);
+            trailer.WriteObject(scope, null, trailer.ObjectID);
             byte[] buffer = Encoding.ASCII.GetBytes(startxref);
             scope.DestinationStream.Write(buffer, 0, buffer.Length);
         }
@@ -694,7 +695,7 @@ namespace pdf4net_symbol011
             }
 
             //Reading document catalog
-            PDFReference pagesObject = catalog.Dictionary.enf("/Pages") as PDFReference;
+            PDFReference pagesObject = catalog.Dictionary.GetObject("/Pages") as PDFReference;
             if (pagesObject != null)
             {
                 PDFCosObject pagesCosObject = LoadPageTree(pagesObject, null, loadOptions.LoadPageContent);
@@ -702,9 +703,9 @@ namespace pdf4net_symbol011
                 FlattenPageTree(pagesCosObject, pagesCosObject, kids);
                 kids.Modified = false;
                 pagesCosObject.SourceObjectID = pagesObject.RefObjectId;
-                pagesCosObject.Dictionary.enh("/Kids", kids);
+                pagesCosObject.Dictionary.SetArray("/Kids", kids);
                 pagesCosObject.Modified = false;
-                catalog.Dictionary.eni("/Pages", pagesCosObject);
+                catalog.Dictionary.SetCosObject("/Pages", pagesCosObject);
             }
 
             string[] keys = catalog.Dictionary.Keys;
@@ -756,7 +757,7 @@ namespace pdf4net_symbol011
                 }
             }
             catalog.Modified = false;
-            catalog.Dictionary.pdf4net_symbol05(false);
+            catalog.Dictionary.SetModified(false);
 
             //Reading Document Information object
             if (infoReference != null)
@@ -781,17 +782,17 @@ namespace pdf4net_symbol011
 
         private void LoadNames()
         {
-            object namesEntry = catalog.Dictionary.enf("/Names");
+            object namesEntry = catalog.Dictionary.GetObject("/Names");
             if (namesEntry != null)
             {
-                PDFDictionary name = catalog.Dictionary.pdf4net_symbol01("/Names", (PDFDictionary)null);
+                PDFDictionary name = catalog.Dictionary.GetValue("/Names", (PDFDictionary)null);
                 if (name == null)
                 {
                     PDFReference nameObject = namesEntry as PDFReference;
                     PDFCosObject cosObject = LoadObject(nameObject, false) as PDFCosObject;
                     if (cosObject != null)
                     {
-                        catalog.Dictionary.eni("/Names", cosObject);
+                        catalog.Dictionary.SetCosObject("/Names", cosObject);
                         name = cosObject.Dictionary;
                     }
                 }
@@ -840,31 +841,31 @@ namespace pdf4net_symbol011
             int objectID = -1, seqNo = -1;
             PDFObject pdfObject = null;
             byte[] buffer = data;
-            if (PDFLexer.pdf4net_symbol00(buffer))
+            if (PDFLexer.IsIndirectReference(buffer))
             {
                 pdfObject = GetLoadedObject(buffer);
                 if (pdfObject != null)
                 {
                     return pdfObject;
                 }
-                PDFLexer.pdf4net_symbol00(data, out objectID, out seqNo);
+                PDFLexer.ParseIndirectReference(data, out objectID, out seqNo);
                 buffer = ReadObjectBytes(data);
             }
 
-            PDFType type = PDFLexer.eom(buffer);
+            PDFType type = PDFLexer.GetObjectType(buffer);
             if (type == PDFType.ObjectStart)
             {
-                byte[] objBuffer = PDFLexer.pdf4net_symbol07(buffer);
-                type = PDFLexer.eom(objBuffer);
+                byte[] objBuffer = PDFLexer.ExtractObjectContent(buffer);
+                type = PDFLexer.GetObjectType(objBuffer);
                 if (type == PDFType.Dictionary)
                 {
                     int offset = 0;
                     PDFCosObject cosObject = new PDFCosObject();
                     CacheLoadedObject(buffer, cosObject);
-                    int objNo = PDFLexer.pdf4net_symbol00(buffer, out offset);
+                    int objNo = PDFLexer.ParseInt(buffer, out offset);
                     cosObject.ObjectID = keepSourceObjectIDs ? objNo : 0;
                     cosObject.SourceObjectID = keepSourceObjectIDs ? cosObject.ObjectID : 0;
-                    cosObject.SequenceNumber = PDFLexer.pdf4net_symbol00(buffer, offset, out offset);
+                    cosObject.SequenceNumber = PDFLexer.ParseInt(buffer, offset, out offset);
                     cosObject.Dictionary = pdf4net_symbol00(objBuffer, objNo, cosObject.SequenceNumber, resolveReferences) as PDFDictionary;
                     if (cosObject.Dictionary["/Length"] != null)
                     {
@@ -879,7 +880,7 @@ namespace pdf4net_symbol011
                         }
                         if (length != null)
                         {
-                            cosObject.Stream = PDFLexer.eor(buffer, (int)length.Value);
+                            cosObject.Stream = PDFLexer.ExtractStreamData(buffer, (int)length.Value);
                             cosObject.Stream = PDFIO.pdf4net_symbol02(decryptionManager, (int)cosObject.ObjectID, (int)cosObject.SequenceNumber, cosObject.Stream);
                         }
                     }
@@ -896,12 +897,12 @@ namespace pdf4net_symbol011
                 switch (type)
                 {
                     case PDFType.Array:
-                        ArrayList arrayInnerElements = PDFLexer.eoj(buffer);
+                        ArrayList arrayInnerElements = PDFLexer.UnpackArray(buffer);
                         PDFObjectList arrayTmp = new PDFObjectList();
                         for (int i = 0; i < arrayInnerElements.Count; i++)
                         {
                             byte[] tmp = (byte[])arrayInnerElements[i];
-                            if (PDFLexer.pdf4net_symbol00(tmp))
+                            if (PDFLexer.IsIndirectReference(tmp))
                             {
                                 if (resolveReferences)
                                 {
@@ -914,7 +915,7 @@ namespace pdf4net_symbol011
                                 else
                                 {
                                     int tmpObjectId = 0, tmpSeqNo = 0;
-                                    PDFLexer.pdf4net_symbol00(tmp, out tmpObjectId, out tmpSeqNo);
+                                    PDFLexer.ParseIndirectReference(tmp, out tmpObjectId, out tmpSeqNo);
                                     arrayTmp.Add(new PDFReference(tmpObjectId, tmpSeqNo));
                                 }
                             }
@@ -946,13 +947,13 @@ namespace pdf4net_symbol011
                             CacheLoadedObject(data, dictCosTmp);
                             dictCosTmp.Modified = !keepSourceObjectIDs;
                         }
-                        PDFDictionaryTokens table = PDFLexer.pdf4net_symbol00(buffer, (Hashtable)null);
+                        PDFDictionaryTokens table = PDFLexer.ParseDictionary(buffer, (Hashtable)null);
                         foreach (DictionaryEntry entry in table.Keys)
                         {
                             string key = entry.Key as string;
                             byte[] valueBytes = (byte[])entry.Value;
                             PDFObject value = null;
-                            if (PDFLexer.pdf4net_symbol00(valueBytes))
+                            if (PDFLexer.IsIndirectReference(valueBytes))
                             {
                                 if (resolveReferences)
                                 {
@@ -961,7 +962,7 @@ namespace pdf4net_symbol011
                                 else
                                 {
                                     int tmpObjectId = 0, tmpSeqNo = 0;
-                                    PDFLexer.pdf4net_symbol00(valueBytes, out tmpObjectId, out tmpSeqNo);
+                                    PDFLexer.ParseIndirectReference(valueBytes, out tmpObjectId, out tmpSeqNo);
                                     value = new PDFReference(tmpObjectId, tmpSeqNo);
                                 }
                             }
@@ -1032,7 +1033,7 @@ namespace pdf4net_symbol011
                 PDFArray arrayKeys = obj as PDFArray;
                 for (int i = 0; i < arrayKeys.Length; i++)
                 {
-                    PDFReference refObj = arrayKeys.pdf4net_symbol01(i) as PDFReference;
+                    PDFReference refObj = arrayKeys.GetItem(i) as PDFReference;
                     if (refObj != null)
                     {
                         PDFObject tmp = ReadObject(refObj, isRoot);
@@ -1041,7 +1042,7 @@ namespace pdf4net_symbol011
                             arrayKeys[i] = tmp;
                         }
                     }
-                    PDFDictionary refDict = arrayKeys.pdf4net_symbol01(i) as PDFDictionary;
+                    PDFDictionary refDict = arrayKeys.GetItem(i) as PDFDictionary;
                     if (refDict != null)
                     {
                         ResolveReferences(refDict, isRoot);
@@ -1101,7 +1102,7 @@ namespace pdf4net_symbol011
                     PDFArray arrayKeys = obj as PDFArray;
                     for (int i = 0; i < arrayKeys.Length; i++)
                     {
-                        PDFReference refObj = arrayKeys.pdf4net_symbol01(i) as PDFReference;
+                        PDFReference refObj = arrayKeys.GetItem(i) as PDFReference;
                         if (refObj != null)
                         {
                             if (isRoot)
@@ -1122,12 +1123,12 @@ namespace pdf4net_symbol011
                                 }
                             }
                         }
-                        PDFDictionary tmpDict = arrayKeys.pdf4net_symbol01(i) as PDFDictionary;
+                        PDFDictionary tmpDict = arrayKeys.GetItem(i) as PDFDictionary;
                         if (tmpDict != null)
                         {
                             stack.Push(tmpDict);
                         }
-                        PDFArray tmpArray = arrayKeys.pdf4net_symbol01(i) as PDFArray;
+                        PDFArray tmpArray = arrayKeys.GetItem(i) as PDFArray;
                         if (tmpArray != null)
                         {
                             stack.Push(tmpArray);
@@ -1140,7 +1141,7 @@ namespace pdf4net_symbol011
 
         private void ResolveEntry(PDFDictionary dict, string key)
         {
-            object obj = dict.enf(key);
+            object obj = dict.GetObject(key);
             if (obj != null)
             {
                 if (obj is PDFReference)
@@ -1148,7 +1149,7 @@ namespace pdf4net_symbol011
                     PDFObject tmp = LoadObject(obj as PDFReference, true);
                     if (tmp != null)
                     {
-                        dict.pdf4net_symbol01(key, tmp);
+                        dict.SetObject(key, tmp);
                     }
                 }
                 else
@@ -1166,7 +1167,7 @@ namespace pdf4net_symbol011
                             ResolveDictionary(tmpDict);
                         }
                     }
-                    dict.pdf4net_symbol01(key, obj as PDFObject);
+                    dict.SetObject(key, obj as PDFObject);
                 }
             }
         }
@@ -1182,7 +1183,7 @@ namespace pdf4net_symbol011
                     PDFObject tmp = LoadObject(refObj, true);
                     if (tmp != null)
                     {
-                        dict.pdf4net_symbol01(key, tmp);
+                        dict.SetObject(key, tmp);
                     }
                 }
                 else
@@ -1213,7 +1214,7 @@ namespace pdf4net_symbol011
             }
             for (int i = array.Length - 1; i >= 0; i--)
             {
-                PDFReference refObj = arrayCopy.pdf4net_symbol01(i) as PDFReference;
+                PDFReference refObj = arrayCopy.GetItem(i) as PDFReference;
                 if (refObj != null)
                 {
                     PDFObject tmp = LoadObject(refObj, true);
@@ -1228,7 +1229,7 @@ namespace pdf4net_symbol011
                 }
                 else
                 {
-                    PDFCosObject tmpObj = arrayCopy.pdf4net_symbol01(i) as PDFCosObject;
+                    PDFCosObject tmpObj = arrayCopy.GetItem(i) as PDFCosObject;
                     if (tmpObj != null)
                     {
                         if (loadedObjects.ContainsKey((int)tmpObj.SourceObjectID) && tmpObj.SourceObjectID != 0)
@@ -1242,14 +1243,14 @@ namespace pdf4net_symbol011
                     }
                     else
                     {
-                        PDFDictionary tmpDict = arrayCopy.pdf4net_symbol01(i) as PDFDictionary;
+                        PDFDictionary tmpDict = arrayCopy.GetItem(i) as PDFDictionary;
                         if (tmpDict != null)
                         {
                             ResolveDictionary(tmpDict);
                         }
                         else
                         {
-                            PDFArray tmpArray = arrayCopy.pdf4net_symbol01(i) as PDFArray;
+                            PDFArray tmpArray = arrayCopy.GetItem(i) as PDFArray;
                             if (tmpArray != null)
                             {
                                 ResolveArray(tmpArray);
@@ -1262,7 +1263,7 @@ namespace pdf4net_symbol011
 
         private PDFObject GetLoadedObject(byte[] objNoAndSeq)
         {
-            int key = PDFLexer.eon(objNoAndSeq);
+            int key = PDFLexer.ParseInt(objNoAndSeq);
             if (loadedObjects.ContainsKey(key))
             {
                 return loadedObjects[key];
@@ -1272,7 +1273,7 @@ namespace pdf4net_symbol011
 
         private void CacheLoadedObject(byte[] objNoAndSeq, PDFObject value)
         {
-            int key = PDFLexer.eon(objNoAndSeq);
+            int key = PDFLexer.ParseInt(objNoAndSeq);
             loadedObjects[key] = value;
         }
 
@@ -1309,13 +1310,13 @@ namespace pdf4net_symbol011
                 if (streamCosObj != null)
                 {
                     tmpStream = new PDFObjectStream();
-                    tmpStream.Filter = streamCosObj.Dictionary.pdf4net_symbol01("/Filter", "");
-                    tmpStream.N = streamCosObj.Dictionary.pdf4net_symbol01("/N", -1);
-                    tmpStream.First = streamCosObj.Dictionary.pdf4net_symbol01("/First", -1);
+                    tmpStream.Filter = streamCosObj.Dictionary.GetValue("/Filter", "");
+                    tmpStream.N = streamCosObj.Dictionary.GetValue("/N", -1);
+                    tmpStream.First = streamCosObj.Dictionary.GetValue("/First", -1);
                     tmpStream.Stream = PDFIO.pdf4net_symbol00(streamCosObj.Stream, tmpStream.Filter);
                     if (tmpStream.Stream != null)
                     {
-                        tmpStream.eno();
+                        tmpStream.ReadObjects();
                         streamTable[streamObjectNumber.ToString(CultureInfo.InvariantCulture)] = tmpStream;
                     }
                 }
@@ -1325,15 +1326,15 @@ namespace pdf4net_symbol011
             {
                 return null;
             }
-            return tmpStream.enp(index);
+            return tmpStream.GetObject(index);
         }
 
         private bool IsObjectInXref(byte[] objNoAndSeq)
         {
             bool result = false;
-            if (PDFLexer.pdf4net_symbol00(objNoAndSeq))
+            if (PDFLexer.IsIndirectReference(objNoAndSeq))
             {
-                int key = PDFLexer.eon(objNoAndSeq);
+                int key = PDFLexer.ParseInt(objNoAndSeq);
                 object[] offset = (object[])pdfObjects[key];
                 if (offset != null)
                 {
@@ -1355,9 +1356,9 @@ namespace pdf4net_symbol011
 
         private byte[] ReadObjectBytes(byte[] objNoAndSeq, bool useKnownOffsets)
         {
-            if (PDFLexer.pdf4net_symbol00(objNoAndSeq))
+            if (PDFLexer.IsIndirectReference(objNoAndSeq))
             {
-                int key = PDFLexer.eon(objNoAndSeq);
+                int key = PDFLexer.ParseInt(objNoAndSeq);
                 object[] offset = (object[])pdfObjects[key];
                 if (offset == null)
                 {
@@ -1435,7 +1436,7 @@ namespace pdf4net_symbol011
                     buffer2[offset] = value;
                     offset++;
                     string tempString = Encoding.ASCII.GetString(buffer2).Trim();
-                    if (tempString.ToLower().EndsWith("endobj") && (PDFLexer.pdf4net_symbol00(buffer2[0]) || PDFLexer.pdf4net_symbol01(buffer2[0])))
+                    if (tempString.ToLower().EndsWith("endobj") && (PDFLexer.IsWhiteSpace(buffer2[0]) || PDFLexer.IsDelimiter(buffer2[0])))
                     {
                         return output.ToArray();
                     }
@@ -1443,7 +1444,7 @@ namespace pdf4net_symbol011
             }
             catch (Exception)
             {
-                PDFLexer.pdf4net_symbol00("Can not read PDF object from file", output.ToArray(), 0);
+                PDFLexer.ThrowParserException("Can not read PDF object from file", output.ToArray(), 0);
             }
             return null;
         }
@@ -1459,10 +1460,10 @@ namespace pdf4net_symbol011
             }
             reader.BaseStream.Seek(initPosition, SeekOrigin.Begin);
             byte[] buffer = reader.ReadBytes(bytesToRead);
-            int index = PDFByteSearch.ni(Encoding.ASCII.GetBytes("startxref"), buffer, 0);
+            int index = PDFByteSearch.IndexOf(Encoding.ASCII.GetBytes("startxref"), buffer, 0);
             if (index >= 0) 
             {
-                int nextIndex = PDFByteSearch.ni(Encoding.ASCII.GetBytes("startxref"), buffer, index + 9);
+                int nextIndex = PDFByteSearch.IndexOf(Encoding.ASCII.GetBytes("startxref"), buffer, index + 9);
                 if (nextIndex > index)
                 {
                     index = nextIndex;
@@ -1631,22 +1632,22 @@ namespace pdf4net_symbol011
                 if (offset < buffer.Length)
                 {
                     lineStart = offset;
-                    PDFType token = PDFLexer.pdf4net_symbol00(buffer, offset, 0);
+                    PDFType token = PDFLexer.GetNextToken(buffer, offset, 0);
                     if (token == PDFType.ObjectStart)
                     {
-                        objNo = PDFLexer.pdf4net_symbol00(buffer, offset, out offset);
-                        seqNo = PDFLexer.pdf4net_symbol00(buffer, offset, out offset);
+                        objNo = PDFLexer.ParseInt(buffer, offset, out offset);
+                        seqNo = PDFLexer.ParseInt(buffer, offset, out offset);
                         object[] items = new object[3] { lineStart, seqNo, null };
                         pdfObjects[objNo] = items;
                         fileOffsets.Add(lineStart);
                     }
                     else if (token == PDFType.Trailer)
                     {
-                        PDFLexer.eoy(buffer, offset, out offset);
-                        token = PDFLexer.pdf4net_symbol00(buffer, offset, 0);
+                        PDFLexer.ExtractWord(buffer, offset, out offset);
+                        token = PDFLexer.GetNextToken(buffer, offset, 0);
                         if (token == PDFType.Dictionary)
                         {
-                            byte[] buffer3 = PDFLexer.pdf4net_symbol08(buffer, offset, out offset);
+                            byte[] buffer3 = PDFLexer.ExtractDictionary(buffer, offset, out offset);
                             trailers.Add(buffer3);
                             fileOffsets.Add(lineStart);
                         }
@@ -1740,7 +1741,7 @@ namespace pdf4net_symbol011
                     continueLoading = ProcessTrailer(reference);
 
                     //Checking for new Version XREF
-                    long offset = (long)reference.pdf4net_symbol01("/XRefStm", -1d);
+                    long offset = (long)reference.GetValue("/XRefStm", -1d);
                     if (offset > 0)
                     {
                         reader.BaseStream.Seek(offset, SeekOrigin.Begin);
@@ -1767,7 +1768,7 @@ namespace pdf4net_symbol011
             }
             if (!continueLoading)
             {
-                PDFReference tmpObj = catalog.Dictionary.enf("/Pages") as PDFReference;
+                PDFReference tmpObj = catalog.Dictionary.GetObject("/Pages") as PDFReference;
                 bool flag = false;
                 if (tmpObj != null)
                 {
@@ -1800,9 +1801,9 @@ namespace pdf4net_symbol011
                 {
                     try
                     {
-                        long offsetPosition = (long)PDFLexer.eox(buffer, offset, out offset);
-                        int sequenceNumber = PDFLexer.pdf4net_symbol00(buffer, offset, out offset);
-                        while (PDFLexer.pdf4net_symbol00(buffer[offset]))
+                        long offsetPosition = (long)PDFLexer.ParseDouble(buffer, offset, out offset);
+                        int sequenceNumber = PDFLexer.ParseInt(buffer, offset, out offset);
+                        while (PDFLexer.IsWhiteSpace(buffer[offset]))
                         {
                             offset++;
                         }
@@ -1894,16 +1895,16 @@ namespace pdf4net_symbol011
             bool continueLoading = false;
             if (encryptReference == null)
             {
-                encryptReference = trailer.enf("/Encrypt") as PDFReference;
+                encryptReference = trailer.GetObject("/Encrypt") as PDFReference;
             }
 
-            PDFArray tmp = trailer.enf("/ID") as PDFArray;
+            PDFArray tmp = trailer.GetObject("/ID") as PDFArray;
             if (tmp != null)
             {
-                fileIdentifier = (tmp.pdf4net_symbol01(0) as PDFString).BinaryValue;
+                fileIdentifier = (tmp.GetItem(0) as PDFString).BinaryValue;
             }
             
-            PDFReference rootReference = trailer.enf("/Root") as PDFReference;
+            PDFReference rootReference = trailer.GetObject("/Root") as PDFReference;
             if (rootReference != null && catalog == null)
             {
                 object[] rootEntry = (object[])pdfObjects[(int)rootReference.RefObjectId];
@@ -1920,7 +1921,7 @@ namespace pdf4net_symbol011
                     catalog.ObjectID = catalogObject.ObjectID;
                     catalog.Modified = false;
 
-                    string type = catalog.Dictionary.pdf4net_symbol01("/Type", "");
+                    string type = catalog.Dictionary.GetValue("/Type", "");
                     if (type != "/Catalog" && !isFdf && catalog.Dictionary["/Pages"] == null)
                     {
                         catalog = null;
@@ -1929,13 +1930,13 @@ namespace pdf4net_symbol011
                 }
             }
 
-            if (trailer.enf("/Prev") != null)
+            if (trailer.GetObject("/Prev") != null)
             {
-                xrefOffset = (long)trailer.pdf4net_symbol01("/Prev", 0d);
+                xrefOffset = (long)trailer.GetValue("/Prev", 0d);
                 continueLoading = true;
             }
             
-            PDFReference infoRef = trailer.enf("/Info") as PDFReference;
+            PDFReference infoRef = trailer.GetObject("/Info") as PDFReference;
             if (infoReference == null)
             {
                 infoReference = infoRef;
@@ -1965,31 +1966,31 @@ namespace pdf4net_symbol011
 
             if (parent != null)
             {
-                dict.eni("/Parent", parent); 
+                dict.SetCosObject("/Parent", parent); 
             }
             
-            string type = dict.pdf4net_symbol01("/Type", "");
+            string type = dict.GetValue("/Type", "");
             if (type.Length == 0)
             {
-                if (dict.enf("/Kids") != null)
+                if (dict.GetObject("/Kids") != null)
                 {
                     type = "/Pages";
-                    dict.enl("/Type", "/Pages");
+                    dict.SetName("/Type", "/Pages");
                 }
                 else
                 {
                     type = "/Page";
-                    dict.enl("/Type", "/Page");
+                    dict.SetName("/Type", "/Page");
                 }
             }
             if (type == "/Pages" && (dict["/Kids"] == null && dict["/Contents"] != null))
             {
                 type = "/Page";
-                dict.enl("/Type", "/Page");
+                dict.SetName("/Type", "/Page");
             }
             if (type.StartsWith("/Pages"))
             {
-                PDFObject kidsArrayObj = dict.enf("/Kids");
+                PDFObject kidsArrayObj = dict.GetObject("/Kids");
                 if (kidsArrayObj == null)
                 {
                     throw new PDFParserException("Invalid pdf object. The key \"Kids\" does not exist in \"Pages\" object.");
@@ -1998,58 +1999,58 @@ namespace pdf4net_symbol011
                 {
                     kidsArrayObj = LoadObject(kidsArrayObj as PDFReference, false);
                 }
-                if (dict.enf("/Resources") != null)
+                if (dict.GetObject("/Resources") != null)
                 {
                     documentLevelResources = true;
                 }
 
-                if (dict.enf("/MediaBox") != null)
+                if (dict.GetObject("/MediaBox") != null)
                 {
-                    PDFReference mediaBox = dict.enf("/MediaBox") as PDFReference;
+                    PDFReference mediaBox = dict.GetObject("/MediaBox") as PDFReference;
                     if (mediaBox != null)
                     {
-                        dict.pdf4net_symbol01("/MediaBox", LoadObject(mediaBox, true));
+                        dict.SetObject("/MediaBox", LoadObject(mediaBox, true));
                     }
                     else
                     {
-                        PDFArray mediaBoxArray = dict.pdf4net_symbol01("/MediaBox", (PDFArray)null);
+                        PDFArray mediaBoxArray = dict.GetValue("/MediaBox", (PDFArray)null);
                         if (mediaBoxArray != null)
                         {
-                            dict.enh("/MediaBox", mediaBoxArray);
+                            dict.SetArray("/MediaBox", mediaBoxArray);
                         }
                     }
                 }
 
-                if (dict.enf("/CropBox") != null)
+                if (dict.GetObject("/CropBox") != null)
                 {
-                    PDFReference cropBox = dict.enf("/CropBox") as PDFReference;
+                    PDFReference cropBox = dict.GetObject("/CropBox") as PDFReference;
                     if (cropBox != null)
                     {
-                        dict.pdf4net_symbol01("/CropBox", LoadObject(cropBox, true));
+                        dict.SetObject("/CropBox", LoadObject(cropBox, true));
                     }
                     else
                     {
-                        PDFArray cropBoxArray = dict.pdf4net_symbol01("/CropBox", (PDFArray)null);
+                        PDFArray cropBoxArray = dict.GetValue("/CropBox", (PDFArray)null);
                         if (cropBoxArray != null)
                         {
-                            dict.enh("/CropBox", cropBoxArray);
+                            dict.SetArray("/CropBox", cropBoxArray);
                         }
                     }
                 }
 
-                if (dict.enf("/Rotate") != null)
+                if (dict.GetObject("/Rotate") != null)
                 {
-                    PDFReference rotate = dict.enf("/Rotate") as PDFReference;
+                    PDFReference rotate = dict.GetObject("/Rotate") as PDFReference;
                     if (rotate != null)
                     {
-                        dict.pdf4net_symbol01("/Rotate", LoadObject(rotate, true));
+                        dict.SetObject("/Rotate", LoadObject(rotate, true));
                     }
                     else
                     {
-                        PDFNumber rotateNumber = dict.enf("/Rotate") as PDFNumber;
+                        PDFNumber rotateNumber = dict.GetObject("/Rotate") as PDFNumber;
                         if (rotateNumber != null)
                         {
-                            dict.pdf4net_symbol01("/Rotate", (PDFObject)rotateNumber);
+                            dict.SetObject("/Rotate", (PDFObject)rotateNumber);
                         }
                     }
                 }
@@ -2057,7 +2058,7 @@ namespace pdf4net_symbol011
                 PDFArray kids = kidsArrayObj as PDFArray;
                 for (int i = 0; i < kids.Length; i++)
                 {
-                    PDFReference kidObj = kids.pdf4net_symbol01(i) as PDFReference;
+                    PDFReference kidObj = kids.GetItem(i) as PDFReference;
                     if (kidObj != null)
                     {
                         PDFCosObject kidObjRef = LoadPageTree(kidObj, cosObj, loadContent);
@@ -2069,10 +2070,10 @@ namespace pdf4net_symbol011
             {
                 if (!loadContent)
                 {
-                    PDFDictionary resources = dict.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+                    PDFDictionary resources = dict.GetValue("/Resources", (PDFDictionary)null);
                     if (resources == null)
                     {
-                        PDFReference tmpResources = dict.enf("/Resources") as PDFReference;
+                        PDFReference tmpResources = dict.GetObject("/Resources") as PDFReference;
                         if (tmpResources != null)
                         {
                             PDFObject tmpObj = LoadObject(tmpResources, false);
@@ -2082,7 +2083,7 @@ namespace pdf4net_symbol011
                                 PDFCosObject tmpCosObj = tmpObj as PDFCosObject;
                                 resources = tmpCosObj.Dictionary;
                             }
-                            dict.pdf4net_symbol01("/Resources", (PDFObject)resources);
+                            dict.SetObject("/Resources", (PDFObject)resources);
                         }
                     }
                     if (resources != null)
@@ -2102,7 +2103,7 @@ namespace pdf4net_symbol011
 
         private void LoadResourceCategory(PDFDictionary dict, string key)
         {
-            PDFReference refObj = dict.enf(key) as PDFReference;
+            PDFReference refObj = dict.GetObject(key) as PDFReference;
             if (refObj != null)
             {
                 PDFCosObject tmp = LoadObject(refObj, false) as PDFCosObject;
@@ -2115,10 +2116,10 @@ namespace pdf4net_symbol011
 
         private void MergePageResources(PDFDictionary page, PDFDictionary parent)
         {
-            PDFDictionary resources = page.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+            PDFDictionary resources = page.GetValue("/Resources", (PDFDictionary)null);
             if (resources == null)
             {
-                PDFReference tmpResources = page.enf("/Resources") as PDFReference;
+                PDFReference tmpResources = page.GetObject("/Resources") as PDFReference;
                 if (tmpResources != null)
                 {
                     PDFObject tmpObj = LoadObject(tmpResources, false);
@@ -2128,14 +2129,14 @@ namespace pdf4net_symbol011
                         PDFCosObject tmpCosObj = tmpObj as PDFCosObject; 
                         resources = tmpCosObj.Dictionary;
                     }
-                    page.pdf4net_symbol01("/Resources", (PDFObject)resources);
+                    page.SetObject("/Resources", (PDFObject)resources);
                 }
             }
 
-            PDFDictionary parentResources = page.pdf4net_symbol01("/ParentResources", (PDFDictionary)null);
+            PDFDictionary parentResources = page.GetValue("/ParentResources", (PDFDictionary)null);
             if (parentResources == null)
             {
-                PDFReference tmpResources = page.enf("/ParentResources") as PDFReference;
+                PDFReference tmpResources = page.GetObject("/ParentResources") as PDFReference;
                 if (tmpResources != null)
                 {
                     PDFObject tmpObj = LoadObject(tmpResources, false);
@@ -2148,12 +2149,12 @@ namespace pdf4net_symbol011
                     }
                 }
             }
-            page.pdf4net_symbol05("/ParentResources");
+            page.RemoveObject("/ParentResources");
 
             PDFDictionary tmpResources2 = null;
             if (resources != null)
             {
-                tmpResources2 = (PDFDictionary)(resources.pdf4net_symbol04());
+                tmpResources2 = (PDFDictionary)(resources.CopyObject());
                 LoadResources(tmpResources2, "/ProcSet", parent);
                 LoadResources(tmpResources2, "/XObject", parent);
                 LoadResources(tmpResources2, "/Font", parent);
@@ -2175,7 +2176,7 @@ namespace pdf4net_symbol011
                 LoadResources(parentResources, "/Properties", parent);
             }
 
-            tmpResources2 = PDFResourceMerger.pdf4net_symbol00(parentResources, tmpResources2);
+            tmpResources2 = PDFResourceMerger.MergeResources(parentResources, tmpResources2);
             page["/Resources"] = tmpResources2;
         }
 
@@ -2185,22 +2186,22 @@ namespace pdf4net_symbol011
             {
                 parentResources = parentResources[key] as PDFDictionary;
             }
-            PDFDictionary resources = page.pdf4net_symbol01(key, (PDFDictionary)null);
+            PDFDictionary resources = page.GetValue(key, (PDFDictionary)null);
             if (resources == null)
             {
-                PDFReference tmpResources = page.enf(key) as PDFReference;
+                PDFReference tmpResources = page.GetObject(key) as PDFReference;
                 if (tmpResources != null)
                 {
                     PDFObject tmpObj = LoadObject(tmpResources, false);
                     PDFCosObject resCosObj = tmpObj as PDFCosObject;
                     if (resCosObj != null)
                     {
-                        page.pdf4net_symbol01(key, (PDFObject)resCosObj.Dictionary);
+                        page.SetObject(key, (PDFObject)resCosObj.Dictionary);
                         resources = resCosObj.Dictionary;
                     }
                     else
                     {
-                        page.pdf4net_symbol01(key, tmpObj);
+                        page.SetObject(key, tmpObj);
                         resources = tmpObj as PDFDictionary;
                     }
                 }
@@ -2258,18 +2259,18 @@ namespace pdf4net_symbol011
                         } 
                     }
                 }
-                resources.ene();
+                resources.Clear();
                 foreach (string innerKey in resourcesKeys)
                 {
                     resources[innerKey] = tmpResources[innerKey];
                 }
-                tmpResources.ene();
+                tmpResources.Clear();
             }
         }
 
         private void FlattenPageTree(PDFCosObject root, PDFCosObject pages, PDFArray kids)
         {
-            string type = pages.Dictionary.pdf4net_symbol01("/Type", "");
+            string type = pages.Dictionary.GetValue("/Type", "");
             if (type == "/Pages" && pages.Dictionary["/Kids"] != null)
             {
                 if (pages.Dictionary["/IsProcessing"] != null)
@@ -2278,10 +2279,10 @@ namespace pdf4net_symbol011
                 }
                 pages.Dictionary["/IsProcessing"] = new PDFBoolean(true);
                 PDFCosObject tmpContainer = pages;
-                PDFArray tmpKids = pages.Dictionary.pdf4net_symbol01("/Kids", (PDFArray)null);
+                PDFArray tmpKids = pages.Dictionary.GetValue("/Kids", (PDFArray)null);
                 if (tmpKids == null)
                 {
-                    PDFReference refObj = pages.Dictionary.enf("/Kids") as PDFReference;
+                    PDFReference refObj = pages.Dictionary.GetObject("/Kids") as PDFReference;
                     if (refObj != null)
                     {
                        tmpKids = LoadObject(refObj, false) as PDFArray;
@@ -2289,10 +2290,10 @@ namespace pdf4net_symbol011
                 }
                 for (int i = 0; i < tmpKids.Length; i++)
                 {
-                    pages = tmpKids.pdf4net_symbol01(i) as PDFCosObject;
+                    pages = tmpKids.GetItem(i) as PDFCosObject;
                     if (pages == null)
                     {
-                        PDFReference refObj = tmpKids.pdf4net_symbol01(i) as PDFReference;
+                        PDFReference refObj = tmpKids.GetItem(i) as PDFReference;
                         if (refObj != null)
                         {
                             pages = LoadObject(refObj, false) as PDFCosObject;
@@ -2303,12 +2304,12 @@ namespace pdf4net_symbol011
                         FlattenPageTree(root, pages, kids);
                     }
                 }
-                tmpContainer.Dictionary.pdf4net_symbol05("/IsProcessing");
+                tmpContainer.Dictionary.RemoveObject("/IsProcessing");
                 pages.Dictionary.Modified = false;
             }
             else if (type == "/Page" || type == "/Pages")
             {
-                PDFCosObject parent = pages.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                PDFCosObject parent = pages.Dictionary.GetValue("/Parent", (PDFCosObject)null);
                 if (parent == null)
                 {
                     parent = root;
@@ -2322,7 +2323,7 @@ namespace pdf4net_symbol011
                     PDFArray mediaBox = parent.Dictionary["/MediaBox"] as PDFArray;
                     while (parent != null && mediaBox == null)
                     {
-                        parent = parent.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                        parent = parent.Dictionary.GetValue("/Parent", (PDFCosObject)null);
                         if (parent != null)
                         {
                             mediaBox = parent.Dictionary["/MediaBox"] as PDFArray;
@@ -2334,13 +2335,13 @@ namespace pdf4net_symbol011
                     }
                 }
 
-                parent = pages.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                parent = pages.Dictionary.GetValue("/Parent", (PDFCosObject)null);
                 if (parent != null && pages.Dictionary["/CropBox"] == null)
                 {
                     PDFArray cropBox = parent.Dictionary["/CropBox"] as PDFArray;
                     while (parent != null && cropBox == null)
                     {
-                        parent = parent.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                        parent = parent.Dictionary.GetValue("/Parent", (PDFCosObject)null);
                         if (parent != null)
                         {
                             cropBox = parent.Dictionary["/CropBox"] as PDFArray;
@@ -2352,13 +2353,13 @@ namespace pdf4net_symbol011
                     }
                 }
 
-                parent = pages.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                parent = pages.Dictionary.GetValue("/Parent", (PDFCosObject)null);
                 if (parent != null && pages.Dictionary["/Rotate"] == null)
                 {
                     PDFNumber rotate = parent.Dictionary["/Rotate"] as PDFNumber;
                     while (parent != null && rotate == null)
                     {
-                        parent = parent.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                        parent = parent.Dictionary.GetValue("/Parent", (PDFCosObject)null);
                         if (parent != null)
                         {
                             rotate = parent.Dictionary["/Rotate"] as PDFNumber;
@@ -2370,7 +2371,7 @@ namespace pdf4net_symbol011
                     }
                 }
                 kids.Add(pages);
-                pages.Dictionary.eni("/Parent", root);
+                pages.Dictionary.SetCosObject("/Parent", root);
                 pages.Dictionary.Modified = false;
             }
         }
@@ -2389,43 +2390,43 @@ namespace pdf4net_symbol011
                 entry[2] = streamObj;
                 pdfObjects[(int)streamObj.ObjectID] = entry;
             }
-            string filter = streamObj.Dictionary.pdf4net_symbol01("/Filter", "");
+            string filter = streamObj.Dictionary.GetValue("/Filter", "");
             byte[] decodedBuffer = PDFIO.pdf4net_symbol00(streamObj.Stream, filter);
-            if (streamObj.Dictionary.enf("/DecodeParms") != null)
+            if (streamObj.Dictionary.GetObject("/DecodeParms") != null)
             {
                 PDFDictionary decodedDict = null;
-                PDFCosObject decodedCosObj = streamObj.Dictionary.enf("/DecodeParms") as PDFCosObject;
+                PDFCosObject decodedCosObj = streamObj.Dictionary.GetObject("/DecodeParms") as PDFCosObject;
                 if (decodedCosObj != null)
                 {
                     decodedDict = streamObj.Dictionary;
                 }
                 else
                 {
-                    decodedDict = streamObj.Dictionary.enf("/DecodeParms") as PDFDictionary;
+                    decodedDict = streamObj.Dictionary.GetObject("/DecodeParms") as PDFDictionary;
                 }
-                int predictor = decodedDict.pdf4net_symbol01("/Predictor", 0);
-                int columns = decodedDict.pdf4net_symbol01("/Columns", 0);
+                int predictor = decodedDict.GetValue("/Predictor", 0);
+                int columns = decodedDict.GetValue("/Columns", 0);
                 if (predictor > 1)
                 {
                     decodedBuffer = PDFIO.pdf4net_symbol00(decodedBuffer, predictor, 8, decodedBuffer.Length / (columns + 1), columns, 1);
                 }
             }
 
-            PDFArray w = streamObj.Dictionary.enf("/W") as PDFArray;
+            PDFArray w = streamObj.Dictionary.GetObject("/W") as PDFArray;
             if (w != null)
             {
-                int size = streamObj.Dictionary.pdf4net_symbol01("/Size", 0);
-                int[] wi = w.emu();
+                int size = streamObj.Dictionary.GetValue("/Size", 0);
+                int[] wi = w.ToIntArray();
                 int[] indexi = null;
-                PDFArray index = streamObj.Dictionary.enf("/Index") as PDFArray;
+                PDFArray index = streamObj.Dictionary.GetObject("/Index") as PDFArray;
                 if (index != null)
                 {
-                    indexi = index.emu();
+                    indexi = index.ToIntArray();
                 }
                 else
                 {
                     string indexStr = "[0 " + size.ToString() + "]";
-                    indexi = PDFLexer.eol(Encoding.ASCII.GetBytes(indexStr));
+                    indexi = PDFLexer.UnpackIntArray(Encoding.ASCII.GetBytes(indexStr));
                 }
 
                 ParseXrefStream(decodedBuffer, wi, indexi, size);
@@ -2508,14 +2509,14 @@ namespace pdf4net_symbol011
 
             PDFCosObject cosObj = LoadObject(sourceObj, true) as PDFCosObject;
 
-            string filter = cosObj.Dictionary.pdf4net_symbol01("/Filter", "");
+            string filter = cosObj.Dictionary.GetValue("/Filter", "");
             if (filter != "/Standard")
             {
                 throw new PDFParserException("Can not decrypt pdf file. Unknown encryption filter used.");
             }
 
-            int sub = cosObj.Dictionary.pdf4net_symbol01("/V", -1);
-            int rev = cosObj.Dictionary.pdf4net_symbol01("/R", -1);
+            int sub = cosObj.Dictionary.GetValue("/V", -1);
+            int rev = cosObj.Dictionary.GetValue("/R", -1);
             if ((sub != 1 || rev != 2) &&
                 (sub != 1 || rev != 3) &&
                 (sub != 2 || rev != 3) &&
@@ -2528,27 +2529,27 @@ namespace pdf4net_symbol011
             }
             
             encryption.SourceRevision = rev;
-            encryption.ImportedPermissions = (long)cosObj.Dictionary.pdf4net_symbol01("/P", -1d);
-            int length = cosObj.Dictionary.pdf4net_symbol01("/Length", -1);
-            byte[] u = cosObj.Dictionary.pdf4net_symbol01("/U", (byte[])null);
+            encryption.ImportedPermissions = (long)cosObj.Dictionary.GetValue("/P", -1d);
+            int length = cosObj.Dictionary.GetValue("/Length", -1);
+            byte[] u = cosObj.Dictionary.GetValue("/U", (byte[])null);
             if (u == null)
             {
                 throw new PDFParserException("Can not decrypt pdf file. /U key does not exist.");
             }
 
-            byte[] o = cosObj.Dictionary.pdf4net_symbol01("/O", (byte[])null);
+            byte[] o = cosObj.Dictionary.GetValue("/O", (byte[])null);
 
             if ((sub == 4 && rev == 4) || (sub == 5 && rev == 5))
             {
                 //Aes: encryption
-                string stmF = cosObj.Dictionary.pdf4net_symbol01("/StmF", "");
-                PDFDictionary cfDict = cosObj.Dictionary.enf("/CF") as PDFDictionary;
+                string stmF = cosObj.Dictionary.GetValue("/StmF", "");
+                PDFDictionary cfDict = cosObj.Dictionary.GetObject("/CF") as PDFDictionary;
                 if (cfDict != null)
                 {
-                    PDFDictionary stdDict = cfDict.enf(stmF) as PDFDictionary;
+                    PDFDictionary stdDict = cfDict.GetObject(stmF) as PDFDictionary;
                     if (stdDict != null)
                     {
-                        string cfm = stdDict.pdf4net_symbol01("/CFM", "");
+                        string cfm = stdDict.GetValue("/CFM", "");
                         if (cfm == "/AESV2" || cfm == "/AESV3")
                         {
                             encryption.EncryptionAlgorithm = EncryptionAlgorithm.Aes;
@@ -2560,7 +2561,7 @@ namespace pdf4net_symbol011
                     }
                 }
                 //Check if metadata stream is encrypted:
-                encryption.EncryptMetadata = cosObj.Dictionary.pdf4net_symbol01("/EncryptMetadata", true);
+                encryption.EncryptMetadata = cosObj.Dictionary.GetValue("/EncryptMetadata", true);
             }
 
             //Permissions
@@ -2593,10 +2594,10 @@ namespace pdf4net_symbol011
                 }
             }
 
-            bool isUser = encryption.pdf4net_symbol00(u, o);
+            bool isUser = encryption.CheckUserPassword(u, o);
             if (!isUser)
             {
-                bool isOwner = encryption.pdf4net_symbol01(u, o);
+                bool isOwner = encryption.CheckOwnerPassword(u, o);
                 if (!isOwner)
                 {
                     throw new PDFInvalidPasswordException("Can not decrypt pdf file. Invalid password.");
@@ -2605,32 +2606,32 @@ namespace pdf4net_symbol011
 
             if (encryption.KeySize == EncryptionKeySize.Use256BitKey)
             {
-                byte[] ue = cosObj.Dictionary.pdf4net_symbol01("/UE", (byte[])null);
-                byte[] oe = cosObj.Dictionary.pdf4net_symbol01("/OE", (byte[])null);
-                byte[] perms = cosObj.Dictionary.pdf4net_symbol01("/Perms", (byte[])null);
-                encryption.pdf4net_symbol00(isUser, u, ue, o, oe, perms);
+                byte[] ue = cosObj.Dictionary.GetValue("/UE", (byte[])null);
+                byte[] oe = cosObj.Dictionary.GetValue("/OE", (byte[])null);
+                byte[] perms = cosObj.Dictionary.GetValue("/Perms", (byte[])null);
+                encryption.ComputeFileKey(isUser, u, ue, o, oe, perms);
             }
             return encryption;
         }
         internal PDFCosObject ezk(int index)
         {
-            PDFDictionary nodePageDict = catalog.Dictionary.pdf4net_symbol01("/Pages", (PDFDictionary)null);
-            PDFArray array = nodePageDict.pdf4net_symbol01("/Kids", (PDFArray)null);
-            PDFCosObject cosPage = array.emx(index);
+            PDFDictionary nodePageDict = catalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
+            PDFArray array = nodePageDict.GetValue("/Kids", (PDFArray)null);
+            PDFCosObject cosPage = array.cosObjectItem(index);
             long sourceObjId = cosPage.SourceObjectID;
-            PDFDictionary page = cosPage.Dictionary.pdf4net_symbol04() as PDFDictionary;
-            page.pdf4net_symbol05("/Parent");
+            PDFDictionary page = cosPage.Dictionary.CopyObject() as PDFDictionary;
+            page.RemoveObject("/Parent");
 
             PDFDictionary parentResources = null;
             if (removeUnusedResources)
             {
                 parentResources = new PDFDictionary();
                 ResolveEntry(page, "/Contents");
-                PDFArray array2 = page.pdf4net_symbol01("/Contents", (PDFArray)null);
+                PDFArray array2 = page.GetValue("/Contents", (PDFArray)null);
                 if (array2 == null)
                 {
                     array2 = new PDFArray();
-                    PDFCosObject array3 = page.pdf4net_symbol01("/Contents", (PDFCosObject)null);
+                    PDFCosObject array3 = page.GetValue("/Contents", (PDFCosObject)null);
                     if (array3 != null)
                     {
                         array2.Add(array3);
@@ -2639,10 +2640,10 @@ namespace pdf4net_symbol011
                 for (int i = 0; i < array2.Length; i++)
                 {
                     PDFCosObject content = array2[i] as PDFCosObject;
-                    PDFContentParser contentStream = new PDFContentParser(content.DecodedStream, page.pdf4net_symbol01("/Resources", (PDFDictionary)null));
-                    PDFDictionary resources = contentStream.pdf4net_symbol01();
+                    PDFContentParser contentStream = new PDFContentParser(content.DecodedStream, page.GetValue("/Resources", (PDFDictionary)null));
+                    PDFDictionary resources = contentStream.GetUsedResources();
                     contentStream.Dispose();
-                    parentResources = PDFResourceMerger.pdf4net_symbol00(parentResources, resources);
+                    parentResources = PDFResourceMerger.MergeResources(parentResources, resources);
                 }
             }
             MergePageResources(page, parentResources);
@@ -2651,8 +2652,8 @@ namespace pdf4net_symbol011
             cosPage.SourceObjectID = sourceObjId;
             loadedObjects[(int)sourceObjId] = cosPage;
 
-            PDFArray annots = page.pdf4net_symbol01("/Annots", (PDFArray)null);
-            page.pdf4net_symbol05("/Annots");
+            PDFArray annots = page.GetValue("/Annots", (PDFArray)null);
+            page.RemoveObject("/Annots");
             if (!pageContentLoaded)
             {
                 ResolveDictionary(page);
@@ -2673,7 +2674,7 @@ namespace pdf4net_symbol011
         {
             for (int i = 0; i < annots.Length; i++)
             {
-                PDFDictionary annot = annots.enc(i);
+                PDFDictionary annot = annots.dictItem(i);
                 if (annot == null)
                 {
                     PDFReference refObj = annots[i] as PDFReference;
@@ -2684,12 +2685,12 @@ namespace pdf4net_symbol011
                         annot = cosObj.Dictionary;
                     }
                 }
-                string subtype = annot.pdf4net_symbol01("/Subtype", "");
+                string subtype = annot.GetValue("/Subtype", "");
                 if (subtype == "/Link")
                 {
-                    PDFArray dest = annot.pdf4net_symbol01("/Dest", (PDFArray)null);
-                    annot.pdf4net_symbol05("/Dest");
-                    PDFDictionary a = annot.pdf4net_symbol01("/A", (PDFDictionary)null);
+                    PDFArray dest = annot.GetValue("/Dest", (PDFArray)null);
+                    annot.RemoveObject("/Dest");
+                    PDFDictionary a = annot.GetValue("/A", (PDFDictionary)null);
                     if (a == null)
                     {
                         PDFReference aObj = annot["/A"] as PDFReference;
@@ -2717,9 +2718,9 @@ namespace pdf4net_symbol011
 
         internal PDFCosObject pdf4net_symbol00(int pageIndex, string[] keysToLoad)
         {
-            PDFDictionary nodePageDict = catalog.Dictionary.pdf4net_symbol01("/Pages", (PDFDictionary)null);
-            PDFArray array = nodePageDict.pdf4net_symbol01("/Kids", (PDFArray)null);
-            PDFCosObject page = array.emx(pageIndex);
+            PDFDictionary nodePageDict = catalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
+            PDFArray array = nodePageDict.GetValue("/Kids", (PDFArray)null);
+            PDFCosObject page = array.cosObjectItem(pageIndex);
             string[] keys = page.Dictionary.Keys;
             foreach (string key in keys)
             {

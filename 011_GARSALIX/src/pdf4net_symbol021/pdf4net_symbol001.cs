@@ -79,11 +79,11 @@ namespace pdf4net_symbol021
         private void CheckEmbeddedFiles(PDFDictionary catalog)
         {
             PDFDictionary names = 
-                catalog.pdf4net_symbol01("/Names", (PDFDictionary)null);
+                catalog.GetValue("/Names", (PDFDictionary)null);
             if (names != null)
             {
                 PDFDictionary embeddedFiles =
-                    names.pdf4net_symbol01("/EmbeddedFiles", (PDFDictionary)null);
+                    names.GetValue("/EmbeddedFiles", (PDFDictionary)null);
                 if (embeddedFiles != null)
                 {
                     errors.Add(PDFAValidationError.DocumentAttachmentsArePresent);
@@ -94,7 +94,7 @@ namespace pdf4net_symbol021
         private void CheckLayers(PDFDictionary catalog)
         {
             PDFDictionary ocProperties =
-                catalog.pdf4net_symbol01("/OCProperties", (PDFDictionary)null);
+                catalog.GetValue("/OCProperties", (PDFDictionary)null);
 
 
             if (ocProperties != null)
@@ -106,7 +106,7 @@ namespace pdf4net_symbol021
         private void CheckDocumentActions(PDFDictionary catalog)
         {
             PDFDictionary additionalActions =
-                catalog.pdf4net_symbol01("/AA", (PDFDictionary)null);
+                catalog.GetValue("/AA", (PDFDictionary)null);
 
             if (additionalActions != null)
             {
@@ -114,12 +114,12 @@ namespace pdf4net_symbol021
             }
 
             PDFDictionary openAction =
-                catalog.pdf4net_symbol01("/OpenAction", (PDFDictionary)null);
+                catalog.GetValue("/OpenAction", (PDFDictionary)null);
             if (openAction != null)
             {
                 // A missing /S reads as an empty string, which is not in the prohibited list, so
                 // an open action without a type passes.
-                string actionType = openAction.pdf4net_symbol01("/S", "");
+                string actionType = openAction.GetValue("/S", "");
 
                 if (IsProhibitedAction(actionType))
                 {
@@ -132,7 +132,7 @@ namespace pdf4net_symbol021
         {
             // Flags whether the document has metadata or not.
             PDFCosObject metadata =
-                catalog.pdf4net_symbol01("/Metadata", (PDFCosObject)null);
+                catalog.GetValue("/Metadata", (PDFCosObject)null);
 
             // If the document has no metadata, consider this as an error.
             if (metadata == null)
@@ -144,13 +144,13 @@ namespace pdf4net_symbol021
         private void CheckAcroForm(PDFDictionary catalog)
         {
             PDFDictionary acroForm =
-                catalog.pdf4net_symbol01("/AcroForm", (PDFDictionary)null);
+                catalog.GetValue("/AcroForm", (PDFDictionary)null);
 
             if (acroForm != null)
             {
                 // A missing /NeedAppearances reads as false, the same as an explicit false.
                 bool needAppearances =
-                    acroForm.pdf4net_symbol01("/NeedAppearances", false);
+                    acroForm.GetValue("/NeedAppearances", false);
 
                 if (needAppearances)
                 {
@@ -162,7 +162,7 @@ namespace pdf4net_symbol021
         private void CheckOutputIntents(PDFDictionary catalog)
         {
             PDFArray outputIntents =
-                catalog.pdf4net_symbol01("/OutputIntents", (PDFArray)null);
+                catalog.GetValue("/OutputIntents", (PDFArray)null);
 
             if (outputIntents != null)
             {
@@ -170,20 +170,20 @@ namespace pdf4net_symbol021
                 {
                     // Extracts the 'i'th output intent.
                     PDFDictionary intent =
-                        outputIntents.enc(i);
+                        outputIntents.dictItem(i);
 
                     if (intent != null)
                     {
                         // Extract the subtype of the output intent.
                         string subtype =
-                            intent.pdf4net_symbol01("/S", "");
+                            intent.GetValue("/S", "");
 
                         // Find a PDF/A-1 output intent.
                         if (subtype == "/GTS_PDFA1")
                         {
                             // Extracts the 'i'th output intent destination profile.
                             PDFCosObject profile =
-                                intent.pdf4net_symbol01("/DestOutputProfile", (PDFCosObject)null);
+                                intent.GetValue("/DestOutputProfile", (PDFCosObject)null);
 
                             if (profile != null)
                             {
@@ -191,7 +191,7 @@ namespace pdf4net_symbol021
                                 // marks an RGB profile, 4 a CMYK one, and a missing /N reads as 0
                                 // and sets neither flag.
                                 int componentCount =
-                                    profile.Dictionary.pdf4net_symbol01("/N", 0);
+                                    profile.Dictionary.GetValue("/N", 0);
 
                                 if (componentCount == 3)
                                 {
@@ -211,14 +211,14 @@ namespace pdf4net_symbol021
         private void CheckPages(PDFDictionary catalog)
         {
             PDFDictionary pages =
-                catalog.pdf4net_symbol01("/Pages", (PDFDictionary)null);
+                catalog.GetValue("/Pages", (PDFDictionary)null);
 
             if (pages != null)
             {
                 // Only the direct children of the root page tree node are visited; an entry that
                 // is not a stream object is skipped, so nested /Pages nodes are not descended
                 // into.
-                PDFArray kidsArray = pages.pdf4net_symbol01("/Kids", (PDFArray)null);
+                PDFArray kidsArray = pages.GetValue("/Kids", (PDFArray)null);
 
                 if (kidsArray != null)
                 {
@@ -246,12 +246,12 @@ namespace pdf4net_symbol021
             // /Contents may be one stream or an array of streams; the single form is wrapped in a
             // one-element array so the loop below handles both the same way.
             PDFArray contents =
-                page.pdf4net_symbol01("/Contents", (PDFArray)null);
+                page.GetValue("/Contents", (PDFArray)null);
 
             if (contents == null)
             {
                 contents = new PDFArray();
-                PDFCosObject singleContent = page.pdf4net_symbol01("/Contents", (PDFCosObject)null);
+                PDFCosObject singleContent = page.GetValue("/Contents", (PDFCosObject)null);
                 if (singleContent != null)
                 {
                     contents.Add(singleContent);
@@ -263,7 +263,7 @@ namespace pdf4net_symbol021
             bool grayUsed = false;
 
             PDFDictionary resources =
-                page.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+                page.GetValue("/Resources", (PDFDictionary)null);
 
             for (int i = 0; i < contents.Length; i++)
             {
@@ -307,7 +307,7 @@ namespace pdf4net_symbol021
         private void CheckAnnotations(PDFDictionary page)
         {
             PDFArray annotations =
-                page.pdf4net_symbol01("/Annots", (PDFArray)null);
+                page.GetValue("/Annots", (PDFArray)null);
 
             if (annotations != null)
             {
@@ -315,11 +315,11 @@ namespace pdf4net_symbol021
                 {
                     /// Annnotation Dictionary.
                     PDFDictionary annots =
-                        annotations.enc(i);
+                        annotations.dictItem(i);
 
                     /// Annnotation Type.
                     string subtype =
-                        annots.pdf4net_symbol01("/Subtype", "");
+                        annots.GetValue("/Subtype", "");
 
                     // Every annotation gets the general checks; widgets get the extra field checks
                     // on top of them.
@@ -336,7 +336,7 @@ namespace pdf4net_symbol021
         private void CheckAnnotation(PDFDictionary annotation)
         {
             string subtype =
-                annotation.pdf4net_symbol01("/Subtype", "");
+                annotation.GetValue("/Subtype", "");
 
             // Any subtype outside this list, including a missing one read as an empty string, is
             // reported as prohibited.
@@ -364,7 +364,7 @@ namespace pdf4net_symbol021
             }
 
             PDFDictionary additionalActions =
-                annotation.pdf4net_symbol01("/AA", (PDFDictionary)null);
+                annotation.GetValue("/AA", (PDFDictionary)null);
 
             if (additionalActions != null)
             {
@@ -372,12 +372,12 @@ namespace pdf4net_symbol021
             }
 
             PDFDictionary action =
-                annotation.pdf4net_symbol01("/A", (PDFDictionary)null);
+                annotation.GetValue("/A", (PDFDictionary)null);
 
             if (action != null)
             {
                 string actionType = 
-                    action.pdf4net_symbol01("/S", "");
+                    action.GetValue("/S", "");
 
                 if (IsProhibitedAction(actionType))
                 {
@@ -388,7 +388,7 @@ namespace pdf4net_symbol021
             // A missing /CA reads as 1.0, fully opaque, so only an explicit value below 1 is
             // reported.
             double opacity =
-                annotation.pdf4net_symbol01("/CA", 1.0);
+                annotation.GetValue("/CA", 1.0);
 
             if (opacity < 1.0)
             {
@@ -402,7 +402,7 @@ namespace pdf4net_symbol021
             }
             else
             {
-                int annotationFlags = annotation.pdf4net_symbol01("/F", 0);
+                int annotationFlags = annotation.GetValue("/F", 0);
 
                 // Bit 1 is Invisible and bit 2 Hidden, both reported when set, while bit 3, Print,
                 // must be set. For example, /F 4 passes all three checks, and /F 6 is reported as
@@ -461,7 +461,7 @@ namespace pdf4net_symbol021
             }
 
             PDFDictionary appearance =
-                annotation.pdf4net_symbol01("/AP", (PDFDictionary)null);
+                annotation.GetValue("/AP", (PDFDictionary)null);
 
             if (appearance != null)
             {
@@ -480,7 +480,7 @@ namespace pdf4net_symbol021
                 }
 
                 PDFDictionary normalAppearance =
-                    appearance.pdf4net_symbol01("/N", (PDFDictionary)null);
+                    appearance.GetValue("/N", (PDFDictionary)null);
 
                 if (normalAppearance == null)
                 {
@@ -493,7 +493,7 @@ namespace pdf4net_symbol021
                 if (normalAppearance["/BBox"] != null)
                 {
                     PDFDictionary resources =
-                        normalAppearance.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+                        normalAppearance.GetValue("/Resources", (PDFDictionary)null);
 
                     CheckResources(resources);
                 }
@@ -515,7 +515,7 @@ namespace pdf4net_symbol021
                         else
                         {
                             PDFDictionary resources =
-                                normal.Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+                                normal.Dictionary.GetValue("/Resources", (PDFDictionary)null);
 
                             CheckResources(resources);
                         }
@@ -527,7 +527,7 @@ namespace pdf4net_symbol021
         private void CheckWidget(PDFDictionary widget)
         {
             PDFDictionary action =
-                widget.pdf4net_symbol01("/A", (PDFDictionary)null);
+                widget.GetValue("/A", (PDFDictionary)null);
 
             if (action != null)
             {
@@ -535,7 +535,7 @@ namespace pdf4net_symbol021
             }
 
             PDFDictionary appearance =
-                widget.pdf4net_symbol01("/AP", (PDFDictionary)null);
+                widget.GetValue("/AP", (PDFDictionary)null);
 
             // An empty /AP dictionary is reported the same as a missing one.
             if (appearance == null || appearance.Count == 0)
@@ -543,21 +543,21 @@ namespace pdf4net_symbol021
                 errors.Add(PDFAValidationError.FieldWidgetAppearanceIsNotPresent);
             }
 
-            PDFDictionary parent = widget.pdf4net_symbol01("/Parent", (PDFDictionary)null);
+            PDFDictionary parent = widget.GetValue("/Parent", (PDFDictionary)null);
             // The visited set ends the walk up the /Parent chain if the chain loops back on
             // itself.
             HashSet<PDFDictionary> visitedParents = new HashSet<PDFDictionary>();
             while (parent != null && visitedParents.Add(parent))
             {
                 PDFDictionary additionalActions =
-                    parent.pdf4net_symbol01("/AA", (PDFDictionary)null);
+                    parent.GetValue("/AA", (PDFDictionary)null);
 
                 if (additionalActions != null)
                 {
                     errors.Add(PDFAValidationError.FieldAdditionalActionsArePresent);
                 }
 
-                parent = parent.pdf4net_symbol01("/Parent", (PDFDictionary)null);
+                parent = parent.GetValue("/Parent", (PDFDictionary)null);
             }
         }
 
@@ -572,37 +572,37 @@ namespace pdf4net_symbol021
 
             try
             {
-                PDFDictionary xObjects = resources.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+                PDFDictionary xObjects = resources.GetValue("/XObject", (PDFDictionary)null);
                 if (xObjects != null)
                 {
                     CheckXObjects(xObjects);
                 }
 
-                PDFDictionary fonts = resources.pdf4net_symbol01("/Font", (PDFDictionary)null);
+                PDFDictionary fonts = resources.GetValue("/Font", (PDFDictionary)null);
                 if (fonts != null)
                 {
                     CheckFonts(fonts);
                 }
 
-                PDFDictionary extGStates = resources.pdf4net_symbol01("/ExtGState", (PDFDictionary)null);
+                PDFDictionary extGStates = resources.GetValue("/ExtGState", (PDFDictionary)null);
                 if (extGStates != null)
                 {
                     CheckExtGStates(extGStates);
                 }
 
-                PDFDictionary colorSpaces = resources.pdf4net_symbol01("/ColorSpace", (PDFDictionary)null);
+                PDFDictionary colorSpaces = resources.GetValue("/ColorSpace", (PDFDictionary)null);
                 if (colorSpaces != null)
                 {
                     CheckColorSpaces(colorSpaces);
                 }
 
-                PDFDictionary patterns = resources.pdf4net_symbol01("/Pattern", (PDFDictionary)null);
+                PDFDictionary patterns = resources.GetValue("/Pattern", (PDFDictionary)null);
                 if (patterns != null)
                 {
                     CheckPatterns(patterns);
                 }
 
-                PDFDictionary shadings = resources.pdf4net_symbol01("/Shading", (PDFDictionary)null);
+                PDFDictionary shadings = resources.GetValue("/Shading", (PDFDictionary)null);
                 if (shadings != null)
                 {
                     CheckShadings(shadings);
@@ -624,7 +624,7 @@ namespace pdf4net_symbol021
             foreach (string key in keys)
             {
                 PDFCosObject xObject =
-                    xObjects.pdf4net_symbol01(key, (PDFCosObject)null);
+                    xObjects.GetValue(key, (PDFCosObject)null);
 
                 // The soft mask and group checks run for every XObject, whatever its subtype.
                 CheckXObject(xObject);
@@ -632,7 +632,7 @@ namespace pdf4net_symbol021
                 // This reads the dictionary of the value found under the key, so an entry that is
                 // missing or not a stream object is not handled here.
                 string subtype =
-                    xObject.Dictionary.pdf4net_symbol01("/Subtype", "");
+                    xObject.Dictionary.GetValue("/Subtype", "");
 
                 if (subtype == "/Image")
                 {
@@ -650,7 +650,7 @@ namespace pdf4net_symbol021
                 // Resources of an XObject are checked after its subtype checks, and may lead back
                 // into this method through nested forms.
                 PDFDictionary resources =
-                    xObject.Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+                    xObject.Dictionary.GetValue("/Resources", (PDFDictionary)null);
                 if (resources != null)
                 {
                     CheckResources(resources);
@@ -662,7 +662,7 @@ namespace pdf4net_symbol021
         {
             // A missing /SMask reads as /None; any other name or a stream counts as a soft mask.
             string softMask =
-                xObject.Dictionary.pdf4net_symbol01("/SMask", "/None");
+                xObject.Dictionary.GetValue("/SMask", "/None");
 
             if (softMask != "/None")
             {
@@ -670,12 +670,12 @@ namespace pdf4net_symbol021
             }
 
             PDFDictionary group =
-                xObject.Dictionary.pdf4net_symbol01("/Group", (PDFDictionary)null);
+                xObject.Dictionary.GetValue("/Group", (PDFDictionary)null);
 
             if (group != null)
             {
                 string groupType =
-                    group.pdf4net_symbol01("/S", "");
+                    group.GetValue("/S", "");
 
                 if (groupType == "/Transparency")
                 {
@@ -696,7 +696,7 @@ namespace pdf4net_symbol021
             }
 
             bool interpolate =
-                 image.Dictionary.pdf4net_symbol01("/Interpolate", false);
+                 image.Dictionary.GetValue("/Interpolate", false);
 
             if (interpolate)
             {
@@ -706,7 +706,7 @@ namespace pdf4net_symbol021
             // A missing /Intent reads as /RelativeColorimetric; only the four standard intents
             // pass.
             string intent =
-                image.Dictionary.pdf4net_symbol01("/Intent", "/RelativeColorimetric");
+                image.Dictionary.GetValue("/Intent", "/RelativeColorimetric");
 
             if (intent != "/RelativeColorimetric" 
                 && intent != "/AbsoluteColorimetric" 
@@ -745,7 +745,7 @@ namespace pdf4net_symbol021
             foreach (string key in keys)
             {
                 PDFDictionary font =
-                    fonts.pdf4net_symbol01(key, (PDFDictionary)null);
+                    fonts.GetValue(key, (PDFDictionary)null);
 
                 CheckFont(font);
             }
@@ -754,22 +754,22 @@ namespace pdf4net_symbol021
         private void CheckFont(PDFDictionary font)
         {
             PDFDictionary fontDescriptor =
-                font.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+                font.GetValue("/FontDescriptor", (PDFDictionary)null);
 
             // Type0 fonts carry no descriptor of their own, so the first descendant font is used,
             // and the subtype checks below then read that descendant's /Subtype.
             if (fontDescriptor == null)
             {
                 PDFArray descendantFonts =
-                    font.pdf4net_symbol01("/DescendantFonts", (PDFArray)null);
+                    font.GetValue("/DescendantFonts", (PDFArray)null);
 
                 if (descendantFonts != null)
                 {
-                    font = descendantFonts.enc(0);
+                    font = descendantFonts.dictItem(0);
                     if (font != null)
                     {
                         fontDescriptor =
-                            font.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+                            font.GetValue("/FontDescriptor", (PDFDictionary)null);
                     }
                 }
             }
@@ -785,7 +785,7 @@ namespace pdf4net_symbol021
             bool hasFontFile3 = !(fontDescriptor["/FontFile3"] as PDFCosObject == null);
 
             string subtype =
-                font.pdf4net_symbol01("/Subtype", "");
+                font.GetValue("/Subtype", "");
 
             // A Type 1 font is accepted with either /FontFile or /FontFile3; TrueType and
             // CIDFontType2 need /FontFile2, and CIDFontType0 needs /FontFile3.
@@ -816,7 +816,7 @@ namespace pdf4net_symbol021
             foreach (string key in keys)
             {
                 PDFDictionary extGState =
-                    extGStates.pdf4net_symbol01(key, (PDFDictionary)null);
+                    extGStates.GetValue(key, (PDFDictionary)null);
 
                 CheckExtGState(extGState);
             }
@@ -832,7 +832,7 @@ namespace pdf4net_symbol021
             // A missing /TR2 reads as /Default, which is allowed; any other value, including a
             // function, is reported.
             string transferFunction =
-                extGState.pdf4net_symbol01("/TR2", "/Default");
+                extGState.GetValue("/TR2", "/Default");
 
             if (transferFunction != "/Default")
             {
@@ -840,7 +840,7 @@ namespace pdf4net_symbol021
             }
 
             string renderingIntent =
-                extGState.pdf4net_symbol01("/RI", "/RelativeColorimetric");
+                extGState.GetValue("/RI", "/RelativeColorimetric");
 
             if (renderingIntent != "/RelativeColorimetric" 
                 && renderingIntent != "/AbsoluteColorimetric"
@@ -851,7 +851,7 @@ namespace pdf4net_symbol021
             }
 
             string softMask =
-                extGState.pdf4net_symbol01("/SMask", "/None");
+                extGState.GetValue("/SMask", "/None");
 
             if (softMask != "/None")
             {
@@ -859,7 +859,7 @@ namespace pdf4net_symbol021
             }
 
             string blendMode =
-                extGState.pdf4net_symbol01("/BM", "/Normal");
+                extGState.GetValue("/BM", "/Normal");
 
             // Only /Normal and /Compatible blend modes pass; a missing /BM reads as /Normal.
             if (blendMode != "/Normal" && blendMode != "/Compatible")
@@ -868,7 +868,7 @@ namespace pdf4net_symbol021
             }
 
             double alpha =
-                extGState.pdf4net_symbol01("/CA", 1.0);
+                extGState.GetValue("/CA", 1.0);
 
             // The alpha must be exactly 1.0: both lower and higher values are reported, and a
             // missing key reads as 1.0.
@@ -880,7 +880,7 @@ namespace pdf4net_symbol021
             // /CA is the stroking alpha and /ca the non-stroking alpha; each one that fails adds
             // its own error.
             alpha =
-                extGState.pdf4net_symbol01("/ca", 1.0);
+                extGState.GetValue("/ca", 1.0);
 
             if ((alpha < 1) || (alpha > 1))
             {
@@ -904,7 +904,7 @@ namespace pdf4net_symbol021
             foreach (string key in keys)
             {
                 PDFArray colorSpace =
-                    colorSpaces.pdf4net_symbol01(key, (PDFArray)null);
+                    colorSpaces.GetValue(key, (PDFArray)null);
 
                 if (colorSpace != null)
                 {
@@ -980,10 +980,10 @@ namespace pdf4net_symbol021
             foreach (string key in keys)
             {
                 PDFDictionary pattern =
-                    patterns.pdf4net_symbol01(key, (PDFDictionary)null);
+                    patterns.GetValue(key, (PDFDictionary)null);
 
                 int patternType = 
-                    pattern.pdf4net_symbol01("/PatternType", 1);
+                    pattern.GetValue("/PatternType", 1);
 
                 // Pattern type 1 is tiling and type 2 shading; a missing /PatternType reads as 1,
                 // and other values get no checks.
@@ -993,7 +993,7 @@ namespace pdf4net_symbol021
                     case 1:
                         {
                             PDFDictionary resources = 
-                                pattern.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+                                pattern.GetValue("/Resources", (PDFDictionary)null);
 
                             if (resources != null)
                             {
@@ -1006,7 +1006,7 @@ namespace pdf4net_symbol021
                     case 2:
                         {
                             PDFDictionary extGState =
-                                pattern.pdf4net_symbol01("/ExtGState", (PDFDictionary)null);
+                                pattern.GetValue("/ExtGState", (PDFDictionary)null);
 
                             if (extGState != null)
                             {
@@ -1014,7 +1014,7 @@ namespace pdf4net_symbol021
                             }
 
                             PDFDictionary shading =
-                                pattern.pdf4net_symbol01("/Shading", (PDFDictionary)null);
+                                pattern.GetValue("/Shading", (PDFDictionary)null);
 
                             if (shading != null)
                             {
@@ -1035,7 +1035,7 @@ namespace pdf4net_symbol021
             foreach (string key in keys)
             {
                 PDFDictionary shading =
-                    shadings.pdf4net_symbol01(key, (PDFDictionary)null);
+                    shadings.GetValue(key, (PDFDictionary)null);
 
                 CheckShading(shading);
             }
@@ -1044,7 +1044,7 @@ namespace pdf4net_symbol021
         private void CheckShading(PDFDictionary shading)
         {
             string colorSpace =
-                shading.pdf4net_symbol01("/ColorSpace", "");
+                shading.GetValue("/ColorSpace", "");
 
             // DeviceGray is held to both rules here: it needs an RGB and a CMYK output profile,
             // and it reports each missing one.

@@ -63,11 +63,11 @@ namespace pdf4net_symbol04
 				erg();
 
 				// here we are getting these to immediately dump memory
-				adu["loca"] = this.pdf4net_symbol01("loca");
-				adu["glyf"] = this.pdf4net_symbol01("glyf");
-				adu["cvt "] = this.pdf4net_symbol01("cvt ");
-				adu["fpgm"] = this.pdf4net_symbol01("fpgm");
-				adu["prep"] = this.pdf4net_symbol01("prep");
+				adu["loca"] = this.GetValue("loca");
+				adu["glyf"] = this.GetValue("glyf");
+				adu["cvt "] = this.GetValue("cvt ");
+				adu["fpgm"] = this.GetValue("fpgm");
+				adu["prep"] = this.GetValue("prep");
 
 				// The reader over the last fetched table's bytes is dropped once all tables are
 				// cached.

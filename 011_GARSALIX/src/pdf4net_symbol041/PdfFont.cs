@@ -226,7 +226,7 @@ namespace pdf4net_symbol041
             font.FontName = "Helvetica"; // Default in case of absence
             font.FontEncoding = global::pdf4net_symbol07.pdf4net_symbol051.StandardEncoding; // Default in case of absence
 
-            string baseFontName = fontDict.pdf4net_symbol01("/BaseFont", "");
+            string baseFontName = fontDict.GetValue("/BaseFont", "");
             if (baseFontName.Length > 0)
             {
                 // The name value starts with its slash, which Substring(1) drops before the name
@@ -247,28 +247,28 @@ namespace pdf4net_symbol041
             {
                 if (fontDict["/Encoding"] is PDFName)
                 {
-                    encodingName = fontDict.pdf4net_symbol01("/Encoding", "");
+                    encodingName = fontDict.GetValue("/Encoding", "");
                     font.FontEncoding = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(encodingName);
                 }
                 else
                 {
-                    PDFDictionary encodingDict = fontDict.pdf4net_symbol01("/Encoding", (PDFDictionary)null);
+                    PDFDictionary encodingDict = fontDict.GetValue("/Encoding", (PDFDictionary)null);
                     if (encodingDict != null)
                     {
-                        encodingName = encodingDict.pdf4net_symbol01("/BaseEncoding", "");
+                        encodingName = encodingDict.GetValue("/BaseEncoding", "");
                         // An encoding dictionary without /BaseEncoding falls back to
                         // StandardEncoding. Its /Differences are applied to that table further
                         // down.
                         font.FontEncoding = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(encodingName == "" ?
                             "/StandardEncoding" : encodingName);
-                        differences = encodingDict.pdf4net_symbol01("/Differences", "");
+                        differences = encodingDict.GetValue("/Differences", "");
                     }
                 }
             }
             string[] encodingTable = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(font.FontEncoding);
 
             // Determine font type
-            font.FontType = fontDict.pdf4net_symbol01("/Subtype", "");
+            font.FontType = fontDict.GetValue("/Subtype", "");
             // Drops the leading slash of the subtype, so "/Type1" becomes "Type1". All the type
             // checks below compare against the name without the slash.
             font.FontType = font.FontType.Length > 0 ? font.FontType.Substring(1) : "";
@@ -281,21 +281,21 @@ namespace pdf4net_symbol041
             {
                 if (fontDict["/FontDescriptor"] != null)
                 {
-                    PDFDictionary descriptor = fontDict.pdf4net_symbol01("/FontDescriptor",
+                    PDFDictionary descriptor = fontDict.GetValue("/FontDescriptor",
                         (PDFDictionary)null);
-                    font.Ascent = descriptor.pdf4net_symbol01("/Ascent", 0d);
-                    font.Descent = descriptor.pdf4net_symbol01("/Descent", 0d);
-                    font.CapHeight = descriptor.pdf4net_symbol01("/CapHeight", 0d);
-                    font.MissingWidth = descriptor.pdf4net_symbol01("/MissingWidth", 0d);
-                    PDFArray bbox = descriptor.pdf4net_symbol01("/FontBBox",
+                    font.Ascent = descriptor.GetValue("/Ascent", 0d);
+                    font.Descent = descriptor.GetValue("/Descent", 0d);
+                    font.CapHeight = descriptor.GetValue("/CapHeight", 0d);
+                    font.MissingWidth = descriptor.GetValue("/MissingWidth", 0d);
+                    PDFArray bbox = descriptor.GetValue("/FontBBox",
                         (PDFArray)null);
                     if (bbox == null)
                     {
                         double[] emptyBox = new double[4];
                         bbox = new PDFArray(emptyBox);
                     }
-                    font.FontBBox = bbox.emv();
-                    int flags = descriptor.pdf4net_symbol01("/Flags", 0);
+                    font.FontBBox = bbox.ToDoubleArray();
+                    int flags = descriptor.GetValue("/Flags", 0);
                 }
                 else
                 {
@@ -325,20 +325,20 @@ namespace pdf4net_symbol041
             {
                 if (fontDict["/FontDescriptor"] != null)
                 {
-                    PDFDictionary descriptor = fontDict.pdf4net_symbol01("/FontDescriptor",
+                    PDFDictionary descriptor = fontDict.GetValue("/FontDescriptor",
                         (PDFDictionary)null);
-                    font.Ascent = descriptor.pdf4net_symbol01("/Ascent", 0d);
-                    font.Descent = descriptor.pdf4net_symbol01("/Descent", 0d);
-                    font.CapHeight = descriptor.pdf4net_symbol01("/CapHeight", 0d);
-                    font.MissingWidth = descriptor.pdf4net_symbol01("/MissingWidth", 0d);
-                    PDFArray bbox = descriptor.pdf4net_symbol01("/FontBBox",
+                    font.Ascent = descriptor.GetValue("/Ascent", 0d);
+                    font.Descent = descriptor.GetValue("/Descent", 0d);
+                    font.CapHeight = descriptor.GetValue("/CapHeight", 0d);
+                    font.MissingWidth = descriptor.GetValue("/MissingWidth", 0d);
+                    PDFArray bbox = descriptor.GetValue("/FontBBox",
                         (PDFArray)null);
                     if (bbox == null)
                     {
                         double[] emptyBox = new double[4];
                         bbox = new PDFArray(emptyBox);
                     }
-                    int flags = descriptor.pdf4net_symbol01("/Flags", 0);
+                    int flags = descriptor.GetValue("/Flags", 0);
                 }
             }
 
@@ -391,7 +391,7 @@ namespace pdf4net_symbol041
             {
                 // 1000 is the default /DW that PDF defines for CID fonts. It is also handed to the
                 // /W parser as the fallback width.
-                font.DefaultWidth = fontDict.pdf4net_symbol01("/DW", 1000d);
+                font.DefaultWidth = fontDict.GetValue("/DW", 1000d);
                 if (fontDict["/W"] != null)
                 {
                     widthsMap = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(fontDict["/W"].ToString(), font.DefaultWidth);
@@ -399,7 +399,7 @@ namespace pdf4net_symbol041
             }
             else if (font.FontType == "CIDFontType2")
             {
-                font.DefaultWidth = fontDict.pdf4net_symbol01("/DW", 1000d);
+                font.DefaultWidth = fontDict.GetValue("/DW", 1000d);
                 if (fontDict["/W"] != null)
                 {
                     widthsMap = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(fontDict["/W"].ToString(), font.DefaultWidth);
@@ -409,14 +409,14 @@ namespace pdf4net_symbol041
             {
                 // /Widths holds widths for consecutive codes starting at FirstChar. For example,
                 // with FirstChar 32 the first entry goes to Widths[32].
-                font.FirstChar = fontDict.pdf4net_symbol01("/FirstChar", 0);
-                font.LastChar = fontDict.pdf4net_symbol01("/LastChar", 0);
+                font.FirstChar = fontDict.GetValue("/FirstChar", 0);
+                font.LastChar = fontDict.GetValue("/LastChar", 0);
                 if (fontDict["/Widths"] != null)
                 {
                     // A fresh table replaces the 750 defaults. Codes outside FirstChar..LastChar
                     // therefore measure 0, or are left at 0.
                     font.Widths = new double[256];
-                    double[] widthValues = ((PDFArray)fontDict["/Widths"]).emv();
+                    double[] widthValues = ((PDFArray)fontDict["/Widths"]).ToDoubleArray();
                     for (int i = 0; i < widthValues.Length; i++)
                     {
                         int index = i;
@@ -446,7 +446,7 @@ namespace pdf4net_symbol041
             if (cidToGidObject != null)
             {
                 gidMap = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(cidToGidObject.Stream,
-                    cidToGidObject.Dictionary.pdf4net_symbol01("/Filter", ""));
+                    cidToGidObject.Dictionary.GetValue("/Filter", ""));
             }
 
             // Proceed unicode mapping
@@ -469,7 +469,7 @@ namespace pdf4net_symbol041
             if (toUnicodeObject != null)
             {
                 byte[] toUnicodeBytes = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(toUnicodeObject.Stream,
-                    toUnicodeObject.Dictionary.pdf4net_symbol01("/Filter", ""));
+                    toUnicodeObject.Dictionary.GetValue("/Filter", ""));
                 // If the ToUnicode stream fails to parse, the error is ignored and the mappings
                 // set earlier stay in place.
                 try

@@ -274,7 +274,7 @@ namespace pdf4net_symbol06
 
             // A missing /Rotate counts as 0. Only 0, 90, 180, 270 and -90 are mapped. Any other
             // value yields an all-zero rectangle.
-            int rotation = page.Dictionary.pdf4net_symbol01("/Rotate", 0);
+            int rotation = page.Dictionary.GetValue("/Rotate", 0);
 
             // The crop box defines what is visible, so it is used when present. Otherwise the
             // media box is used.
@@ -385,7 +385,7 @@ namespace pdf4net_symbol06
             double mediaHeight = System.Math.Abs(mediaTop - mediaBottom);
             double mediaWidth = System.Math.Abs(mediaRight - mediaLeft);
 
-            int rotation = page.Dictionary.pdf4net_symbol01("/Rotate", 0);
+            int rotation = page.Dictionary.GetValue("/Rotate", 0);
 
             if (rotation == 0)
             {
@@ -482,18 +482,18 @@ namespace pdf4net_symbol06
             PDFDictionary source)
         {
             if (source == null ||
-                source.enf(category) == null)
+                source.GetObject(category) == null)
             {
                 return;
             }
 
             PDFDictionary targetCategory =
-                target.pdf4net_symbol01(category, (PDFDictionary)null);
+                target.GetValue(category, (PDFDictionary)null);
 
             if (targetCategory == null)
             {
                 targetCategory = new PDFDictionary();
-                target.enn(category,
+                target.SetDictionary(category,
                     targetCategory);
             }
 
@@ -508,7 +508,7 @@ namespace pdf4net_symbol06
                 foreach (string key in keys)
                 {
                     targetCategory.pdf4net_symbol01(key,
-                        source.enf(key));
+                        source.GetObject(key));
                 }
             }
         }
@@ -567,7 +567,7 @@ namespace pdf4net_symbol06
                 new PDFBoolean(true);
 
             PDFDictionary fonts =
-                resources.pdf4net_symbol01("/Font", (PDFDictionary)null);
+                resources.GetValue("/Font", (PDFDictionary)null);
 
             if (fonts != null)
             {
@@ -575,7 +575,7 @@ namespace pdf4net_symbol06
                 for (int fontIndex = 0; fontIndex < fontNames.Length; fontIndex++)
                 {
                     PDFDictionary font =
-                        fonts.pdf4net_symbol01(fontNames[fontIndex], (PDFDictionary)null);
+                        fonts.GetValue(fontNames[fontIndex], (PDFDictionary)null);
 
                     if (font != null)
                     {
@@ -588,7 +588,7 @@ namespace pdf4net_symbol06
                                 fontData.Data as global::pdf4net_symbol01.pdf4net_symbol061;
 
                             string encoding =
-                                font.pdf4net_symbol01("/Encoding", "");
+                                font.GetValue("/Encoding", "");
 
                             // With Identity-H, character codes are glyph ids, so text can only be
                             // extracted if a /ToUnicode map is supplied.
@@ -607,7 +607,7 @@ namespace pdf4net_symbol06
                             byte[] cidSet = fontProgram.CIDSet;
 
                             string baseFont =
-                                font.pdf4net_symbol01("/BaseFont", "");
+                                font.GetValue("/BaseFont", "");
 
                             // When the program is not a subset, a subset tag on the name is
                             // stripped. Substring(8) drops the leading slash, the six-letter tag
@@ -618,13 +618,13 @@ namespace pdf4net_symbol06
                                 baseFont = "/" + 
                                     baseFont.Substring(8);
 
-                                font.enl(
+                                font.SetName(
                                     "/BaseFont", 
                                     baseFont);
                             }
 
                             PDFDictionary fontDescriptor =
-                                font.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+                                font.GetValue("/FontDescriptor", (PDFDictionary)null);
 
                             // A composite font keeps its descriptor on its first descendant font,
                             // so the lookup falls back to that. From here on, font refers to the
@@ -632,15 +632,15 @@ namespace pdf4net_symbol06
                             if (fontDescriptor == null)
                             {
                                 PDFArray descendantFonts =
-                                    font.pdf4net_symbol01("/DescendantFonts", (PDFArray)null);
+                                    font.GetValue("/DescendantFonts", (PDFArray)null);
 
                                 if (descendantFonts != null)
                                 {
-                                    font = descendantFonts.enc(0);
+                                    font = descendantFonts.dictItem(0);
                                     if (font != null)
                                     {
                                         fontDescriptor =
-                                            font.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+                                            font.GetValue("/FontDescriptor", (PDFDictionary)null);
                                     }
                                 }
                             }
@@ -649,7 +649,7 @@ namespace pdf4net_symbol06
                             {
                                 // The font name in the descriptor is kept the same as /BaseFont,
                                 // including the change made above.
-                                fontDescriptor.enl("/FontName", baseFont);
+                                fontDescriptor.SetName("/FontName", baseFont);
 
                                 PDFCosObject fontFile =
                                     new PDFCosObject();
@@ -657,12 +657,12 @@ namespace pdf4net_symbol06
                                 fontFile.Stream =
                                     GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(fontBytes);
 
-                                fontFile.Dictionary.enl("/Filter", "/FlateDecode");
+                                fontFile.Dictionary.SetName("/Filter", "/FlateDecode");
                                 // /Length1 holds the length of the font bytes before compression,
                                 // not the length of the stored stream.
-                                fontFile.Dictionary.enk("/Length1", fontBytes.Length);
+                                fontFile.Dictionary.SetInt("/Length1", fontBytes.Length);
 
-                                fontDescriptor.eni("/FontFile2", fontFile);
+                                fontDescriptor.SetCosObject("/FontFile2", fontFile);
 
                                 // A /CIDSet is replaced only when the descriptor already has one.
                                 // None is added otherwise.
@@ -674,7 +674,7 @@ namespace pdf4net_symbol06
                                     cidSetStream.Stream =
                                         GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(cidSet);
 
-                                    cidSetStream.Dictionary.enl("/Filter", "/FlateDecode");
+                                    cidSetStream.Dictionary.SetName("/Filter", "/FlateDecode");
                                     
                                     fontDescriptor["/CIDSet"] = cidSetStream;
                                 }
@@ -685,7 +685,7 @@ namespace pdf4net_symbol06
             }
 
             PDFDictionary xObjects =
-                resources.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+                resources.GetValue("/XObject", (PDFDictionary)null);
 
             if (xObjects != null)
             {
@@ -694,17 +694,17 @@ namespace pdf4net_symbol06
                 for (int xObjectIndex = 0; xObjectIndex < xObjectNames.Length; xObjectIndex++)
                 {
                     PDFDictionary xObject =
-                        xObjects.pdf4net_symbol01(xObjectNames[xObjectIndex], (PDFDictionary)null);
+                        xObjects.GetValue(xObjectNames[xObjectIndex], (PDFDictionary)null);
 
                     if (xObject != null)
                     {
                         string subtype =
-                            xObject.pdf4net_symbol01("/Subtype", "");
+                            xObject.GetValue("/Subtype", "");
 
                         if (subtype == "/Form")
                         {
                             PDFDictionary formResources =
-                                xObject.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+                                xObject.GetValue("/Resources", (PDFDictionary)null);
 
                             if (formResources != null)
                             {
@@ -716,7 +716,7 @@ namespace pdf4net_symbol06
             }
 
             // The marker is removed so that a later call processes these resources again.
-            resources.pdf4net_symbol05("/SubsetInProgress");
+            resources.RemoveObject("/SubsetInProgress");
 
             // The temporary marker set and removed above would otherwise leave the dictionary
             // flagged as changed.

@@ -9,11 +9,11 @@ namespace pdf4net_symbol08
         /// ASCII match on length and bytes. A null or empty token gives InvalidOp, and a token
         /// longer than three bytes gives UnknownOp.
         /// </summary>
-        internal static pdf4net_symbol00.pdf4net_symbol061 ParseOperator(byte[] eSop)
+        internal static PDF.NET.Contents.Operators.StreamOperator ParseOperator(byte[] eSop)
         {
             if ((eSop == null) || (eSop.Length == 0))
             {
-                return pdf4net_symbol00.pdf4net_symbol061.InvalidOp;
+                return PDF.NET.Contents.Operators.StreamOperator.InvalidOp;
             }
             // Single-byte operators. Upper and lower case are distinct operators here (K against
             // k, S against s, G against g), so the comparisons must stay case-sensitive.
@@ -21,111 +21,111 @@ namespace pdf4net_symbol08
             {
                 if (eSop[0] == 0x71)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.q;
+                    return PDF.NET.Contents.Operators.StreamOperator.q;
                 }
                 if (eSop[0] == 0x51)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Q;
+                    return PDF.NET.Contents.Operators.StreamOperator.Q;
                 }
                 if (eSop[0] == 0x77)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.w;
+                    return PDF.NET.Contents.Operators.StreamOperator.w;
                 }
                 if (eSop[0] == 0x4d)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.M;
+                    return PDF.NET.Contents.Operators.StreamOperator.M;
                 }
                 if (eSop[0] == 0x4a)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.J;
+                    return PDF.NET.Contents.Operators.StreamOperator.J;
                 }
                 if (eSop[0] == 0x6a)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.j;
+                    return PDF.NET.Contents.Operators.StreamOperator.j;
                 }
                 if (eSop[0] == 100)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.d;
+                    return PDF.NET.Contents.Operators.StreamOperator.d;
                 }
                 if (eSop[0] == 0x4b)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.K;
+                    return PDF.NET.Contents.Operators.StreamOperator.K;
                 }
                 if (eSop[0] == 0x6b)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.k;
+                    return PDF.NET.Contents.Operators.StreamOperator.k;
                 }
                 if (eSop[0] == 0x47)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.G;
+                    return PDF.NET.Contents.Operators.StreamOperator.G;
                 }
                 if (eSop[0] == 0x67)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.g;
+                    return PDF.NET.Contents.Operators.StreamOperator.g;
                 }
                 if (eSop[0] == 0x53)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.S;
+                    return PDF.NET.Contents.Operators.StreamOperator.S;
                 }
                 if (eSop[0] == 0x73)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.s;
+                    return PDF.NET.Contents.Operators.StreamOperator.s;
                 }
                 // Both 0x66 and 0x46 map to the same fill operator, so either byte fills the path
                 // the same way.
                 if ((eSop[0] == 0x66) || (eSop[0] == 0x46))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.f;
+                    return PDF.NET.Contents.Operators.StreamOperator.f;
                 }
                 if (eSop[0] == 0x42)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.B;
+                    return PDF.NET.Contents.Operators.StreamOperator.B;
                 }
                 if (eSop[0] == 0x62)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.b;
+                    return PDF.NET.Contents.Operators.StreamOperator.b;
                 }
                 if (eSop[0] == 0x57)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.W;
+                    return PDF.NET.Contents.Operators.StreamOperator.W;
                 }
                 if (eSop[0] == 110)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.n;
+                    return PDF.NET.Contents.Operators.StreamOperator.n;
                 }
                 if (eSop[0] == 0x6d)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.m;
+                    return PDF.NET.Contents.Operators.StreamOperator.m;
                 }
                 if (eSop[0] == 0x6c)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.l;
+                    return PDF.NET.Contents.Operators.StreamOperator.l;
                 }
                 if (eSop[0] == 0x63)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.c;
+                    return PDF.NET.Contents.Operators.StreamOperator.c;
                 }
                 if (eSop[0] == 0x76)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.v;
+                    return PDF.NET.Contents.Operators.StreamOperator.v;
                 }
                 if (eSop[0] == 0x79)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.y;
+                    return PDF.NET.Contents.Operators.StreamOperator.y;
                 }
                 if (eSop[0] == 0x68)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.h;
+                    return PDF.NET.Contents.Operators.StreamOperator.h;
                 }
                 // The quote and double-quote bytes are text operators that move to the next line
                 // before showing text. They get their own kinds, Tnl and Tnls.
                 if (eSop[0] == 0x27)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Tnl;
+                    return PDF.NET.Contents.Operators.StreamOperator.Tnl;
                 }
                 if (eSop[0] == 0x22)
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Tnls;
+                    return PDF.NET.Contents.Operators.StreamOperator.Tnls;
                 }
             }
             // Two-byte operators. Several share a first byte, for example the 0x54 text family, so
@@ -134,147 +134,147 @@ namespace pdf4net_symbol08
             {
                 if ((eSop[0] == 0x67) && (eSop[1] == 0x73))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.gs;
+                    return PDF.NET.Contents.Operators.StreamOperator.gs;
                 }
                 // A trailing 0x2a byte marks the even-odd variant of the fill, fill-and-stroke and
                 // clip operators. Each variant gets its own kind, separate from the one-byte form.
                 if ((eSop[0] == 0x66) && (eSop[1] == 0x2a))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.fStar;
+                    return PDF.NET.Contents.Operators.StreamOperator.fStar;
                 }
                 if ((eSop[0] == 0x42) && (eSop[1] == 0x2a))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.BStar;
+                    return PDF.NET.Contents.Operators.StreamOperator.BStar;
                 }
                 if ((eSop[0] == 0x62) && (eSop[1] == 0x2a))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.bStar;
+                    return PDF.NET.Contents.Operators.StreamOperator.bStar;
                 }
                 if ((eSop[0] == 0x57) && (eSop[1] == 0x2a))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.WStar;
+                    return PDF.NET.Contents.Operators.StreamOperator.WStar;
                 }
                 if ((eSop[0] == 0x63) && (eSop[1] == 0x6d))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.cm;
+                    return PDF.NET.Contents.Operators.StreamOperator.cm;
                 }
                 if ((eSop[0] == 0x53) && (eSop[1] == 0x43))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.SC;
+                    return PDF.NET.Contents.Operators.StreamOperator.SC;
                 }
                 if ((eSop[0] == 0x73) && (eSop[1] == 0x63))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.sc;
+                    return PDF.NET.Contents.Operators.StreamOperator.sc;
                 }
                 if ((eSop[0] == 0x73) && (eSop[1] == 0x68))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.sh;
+                    return PDF.NET.Contents.Operators.StreamOperator.sh;
                 }
                 if ((eSop[0] == 0x43) && (eSop[1] == 0x53))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.CS;
+                    return PDF.NET.Contents.Operators.StreamOperator.CS;
                 }
                 if ((eSop[0] == 0x63) && (eSop[1] == 0x73))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.cs;
+                    return PDF.NET.Contents.Operators.StreamOperator.cs;
                 }
                 if ((eSop[0] == 0x52) && (eSop[1] == 0x47))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.RG;
+                    return PDF.NET.Contents.Operators.StreamOperator.RG;
                 }
                 if ((eSop[0] == 0x72) && (eSop[1] == 0x67))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.rg;
+                    return PDF.NET.Contents.Operators.StreamOperator.rg;
                 }
                 if ((eSop[0] == 0x72) && (eSop[1] == 0x65))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.re;
+                    return PDF.NET.Contents.Operators.StreamOperator.re;
                 }
                 if ((eSop[0] == 0x44) && (eSop[1] == 0x6f))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Do;
+                    return PDF.NET.Contents.Operators.StreamOperator.Do;
                 }
                 if ((eSop[0] == 0x42) && (eSop[1] == 0x49))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.BI;
+                    return PDF.NET.Contents.Operators.StreamOperator.BI;
                 }
                 if ((eSop[0] == 0x49) && (eSop[1] == 0x44))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.ID;
+                    return PDF.NET.Contents.Operators.StreamOperator.ID;
                 }
                 if ((eSop[0] == 0x45) && (eSop[1] == 0x49))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.EI;
+                    return PDF.NET.Contents.Operators.StreamOperator.EI;
                 }
                 if ((eSop[0] == 0x42) && (eSop[1] == 0x54))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.BT;
+                    return PDF.NET.Contents.Operators.StreamOperator.BT;
                 }
                 if ((eSop[0] == 0x45) && (eSop[1] == 0x54))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.ET;
+                    return PDF.NET.Contents.Operators.StreamOperator.ET;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x6d))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Tm;
+                    return PDF.NET.Contents.Operators.StreamOperator.Tm;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x63))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Tc;
+                    return PDF.NET.Contents.Operators.StreamOperator.Tc;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x77))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Tw;
+                    return PDF.NET.Contents.Operators.StreamOperator.Tw;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x7a))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Tz;
+                    return PDF.NET.Contents.Operators.StreamOperator.Tz;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x4c))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.TL;
+                    return PDF.NET.Contents.Operators.StreamOperator.TL;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x72))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Tr;
+                    return PDF.NET.Contents.Operators.StreamOperator.Tr;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x73))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Ts;
+                    return PDF.NET.Contents.Operators.StreamOperator.Ts;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x66))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Tf;
+                    return PDF.NET.Contents.Operators.StreamOperator.Tf;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 100))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Td;
+                    return PDF.NET.Contents.Operators.StreamOperator.Td;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x44))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.TD;
+                    return PDF.NET.Contents.Operators.StreamOperator.TD;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x2a))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.TStar;
+                    return PDF.NET.Contents.Operators.StreamOperator.TStar;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x6a))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.Tj;
+                    return PDF.NET.Contents.Operators.StreamOperator.Tj;
                 }
                 if ((eSop[0] == 0x54) && (eSop[1] == 0x4a))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.TJ;
+                    return PDF.NET.Contents.Operators.StreamOperator.TJ;
                 }
                 if ((eSop[0] == 0x44) && (eSop[1] == 80))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.DP;
+                    return PDF.NET.Contents.Operators.StreamOperator.DP;
                 }
                 // This two-byte token is matched on purpose but reported as UnknownOp. That keeps
                 // it from falling through to the default at the end.
                 if ((eSop[0] == 0x62) && (eSop[1] == 0x79))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.UnknownOp;
+                    return PDF.NET.Contents.Operators.StreamOperator.UnknownOp;
                 }
             }
             // Three-byte operators. Only these three are recognised, and any other three-byte
@@ -283,25 +283,25 @@ namespace pdf4net_symbol08
             {
                 if (((eSop[0] == 0x73) && (eSop[1] == 0x63)) && (eSop[2] == 0x6e))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.scn;
+                    return PDF.NET.Contents.Operators.StreamOperator.scn;
                 }
                 if (((eSop[0] == 0x53) && (eSop[1] == 0x43)) && (eSop[2] == 0x4e))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.SCN;
+                    return PDF.NET.Contents.Operators.StreamOperator.SCN;
                 }
                 if (((eSop[0] == 0x42) && (eSop[1] == 0x44)) && (eSop[2] == 0x43))
                 {
-                    return pdf4net_symbol00.pdf4net_symbol061.BDC;
+                    return PDF.NET.Contents.Operators.StreamOperator.BDC;
                 }
             }
             // Four or more bytes are never a recognised operator here.
             if (eSop.Length > 3)
             {
-                return pdf4net_symbol00.pdf4net_symbol061.UnknownOp;
+                return PDF.NET.Contents.Operators.StreamOperator.UnknownOp;
             }
             // Tokens of one to three bytes that match nothing end up as n. Callers therefore see
             // an unrecognised short token as that operator, not as UnknownOp.
-            return pdf4net_symbol00.pdf4net_symbol061.n;
+            return PDF.NET.Contents.Operators.StreamOperator.n;
         }
     }
 }

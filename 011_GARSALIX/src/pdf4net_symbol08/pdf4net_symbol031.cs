@@ -12,7 +12,7 @@ namespace pdf4net_symbol08
 	/// <summary>
 	/// Parses a content stream and extracts the text runs with their positions.
 	/// </summary>
-	internal class pdf4net_symbol031 : global::pdf4net_symbol011.ad
+	internal class pdf4net_symbol031 : PDF.NET.Contents.Processing.ContentStreamProcessor
 	{
 		private List<PDFTextRun> textRuns;
 
@@ -37,7 +37,7 @@ namespace pdf4net_symbol08
 		{
 			// The list is live only during execution; operator handlers append to it.
 			this.textRuns = new List<PDFTextRun>(); // create list of PDF insight elements that will be returned back to application
-			eoe();//execute content stream and extract actual text and its positions
+			Process();//execute content stream and extract actual text and its positions
 			List<PDFTextRun> result = this.textRuns;
 			// The field is cleared after the run, so operator handlers must not be called outside
 			// this method.
@@ -50,91 +50,91 @@ namespace pdf4net_symbol08
 		/// Executes a single content stream operator.
 		/// </summary>
 		/// <param name="operatorCode"></param>
-		protected internal override void pdf4net_symbol00( global::pdf4net_symbol00.pdf4net_symbol061 operatorCode )
+		protected internal override void OnOperator( PDF.NET.Contents.Operators.StreamOperator operatorCode )
 		{
 			switch( operatorCode )
 			{
-				case global::pdf4net_symbol00.pdf4net_symbol061.q:
+				case PDF.NET.Contents.Operators.StreamOperator.q:
 					SaveGraphicsState();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Q:
+				case PDF.NET.Contents.Operators.StreamOperator.Q:
 					RestoreGraphicsState();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.cm:
+				case PDF.NET.Contents.Operators.StreamOperator.cm:
 					ConcatenateMatrix();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.ID:
+				case PDF.NET.Contents.Operators.StreamOperator.ID:
 					BuildInlineImageDictionary();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Do:
+				case PDF.NET.Contents.Operators.StreamOperator.Do:
 					InvokeXObject(this.textRuns);
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.BT:
+				case PDF.NET.Contents.Operators.StreamOperator.BT:
 					BeginText();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.ET:
+				case PDF.NET.Contents.Operators.StreamOperator.ET:
 					EndText();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Tm:
+				case PDF.NET.Contents.Operators.StreamOperator.Tm:
 					SetTextMatrix();//set active text matrix
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Tc:
+				case PDF.NET.Contents.Operators.StreamOperator.Tc:
 					SetCharSpacing();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Tw:
+				case PDF.NET.Contents.Operators.StreamOperator.Tw:
 					SetWordSpacing();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Tz:
+				case PDF.NET.Contents.Operators.StreamOperator.Tz:
 					SetTextScaling();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.TL:
+				case PDF.NET.Contents.Operators.StreamOperator.TL:
 					SetTextLeading();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Tf:
+				case PDF.NET.Contents.Operators.StreamOperator.Tf:
 					SetFont();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Td:
+				case PDF.NET.Contents.Operators.StreamOperator.Td:
 					MoveTextPosition();
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.TD:
+				case PDF.NET.Contents.Operators.StreamOperator.TD:
 					MoveTextPositionSetLeading();
 					break;//set leading and move to next line
-				case global::pdf4net_symbol00.pdf4net_symbol061.TStar:
+				case PDF.NET.Contents.Operators.StreamOperator.TStar:
 					MoveToNextLine();//next line;
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Tj:
-				case global::pdf4net_symbol00.pdf4net_symbol061.TJ:
+				case PDF.NET.Contents.Operators.StreamOperator.Tj:
+				case PDF.NET.Contents.Operators.StreamOperator.TJ:
 					ShowText(this.textRuns);//show text
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Tnl:
+				case PDF.NET.Contents.Operators.StreamOperator.Tnl:
 					MoveToNextLineAndShowText(this.textRuns);//move to next line and show text
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Tnls:
+				case PDF.NET.Contents.Operators.StreamOperator.Tnls:
 					SetSpacingAndShowText(this.textRuns);//set word and char spacing and show text with next line
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.Tr:
-				case global::pdf4net_symbol00.pdf4net_symbol061.Ts:
+				case PDF.NET.Contents.Operators.StreamOperator.Tr:
+				case PDF.NET.Contents.Operators.StreamOperator.Ts:
 					break;
-				case global::pdf4net_symbol00.pdf4net_symbol061.BI:
-				case global::pdf4net_symbol00.pdf4net_symbol061.EI:
-				case global::pdf4net_symbol00.pdf4net_symbol061.S:
-				case global::pdf4net_symbol00.pdf4net_symbol061.s:
-				case global::pdf4net_symbol00.pdf4net_symbol061.f:
-				case global::pdf4net_symbol00.pdf4net_symbol061.fStar:
-				case global::pdf4net_symbol00.pdf4net_symbol061.B:
-				case global::pdf4net_symbol00.pdf4net_symbol061.b:
-				case global::pdf4net_symbol00.pdf4net_symbol061.BStar:
-				case global::pdf4net_symbol00.pdf4net_symbol061.bStar:
-				case global::pdf4net_symbol00.pdf4net_symbol061.W:
-				case global::pdf4net_symbol00.pdf4net_symbol061.WStar:
+				case PDF.NET.Contents.Operators.StreamOperator.BI:
+				case PDF.NET.Contents.Operators.StreamOperator.EI:
+				case PDF.NET.Contents.Operators.StreamOperator.S:
+				case PDF.NET.Contents.Operators.StreamOperator.s:
+				case PDF.NET.Contents.Operators.StreamOperator.f:
+				case PDF.NET.Contents.Operators.StreamOperator.fStar:
+				case PDF.NET.Contents.Operators.StreamOperator.B:
+				case PDF.NET.Contents.Operators.StreamOperator.b:
+				case PDF.NET.Contents.Operators.StreamOperator.BStar:
+				case PDF.NET.Contents.Operators.StreamOperator.bStar:
+				case PDF.NET.Contents.Operators.StreamOperator.W:
+				case PDF.NET.Contents.Operators.StreamOperator.WStar:
 					// do nothing for non-text section of content stream
 					break;
 			}
 
 			// clear operands array
-			if( operatorCode != global::pdf4net_symbol00.pdf4net_symbol061.ID )//we can clean stack after next operator
+			if( operatorCode != PDF.NET.Contents.Operators.StreamOperator.ID )//we can clean stack after next operator
 			{
-				rn.Clear();
+				operandStack.Clear();
 			}
 		}
 
@@ -142,9 +142,9 @@ namespace pdf4net_symbol08
 		private void SaveGraphicsState()
 		{
 			// push copy of active graphic state onto the stack
-			global::pdf4net_symbol001.pdf4net_symbol03 gs = new global::pdf4net_symbol001.pdf4net_symbol03( base.ActiveGraphicState );
+			global::pdf4net_symbol001.GraphicsState gs = new global::pdf4net_symbol001.GraphicsState( base.ActiveGraphicState );
 			// A copy is pushed so later changes to the active state do not alter the saved one.
-			rh.Push( gs );
+			graphicStates.Push( gs );
 		}
 
 		//restore graphic state
@@ -152,9 +152,9 @@ namespace pdf4net_symbol08
 		{
 			// The bottom graphics state is never popped, so an unbalanced Q cannot empty the
 			// stack.
-			if( rh.Count > 1 )
+			if( graphicStates.Count > 1 )
 			{
-				rh.Pop();
+				graphicStates.Pop();
 			}
 		}
 		//concatenate matrix
@@ -162,12 +162,12 @@ namespace pdf4net_symbol08
 		{
 			double[] matrixItems = new double[ 6 ];
 			// Operands come off the stack in reverse, so f is popped first and a last.
-			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // f
-			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // e
-			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // d
-			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // c
-			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // b
-			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // a
+			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // f
+			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // e
+			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // d
+			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // c
+			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // b
+			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // a
 			Matrix curTr = new Matrix( (float)( matrixItems[ 0 ] ), (float)( matrixItems[ 1 ] ), (float)( matrixItems[ 2 ] ),
 			                           (float)( matrixItems[ 3 ] ), (float)( matrixItems[ 4 ] ), (float)( matrixItems[ 5 ] ) );
 			// Prepend applies the new matrix before the existing transform, which is the order cm
@@ -180,7 +180,7 @@ namespace pdf4net_symbol08
 
 		private void BuildInlineImageDictionary()
 		{
-			object[] _tmpObj = rn.ToArray();
+			object[] _tmpObj = operandStack.ToArray();
 			// estimate total size of bytearray to be allocated to put content of image dictionary+content in one byte array
 			int newArr = 4;// total size to make arr for image dictionary+content
 			// The stack enumerates from the top, so walking the array backwards restores the
@@ -210,10 +210,10 @@ namespace pdf4net_symbol08
 
 			global::pdf4net_symbol011.pdf4net_symbol011 parser = new global::pdf4net_symbol011.pdf4net_symbol011();
 			PDFDictionary dict = (PDFDictionary)parser.pdf4net_symbol00( _strDict, 0, 0, false );
-			rn.Clear();
+			operandStack.Clear();
 			// The stack is replaced with the parsed dictionary as the single operand for the image
 			// data.
-			rn.Push( dict );
+			operandStack.Push( dict );
 		}
 		/// <summary>
 		/// implementation of the operator Do
@@ -222,10 +222,10 @@ namespace pdf4net_symbol08
 		{
 			// The name keeps its leading slash, as resource dictionary keys are looked up in that
 			// form.
-			string strXformLabel = System.Text.Encoding.ASCII.GetString((byte[])rn.Pop()); // get name assigned to XObject to be invoked in content stream, ignoring other semantics of Do , being only about text here
-			if( rk != null )
+			string strXformLabel = System.Text.Encoding.ASCII.GetString((byte[])operandStack.Pop()); // get name assigned to XObject to be invoked in content stream, ignoring other semantics of Do , being only about text here
+			if( pageResources != null )
 			{
-				PDFDictionary xobjEntry = rk.pdf4net_symbol01( "/XObject", (PDFDictionary)null );
+				PDFDictionary xobjEntry = pageResources.pdf4net_symbol01( "/XObject", (PDFDictionary)null );
                 if (xobjEntry != null)
 				{
 					PDFCosObject xobjCos = xobjEntry[ strXformLabel ] as PDFCosObject; // get xobject associated with the label eventually
@@ -253,7 +253,7 @@ namespace pdf4net_symbol08
 							PDFArray matrix = xobjCos.Dictionary[ "/Matrix" ] as PDFArray;
 							if( matrix != null )
 							{
-								double[] xobjm = matrix.emv();
+								double[] xobjm = matrix.ToDoubleArray();
 								Matrix xobjmatrix = new Matrix( (float)xobjm[ 0 ], (float)xobjm[ 1 ], (float)xobjm[ 2 ],
 															(float)xobjm[ 3 ], (float)xobjm[ 4 ], (float)xobjm[ 5 ] );
 								parser.ActiveGraphicState.GdiMatrix.Multiply( xobjmatrix, MatrixOrder.Prepend );
@@ -295,12 +295,12 @@ namespace pdf4net_symbol08
 		private void SetTextMatrix()
 		{
 			double[] matrixItems = new double[ 6 ];
-			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // f
-			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // e
-			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // d
-			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // c
-			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // b
-			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() ); // a
+			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // f
+			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // e
+			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // d
+			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // c
+			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // b
+			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // a
 
 			//start from the gdi transform matrix
 			base.ActiveGraphicState.TextMatrix = base.ActiveGraphicState.GdiMatrix.Clone();
@@ -315,36 +315,36 @@ namespace pdf4net_symbol08
 
 		private void SetCharSpacing()
 		{
-			double charSpacing = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			double charSpacing = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.CharSpacing = charSpacing;
 		}
 
 		private void SetWordSpacing()
 		{
-			double wordSpacing = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			double wordSpacing = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.WordSpacing = wordSpacing;
 		}
 
 		private void SetTextScaling()
 		{
-			double scaling = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			double scaling = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.TextScaling = scaling;
 
 		}
 
 		private void SetTextLeading()
 		{
-			double leading = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			double leading = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.TextLeading = leading;
 		}
 
 		private void SetFont()
 		{
-			double fontSize = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
-			string fontLabel = System.Text.Encoding.ASCII.GetString((byte[])rn.Pop()); // get name assigned to font label in resource dict
+			double fontSize = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			string fontLabel = System.Text.Encoding.ASCII.GetString((byte[])operandStack.Pop()); // get name assigned to font label in resource dict
 
 			global::pdf4net_symbol041.pdf4net_symbol09 fontData = null;
-			PDFDictionary fontEntry = rk != null ? rk.pdf4net_symbol01( "/Font", (PDFDictionary)null ) : null;
+			PDFDictionary fontEntry = pageResources != null ? pageResources.pdf4net_symbol01( "/Font", (PDFDictionary)null ) : null;
 			if( fontEntry != null )
 			{
 				PDFCosObject fontCos = fontEntry[ fontLabel ] as PDFCosObject; // get pdfdictionary associated with the fontlabel eventually
@@ -378,16 +378,16 @@ namespace pdf4net_symbol08
 		/// </summary>
 		private void MoveTextPosition()
 		{
-			double ty = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
-			double tx = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			double ty = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double tx = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.TextMatrix.Translate( (float)( tx ), (float)( ty ), MatrixOrder.Prepend );
 			base.ActiveGraphicState.TextDrawMatrix = base.ActiveGraphicState.TextMatrix.Clone();
 		}
 
 		private void MoveTextPositionSetLeading()
 		{
-			double ty = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
-			double tx = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			double ty = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double tx = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
 
 			base.ActiveGraphicState.TextMatrix.Translate( (float)( tx ), (float)( ty ), MatrixOrder.Prepend );
 			// TD sets the leading to the negative of the vertical offset, so a following T* moves
@@ -413,15 +413,15 @@ namespace pdf4net_symbol08
 		{
 			// takes three parameters in the following order, wordspace, charspace and last object array operand
 			//pop last operand as buffer to store text
-			byte[] strData = (byte[])rn.Pop();
+			byte[] strData = (byte[])operandStack.Pop();
 
-			double charSpaceDouble = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
-			double wordspace = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])rn.Pop() );
+			double charSpaceDouble = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double wordspace = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
 
 			base.ActiveGraphicState.WordSpacing = wordspace;
 			base.ActiveGraphicState.CharSpacing = charSpaceDouble;
 			//push last operand back to operand stack
-			rn.Push( strData );
+			operandStack.Push( strData );
 			this.MoveToNextLine();// point to next line
 			this.ShowText( runs );
 
@@ -435,7 +435,7 @@ namespace pdf4net_symbol08
 			 * if string object parse it into chars and get the width of each char then do calculations
 			 * if obj array, iterate array and  parse if elements are string, otherwise applyt the number adjustment
 			 */
-			byte[] strData = (byte[])rn.Pop();
+			byte[] strData = (byte[])operandStack.Pop();
 			PDFTextRun run = new PDFTextRun();
 			if( base.ActiveGraphicState.FontData != null ) // required if there is no Tf operator specified
 			{
@@ -501,7 +501,7 @@ namespace pdf4net_symbol08
 		private List<PDFRectangle> ComputeGlyphBoxes( byte[] tStr )
 		{
 			List<PDFRectangle> boxes = new List<PDFRectangle>();
-			global::pdf4net_symbol001.pdf4net_symbol03 gs = this.ActiveGraphicState;
+			global::pdf4net_symbol001.GraphicsState gs = this.ActiveGraphicState;
 			global::pdf4net_symbol041.pdf4net_symbol09 fontRes = gs.FontData;
 			if (fontRes == null)
 			{

@@ -11,7 +11,7 @@ namespace pdf4net_symbol09
     /// Walks a content stream and records which named resources it uses, grouped by resource
     /// category. Forms drawn by it are walked recursively, and their usage is merged in.
     /// </summary>
-    internal class ResourceUsageCollector : ad
+    internal class ResourceUsageCollector : PDF.NET.Contents.Processing.ContentStreamProcessor
     {
         private PDFDictionary usedResources;
         private List<PDFCosObject> visitedForms;
@@ -37,7 +37,7 @@ namespace pdf4net_symbol09
         {
             // Colour spaces named with the three device names are built in and need no resource
             // entry, so they are not recorded.
-            string str = Encoding.ASCII.GetString((byte[]) this.rn.Pop());
+            string str = Encoding.ASCII.GetString((byte[]) this.operandStack.Pop());
             if (((str != "/DeviceRGB") && (str != "/DeviceCMYK")) && (str != "/DeviceGray"))
             {
                 (this.usedResources["/ColorSpace"] as PDFDictionary)[str] = new PDFNull();
@@ -50,7 +50,7 @@ namespace pdf4net_symbol09
         /// </summary>
         internal PDFDictionary GetUsedResources()
         {
-            this.eoe();
+            this.Process();
             // The keys are read into an array before the loop because entries are removed while
             // iterating.
             string[] keys = this.usedResources.Keys;
@@ -58,7 +58,7 @@ namespace pdf4net_symbol09
             {
                 if ((this.usedResources[str] as PDFDictionary).Count == 0)
                 {
-                    this.usedResources.pdf4net_symbol05(str);
+                    this.usedResources.RemoveObject(str);
                 }
             }
             if (this.usedResources.Count == 0)
@@ -72,49 +72,49 @@ namespace pdf4net_symbol09
         /// Called for each operator. The operand that names the resource is on top of the operand
         /// stack when this runs.
         /// </summary>
-        protected internal override void pdf4net_symbol00(global::pdf4net_symbol00.pdf4net_symbol061 eSop)
+        protected internal override void OnOperator(PDF.NET.Contents.Operators.StreamOperator eSop)
         {
             switch (eSop)
             {
-                case global::pdf4net_symbol00.pdf4net_symbol061.DP:
-                case global::pdf4net_symbol00.pdf4net_symbol061.BDC:
+                case PDF.NET.Contents.Operators.StreamOperator.DP:
+                case PDF.NET.Contents.Operators.StreamOperator.BDC:
                     this.AddProperties();
                     break;
 
-                case global::pdf4net_symbol00.pdf4net_symbol061.Do:
+                case PDF.NET.Contents.Operators.StreamOperator.Do:
                     this.AddXObject();
                     break;
 
-                case global::pdf4net_symbol00.pdf4net_symbol061.CS:
-                case global::pdf4net_symbol00.pdf4net_symbol061.cs:
+                case PDF.NET.Contents.Operators.StreamOperator.CS:
+                case PDF.NET.Contents.Operators.StreamOperator.cs:
                     this.AddColorSpace();
                     break;
 
-                case global::pdf4net_symbol00.pdf4net_symbol061.SCN:
-                case global::pdf4net_symbol00.pdf4net_symbol061.scn:
+                case PDF.NET.Contents.Operators.StreamOperator.SCN:
+                case PDF.NET.Contents.Operators.StreamOperator.scn:
                     this.AddPattern();
                     break;
 
-                case global::pdf4net_symbol00.pdf4net_symbol061.sh:
+                case PDF.NET.Contents.Operators.StreamOperator.sh:
                     this.AddShading();
                     break;
 
-                case global::pdf4net_symbol00.pdf4net_symbol061.Tf:
+                case PDF.NET.Contents.Operators.StreamOperator.Tf:
                     this.AddFont();
                     break;
 
-                case global::pdf4net_symbol00.pdf4net_symbol061.gs:
+                case PDF.NET.Contents.Operators.StreamOperator.gs:
                     this.AddExtGState();
                     break;
             }
             // The operand stack is cleared after every operator, including unhandled ones, so
             // operands never leak into the next operator.
-            this.rn.Clear();
+            this.operandStack.Clear();
         }
 
         private void AddPattern()
         {
-            string key = Encoding.ASCII.GetString((byte[]) this.rn.Pop());
+            string key = Encoding.ASCII.GetString((byte[]) this.operandStack.Pop());
             // The operand may not be a name (for example plain colour components), so only name
             // operands are recorded as patterns.
             if (key.StartsWith("/"))
@@ -129,24 +129,24 @@ namespace pdf4net_symbol09
         /// </summary>
         private void AddXObject()
         {
-            string key = Encoding.ASCII.GetString((byte[]) this.rn.Pop());
+            string key = Encoding.ASCII.GetString((byte[]) this.operandStack.Pop());
             (this.usedResources["/XObject"] as PDFDictionary)[key] = new PDFNull();
-            if (this.rk != null)
+            if (this.pageResources != null)
             {
-                PDFDictionary dictionary = this.rk.pdf4net_symbol01("/XObject", (PDFDictionary) null);
+                PDFDictionary dictionary = this.pageResources.GetValue("/XObject", (PDFDictionary) null);
                 if (dictionary != null)
                 {
                     PDFCosObject xObject = dictionary.pdf4net_symbol01(key, (PDFCosObject) null);
                     if (xObject != null)
                     {
-                        string subtype = xObject.Dictionary.pdf4net_symbol01("/Subtype", "");
+                        string subtype = xObject.Dictionary.GetValue("/Subtype", "");
                         // Forms are tracked by reference identity, so a form that draws itself,
                         // directly or through other forms, is parsed only once. This prevents
                         // endless recursion.
                         if ((subtype == "/Form") && !this.IsVisitedForm(xObject))
                         {
                             this.visitedForms.Add(xObject);
-                            ResourceUsageCollector formCollector = new ResourceUsageCollector(xObject.DecodedStream, xObject.Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary) null));
+                            ResourceUsageCollector formCollector = new ResourceUsageCollector(xObject.DecodedStream, xObject.Dictionary.GetValue("/Resources", (PDFDictionary) null));
                             // The nested collector shares this list instead of holding a copy, so
                             // every level sees all forms already visited.
                             formCollector.visitedForms = this.visitedForms;
@@ -154,7 +154,7 @@ namespace pdf4net_symbol09
                             formCollector.Dispose();
                             // The merged result replaces usedResources. The nested call may return
                             // null when the form uses nothing.
-                            this.usedResources = global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(this.usedResources, formResources);
+                            this.usedResources = global::pdf4net_symbol06.PageGeometry.MergeResources(this.usedResources, formResources);
                         }
                     }
                 }
@@ -175,19 +175,19 @@ namespace pdf4net_symbol09
 
         private void AddShading()
         {
-            string key = Encoding.ASCII.GetString((byte[]) this.rn.Pop());
+            string key = Encoding.ASCII.GetString((byte[]) this.operandStack.Pop());
             (this.usedResources["/Shading"] as PDFDictionary)[key] = new PDFNull();
         }
 
         private void AddExtGState()
         {
-            string key = Encoding.ASCII.GetString((byte[]) this.rn.Pop());
+            string key = Encoding.ASCII.GetString((byte[]) this.operandStack.Pop());
             (this.usedResources["/ExtGState"] as PDFDictionary)[key] = new PDFNull();
         }
 
         private void AddProperties()
         {
-            string key = Encoding.ASCII.GetString((byte[]) this.rn.Pop());
+            string key = Encoding.ASCII.GetString((byte[]) this.operandStack.Pop());
             // Marked-content operators can carry an inline dictionary instead of a name, so only
             // name operands are recorded as properties.
             if (key.StartsWith("/"))
@@ -200,8 +200,8 @@ namespace pdf4net_symbol09
         {
             // The top operand is the font size. It is discarded so that the font name below it can
             // be read.
-            this.rn.Pop();
-            string key = Encoding.ASCII.GetString((byte[]) this.rn.Pop());
+            this.operandStack.Pop();
+            string key = Encoding.ASCII.GetString((byte[]) this.operandStack.Pop());
             (this.usedResources["/Font"] as PDFDictionary)[key] = new PDFNull();
         }
     }

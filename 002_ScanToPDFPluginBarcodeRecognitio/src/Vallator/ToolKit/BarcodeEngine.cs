@@ -212,7 +212,7 @@ namespace Vallator.ToolKit {
                     , "[BarcodeRecognition] SetBCRecognitionParameters");
             // The type is used as a bit set. Without 2D support the QR, DataMatrix and PDF417 bits
             // are cleared, so a request for only those types ends with no types set.
-            DTKBarReader.BarcodeTypeEnum barcodeType = parameters.BarCodeType;
+            DTKBarReader.BarcodeTypeEnum barcodeType = (DTKBarReader.BarcodeTypeEnum)parameters.BarCodeType;
             if (!this.CanDo2DBarcodes) {
                 barcodeType &= ~DTKBarReader.BarcodeTypeEnum.QRCODE;
                 barcodeType &= ~DTKBarReader.BarcodeTypeEnum.DATAMATRIX;
@@ -224,7 +224,7 @@ namespace Vallator.ToolKit {
             this.barReader.Code39Checksum = parameters.ErrorCheck;
             this.barReader.Code93Checksum = parameters.ErrorCheck;
 
-            this.barReader.BarcodeOrientation = parameters.BarCodeDirection;
+            this.barReader.BarcodeOrientation = (DTKBarReader.BarcodeOrientationEnum)parameters.BarCodeDirection;
             this.barReader.BarcodesToRead = parameters.NumberOfBarcodeRequested;
             // Settings are in seconds and the reader takes milliseconds: 30 becomes 30000.
             this.barReader.RecognitionTimeout = parameters.RecognitionTimeout * 1000;
@@ -332,7 +332,7 @@ namespace Vallator.ToolKit {
             // bits carry over.
             ScanToPDF.Plugin.BarcodeRecognition.BarcodeToken barcodeToken = new ScanToPDF.Plugin.BarcodeRecognition.BarcodeToken(
             dtkBarcode.BarcodeString,
-            dtkBarcode.Type,
+            (BarcodeType)dtkBarcode.Type,
             (BarcodeDirection)(byte)dtkBarcode.Orientation,
             enclosedRectangleInInches,
             Point1, Point2, Point3, Point4, dtkBarcode.Angle);

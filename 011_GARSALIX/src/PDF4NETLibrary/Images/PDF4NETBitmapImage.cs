@@ -80,10 +80,10 @@ namespace PDF4NETLibrary.Images
         public System.Drawing.Bitmap GetBitmap()
         {
             
-            bool isImageMask = imageObject.Dictionary.pdf4net_symbol01("/ImageMask", false);
-            int bitsPerComponent = imageObject.Dictionary.pdf4net_symbol01("/BitsPerComponent", (isImageMask ? 1 : 8));
+            bool isImageMask = imageObject.Dictionary.GetValue("/ImageMask", false);
+            int bitsPerComponent = imageObject.Dictionary.GetValue("/BitsPerComponent", (isImageMask ? 1 : 8));
             PDFColorSpace colorSpace = PDFColorSpace.eqn(imageObject.Dictionary["/ColorSpace"]);
-            string filter = imageObject.Dictionary.pdf4net_symbol01("/Filter", "");
+            string filter = imageObject.Dictionary.GetValue("/Filter", "");
             byte[] filterBytes = System.Text.Encoding.ASCII.GetBytes(filter);
 
             GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol09 filterType = pdf4net_symbol001.eom(filterBytes);
@@ -100,8 +100,8 @@ namespace PDF4NETLibrary.Images
             }
 
             System.Drawing.Bitmap bitmap = null;
-            int paramWidth = imageObject.Dictionary.pdf4net_symbol01("/Width", 0);
-            int paramHeight = imageObject.Dictionary.pdf4net_symbol01("/Height", 0);
+            int paramWidth = imageObject.Dictionary.GetValue("/Width", 0);
+            int paramHeight = imageObject.Dictionary.GetValue("/Height", 0);
 
          
             PDFArray decode = imageObject.Dictionary["/Decode"] as PDFArray;
@@ -148,7 +148,7 @@ namespace PDF4NETLibrary.Images
                 }
             }
 
-            double[] decodeArr = decode.emv();
+            double[] decodeArr = decode.ToDoubleArray();
             bool isReverseI = (decodeArr[0] == 1);
 
             PDFColor c1 = null;
@@ -158,7 +158,7 @@ namespace PDF4NETLibrary.Images
             if (colorKeyMask != null)
             {
                 double maxValue = (1 << bitsPerComponent) - 1;
-                double[] v = colorKeyMask.emv();
+                double[] v = colorKeyMask.ToDoubleArray();
                 if (colorSpace.Type == PDFColorSpaceType.DeviceGray && v.Length == 2)
                 {
                     c1 = new PDFGrayColor(v[0] / maxValue);                    
@@ -226,7 +226,7 @@ namespace PDF4NETLibrary.Images
                     byte[] globals = null;
                     if (parms != null && parms.Length > i)
                     {
-                        PDFDictionary d = parms.pdf4net_symbol01(i) as PDFDictionary;
+                        PDFDictionary d = parms.GetItem(i) as PDFDictionary;
 
                         if (d != null)
                         {
@@ -235,7 +235,7 @@ namespace PDF4NETLibrary.Images
                             {
                                 if (tmp.Stream != null && tmp.Stream.Length > 0)
                                 {
-                                    string f = tmp.Dictionary.pdf4net_symbol01("/Filter", "");
+                                    string f = tmp.Dictionary.GetValue("/Filter", "");
                                     globals = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(tmp.Stream, f);
                                 }
                             }
@@ -313,19 +313,19 @@ namespace PDF4NETLibrary.Images
 
                     if (parms != null && parms.Length > i)
                     {
-                        PDFDictionary d = parms.pdf4net_symbol01(i) as PDFDictionary;
+                        PDFDictionary d = parms.GetItem(i) as PDFDictionary;
 
                         if (d == null)
                         {
-                            d = (parms.pdf4net_symbol01(i) as PDFCosObject).Dictionary;
+                            d = (parms.GetItem(i) as PDFCosObject).Dictionary;
                         }
 
-                        ccittDecoder.IsReversed = d.pdf4net_symbol01("/BlackIs1", false);
-                        ccittDecoder.EncodedByteAlign = d.pdf4net_symbol01("/EncodedByteAlign", false);
-                        ccittDecoder.EndOfLine = d.pdf4net_symbol01("/EndOfLine", false);
-                        ccittDecoder.EndOfBlock = d.pdf4net_symbol01("/EndOfBlock", true);
+                        ccittDecoder.IsReversed = d.GetValue("/BlackIs1", false);
+                        ccittDecoder.EncodedByteAlign = d.GetValue("/EncodedByteAlign", false);
+                        ccittDecoder.EndOfLine = d.GetValue("/EndOfLine", false);
+                        ccittDecoder.EndOfBlock = d.GetValue("/EndOfBlock", true);
 
-                        int k = d.pdf4net_symbol01("/K", 0);
+                        int k = d.GetValue("/K", 0);
 
                         if (k < 0)
                         {
@@ -342,7 +342,7 @@ namespace PDF4NETLibrary.Images
                             ccittDecoder.Compression = global::pdf4net_symbol07.pdf4net_symbol09.CCITTG32;
                         }
 
-                        int l = d.pdf4net_symbol01("/Columns", -1);
+                        int l = d.GetValue("/Columns", -1);
                         if (l != paramWidth && l != -1)
                         {
                             ccittDecoder.ImageWidth = l;
@@ -351,7 +351,7 @@ namespace PDF4NETLibrary.Images
 
                     ccittDecoder.ImageData = data;
 
-                    bool isReverse = (((decode.pdf4net_symbol01(0) as PDFNumber).Value == 1));
+                    bool isReverse = (((decode.GetItem(0) as PDFNumber).Value == 1));
                     if (imageObject.Dictionary["/ColorSpace"] != null)
                     {
                         PDFIndexedColorSpace colorSpaceIndexed = PDFColorSpace.eqn(imageObject.Dictionary["/ColorSpace"]) as PDFIndexedColorSpace;
@@ -389,19 +389,19 @@ namespace PDF4NETLibrary.Images
                 {
                     data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol03(data);
 
-                    if (parms != null && parms.Length > i && !(parms.pdf4net_symbol01(i) is PDFNull))
+                    if (parms != null && parms.Length > i && !(parms.GetItem(i) is PDFNull))
                     {
-                        PDFDictionary d = parms.pdf4net_symbol01(i) as PDFDictionary;
+                        PDFDictionary d = parms.GetItem(i) as PDFDictionary;
 
                         if (d == null)
                         {
-                            d = (parms.pdf4net_symbol01(i) as PDFCosObject).Dictionary;
+                            d = (parms.GetItem(i) as PDFCosObject).Dictionary;
                         }
 
-                        int predictor = d.pdf4net_symbol01("/Predictor", 1);
-                        int columns = d.pdf4net_symbol01("/Columns", paramWidth);
-                        int colors = d.pdf4net_symbol01("/Colors", 1);
-                        int bpc = d.pdf4net_symbol01("/BitsPerComponent", 8);
+                        int predictor = d.GetValue("/Predictor", 1);
+                        int columns = d.GetValue("/Columns", paramWidth);
+                        int colors = d.GetValue("/Colors", 1);
+                        int bpc = d.GetValue("/BitsPerComponent", 8);
                         data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(data, predictor, bpc, paramHeight, columns, colors);
 
                         if (bpc == 4)
@@ -418,17 +418,17 @@ namespace PDF4NETLibrary.Images
 
                     if (parms != null && parms.Length > i)
                     {
-                        PDFDictionary d = parms.pdf4net_symbol01(i) as PDFDictionary;
+                        PDFDictionary d = parms.GetItem(i) as PDFDictionary;
 
                         if (d == null)
                         {
-                            d = (parms.pdf4net_symbol01(i) as PDFCosObject).Dictionary;
+                            d = (parms.GetItem(i) as PDFCosObject).Dictionary;
                         }
 
-                        int predictor = d.pdf4net_symbol01("/Predictor", 1);
-                        int columns = d.pdf4net_symbol01("/Columns", paramWidth);
-                        int colors = d.pdf4net_symbol01("/Colors", 1);
-                        int bpc = d.pdf4net_symbol01("/BitsPerComponent", 8);
+                        int predictor = d.GetValue("/Predictor", 1);
+                        int columns = d.GetValue("/Columns", paramWidth);
+                        int colors = d.GetValue("/Colors", 1);
+                        int bpc = d.GetValue("/BitsPerComponent", 8);
                         data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(data, predictor, bpc, paramHeight, columns, colors);
                     }
                 }
@@ -585,7 +585,7 @@ namespace PDF4NETLibrary.Images
                 PDFArray a = imageObject.Dictionary["/ColorSpace"] as PDFArray;
                 if (a != null && a.Length > 0)
                 {
-                    PDFName colorSpaceType = a.pdf4net_symbol01(0) as PDFName;
+                    PDFName colorSpaceType = a.GetItem(0) as PDFName;
 
                     if (colorSpaceType != null)
                     {
@@ -605,22 +605,22 @@ namespace PDF4NETLibrary.Images
                         }
                         if (colorSpace == "/Indexed")
                         {
-                            PDFColorSpace cs = PDFColorSpace.eqn(a.pdf4net_symbol01(1));
-                            int highVal = (int)(a.pdf4net_symbol01(2) as PDFNumber).Value;
+                            PDFColorSpace cs = PDFColorSpace.eqn(a.GetItem(1));
+                            int highVal = (int)(a.GetItem(2) as PDFNumber).Value;
                             byte[] colTable = null;
 
-                            PDFString colTableStr = a.pdf4net_symbol01(3) as PDFString;
+                            PDFString colTableStr = a.GetItem(3) as PDFString;
                             if (colTableStr != null)
                             {
                                 colTable = colTableStr.BinaryValue;
                             }
                             else
                             {
-                                PDFCosObject colTableObj = a.pdf4net_symbol01(3) as PDFCosObject;
+                                PDFCosObject colTableObj = a.GetItem(3) as PDFCosObject;
                                 if (colTableObj != null)
                                 {
 
-                                    String filter = colTableObj.Dictionary.pdf4net_symbol01("/Filter", "");
+                                    String filter = colTableObj.Dictionary.GetValue("/Filter", "");
                                     colTable = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(colTableObj.Stream, filter);
 
                                 }
@@ -633,7 +633,7 @@ namespace PDF4NETLibrary.Images
                                 PDFArray m = imageObject.Dictionary["/Mask"] as PDFArray;
                                 if (m != null)
                                 {
-                                    ranges = m.emu();
+                                    ranges = m.ToIntArray();
                                 }
                                 imgData = ConvertIndexedTo32Bit(data, width, height, bitsPerComponent, cs, highVal, colTable, ranges);
                             }
@@ -657,11 +657,11 @@ namespace PDF4NETLibrary.Images
 
                         if (colorSpace == "/ICCBased")
                         {
-                            PDFCosObject tmp = a.pdf4net_symbol01(1) as PDFCosObject;
+                            PDFCosObject tmp = a.GetItem(1) as PDFCosObject;
                             if (tmp != null)
                             {
-                                String alternate = tmp.Dictionary.pdf4net_symbol01("/Alternate", "");
-                                int n = tmp.Dictionary.pdf4net_symbol01("/N", 0);
+                                String alternate = tmp.Dictionary.GetValue("/Alternate", "");
+                                int n = tmp.Dictionary.GetValue("/N", 0);
                                 if (alternate == "/DeviceRGB" || n == 3)
                                 {
                                     imgData = ConvertRgbTo32Bit(data, width, height, bitsPerComponent);
@@ -1324,17 +1324,17 @@ namespace PDF4NETLibrary.Images
 
         private void ApplySoftMask(ref byte[] data, ref int width, ref int height, PDFCosObject softMask)
         {
-            int maskWidth = (softMask.Dictionary.pdf4net_symbol01("/Width", 1));
-            int maskHeight = (softMask.Dictionary.pdf4net_symbol01("/Height", 1));
+            int maskWidth = (softMask.Dictionary.GetValue("/Width", 1));
+            int maskHeight = (softMask.Dictionary.GetValue("/Height", 1));
 
-            string filter = softMask.Dictionary.pdf4net_symbol01("/Filter", "");
+            string filter = softMask.Dictionary.GetValue("/Filter", "");
 
             bool invert = false;
             PDFArray decode = softMask.Dictionary["/Decode"] as PDFArray;
 
             if (decode != null)
             {
-                double[] decodeArr = decode.emv();
+                double[] decodeArr = decode.ToDoubleArray();
                 invert = (decodeArr[0] == 1);
             }
             byte[] maskData = null;
@@ -1365,19 +1365,19 @@ namespace PDF4NETLibrary.Images
             { 
                 maskData = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(softMask.Stream, filter);
 
-                PDFDictionary parameters = softMask.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null); //decoding parms
+                PDFDictionary parameters = softMask.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null); //decoding parms
                 if (parameters != null)
                 {
                     //decode the filter
-                    int predictor = (parameters.pdf4net_symbol01("/Predictor", 1));
-                    int columns = (parameters.pdf4net_symbol01("/Columns", width));
-                    int colors = (parameters.pdf4net_symbol01("/Colors", 1));
-                    int bpc = (parameters.pdf4net_symbol01("/BitsPerComponent", 8));
+                    int predictor = (parameters.GetValue("/Predictor", 1));
+                    int columns = (parameters.GetValue("/Columns", width));
+                    int colors = (parameters.GetValue("/Colors", 1));
+                    int bpc = (parameters.GetValue("/BitsPerComponent", 8));
                     maskData = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(maskData, predictor, bpc, height, columns, colors);
                 }
             }
 
-            if (softMask.Dictionary.pdf4net_symbol01("/BitsPerComponent", 8) == 1)
+            if (softMask.Dictionary.GetValue("/BitsPerComponent", 8) == 1)
             {
                 maskData = ExpandBits(maskData, maskWidth, maskHeight, stride);
             }
@@ -1418,12 +1418,12 @@ namespace PDF4NETLibrary.Images
             PDFArray array = mask.Dictionary["/Decode"] as PDFArray;
             if (array != null)
             {
-                PDFNumber decodeParm = array.pdf4net_symbol01(0) as PDFNumber;
+                PDFNumber decodeParm = array.GetItem(0) as PDFNumber;
                 invert = (decodeParm.Value == 1);
             }
-            int maskWidth = (mask.Dictionary.pdf4net_symbol01("/Width", 1));
-            int maskHeight = (mask.Dictionary.pdf4net_symbol01("/Height", 1));
-            string filter = mask.Dictionary.pdf4net_symbol01("/Filter", "");
+            int maskWidth = (mask.Dictionary.GetValue("/Width", 1));
+            int maskHeight = (mask.Dictionary.GetValue("/Height", 1));
+            string filter = mask.Dictionary.GetValue("/Filter", "");
             byte[] imgData = null;
             int rowSize = 0;
 
@@ -1454,14 +1454,14 @@ namespace PDF4NETLibrary.Images
             {
                 imgData = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(mask.Stream, filter);
 
-                PDFDictionary parameters = mask.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null); //decoding parms
+                PDFDictionary parameters = mask.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null); //decoding parms
                 if (parameters != null)
                 {
                     //decode the filter
-                    int predictor = (parameters.pdf4net_symbol01("/Predictor", 1));
-                    int columns = (parameters.pdf4net_symbol01("/Columns", width));
-                    int colors = (parameters.pdf4net_symbol01("/Colors", 1));
-                    int bpc = (parameters.pdf4net_symbol01("/BitsPerComponent", 8));
+                    int predictor = (parameters.GetValue("/Predictor", 1));
+                    int columns = (parameters.GetValue("/Columns", width));
+                    int colors = (parameters.GetValue("/Colors", 1));
+                    int bpc = (parameters.GetValue("/BitsPerComponent", 8));
                     imgData = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(imgData, predictor, bpc, height, columns, colors);
                 }
                 rowSize = imgData.Length / maskHeight;

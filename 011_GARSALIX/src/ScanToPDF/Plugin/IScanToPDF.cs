@@ -215,9 +215,9 @@ namespace ScanToPDF.Plugin
         void AddFunction(string functionName, int minParameters, int maxParameters);
         void AddFunction(string functionName, int minParameters, int maxParameters, FunctionEvaluatorDelegate functionEvaluator);
         IScanToPDFVariableCollection GlobalVars { get; }
-        ExpressionParser GetExpressionParser(string expression);
-        ExpressionParser GetExpressionParser(string expression, IScanToPDFValueCollection vals);
-        ExpressionParser GetExpressionParser(string expression, List<IScanToPDFValueCollection> valCollection);
+        Vallator.Parsers.ExpressionParser GetExpressionParser(string expression);
+        Vallator.Parsers.ExpressionParser GetExpressionParser(string expression, IScanToPDFValueCollection vals);
+        Vallator.Parsers.ExpressionParser GetExpressionParser(string expression, List<IScanToPDFValueCollection> valCollection);
         /// <summary>
         /// Returns false when the expression cannot be expanded; the out value should then be
         /// ignored.
@@ -365,6 +365,7 @@ namespace ScanToPDF.Plugin
     public enum OutputFormat
     {
         Unknown = 0,
+        None = 0,
         PDF = 1,
         Tif = 2,
         Jpeg = 4,

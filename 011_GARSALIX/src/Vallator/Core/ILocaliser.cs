@@ -1,4 +1,4 @@
-namespace Vallator.Core
+namespace Vallator.Core.Localisation
 {
 	/// <summary>
 	/// Maps a resource key to a localised string.
@@ -6,5 +6,16 @@ namespace Vallator.Core
 	public interface ILocaliser
 	{
 		string ResourceString(string key);
+
+		/// <summary>
+		/// The language the strings are given in.
+		/// </summary>
+		ILanguage Language { get; }
+
+		/// <summary>
+		/// The satellite assembly holding the resources of the given language for the named
+		/// language pack, or null when there is none.
+		/// </summary>
+		System.Reflection.Assembly GetLanguageAssembly(ILanguage language, string languagePackName);
 	}
 }

@@ -204,10 +204,10 @@ namespace ScanToPDF.Plugin.OCREngines
                                 if (Results.Hdr.NumItems > 0)
                                 {
                                     Results.Item = new TOCRRESULTSITEM[Results.Hdr.NumItems];
-                                    // Item addresses are computed as a 32-bit int, so this walk
-                                    // assumes a 32-bit process. Each item starts right after the
-                                    // previous one with no padding.
-                                    int nextItemPtr = resultsPtr.ToInt32() + Marshal.SizeOf(Results.Hdr);
+                                    // Item addresses are computed as a 64-bit value, so the walk
+                                    // also holds in a 64-bit process. Each item starts right after
+                                    // the previous one with no padding.
+                                    long nextItemPtr = resultsPtr.ToInt64() + Marshal.SizeOf(Results.Hdr);
                                     for (int i = 0; i < Results.Hdr.NumItems; i++)
                                     {
                                         Results.Item[i] = new TOCRRESULTSITEM();

@@ -1,5 +1,6 @@
 using System;
 using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Actions;
 
 namespace GARSALIX.Components.PDF4NET
 {
@@ -58,7 +59,7 @@ namespace GARSALIX.Components.PDF4NET
  {
  get
  {
- PDFName name = RawDestination.pdf4net_symbol01(1) as PDFName;
+ PDFName name = RawDestination.GetItem(1) as PDFName;
  // The mode is read from the name at index 1 without its "/", case-insensitively. A name that is
  // not a known mode makes Enum.Parse throw.
  return (PDFMagnificationMode)Enum.Parse(typeof(PDFMagnificationMode), name.Value.Substring(1), true);
@@ -67,7 +68,7 @@ namespace GARSALIX.Components.PDF4NET
  {
  if (value != MagnificationMode)
  {
- PDFName name = RawDestination.pdf4net_symbol01(1) as PDFName;
+ PDFName name = RawDestination.GetItem(1) as PDFName;
  name.Value = "/" + value.ToString();
  // Resizes the array for the new mode. Values carried over from the old mode keep their array
  // positions even where their meaning changes.
@@ -89,14 +90,14 @@ namespace GARSALIX.Components.PDF4NET
  switch (MagnificationMode)
  {
  case PDFMagnificationMode.XYZ:
- top = RawDestination.emy(3);
+ top = RawDestination.doubleItem(3);
  break;
  case PDFMagnificationMode.FitH:
  case PDFMagnificationMode.FitBH:
- top = RawDestination.emy(2);
+ top = RawDestination.doubleItem(2);
  break;
  case PDFMagnificationMode.FitR:
- top = RawDestination.emy(5);
+ top = RawDestination.doubleItem(5);
  break;
  }
 
@@ -135,7 +136,7 @@ namespace GARSALIX.Components.PDF4NET
  case PDFMagnificationMode.FitR:
  case PDFMagnificationMode.FitV:
  case PDFMagnificationMode.FitBV:
- left = RawDestination.emy(2);
+ left = RawDestination.doubleItem(2);
  break;
  }
 
@@ -167,7 +168,7 @@ namespace GARSALIX.Components.PDF4NET
  switch (MagnificationMode)
  {
  case PDFMagnificationMode.FitR:
- bottom = RawDestination.emy(3);
+ bottom = RawDestination.doubleItem(3);
  break;
  }
 
@@ -196,7 +197,7 @@ namespace GARSALIX.Components.PDF4NET
  switch (MagnificationMode)
  {
  case PDFMagnificationMode.FitR:
- right = RawDestination.emy(4);
+ right = RawDestination.doubleItem(4);
  break;
  }
 
@@ -225,7 +226,7 @@ namespace GARSALIX.Components.PDF4NET
  switch (MagnificationMode)
  {
  case PDFMagnificationMode.XYZ:
- zoom = RawDestination.emy(4);
+ zoom = RawDestination.doubleItem(4);
  break;
  }
 

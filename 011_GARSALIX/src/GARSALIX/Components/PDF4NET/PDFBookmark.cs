@@ -25,7 +25,7 @@ namespace GARSALIX.Components.PDF4NET
  public PDFBookmark() : this(new PDFCosObject())
  {
  // A new bookmark starts with no children; a Count of 0 makes Expanded read true.
- raw.Dictionary.enk("/Count", 0);
+ raw.Dictionary.SetInt("/Count", 0);
  }
 
  /// <summary>
@@ -39,32 +39,32 @@ namespace GARSALIX.Components.PDF4NET
 
  // convert /A /Dest from GoTo to Action format
 
- if (rawBookmark.Dictionary.enf("/A") != null)
+ if (rawBookmark.Dictionary.GetObject("/A") != null)
  {
  // /A may hold either a direct dictionary or a reference; when the direct lookup returns null, the
  // referenced object's dictionary is used instead.
- PDFDictionary actionDictionary = rawBookmark.Dictionary.pdf4net_symbol01("/A", (PDFDictionary)null);
+ PDFDictionary actionDictionary = rawBookmark.Dictionary.GetValue("/A", (PDFDictionary)null);
 
  if (actionDictionary == null)
  {
- PDFCosObject actionReference = rawBookmark.Dictionary.pdf4net_symbol01("/A", (PDFCosObject)null);
+ PDFCosObject actionReference = rawBookmark.Dictionary.GetValue("/A", (PDFCosObject)null);
  actionDictionary = actionReference.Dictionary;
  }
  action = PDFAction.pdf4net_symbol00(actionDictionary);
  }
 
- if (rawBookmark.Dictionary.enf("/Dest") != null)
+ if (rawBookmark.Dictionary.GetObject("/Dest") != null)
  {
  // An explicit /Dest array is rewritten as an equivalent GoTo action under /A. Both dictionaries
  // are then marked unmodified, so loading alone does not flag the document as changed.
- PDFArray rawDestination = rawBookmark.Dictionary.pdf4net_symbol01("/Dest", (PDFArray)null);
+ PDFArray rawDestination = rawBookmark.Dictionary.GetValue("/Dest", (PDFArray)null);
  if (rawDestination != null)
  {
  PDFPageDestination destination = new PDFPageDestination(rawDestination);
  action = new PDFGoToAction();
  ((PDFGoToAction)action).Destination = destination;
- rawBookmark.Dictionary.pdf4net_symbol05("/Dest");
- rawBookmark.Dictionary.enn("/A", action.Dictionary);
+ rawBookmark.Dictionary.RemoveObject("/Dest");
+ rawBookmark.Dictionary.SetDictionary("/A", action.Dictionary);
  action.Dictionary.Modified = false;
  rawBookmark.Dictionary.Modified = false;
  }
@@ -72,13 +72,13 @@ namespace GARSALIX.Components.PDF4NET
  {
  // A named destination is also moved into a GoTo action under /D. The modified flags are left set
  // here, unlike the array case.
- PDFString destName = rawBookmark.Dictionary.enf("/Dest") as PDFString;
+ PDFString destName = rawBookmark.Dictionary.GetObject("/Dest") as PDFString;
  if (destName != null)
  {
  action = new PDFGoToAction();
- action.Dictionary.pdf4net_symbol01("/D", destName);
- rawBookmark.Dictionary.pdf4net_symbol05("/Dest");
- rawBookmark.Dictionary.enn("/A", action.Dictionary);
+ action.Dictionary.SetValue("/D", destName);
+ rawBookmark.Dictionary.RemoveObject("/Dest");
+ rawBookmark.Dictionary.SetDictionary("/A", action.Dictionary);
  }
  }
  }
@@ -109,16 +109,16 @@ namespace GARSALIX.Components.PDF4NET
  /// <value>The bookmark's title that will be displayed in the outline.</value>
  public string Title
  {
- get { return raw.Dictionary.pdf4net_symbol01("/Title", ""); }
+ get { return raw.Dictionary.GetValue("/Title", ""); }
  set
  {
  if (value == null)
  {
- raw.Dictionary.pdf4net_symbol05("/Title");
+ raw.Dictionary.RemoveObject("/Title");
  }
  else
  {
- raw.Dictionary.pdf4net_symbol05("/Title", value);
+ raw.Dictionary.SetString("/Title", value);
  }
  }
  }
@@ -138,11 +138,11 @@ namespace GARSALIX.Components.PDF4NET
  parentBookmark = value;
  if (parentBookmark != null)
  {
- raw.Dictionary.eni("/Parent", parentBookmark.RawBookmark);
+ raw.Dictionary.SetCosObject("/Parent", parentBookmark.RawBookmark);
  }
  else
  {
- raw.Dictionary.pdf4net_symbol05("/Parent");
+ raw.Dictionary.RemoveObject("/Parent");
  }
  }
  }
@@ -165,10 +165,10 @@ namespace GARSALIX.Components.PDF4NET
  {
  get
  {
- PDFArray colorComponents = raw.Dictionary.pdf4net_symbol01("/C", (PDFArray)null);
+ PDFArray colorComponents = raw.Dictionary.GetValue("/C", (PDFArray)null);
  if (colorComponents != null)
  {
- double[] components = colorComponents.emv();
+ double[] components = colorComponents.ToDoubleArray();
  // Components are stored in the 0–1 range. Adding 0.5 before truncation rounds to nearest, so 0.5
  // becomes 128. Missing /C reads as black.
  return new PDFRgbColor((byte)(255.0 * components[0] + 0.5),
@@ -180,7 +180,7 @@ namespace GARSALIX.Components.PDF4NET
  set
  {
  PDFArray newColor = new PDFArray(new double[] { value.R / 255.0, value.G / 255.0, value.B / 255.0 });
- raw.Dictionary.enh("/C", newColor);
+ raw.Dictionary.SetArray("/C", newColor);
  }
  }
  /// <summary>
@@ -191,7 +191,7 @@ namespace GARSALIX.Components.PDF4NET
  {
  get
  {
- int style = raw.Dictionary.pdf4net_symbol01("/F", 0);
+ int style = raw.Dictionary.GetValue("/F", 0);
 
  // Values above 3 are read as 0 so that any undefined flag bits fall back to the plain style.
  if (style > 3)
@@ -211,7 +211,7 @@ namespace GARSALIX.Components.PDF4NET
  {
  newStyle = 0;
  }
- raw.Dictionary.enk("/F", newStyle);
+ raw.Dictionary.SetInt("/F", newStyle);
  }
  }
  }
@@ -230,11 +230,11 @@ namespace GARSALIX.Components.PDF4NET
  action = value;
  if (action == null)
  {
- raw.Dictionary.pdf4net_symbol05("/A");
+ raw.Dictionary.RemoveObject("/A");
  }
  else
  {
- raw.Dictionary.enn("/A", action.Dictionary);
+ raw.Dictionary.SetDictionary("/A", action.Dictionary);
  }
  }
  }
@@ -264,12 +264,12 @@ namespace GARSALIX.Components.PDF4NET
  /// <value>The number of direct descendants of the bookmark with sign indicating whether the bookmark is expanded or not.</value>
  internal int Count
  {
- get { return raw.Dictionary.pdf4net_symbol01("/Count", 0); }
+ get { return raw.Dictionary.GetValue("/Count", 0); }
  set
  {
  if (value != Count)
  {
- raw.Dictionary.enk("/Count", value);
+ raw.Dictionary.SetInt("/Count", value);
  }
  }
  }

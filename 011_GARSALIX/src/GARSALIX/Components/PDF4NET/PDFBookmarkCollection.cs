@@ -39,7 +39,7 @@ namespace GARSALIX.Components.PDF4NET
  // set parent ref to /Outlines instead
  if (parent == null)
  {
- PDFCosObject outlines = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFCosObject)null);
+ PDFCosObject outlines = document.File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFCosObject)null);
  if (outlines != null)
  {
  newItem.Dictionary["/Parent"] = outlines;
@@ -56,11 +56,11 @@ namespace GARSALIX.Components.PDF4NET
  }
  else
  {
- outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+ outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
  }
  // Only the magnitude of /Count grows; its sign keeps the expanded or collapsed state. For
  // example, 3 becomes 4 and -3 becomes -4, while 0 becomes -1.
- int count = outlineDictionary.pdf4net_symbol01("/Count", 0);
+ int count = outlineDictionary.GetValue("/Count", 0);
  if (count > 0)
  {
  count++;
@@ -70,7 +70,7 @@ namespace GARSALIX.Components.PDF4NET
  count--;
  }
 
- outlineDictionary.enk("/Count", count);
+ outlineDictionary.SetInt("/Count", count);
  }
 
  protected override void SetItem(int index, PDFBookmark newItem)
@@ -84,8 +84,8 @@ namespace GARSALIX.Components.PDF4NET
  // /Count is unchanged because the number of children stays the same.
  PDFBookmark oldItem = Items[index];
 
- oldItem.RawBookmark.Dictionary.pdf4net_symbol05("/Prev");
- oldItem.RawBookmark.Dictionary.pdf4net_symbol05("/Next");
+ oldItem.RawBookmark.Dictionary.RemoveObject("/Prev");
+ oldItem.RawBookmark.Dictionary.RemoveObject("/Next");
  oldItem.Parent = null;
 
  base.SetItem(index, newItem);
@@ -103,26 +103,26 @@ namespace GARSALIX.Components.PDF4NET
 
  // The removed item's /Prev and /Next are read after the list change, but the item still holds its
  // own links, so its neighbours can be joined to each other.
- PDFDictionary prevDictionary = removedItem.RawBookmark.Dictionary.pdf4net_symbol01("/Prev", (PDFDictionary)null);
+ PDFDictionary prevDictionary = removedItem.RawBookmark.Dictionary.GetValue("/Prev", (PDFDictionary)null);
  if (prevDictionary != null)
  {
- prevDictionary.pdf4net_symbol05("/Next");
+ prevDictionary.RemoveObject("/Next");
  }
 
- PDFDictionary nextDictionary = removedItem.RawBookmark.Dictionary.pdf4net_symbol01("/Next", (PDFDictionary)null);
+ PDFDictionary nextDictionary = removedItem.RawBookmark.Dictionary.GetValue("/Next", (PDFDictionary)null);
  if (nextDictionary != null)
  {
- nextDictionary.pdf4net_symbol05("/Prev");
+ nextDictionary.RemoveObject("/Prev");
  }
 
  if (prevDictionary != null && nextDictionary != null)
  {
- prevDictionary.pdf4net_symbol01("/Next", removedItem.RawBookmark.Dictionary.enf("/Next"));
- nextDictionary.pdf4net_symbol01("/Prev", removedItem.RawBookmark.Dictionary.enf("/Prev"));
+ prevDictionary.SetValue("/Next", removedItem.RawBookmark.Dictionary.GetObject("/Next"));
+ nextDictionary.SetValue("/Prev", removedItem.RawBookmark.Dictionary.GetObject("/Prev"));
  }
 
- removedItem.RawBookmark.Dictionary.pdf4net_symbol05("/Prev");
- removedItem.RawBookmark.Dictionary.pdf4net_symbol05("/Next");
+ removedItem.RawBookmark.Dictionary.RemoveObject("/Prev");
+ removedItem.RawBookmark.Dictionary.RemoveObject("/Next");
 
  PDFDictionary outlineDictionary = null;
 
@@ -132,28 +132,28 @@ namespace GARSALIX.Components.PDF4NET
  }
  else
  {
- outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+ outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
  }
 
  // After removal, Count is the new size; index == Count means the last item was removed.
  if (index == 0)
  {
- outlineDictionary.pdf4net_symbol05("/First");
+ outlineDictionary.RemoveObject("/First");
  if (Count > 0)
  {
- outlineDictionary.pdf4net_symbol01("/First", Items[0].RawBookmark);
+ outlineDictionary.SetValue("/First", Items[0].RawBookmark);
  }
  }
  if (index == Count)
  {
- outlineDictionary.pdf4net_symbol05("/Last");
+ outlineDictionary.RemoveObject("/Last");
  if (Count > 0)
  {
- outlineDictionary.pdf4net_symbol01("/Last", Items[Count - 1].RawBookmark);
+ outlineDictionary.SetValue("/Last", Items[Count - 1].RawBookmark);
  }
  }
 
- int count = outlineDictionary.pdf4net_symbol01("/Count", 0);
+ int count = outlineDictionary.GetValue("/Count", 0);
  // The magnitude shrinks and the sign is kept; a negative count moves toward zero.
  if (count > 0)
  {
@@ -163,7 +163,7 @@ namespace GARSALIX.Components.PDF4NET
  {
  count++;
  }
- outlineDictionary.enk("/Count", count);
+ outlineDictionary.SetInt("/Count", count);
 
  removedItem.Parent = null;
  }
@@ -178,12 +178,12 @@ namespace GARSALIX.Components.PDF4NET
  }
  else
  {
- outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+ outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
  }
 
- outlineDictionary.pdf4net_symbol05("/First");
- outlineDictionary.pdf4net_symbol05("/Last");
- outlineDictionary.enk("/Count", 0);
+ outlineDictionary.RemoveObject("/First");
+ outlineDictionary.RemoveObject("/Last");
+ outlineDictionary.SetInt("/Count", 0);
 
  // Children are cleared recursively before the list itself, so nested outline dictionaries are
  // also reset.
@@ -202,16 +202,16 @@ namespace GARSALIX.Components.PDF4NET
  {
  if (index == 0)
  {
- bookmark.RawBookmark.Dictionary.pdf4net_symbol05("/Prev");
+ bookmark.RawBookmark.Dictionary.RemoveObject("/Prev");
  if (Count > 1)
  {
- bookmark.RawBookmark.Dictionary.pdf4net_symbol01("/Next", Items[1].RawBookmark);
- Items[1].RawBookmark.Dictionary.pdf4net_symbol01("/Prev", bookmark.RawBookmark);
+ bookmark.RawBookmark.Dictionary.SetValue("/Next", Items[1].RawBookmark);
+ Items[1].RawBookmark.Dictionary.SetValue("/Prev", bookmark.RawBookmark);
  Items[1].RawBookmark.Dictionary.Modified = false;
  }
  else
  {
- bookmark.RawBookmark.Dictionary.pdf4net_symbol05("/Next");
+ bookmark.RawBookmark.Dictionary.RemoveObject("/Next");
  }
 
  PDFDictionary outlineDictionary = null;
@@ -222,23 +222,23 @@ namespace GARSALIX.Components.PDF4NET
  }
  else
  {
- outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+ outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
  }
 
- outlineDictionary.pdf4net_symbol01("/First", bookmark.RawBookmark);
+ outlineDictionary.SetValue("/First", bookmark.RawBookmark);
  }
  if (index == Count - 1)
  {
- bookmark.RawBookmark.Dictionary.pdf4net_symbol05("/Next");
+ bookmark.RawBookmark.Dictionary.RemoveObject("/Next");
  if (Count > 1)
  {
- bookmark.RawBookmark.Dictionary.pdf4net_symbol01("/Prev", Items[index - 1].RawBookmark);
- Items[index - 1].RawBookmark.Dictionary.pdf4net_symbol01("/Next", bookmark.RawBookmark);
+ bookmark.RawBookmark.Dictionary.SetValue("/Prev", Items[index - 1].RawBookmark);
+ Items[index - 1].RawBookmark.Dictionary.SetValue("/Next", bookmark.RawBookmark);
  Items[index - 1].RawBookmark.Dictionary.Modified = false;
  }
  else
  {
- bookmark.RawBookmark.Dictionary.pdf4net_symbol05("/Prev");
+ bookmark.RawBookmark.Dictionary.RemoveObject("/Prev");
  }
 
  PDFDictionary outlineDictionary = null;
@@ -249,21 +249,21 @@ namespace GARSALIX.Components.PDF4NET
  }
  else
  {
- outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+ outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
  }
 
- outlineDictionary.pdf4net_symbol01("/Last", bookmark.RawBookmark);
+ outlineDictionary.SetValue("/Last", bookmark.RawBookmark);
  }
  // Only an item in the middle needs links on both sides; the first and last cases are handled
  // above and can both apply when the list holds a single item.
  if (index > 0 && index < Count - 1)
  {
- bookmark.RawBookmark.Dictionary.pdf4net_symbol01("/Prev", Items[index - 1].RawBookmark);
- Items[index - 1].RawBookmark.Dictionary.pdf4net_symbol01("/Next", bookmark.RawBookmark);
+ bookmark.RawBookmark.Dictionary.SetValue("/Prev", Items[index - 1].RawBookmark);
+ Items[index - 1].RawBookmark.Dictionary.SetValue("/Next", bookmark.RawBookmark);
  Items[index - 1].RawBookmark.Dictionary.Modified = false;
 
- bookmark.RawBookmark.Dictionary.pdf4net_symbol01("/Next", Items[index + 1].RawBookmark);
- Items[index + 1].RawBookmark.Dictionary.pdf4net_symbol01("/Prev", bookmark.RawBookmark);
+ bookmark.RawBookmark.Dictionary.SetValue("/Next", Items[index + 1].RawBookmark);
+ Items[index + 1].RawBookmark.Dictionary.SetValue("/Prev", bookmark.RawBookmark);
  Items[index + 1].RawBookmark.Dictionary.Modified = false;
  }
  }

@@ -35,7 +35,7 @@ namespace GARSALIX.Components.PDF4NET
  // Names are passed through an encoding step and given a leading "/" to form the dictionary key. A
  // missing property reads as null.
  propertyName = "/" + pdf4net_symbol04.pdf4net_symbol01(propertyName);
- return dictionary.pdf4net_symbol01(propertyName, (string)null);
+ return dictionary.GetValue(propertyName, (string)null);
  }
  set
  {
@@ -55,11 +55,11 @@ namespace GARSALIX.Components.PDF4NET
  // Assigning null deletes the property instead of storing an empty value.
  if (value != null)
  {
- dictionary.pdf4net_symbol05(propertyName, value);
+ dictionary.SetString(propertyName, value);
  }
  else
  {
- dictionary.pdf4net_symbol05(propertyName);
+ dictionary.RemoveObject(propertyName);
  }
  }
  }

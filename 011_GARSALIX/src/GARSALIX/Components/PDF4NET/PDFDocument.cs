@@ -306,7 +306,7 @@ namespace GARSALIX.Components.PDF4NET {
 					Dictionary["/OutputIntents"] = outputIntents.OutputIntentArray;
                 }
                 else {
-                    Dictionary.pdf4net_symbol05("/OutputIntents");
+                    Dictionary.RemoveObject("/OutputIntents");
                 }
 			}
 		}
@@ -317,7 +317,7 @@ namespace GARSALIX.Components.PDF4NET {
 		/// </summary>
 		public string SerialNumber {
 			set {
-                isValidSerialNumber = global::pdf4net_symbol021.pdf4net_symbol00.bpe(value,
+                isValidSerialNumber = global::pdf4net_symbol021.LicenseHelper.ValidateSerialNumber(value,
                     "GARSALIX.Components.PDF4NET.GARSALIX.Components.PDF4NET.License.GARSALIX.Components.PDF4NET.lic",
                     "GARSALIX.Components.PDF4NET.GARSALIX.Components.PDF4NET.License.GARSALIX.Components.PDF4NET.plsk");
 			}
@@ -343,7 +343,7 @@ namespace GARSALIX.Components.PDF4NET {
 		public PDFVersion PDFVersion {
 			get {
 				PDFVersion result = PDFVersion.Unknown;
-				string version = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Version", "");
+				string version = File.Parser.DocumentCatalog.Dictionary.GetValue("/Version", "");
 				switch (version) {
 					case "/1.0" : result = PDFVersion.Version10;
 						break;
@@ -387,7 +387,7 @@ namespace GARSALIX.Components.PDF4NET {
 					case PDFVersion.Version17 : version = "/1.7";
 						break;
 				}
-				File.Parser.DocumentCatalog.Dictionary.enl("/Version", version);
+				File.Parser.DocumentCatalog.Dictionary.SetName("/Version", version);
 			}
 		}
 
@@ -407,13 +407,13 @@ namespace GARSALIX.Components.PDF4NET {
                     versionExtension = value;
                     if (versionExtension != null)
                     {
-                        PDFDictionary extensions = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Extensions", (PDFDictionary)null);
+                        PDFDictionary extensions = File.Parser.DocumentCatalog.Dictionary.GetValue("/Extensions", (PDFDictionary)null);
                         if (extensions == null)
                         {
                             extensions = new PDFDictionary();
                             File.Parser.DocumentCatalog.Dictionary["/Extensions"] = extensions;
                         }
-                        PDFDictionary adobe = extensions.pdf4net_symbol01("/ADBE", (PDFDictionary)null);
+                        PDFDictionary adobe = extensions.GetValue("/ADBE", (PDFDictionary)null);
                         if (adobe == null)
                         {
                             adobe = new PDFDictionary();
@@ -424,15 +424,15 @@ namespace GARSALIX.Components.PDF4NET {
                     }
                     else
                     {
-                        PDFDictionary extensions = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Extensions", (PDFDictionary)null);
+                        PDFDictionary extensions = File.Parser.DocumentCatalog.Dictionary.GetValue("/Extensions", (PDFDictionary)null);
                         if (extensions != null)
                         {
-                            PDFDictionary adobe = extensions.pdf4net_symbol01("/ADBE", (PDFDictionary)null);
+                            PDFDictionary adobe = extensions.GetValue("/ADBE", (PDFDictionary)null);
                             //remove extension because PDFVersionExtension == null
                             if (adobe != null)
                             {
-                                adobe.pdf4net_symbol05("/ExtensionLevel");
-                                adobe.pdf4net_symbol05("/BaseVersion");
+                                adobe.RemoveObject("/ExtensionLevel");
+                                adobe.RemoveObject("/BaseVersion");
                             }
                         }
                     }
@@ -589,11 +589,11 @@ namespace GARSALIX.Components.PDF4NET {
                     portfolioInformation = value;
                     if (portfolioInformation != null)
                     {
-                        File.Parser.DocumentCatalog.Dictionary.enn("/Collection", portfolioInformation.Dictionary);
+                        File.Parser.DocumentCatalog.Dictionary.SetDictionary("/Collection", portfolioInformation.Dictionary);
                     }
                     else
                     {
-                        File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol05("/Collection");
+                        File.Parser.DocumentCatalog.Dictionary.RemoveObject("/Collection");
                     }
                 }
             }
@@ -620,7 +620,7 @@ namespace GARSALIX.Components.PDF4NET {
 					}
 					else {
                         File.Parser.DocumentInformation = null;
-                        File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol05("/Metadata");
+                        File.Parser.DocumentCatalog.Dictionary.RemoveObject("/Metadata");
 					}
 				}
 			}
@@ -635,10 +635,10 @@ namespace GARSALIX.Components.PDF4NET {
 				if (viewerPreferences != value) {
 					viewerPreferences = value;
 					if (viewerPreferences != null) {
-                        File.Parser.DocumentCatalog.Dictionary.enn("/ViewerPreferences", viewerPreferences.Dictionary);
+                        File.Parser.DocumentCatalog.Dictionary.SetDictionary("/ViewerPreferences", viewerPreferences.Dictionary);
 					}
 					else {
-                        File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol05("/ViewerPreferences");
+                        File.Parser.DocumentCatalog.Dictionary.RemoveObject("/ViewerPreferences");
 					}
 				}
 			}
@@ -651,7 +651,7 @@ namespace GARSALIX.Components.PDF4NET {
 			get {
 				PDFDisplayMode result = PDFDisplayMode.UseNone;
 				try {
-                    string pageMode = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/PageMode", "/UseNone").Substring(1);
+                    string pageMode = File.Parser.DocumentCatalog.Dictionary.GetValue("/PageMode", "/UseNone").Substring(1);
 					result = (PDFDisplayMode)Enum.Parse(typeof(PDFDisplayMode), pageMode, true);
 				}
 				catch {
@@ -660,7 +660,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			set {
 				if (DisplayMode != value) {
-                    File.Parser.DocumentCatalog.Dictionary.enl("/PageMode", "/" + value.ToString());
+                    File.Parser.DocumentCatalog.Dictionary.SetName("/PageMode", "/" + value.ToString());
 				}
 			}
 		}
@@ -672,7 +672,7 @@ namespace GARSALIX.Components.PDF4NET {
 			get {
 				PDFPageLayout result = PDFPageLayout.SinglePage;
 				try {
-					string pageLayout = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/PageLayout", "/SinglePage").Substring(1);
+					string pageLayout = File.Parser.DocumentCatalog.Dictionary.GetValue("/PageLayout", "/SinglePage").Substring(1);
 					result = (PDFPageLayout)Enum.Parse(typeof(PDFPageLayout), pageLayout, true);
 				}
 				catch {
@@ -681,7 +681,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			set {
 				if (PageLayout != value) {
-                    File.Parser.DocumentCatalog.Dictionary.enl("/PageLayout", "/" + value.ToString());
+                    File.Parser.DocumentCatalog.Dictionary.SetName("/PageLayout", "/" + value.ToString());
 				}
 			}
 		}
@@ -737,10 +737,10 @@ namespace GARSALIX.Components.PDF4NET {
 			set {
 				documentOpenAction = value;
 				if (documentOpenAction != null) {
-					Dictionary.enn("/OpenAction", documentOpenAction.Dictionary);
+					Dictionary.SetDictionary("/OpenAction", documentOpenAction.Dictionary);
 				}
 				else {
-					Dictionary.pdf4net_symbol05("/OpenAction");
+					Dictionary.RemoveObject("/OpenAction");
 				}
 			}
 		}
@@ -811,13 +811,13 @@ namespace GARSALIX.Components.PDF4NET {
 		/// <returns>The destination or null if not found.</returns>
 		public PDFDestination GetNamedDestination(string destinationName) {
 			PDFPageDestination destination = null;
-			PDFDictionary names = documentFile.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Names", (PDFDictionary)null);
+			PDFDictionary names = documentFile.Parser.DocumentCatalog.Dictionary.GetValue("/Names", (PDFDictionary)null);
 			if (names != null) {
-				PDFDictionary dests = names.pdf4net_symbol01("/Dests", (PDFDictionary)null);
+				PDFDictionary dests = names.GetValue("/Dests", (PDFDictionary)null);
 				if (dests != null) {
 					PDFCosObject destinationObject = FindNamedObject(dests, destinationName);
 					if (destinationObject != null) {
-						PDFArray destinationArray = destinationObject.Dictionary.pdf4net_symbol01("/D", (PDFArray)null);
+						PDFArray destinationArray = destinationObject.Dictionary.GetValue("/D", (PDFArray)null);
 						if (destinationArray != null && destinationArray.Length > 0) {
 							PDFCosObject pageObject = destinationArray[0] as PDFCosObject;
 							if (pageObject != null) {
@@ -887,7 +887,7 @@ namespace GARSALIX.Components.PDF4NET {
 			PDFPage page = Pages[pageNumber];
 			partialSaveContext.VisitedObjects.Clear();
 			documentFile.Parser.pdf4net_symbol00(partialSaveContext, securityManager, page.GraphicsContainerObject);
-			page.pdf4net_symbol001(false);
+			page.Close(false);
 			page.IsPartialSaved = true;
 		}
 
@@ -906,7 +906,7 @@ namespace GARSALIX.Components.PDF4NET {
 			PDFPage page = Pages[pageNumber];
 			partialSaveContext.VisitedObjects.Clear();
 			documentFile.Parser.pdf4net_symbol01(partialSaveContext, securityManager, page.GraphicsContainerObject);
-			page.pdf4net_symbol011();
+			page.SetCanvas();
 		}
 
 		/// <summary>
@@ -1036,7 +1036,7 @@ namespace GARSALIX.Components.PDF4NET {
 		/// </summary>
 		public void Dispose() {
 			for (int i = 0; i < pageCollection.Count; i++) {
-				pageCollection[i].pdf4net_symbol001(true);
+				pageCollection[i].Close(true);
 			}
 			pageCollection.Clear();
 			if (attachments != null) {
@@ -1073,7 +1073,7 @@ namespace GARSALIX.Components.PDF4NET {
 			pageHeight = 792;
 			pageOrientation = PDFPageOrientation.Portrait;
 			PDFCosObject catalog = file.Parser.DocumentCatalog;
-			catalog.Dictionary.pdf4net_symbol05("/Perms");
+			catalog.Dictionary.RemoveObject("/Perms");
 			pageCollection = new PDFPageCollection(this, createPageCanvas);
 			sharedObjectsCache = new Dictionary<string, object>();
 			LoadForm(catalog);
@@ -1095,17 +1095,17 @@ namespace GARSALIX.Components.PDF4NET {
 		}
 		
 		private void RevelviRenkDestinations() {
-            PDFDictionary pages = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Pages", (PDFDictionary)null);
-            PDFArray kids = pages.pdf4net_symbol01("/Kids", (PDFArray)null);
+            PDFDictionary pages = File.Parser.DocumentCatalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
+            PDFArray kids = pages.GetValue("/Kids", (PDFArray)null);
             for (int i = 0; i < pageCollection.Count; i++) {
-                pageCollection[i].pdf4net_symbol02(false);
+                pageCollection[i].SetAnnotations(false);
                 PDFAnnotationCollection annotations = pageCollection[i].Annotations;
 				for (int j = 0; j < annotations.Count; j++) {
 					PDFLinkAnnotation linkAnnot = annotations[j] as PDFLinkAnnotation;
 					if (linkAnnot != null) {
 						PDFGoToAction gotoAction = linkAnnot.Action as PDFGoToAction;
 						if (gotoAction != null && gotoAction.Destination != null) {
-							PDFCosObject pageObject = ((PDFDestination)(gotoAction.Destination)).RawDestination.emx(0);
+							PDFCosObject pageObject = ((PDFDestination)(gotoAction.Destination)).RawDestination.cosObjectItem(0);
 							if (pageObject != null) {
 								int index = kids.IndexOf(pageObject);
 								if ((index != -1) && (index < Pages.Count)) {
@@ -1120,9 +1120,9 @@ namespace GARSALIX.Components.PDF4NET {
 
 		private void LoadAttachments() {
             PDFCosObject root = File.Parser.DocumentCatalog;
-            PDFDictionary names = root.Dictionary.pdf4net_symbol01("/Names", (PDFDictionary)null);
+            PDFDictionary names = root.Dictionary.GetValue("/Names", (PDFDictionary)null);
             if (names != null) {
-            	Cos.pdf4net_symbol06 embeddedFiles = names.enf("/EmbeddedFiles") as Cos.pdf4net_symbol06;
+            	Cos.pdf4net_symbol06 embeddedFiles = names.GetObject("/EmbeddedFiles") as Cos.pdf4net_symbol06;
 				if (embeddedFiles == null) {
                     attachments = new PDFDocumentAttachmentCollection(this);
 				}
@@ -1134,9 +1134,9 @@ namespace GARSALIX.Components.PDF4NET {
 
 		private void LoadJavaScripts() {
             PDFCosObject root = File.Parser.DocumentCatalog;
-            PDFDictionary names = root.Dictionary.pdf4net_symbol01("/Names", (PDFDictionary)null);
+            PDFDictionary names = root.Dictionary.GetValue("/Names", (PDFDictionary)null);
 			if (names != null) {
-            	Cos.pdf4net_symbol06 javaScript = names.enf("/JavaScript") as Cos.pdf4net_symbol06;
+            	Cos.pdf4net_symbol06 javaScript = names.GetObject("/JavaScript") as Cos.pdf4net_symbol06;
 				if (javaScript == null) {
                     javaScripts = new PDFJavaScriptCollection(root);
 				}
@@ -1150,36 +1150,36 @@ namespace GARSALIX.Components.PDF4NET {
 			bookmarks = new PDFBookmarkCollection(null);
 			bookmarks.Document = this;
 			PDFDictionary outlinesDict = null;
-            PDFCosObject outlines = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFCosObject)null);
+            PDFCosObject outlines = File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFCosObject)null);
 			if (outlines == null) {
-                outlinesDict = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+                outlinesDict = File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
                 if (outlinesDict != null) {
                     outlines = new PDFCosObject(outlinesDict);
-                    File.Parser.DocumentCatalog.Dictionary.eni("/Outlines", outlines);
+                    File.Parser.DocumentCatalog.Dictionary.SetCosObject("/Outlines", outlines);
 				}
 			}
 			else {
 				outlinesDict = outlines.Dictionary;
 			}
 			if (outlinesDict != null) {
-                PDFCosObject first = outlinesDict.pdf4net_symbol01("/First", (PDFCosObject)null);
+                PDFCosObject first = outlinesDict.GetValue("/First", (PDFCosObject)null);
 				LoadBookmarks(first, bookmarks, checkCyclicBookmarks);
 				outlinesDict.Modified = false;
 			}
 			else {
 				outlines = new PDFCosObject();
-				outlines.Dictionary.enl("/Type", "/Outlines");
-				outlines.Dictionary.enk("/Count", 0);
-				outlines.Dictionary.enm("/New", true);
+				outlines.Dictionary.SetName("/Type", "/Outlines");
+				outlines.Dictionary.SetInt("/Count", 0);
+				outlines.Dictionary.SetBoolean("/New", true);
 				outlines.Dictionary.Modified = false;
-                File.Parser.DocumentCatalog.Dictionary.eni("/Outlines", outlines);
+                File.Parser.DocumentCatalog.Dictionary.SetCosObject("/Outlines", outlines);
 			}
 		}
 
 		private void LoadBookmarks(PDFCosObject bookmark, PDFBookmarkCollection parent, bool checkCyclicBookmarks) {
 			while (bookmark != null) {
-				PDFCosObject nextSiblingBookmark = bookmark.Dictionary.pdf4net_symbol01("/Next", (PDFCosObject)null);
-				PDFCosObject prevSiblingBookmark = bookmark.Dictionary.pdf4net_symbol01("/Prev", (PDFCosObject)null);
+				PDFCosObject nextSiblingBookmark = bookmark.Dictionary.GetValue("/Next", (PDFCosObject)null);
+				PDFCosObject prevSiblingBookmark = bookmark.Dictionary.GetValue("/Prev", (PDFCosObject)null);
 				if (checkCyclicBookmarks) {
 					bool hadCyclicDependencies = false;
 					Dictionary<PDFCosObject, byte> siblingBookmarks = new Dictionary<PDFCosObject, byte>();
@@ -1207,10 +1207,10 @@ namespace GARSALIX.Components.PDF4NET {
 				}
 				PDFGoToAction gotoAction = bookm.Action as PDFGoToAction;
 				if (gotoAction != null && gotoAction.Destination != null) {
-					PDFCosObject pageObject = ((PDFDestination)(gotoAction.Destination)).RawDestination.emx(0);
+					PDFCosObject pageObject = ((PDFDestination)(gotoAction.Destination)).RawDestination.cosObjectItem(0);
 					if (pageObject != null) {
-                        PDFDictionary pages = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Pages", (PDFDictionary)null);
-                        PDFArray kids = pages.pdf4net_symbol01("/Kids", (PDFArray)null);
+                        PDFDictionary pages = File.Parser.DocumentCatalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
+                        PDFArray kids = pages.GetValue("/Kids", (PDFArray)null);
 						int index = kids.IndexOf(pageObject);
 						if ((index != -1) && (index < Pages.Count)) {
 							gotoAction.Destination.Page = Pages[index];
@@ -1218,7 +1218,7 @@ namespace GARSALIX.Components.PDF4NET {
 						}
 					}
 				}
-                PDFCosObject firstChildBookmark = bookmark.Dictionary.pdf4net_symbol01("/First", (PDFCosObject)null);
+                PDFCosObject firstChildBookmark = bookmark.Dictionary.GetValue("/First", (PDFCosObject)null);
 				LoadBookmarks(firstChildBookmark, bookm.Bookmarks, checkCyclicBookmarks);
 				bookmark = nextSiblingBookmark;
 				bookm.Dictionary.Modified = false;
@@ -1230,29 +1230,29 @@ namespace GARSALIX.Components.PDF4NET {
 		}
 
 		private void LoadActions() {
-            PDFDictionary openAction = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/OpenAction", (PDFDictionary)null);
+            PDFDictionary openAction = File.Parser.DocumentCatalog.Dictionary.GetValue("/OpenAction", (PDFDictionary)null);
 			if (openAction != null) {
 				documentOpenAction = PDFAction.pdf4net_symbol00(openAction);
 			}
-            PDFDictionary aa = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/AA", (PDFDictionary)null);
+            PDFDictionary aa = File.Parser.DocumentCatalog.Dictionary.GetValue("/AA", (PDFDictionary)null);
             if (aa != null) {
-                PDFDictionary willClose = aa.pdf4net_symbol01("/WC", (PDFDictionary)null);
+                PDFDictionary willClose = aa.GetValue("/WC", (PDFDictionary)null);
                 if (willClose != null) {
 					beforeCloseAction = PDFAction.pdf4net_symbol00(willClose) as PDFJavaScriptAction;
 				}
-                PDFDictionary willSave = aa.pdf4net_symbol01("/WS", (PDFDictionary)null);
+                PDFDictionary willSave = aa.GetValue("/WS", (PDFDictionary)null);
                 if (willSave != null) {
 					beforeSaveAction = PDFAction.pdf4net_symbol00(willSave) as PDFJavaScriptAction;
 				}
-                PDFDictionary didSave = aa.pdf4net_symbol01("/DS", (PDFDictionary)null);
+                PDFDictionary didSave = aa.GetValue("/DS", (PDFDictionary)null);
                 if (didSave != null) {
 					afterSaveAction = PDFAction.pdf4net_symbol00(didSave) as PDFJavaScriptAction;
 				}
-                PDFDictionary willPrint = aa.pdf4net_symbol01("/WP", (PDFDictionary)null);
+                PDFDictionary willPrint = aa.GetValue("/WP", (PDFDictionary)null);
                 if (willPrint != null) {
 					beforePrintAction = PDFAction.pdf4net_symbol00(willPrint) as PDFJavaScriptAction;
 				}
-                PDFDictionary didPrint = aa.pdf4net_symbol01("/DP", (PDFDictionary)null);
+                PDFDictionary didPrint = aa.GetValue("/DP", (PDFDictionary)null);
                 if (didPrint != null) {
 					afterPrintAction = PDFAction.pdf4net_symbol00(didPrint) as PDFJavaScriptAction;
 				}
@@ -1260,7 +1260,7 @@ namespace GARSALIX.Components.PDF4NET {
 		}
 
 		private void LoadOutputIntents() {
-            PDFArray array = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/OutputIntents", (PDFArray)null);
+            PDFArray array = File.Parser.DocumentCatalog.Dictionary.GetValue("/OutputIntents", (PDFArray)null);
 			if (array != null) {
 				outputIntents = new PDFOutputIntentCollection(array);
 			}
@@ -1270,21 +1270,21 @@ namespace GARSALIX.Components.PDF4NET {
 			if (File.Parser.DocumentInformation != null) {
 				documentInformation = new PDFDocumentInformation(File.Parser.DocumentInformation);
 			}
-            PDFDictionary viewerPref = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/ViewerPreferences", (PDFDictionary)null);
+            PDFDictionary viewerPref = File.Parser.DocumentCatalog.Dictionary.GetValue("/ViewerPreferences", (PDFDictionary)null);
             if (viewerPref != null) {
 				viewerPreferences = new PDFViewerPreferences(viewerPref);
 			}
-            PDFCosObject meta = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Metadata", (PDFCosObject)null);
+            PDFCosObject meta = File.Parser.DocumentCatalog.Dictionary.GetValue("/Metadata", (PDFCosObject)null);
             if (meta != null) {
 				metadata = new PDFXMPMetadata((PDFCosObject) meta);
 			}
 		}
 
 		private void LoadPortfolioInformation() {
-            PDFDictionary portfolioInfo = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/Collection", (PDFDictionary)null);
+            PDFDictionary portfolioInfo = File.Parser.DocumentCatalog.Dictionary.GetValue("/Collection", (PDFDictionary)null);
             if (portfolioInfo != null) {
                 portfolioInformation = new PDFPortfolioInformation(portfolioInfo);
-                string startupDocName = portfolioInformation.Dictionary.pdf4net_symbol01("/D", "");
+                string startupDocName = portfolioInformation.Dictionary.GetValue("/D", "");
 				if (startupDocName != "") {
                     for (int i = 0; i < attachments.DocumentAttachmentArray.Length; i += 2) {
                         PDFString nameObject = attachments.DocumentAttachmentArray[i] as PDFString;
@@ -1302,19 +1302,19 @@ namespace GARSALIX.Components.PDF4NET {
         private void SetAdditionalAction(string trigger, PDFAction action) {
             PDFDictionary d;
             if (action != null) {
-                d = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/AA", (PDFDictionary)null);
+                d = File.Parser.DocumentCatalog.Dictionary.GetValue("/AA", (PDFDictionary)null);
                 if (d == null) {
                     d = new PDFDictionary();
-                    File.Parser.DocumentCatalog.Dictionary.enn("/AA", d);
+                    File.Parser.DocumentCatalog.Dictionary.SetDictionary("/AA", d);
                 }
-                d.enn(trigger, action.Dictionary);
+                d.SetDictionary(trigger, action.Dictionary);
             }
             else {
-                d = File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/AA", (PDFDictionary)null);
+                d = File.Parser.DocumentCatalog.Dictionary.GetValue("/AA", (PDFDictionary)null);
                 if (d != null) {
-                    d.pdf4net_symbol05(trigger);
+                    d.RemoveObject(trigger);
                     if (d.Count == 0) {
-                        File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol05("/AA");
+                        File.Parser.DocumentCatalog.Dictionary.RemoveObject("/AA");
                     }
                 }
             }
@@ -1379,31 +1379,31 @@ namespace GARSALIX.Components.PDF4NET {
         }
 
         private void RemoveEmptyOutlines() {
-			PDFDictionary outlines = Dictionary.pdf4net_symbol01("/Outlines", (PDFDictionary)null);
+			PDFDictionary outlines = Dictionary.GetValue("/Outlines", (PDFDictionary)null);
 			if (outlines != null) {
-				bool isNew = outlines.pdf4net_symbol01("/New", false);
+				bool isNew = outlines.GetValue("/New", false);
 				if (isNew && Bookmarks.Count == 0) {
 					bool modified = Dictionary.Modified;
-					Dictionary.pdf4net_symbol05("/Outlines");
+					Dictionary.RemoveObject("/Outlines");
 					Dictionary.Modified = modified;
 				}
 				else {
 					bool modified = outlines.Modified;
-					outlines.pdf4net_symbol05("/New");
+					outlines.RemoveObject("/New");
 					outlines.Modified = modified;
 				}
             }
         }
 
         private void RemoveFieldParents() {
-            PDFArray formFields = Form.FormObject.Dictionary.pdf4net_symbol01("/Fields", (PDFArray)null);
+            PDFArray formFields = Form.FormObject.Dictionary.GetValue("/Fields", (PDFArray)null);
             if (formFields != null) {
             	int count = formFields.Length;
                 for (int i = 0; i < count; i++) {
-                	PDFCosObject formField = formFields.emx(i);
+                	PDFCosObject formField = formFields.cosObjectItem(i);
 					if (formField != null) {
 						bool modified = formField.Dictionary.Modified;
-	                	formField.Dictionary.pdf4net_symbol05("/Parent");
+	                	formField.Dictionary.RemoveObject("/Parent");
 						formField.Dictionary.Modified = modified;
 					}
                 }
@@ -1420,7 +1420,7 @@ namespace GARSALIX.Components.PDF4NET {
 							pages.Add(Pages[pageIndex].GraphicsContainerObject);
 						}
 					}
-					Pages[i].SeparationInfo.SeparationInfoDictionary.enh("/Pages", pages);
+					Pages[i].SeparationInfo.SeparationInfoDictionary.SetArray("/Pages", pages);
 				}
 			}
 		}
@@ -1430,7 +1430,7 @@ namespace GARSALIX.Components.PDF4NET {
                 PDFArray xfaObject = form.XFAForm.epy();
 				Form.FormObject.Dictionary["/XFA"] = xfaObject;
 				if (form.XFAForm.ForceRendering == true) {
-					Dictionary.enm("/NeedsRendering", true);
+					Dictionary.SetBoolean("/NeedsRendering", true);
 				}
 			}
 		}
@@ -1449,7 +1449,7 @@ namespace GARSALIX.Components.PDF4NET {
 
 		private void CompressPage(int pageIndex, bool contentOnly) {
             if (!isValidSerialNumber && !PDFFile.PDFFile.IsValidSerialNumber && !contentOnly) {
-                Pages[pageIndex].pdf4net_symbol021();
+                Pages[pageIndex].InsertTrialMessage();
             }
 			int underLayerCount = 0;
 			PDFImportedPage importedPage = Pages[pageIndex] as PDFImportedPage;
@@ -1461,13 +1461,13 @@ namespace GARSALIX.Components.PDF4NET {
 			PDFCosObject pageEnvelopeObject = null;
             PDFCosObject lastCanvasLayer = null;
 			PDFDictionary pageObject = Pages[pageIndex].Dictionary;
-			PDFArray contents = pageObject.pdf4net_symbol01("/Contents", new PDFArray());
+			PDFArray contents = pageObject.GetValue("/Contents", new PDFArray());
 			for (int i = 0; i < contents.Length; i++) {
 				PDFCosObject item = contents[i] as PDFCosObject;
 				if (item != null) {
-					string filter = item.Dictionary.pdf4net_symbol01("/Filter", "");
+					string filter = item.Dictionary.GetValue("/Filter", "");
 					if (filter == "") {
-						string type = item.Dictionary.pdf4net_symbol01("/PDF4NET:Type", "");
+						string type = item.Dictionary.GetValue("/PDF4NET:Type", "");
 						if (type != "") {
 							if ((type == "/UnderCanvas") && (underLayerCount == 0) && (!contentOnly)) {
 							    pdf4net_symbol04.pdf4net_symbol00(item.InternalStream, "Q\n");
@@ -1483,10 +1483,10 @@ namespace GARSALIX.Components.PDF4NET {
 								lastCanvasLayer = null;
 							}
 							if (!contentOnly) {
-								item.Dictionary.pdf4net_symbol05("/PDF4NET:Type");
+								item.Dictionary.RemoveObject("/PDF4NET:Type");
 							}
 							if ((type != "/EndCanvasLayer") && (type != "/PageEnvelope")) {
-				 				item.Dictionary.enl("/Filter", "/FlateDecode");
+				 				item.Dictionary.SetName("/Filter", "/FlateDecode");
 								item.Stream = pdf4net_symbol04.pdf4net_symbol05(item.Stream);
 							}
 						}
@@ -1499,7 +1499,7 @@ namespace GARSALIX.Components.PDF4NET {
 			if (lastCanvasLayer != null) {
 				pdf4net_symbol04.pdf4net_symbol00(lastCanvasLayer.InternalStream, "Q\n");
 			}
-			PDFDictionary resources = pageObject.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			PDFDictionary resources = pageObject.GetValue("/Resources", (PDFDictionary)null);
 			if (resources != null) {
 				CompressResources(resources);
 			}
@@ -1511,41 +1511,41 @@ namespace GARSALIX.Components.PDF4NET {
             }
             bool resourceDictionaryModified = resourceDictionary.Modified;
             resourceDictionary["/IsCompressing"] = new PDFBoolean(true);
-            PDFDictionary xObjects = resourceDictionary.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+            PDFDictionary xObjects = resourceDictionary.GetValue("/XObject", (PDFDictionary)null);
             if (xObjects != null) {
                 string[] keys = xObjects.Keys;
                 foreach (string key in keys) {
-                    PDFCosObject xObject = xObjects.pdf4net_symbol01(key, (PDFCosObject)null);
+                    PDFCosObject xObject = xObjects.GetValue(key, (PDFCosObject)null);
                     if (xObject != null) {
-                        string subtype = xObject.Dictionary.pdf4net_symbol01("/Subtype", "");
-                        string filter = xObject.Dictionary.pdf4net_symbol01("/Filter", "");
+                        string subtype = xObject.Dictionary.GetValue("/Subtype", "");
+                        string filter = xObject.Dictionary.GetValue("/Filter", "");
                         if ((subtype == "/Form") && (filter == "")) {
                             xObject.Stream = pdf4net_symbol04.pdf4net_symbol05(xObject.Stream);
-                            xObject.Dictionary.enl("/Filter", "/FlateDecode");
+                            xObject.Dictionary.SetName("/Filter", "/FlateDecode");
                         }
-                        PDFDictionary resources = xObject.Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+                        PDFDictionary resources = xObject.Dictionary.GetValue("/Resources", (PDFDictionary)null);
                         if (resources != null) {
                             CompressResources(resources);
                         }
                     }
                 }
             }
-			resourceDictionary.pdf4net_symbol05("/IsCompressing");
+			resourceDictionary.RemoveObject("/IsCompressing");
 			resourceDictionary.Modified = resourceDictionaryModified;
         }
 
         private void SaveAttachments() {
             if (attachments != null && attachments.Count > 0) {
                 PDFCosObject root = File.Parser.DocumentCatalog;
-                PDFDictionary names = root.Dictionary.pdf4net_symbol01("/Names", (PDFDictionary)null);
+                PDFDictionary names = root.Dictionary.GetValue("/Names", (PDFDictionary)null);
                 if (names == null) {
                     names = new PDFDictionary();
-                    root.Dictionary.enn("/Names", names);
+                    root.Dictionary.SetDictionary("/Names", names);
                 }
-                PDFCosObject embeddedFiles = names.pdf4net_symbol01("/EmbeddedFiles", (PDFCosObject)null);
+                PDFCosObject embeddedFiles = names.GetValue("/EmbeddedFiles", (PDFCosObject)null);
                 if (embeddedFiles == null) {
                     embeddedFiles = new PDFCosObject();
-                    names.eni("/EmbeddedFiles", embeddedFiles);
+                    names.SetCosObject("/EmbeddedFiles", embeddedFiles);
                 }
                 for (int i = 0; i < attachments.DocumentAttachmentArray.Length; i += 2) {
                     string prefix = "";
@@ -1555,22 +1555,22 @@ namespace GARSALIX.Components.PDF4NET {
                         portfolioInformation.Dictionary["/D"] = nameString;
                     }
                 }
-                embeddedFiles.Dictionary.enh("/Names", attachments.DocumentAttachmentArray);
+                embeddedFiles.Dictionary.SetArray("/Names", attachments.DocumentAttachmentArray);
             }
         }
 
         private void SaveJavaScripts() {
             if (javaScripts != null && javaScripts.Count > 0) {
                 PDFCosObject root = File.Parser.DocumentCatalog;
-                PDFDictionary names = root.Dictionary.pdf4net_symbol01("/Names", (PDFDictionary)null);
+                PDFDictionary names = root.Dictionary.GetValue("/Names", (PDFDictionary)null);
                 if (names == null) {
                     names = new PDFDictionary();
-                    root.Dictionary.enn("/Names", names);
+                    root.Dictionary.SetDictionary("/Names", names);
                 }
-                PDFCosObject javaScript = names.pdf4net_symbol01("/JavaScript", (PDFCosObject)null);
+                PDFCosObject javaScript = names.GetValue("/JavaScript", (PDFCosObject)null);
                 if (javaScript == null) {
                     javaScript = new PDFCosObject();
-                    names.eni("/JavaScript", javaScript);
+                    names.SetCosObject("/JavaScript", javaScript);
                 }
                 List<PDFJavaScript> list = new List<PDFJavaScript>();
                 for (int i = 0; i < javaScripts.Count; i++) {
@@ -1585,13 +1585,13 @@ namespace GARSALIX.Components.PDF4NET {
                     javaScripts.Add(list[i]);
                 }
                 list.Clear();
-                javaScript.Dictionary.enh("/Names", javaScripts.JavaScriptArray);
+                javaScript.Dictionary.SetArray("/Names", javaScripts.JavaScriptArray);
             }
         }
 
         private void SavePageNumberingRanges() {
 			if (pageNumberingRanges.Count == 0) {
-                File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol05("/PageLabels");
+                File.Parser.DocumentCatalog.Dictionary.RemoveObject("/PageLabels");
 			}
         }
 
@@ -1608,11 +1608,11 @@ namespace GARSALIX.Components.PDF4NET {
 					metadata.MetadataObject.Modified = true;
 				}
 				if (metadata.MetadataObject.SourceObjectID == 0) {
-                    File.Parser.DocumentCatalog.Dictionary.eni("/Metadata", metadata.MetadataObject);
+                    File.Parser.DocumentCatalog.Dictionary.SetCosObject("/Metadata", metadata.MetadataObject);
 				}
 			}
 			else {
-                File.Parser.DocumentCatalog.Dictionary.pdf4net_symbol05("/Metadata");
+                File.Parser.DocumentCatalog.Dictionary.RemoveObject("/Metadata");
 			}
 		}
 
@@ -1682,23 +1682,23 @@ namespace GARSALIX.Components.PDF4NET {
 				}
 				List<PDFLayer> overLayerList = Pages[pageIndex].Canvas.Layers.pdf4net_symbol00();
 				if (underLayerList.Count + overLayerList.Count > 0) {
-					PDFDictionary resources = Pages[pageIndex].Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+					PDFDictionary resources = Pages[pageIndex].Dictionary.GetValue("/Resources", (PDFDictionary)null);
 					if (resources == null) {
 						resources = new PDFDictionary();
-						Pages[pageIndex].Dictionary.enn("/Resources", resources);
+						Pages[pageIndex].Dictionary.SetDictionary("/Resources", resources);
 					}
-					PDFDictionary properties = resources.pdf4net_symbol01("/Properties", (PDFDictionary)null);
+					PDFDictionary properties = resources.GetValue("/Properties", (PDFDictionary)null);
 					if (properties == null) {
 						properties = new PDFDictionary();
-						resources.enn("/Properties", properties);
+						resources.SetDictionary("/Properties", properties);
 					}
 					for (int i = 0; i < underLayerList.Count; i++) {
-						properties.eni(underLayerList[i].ID, underLayerList[i].LayerObject);
+						properties.SetCosObject(underLayerList[i].ID, underLayerList[i].LayerObject);
 					}
 					for (int i = 0; i < overLayerList.Count; i++) {
-						properties.eni(overLayerList[i].ID, overLayerList[i].LayerObject);
+						properties.SetCosObject(overLayerList[i].ID, overLayerList[i].LayerObject);
 					}
-					PDFArray contentsArray = Pages[pageIndex].Dictionary.pdf4net_symbol01("/Contents", (PDFArray)null);
+					PDFArray contentsArray = Pages[pageIndex].Dictionary.GetValue("/Contents", (PDFArray)null);
 					int contentsArrayStartIndex = 0;
 					int contentsArrayEndIndex = contentsArray.Length - 1;
 					if (underLayerList.Count > 0) {
@@ -1712,20 +1712,20 @@ namespace GARSALIX.Components.PDF4NET {
 					}
 					PDFArray newContentsArray = new PDFArray();
 					for (int i = contentsArrayStartIndex; i <= contentsArrayEndIndex; i++) {
-						newContentsArray.Add(contentsArray.pdf4net_symbol01(i));
+						newContentsArray.Add(contentsArray.GetItem(i));
 					}
 					PDFArray contentLayerArray = null;
 					if (importedPage != null) {
 						contentLayerArray = importedPage.UnderCanvas.Layers.erq();
 						for (int i = 0; i < contentLayerArray.Length; i++) {
-							newContentsArray.Insert(i + 1, contentLayerArray.pdf4net_symbol01(i));
+							newContentsArray.Insert(i + 1, contentLayerArray.GetItem(i));
 						}
 					}
 					contentLayerArray = Pages[pageIndex].Canvas.Layers.erq();
 					for (int i = 0; i < contentLayerArray.Length; i++) {
-						newContentsArray.Add(contentLayerArray.pdf4net_symbol01(i));
+						newContentsArray.Add(contentLayerArray.GetItem(i));
 					}
-					Pages[pageIndex].Dictionary.enh("/Contents", newContentsArray);
+					Pages[pageIndex].Dictionary.SetArray("/Contents", newContentsArray);
 					overLayerList.Clear();
 					underLayerList.Clear();
 				}
@@ -1743,29 +1743,29 @@ namespace GARSALIX.Components.PDF4NET {
 	            }
 			}
 			if (layerCount > 0) {
-                PDFDictionary ocProperties = documentFile.Parser.DocumentCatalog.Dictionary.pdf4net_symbol01("/OCProperties", (PDFDictionary)null);
+                PDFDictionary ocProperties = documentFile.Parser.DocumentCatalog.Dictionary.GetValue("/OCProperties", (PDFDictionary)null);
                 if (ocProperties == null) {
                     ocProperties = new PDFDictionary();
-                    documentFile.Parser.DocumentCatalog.Dictionary.enn("/OCProperties", ocProperties);
+                    documentFile.Parser.DocumentCatalog.Dictionary.SetDictionary("/OCProperties", ocProperties);
                 }
 				PDFArray layersArray = GetLayersArray("flat");
-				ocProperties.enh("/OCGs", layersArray);
+				ocProperties.SetArray("/OCGs", layersArray);
 				PDFDictionary defaultViewDict = new PDFDictionary();
-				ocProperties.enn("/D", defaultViewDict);
+				ocProperties.SetDictionary("/D", defaultViewDict);
 				PDFArray visibleLayersArray = GetLayersArray("visible");
-				defaultViewDict.enh("/ON", visibleLayersArray);
+				defaultViewDict.SetArray("/ON", visibleLayersArray);
 				PDFArray invisibleLayersArray = GetLayersArray("invisible");
-				defaultViewDict.enh("/OFF", invisibleLayersArray);
+				defaultViewDict.SetArray("/OFF", invisibleLayersArray);
 				PDFArray orderArray = GetLayersArray("ordered");
-				defaultViewDict.enh("/Order", orderArray);
-                defaultViewDict.pdf4net_symbol05("/Name", "Layers");
+				defaultViewDict.SetArray("/Order", orderArray);
+                defaultViewDict.SetString("/Name", "Layers");
 				if (backgroundLayers > 0) {
 					PDFArray viewStateArray = GetUsageApplicationArray();
-					defaultViewDict.enh("/AS", viewStateArray);
+					defaultViewDict.SetArray("/AS", viewStateArray);
 				}
 			}
 			else {
-                documentFile.Parser.DocumentCatalog.Dictionary.pdf4net_symbol05("/OCProperties");
+                documentFile.Parser.DocumentCatalog.Dictionary.RemoveObject("/OCProperties");
 			}
 		}
 		
@@ -1779,12 +1779,12 @@ namespace GARSALIX.Components.PDF4NET {
 						case "flat" : 
 							layersArray = Pages[i].pdf4net_symbol06();
 							if (Pages[i].Background != null) {
-								PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/OC", (PDFCosObject)null);
-								PDFCosObject existingOCGObject = ocObject.Dictionary.pdf4net_symbol01("/OCGs", (PDFCosObject)null);
+								PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.GetValue("/OC", (PDFCosObject)null);
+								PDFCosObject existingOCGObject = ocObject.Dictionary.GetValue("/OCGs", (PDFCosObject)null);
 								if (existingOCGObject == null) {
-									PDFArray existingOCGArray = ocObject.Dictionary.pdf4net_symbol01("/OCGs", (PDFArray)null);
+									PDFArray existingOCGArray = ocObject.Dictionary.GetValue("/OCGs", (PDFArray)null);
 									if (existingOCGArray != null) {
-										existingOCGObject = existingOCGArray.emx(0);
+										existingOCGObject = existingOCGArray.cosObjectItem(0);
 									}
 								}
 								if (existingOCGObject != null) {
@@ -1795,12 +1795,12 @@ namespace GARSALIX.Components.PDF4NET {
 						case "visible" : 
 							layersArray = Pages[i].pdf4net_symbol08();
 							if (Pages[i].Background != null && Pages[i].Background.Display && Pages[i].Background.Print) {
-								PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/OC", (PDFCosObject)null);
-								PDFCosObject existingOCGObject = ocObject.Dictionary.pdf4net_symbol01("/OCGs", (PDFCosObject)null);
+								PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.GetValue("/OC", (PDFCosObject)null);
+								PDFCosObject existingOCGObject = ocObject.Dictionary.GetValue("/OCGs", (PDFCosObject)null);
 								if (existingOCGObject == null) {
-									PDFArray existingOCGArray = ocObject.Dictionary.pdf4net_symbol01("/OCGs", (PDFArray)null);
+									PDFArray existingOCGArray = ocObject.Dictionary.GetValue("/OCGs", (PDFArray)null);
 									if (existingOCGArray != null) {
-										existingOCGObject = existingOCGArray.emx(0);
+										existingOCGObject = existingOCGArray.cosObjectItem(0);
 									}
 								}
 								if (existingOCGObject != null) {
@@ -1811,12 +1811,12 @@ namespace GARSALIX.Components.PDF4NET {
 						case "invisible" : 
 							layersArray = Pages[i].pdf4net_symbol09();
 							if (Pages[i].Background != null && (!Pages[i].Background.Display || !Pages[i].Background.Print)) {
-								PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/OC", (PDFCosObject)null);
-								PDFCosObject existingOCGObject = ocObject.Dictionary.pdf4net_symbol01("/OCGs", (PDFCosObject)null);
+								PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.GetValue("/OC", (PDFCosObject)null);
+								PDFCosObject existingOCGObject = ocObject.Dictionary.GetValue("/OCGs", (PDFCosObject)null);
 								if (existingOCGObject == null) {
-									PDFArray existingOCGArray = ocObject.Dictionary.pdf4net_symbol01("/OCGs", (PDFArray)null);
+									PDFArray existingOCGArray = ocObject.Dictionary.GetValue("/OCGs", (PDFArray)null);
 									if (existingOCGArray != null) {
-										existingOCGObject = existingOCGArray.emx(0);
+										existingOCGObject = existingOCGArray.cosObjectItem(0);
 									}
 								}
 								if (existingOCGObject != null) {
@@ -1829,7 +1829,7 @@ namespace GARSALIX.Components.PDF4NET {
 							break;
 					}
 					for (int j = 0; j < layersArray.Length; j++) {
-						result.Add(layersArray.pdf4net_symbol01(j));
+						result.Add(layersArray.GetItem(j));
 					}
 				}
 			}
@@ -1840,31 +1840,31 @@ namespace GARSALIX.Components.PDF4NET {
         private PDFArray GetUsageApplicationArray() {
             PDFArray result = new PDFArray();
             PDFDictionary view = new PDFDictionary();
-            view.enl("/Event", "/View");
-            view.pdf4net_symbol06("/Category", "[/View]");
+            view.SetName("/Event", "/View");
+            view.SetStringAsData("/Category", "[/View]");
             PDFArray viewLayers = new PDFArray();
-            view.enh("/OCGs", viewLayers);
+            view.SetArray("/OCGs", viewLayers);
             PDFDictionary print = new PDFDictionary();
-            print.enl("/Event", "/Print");
-            print.pdf4net_symbol06("/Category", "[/Print]");
+            print.SetName("/Event", "/Print");
+            print.SetStringAsData("/Category", "[/Print]");
             PDFArray printLayers = new PDFArray();
-            print.enh("/OCGs", printLayers);
+            print.SetArray("/OCGs", printLayers);
             PDFDictionary export = new PDFDictionary();
-            export.enl("/Event", "/Export");
-            export.pdf4net_symbol06("/Category", "[/Export]");
+            export.SetName("/Event", "/Export");
+            export.SetStringAsData("/Category", "[/Export]");
             PDFArray exportLayers = new PDFArray();
-            export.enh("/OCGs", exportLayers);
+            export.SetArray("/OCGs", exportLayers);
             result.Add(view);
             result.Add(print);
             result.Add(export);
 			for (int i = 0; i < Pages.Count; i++) {
 				if (Pages[i].Background != null) {
-									PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/OC", (PDFCosObject)null);
-									PDFCosObject existingOCGObject = ocObject.Dictionary.pdf4net_symbol01("/OCGs", (PDFCosObject)null);
+									PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.GetValue("/OC", (PDFCosObject)null);
+									PDFCosObject existingOCGObject = ocObject.Dictionary.GetValue("/OCGs", (PDFCosObject)null);
 									if (existingOCGObject == null) {
-										PDFArray existingOCGArray = ocObject.Dictionary.pdf4net_symbol01("/OCGs", (PDFArray)null);
+										PDFArray existingOCGArray = ocObject.Dictionary.GetValue("/OCGs", (PDFArray)null);
 										if (existingOCGArray != null) {
-											existingOCGObject = existingOCGArray.emx(0);
+											existingOCGObject = existingOCGArray.cosObjectItem(0);
 										}
 									}
 									if (existingOCGObject != null) {
@@ -1881,7 +1881,7 @@ namespace GARSALIX.Components.PDF4NET {
 			bool result = false;
 			for (int i = 0; i < Pages.Count; i++) {
 				string pageNumber = GetPageLabel(Pages[i]);
-				bool needToDelinearize = Pages[i].pdf4net_symbol01(pageNumber);
+				bool needToDelinearize = Pages[i].WriteNumber(pageNumber);
 				result = result ? true : needToDelinearize;
 			}
 			return result;
@@ -1889,7 +1889,7 @@ namespace GARSALIX.Components.PDF4NET {
 
 		private void RestorePages() {
 			for (int i = 0; i < Pages.Count; i++) {
-				Pages[i].ezb();
+				Pages[i].DeleteNumber();
 			}
 		}
 		

@@ -43,7 +43,7 @@ namespace GARSALIX.Components.PDF4NET
             m_AttachmentObject = new PDFCosObject();
 
             // Setup the file specification.
-            m_AttachmentObject.Dictionary.SetNameValue("/Type", "/Filespec");
+            m_AttachmentObject.Dictionary.SetName("/Type", "/Filespec");
 
             // Setup the embedded file dictionary.
             PDFDictionary embeddedFileDictionary = new PDFDictionary();
@@ -81,7 +81,7 @@ namespace GARSALIX.Components.PDF4NET
 
             // Portfolio attributes are only wrapped when a /CI dictionary already exists.
             // Otherwise PortfolioAttributes stays null until it is set.
-            PDFDictionary portfolioAttributesDictionary = attachmentObject.Dictionary.GetDictionary("/CI");
+            PDFDictionary portfolioAttributesDictionary = attachmentObject.Dictionary.GetDictionary("/CI", null);
 
             if (portfolioAttributesDictionary != null)
             {
@@ -161,7 +161,7 @@ namespace GARSALIX.Components.PDF4NET
         {
             get
             {
-                return m_AttachmentObject.Dictionary.GetStringValue("/F", "");
+                return m_AttachmentObject.Dictionary.GetString("/F", "");
             }
             set
             {
@@ -227,8 +227,8 @@ namespace GARSALIX.Components.PDF4NET
                     // /Filter is added when compressing but never removed otherwise. Switching
                     // Compress off after a compressed write leaves a stale /FlateDecode on raw
                     // bytes.
-                    embeddedFileObject.Stream = Helpers.Compress(value);
-                    embeddedFileObject.Dictionary.SetNameValue("/Filter", "/FlateDecode");
+                    embeddedFileObject.Stream = pdf4net_symbol04.pdf4net_symbol05(value);
+                    embeddedFileObject.Dictionary.SetName("/Filter", "/FlateDecode");
                 }
                 else
                 {
@@ -239,7 +239,7 @@ namespace GARSALIX.Components.PDF4NET
                 embeddedFileObject.Dictionary.SetValue("/DL", value.Length);
 
                 // Set the file size.
-                PDFDictionary paramsDict = embeddedFileObject.Dictionary.GetDictionary("/Params");
+                PDFDictionary paramsDict = embeddedFileObject.Dictionary.GetDictionary("/Params", null);
                 if (paramsDict == null)
                 {
                     paramsDict = new PDFDictionary();
@@ -262,13 +262,13 @@ namespace GARSALIX.Components.PDF4NET
                 PDFCosObject embeddedFileObject = GetEmbeddedFileObject();
 
 
-                string mimeType = embeddedFileObject.Dictionary.GetStringValue("/Subtype", "");
+                string mimeType = embeddedFileObject.Dictionary.GetString("/Subtype", "");
                 // A stored name starts with '/', so the first character is dropped before
                 // unescaping. A missing /Subtype yields "".
                 if (mimeType.Length > 0)
                 {
                     // Skip the leading '/'
-                    mimeType = Helpers.UnEscapeName(mimeType.Substring(1));
+                    mimeType = pdf4net_symbol04.pdf4net_symbol02(mimeType.Substring(1));
                 }
 
                 return mimeType;
@@ -279,8 +279,8 @@ namespace GARSALIX.Components.PDF4NET
 
                 // The value is escaped so characters like '/' or spaces in a MIME type such as
                 // "text/plain" do not break the PDF name token.
-                string escapedMimeType = Helpers.EscapeName(value);
-                embeddedFileObject.Dictionary.SetNameValue("/Subtype", "/" + escapedMimeType);
+                string escapedMimeType = pdf4net_symbol04.pdf4net_symbol01(value);
+                embeddedFileObject.Dictionary.SetName("/Subtype", "/" + escapedMimeType);
             }
         }
 
@@ -291,13 +291,13 @@ namespace GARSALIX.Components.PDF4NET
         {
             get
             {
-                return m_AttachmentObject.Dictionary.GetStringValue("/Desc", "");
+                return m_AttachmentObject.Dictionary.GetString("/Desc", "");
             }
             set
             {
                 if (String.IsNullOrEmpty(value))
                 {
-                    m_AttachmentObject.Dictionary.Remove("/Desc");
+                    m_AttachmentObject.Dictionary.RemoveObject("/Desc");
                 }
                 else
                 {
@@ -319,11 +319,11 @@ namespace GARSALIX.Components.PDF4NET
                 DateTime creationDate = DateTime.MinValue;
 
                 PDFCosObject embeddedFileObject = GetEmbeddedFileObject();
-                PDFDictionary paramsDict = embeddedFileObject.Dictionary.GetDictionary("/Params");
+                PDFDictionary paramsDict = embeddedFileObject.Dictionary.GetDictionary("/Params", null);
 
                 if (paramsDict != null)
                 {
-                    string dateString = paramsDict.GetStringValue("/CreationDate", "");
+                    string dateString = paramsDict.GetString("/CreationDate", "");
 
                     // A missing or empty /CreationDate reads back as DateTime.MinValue rather than
                     // throwing.
@@ -338,7 +338,7 @@ namespace GARSALIX.Components.PDF4NET
             set
             {
                 PDFCosObject cosObject = GetEmbeddedFileObject();
-                PDFDictionary paramsDict = cosObject.Dictionary.GetDictionary("/Params");
+                PDFDictionary paramsDict = cosObject.Dictionary.GetDictionary("/Params", null);
 
                 if (paramsDict == null)
                 {
@@ -360,11 +360,11 @@ namespace GARSALIX.Components.PDF4NET
                 DateTime modifyDate = DateTime.MinValue;
 
                 PDFCosObject embeddedFileObject = GetEmbeddedFileObject();
-                PDFDictionary paramsDict = embeddedFileObject.Dictionary.GetDictionary("/Params");
+                PDFDictionary paramsDict = embeddedFileObject.Dictionary.GetDictionary("/Params", null);
 
                 if (paramsDict != null)
                 {
-                    string dateString = paramsDict.GetStringValue("/ModDate", "");
+                    string dateString = paramsDict.GetString("/ModDate", "");
 
                     if (dateString != "")
                     {
@@ -376,7 +376,7 @@ namespace GARSALIX.Components.PDF4NET
             set
             {
                 PDFCosObject cosObject = GetEmbeddedFileObject();
-                PDFDictionary paramsDict = cosObject.Dictionary.GetDictionary("/Params");
+                PDFDictionary paramsDict = cosObject.Dictionary.GetDictionary("/Params", null);
 
                 if (paramsDict == null)
                 {
@@ -413,7 +413,7 @@ namespace GARSALIX.Components.PDF4NET
                     }
                     else
                     {
-                        Dictionary.Remove("/CI");
+                        Dictionary.RemoveObject("/CI");
                     }
                 }
             }
@@ -438,8 +438,8 @@ namespace GARSALIX.Components.PDF4NET
         {
             // This assumes /EF and its /F entry exist. A wrapped file spec without them fails here
             // with a null reference.
-            PDFDictionary embeddedFileDict = m_AttachmentObject.Dictionary.GetDictionary("/EF");
-            PDFCosObject embeddedFileObject = embeddedFileDict.GetCosObject("/F");
+            PDFDictionary embeddedFileDict = m_AttachmentObject.Dictionary.GetDictionary("/EF", null);
+            PDFCosObject embeddedFileObject = embeddedFileDict.GetCosObject("/F", null);
 
             return embeddedFileObject;
         }

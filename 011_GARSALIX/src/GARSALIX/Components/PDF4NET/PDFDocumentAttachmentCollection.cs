@@ -27,11 +27,11 @@ namespace GARSALIX.Components.PDF4NET
 			PDFCosObject catalogObject = parent.File.Parser.DocumentCatalog;
 
 			// Get the names dictionary.
-			PDFDictionary namesDictionary = catalogObject.Dictionary.GetDictionary("/Names");
+			PDFDictionary namesDictionary = catalogObject.Dictionary.GetDictionary("/Names", null);
 			if (namesDictionary != null)
 			{
 				// Get the embedded files dictionary.
-				PDFDictionary embeddedFilesDictionary = namesDictionary.GetDictionary("/EmbeddedFiles");
+				PDFDictionary embeddedFilesDictionary = namesDictionary.GetDictionary("/EmbeddedFiles", null);
 
 				// Get the names tree.
 				if (embeddedFilesDictionary != null)
@@ -53,7 +53,7 @@ namespace GARSALIX.Components.PDF4NET
 			// [file1 PDFString] [ef1 PDFCosObject] [file2 PDFString] [ef2 PDFCosObject] etc.
 			for (int i = 0; i < m_DocumentAttachmentArray.Length; i += 2)
 			{
-				PDFCosObject cosFileItem = m_DocumentAttachmentArray.GetCosObject(i + 1);
+				PDFCosObject cosFileItem = m_DocumentAttachmentArray.cosObjectItem(i + 1);
 				PDFDocumentAttachment da = new PDFDocumentAttachment(cosFileItem);
 				// The base insert is called directly so that loading does not go through the
 				// override and add the pair to the array a second time.
@@ -91,7 +91,7 @@ namespace GARSALIX.Components.PDF4NET
 		private void GetNamesTree(PDFArray fileArray, PDFDictionary node)
 		{
 			// Get the names array.
-			PDFArray namesArray = node.GetArray("/Names");
+			PDFArray namesArray = node.GetArray("/Names", null);
 			// Pairs whose value is neither a COS object nor a dictionary are skipped, so the flat
 			// array always holds complete name/object pairs.
 			if (namesArray != null)
@@ -100,15 +100,15 @@ namespace GARSALIX.Components.PDF4NET
 				for (int i = 0; i < namesArray.Length; i += 2)
 				{
 					// Get the file title.
-					string title = namesArray.GetStringValue(i);
+					string title = namesArray.nameItem(i);
 
 					// Get the file COS object.
-					PDFCosObject fileObject = namesArray.GetCosObject(i + 1);
+					PDFCosObject fileObject = namesArray.cosObjectItem(i + 1);
 
 					// If file COS object is null, we need to wrap the dictionary object.
 					if (fileObject == null)
 					{
-						PDFDictionary fileDictionary = namesArray.GetDictionary(i + 1);
+						PDFDictionary fileDictionary = namesArray.dictItem(i + 1);
 
 						if (fileDictionary != null)
 						{
@@ -126,14 +126,14 @@ namespace GARSALIX.Components.PDF4NET
 			}
 
 			// Get the kids array.
-			PDFArray kidsArray = node.GetArray("/Kids");
+			PDFArray kidsArray = node.GetArray("/Kids", null);
 			// Child nodes are walked depth-first in /Kids order, so the result keeps the tree's
 			// sorted key order if the source tree was sorted.
 			if (kidsArray != null)
 			{
 				for (int i = 0; i < kidsArray.Length; i++)
 				{
-					PDFDictionary childNode = kidsArray.GetDictionary(i);
+					PDFDictionary childNode = kidsArray.dictItem(i);
 
 					// Get the child names tree.
 					GetNamesTree(fileArray, childNode);

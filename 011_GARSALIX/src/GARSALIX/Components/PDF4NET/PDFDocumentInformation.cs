@@ -81,7 +81,7 @@ namespace GARSALIX.Components.PDF4NET
 		/// </summary>
 		public string Title
 		{
-			get { return m_DocInfoObject.Dictionary.GetStringValue("/Title", ""); }
+			get { return m_DocInfoObject.Dictionary.GetString("/Title", ""); }
 			set { this.SetDictionaryStringValue("/Title", value); }
 		}
 
@@ -90,7 +90,7 @@ namespace GARSALIX.Components.PDF4NET
 		/// </summary>
 		public string Author
 		{
-			get { return m_DocInfoObject.Dictionary.GetStringValue("/Author", ""); }
+			get { return m_DocInfoObject.Dictionary.GetString("/Author", ""); }
 			set { this.SetDictionaryStringValue("/Author", value); }
 		}
 
@@ -99,7 +99,7 @@ namespace GARSALIX.Components.PDF4NET
 		/// </summary>
 		public string Subject
 		{
-			get { return m_DocInfoObject.Dictionary.GetStringValue("/Subject", ""); }
+			get { return m_DocInfoObject.Dictionary.GetString("/Subject", ""); }
 			set { this.SetDictionaryStringValue("/Subject", value); }
 		}
 
@@ -108,7 +108,7 @@ namespace GARSALIX.Components.PDF4NET
 		/// </summary>
 		public string Keywords
 		{
-			get { return m_DocInfoObject.Dictionary.GetStringValue("/Keywords", ""); }
+			get { return m_DocInfoObject.Dictionary.GetString("/Keywords", ""); }
 			set { this.SetDictionaryStringValue("/Keywords", value); }
 		}
 
@@ -117,7 +117,7 @@ namespace GARSALIX.Components.PDF4NET
 		/// </summary>
 		public string Creator
 		{
-			get { return m_DocInfoObject.Dictionary.GetStringValue("/Creator", ""); }
+			get { return m_DocInfoObject.Dictionary.GetString("/Creator", ""); }
 			set { this.SetDictionaryStringValue("/Creator", value); }
 		}
 
@@ -126,7 +126,7 @@ namespace GARSALIX.Components.PDF4NET
 		/// </summary>
 		public string Producer
 		{
-			get { return m_DocInfoObject.Dictionary.GetStringValue("/Producer", ""); }
+			get { return m_DocInfoObject.Dictionary.GetString("/Producer", ""); }
 			set { this.SetDictionaryStringValue("/Producer", value); }
 		}
 
@@ -138,7 +138,7 @@ namespace GARSALIX.Components.PDF4NET
 			get
 			{
 				// Get the value as a string.
-				string value = m_DocInfoObject.Dictionary.GetStringValue("/CreationDate", "");
+				string value = m_DocInfoObject.Dictionary.GetString("/CreationDate", "");
 
 				// If it does not exist, return DateTime.MinValue.
 				if (value.Length == 0) { return DateTime.MinValue; }
@@ -164,7 +164,7 @@ namespace GARSALIX.Components.PDF4NET
 			get
 			{
 				// Get the value as a string.
-				string value = m_DocInfoObject.Dictionary.GetStringValue("/ModDate", "");
+				string value = m_DocInfoObject.Dictionary.GetString("/ModDate", "");
 
 				// If it does not exist, return DateTime.MinValue.
 				if (value.Length == 0) { return DateTime.MinValue; }
@@ -199,7 +199,7 @@ namespace GARSALIX.Components.PDF4NET
 			if (value == null)
 			{
 				// Null removes the key, while an empty string is stored as an empty value.
-				m_DocInfoObject.Dictionary.Remove(name);
+				m_DocInfoObject.Dictionary.RemoveObject(name);
 			}
 			else
 			{

@@ -60,12 +60,12 @@ namespace GARSALIX.Components.PDF4NET
 
 				// The data is always compressed here, and /DL and /Size hold the uncompressed
 				// length.
-				m_EmbeddedFileObject.Stream = Helpers.Compress(value);
-				m_EmbeddedFileObject.Dictionary.SetNameValue("/Filter", "/FlateDecode");
+				m_EmbeddedFileObject.Stream = pdf4net_symbol04.pdf4net_symbol05(value);
+				m_EmbeddedFileObject.Dictionary.SetName("/Filter", "/FlateDecode");
 				m_EmbeddedFileObject.Dictionary.SetValue("/DL", value.Length);
 
 				// Set the file size.
-				PDFDictionary paramsDict = m_EmbeddedFileObject.Dictionary.GetDictionary("/Params");
+				PDFDictionary paramsDict = m_EmbeddedFileObject.Dictionary.GetDictionary("/Params", null);
 				if (paramsDict == null)
 				{
 					paramsDict = new PDFDictionary();
@@ -89,11 +89,11 @@ namespace GARSALIX.Components.PDF4NET
 		{
 			get
 			{
-				string mimeType = m_EmbeddedFileObject.Dictionary.GetStringValue("/Subtype", "");
+				string mimeType = m_EmbeddedFileObject.Dictionary.GetString("/Subtype", "");
 				if (mimeType.Length > 0)
 				{
 					// Skip the leading '/'. Convert escaped names.
-					mimeType = Helpers.UnEscapeName(mimeType.Substring(1));
+					mimeType = pdf4net_symbol04.pdf4net_symbol02(mimeType.Substring(1));
 				}
 
 				return mimeType;
@@ -101,10 +101,10 @@ namespace GARSALIX.Components.PDF4NET
 			set
 			{
 				// Ensure the mimeType name will not break the PDF file.
-				string escapedMimeType = Helpers.EscapeName(value);
+				string escapedMimeType = pdf4net_symbol04.pdf4net_symbol01(value);
 
 				// Set the subtype name.
-				m_EmbeddedFileObject.Dictionary.SetNameValue("/Subtype", "/" + escapedMimeType);
+				m_EmbeddedFileObject.Dictionary.SetName("/Subtype", "/" + escapedMimeType);
 
 			}
 		}
@@ -119,12 +119,12 @@ namespace GARSALIX.Components.PDF4NET
 				DateTime creationDate = DateTime.MinValue;
 
 				// Get parameters dictionary.
-				PDFDictionary paramsDict = m_EmbeddedFileObject.Dictionary.GetDictionary("/Params");
+				PDFDictionary paramsDict = m_EmbeddedFileObject.Dictionary.GetDictionary("/Params", null);
 
 				// Get creation date.
 				if (paramsDict != null)
 				{
-					string dateString = paramsDict.GetStringValue("/CreationDate", "");
+					string dateString = paramsDict.GetString("/CreationDate", "");
 
 					// A missing /CreationDate entry or missing /Params reads as DateTime.MinValue.
 					if (dateString != "")
@@ -138,7 +138,7 @@ namespace GARSALIX.Components.PDF4NET
 			set
 			{
 				// Get parameters dictionary.
-				PDFDictionary paramsDict = m_EmbeddedFileObject.Dictionary.GetDictionary("/Params");
+				PDFDictionary paramsDict = m_EmbeddedFileObject.Dictionary.GetDictionary("/Params", null);
 
 				// Create dictionary if it did not exist.
 				if (paramsDict == null)
@@ -162,12 +162,12 @@ namespace GARSALIX.Components.PDF4NET
 				DateTime modifyDate = DateTime.MinValue;
 
 				// Get parameters dictionary.
-				PDFDictionary paramsDict = m_EmbeddedFileObject.Dictionary.GetDictionary("/Params");
+				PDFDictionary paramsDict = m_EmbeddedFileObject.Dictionary.GetDictionary("/Params", null);
 
 				// Get modification date.
 				if (paramsDict != null)
 				{
-					string dateString = paramsDict.GetStringValue("/ModDate", "");
+					string dateString = paramsDict.GetString("/ModDate", "");
 
 					if (dateString != "")
 					{
@@ -180,7 +180,7 @@ namespace GARSALIX.Components.PDF4NET
 			set
 			{
 				// Get parameters dictionary.
-				PDFDictionary paramsDict = m_EmbeddedFileObject.Dictionary.GetDictionary("/Params");
+				PDFDictionary paramsDict = m_EmbeddedFileObject.Dictionary.GetDictionary("/Params", null);
 
 				// Create dictionary if it did not exist.
 				if (paramsDict == null)

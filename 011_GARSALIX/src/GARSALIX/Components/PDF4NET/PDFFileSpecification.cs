@@ -36,7 +36,7 @@ namespace GARSALIX.Components.PDF4NET
 			: this(new PDFCosObject())
 		{
 			// /Type is set only for new specifications. Wrapped ones are left as found.
-			m_FileSpecificationObject.Dictionary.SetNameValue("/Type", "/Filespec");
+			m_FileSpecificationObject.Dictionary.SetName("/Type", "/Filespec");
 		}
 
 		/// <summary>
@@ -66,7 +66,7 @@ namespace GARSALIX.Components.PDF4NET
 		{
 			get
 			{
-				return m_FileSpecificationObject.Dictionary.GetStringValue("/F", "");
+				return m_FileSpecificationObject.Dictionary.GetString("/F", "");
 			}
 			set
 			{
@@ -83,7 +83,7 @@ namespace GARSALIX.Components.PDF4NET
 				if (m_EmbeddedFile != null)
 				{
 					// Create the embedded file dictionary if it did not exist.
-					PDFDictionary embeddedFileDict = m_FileSpecificationObject.Dictionary.GetDictionary("/EF");
+					PDFDictionary embeddedFileDict = m_FileSpecificationObject.Dictionary.GetDictionary("/EF", null);
 					if (embeddedFileDict == null)
 					{
 						embeddedFileDict = new PDFDictionary();
@@ -94,7 +94,7 @@ namespace GARSALIX.Components.PDF4NET
 				}
 				else
 				{
-					m_FileSpecificationObject.Dictionary.Remove("/EF");
+					m_FileSpecificationObject.Dictionary.RemoveObject("/EF");
 				}
 			}
 		}

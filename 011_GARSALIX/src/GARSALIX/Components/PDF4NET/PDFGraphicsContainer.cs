@@ -138,7 +138,7 @@ namespace GARSALIX.Components.PDF4NET
                         // /ResName is only added once, so the first key that was recorded stays.
                         if (fontObject.Dictionary["/ResName"] == null)
                         {
-                            fontObject.Dictionary.AddKeyValue("/ResName", key);
+                            fontObject.Dictionary.SetValue("/ResName", key);
                         }
                         return fontObject;
                     }
@@ -171,7 +171,7 @@ namespace GARSALIX.Components.PDF4NET
             if (localResources == null) //resources dictionary is not initialized
             {
                 localResources = new PDFDictionary();
-                this.GraphicsContainerObject.Dictionary.AddKeyValue("/Resources", localResources);
+                this.GraphicsContainerObject.Dictionary.SetValue("/Resources", localResources);
             }
 
             PDFObject retVal = null;
@@ -184,7 +184,7 @@ namespace GARSALIX.Components.PDF4NET
                 if (localCSResources == null) //ColorSpace dictionary is not initialized
                 {
                     localCSResources = new PDFDictionary();
-                    localResources.AddKeyValue("/ColorSpace", localCSResources);
+                    localResources.SetValue("/ColorSpace", localCSResources);
                 }
 
                 //this is shared colorspace
@@ -223,7 +223,7 @@ namespace GARSALIX.Components.PDF4NET
                 if (localCSResources == null) //Pattern dictionary is not initialized
                 {
                     localCSResources = new PDFDictionary();
-                    localResources.AddKeyValue("/Pattern", localCSResources);
+                    localResources.SetValue("/Pattern", localCSResources);
                 }
 
                 //this is shared pattern color space

@@ -26,8 +26,8 @@ namespace GARSALIX.Components.PDF4NET
         /// </summary>
         internal static void SetAlphaConstant(PDFCosObject image, double alphaConst)
         {
-            int width = image.Dictionary.GetInteger("/Width", 0);
-            int height = image.Dictionary.GetInteger("/Height", 0);
+            int width = image.Dictionary.GetInt("/Width", 0);
+            int height = image.Dictionary.GetInt("/Height", 0);
             PDFCosObject smask = image.Dictionary.GetValue("/SMask", null) as PDFCosObject;
             if (smask == null)
             {
@@ -40,17 +40,17 @@ namespace GARSALIX.Components.PDF4NET
                     alphaData[i] = (byte) (255.0 * alphaConst + 0.5);
                 }
                 smask = new PDFCosObject();
-                smask.Dictionary.Add("/Width", width);
-                smask.Dictionary.Add("/Height", height);
-                smask.Dictionary.Add("/BitsPerComponent", 8);
-                smask.Dictionary.Add("/Filter", "/FlateDecode");
-                smask.Dictionary.Add("/Subtype", "/Image");
-                smask.Dictionary.Add("/ColorSpace", "/DeviceGray");
+                smask.Dictionary.SetValue("/Width", width);
+                smask.Dictionary.SetValue("/Height", height);
+                smask.Dictionary.SetValue("/BitsPerComponent", 8);
+                smask.Dictionary.SetValue("/Filter", "/FlateDecode");
+                smask.Dictionary.SetValue("/Subtype", "/Image");
+                smask.Dictionary.SetValue("/ColorSpace", "/DeviceGray");
 				// The soft mask is one gray byte per pixel, 8 bits each, so its decoded size must
 				// stay width * height.
 				smask.Stream = PDFFilter.Encode(alphaData);
-                smask.Dictionary.Add("/Length", smask.Stream.Length);
-                image.Dictionary.Add("/SMask", smask);
+                smask.Dictionary.SetValue("/Length", smask.Stream.Length);
+                image.Dictionary.SetValue("/SMask", smask);
             } else 
             {
                 string filter = smask.Dictionary.GetString("/Filter", "");
@@ -69,7 +69,7 @@ namespace GARSALIX.Components.PDF4NET
                 }
 				smask.Stream = PDFFilter.Encode(alphaData);
                 // The re-encoded stream changes size, so /Length is written again to match it.
-                smask.Dictionary.Add("/Length", smask.Stream.Length);
+                smask.Dictionary.SetValue("/Length", smask.Stream.Length);
             }
         }
 
@@ -169,20 +169,20 @@ namespace GARSALIX.Components.PDF4NET
             int fHeight = aImage.Height;
 
             PDFCosObject rgbImage = new PDFCosObject();
-            rgbImage.Dictionary.Add("/Width", fWidth);
-            rgbImage.Dictionary.Add("/Height",fHeight);
-            rgbImage.Dictionary.Add("/BitsPerComponent", 8);
-            rgbImage.Dictionary.Add("/Subtype", "/Image");
-            rgbImage.Dictionary.Add("/ColorSpace", "/DeviceCMYK");
-            rgbImage.Dictionary.AddParsed("/Decode", "[1 0 1 0 1 0 1 0]");
-            rgbImage.Dictionary.Add("/Filter", "/DCTDecode");
+            rgbImage.Dictionary.SetValue("/Width", fWidth);
+            rgbImage.Dictionary.SetValue("/Height",fHeight);
+            rgbImage.Dictionary.SetValue("/BitsPerComponent", 8);
+            rgbImage.Dictionary.SetValue("/Subtype", "/Image");
+            rgbImage.Dictionary.SetValue("/ColorSpace", "/DeviceCMYK");
+            rgbImage.Dictionary.SetValue("/Decode", "[1 0 1 0 1 0 1 0]");
+            rgbImage.Dictionary.SetValue("/Filter", "/DCTDecode");
 
             MemoryStream memStream = new MemoryStream();
             aImage.Save(memStream, ImageFormat.Jpeg);
             rgbImage.Stream = memStream.ToArray();
             memStream.Close();
 
-            rgbImage.Dictionary.Add("/Length", rgbImage.Stream.Length);
+            rgbImage.Dictionary.SetValue("/Length", rgbImage.Stream.Length);
             return rgbImage;
         }
 
@@ -196,11 +196,11 @@ namespace GARSALIX.Components.PDF4NET
             int fHeight = aImage.Height;
 
             PDFCosObject rgbImage = new PDFCosObject();
-            rgbImage.Dictionary.Add("/Width", fWidth);
-            rgbImage.Dictionary.Add("/Height",fHeight);
-            rgbImage.Dictionary.Add("/BitsPerComponent", 8);
-            rgbImage.Dictionary.Add("/Subtype", "/Image");
-            rgbImage.Dictionary.Add("/ColorSpace", "/DeviceRGB");
+            rgbImage.Dictionary.SetValue("/Width", fWidth);
+            rgbImage.Dictionary.SetValue("/Height",fHeight);
+            rgbImage.Dictionary.SetValue("/BitsPerComponent", 8);
+            rgbImage.Dictionary.SetValue("/Subtype", "/Image");
+            rgbImage.Dictionary.SetValue("/ColorSpace", "/DeviceRGB");
 			byte[] rgbData = null;
 			if (aCompression == PDFImageCompression.Deflate)
 			{
@@ -235,7 +235,7 @@ namespace GARSALIX.Components.PDF4NET
 
 			if (aCompression == PDFImageCompression.JPEG)
 			{
-				rgbImage.Dictionary.Add("/Filter", "/DCTDecode");
+				rgbImage.Dictionary.SetValue("/Filter", "/DCTDecode");
 				MemoryStream memStream = new MemoryStream();
 				aImage.Save(memStream, ImageFormat.Jpeg);
 				rgbImage.Stream = memStream.ToArray();
@@ -243,11 +243,11 @@ namespace GARSALIX.Components.PDF4NET
 			}
 			else
 			{
-				rgbImage.Dictionary.Add("/Filter", "/FlateDecode");
+				rgbImage.Dictionary.SetValue("/Filter", "/FlateDecode");
 				rgbImage.Stream = PDFFilter.Encode(rgbData);
 			}
 
-			rgbImage.Dictionary.Add("/Length", rgbImage.Stream.Length);
+			rgbImage.Dictionary.SetValue("/Length", rgbImage.Stream.Length);
 
 			bool hasTransparentData = false;
 			// The mask is attached only if some pixel is not fully opaque, so opaque 32bpp images
@@ -263,15 +263,15 @@ namespace GARSALIX.Components.PDF4NET
             if (hasTransparentData)
             {
                 PDFCosObject smask = new PDFCosObject();
-                smask.Dictionary.Add("/Width", fWidth);
-                smask.Dictionary.Add("/Height", fHeight);
-                smask.Dictionary.Add("/BitsPerComponent", 8);
-                smask.Dictionary.Add("/Filter", "/FlateDecode");
-                smask.Dictionary.Add("/Subtype", "/Image");
-                smask.Dictionary.Add("/ColorSpace", "/DeviceGray");
+                smask.Dictionary.SetValue("/Width", fWidth);
+                smask.Dictionary.SetValue("/Height", fHeight);
+                smask.Dictionary.SetValue("/BitsPerComponent", 8);
+                smask.Dictionary.SetValue("/Filter", "/FlateDecode");
+                smask.Dictionary.SetValue("/Subtype", "/Image");
+                smask.Dictionary.SetValue("/ColorSpace", "/DeviceGray");
                 smask.Stream = PDFFilter.Encode(alphaData);
-                smask.Dictionary.Add("/Length", smask.Stream.Length);
-                rgbImage.Dictionary.Add("/SMask", smask);
+                smask.Dictionary.SetValue("/Length", smask.Stream.Length);
+                rgbImage.Dictionary.SetValue("/SMask", smask);
             }
             return rgbImage;
         }
@@ -282,14 +282,14 @@ namespace GARSALIX.Components.PDF4NET
 			int fHeight = aImage.Height;
 
 			PDFCosObject rgbImage = new PDFCosObject();
-			rgbImage.Dictionary.Add("/Width", fWidth);
-			rgbImage.Dictionary.Add("/Height",fHeight);
-			rgbImage.Dictionary.Add("/BitsPerComponent", 8);
-			rgbImage.Dictionary.Add("/Subtype", "/Image");
-			rgbImage.Dictionary.Add("/ColorSpace", "/DeviceRGB");
+			rgbImage.Dictionary.SetValue("/Width", fWidth);
+			rgbImage.Dictionary.SetValue("/Height",fHeight);
+			rgbImage.Dictionary.SetValue("/BitsPerComponent", 8);
+			rgbImage.Dictionary.SetValue("/Subtype", "/Image");
+			rgbImage.Dictionary.SetValue("/ColorSpace", "/DeviceRGB");
 			if (aCompression == PDFImageCompression.JPEG)
 			{
-				rgbImage.Dictionary.Add("/Filter", "/DCTDecode");
+				rgbImage.Dictionary.SetValue("/Filter", "/DCTDecode");
 				MemoryStream memStream = new MemoryStream();
 				aImage.Save(memStream, ImageFormat.Jpeg);
 				rgbImage.Stream = memStream.ToArray();
@@ -297,7 +297,7 @@ namespace GARSALIX.Components.PDF4NET
 			}
 			else
 			{
-				rgbImage.Dictionary.Add("/Filter", "/FlateDecode");
+				rgbImage.Dictionary.SetValue("/Filter", "/FlateDecode");
                 byte[] data = new byte[fWidth * fHeight * 3];
 
                 Rectangle lRect = new Rectangle(0, 0, fWidth, fHeight);
@@ -325,7 +325,7 @@ namespace GARSALIX.Components.PDF4NET
                 // Zip the image data
                 rgbImage.Stream = PDFFilter.Encode(data);
 			}
-            rgbImage.Dictionary.Add("/Length", rgbImage.Stream.Length);
+            rgbImage.Dictionary.SetValue("/Length", rgbImage.Stream.Length);
             return rgbImage;
         }
 
@@ -339,13 +339,13 @@ namespace GARSALIX.Components.PDF4NET
             int fHeight = aImage.Height;
 
             PDFCosObject monoChromeImage = new PDFCosObject();
-            monoChromeImage.Dictionary.Add("/Width", fWidth);
-            monoChromeImage.Dictionary.Add("/Height", fHeight);
-            monoChromeImage.Dictionary.Add("/BitsPerComponent", 8);
-            monoChromeImage.Dictionary.AddParsed("/Decode", "[0 1]");
-            monoChromeImage.Dictionary.Add("/Filter", "/FlateDecode");
-            monoChromeImage.Dictionary.Add("/Subtype", "/Image");
-            monoChromeImage.Dictionary.Add("/ColorSpace", "/DeviceGray");
+            monoChromeImage.Dictionary.SetValue("/Width", fWidth);
+            monoChromeImage.Dictionary.SetValue("/Height", fHeight);
+            monoChromeImage.Dictionary.SetValue("/BitsPerComponent", 8);
+            monoChromeImage.Dictionary.SetValue("/Decode", "[0 1]");
+            monoChromeImage.Dictionary.SetValue("/Filter", "/FlateDecode");
+            monoChromeImage.Dictionary.SetValue("/Subtype", "/Image");
+            monoChromeImage.Dictionary.SetValue("/ColorSpace", "/DeviceGray");
             byte[] data = new byte[fWidth * fHeight];
 
             Rectangle lRect = new Rectangle(0, 0, fWidth, fHeight);
@@ -373,7 +373,7 @@ namespace GARSALIX.Components.PDF4NET
             // Zip the image data
             monoChromeImage.Stream = PDFFilter.Encode(data);
 
-            monoChromeImage.Dictionary.Add("/Length", monoChromeImage.Stream.Length);
+            monoChromeImage.Dictionary.SetValue("/Length", monoChromeImage.Stream.Length);
 
             return monoChromeImage;
         }
@@ -398,8 +398,8 @@ namespace GARSALIX.Components.PDF4NET
             }
             PDFCosObject hivalStream = new PDFCosObject();
             hivalStream.Stream = PDFFilter.Encode(fPaletteData);
-            hivalStream.Dictionary.Add("/Filter", "/FlateDecode");
-            hivalStream.Dictionary.Add("/Length", hivalStream.Stream.Length);
+            hivalStream.Dictionary.SetValue("/Filter", "/FlateDecode");
+            hivalStream.Dictionary.SetValue("/Length", hivalStream.Stream.Length);
 
             PDFArray arrayData = new PDFArray();
             arrayData.Add(new PDFName("/Indexed"));
@@ -415,16 +415,16 @@ namespace GARSALIX.Components.PDF4NET
             int fHeight = aImage.Height;
             // 8 bpp indexed PdfImageXObject
             PDFCosObject indexedImage = new PDFCosObject();
-            indexedImage.Dictionary.Add("/Width", fWidth);
-            indexedImage.Dictionary.Add("/Height",fHeight);
-            indexedImage.Dictionary.Add("/BitsPerComponent", 8);
-            indexedImage.Dictionary.Add("/Filter", "/FlateDecode");
-            indexedImage.Dictionary.Add("/Subtype", "/Image");
-            indexedImage.Dictionary.Add("/ColorSpace", arrayData);
+            indexedImage.Dictionary.SetValue("/Width", fWidth);
+            indexedImage.Dictionary.SetValue("/Height",fHeight);
+            indexedImage.Dictionary.SetValue("/BitsPerComponent", 8);
+            indexedImage.Dictionary.SetValue("/Filter", "/FlateDecode");
+            indexedImage.Dictionary.SetValue("/Subtype", "/Image");
+            indexedImage.Dictionary.SetValue("/ColorSpace", arrayData);
 
             if (fTransparentColorIndex != -1)
             {
-                indexedImage.Dictionary.Add("/Mask", mask);
+                indexedImage.Dictionary.SetValue("/Mask", mask);
             }
 
             byte[] data = new byte[fWidth * fHeight];
@@ -442,7 +442,7 @@ namespace GARSALIX.Components.PDF4NET
 
             indexedImage.Stream = PDFFilter.Encode(data);
 
-            indexedImage.Dictionary.Add("/Length", indexedImage.Stream.Length);
+            indexedImage.Dictionary.SetValue("/Length", indexedImage.Stream.Length);
 
             return indexedImage;
         }
@@ -464,8 +464,8 @@ namespace GARSALIX.Components.PDF4NET
 			}
 			PDFCosObject hivalStream = new PDFCosObject();
 			hivalStream.Stream = PDFFilter.Encode(fPaletteData);
-			hivalStream.Dictionary.Add("/Filter", "/FlateDecode");
-			hivalStream.Dictionary.Add("/Length", hivalStream.Stream.Length);
+			hivalStream.Dictionary.SetValue("/Filter", "/FlateDecode");
+			hivalStream.Dictionary.SetValue("/Length", hivalStream.Stream.Length);
 
 			PDFArray arrayData = new PDFArray();
 			arrayData.Add(new PDFName("/Indexed"));
@@ -481,16 +481,16 @@ namespace GARSALIX.Components.PDF4NET
 			int fHeight = aImage.Height;
 			// 4 bpp indexed PdfImageXObject
 			PDFCosObject indexedImage = new PDFCosObject();
-			indexedImage.Dictionary.Add("/Width", fWidth);
-			indexedImage.Dictionary.Add("/Height",fHeight);
-			indexedImage.Dictionary.Add("/BitsPerComponent", 4);
-			indexedImage.Dictionary.Add("/Filter", "/FlateDecode");
-			indexedImage.Dictionary.Add("/Subtype", "/Image");
-			indexedImage.Dictionary.Add("/ColorSpace", arrayData);
+			indexedImage.Dictionary.SetValue("/Width", fWidth);
+			indexedImage.Dictionary.SetValue("/Height",fHeight);
+			indexedImage.Dictionary.SetValue("/BitsPerComponent", 4);
+			indexedImage.Dictionary.SetValue("/Filter", "/FlateDecode");
+			indexedImage.Dictionary.SetValue("/Subtype", "/Image");
+			indexedImage.Dictionary.SetValue("/ColorSpace", arrayData);
 
 			if (fTransparentColorIndex != -1)
 			{
-				indexedImage.Dictionary.Add("/Mask", mask);
+				indexedImage.Dictionary.SetValue("/Mask", mask);
 			}
 
 			// Two pixels per byte, rounded up. For example, width 5 gives 3 bytes, with the unused
@@ -511,7 +511,7 @@ namespace GARSALIX.Components.PDF4NET
             }
 			indexedImage.Stream = PDFFilter.Encode(data);
 
-			indexedImage.Dictionary.Add("/Length", indexedImage.Stream.Length);
+			indexedImage.Dictionary.SetValue("/Length", indexedImage.Stream.Length);
 
 			return indexedImage;
 		}
@@ -537,10 +537,10 @@ namespace GARSALIX.Components.PDF4NET
                 Array.Copy(tData, rowIndex * lWidth, data, rowIndex * byteWidth, byteWidth);
             }
 			PDFCosObject monoChromeImage = new PDFCosObject();
-			monoChromeImage.Dictionary.Add("/Subtype", "/Image");
-			monoChromeImage.Dictionary.Add("/Width", fWidth);
-			monoChromeImage.Dictionary.Add("/Height",fHeight);
-			monoChromeImage.Dictionary.Add("/BitsPerComponent", 1);
+			monoChromeImage.Dictionary.SetValue("/Subtype", "/Image");
+			monoChromeImage.Dictionary.SetValue("/Width", fWidth);
+			monoChromeImage.Dictionary.SetValue("/Height",fHeight);
+			monoChromeImage.Dictionary.SetValue("/BitsPerComponent", 1);
 			if (aCompression == PDFImageCompression.Deflate)
 			{
 				// Two RGB entries match hival 1.
@@ -554,18 +554,18 @@ namespace GARSALIX.Components.PDF4NET
 				
 				PDFCosObject hivalStream = new PDFCosObject();
 				hivalStream.Stream = PDFFilter.Encode(paletteData);
-				hivalStream.Dictionary.Add("/Filter", "/FlateDecode");
-				hivalStream.Dictionary.Add("/Length", hivalStream.Stream.Length);
+				hivalStream.Dictionary.SetValue("/Filter", "/FlateDecode");
+				hivalStream.Dictionary.SetValue("/Length", hivalStream.Stream.Length);
 
 				PDFArray arrayData = new PDFArray();
 				arrayData.Add(new PDFName("/Indexed"));
 				arrayData.Add(new PDFName("/DeviceRGB"));
 				arrayData.Add(new PDFNumber(1));
 				arrayData.Add(hivalStream);
-				monoChromeImage.Dictionary.Add("/Filter", "/FlateDecode");
-				monoChromeImage.Dictionary.Add("/ColorSpace", arrayData);
+				monoChromeImage.Dictionary.SetValue("/Filter", "/FlateDecode");
+				monoChromeImage.Dictionary.SetValue("/ColorSpace", arrayData);
 				monoChromeImage.Stream = PDFFilter.Encode(data);
-				monoChromeImage.Dictionary.Add("/Length", monoChromeImage.Stream.Length);
+				monoChromeImage.Dictionary.SetValue("/Length", monoChromeImage.Stream.Length);
 			}
 			else
 			{
@@ -577,22 +577,22 @@ namespace GARSALIX.Components.PDF4NET
 					colorSpaceCode = 1;
 				}
 				PDFDictionary decodeParms = new PDFDictionary();
-				decodeParms.Add("/Columns", fWidth);
-				decodeParms.Add("/Rows", fHeight);
+				decodeParms.SetValue("/Columns", fWidth);
+				decodeParms.SetValue("/Rows", fHeight);
 				// K -1 selects pure two-dimensional Group 4 coding, which is what EncodeCCITT is
 				// expected to produce for these rows.
-				decodeParms.Add("/K", -1);
+				decodeParms.SetValue("/K", -1);
 				if (colorSpaceCode == 1)
 				{
-					decodeParms.Add("/BlackIs1", true);
+					decodeParms.SetValue("/BlackIs1", true);
 				}
 				PDFArray decodeArray = new PDFArray(new double[] {0, 1});
-				monoChromeImage.Dictionary.Add("/Decode", decodeArray);
-				monoChromeImage.Dictionary.Add("/Filter", "/CCITTFaxDecode");
-				monoChromeImage.Dictionary.Add("/ColorSpace", "/DeviceGray");
-				monoChromeImage.Dictionary.Add("/DecodeParms", decodeParms);
+				monoChromeImage.Dictionary.SetValue("/Decode", decodeArray);
+				monoChromeImage.Dictionary.SetValue("/Filter", "/CCITTFaxDecode");
+				monoChromeImage.Dictionary.SetValue("/ColorSpace", "/DeviceGray");
+				monoChromeImage.Dictionary.SetValue("/DecodeParms", decodeParms);
 				monoChromeImage.Stream = PDFFilter.EncodeCCITT(data, fWidth, fHeight);
-				monoChromeImage.Dictionary.Add("/Length", monoChromeImage.Stream.Length);
+				monoChromeImage.Dictionary.SetValue("/Length", monoChromeImage.Stream.Length);
 			}
 			return monoChromeImage;
 		}

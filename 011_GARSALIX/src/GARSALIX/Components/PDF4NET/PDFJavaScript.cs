@@ -35,7 +35,7 @@ namespace GARSALIX.Components.PDF4NET
 			// object.
 			PDFCosObject javaScriptStream = new PDFCosObject();
 			m_JavaScriptObject = new PDFCosObject();
-			m_JavaScriptObject.Dictionary.SetNameValue("/S", "/JavaScript");
+			m_JavaScriptObject.Dictionary.SetName("/S", "/JavaScript");
 			m_JavaScriptObject.Dictionary.SetValue("/JS", javaScriptStream);
 		}
 
@@ -122,7 +122,7 @@ namespace GARSALIX.Components.PDF4NET
 			get
 			{
 				string script = "";
-				PDFCosObject jsAction = m_JavaScriptObject.Dictionary.GetCosObject("/JS");
+				PDFCosObject jsAction = m_JavaScriptObject.Dictionary.GetCosObject("/JS", null);
 
 				// Get Java-Script stream.
 				script = PDFDate.GetUtf8String(jsAction.DecodedStream);
@@ -137,12 +137,12 @@ namespace GARSALIX.Components.PDF4NET
 
 				// Create the Java-Script stream.
 				byte[] scriptbytes = System.Text.Encoding.BigEndianUnicode.GetBytes("\uFEFF" + value);
-				PDFCosObject jsAction = m_JavaScriptObject.Dictionary.GetCosObject("/JS");
+				PDFCosObject jsAction = m_JavaScriptObject.Dictionary.GetCosObject("/JS", null);
 				// Enhance performance by compressed stream.
 				if (scriptbytes.Length > 32)
 				{
-					scriptbytes = Helpers.Compress(scriptbytes);
-					jsAction.Dictionary.SetNameValue("/Filter", "/FlateDecode");
+					scriptbytes = pdf4net_symbol04.pdf4net_symbol05(scriptbytes);
+					jsAction.Dictionary.SetName("/Filter", "/FlateDecode");
 				}
 				jsAction.Stream = scriptbytes;
 			}

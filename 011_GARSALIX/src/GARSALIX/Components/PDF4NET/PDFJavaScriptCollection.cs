@@ -25,11 +25,11 @@ namespace GARSALIX.Components.PDF4NET
 			: base(null)
 		{
 			// Get the names dictionary.
-			PDFDictionary namesDictionary = catalogObject.Dictionary.GetDictionary("/Names");
+			PDFDictionary namesDictionary = catalogObject.Dictionary.GetDictionary("/Names", null);
 			if (namesDictionary != null)
 			{
 				// Get the JavaScript dictionary.
-				PDFDictionary jsDictionary = namesDictionary.GetDictionary("/JavaScript");
+				PDFDictionary jsDictionary = namesDictionary.GetDictionary("/JavaScript", null);
 
 				// Get the names tree.
 				if (jsDictionary != null)
@@ -49,7 +49,7 @@ namespace GARSALIX.Components.PDF4NET
 			// [name1 PDFString] [js1 PDFCosObject] [name2 PDFString] [js2 PDFCosObject] etc.
 			for (int i = 0; i < m_JavaScriptArray.Length; i += 2)
 			{
-				PDFCosObject cosFileItem = m_JavaScriptArray.GetCosObject(i + 1);
+				PDFCosObject cosFileItem = m_JavaScriptArray.cosObjectItem(i + 1);
 				PDFJavaScript js = new PDFJavaScript(cosFileItem);
 				// Keys that are missing or empty leave Name null, and a fresh key is generated if
 				// the script is inserted again.
@@ -94,7 +94,7 @@ namespace GARSALIX.Components.PDF4NET
 		private void GetNamesTree(PDFArray JavaScriptArray, PDFDictionary node)
 		{
 			// Get the names array.
-			PDFArray namesArray = node.GetArray("/Names");
+			PDFArray namesArray = node.GetArray("/Names", null);
 			int nameCount;
 			if (namesArray != null)
 			{
@@ -103,15 +103,15 @@ namespace GARSALIX.Components.PDF4NET
 				for (int i = 0; i < nameCount; i++)
 				{
 					// Get the JavaScript title.
-					string title = namesArray.GetStringValue(2 * i);
+					string title = namesArray.nameItem(2 * i);
 
 					// Get the JavaScript COS object.
-					PDFCosObject JsObject = namesArray.GetCosObject(2 * i + 1);
+					PDFCosObject JsObject = namesArray.cosObjectItem(2 * i + 1);
 
 					// If JavaScript COS object is null, we need to wrap the dictionary object.
 					if (JsObject == null)
 					{
-						PDFDictionary JsDictionary = namesArray.GetDictionary(2 * i + 1);
+						PDFDictionary JsDictionary = namesArray.dictItem(2 * i + 1);
 
 						if (JsDictionary != null)
 						{
@@ -129,12 +129,12 @@ namespace GARSALIX.Components.PDF4NET
 			}
 
 			// Get the kids array.
-			PDFArray kidsArray = node.GetArray("/Kids");
+			PDFArray kidsArray = node.GetArray("/Kids", null);
 			if (kidsArray != null)
 			{
 				for (int i = 0; i < kidsArray.Length; i++)
 				{
-					PDFDictionary childNode = kidsArray.GetDictionary(i);
+					PDFDictionary childNode = kidsArray.dictItem(i);
 
 					// Get the child names tree.
 					GetNamesTree(JavaScriptArray, childNode);

@@ -4,6 +4,7 @@ namespace GARSALIX.Components.PDF4NET {
 	using GARSALIX.Components.PDF4NET.Annotations;
 	using GARSALIX.Components.PDF4NET.Actions;
     using GARSALIX.Components.PDF4NET.Graphics;
+    using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 	using GARSALIX.Components.PDF4NET.Cos;
 	using GARSALIX.Components.PDF4NET.Filters;
 	using GARSALIX.Components.PDF4NET.Forms;
@@ -43,9 +44,9 @@ using System.Reflection;
 
 			//Create content array
 			PDFArray cArray = null;
-			if (this.GraphicsContainerObject.Dictionary.GetItem("/Contents") == null) {
+			if (this.GraphicsContainerObject.Dictionary.GetObject("/Contents") == null) {
 				cArray = new PDFArray();
-				this.GraphicsContainerObject.Dictionary.SetItem("/Contents", cArray);
+				this.GraphicsContainerObject.Dictionary.SetValue("/Contents", cArray);
 			}
 			else {
 				cArray = this.GraphicsContainerObject.Dictionary.GetArray("/Contents", null);
@@ -65,7 +66,7 @@ using System.Reflection;
                     }
                 }
 
-                this.GraphicsContainerObject.Dictionary.SetItem("/Contents", cArray);
+                this.GraphicsContainerObject.Dictionary.SetValue("/Contents", cArray);
             }
 
 			//Create canvas; if exists don't create
@@ -74,7 +75,7 @@ using System.Reflection;
 
 				//Render the page with save and restore operators
 				PDFCosObject cosObjSaveGset = new PDFCosObject();
-                cosObjSaveGset.Dictionary.SetItem("/PDF4NET:Type", "/PageEnvelope");
+                cosObjSaveGset.Dictionary.SetValue("/PDF4NET:Type", "/PageEnvelope");
 				// The q stream goes first in /Contents and the Q stream goes after the existing
 				// content. Any state that imported content leaves set is then reset before the
 				// canvas stream draws.
@@ -116,10 +117,10 @@ using System.Reflection;
 			base(new PDFCosObject()) {
                 
 			this.canvas = new PDFCanvas(this);
-            this.GraphicsContainerObject.Dictionary.SetItem("/Type", "/Page");
+            this.GraphicsContainerObject.Dictionary.SetValue("/Type", "/Page");
 
 			PDFArray cArray = new PDFArray();
-			this.GraphicsContainerObject.Dictionary.SetItem("/Contents", cArray);
+			this.GraphicsContainerObject.Dictionary.SetValue("/Contents", cArray);
 
 			cArray.Add(this.canvas.RawStream);
 
@@ -205,13 +206,13 @@ using System.Reflection;
 			if (bleedBoxArray != null) {
 				this.bleedBox = new PDFRectangle(bleedBoxArray);
 			}
-            int rotationValue = rawPage.Dictionary.GetIntegerDirect("/Rotate", 0);
+            int rotationValue = rawPage.Dictionary.GetInt("/Rotate", 0);
             // A negative /Rotate is normalized and written back. For example, -90 becomes 270, and
             // that is a value of PDFRotationMode.
             if (rotationValue < 0)
             {
                 rotationValue = 360 + rotationValue;
-                rawPage.Dictionary.SetIntegerNumber("/Rotate", rotationValue);
+                rawPage.Dictionary.SetInt("/Rotate", rotationValue);
             }
 		}
 
@@ -220,17 +221,17 @@ using System.Reflection;
                 PDFDictionary dic = this.Dictionary.GetDictionary("/AA", null);
                 if (dic == null) {
                     dic = new PDFDictionary();
-                    this.Dictionary.SetItem("/AA", dic);
+                    this.Dictionary.SetValue("/AA", dic);
                 }
 
-                dic.SetItem(name, action.Dictionary);
+                dic.SetValue(name, action.Dictionary);
             }
             else {
                 PDFDictionary dic = this.Dictionary.GetDictionary("/AA", null);
                 if (dic != null) {
-                    dic.Remove(name);
+                    dic.RemoveObject(name);
                     if (dic.Count == 0)
-                        this.Dictionary.Remove("/AA");
+                        this.Dictionary.RemoveObject("/AA");
                 }
             }
         }
@@ -358,23 +359,23 @@ using System.Reflection;
                 double numPosY = 0;
 
                 // Vertical align
-                if ((this.pageNumber.Align & PDFTextAlign.TOP) == PDFTextAlign.TOP)
+                if ((this.pageNumber.Align & TextAlign.Top) == TextAlign.Top)
                     numPosY = this.pageNumber.VerticalOffset;
 
-                if ((this.pageNumber.Align & PDFTextAlign.MIDDLE) == PDFTextAlign.MIDDLE)
+                if ((this.pageNumber.Align & TextAlign.Middle) == TextAlign.Middle)
                     numPosY = this.Height / 2;
                 
-                if ((this.pageNumber.Align & PDFTextAlign.BOTTOM) == PDFTextAlign.BOTTOM)
+                if ((this.pageNumber.Align & TextAlign.Bottom) == TextAlign.Bottom)
                     numPosY = this.Height - this.pageNumber.VerticalOffset;
                 
                 // Horizontal align
-                if ((this.pageNumber.Align & PDFTextAlign.LEFT) == PDFTextAlign.LEFT)
+                if ((this.pageNumber.Align & TextAlign.Left) == TextAlign.Left)
                     numPosX = this.pageNumber.HorizontalOffset;
                 
-                if ((this.pageNumber.Align & PDFTextAlign.CENTER) == PDFTextAlign.CENTER)
+                if ((this.pageNumber.Align & TextAlign.Center) == TextAlign.Center)
                     numPosX = this.Width / 2;
                 
-                if ((this.pageNumber.Align & PDFTextAlign.RIGHT) == PDFTextAlign.RIGHT)
+                if ((this.pageNumber.Align & TextAlign.Right) == TextAlign.Right)
                     numPosX = this.Width - this.pageNumber.HorizontalOffset;
                 
                 // A separate canvas tagged /PageNumberCanvas is used so DeleteNumber can find the
@@ -410,7 +411,7 @@ using System.Reflection;
 			// Search from the end and remove only the last page number canvas, the one most
 			// recently appended by WriteNumber.
 			for (int i = content.Length - 1; i >= 0; i--) {
-				PDFCosObject cosObj = content.GetObject(i);
+				PDFCosObject cosObj = content.cosObjectItem(i);
 				if (cosObj.Dictionary.GetString("/PDF4NET:Type", "") == "/PageNumberCanvas") {
 					content.RemoveAt(i);
 					break;
@@ -443,26 +444,26 @@ using System.Reflection;
             PDFArray contents = this.Dictionary.GetArray("/Contents", null);
             contents.Insert(0, cosObjSaveGState);
             contents.Add(cosObjRestoreGState);
-            this.Dictionary.SetItem("/Contents", contents);
+            this.Dictionary.SetValue("/Contents", contents);
 
             PDFDictionary resources = this.Dictionary.GetDictionary("/Resources", null);
             if (resources == null) {
                 resources = new PDFDictionary();
-                this.Dictionary.SetItem("/Resources", resources);
+                this.Dictionary.SetValue("/Resources", resources);
             }
 
             PDFDictionary font = resources.GetDictionary("/Font", null);
             if (font == null) {
                 font = new PDFDictionary();
-                resources.SetItem("/Font", font);
+                resources.SetValue("/Font", font);
             }
 
             PDFCosObject helvCosObj = new PDFCosObject();
-            helvCosObj.Dictionary.SetItem("/Type", "/Font");
-            helvCosObj.Dictionary.SetItem("/Subtype", "/Type1");
-            helvCosObj.Dictionary.SetItem("/Encoding", "/WinAnsiEncoding");
-            helvCosObj.Dictionary.SetItem("/BaseFont", "/Helvetica");
-            font.SetItem("/Helv", helvCosObj);
+            helvCosObj.Dictionary.SetValue("/Type", "/Font");
+            helvCosObj.Dictionary.SetValue("/Subtype", "/Type1");
+            helvCosObj.Dictionary.SetValue("/Encoding", "/WinAnsiEncoding");
+            helvCosObj.Dictionary.SetValue("/BaseFont", "/Helvetica");
+            font.SetValue("/Helv", helvCosObj);
         }
 
         internal void ImportFormFields()
@@ -477,7 +478,7 @@ using System.Reflection;
                 PDFArray content = this.GraphicsContainerObject.Dictionary.GetArray("/Contents", null);
                 for (int j = 0; j < content.Length; j++)
                 {
-                    PDFCosObject cosObj = content.GetObject(j);
+                    PDFCosObject cosObj = content.cosObjectItem(j);
                     if (cosObj.Dictionary.GetString("/PDF4NET:Type", "") == "/FormFieldsLayer")
                     {
                         fieldCanvas = cosObj;
@@ -489,7 +490,7 @@ using System.Reflection;
                 if (fieldCanvas == null)
                 {
                     fieldCanvas = new PDFCosObject();
-                    fieldCanvas.Dictionary.SetItem("/PDF4NET:Type", "/FormFieldsLayer");
+                    fieldCanvas.Dictionary.SetValue("/PDF4NET:Type", "/FormFieldsLayer");
                     fieldCanvas.InternalStream = new MemoryStream();
 
                 }
@@ -554,7 +555,7 @@ using System.Reflection;
                     PDFArray parentKids = pageDic.GetArray("/Kids", null);
                     for (int i = 0; i < parentKids.Length; i++) 
                     {
-                        PDFCosObject parentDic = parentKids.GetObject(i);
+                        PDFCosObject parentDic = parentKids.cosObjectItem(i);
                         if (parentDic != null) 
                         {
                             t_pResDic = parentDic.Dictionary.GetDictionary("/Resources", null);
@@ -584,7 +585,7 @@ using System.Reflection;
                     PDFArray parentKids = pageDic.GetArray("/Kids", null);
                     for (int i = 0; i < parentKids.Length; i++) 
                     {
-                        PDFCosObject parentDic = parentKids.GetObject(i);
+                        PDFCosObject parentDic = parentKids.cosObjectItem(i);
                         if (parentDic != null) 
                         {
                             t_pResDic = parentDic.Dictionary.GetDictionary("/Resources", null);
@@ -611,16 +612,16 @@ using System.Reflection;
 
 			PDFArray newAnots = new PDFArray();
 			if (newSave) {
-				this.GraphicsContainerObject.Dictionary.SetItem("/Annots", newAnots);
+				this.GraphicsContainerObject.Dictionary.SetValue("/Annots", newAnots);
 			}
 
 			for (int i = 0; i < anots.Length; i++) {
 				PDFAnnotation annot = null;
-				PDFCosObject annotObj = anots.GetElement(i) as PDFCosObject;
+				PDFCosObject annotObj = anots.GetItem(i) as PDFCosObject;
 				// Annotations written inline as dictionaries are wrapped in objects and stored
 				// back into /Annots, so they can be referenced and matched later.
 				if (annotObj == null) {
-					PDFDictionary annotDic = anots.GetElement(i) as PDFDictionary;
+					PDFDictionary annotDic = anots.GetItem(i) as PDFDictionary;
 					if (annotDic != null) {
 						annotObj = new PDFCosObject(annotDic);
 						anots[i] = annotObj;
@@ -636,10 +637,10 @@ using System.Reflection;
 					// annotation is then rebuilt as a new object from a clone of its dictionary,
 					// so it is not shared with the source document.
 					if (newSave) {
-                        annotObj.Dictionary.Remove("/Popup");
+                        annotObj.Dictionary.RemoveObject("/Popup");
 						string subtype = annotObj.Dictionary.GetString("/Subtype", "");
 						if (subtype == "/Popup")
-							annotObj.Dictionary.Remove("/Parent");
+							annotObj.Dictionary.RemoveObject("/Parent");
 
                         // Remove the appearance streams resources
                         PDFDictionary apDic = annotObj.Dictionary.GetDictionary("/AP", null);
@@ -647,7 +648,7 @@ using System.Reflection;
                         {
                             //Remove Resources
                             apDic = apDic.CloneDictionary(new Hashtable(), new string[] { "/Resources" });
-                            annotObj.Dictionary.Remove("/AP");
+                            annotObj.Dictionary.RemoveObject("/AP");
                         }
 
                         PDFCosObject newAnnotObj = new PDFCosObject(annotObj.Dictionary.Clone() as PDFDictionary);
@@ -759,7 +760,7 @@ using System.Reflection;
                 PDFArray contents = this.Dictionary.GetArray("/Contents", null);
                 for (int i = 0; i < contents.Length; i++)
                 {
-                    PDFCosObject contentObj = contents.GetObject(i);
+                    PDFCosObject contentObj = contents.cosObjectItem(i);
                     string pdf4netType = contentObj.Dictionary.GetString("/PDF4NET:Type", "");
                     if (pdf4netType == "/Background")
                     {
@@ -774,27 +775,27 @@ using System.Reflection;
                 if (cosObj == null)
                 {
                     cosObj = new PDFCosObject();
-                    cosObj.Dictionary.SetItem("/PDF4NET:Type", "/Background");
+                    cosObj.Dictionary.SetValue("/PDF4NET:Type", "/Background");
                     contents.Insert(0, cosObj);
 
                     PDFDictionary resources = this.Dictionary.GetDictionary("/Resources", null);
                     if (resources == null)
                     {
                         resources = new PDFDictionary();
-                        this.Dictionary.SetItem("/Resources", resources);
+                        this.Dictionary.SetValue("/Resources", resources);
                     }
 
                     PDFDictionary xObject = resources.GetDictionary("/XObject", null);
                     if (xObject == null)
                     {
                         xObject = new PDFDictionary();
-                        resources.SetItem("/XObject", xObject);
+                        resources.SetValue("/XObject", xObject);
                     }
 
-                    xObject.SetItem(this.background.Name, ((PDFGraphicsContainer)this.background).GraphicsContainerObject);
+                    xObject.SetValue(this.background.Name, ((PDFGraphicsContainer)this.background).GraphicsContainerObject);
                 }
 
-                cosObj.Dictionary.SetItem("/PDF4NET:BackgroundXObject", this.background.Name);
+                cosObj.Dictionary.SetValue("/PDF4NET:BackgroundXObject", this.background.Name);
                 cosObj.InternalStream = new MemoryStream();
                 
                 PDFRectangle clipBox = this.CropBox;
@@ -821,7 +822,7 @@ using System.Reflection;
             PDFArray contents = this.Dictionary.GetArray("/Contents", null);
             for (int i = 0; i < contents.Length; i++)
             {
-                PDFCosObject cosObj = contents.GetObject(i);
+                PDFCosObject cosObj = contents.cosObjectItem(i);
                 string pdf4netType = cosObj.Dictionary.GetString("/PDF4NET:Type", "");
                 if (pdf4netType == "/Background")
                 {
@@ -841,7 +842,7 @@ using System.Reflection;
                     if (xObject == null)
                         break;
 
-                    xObject.Remove(backgroundObjRef);
+                    xObject.RemoveObject(backgroundObjRef);
                     break;
                 }
             }
@@ -905,7 +906,7 @@ using System.Reflection;
 
                 if (this.mediaBox != value) {
                     this.mediaBox = value;
-                    this.GraphicsContainerObject.Dictionary.SetItem("/MediaBox", this.mediaBox.RawRectangle);
+                    this.GraphicsContainerObject.Dictionary.SetValue("/MediaBox", this.mediaBox.RawRectangle);
                 }
 
                 // The canvas follows the media box only while there is no crop box, because the
@@ -925,12 +926,12 @@ using System.Reflection;
 			}
 			set {
                 if (value == null) {
-                    this.GraphicsContainerObject.Dictionary.Remove("/CropBox");
+                    this.GraphicsContainerObject.Dictionary.RemoveObject("/CropBox");
                     this.cropBox = value;
                 }
                 else if (this.cropBox != value) {
                     this.cropBox = value;
-                    this.GraphicsContainerObject.Dictionary.SetItem("/CropBox", this.cropBox.RawRectangle);
+                    this.GraphicsContainerObject.Dictionary.SetValue("/CropBox", this.cropBox.RawRectangle);
                 }
 
                 // Clearing the crop box makes the canvas fall back to the media box.
@@ -949,14 +950,14 @@ using System.Reflection;
 			}
 			set {
                 if (value == null) {
-                    this.GraphicsContainerObject.Dictionary.Remove("/ArtBox");
+                    this.GraphicsContainerObject.Dictionary.RemoveObject("/ArtBox");
                     this.artBox = value;
                     return;
                 }
 
                 if (this.artBox != value) {
                     this.artBox = value;
-                    this.GraphicsContainerObject.Dictionary.SetItem("/ArtBox", this.artBox.RawRectangle);
+                    this.GraphicsContainerObject.Dictionary.SetValue("/ArtBox", this.artBox.RawRectangle);
                 }
 			}
 		}
@@ -970,14 +971,14 @@ using System.Reflection;
 			}
 			set {
                 if (value == null) {
-                    this.GraphicsContainerObject.Dictionary.Remove("/TrimBox");
+                    this.GraphicsContainerObject.Dictionary.RemoveObject("/TrimBox");
                     this.trimBox = value;
                     return;
                 }
 
                 if (this.trimBox != value) {
                     this.trimBox = value;
-                    this.GraphicsContainerObject.Dictionary.SetItem("/TrimBox", this.trimBox.RawRectangle);
+                    this.GraphicsContainerObject.Dictionary.SetValue("/TrimBox", this.trimBox.RawRectangle);
                 }
 			}
 		}
@@ -991,14 +992,14 @@ using System.Reflection;
 			}
 			set {
                 if (value == null) {
-                    this.GraphicsContainerObject.Dictionary.Remove("/BleedBox");
+                    this.GraphicsContainerObject.Dictionary.RemoveObject("/BleedBox");
                     this.bleedBox = value;
                     return;
                 }
 
                 if (this.bleedBox != value) {
                     this.bleedBox = value;
-                    this.GraphicsContainerObject.Dictionary.SetItem("/BleedBox", this.bleedBox.RawRectangle);
+                    this.GraphicsContainerObject.Dictionary.SetValue("/BleedBox", this.bleedBox.RawRectangle);
                 }
 			}
 		}
@@ -1187,7 +1188,7 @@ using System.Reflection;
         /// </summary>
         public PDFRotationMode Rotation {
             get {
-                int rotate = this.Dictionary.GetIntegerDirect("/Rotate", 0);
+                int rotate = this.Dictionary.GetInt("/Rotate", 0);
                 // The same normalization as in GetRectangles, for dictionaries changed after
                 // loading. For example, -270 is read as 90.
                 if (rotate < 0) {
@@ -1199,7 +1200,7 @@ using System.Reflection;
                 PDFRotationMode currentRotation = this.Rotation;
 
                 if (currentRotation != value) {
-                    this.Dictionary.SetIntegerNumber("/Rotate", (int)value);
+                    this.Dictionary.SetInt("/Rotate", (int)value);
 
                     // Rotation changes which sides count as width and height, so the canvas bounds
                     // are refreshed.
@@ -1326,7 +1327,7 @@ using System.Reflection;
 
                 if (this.separationInfo == null)
                 {
-                    this.Dictionary.Remove("/SeparationInfo");
+                    this.Dictionary.RemoveObject("/SeparationInfo");
                 }
                 else
                 {

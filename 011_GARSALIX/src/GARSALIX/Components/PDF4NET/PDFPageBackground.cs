@@ -125,7 +125,7 @@ namespace GARSALIX.Components.PDF4NET
                     PDFDictionary dictionary = viewDictionary.GetDictionary("/View", null);
                     if (dictionary != null)
                     {
-                        display = dictionary.GetName("/ViewState", "/ON") == "/ON";
+                        display = dictionary.GetString("/ViewState", "/ON") == "/ON";
                     }
                 }
                 return display;
@@ -159,7 +159,7 @@ namespace GARSALIX.Components.PDF4NET
                     PDFDictionary dictionary = viewDictionary.GetDictionary("/Print", null);
                     if (dictionary != null)
                     {
-                        print = dictionary.GetName("/PrintState", "/ON") == "/ON";
+                        print = dictionary.GetString("/PrintState", "/ON") == "/ON";
                     }
                 }
                 return print;
@@ -262,7 +262,7 @@ namespace GARSALIX.Components.PDF4NET
             {
                 PDFCosObject ocgObject = new PDFCosObject();
                 // The group name is stored as a hex string.
-                ocgObject.Dictionary.SetStringHex("/Name", "Background");
+                ocgObject.Dictionary.SetStringAsBytes("/Name", "Background");
                 ocgObject.Dictionary.SetName("/Type", "/OCG");
 
                 ocgs = new PDFArray();
@@ -271,7 +271,7 @@ namespace GARSALIX.Components.PDF4NET
             }
 
             // Only the first group in /OCGs is read or written; any further groups are ignored.
-            PDFDictionary ocg = ocgs.GetDictionary(0);
+            PDFDictionary ocg = ocgs.dictItem(0);
             usageDictionary = ocg.GetDictionary("/Usage", null);
             if (usageDictionary == null)
             {
@@ -295,7 +295,7 @@ namespace GARSALIX.Components.PDF4NET
                 PDFArray ocgs = oc.GetArray("/OCGs", null);
                 if (ocgs != null)
                 {
-                    PDFDictionary ocg = ocgs.GetDictionary(0);
+                    PDFDictionary ocg = ocgs.dictItem(0);
                     if (ocg != null)
                     {
                         result = ocg.GetDictionary("/Usage", null);

@@ -25,7 +25,7 @@ namespace GARSALIX.Components.PDF4NET
             // Get the collection array
             //
             pageCollection = document.File.Parser.
-                    DocumentCatalog.Dictionary.pdf4net_symbol01("/Pages", (PDFCosObject)null);
+                    DocumentCatalog.Dictionary.GetValue("/Pages", (PDFCosObject)null);
 
             // If the pages collection is not found, throw an exception
             if (pageCollection == null)
@@ -37,7 +37,7 @@ namespace GARSALIX.Components.PDF4NET
             }
 
             // Get page array
-            PDFArray rawPages = pageCollection.Dictionary.pdf4net_symbol01(
+            PDFArray rawPages = pageCollection.Dictionary.GetValue(
                                                         "/Kids", (PDFArray)null);
 
             // Is Kids is not present, CREATE it
@@ -47,11 +47,11 @@ namespace GARSALIX.Components.PDF4NET
                 // A /Pages node with no /Kids array gets an empty one, so later inserts and
                 // removals always have an array to work on.
                 rawPages = new PDFArray();
-                pageCollection.Dictionary.enh(
+                pageCollection.Dictionary.SetArray(
                         "/Kids", rawPages);
                 //Add 'Count' entry
                 //
-                pageCollection.Dictionary.enk(
+                pageCollection.Dictionary.SetInt(
                         "/Count", 0);
             }
 
@@ -62,7 +62,7 @@ namespace GARSALIX.Components.PDF4NET
                 // Create internal representation of the page
                 //
                 PDFImportedPage page = new PDFImportedPage(
-                    rawPages.pdf4net_symbol01(i) as PDFCosObject, createPageCanvas);
+                    rawPages.GetItem(i) as PDFCosObject, createPageCanvas);
 
                 // The document is set before the page is stored, so the page already belongs to
                 // this document once it is in the collection.
@@ -77,7 +77,7 @@ namespace GARSALIX.Components.PDF4NET
                 {
                     // Read in the color separation information
                     //
-                    PDFDictionary dict = page.Dictionary.pdf4net_symbol01("/SeparationInfo", (PDFDictionary)null);
+                    PDFDictionary dict = page.Dictionary.GetValue("/SeparationInfo", (PDFDictionary)null);
                     // The whole Kids array is passed along with the page's own dictionary, not
                     // just the single page.
                     PDFSeparationInfo si = new PDFSeparationInfo(rawPages, dict);
@@ -89,7 +89,7 @@ namespace GARSALIX.Components.PDF4NET
                 {
                     // Clear the original content stream
                     //
-                    page.Dictionary.pdf4net_symbol05(false);
+                    page.Dictionary.SetModified(false);
                 }
             }
         }
@@ -106,7 +106,7 @@ namespace GARSALIX.Components.PDF4NET
             base.InsertItem(index, newItem);
 
             // Get page array
-            PDFArray rawPages = pageCollection.Dictionary.pdf4net_symbol01(
+            PDFArray rawPages = pageCollection.Dictionary.GetValue(
                                                         "/Kids", (PDFArray)null);
 
             // The raw page is added to /Kids only when it is not already there; the managed
@@ -118,12 +118,12 @@ namespace GARSALIX.Components.PDF4NET
                 rawPages.Insert(index, newItem.RawPage);
                 // The page's /Parent must point back at this /Pages node so the page tree stays
                 // consistent in both directions.
-                newItem.GraphicsContainerObject.Dictionary.eni(
+                newItem.GraphicsContainerObject.Dictionary.SetCosObject(
                         "/Parent", pageCollection);
 
                 // Save pages count
                 //
-                pageCollection.Dictionary.enk(
+                pageCollection.Dictionary.SetInt(
                             "/Count", rawPages.Length);
                 // The page is tied to the document only after its raw object is in /Kids and
                 // /Count is updated.
@@ -163,7 +163,7 @@ namespace GARSALIX.Components.PDF4NET
             base.SetItem(index, newItem);
 
             // Get page array
-            PDFArray rawPages = pageCollection.Dictionary.pdf4net_symbol01(
+            PDFArray rawPages = pageCollection.Dictionary.GetValue(
                                                         "/Kids", (PDFArray)null);
 
             // Add the raw page into the collection array
@@ -171,12 +171,12 @@ namespace GARSALIX.Components.PDF4NET
             rawPages[index] = newItem.RawPage;
             // The replacing page is re-parented to this /Pages node; /Count is rewritten even
             // though replacing an entry leaves the length unchanged.
-            newItem.GraphicsContainerObject.Dictionary.eni(
+            newItem.GraphicsContainerObject.Dictionary.SetCosObject(
                                 "/Parent", pageCollection);
 
             // Save pages count
             //
-            pageCollection.Dictionary.enk(
+            pageCollection.Dictionary.SetInt(
                                     "/Count", rawPages.Length);
 
             // Add the newly created page to the document
@@ -202,11 +202,11 @@ namespace GARSALIX.Components.PDF4NET
 
             // Get page array
             //
-            PDFArray rawPages = pageCollection.Dictionary.pdf4net_symbol01(
+            PDFArray rawPages = pageCollection.Dictionary.GetValue(
                                                         "/Kids", (PDFArray)null);
             // /Parent is removed so the detached page object no longer refers to this page tree.
-            PDFCosObject rawObject = rawPages.pdf4net_symbol01(index) as PDFCosObject;
-            rawObject.Dictionary.pdf4net_symbol05("/Parent");
+            PDFCosObject rawObject = rawPages.GetItem(index) as PDFCosObject;
+            rawObject.Dictionary.RemoveObject("/Parent");
 
             // Remove from 'Kids' collection
             //
@@ -214,7 +214,7 @@ namespace GARSALIX.Components.PDF4NET
 
             // Save pages count
             //
-            pageCollection.Dictionary.enk(
+            pageCollection.Dictionary.SetInt(
                                     "/Count", rawPages.Length);
 
 
@@ -231,12 +231,12 @@ namespace GARSALIX.Components.PDF4NET
 
             // Clear raw pages collection
             //
-            PDFArray rawPages = pageCollection.Dictionary.pdf4net_symbol01(
+            PDFArray rawPages = pageCollection.Dictionary.GetValue(
                                                         "/Kids", (PDFArray)null);
             // The raw page objects keep their /Parent entries here, unlike RemoveItem, which
             // removes them.
             rawPages.Clear();
-            pageCollection.Dictionary.enk(
+            pageCollection.Dictionary.SetInt(
                                     "/Count", 0);
         }
     }

@@ -1,5 +1,6 @@
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
+using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 
 namespace GARSALIX.Components.PDF4NET
 {
@@ -34,7 +35,7 @@ namespace GARSALIX.Components.PDF4NET
         private PDFFontBase mFont;
         private PDFPen mPen;
         private PDFBrush mBrush;
-        private PDFTextAlign mAlign;
+        private TextAlign mAlign;
 
         /// <summary>
         /// Class constructor.
@@ -45,11 +46,11 @@ namespace GARSALIX.Components.PDF4NET
             // colour, aligned bottom centre.
             mVerticalOffset = 0;
             mHorizontalOffset = 0;
-            mFont = new PDFFont(PDFFontFace.Helvetica, 10);
+            mFont = new PDFFont(FontFace.Helvetica, 10);
             // A null pen means the glyphs get no stroke.
             mPen = null;
             mBrush = new PDFBrush(new PDFRgbColor());
-            mAlign = PDFTextAlign.BottomCenter;
+            mAlign = TextAlign.BottomCenter;
         }
 
         public double VerticalOffset
@@ -112,7 +113,7 @@ namespace GARSALIX.Components.PDF4NET
             }
         }
 
-        public PDFTextAlign Align
+        public TextAlign Align
         {
             get
             {

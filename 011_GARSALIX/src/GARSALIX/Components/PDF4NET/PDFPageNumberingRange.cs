@@ -72,11 +72,11 @@ namespace GARSALIX.Components.PDF4NET
             get
             {
                 // An absent /St reads as 1.
-                return mNumberingRangeDictionary.GetInteger("/St", 1);
+                return mNumberingRangeDictionary.GetInt("/St", 1);
             }
             set
             {
-                mNumberingRangeDictionary.SetInteger("/St", value);
+                mNumberingRangeDictionary.SetInt("/St", value);
             }
         }
         /// <summary>
@@ -91,7 +91,7 @@ namespace GARSALIX.Components.PDF4NET
             set
             {
                 // The prefix is written as a string; an empty prefix is still written.
-                mNumberingRangeDictionary.SetStringWin("/P", value);
+                mNumberingRangeDictionary.SetString("/P", value);
             }
         }
         /// <summary>
@@ -105,7 +105,7 @@ namespace GARSALIX.Components.PDF4NET
             }
             set
             {
-                mNumberingRangeDictionary.SetStringWin("/Suffix", value);
+                mNumberingRangeDictionary.SetString("/Suffix", value);
             }
         }
         /// <summary>

@@ -30,8 +30,8 @@ namespace GARSALIX.Components.PDF4NET
                     // odd trailing element would be read past the end.
                     for (int i = 0; i < nums.Length; i += 2)
                     {
-                        int startPageIndex = nums.GetInteger(i);
-                        PDFDictionary numberingRangeDictionary = nums.GetDictionary(i + 1);
+                        int startPageIndex = nums.intItem(i);
+                        PDFDictionary numberingRangeDictionary = nums.dictItem(i + 1);
                         PDFPageNumberingRange range = new PDFPageNumberingRange(numberingRangeDictionary);
                         range.StartPageIndex = startPageIndex;
                         // The base method is called directly so that loading does not write the

@@ -76,28 +76,28 @@ namespace GARSALIX.Components.PDF4NET
         // lower-left x-coordinate.
         public double LLX
         {
-            get { return rawRectangle.GetDouble(0); }
+            get { return rawRectangle.doubleItem(0); }
             set { rawRectangle[0] = new GARSALIX.Components.PDF4NET.Cos.PDFNumber(value); }
         }
 
         // lower-left y-coordinate.
         public double LLY
         {
-            get { return rawRectangle.GetDouble(1); }
+            get { return rawRectangle.doubleItem(1); }
             set { rawRectangle[1] = new GARSALIX.Components.PDF4NET.Cos.PDFNumber(value); }
         }
 
         // upper-right x-coordinate.
         public double URX
         {
-            get { return rawRectangle.GetDouble(2); }
+            get { return rawRectangle.doubleItem(2); }
             set { rawRectangle[2] = new GARSALIX.Components.PDF4NET.Cos.PDFNumber(value); }
         }
 
         // upper-right y-coordinate.
         public double URY
         {
-            get { return rawRectangle.GetDouble(3); }
+            get { return rawRectangle.doubleItem(3); }
             set { rawRectangle[3] = new GARSALIX.Components.PDF4NET.Cos.PDFNumber(value); }
         }
 
@@ -145,7 +145,7 @@ namespace GARSALIX.Components.PDF4NET
         // privates.
         internal double[] ToArray()
         {
-            return rawRectangle.GetDoubleArray();
+            return rawRectangle.ToDoubleArray();
         }
 
 

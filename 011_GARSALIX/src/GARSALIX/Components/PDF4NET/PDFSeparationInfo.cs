@@ -113,7 +113,7 @@ namespace GARSALIX.Components.PDF4NET
                 }
                 else
                 {
-                    mSeparationInfoDictionary.SetStringWin("/DeviceColorant", value);
+                    mSeparationInfoDictionary.SetString("/DeviceColorant", value);
                 }
             }
         }
@@ -131,7 +131,7 @@ namespace GARSALIX.Components.PDF4NET
                 mColorSpace = value;
                 if (mColorSpace == null)
                 {
-                    mSeparationInfoDictionary.Remove("/ColorSpace");
+                    mSeparationInfoDictionary.RemoveObject("/ColorSpace");
                 }
                 else
                 {

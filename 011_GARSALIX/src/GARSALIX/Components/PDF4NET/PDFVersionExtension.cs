@@ -71,7 +71,7 @@ namespace GARSALIX.Components.PDF4NET
 
                 // Names are stored with their leading slash, so the cases compare against "/1.7"
                 // and not "1.7".
-                string sVersion = m_extensionDictionary.GetName("/BaseVersion", "");
+                string sVersion = m_extensionDictionary.GetString("/BaseVersion", "");
                 switch (sVersion)
                 {
                     case "/1.0":

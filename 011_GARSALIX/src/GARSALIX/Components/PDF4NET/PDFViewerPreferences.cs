@@ -139,7 +139,7 @@ namespace GARSALIX.Components.PDF4NET
                 {
                     // The leading slash is removed and the rest parsed without case; an unknown or
                     // malformed value falls back to UseNone.
-                    string displayModeString = mViewerPreferencesDictionary.GetName("/NonFullScreenPageMode", "/UseNone").Substring(1);
+                    string displayModeString = mViewerPreferencesDictionary.GetString("/NonFullScreenPageMode", "/UseNone").Substring(1);
                     displayMode = (PDFDisplayMode)System.Enum.Parse(typeof(PDFDisplayMode), displayModeString, true);
                 }
                 catch
@@ -169,7 +169,7 @@ namespace GARSALIX.Components.PDF4NET
                 {
                     // Parsed the same way as the page mode; unknown values fall back to
                     // AppDefault.
-                    string printScalingString = mViewerPreferencesDictionary.GetName("/PrintScaling", "/AppDefault").Substring(1);
+                    string printScalingString = mViewerPreferencesDictionary.GetString("/PrintScaling", "/AppDefault").Substring(1);
                     printScaling = (PDFPrintScaling)System.Enum.Parse(typeof(PDFPrintScaling), printScalingString, true);
                 }
                 catch

@@ -36,8 +36,8 @@ namespace GARSALIX.Components.PDF4NET
         public PDFXMPMetadata()
         {
             metadataObject = new PDFCosObject();
-            metadataObject.Dictionary.SetItemAtKey("/Type", "/Metadata");
-            metadataObject.Dictionary.SetItemAtKey("/Subtype", "/XML");
+            metadataObject.Dictionary.SetValue("/Type", "/Metadata");
+            metadataObject.Dictionary.SetValue("/Subtype", "/XML");
         }
 
         /// <summary>

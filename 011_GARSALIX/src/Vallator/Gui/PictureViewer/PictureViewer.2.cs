@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Vallator.ToolKit.Log.TraceLog;
 
 namespace Vallator.Gui.PictureViewer
 {

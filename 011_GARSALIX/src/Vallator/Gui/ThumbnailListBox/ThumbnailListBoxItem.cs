@@ -1,10 +1,8 @@
 using System;
-using System.Windows;
 using System.Drawing;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Vallator.Win32;
 
 namespace Vallator.Gui.ThumbnailListBox
 {

@@ -5,7 +5,7 @@ namespace GARSALIX.Components.PDF4NET.Actions {
     using Collections = System.Collections;
     using CodeDom = System.CodeDom;
 
-    public enum MagnificationMode {
+    public enum PDFMagnificationMode {
         
         XYZ = 0,
         
@@ -37,7 +37,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
     /// example Print | ReadOnly gives 68.
     /// </summary>
     [FlagsAttribute()]
-    public enum AnnotationFlags {
+    public enum PDFAnnotationFlags {
         
         /// <summary>
         /// No member has the value 1 or 0, so a default-initialised value of this type carries no
@@ -56,7 +56,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         ReadOnly = 64,
     }
 
-    public enum BorderStyle {
+    public enum PDFBorderStyle {
         
         Solid = 0,
         
@@ -69,7 +69,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         Underline = 4,
     }
 
-    public enum FileAttachmentAnnotationIcon {
+    public enum PDFFileAttachmentAnnotationIcon {
         
         None = 0,
         
@@ -80,9 +80,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         PushPin = 3,
         
         Tag = 4,
+        
+        Custom = 5,
     }
 
-    public enum LineEndingStyle {
+    public enum PDFLineEndingStyle {
         
         Square = 0,
         
@@ -97,7 +99,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         None = 5,
     }
 
-    public enum MarkupStyle {
+    public enum PDFTextMarkupType {
         
         Highlight = 0,
         
@@ -108,7 +110,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         StrikeOut = 3,
     }
 
-    public enum MovieType {
+    public enum PDFMovieType {
         
         Video_Avi = 0,
         
@@ -149,7 +151,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         Video_X_MsVideo = 18,
     }
 
-    public enum RubberStampAnnotationIcon {
+    public enum PDFRubberStampAnnotationIcon {
         
         Approved = 0,
         
@@ -188,9 +190,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         SHWitness = 17,
         
         TopSecret = 18,
+        
+        Custom = 19,
     }
 
-    public enum TextAnnotationIcon {
+    public enum PDFTextAnnotationIcon {
         
         Check = 0,
         
@@ -221,6 +225,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         UpArrow = 13,
         
         UpLeftArrow = 14,
+        
+        Custom = 15,
     }
 }
 
@@ -231,7 +237,7 @@ namespace GARSALIX.Components.PDF4NET.Forms {
     using Collections = System.Collections;
     using CodeDom = System.CodeDom;
 
-    public enum DataFormat {
+    public enum PDFFormDataFormat {
         
         FDF = 0,
         
@@ -241,7 +247,7 @@ namespace GARSALIX.Components.PDF4NET.Forms {
     }
 
     [FlagsAttribute()]
-    public enum ExportDataOptions {
+    public enum PDFExportDataOptions {
         
         FormData = 1,
     }
@@ -273,7 +279,7 @@ namespace GARSALIX.Components.PDF4NET.Forms {
         RenameAllWidgets = 1,
     }
 
-    public enum FieldTextAlign {
+    public enum PDFFieldTextAlign {
         
         Left = 0,
         
@@ -286,7 +292,7 @@ namespace GARSALIX.Components.PDF4NET.Forms {
     /// These values are bit combinations rather than a sequence: HiddenPrintable is 36, that is 32
     /// plus 4, and VisibleNonPrintable is 0, so it is also the default value of the type.
     /// </summary>
-    public enum FieldVisibilityStatus {
+    public enum PDFFieldWidgetVisibilityStatus {
         
         Visible = 4,
         
@@ -297,7 +303,7 @@ namespace GARSALIX.Components.PDF4NET.Forms {
         HiddenPrintable = 36,
     }
 
-    public enum HighlightMode {
+    public enum PDFPushButtonHighlightMode {
         
         None = 0,
         
@@ -308,7 +314,7 @@ namespace GARSALIX.Components.PDF4NET.Forms {
         Push = 3,
     }
 
-    public enum IconLayoutMode {
+    public enum PDFPushButtonIconLayoutMode {
         
         NoIcon = 0,
         
@@ -325,7 +331,7 @@ namespace GARSALIX.Components.PDF4NET.Forms {
         IconOverlay = 6,
     }
 
-    public enum SymbolStyle {
+    public enum PDFCheckSymbolStyle {
         
         Custom = 0,
         
@@ -491,6 +497,20 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes {
     /// tests may mask bits instead of comparing whole values.
     /// </summary>
     public enum TextAlign {
+        
+        Top = 1,
+        
+        Middle = 2,
+        
+        Bottom = 4,
+        
+        Left = 8,
+        
+        Center = 16,
+        
+        Right = 32,
+        
+        Justified = 64,
         
         TopLeft = 9,
         

@@ -103,7 +103,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
             {
                 // The /S name picks the subclass. Types not listed here, including a missing /S
                 // that reads as "", give null, so callers must handle a null action.
-                string actionType = rawAction.GetName("/S", "");
+                string actionType = rawAction.GetString("/S", "");
                                 
                 if(actionType == "/GoTo")
                 {

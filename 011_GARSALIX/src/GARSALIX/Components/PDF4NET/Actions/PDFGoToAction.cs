@@ -88,7 +88,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     {
                         // Setting the destination to null removes /D entirely, so no stale
                         // destination is left in the dictionary.
-                        this.Dictionary.Remove("/D");
+                        this.Dictionary.RemoveObject("/D");
                     }
                     else
                     {

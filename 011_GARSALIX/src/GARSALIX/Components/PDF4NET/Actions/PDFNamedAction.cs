@@ -51,7 +51,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
             {
                 // The leading '/' of the name is passed to Enum.Parse unchanged; a missing /N
                 // reads as "". Names outside the enum make Parse throw.
-                string action = this.Dictionary.GetName("/N", "");
+                string action = this.Dictionary.GetString("/N", "");
 
                 return (NamedAction)Enum.Parse(typeof(NamedAction), action, true);
             }

@@ -86,7 +86,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
 
                     if (this.destinationRemoteGoTo == null)
                     {
-                        this.Dictionary.Remove("/D");
+                        this.Dictionary.RemoveObject("/D");
                     }
                     else
                     {

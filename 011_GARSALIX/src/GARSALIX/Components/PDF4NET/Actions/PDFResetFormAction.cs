@@ -75,7 +75,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                 {
                     // Assigning null removes /Fields but keeps the previous list in memory, so the
                     // getter still returns the old names.
-                    this.Dictionary.Remove("/Fields");
+                    this.Dictionary.RemoveObject("/Fields");
                 }
                 else
                 {
@@ -108,7 +108,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 // Bit 1 set means "reset all except those listed", so true means the listed fields
                 // are the ones reset.
                 return (flags & 1) != 1;
@@ -118,7 +118,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                 // This overwrites every other flag bit and leaves only bit 1 or none.
                 int flags = value ? 0 : 1;
                 
-                this.Dictionary.SetInteger("/Flags", flags);
+                this.Dictionary.SetInt("/Flags", flags);
             }
         } 
 

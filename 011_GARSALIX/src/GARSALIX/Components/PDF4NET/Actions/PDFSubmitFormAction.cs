@@ -124,7 +124,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
 
                 // When several format bits are set, the order of checks decides: PDF wins over
                 // XFDF, and XFDF wins over HTML. Example: flags 36 (32+4) reads as XFDF.
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 if ((flags & 256) == 256)
                 {
                     dataFormat = SubmitDataFormat.PDF;
@@ -148,7 +148,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
             {
                 // The existing flags are read first so that only bits 4, 32 and 256 change; all
                 // other options are kept.
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
 
                 switch (value)
                 {
@@ -178,7 +178,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                         break;
                 }
 
-                this.Dictionary.SetInteger("/Flags", flags); 
+                this.Dictionary.SetInt("/Flags", flags); 
             }
         }
 
@@ -198,7 +198,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                 if (value == null)
                 {
                     // Assigning null removes /Fields but keeps the previous list in memory.
-                    this.Dictionary.Remove("/Fields");
+                    this.Dictionary.RemoveObject("/Fields");
                 }
                 else
                 {
@@ -231,14 +231,14 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 // Bit 1 set means exclude the listed fields, so the property reads true only when
                 // the bit is clear.
                 return (flags & 1) != 1;
             }
             set
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
 
                 if (value)
                 {
@@ -251,7 +251,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     flags = flags | 1;
                 }
 
-                this.Dictionary.SetInteger("/Flags", flags);
+                this.Dictionary.SetInt("/Flags", flags);
             }
         }
 
@@ -262,13 +262,13 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 // Bit 2 controls whether fields without a value are included.
                 return ((flags & 2) == 2);
             }
             set
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
 
                 if (value)
                 {
@@ -279,7 +279,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     flags = flags & ~2;
                 }
 
-                this.Dictionary.SetInteger("/Flags", flags);
+                this.Dictionary.SetInt("/Flags", flags);
             }
         }
 
@@ -290,14 +290,14 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 // Bit 8 selects GET. It is kept independently of the format bits, and the setter
                 // changes no other flag.
                 return ((flags & 8) == 8);
             }
             set
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
 
                 if (value)
                 {
@@ -308,7 +308,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     flags = flags & ~8;
                 }
 
-                this.Dictionary.SetInteger("/Flags", flags);
+                this.Dictionary.SetInt("/Flags", flags);
             }
         }
 
@@ -319,13 +319,13 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 // Bit 16 controls whether the click coordinates are submitted.
                 return ((flags & 16) == 16);
             }
             set
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
 
                 if (value)
                 {
@@ -336,7 +336,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     flags = flags & ~16;
                 }
 
-                this.Dictionary.SetInteger("/Flags", flags);
+                this.Dictionary.SetInt("/Flags", flags);
             }
         }
 
@@ -347,13 +347,13 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 // Bit 64 controls whether incremental updates are included.
                 return ((flags & 64) == 64);
             }
             set
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
 
                 if (value)
                 {
@@ -364,7 +364,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     flags = flags & ~64;
                 }
 
-                this.Dictionary.SetInteger("/Flags", flags);
+                this.Dictionary.SetInt("/Flags", flags);
             }
         }
 
@@ -375,13 +375,13 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 // Bit 128 controls whether markup annotations are included.
                 return ((flags & 128) == 128);
             }
             set
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
 
                 if (value)
                 {
@@ -392,7 +392,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     flags = flags & ~128;
                 }
 
-                this.Dictionary.SetInteger("/Flags", flags);
+                this.Dictionary.SetInt("/Flags", flags);
             }
         }
 
@@ -403,13 +403,13 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 // Bit 512 selects the canonical date format.
                 return ((flags & 512) == 512);
             }
             set
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
 
                 if (value)
                 {
@@ -420,7 +420,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     flags = flags & ~512;
                 }
 
-                this.Dictionary.SetInteger("/Flags", flags);
+                this.Dictionary.SetInt("/Flags", flags);
             }
         }
 
@@ -431,13 +431,13 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 // Bit 1024 controls the exclusion of annotations that did not come from the user.
                 return ((flags & 1024) == 1024);
             }
             set
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
 
                 if (value)
                 {
@@ -448,7 +448,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     flags = flags & ~1024;
                 }
 
-                this.Dictionary.SetInteger("/Flags", flags);
+                this.Dictionary.SetInt("/Flags", flags);
             }
         }
 
@@ -459,14 +459,14 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
                 // Bit 8192 is the embed-form option. All of these setters read and write the whole
                 // /Flags value, so they must not cache it between calls.
                 return ((flags & 8192) == 8192);
             }
             set
             {
-                int flags = this.Dictionary.GetInteger("/Flags", 0);
+                int flags = this.Dictionary.GetInt("/Flags", 0);
 
                 if (value)
                 {
@@ -477,7 +477,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     flags = flags & ~8192;
                 }
 
-                this.Dictionary.SetInteger("/Flags", flags);
+                this.Dictionary.SetInt("/Flags", flags);
             }
         }
 

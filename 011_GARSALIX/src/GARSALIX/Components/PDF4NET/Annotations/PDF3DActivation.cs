@@ -44,7 +44,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 // "/XA" the setter writes for any other enum value.
                 var mode = PDF3DActivationMode.ExplicitActivation;
 
-                var activationMode = EntityObject.Dictionary.getValue("/A", "");
+                var activationMode = EntityObject.Dictionary.GetValue("/A", "");
                 switch (activationMode)
                 {
                     case "/PO":
@@ -76,7 +76,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                         break;
                 }
 
-                EntityObject.Dictionary.setName("/A", mode);
+                EntityObject.Dictionary.SetName("/A", mode);
             }
         }
 
@@ -92,7 +92,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // A missing /AIS counts as "/L", and any value other than "/L" reads as
                 // Instantiated, so unknown names never fall back to Live.
-                var activationState = EntityObject.Dictionary.getValue("/AIS", "/L");
+                var activationState = EntityObject.Dictionary.GetValue("/AIS", "/L");
                 var state = activationState == "/L" ? PDF3DActivationState.Live : PDF3DActivationState.Instantiated;
                 return state;
             }
@@ -100,7 +100,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             set
             {
                 var activationState = value == PDF3DActivationState.Live ? "/L" : "/I";
-                EntityObject.Dictionary.setName("/AIS", activationState);
+                EntityObject.Dictionary.SetName("/AIS", activationState);
             }
         }
 
@@ -115,7 +115,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 // from the setter maps to, because neither hits a case below.
                 var mode = PDF3DDeactivationMode.ExplicitDeactivation;
 
-                var deactivationMode = EntityObject.Dictionary.getValue("/D", "");
+                var deactivationMode = EntityObject.Dictionary.GetValue("/D", "");
                 switch (deactivationMode)
                 {
                     case "/PC":
@@ -144,7 +144,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                         break;
                 }
 
-                EntityObject.Dictionary.setName("/D", mode);
+                EntityObject.Dictionary.SetName("/D", mode);
             }
         }
 
@@ -159,7 +159,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 // Uninstantiated.
                 var state = PDF3DDeactivationState.Uninstantiated;
 
-                var deactivationState = EntityObject.Dictionary.getValue("/DIS", "");
+                var deactivationState = EntityObject.Dictionary.GetValue("/DIS", "");
                 switch (deactivationState)
                 {
                     case "/L":
@@ -186,7 +186,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                         break;
                 }
 
-                EntityObject.Dictionary.setName("/DIS", viewNode);
+                EntityObject.Dictionary.SetName("/DIS", viewNode);
             }
         }
 
@@ -197,9 +197,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             // A missing /TB reads as true, so the toolbar shows unless the key is explicitly
             // false.
-            get { return EntityObject.Dictionary.getValue("/TB", true); }
+            get { return EntityObject.Dictionary.GetValue("/TB", true); }
 
-            set { EntityObject.Dictionary.setBoolean("/TB", value); }
+            set { EntityObject.Dictionary.SetBoolean("/TB", value); }
         }
 
         /// <summary>
@@ -208,8 +208,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         public bool ShowUI
         {
             // A missing /NP reads as true, although the public constructor writes false.
-            get { return EntityObject.Dictionary.getValue("/NP", true); }
-            set { EntityObject.Dictionary.setBoolean("/NP", value); }
+            get { return EntityObject.Dictionary.GetValue("/NP", true); }
+            set { EntityObject.Dictionary.SetBoolean("/NP", value); }
         }
     }
 }

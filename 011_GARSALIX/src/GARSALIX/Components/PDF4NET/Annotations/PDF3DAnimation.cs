@@ -15,7 +15,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             // Only the public constructor writes /Type; an instance wrapping an existing object
             // keeps whatever that dictionary holds.
-            EntityObject.Dictionary.setName("/Type", "/3DAnimationStyle");
+            EntityObject.Dictionary.SetName("/Type", "/3DAnimationStyle");
             Type = PDF3DAnimationType.None;
             TimeMultiplier = 1.0d;
         }
@@ -43,7 +43,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             get
             {
-                var type = EntityObject.Dictionary.getValue("/Subtype", "/None");
+                var type = EntityObject.Dictionary.GetValue("/Subtype", "/None");
                 // Strips the leading "/" and parses case-insensitively, so "/JavaScript" or
                 // "/javascript" map to the matching enum member. A name that matches no member
                 // makes Enum.Parse throw.
@@ -53,7 +53,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // The enum member name becomes the PDF name, for example None is stored as
                 // "/None", so member names must stay valid /Subtype names.
-                EntityObject.Dictionary.setName("/Subtype", "/" + value.ToString());
+                EntityObject.Dictionary.SetName("/Subtype", "/" + value.ToString());
             }
         }
 
@@ -66,11 +66,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // A missing /PC reads as 0; the setter stores any int unchanged, negative values
                 // included.
-                return EntityObject.Dictionary.getValue("/PC", 0);
+                return EntityObject.Dictionary.GetValue("/PC", 0);
             }
             set
             {
-                EntityObject.Dictionary.setInteger("/PC", value);
+                EntityObject.Dictionary.SetInt("/PC", value);
             }
         }
 
@@ -81,7 +81,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             get
             {
-                return EntityObject.Dictionary.getValue("/TM", 1.0d);
+                return EntityObject.Dictionary.GetValue("/TM", 1.0d);
             }
             set
             {
@@ -91,7 +91,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 {
                     value = 1.0;
                 }
-                EntityObject.Dictionary.setReal("/TM", value);
+                EntityObject.Dictionary.SetDouble("/TM", value);
             }
         }
     }

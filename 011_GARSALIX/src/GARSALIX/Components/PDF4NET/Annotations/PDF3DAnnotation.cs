@@ -14,41 +14,41 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
 		public PDF3DAnnotation()
 		{
-			((PDFAnnotation)this).RawAnnotation.enl("/Subtype", "/3D");
+			((PDFAnnotation)this).RawAnnotation.SetName("/Subtype", "/3D");
 			annotationType = PDFAnnotationType._3D;
 		}
 
 		internal PDF3DAnnotation(GARSALIX.Components.PDF4NET.Cos.PDFCosObject rawAnnotation)
 			: base(rawAnnotation)
 		{
-			GARSALIX.Components.PDF4NET.Cos.PDFCosObject rawStream = ((PDFAnnotation)this).RawAnnotation.pdf4net_symbol01("/3DD", (GARSALIX.Components.PDF4NET.Cos.PDFCosObject)null);
+			GARSALIX.Components.PDF4NET.Cos.PDFCosObject rawStream = ((PDFAnnotation)this).RawAnnotation.GetValue("/3DD", (GARSALIX.Components.PDF4NET.Cos.PDFCosObject)null);
 			GARSALIX.Components.PDF4NET.Cos.PDFDictionary streamDictionary;
 			// /3DD may be stored as a plain dictionary rather than an object; in that case it is
 			// wrapped in a new object and written back so the entry and stream3D refer to the same
 			// object.
 			if (rawStream == null)
 			{
-				streamDictionary = ((PDFAnnotation)this).RawAnnotation.pdf4net_symbol01("/3DD", (GARSALIX.Components.PDF4NET.Cos.PDFDictionary)null);
+				streamDictionary = ((PDFAnnotation)this).RawAnnotation.GetValue("/3DD", (GARSALIX.Components.PDF4NET.Cos.PDFDictionary)null);
 				if (streamDictionary != null)
 				{
 					rawStream = new GARSALIX.Components.PDF4NET.Cos.PDFCosObject(streamDictionary);
-					((PDFAnnotation)this).RawAnnotation.eni("/3DD", rawStream);
+					((PDFAnnotation)this).RawAnnotation.SetCosObject("/3DD", rawStream);
 				}
 			}
 			if (rawStream != null)
 			{
 				this.stream3D = new PDF3DStream(rawStream);
 			}
-			GARSALIX.Components.PDF4NET.Cos.PDFCosObject rawActivation = ((PDFAnnotation)this).RawAnnotation.pdf4net_symbol01("/3DA", (GARSALIX.Components.PDF4NET.Cos.PDFCosObject)null);
+			GARSALIX.Components.PDF4NET.Cos.PDFCosObject rawActivation = ((PDFAnnotation)this).RawAnnotation.GetValue("/3DA", (GARSALIX.Components.PDF4NET.Cos.PDFCosObject)null);
 			// Same normalization as /3DD: a bare /3DA dictionary is wrapped and stored back before
 			// the activation wrapper is built.
 			if (rawActivation == null)
 			{
-				GARSALIX.Components.PDF4NET.Cos.PDFDictionary activationDictionary = ((PDFAnnotation)this).RawAnnotation.pdf4net_symbol01("/3DA", (GARSALIX.Components.PDF4NET.Cos.PDFDictionary)null);
+				GARSALIX.Components.PDF4NET.Cos.PDFDictionary activationDictionary = ((PDFAnnotation)this).RawAnnotation.GetValue("/3DA", (GARSALIX.Components.PDF4NET.Cos.PDFDictionary)null);
 				if (activationDictionary != null)
 				{
 					rawActivation = new GARSALIX.Components.PDF4NET.Cos.PDFCosObject(activationDictionary);
-					((PDFAnnotation)this).RawAnnotation.eni("/3DA", rawActivation);
+					((PDFAnnotation)this).RawAnnotation.SetCosObject("/3DA", rawActivation);
 				}
 			}
 			if (rawActivation != null)
@@ -74,12 +74,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						// A fresh /AP dictionary holding only the normal (/N) appearance replaces
 						// any earlier one.
 						GARSALIX.Components.PDF4NET.Cos.PDFDictionary appearanceDictionary = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
-						appearanceDictionary.eni("/N", ((PDFGraphicsContainer)appearance).GraphicsContainerObject);
-						((PDFAnnotation)this).RawAnnotation.enn("/AP", appearanceDictionary);
+						appearanceDictionary.SetCosObject("/N", ((PDFGraphicsContainer)appearance).GraphicsContainerObject);
+						((PDFAnnotation)this).RawAnnotation.SetDictionary("/AP", appearanceDictionary);
 					}
 					else
 					{
-						((PDFAnnotation)this).RawAnnotation.pdf4net_symbol05("/AP");
+						((PDFAnnotation)this).RawAnnotation.RemoveObject("/AP");
 					}
 				}
 			}
@@ -97,11 +97,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				// Setting null removes /3DD from the dictionary instead of leaving a stale entry.
 				if (this.stream3D != null)
 				{
-					((PDFAnnotation)this).RawAnnotation.eni("/3DD", this.stream3D.EntityObject);
+					((PDFAnnotation)this).RawAnnotation.SetCosObject("/3DD", this.stream3D.EntityObject);
 				}
 				else
 				{
-					((PDFAnnotation)this).RawAnnotation.pdf4net_symbol05("/3DD");
+					((PDFAnnotation)this).RawAnnotation.RemoveObject("/3DD");
 				}
 			}
 		}
@@ -118,11 +118,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				// Setting null removes /3DA, mirroring the Stream setter.
 				if (activation != null)
 				{
-					((PDFAnnotation)this).RawAnnotation.eni("/3DA", activation.EntityObject);
+					((PDFAnnotation)this).RawAnnotation.SetCosObject("/3DA", activation.EntityObject);
 				}
 				else
 				{
-					((PDFAnnotation)this).RawAnnotation.pdf4net_symbol05("/3DA");
+					((PDFAnnotation)this).RawAnnotation.RemoveObject("/3DA");
 				}
 			}
 		}

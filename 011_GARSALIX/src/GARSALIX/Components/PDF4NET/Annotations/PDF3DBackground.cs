@@ -82,7 +82,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveValue(PDFName.C);
+                    this.EntityObject.Dictionary.RemoveObject(PDFName.C);
                 }
             }
         }

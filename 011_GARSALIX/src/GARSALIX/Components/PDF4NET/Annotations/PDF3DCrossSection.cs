@@ -65,7 +65,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveValue(PDFName.C);
+                    this.EntityObject.Dictionary.RemoveObject(PDFName.C);
                 }
             }
         }
@@ -130,7 +130,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveValue(PDFName.O);
+                    this.EntityObject.Dictionary.RemoveObject(PDFName.O);
                 }
             }
         }
@@ -201,7 +201,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveValue(PDFName.PC);
+                    this.EntityObject.Dictionary.RemoveObject(PDFName.PC);
                 }
             }
         }
@@ -258,7 +258,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveValue(PDFName.IC);
+                    this.EntityObject.Dictionary.RemoveObject(PDFName.IC);
                 }
             }
         }

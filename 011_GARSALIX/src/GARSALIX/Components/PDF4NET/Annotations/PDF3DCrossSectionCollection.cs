@@ -97,7 +97,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 // An empty array is removed rather than left behind as an empty SA entry.
                 if (crossSectionsArray.Length == 0)
                 {
-                    this.parentDictionary.RemoveValue(PDFName.SA);
+                    this.parentDictionary.RemoveObject(PDFName.SA);
                 }
             }
         }
@@ -107,7 +107,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             base.ClearItems();
 
             // The whole SA entry is dropped, including any elements the constructor skipped.
-            this.parentDictionary.RemoveValue(PDFName.SA);
+            this.parentDictionary.RemoveObject(PDFName.SA);
         }
     }
 }

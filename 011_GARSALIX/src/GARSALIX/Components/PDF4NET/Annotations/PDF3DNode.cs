@@ -118,7 +118,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveValue(PDFName.M);
+                    this.EntityObject.Dictionary.RemoveObject(PDFName.M);
                 }
             }
         }

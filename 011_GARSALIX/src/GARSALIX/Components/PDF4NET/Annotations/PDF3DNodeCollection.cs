@@ -95,7 +95,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 // The NA entry is dropped once it is empty.
                 if (nodesArray.Length == 0)
                 {
-                    this.parentDictionary.RemoveValue(PDFName.NA);
+                    this.parentDictionary.RemoveObject(PDFName.NA);
                 }
             }
         }
@@ -105,7 +105,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             base.ClearItems();
 
             // The whole NA entry is removed.
-            this.parentDictionary.RemoveValue(PDFName.NA);
+            this.parentDictionary.RemoveObject(PDFName.NA);
         }
     }
 }

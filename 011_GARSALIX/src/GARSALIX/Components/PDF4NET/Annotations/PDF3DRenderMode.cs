@@ -73,7 +73,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveValue(PDFName.AC);
+                    this.EntityObject.Dictionary.RemoveObject(PDFName.AC);
                 }
             }
         }
@@ -114,7 +114,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveValue(PDFName.FC);
+                    this.EntityObject.Dictionary.RemoveObject(PDFName.FC);
                 }
             }
         }

@@ -102,7 +102,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveValue(PDFName.OnInstantiate);
+                    this.EntityObject.Dictionary.RemoveObject(PDFName.OnInstantiate);
                 }
             }
         }
@@ -155,7 +155,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveValue(PDFName.AN);
+                    this.EntityObject.Dictionary.RemoveObject(PDFName.AN);
                 }
             }
         }

@@ -18,7 +18,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             // The /Type entry marks this dictionary as a 3D view; the wrapping constructor below
             // leaves an existing dictionary's /Type as it is.
-            this.EntityObject.Dictionary.AddKeyValue("/Type", "/3DView");
+            this.EntityObject.Dictionary.SetValue("/Type", "/3DView");
 
             // Both collections are built on the view dictionary itself, so they read and write
             // entries stored in it.
@@ -47,7 +47,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 if (emProj != null)
                 {
                     projObj = new PDFCosObject(emProj);
-                    this.EntityObject.Dictionary.AddKeyValue("/P", projObj);
+                    this.EntityObject.Dictionary.SetValue("/P", projObj);
                 }
             }
 
@@ -64,7 +64,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 if (emBg != null)
                 {
                     bgObj = new PDFCosObject(emBg);
-                    this.EntityObject.Dictionary.AddKeyValue("/BG", bgObj);
+                    this.EntityObject.Dictionary.SetValue("/BG", bgObj);
                 }
             }
 
@@ -81,7 +81,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 if (emRm != null)
                 {
                     rmObj = new PDFCosObject(emRm);
-                    this.EntityObject.Dictionary.AddKeyValue("/RM", rmObj);
+                    this.EntityObject.Dictionary.SetValue("/RM", rmObj);
                 }
             }
 
@@ -119,7 +119,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     throw new System.ArgumentNullException("ExternalName", "ExternalName cannot be null or empty.");
                 }
 
-                this.EntityObject.Dictionary.AddStringValue("/XN", value);
+                this.EntityObject.Dictionary.SetString("/XN", value);
             }
         }
 
@@ -143,7 +143,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     throw new System.ArgumentNullException("InternalName", "InternalName cannot be null or empty.");
                 }
 
-                this.EntityObject.Dictionary.AddStringValue("/IN", value);
+                this.EntityObject.Dictionary.SetString("/IN", value);
             }
         }
 
@@ -178,17 +178,17 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     }
 
                     PDFArray matrix = new PDFArray(value);
-                    this.EntityObject.Dictionary.AddKeyValue("/C2W", matrix);
+                    this.EntityObject.Dictionary.SetValue("/C2W", matrix);
                     // /MS is set to /M so the /C2W matrix is the one that counts; ViewNodeName
                     // writes /MS as /U3D, so the setter called last decides it.
-                    this.EntityObject.Dictionary.AddKeyValue("/MS", "/M");
+                    this.EntityObject.Dictionary.SetValue("/MS", "/M");
                 }
                 else
                 {
                     // Clearing the matrix also removes /MS, even when /MS was last set by
                     // ViewNodeName.
-                    this.EntityObject.Dictionary.Remove("/C2W");
-                    this.EntityObject.Dictionary.Remove("/MS");
+                    this.EntityObject.Dictionary.RemoveObject("/C2W");
+                    this.EntityObject.Dictionary.RemoveObject("/MS");
                 }
             }
         }
@@ -209,13 +209,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 // written by CameraToWorldMatrix.
                 if (String.IsNullOrEmpty(value))
                 {
-                    this.EntityObject.Dictionary.Remove("/U3DPath");
-                    this.EntityObject.Dictionary.Remove("/MS");
+                    this.EntityObject.Dictionary.RemoveObject("/U3DPath");
+                    this.EntityObject.Dictionary.RemoveObject("/MS");
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.AddStringValue("/U3DPath", value);
-                    this.EntityObject.Dictionary.AddKeyValue("/MS", "/U3D");
+                    this.EntityObject.Dictionary.SetString("/U3DPath", value);
+                    this.EntityObject.Dictionary.SetValue("/MS", "/U3D");
                 }
             }
         }
@@ -234,7 +234,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
             set
             {
-                this.EntityObject.Dictionary.AddKeyValue("/CO", value);
+                this.EntityObject.Dictionary.SetValue("/CO", value);
             }
         }
 
@@ -257,11 +257,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 this.proj = value;
                 if (this.proj != null)
                 {
-                    this.EntityObject.Dictionary.AddKeyValue("/P", this.proj.EntityObject);
+                    this.EntityObject.Dictionary.SetValue("/P", this.proj.EntityObject);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.Remove("/P");
+                    this.EntityObject.Dictionary.RemoveObject("/P");
                 }
             }
         }
@@ -283,11 +283,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 this.bg = value;
                 if (this.bg != null)
                 {
-                    this.EntityObject.Dictionary.AddKeyValue("/BG", this.bg.EntityObject);
+                    this.EntityObject.Dictionary.SetValue("/BG", this.bg.EntityObject);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.Remove("/BG");
+                    this.EntityObject.Dictionary.RemoveObject("/BG");
                 }
             }
         }
@@ -309,11 +309,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 this.rm = value;
                 if (this.rm != null)
                 {
-                    this.EntityObject.Dictionary.AddKeyValue("/RM", this.rm.EntityObject);
+                    this.EntityObject.Dictionary.SetValue("/RM", this.rm.EntityObject);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.Remove("/RM");
+                    this.EntityObject.Dictionary.RemoveObject("/RM");
                 }
             }
         }
@@ -337,11 +337,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 {
                     // The lighting scheme is stored as a dictionary, whereas the other sub-objects
                     // are stored as Cos objects.
-                    this.EntityObject.Dictionary.AddKeyValue("/LS", this.ls.LightingSchemeDictionary);
+                    this.EntityObject.Dictionary.SetValue("/LS", this.ls.LightingSchemeDictionary);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.Remove("/LS");
+                    this.EntityObject.Dictionary.RemoveObject("/LS");
                 }
             }
         }
@@ -387,7 +387,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
             set
             {
-                this.EntityObject.Dictionary.AddKeyValue("/NR", value);
+                this.EntityObject.Dictionary.SetValue("/NR", value);
             }
         }
 

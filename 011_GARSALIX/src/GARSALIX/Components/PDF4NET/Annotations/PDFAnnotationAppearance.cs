@@ -66,7 +66,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                         break;
                 }
 
-                this.GraphicsContainerObject.Dictionary.AddKeyValue("/Matrix", new PDFArray(matrix));
+                this.GraphicsContainerObject.Dictionary.SetValue("/Matrix", new PDFArray(matrix));
             }
         }
     }

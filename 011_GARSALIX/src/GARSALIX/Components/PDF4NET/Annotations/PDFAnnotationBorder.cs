@@ -23,8 +23,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         public PDFAnnotationBorder()
             : this(new PDFDictionary())
         {
-            this.rawBorder.AddKeyValue("/W", 1);
-            this.rawBorder.AddKeyValue("/S", "/S");
+            this.rawBorder.SetValue("/W", 1);
+            this.rawBorder.SetValue("/S", "/S");
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 // absent, writes nothing.
                 if (value != this.Width)
                 {
-                    this.rawBorder.AddKeyValue("/W", value);
+                    this.rawBorder.SetValue("/W", value);
                 }
             }
         }
@@ -132,7 +132,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 // The PDF name is the first letter of the enum name, for example Dashed becomes
                 // /D; the getter's switch relies on these letters.
                 string borderStyle = "/" + value.ToString().Substring(0, 1);
-                this.rawBorder.AddKeyValue("/S", borderStyle);
+                this.rawBorder.SetValue("/S", borderStyle);
             }
         }
     }

@@ -31,7 +31,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 if (annots == null)
                 {
                     annots = new PDFArray();
-                    this.parent.Dictionary.AddKeyValue("/Annots", annots);
+                    this.parent.Dictionary.SetValue("/Annots", annots);
                 }
 
                 base.InsertItem(index, newItem);
@@ -59,7 +59,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             if (annots == null)
             {
                 annots = new PDFArray();
-                this.parent.Dictionary.AddKeyValue("/Annots", annots);
+                this.parent.Dictionary.SetValue("/Annots", annots);
             }
 
             annots[index] = newItem.AnnotationObject;
@@ -83,10 +83,10 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             // Each annotation's /P link to the page is removed before /Annots is dropped.
             for (int i = this.Count - 1; i >= 0; i--)
             {
-                this[i].RawAnnotation.Remove("/P");
+                this[i].RawAnnotation.RemoveObject("/P");
             }
 
-            this.parent.Dictionary.Remove("/Annots");
+            this.parent.Dictionary.RemoveObject("/Annots");
 
             base.ClearItems();
 

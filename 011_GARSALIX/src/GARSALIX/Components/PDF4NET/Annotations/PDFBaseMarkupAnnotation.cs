@@ -46,7 +46,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     if (value > 100) value = 100;
                     if (value < 0) value = 0;
 
-                    RawAnnotation.SetNumber("/CA", value / 100);
+                    RawAnnotation.SetDouble("/CA", value / 100);
                     UpdateAppearance();
                 }
             }
@@ -97,12 +97,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     inReplyTo = value;
                     if (inReplyTo == null)
                     {
-                        RawAnnotation.RemoveKey("/IRT");
-                        RawAnnotation.RemoveKey("/RT");
+                        RawAnnotation.RemoveObject("/IRT");
+                        RawAnnotation.RemoveObject("/RT");
                     }
                     else
                     {
-                        RawAnnotation.SetReference("/IRT", value.AnnotationObject);
+                        RawAnnotation.SetValue("/IRT", value.AnnotationObject);
 
                         // A reply annotation is marked hidden, so it is not drawn on its own.
                         Flags |= PDFAnnotationFlags.Hidden;

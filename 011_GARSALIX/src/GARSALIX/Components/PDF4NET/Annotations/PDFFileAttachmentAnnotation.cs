@@ -19,7 +19,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             Cos.PDFDictionary paramDictionary = new Cos.PDFDictionary();
             paramDictionary.SetDate("/CreationDate", DateTime.Now);
             paramDictionary.SetDate("/ModDate", DateTime.Now);
-            paramDictionary.SetInteger("/Size", 0);
+            paramDictionary.SetInt("/Size", 0);
 
             Cos.PDFDictionary efResource = new Cos.PDFDictionary();
             efResource.SetDictionary("/Params", paramDictionary);
@@ -27,7 +27,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             Cos.PDFCosObject fCosObject = new Cos.PDFCosObject(efResource);
 
             Cos.PDFDictionary efDictionary = new Cos.PDFDictionary();
-            efDictionary.SetReference("/F", fCosObject);
+            efDictionary.SetValue("/F", fCosObject);
 
             Cos.PDFDictionary fsResource = new Cos.PDFDictionary();
             fsResource.SetName("/Type", "/Filespec");
@@ -206,7 +206,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 }
                 // /Size records the uncompressed length, e.g. 1000 bytes stored even when the
                 // stream compresses to 300.
-                paramDic.SetInteger("/Size", value.Length);
+                paramDic.SetInt("/Size", value.Length);
                 paramDic.SetDate("/CreationDate", DateTime.Now);
                 paramDic.SetDate("/ModDate", DateTime.Now);
             }

@@ -250,7 +250,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
                         // The poster is both referenced from /MK /I and used directly as the
                         // annotation appearance.
-                        mkDictionary.SetReference("/I", poster.GraphicsContainerObject);
+                        mkDictionary.SetValue("/I", poster.GraphicsContainerObject);
 
                         // Since this becomes the appearance, the flag below makes later moves only
                         // update its matrix instead of redrawing.
@@ -261,10 +261,10 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                         PDFDictionary mkDictionary = RawAnnotation.GetValue("/MK", (PDFDictionary)null);
                         if (mkDictionary != null)
                         {
-                            mkDictionary.RemoveKey("/I");
+                            mkDictionary.RemoveObject("/I");
                             // /MK is removed once empty, so no empty dictionary is left behind.
                             if (mkDictionary.Count == 0)
-                                RawAnnotation.RemoveKey("/MK");
+                                RawAnnotation.RemoveObject("/MK");
                         }
                     }
                     // Set on both branches: even clearing the poster leaves the appearance marked

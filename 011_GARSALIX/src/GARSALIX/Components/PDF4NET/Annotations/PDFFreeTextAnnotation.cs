@@ -24,8 +24,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         /// Windows user as author.
         /// </summary>
         public PDFFreeTextAnnotation() {
-            base.RawAnnotation.enl("/Subtype", "/FreeText");
-            base.RawAnnotation.pdf4net_symbol05("/DA", "/Courier 12 Tf 0 0 0 rg");
+            base.RawAnnotation.SetName("/Subtype", "/FreeText");
+            base.RawAnnotation.SetString("/DA", "/Courier 12 Tf 0 0 0 rg");
             this.BorderColor = new PDFRgbColor(0, 0, 0);
             this.BorderWidth = 1.0;
             this.Font = new PDFFont(PDFFontFace.Courier, 12.0);
@@ -44,23 +44,23 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
 
         public string Author {
             get {
-                return base.RawAnnotation.pdf4net_symbol01("/T", "");
+                return base.RawAnnotation.GetValue("/T", "");
             }
             set {
                 // Equal values are skipped so an unchanged author does not rewrite /T.
                 if (value != this.Author) {
-                    base.RawAnnotation.pdf4net_symbol05("/T", value);
+                    base.RawAnnotation.SetString("/T", value);
                 }
             }
         }
 
         public string Subject {
             get {
-                return base.RawAnnotation.pdf4net_symbol01("/Subj", "");
+                return base.RawAnnotation.GetValue("/Subj", "");
             }
             set {
                 if (value != this.Subject) {
-                    base.RawAnnotation.pdf4net_symbol05("/Subj", value);
+                    base.RawAnnotation.SetString("/Subj", value);
                 }
             }
         }
@@ -71,7 +71,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             }
             set {
                 if (value != this.Contents) {
-                    base.RawAnnotation.pdf4net_symbol05("/Contents", value);
+                    base.RawAnnotation.SetString("/Contents", value);
                     // The appearance is redrawn because it carries the laid-out text.
                     this.pdf4net_symbol02();
                 }
@@ -81,7 +81,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         public double BorderWidth {
             get {
                 double width = 0.0;
-                PDFDictionary borderStyle = base.RawAnnotation.pdf4net_symbol01("/BS", null);
+                PDFDictionary borderStyle = base.RawAnnotation.GetValue("/BS", null);
                 if (borderStyle != null) {
                     width = borderStyle.pdf4net_symbol01("/W", 0.0);
                 }
@@ -93,12 +93,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 if (value < 0.0) {
                     value = 0.0;
                 }
-                PDFDictionary dictionary = base.RawAnnotation.pdf4net_symbol01("/BS", null);
+                PDFDictionary dictionary = base.RawAnnotation.GetValue("/BS", null);
                 if (dictionary == null) {
                     dictionary = new PDFDictionary();
-                    base.RawAnnotation.enn("/BS", dictionary);
+                    base.RawAnnotation.SetDictionary("/BS", dictionary);
                 }
-                dictionary.enj("/W", value);
+                dictionary.SetDouble("/W", value);
                 this.pdf4net_symbol02();
             }
         }
@@ -106,7 +106,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         public PDFBorderStyle BorderStyle {
             get {
                 PDFBorderStyle solid = PDFBorderStyle.Solid;
-                PDFDictionary borderStyle = base.RawAnnotation.pdf4net_symbol01("/BS", null);
+                PDFDictionary borderStyle = base.RawAnnotation.GetValue("/BS", null);
                 if (borderStyle != null) {
                     // A missing /S defaults to "/S", so a /BS without a style reads as Solid, as
                     // does any unknown name.
@@ -133,19 +133,19 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 return solid;
             }
             set {
-                PDFDictionary dictionary = base.RawAnnotation.pdf4net_symbol01("/BS", null);
+                PDFDictionary dictionary = base.RawAnnotation.GetValue("/BS", null);
                 if (dictionary == null) {
                     dictionary = new PDFDictionary();
-                    base.RawAnnotation.enn("/BS", dictionary);
+                    base.RawAnnotation.SetDictionary("/BS", dictionary);
                 }
                 // The PDF style name is the first letter of the enum name, e.g. Dashed gives "/D"
                 // and Beveled gives "/B"; this relies on each enum name starting with the matching
                 // letter.
-                dictionary.enl("/S", "/" + value.ToString().Substring(0, 1));
+                dictionary.SetName("/S", "/" + value.ToString().Substring(0, 1));
                 if (value == PDFBorderStyle.Dashed) {
                     // Dashed gets a dash array of 3, meaning 3 units on and 3 off.
                     PDFArray array = new PDFArray(new double[] { 3.0 });
-                    dictionary.enh("/D", array);
+                    dictionary.SetArray("/D", array);
                 }
                 this.pdf4net_symbol02();
             }
@@ -154,7 +154,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         public PDFDeviceColor BorderColor {
             get {
                 PDFDeviceColor color = null;
-                PDFDictionary appearanceCharacteristics = base.RawAnnotation.pdf4net_symbol01("/MK", null);
+                PDFDictionary appearanceCharacteristics = base.RawAnnotation.GetValue("/MK", null);
                 if (appearanceCharacteristics != null) {
                     PDFArray borderColor = appearanceCharacteristics.pdf4net_symbol01("/BC", null);
                     color = PDFDeviceColor.pdf4net_symbol00(borderColor);
@@ -163,21 +163,21 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             }
             set {
                 if (value != null) {
-                    PDFDictionary dictionary = base.RawAnnotation.pdf4net_symbol01("/MK", null);
+                    PDFDictionary dictionary = base.RawAnnotation.GetValue("/MK", null);
                     if (dictionary == null) {
                         dictionary = new PDFDictionary();
-                        base.RawAnnotation.enn("/MK", dictionary);
+                        base.RawAnnotation.SetDictionary("/MK", dictionary);
                     }
                     double[] numArray = value.pdf4net_symbol02();
                     PDFArray array = new PDFArray(numArray);
-                    dictionary.enh("/BC", array);
+                    dictionary.SetArray("/BC", array);
                 } else {
                     // A null colour removes only /BC, and drops /MK as well once it is left empty.
-                    PDFDictionary appearanceCharacteristics = base.RawAnnotation.pdf4net_symbol01("/MK", null);
+                    PDFDictionary appearanceCharacteristics = base.RawAnnotation.GetValue("/MK", null);
                     if (appearanceCharacteristics != null) {
                         appearanceCharacteristics.pdf4net_symbol05("/BC");
                         if (appearanceCharacteristics.Count == 0) {
-                            base.RawAnnotation.pdf4net_symbol05("/MK");
+                            base.RawAnnotation.RemoveObject("/MK");
                         }
                     }
                 }
@@ -201,7 +201,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         public PDFRgbColor TextColor {
             get {
                 PDFRgbColor color = new PDFRgbColor(0, 0, 0);
-                string str = base.RawAnnotation.pdf4net_symbol01("/DA", "");
+                string str = base.RawAnnotation.GetValue("/DA", "");
                 if (str.Length > 0) {
                     // Scans tokens from the end, so only the last colour operator in /DA is used.
                     string[] tokens = str.Split(new char[] { ' ', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
@@ -246,15 +246,15 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 // one that wins.
                 if (!object.ReferenceEquals(this.Color, value)) {
                     if (value != null) {
-                        string str = base.RawAnnotation.pdf4net_symbol01("/DA", "");
+                        string str = base.RawAnnotation.GetValue("/DA", "");
                         str = str + string.Format(CultureInfo.InvariantCulture, " {0} {1} {2} rg ", new object[] { 
                             ((float) value.R) / 255f, 
                             ((float) value.G) / 255f, 
                             ((float) value.B) / 255f
                          });
-                        base.RawAnnotation.pdf4net_symbol05("/DA", str);
+                        base.RawAnnotation.SetString("/DA", str);
                     } else {
-                        base.RawAnnotation.pdf4net_symbol05("/DA");
+                        base.RawAnnotation.RemoveObject("/DA");
                     }
                     this.pdf4net_symbol02();
                 }
@@ -318,9 +318,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
 
         private void SetDefaultAppearance(PDFFontBase font, PDFDeviceColor color) {
             string str = this.FormatDefaultAppearance(font, color);
-            base.RawAnnotation.pdf4net_symbol05("/DA", str);
+            base.RawAnnotation.SetString("/DA", str);
             if (font != null) {
-                PDFDictionary dictionary = base.RawAnnotation.pdf4net_symbol01("/DR", null);
+                PDFDictionary dictionary = base.RawAnnotation.GetValue("/DR", null);
                 if (dictionary == null) {
                     dictionary = new PDFDictionary();
                     base.RawAnnotation["/DR"] = dictionary;
@@ -372,7 +372,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 }
                 base.appearance.Canvas.erp();
                 PDFArray array = this.eli();
-                base.appearance.GraphicsContainerObject.Dictionary.enh("/Matrix", array);
+                base.appearance.GraphicsContainerObject.Dictionary.SetArray("/Matrix", array);
                 PDFBrush brush;
                 if (this.Color != null) {
                     brush = new PDFBrush(this.Color);
@@ -389,26 +389,26 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, 0.0, 0.0, base.appearance.Width, base.appearance.Height, 0.0);
                 pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol02(base.appearance.Canvas.RawStream.InternalStream);
                 if (this.Font != null) {
-                    PDFDictionary dictionary = base.RawAnnotation.pdf4net_symbol01("/DR", null);
+                    PDFDictionary dictionary = base.RawAnnotation.GetValue("/DR", null);
                     if (dictionary == null) {
                         dictionary = new PDFDictionary();
-                        base.RawAnnotation.enn("/DR", dictionary);
+                        base.RawAnnotation.SetDictionary("/DR", dictionary);
                     }
                     PDFDictionary dictionary2 = new PDFDictionary();
-                    dictionary.enn("/Font", dictionary2);
+                    dictionary.SetDictionary("/Font", dictionary2);
                     dictionary2.eni(this.Font.FontName, this.Font.FontDictionaryObject);
                     string str = this.FormatDefaultAppearance(this.Font, this.TextColor);
-                    base.RawAnnotation.pdf4net_symbol05("/DA", str);
+                    base.RawAnnotation.SetString("/DA", str);
                     // A substitute font may be returned when the original cannot show the text.
                     // That substitute is given the contents so it can prepare those glyphs.
                     PDFFontBase fontToUse = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(this.Font, this.Contents, new Dictionary<string, object>());
                     if (!object.ReferenceEquals(fontToUse, this.Font)) {
                         fontToUse.pdf4net_symbol06(this.Contents);
                     }
-                    PDFDictionary resources = base.appearance.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/Resources", null);
+                    PDFDictionary resources = base.appearance.GraphicsContainerObject.Dictionary.GetValue("/Resources", null);
                     if (resources == null) {
                         resources = new PDFDictionary();
-                        base.appearance.GraphicsContainerObject.Dictionary.enn("/Resources", resources);
+                        base.appearance.GraphicsContainerObject.Dictionary.SetDictionary("/Resources", resources);
                     }
                     PDFDictionary dictionary3 = new PDFDictionary();
                     resources.enn("/Font", dictionary3);
@@ -464,7 +464,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     // /FlateDecode. Both steps must stay in step, or viewers will misread the
                     // bytes.
                     base.appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(base.appearance.Canvas.RawStream.Stream);
-                    base.appearance.Canvas.RawStream.Dictionary.enl("/Filter", "/FlateDecode");
+                    base.appearance.Canvas.RawStream.Dictionary.SetName("/Filter", "/FlateDecode");
                 }
             }
         }

@@ -10,7 +10,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
     /// </summary>
     public class PDFHighlightAnnotation : PDFTextMarkupAnnotation {
         public PDFHighlightAnnotation() {
-            base.RawAnnotation.enl("/Subtype", "/Highlight");
+            base.RawAnnotation.SetName("/Subtype", "/Highlight");
             this.Color = new PDFRgbColor((byte)0xff, (byte)0xff, (byte)0);
             this.annotationType = PDFAnnotationType.Highlight;
             this.pdf4net_symbol02();

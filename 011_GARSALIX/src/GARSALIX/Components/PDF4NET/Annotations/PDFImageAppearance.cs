@@ -21,7 +21,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         internal override PDFRotationMode Rotation {
             set {
                 double[] numArray = null;
-                PDFArray array = base.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/BBox", null);
+                PDFArray array = base.GraphicsContainerObject.Dictionary.GetValue("/BBox", null);
                 // Assumes /BBox is present; it is read as llx, lly, urx, ury.
                 double[] rect = array.emv();
                 switch (value) {
@@ -44,7 +44,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                         numArray = new double[] { 0.0, -1.0, 1.0, 0.0, -rect[1], rect[2] };
                         break;
                 }
-                base.GraphicsContainerObject.Dictionary.enh("/Matrix", new PDFArray(numArray));
+                base.GraphicsContainerObject.Dictionary.SetArray("/Matrix", new PDFArray(numArray));
             }
             // The getter always reports no rotation, whatever was last set.
             get {

@@ -14,8 +14,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         private PDFAnnotationBorder border;
 
         public PDFInkAnnotation() {
-            base.RawAnnotation.enl("/Subtype", "/Ink");
-            base.RawAnnotation.enh("/InkList", new PDFArray());
+            base.RawAnnotation.SetName("/Subtype", "/Ink");
+            base.RawAnnotation.SetArray("/InkList", new PDFArray());
             this.Border = new PDFAnnotationBorder();
             this.Color = new PDFRgbColor((byte)0xff, (byte)0, (byte)0);
             this.annotationType = PDFAnnotationType.Ink;
@@ -28,12 +28,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
 
         internal PDFInkAnnotation(PDFCosObject rawAnnotation)
             : base(rawAnnotation) {
-            PDFDictionary borderStyle = base.RawAnnotation.pdf4net_symbol01("/BS", null);
+            PDFDictionary borderStyle = base.RawAnnotation.GetValue("/BS", null);
             if (borderStyle != null) {
                 this.border = new PDFAnnotationBorder(borderStyle);
             }
             this.points = new PDFPointsCollection(this);
-            PDFArray inkList = base.RawAnnotation.pdf4net_symbol01("/InkList", null);
+            PDFArray inkList = base.RawAnnotation.GetValue("/InkList", null);
             if (inkList != null) {
                 for (int i = 0; i < inkList.Length; i++) {
                     // Each /InkList entry is assumed to be an array of numbers, one stroke per
@@ -60,9 +60,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 if (!object.ReferenceEquals(value, this.border)) {
                     this.border = value;
                     if (this.border != null) {
-                        base.RawAnnotation.enn("/BS", this.border.RawBorder);
+                        base.RawAnnotation.SetDictionary("/BS", this.border.RawBorder);
                     } else {
-                        base.RawAnnotation.pdf4net_symbol05("/BS");
+                        base.RawAnnotation.RemoveObject("/BS");
                     }
                     this.pdf4net_symbol02();
                 }
@@ -78,7 +78,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 PDFArray array2 = new PDFArray(this.points[i]);
                 array.Add(array2);
             }
-            base.RawAnnotation.enh("/InkList", array);
+            base.RawAnnotation.SetArray("/InkList", array);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			// The order of these steps matters. Border is set first so that GetBoundingBox uses
 			// width 1. The rectangle is set before LineDirection because, with no /L yet, the
 			// direction setter derives the end points from it.
-			RawAnnotation.SetItem("/Subtype", "/Line");
+			RawAnnotation.SetValue("/Subtype", "/Line");
 			Border = new PDFAnnotationBorder();
 			Border.Width = 1;
 			Color = new PDFRgbColor(255, 0, 0);
@@ -65,7 +65,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			// When a parsed annotation has no /BS, border stays null, and bounding boxes then
 			// assume a width of 1.
-			PDFDictionary bsDictionary = RawAnnotation.GetDictionaryItem("/BS");
+			PDFDictionary bsDictionary = RawAnnotation.GetDictionary("/BS");
 			if (bsDictionary != null)
 			{
 				border = new PDFAnnotationBorder(bsDictionary);
@@ -141,14 +141,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						PDFDictionary dic = new PDFDictionary();
 						// Only a normal appearance (/N) is written. Any other appearance states
 						// present in an existing /AP are replaced along with it.
-						dic.SetItem("/N", appearance.GraphicsContainerObject);
-						RawAnnotation.SetItem("/AP", dic);
+						dic.SetValue("/N", appearance.GraphicsContainerObject);
+						RawAnnotation.SetValue("/AP", dic);
 
 						this.isStandardAppearance = false;
 					}
 					else
 					{
-						RawAnnotation.RemoveItem("/AP");
+						RawAnnotation.RemoveObject("/AP");
 					}
 				}
 			}
@@ -180,12 +180,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				{
 					if (value == null)
 					{
-						RawAnnotation.RemoveItem("/IC");
+						RawAnnotation.RemoveObject("/IC");
 					}
 					else
 					{
 						double[] rgbColor = value.ToRGB();
-						RawAnnotation.SetItem("/IC", new PDFArray(rgbColor));
+						RawAnnotation.SetValue("/IC", new PDFArray(rgbColor));
 					}
 					Refresh();
 				}
@@ -210,11 +210,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					border = value;
 					if (border != null)
 					{
-						RawAnnotation.SetItem("/BS", border.RawBorder);
+						RawAnnotation.SetValue("/BS", border.RawBorder);
 					}
 					else
 					{
-						RawAnnotation.RemoveItem("/BS");
+						RawAnnotation.RemoveObject("/BS");
 					}
 					Refresh();
 				}
@@ -261,7 +261,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						tmp = PDFRectangle;
 					}
 					double[] points = GetLinePoints(val, tmp);
-					RawAnnotation.SetItem("/L", new PDFArray(points));
+					RawAnnotation.SetValue("/L", new PDFArray(points));
 
 					// Only diagonal lines get a recomputed /Rect. For horizontal and vertical
 					// lines the existing /Rect is kept, since it already served as the source
@@ -269,7 +269,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					if (val < PDFLineDirection.LeftToRight)
 					{
 						double[] points2 = GetBoundingBox();
-						RawAnnotation.SetItem("/Rect", new PDFArray(points2));
+						RawAnnotation.SetValue("/Rect", new PDFArray(points2));
 					}
 					Refresh();
 				}
@@ -316,7 +316,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						lineEndings = new PDFArray();
 						lineEndings.Add(new PDFName("/None"));
 						lineEndings.Add(new PDFName("/None"));
-						RawAnnotation.SetItem("/LE", lineEndings);
+						RawAnnotation.SetValue("/LE", lineEndings);
 					}
 
 					// The enum name is written as the PDF name, so the enum member names must
@@ -363,7 +363,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						lineEndings = new PDFArray();
 						lineEndings.Add(new PDFName("/None"));
 						lineEndings.Add(new PDFName("/None"));
-						RawAnnotation.SetItem("/LE", lineEndings);
+						RawAnnotation.SetValue("/LE", lineEndings);
 					}
 
 					// Only the end entry is replaced. The start style is kept.
@@ -444,14 +444,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					// With no usable /L, the points come from the annotation rectangle, so /Rect
 					// must be set before the first LineDirection assignment.
 					double[] points = GetLinePoints(value, LineBoundingRectangle);
-					RawAnnotation.SetItem("/L", new PDFArray(points));
+					RawAnnotation.SetValue("/L", new PDFArray(points));
 
 					// A /Rect built from a flat horizontal or vertical /L would have no height, so
 					// only diagonal lines update /Rect here.
 					if (value < PDFLineDirection.LeftToRight)
 					{
 						double[] points2 = GetBoundingBox();
-						RawAnnotation.SetItem("/Rect", new PDFArray(points2));
+						RawAnnotation.SetValue("/Rect", new PDFArray(points2));
 					}
 				}
 				Refresh();
@@ -477,7 +477,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			if (larray == null)
 			{
 				larray = new PDFArray(linePoints);
-				RawAnnotation.SetItem("/L", larray);
+				RawAnnotation.SetValue("/L", larray);
 			}
 
 			double[] lvalues = larray.ToRealArray();
@@ -520,7 +520,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			lvalues[2] = tmp.X;
 			lvalues[3] = tmp.Y;
 
-			RawAnnotation.SetItem("/L", new PDFArray(lvalues));
+			RawAnnotation.SetValue("/L", new PDFArray(lvalues));
 		}
 
 		#endregion
@@ -1471,14 +1471,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			// read from the old /L before it is overwritten, so the line keeps its orientation
 			// within the new rectangle.
 			double[] points = GetLinePoints(this.LineDirection, this.PDFRectangle);
-			RawAnnotation.SetItem("/L", new PDFArray(points));
+			RawAnnotation.SetValue("/L", new PDFArray(points));
 
 			// This test reads LineDirection again from the /L just written. It gives the same
 			// result as long as GetLinePoints and GetLineOrientation agree for this rotation.
 			if (this.LineDirection < PDFLineDirection.LeftToRight)
 			{
 				double[] points2 = GetBoundingBox();
-				RawAnnotation.SetItem("/Rect", new PDFArray(points2));
+				RawAnnotation.SetValue("/Rect", new PDFArray(points2));
 			}
 
 			Refresh();

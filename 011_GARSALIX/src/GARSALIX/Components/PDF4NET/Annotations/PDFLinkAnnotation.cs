@@ -22,8 +22,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		public PDFLinkAnnotation()
 		{
 			// Creates the Link Annotation .
-			RawAnnotation.SetNameProperty(PDFCosName.Subtype, PDFCosName.Link);
-			RawAnnotation.SetNameProperty(PDFCosName.H, PDFCosName.I); //Invert
+			RawAnnotation.SetName(PDFCosName.Subtype, PDFCosName.Link);
+			RawAnnotation.SetName(PDFCosName.H, PDFCosName.I); //Invert
 			Color = null;
 			annotationType = PDFAnnotationType.Link;
 		}
@@ -32,7 +32,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			// A /BS dictionary takes precedence; the legacy /Border array is read only when /BS is
 			// absent.
-			PDFDictionary bs = RawAnnotation.GetDictionaryProperty(PDFCosName.BS);
+			PDFDictionary bs = RawAnnotation.GetDictionary(PDFCosName.BS, null);
 			if (bs != null)
 			{
 				border = new PDFAnnotationBorder(bs);
@@ -42,7 +42,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			{
 				// The /Border array holds horizontal radius, vertical radius, width and an
 				// optional dash array, so width sits at index 2.
-				PDFArray borders = RawAnnotation.GetArrayProperty(PDFCosName.Border);
+				PDFArray borders = RawAnnotation.GetArray(PDFCosName.Border, null);
 				if (borders != null)
 				{
 					//Horizontal/Vertical Corner Radius + Width
@@ -72,7 +72,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					// stays null.
 					if (width > 0)
 					{
-						RawAnnotation.SetItem(PDFCosName.Border, null); //Remove
+						RawAnnotation.RemoveObject(PDFCosName.Border); //Remove
 						border = new PDFAnnotationBorder();
 						border.Width = width;
 						Border = border;
@@ -82,10 +82,10 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
 			// The action is rebuilt from /A here, so later changes through Action replace the
 			// dictionary rather than edit it.
-			PDFDictionary action = RawAnnotation.GetDictionaryProperty(PDFCosName.A);
+			PDFDictionary action = RawAnnotation.GetDictionary(PDFCosName.A, null);
 			if (action != null)
 			{
-				this.action = PDFAction.FromDictionary(action);
+				this.action = PDFAction.GetAction(action);
 			}
 			annotationType = PDFAnnotationType.Link;
 		}
@@ -101,7 +101,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		/// </summary>
 		internal void UpdateLinkAnnots(PDFCosObject pdfSrcAnnot)
 		{
-			PDFArray dest = RawAnnotation.GetArrayProperty(PDFCosName.Dest);
+			PDFArray dest = RawAnnotation.GetArray(PDFCosName.Dest, null);
 
 			if(dest != null)
 			{
@@ -161,11 +161,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					border = value;
 					if (border != null)
 					{
-						RawAnnotation.SetItem(PDFCosName.BS, border.RawBorder);
+						RawAnnotation.SetValue(PDFCosName.BS, border.RawBorder);
 					}
 					else
 					{
-						RawAnnotation.SetItem(PDFCosName.BS, null); //Remove
+						RawAnnotation.RemoveObject(PDFCosName.BS); //Remove
 					}
 
 					OnAnnotationModified();
@@ -191,11 +191,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					{
 						// The dictionary is stored by reference, so later edits to the action
 						// object show up in the annotation.
-						RawAnnotation.SetItem(PDFCosName.A, action.Dictionary);
+						RawAnnotation.SetValue(PDFCosName.A, action.Dictionary);
 					}
 					else
 					{
-						RawAnnotation.SetItem(PDFCosName.A, null); //Remove
+						RawAnnotation.RemoveObject(PDFCosName.A); //Remove
 					}
 				}
 			}
@@ -208,13 +208,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			get
 			{
-				return RawAnnotation.GetStringProperty(PDFCosName.T, "");
+				return RawAnnotation.GetString(PDFCosName.T, "");
 			}
 			set
 			{
 				if (value != Author)
 				{
-					RawAnnotation.SetItem(PDFCosName.T, value);
+					RawAnnotation.SetValue(PDFCosName.T, value);
 				}
 			}
 		}
@@ -228,7 +228,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			{
 				PDFLinkHighlightMode value = PDFLinkHighlightMode.None;
 				// Any other name, or none, reads back as None.
-				string strValue = RawAnnotation.GetNameProperty(PDFCosName.H, "");
+				string strValue = RawAnnotation.GetString(PDFCosName.H, "");
 				switch (strValue)
 				{
 					case "/I":
@@ -247,7 +247,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			{
 				// The first letter of the enum name becomes the PDF name, e.g. Outline gives "/O";
 				// setting None writes "/N".
-				RawAnnotation.SetNameProperty(PDFCosName.H, "/" + value.ToString().Substring(0, 1)); // /I /O /P
+				RawAnnotation.SetName(PDFCosName.H, "/" + value.ToString().Substring(0, 1)); // /I /O /P
 			}
 		}
 	}

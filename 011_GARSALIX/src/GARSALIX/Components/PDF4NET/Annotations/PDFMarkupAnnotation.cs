@@ -20,7 +20,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			// New markup annotations are stamped with the local creation time and the current
 			// Windows user name.
-			RawAnnotation.SetStringProperty(PDFCosName.CreationDate, PDFDataConvertor.EncodeDateTime(DateTime.Now));
+			RawAnnotation.SetString(PDFCosName.CreationDate, PDFDataConvertor.EncodeDateTime(DateTime.Now));
 			this.Author = System.Environment.UserName;
 			// The default subject is the runtime type name, e.g. "PDFTextAnnotation" for a text
 			// note.
@@ -44,7 +44,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			{
 				// /CA is stored as 0 to 1 but exposed as a percentage; a missing entry means fully
 				// opaque, e.g. 0.5 reads as 50.
-				double ca = RawAnnotation.GetDoubleProperty("/CA", 1);
+				double ca = RawAnnotation.GetDouble("/CA", 1);
 				if (ca > 1)
 				{
 					ca = 1;
@@ -69,7 +69,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					{
 						value = 0;  //Invalid. Ignore
 					}
-					RawAnnotation.SetItem("/CA", value / 100);
+					RawAnnotation.SetValue("/CA", value / 100);
 					OnAnnotationModified();
 				}
 			}
@@ -82,13 +82,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			get
 			{
-				return RawAnnotation.GetStringProperty(PDFCosName.T, "");
+				return RawAnnotation.GetString(PDFCosName.T, "");
 			}
 			set
 			{
 				if (value != Author)
 				{
-					RawAnnotation.SetItem(PDFCosName.T, value);
+					RawAnnotation.SetValue(PDFCosName.T, value);
 				}
 			}
 		}
@@ -100,13 +100,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			get
 			{
-				return RawAnnotation.GetStringProperty(PDFCosName.Subj, "");
+				return RawAnnotation.GetString(PDFCosName.Subj, "");
 			}
 			set
 			{
 				if (value != this.Subject)
 				{
-					RawAnnotation.SetItem(PDFCosName.Subj, value);
+					RawAnnotation.SetValue(PDFCosName.Subj, value);
 				}
 			}
 		}
@@ -130,13 +130,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					{
 						// Clearing the reply removes both /IRT and /RT so no reply type is left
 						// without a parent.
-						RawAnnotation.SetItem(PDFCosName.IRT, null);
-						RawAnnotation.SetItem(PDFCosName.RT, null);
+						RawAnnotation.RemoveObject(PDFCosName.IRT);
+						RawAnnotation.RemoveObject(PDFCosName.RT);
 					}
 					else
 					{
-						RawAnnotation.SetItem(PDFCosName.IRT, value.AnnotationObject);
-						RawAnnotation.SetNameProperty(PDFCosName.RT, PDFCosName.R);
+						RawAnnotation.SetValue(PDFCosName.IRT, value.AnnotationObject);
+						RawAnnotation.SetName(PDFCosName.RT, PDFCosName.R);
 						// A reply is hidden and takes the parent's rectangle, so it is shown
 						// through its parent rather than on its own.
 						this.Flags |= PDFAnnotationFlags.Hidden;

@@ -25,7 +25,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		public PDFMovieAnnotation() : base()
 		{
 			// Creates the Movie Annotation .
-			RawAnnotation.SetNameProperty(PDFCosName.Subtype, "/Screen");
+			RawAnnotation.SetName(PDFCosName.Subtype, "/Screen");
 			this.annotationType = PDFAnnotationType.Movie;
 		
 			// The whole rendition chain is built up front so the property accessors below can walk
@@ -66,17 +66,17 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			// When a loaded annotation has no /A, movieActivationRendition stays null and the
 			// movie accessors fall back to empty values or do nothing.
-			PDFDictionary actionDict = (PDFDictionary)rawAnnotation.Dictionary.GetItem(PDFCosName.A);
+			PDFDictionary actionDict = (PDFDictionary)rawAnnotation.Dictionary.GetObject(PDFCosName.A);
 			if (actionDict != null)
 			{
 				this.movieActivationRendition = new PDFMovieActivationRendition(actionDict);
 				this.movieActivationRendition.Annotation = this;
 			}
 			
-			PDFDictionary mkDict = (PDFDictionary)rawAnnotation.Dictionary.GetItem(PDFCosName.MK);
+			PDFDictionary mkDict = (PDFDictionary)rawAnnotation.Dictionary.GetObject(PDFCosName.MK);
 			if (mkDict != null)
 			{
-				PDFCosObject appCos = (PDFCosObject)mkDict.GetItem(PDFCosName.I);
+				PDFCosObject appCos = (PDFCosObject)mkDict.GetObject(PDFCosName.I);
 				
 				if (appCos != null)
 				{
@@ -103,17 +103,17 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			get
 			{
-				return RawAnnotation.GetStringProperty(PDFCosName.T, "");
+				return RawAnnotation.GetString(PDFCosName.T, "");
 			}
 			set
 			{
 				if (value != null)
 				{
-					RawAnnotation.SetStringProperty(PDFCosName.T, value);
+					RawAnnotation.SetString(PDFCosName.T, value);
 				}
 				else
 				{
-					RawAnnotation.SetItem(PDFCosName.T, null);
+					RawAnnotation.RemoveObject(PDFCosName.T);
 				}
 			}
 		}
@@ -237,27 +237,27 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					if (this.poster != null)
 					{
 						//Non Standard Appearance : AP + MK
-						PDFDictionary mkDict = this.RawAnnotation.GetDictionaryProperty(PDFCosName.MK);
+						PDFDictionary mkDict = this.RawAnnotation.GetDictionary(PDFCosName.MK, null);
 						if (mkDict == null)
 						{
 							mkDict = new PDFDictionary();
-							this.RawAnnotation.SetItem(PDFCosName.MK, mkDict);
+							this.RawAnnotation.SetValue(PDFCosName.MK, mkDict);
 						}
 						
 						// The poster also goes into /MK /I, where the loading constructor looks
 						// for it.
-						mkDict.SetItem(PDFCosName.I, this.poster.GraphicsContainerObject);
+						mkDict.SetValue(PDFCosName.I, this.poster.GraphicsContainerObject);
 					}
 					else
 					{
-						PDFDictionary mkDict = this.RawAnnotation.GetDictionaryProperty(PDFCosName.MK);
+						PDFDictionary mkDict = this.RawAnnotation.GetDictionary(PDFCosName.MK, null);
 						if (mkDict != null)
 						{
-							mkDict.SetItem(PDFCosName.I, null); //Remove
+							mkDict.RemoveObject(PDFCosName.I); //Remove
 							// An /MK left empty after removing the poster is dropped altogether.
 							if (mkDict.Count == 0)
 							{
-								this.RawAnnotation.SetItem(PDFCosName.MK, null); //Remove
+								this.RawAnnotation.RemoveObject(PDFCosName.MK); //Remove
 							}
 
 						}

@@ -12,7 +12,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		/// </summary>
 		public PDFRectangleAnnotation() : base()
 		{
-			this.RawAnnotation.SetNameProperty(PDFCosName.Subtype, PDFCosName.Square);
+			this.RawAnnotation.SetName(PDFCosName.Subtype, PDFCosName.Square);
 			this.annotationType = PDFAnnotationType.Rectangle;
 			// The default appearance is built only after the Square subtype has been set.
 			this.OnAnnotationModified();

@@ -19,10 +19,10 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		/// </remarks>
 		public PDFRubberStampAnnotation() : base()
 		{
-			this.RawAnnotation.SetNameProperty(PDFCosName.Subtype, PDFCosName.Stamp);
+			this.RawAnnotation.SetName(PDFCosName.Subtype, PDFCosName.Stamp);
 			// New stamps start with the Draft icon, and the appearance is generated only once the
 			// subtype and name are in place.
-			this.RawAnnotation.SetNameProperty(PDFCosName.Name, "/Draft");
+			this.RawAnnotation.SetName(PDFCosName.Name, "/Draft");
 			this.annotationType = PDFAnnotationType.Stamp;
 			this.OnAnnotationModified();
 		}
@@ -52,7 +52,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			{
 				// A missing or unrecognised name reads back as Custom.
 				PDFRubberStampAnnotationIcon value = PDFRubberStampAnnotationIcon.Custom;
-				string iconName = RawAnnotation.GetNameProperty(PDFCosName.Name, "");
+				string iconName = RawAnnotation.GetString(PDFCosName.Name, "");
 				if (iconName.Length > 0)
 				{
 					iconName = iconName.Substring(1);  //Remove "/"
@@ -72,7 +72,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			{
 				if (value != this.Icon)
 				{
-					RawAnnotation.SetNameProperty(PDFCosName.Name, "/" + value.ToString());
+					RawAnnotation.SetName(PDFCosName.Name, "/" + value.ToString());
 					// Choosing Custom keeps whatever appearance already exists instead of
 					// regenerating it.
 					if (value != PDFRubberStampAnnotationIcon.Custom) //Keep Existing Custom Appearance
@@ -91,7 +91,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			get
 			{
 				// A missing /Name reads back as "Custom".
-				string name = RawAnnotation.GetNameProperty(PDFCosName.Name, "/Custom").Substring(1); //Remove "/"
+				string name = RawAnnotation.GetString(PDFCosName.Name, "/Custom").Substring(1); //Remove "/"
 				return PDF4NET.PDFDataConvertor.UnescapeString(name); //Escape invalid chars
 			}
 			set
@@ -106,12 +106,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					// any other name is escaped and stored without a new appearance.
 					if ((Enum.IsDefined(typeof(PDFRubberStampAnnotationIcon), value)) && value != "Custom") //Avoid Custom
 					{
-						RawAnnotation.SetNameProperty(PDFCosName.Name, "/" + value);
+						RawAnnotation.SetName(PDFCosName.Name, "/" + value);
 						this.OnAnnotationModified(); //Create standard boxed appearence
 					}
 					else
 					{
-						RawAnnotation.SetNameProperty(PDFCosName.Name, "/" + PDF4NET.PDFDataConvertor.EscapeString(value));
+						RawAnnotation.SetName(PDFCosName.Name, "/" + PDF4NET.PDFDataConvertor.EscapeString(value));
 					}
 				}
 			}
@@ -136,17 +136,17 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						//Non Standard Appearance
 						PDFDictionary apDic = new PDFDictionary();
 						// The same form is used for both the normal and the down appearance.
-						apDic.SetItem(PDFCosName.N, appearance.GraphicsContainerObject);
-						apDic.SetItem(PDFCosName.D, appearance.GraphicsContainerObject);
-						RawAnnotation.SetItem(PDFCosName.AP, apDic);
+						apDic.SetValue(PDFCosName.N, appearance.GraphicsContainerObject);
+						apDic.SetValue(PDFCosName.D, appearance.GraphicsContainerObject);
+						RawAnnotation.SetValue(PDFCosName.AP, apDic);
 						isStandardAppearance = false;
 					}
 					else
 					{
 						//Standard Appearance
-						RawAnnotation.SetItem(PDFCosName.AP, null); //Remove Non Standard Appearance
+						RawAnnotation.RemoveObject(PDFCosName.AP); //Remove Non Standard Appearance
 						// Removing a custom appearance falls back to the Draft icon.
-						RawAnnotation.SetNameProperty(PDFCosName.Name, "/Draft");
+						RawAnnotation.SetName(PDFCosName.Name, "/Draft");
 					}
 				}
 			}

@@ -53,7 +53,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                         RawAnnotation.SetArray("/IC", new Cos.PDFArray(components));
                     }
                     else
-                        RawAnnotation.RemoveKey("/IC");
+                        RawAnnotation.RemoveObject("/IC");
 
                     UpdateAppearance();
                 }
@@ -76,7 +76,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     if (border != null)
                         RawAnnotation.SetDictionary("/BS", border.RawBorder);
                     else
-                        RawAnnotation.RemoveKey("/BS");
+                        RawAnnotation.RemoveObject("/BS");
 
                     UpdateAppearance();
                 }

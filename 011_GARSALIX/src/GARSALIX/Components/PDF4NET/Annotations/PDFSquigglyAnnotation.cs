@@ -16,7 +16,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		/// </summary>
 		public PDFSquigglyAnnotation() : base()
 		{
-			this.RawAnnotation.SetNameProperty(PDFCosName.Subtype, "/Squiggly");
+			this.RawAnnotation.SetName(PDFCosName.Subtype, "/Squiggly");
 			// Text marks default to red and build their appearance only after the subtype and
 			// colour are set.
 			this.Color = new PDFRgbColor(255, 0, 0); //Red

@@ -16,7 +16,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		/// </summary>
 		public PDFStrikeOutAnnotation() : base()
 		{
-			this.RawAnnotation.SetNameProperty(PDFCosName.Subtype, "/StrikeOut");
+			this.RawAnnotation.SetName(PDFCosName.Subtype, "/StrikeOut");
 			// The subtype and red colour are set before OnAnnotationModified builds the
 			// appearance.
 			this.Color = new PDFRgbColor(255, 0, 0); //Red

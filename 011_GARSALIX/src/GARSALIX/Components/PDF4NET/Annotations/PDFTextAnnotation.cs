@@ -18,9 +18,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		public PDFTextAnnotation() : base()
 		{
 			// Creates the Text Annotation .
-			RawAnnotation.SetNameProperty(PDFCosName.Subtype, PDFCosName.Text);
+			RawAnnotation.SetName(PDFCosName.Subtype, PDFCosName.Text);
 			//By default the Note image is used
-			RawAnnotation.SetNameProperty(PDFCosName.Name, "/Note");
+			RawAnnotation.SetName(PDFCosName.Name, "/Note");
 			this.annotationType = PDFAnnotationType.Text;
 			// Notes keep a fixed size and orientation when zoomed or rotated, and are printed.
 			this.Flags = PDFAnnotationFlags.Print | PDFAnnotationFlags.NoZoom | PDFAnnotationFlags.NoRotate;
@@ -52,7 +52,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				PDFTextAnnotationState value = PDFTextAnnotationState.NoState;
 				// The state model alone gives a default: Review gives None and Marked gives
 				// Unmarked; an explicit /State that parses overrides it.
-				string stateModel = RawAnnotation.GetNameProperty(PDFCosName.StateModel, "");
+				string stateModel = RawAnnotation.GetString(PDFCosName.StateModel, "");
 				if (stateModel == "/Review")
 				{
 					value = PDFTextAnnotationState.None;
@@ -62,7 +62,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					value = PDFTextAnnotationState.Unmarked;
 				}
 
-				string text = RawAnnotation.GetNameProperty(PDFCosName.State, "");
+				string text = RawAnnotation.GetString(PDFCosName.State, "");
 				if (text.Length > 0)
 				{
 					//Try to Parsed
@@ -84,21 +84,21 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					// NoState removes both entries so neither is left without the other.
 					if (value == PDFTextAnnotationState.NoState)
 					{
-						RawAnnotation.SetItem(PDFCosName.State, null); //Remove
-						RawAnnotation.SetItem(PDFCosName.StateModel, null); //Remove
+						RawAnnotation.RemoveObject(PDFCosName.State); //Remove
+						RawAnnotation.RemoveObject(PDFCosName.StateModel); //Remove
 					}
 					else
 					{
-						RawAnnotation.SetStringProperty(PDFCosName.State, value.ToString());
+						RawAnnotation.SetString(PDFCosName.State, value.ToString());
 						// Marked and Unmarked belong to the Marked model; every other state is
 						// written under Review.
 						if (value == PDFTextAnnotationState.Marked || value == PDFTextAnnotationState.Unmarked)
 						{
-							RawAnnotation.SetStringProperty(PDFCosName.StateModel, "Marked");
+							RawAnnotation.SetString(PDFCosName.StateModel, "Marked");
 						}
 						else
 						{
-							RawAnnotation.SetStringProperty(PDFCosName.StateModel, "Review");
+							RawAnnotation.SetString(PDFCosName.StateModel, "Review");
 						}
 					}
 				}
@@ -113,7 +113,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			get
 			{
 				PDFTextAnnotationIcon value = PDFTextAnnotationIcon.Custom;
-				string iconName = RawAnnotation.GetNameProperty(PDFCosName.Name, "");
+				string iconName = RawAnnotation.GetString(PDFCosName.Name, "");
 				if (iconName.Length > 0)
 				{
 					iconName = iconName.Substring(1);  //Remove "/"
@@ -133,7 +133,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			{
 				if (value != this.Icon)
 				{
-					RawAnnotation.SetNameProperty(PDFCosName.Name, "/" + value.ToString());
+					RawAnnotation.SetName(PDFCosName.Name, "/" + value.ToString());
 					// Choosing Custom keeps the existing appearance.
 					if (value != PDFTextAnnotationIcon.Custom) //Keep Existing Custom Appearance
 					{
@@ -150,7 +150,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			get
 			{
-				string name = RawAnnotation.GetNameProperty(PDFCosName.Name, "/Custom").Substring(1); //Remove "/"
+				string name = RawAnnotation.GetString(PDFCosName.Name, "/Custom").Substring(1); //Remove "/"
 				return PDF4NET.PDFDataConvertor.UnescapeString(name); //Escape invalid chars
 			}
 			set
@@ -165,12 +165,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					// names are escaped and stored as they are.
 					if ((Enum.IsDefined(typeof(PDFTextAnnotationIcon), value)) && value != "Custom") //Avoid Custom
 					{
-						RawAnnotation.SetNameProperty(PDFCosName.Name, "/" + value);
+						RawAnnotation.SetName(PDFCosName.Name, "/" + value);
 						this.OnAnnotationModified(); //Create standard boxed appearence
 					}
 					else
 					{
-						RawAnnotation.SetNameProperty(PDFCosName.Name, "/" + PDF4NET.PDFDataConvertor.EscapeString(value));
+						RawAnnotation.SetName(PDFCosName.Name, "/" + PDF4NET.PDFDataConvertor.EscapeString(value));
 					}
 				}
 			}
@@ -194,7 +194,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					if (this.Appearance == null)
 					{
 						//Standard Appearance
-						RawAnnotation.SetNameProperty(PDFCosName.Name, "/Draft");
+						RawAnnotation.SetName(PDFCosName.Name, "/Draft");
 					}
 				}
 			}
@@ -207,11 +207,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			get
 			{
-				return RawAnnotation.GetBooleanProperty(PDFCosName.Open, false);
+				return RawAnnotation.GetBoolean(PDFCosName.Open, false);
 			}
 			set
 			{
-				RawAnnotation.SetItem(PDFCosName.Open, value);
+				RawAnnotation.SetValue(PDFCosName.Open, value);
 			}
 		}
 		#endregion //Properties

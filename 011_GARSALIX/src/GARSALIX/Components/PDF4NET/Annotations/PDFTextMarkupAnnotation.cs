@@ -18,7 +18,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             get {
                 string str;
                 PDFTextMarkupType type = PDFTextMarkupType.Highlight;
-                string name = base.RawAnnotation.pdf4net_symbol01("/Subtype", "");
+                string name = base.RawAnnotation.GetValue("/Subtype", "");
                 // The leading slash is stripped and the name matched case-insensitively. An
                 // unknown or missing subtype falls back to Highlight.
                 if (name.Length > 0) {
@@ -47,7 +47,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         public double[] QuadPoints {
             get {
                 double[] array = null;
-                PDFArray quadPoints = base.RawAnnotation.pdf4net_symbol01("/QuadPoints", null);
+                PDFArray quadPoints = base.RawAnnotation.GetValue("/QuadPoints", null);
                 if (quadPoints != null) {
                     array = quadPoints.emv();
                 }
@@ -55,9 +55,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             }
             set {
                 if (value == null) {
-                    base.RawAnnotation.pdf4net_symbol05("/QuadPoints");
+                    base.RawAnnotation.RemoveObject("/QuadPoints");
                 } else {
-                    base.RawAnnotation.enh("/QuadPoints", new PDFArray(value));
+                    base.RawAnnotation.SetArray("/QuadPoints", new PDFArray(value));
                 }
                 this.pdf4net_symbol02();
             }

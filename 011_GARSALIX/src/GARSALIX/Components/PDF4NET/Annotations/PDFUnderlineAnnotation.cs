@@ -18,7 +18,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			// The subtype and red colour are set before OnAnnotationModified builds the
 			// appearance.
-			this.RawAnnotation.SetNameProperty(PDFCosName.Subtype, "/Underline");
+			this.RawAnnotation.SetName(PDFCosName.Subtype, "/Underline");
 			this.Color = new PDFRgbColor(255, 0, 0); //Red
 			this.annotationType = PDFAnnotationType.Underline;
 			this.OnAnnotationModified();

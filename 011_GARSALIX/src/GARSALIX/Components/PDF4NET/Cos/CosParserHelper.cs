@@ -56,7 +56,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		/// <returns>True if the array starts with an indirect reference.</returns>
 		internal static bool IsIndirectReference(byte[] data)
 		{
-			return (GetTokenType(data) == pdf4net_symbol09.IndirectReference);
+			return (GetTokenType(data) == PDFTokenType.IndirectReference);
 		}
 
 		/// <summary>
@@ -87,12 +87,12 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		internal static ArrayList UnpackArray(byte[] data)
 		{
 			ArrayList items = new ArrayList();
-			if (GetTokenType(data) == pdf4net_symbol09.Array)
+			if (GetTokenType(data) == PDFTokenType.Array)
 			{
 				int position = 1;
 				// Scanning starts after '['; the closing ']' reads as Invalid rather than None, so
 				// ExtractNextObject also returns it as an element.
-				while (GetNextToken(data, position, 0) != pdf4net_symbol09.None)
+				while (GetNextToken(data, position, 0) != PDFTokenType.None)
 				{
 					byte[] item = ExtractNextObject(data, position, out position);
 					if (item != null)
@@ -198,7 +198,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		/// </summary>
 		/// <param name="data">Byte array.</param>
 		/// <returns>Token type.</returns>
-		internal static pdf4net_symbol09 GetTokenType(byte[] data)
+		internal static PDFTokenType GetTokenType(byte[] data)
 		{
 			return GetNextToken(data, 0, 0);
 		}
@@ -210,11 +210,11 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		/// <param name="position">Position in byte array.</param>
 		/// <param name="depth">Number of recursive calls.</param>
 		/// <returns>Next token.</returns>
-		internal static pdf4net_symbol09 GetNextToken(byte[] data, int position, int depth)
+		internal static PDFTokenType GetNextToken(byte[] data, int position, int depth)
 		{
 			if (data == null)
 			{
-				return pdf4net_symbol09.None;
+				return PDFTokenType.None;
 			}
 			int index = position;
 			while (index < data.Length && CosParserHelper.IsWhiteSpace(data[index]))
@@ -223,47 +223,47 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			}
 			if (index >= data.Length)
 			{
-				return pdf4net_symbol09.None;
+				return PDFTokenType.None;
 			}
-			pdf4net_symbol09 token = pdf4net_symbol09.None;
+			PDFTokenType token = PDFTokenType.None;
 			byte current = data[index];
 			switch (current)
 			{
 				case (byte)'%':
-					token = pdf4net_symbol09.Comment;
+					token = PDFTokenType.Comment;
 					break;
 				case (byte)'{':
-					token = pdf4net_symbol09.PostscriptFunction;
+					token = PDFTokenType.PostscriptFunction;
 					break;
 				// A leading '#' marks a string already converted by ParseStringObject, which
 				// prefixes its result with this byte.
 				case (byte)'#':
-					token = pdf4net_symbol09.String;
+					token = PDFTokenType.String;
 					break;
 				case (byte)'/':
-					token = pdf4net_symbol09.Name;
+					token = PDFTokenType.Name;
 					break;
 				case (byte)'[':
-					token = pdf4net_symbol09.Array;
+					token = PDFTokenType.Array;
 					break;
 				case (byte)'(':
-					token = pdf4net_symbol09.String;
+					token = PDFTokenType.String;
 					break;
 				case (byte)'<':
 					if ((index + 1) < data.Length)
 					{
 						if (data[index + 1] == '<')
 						{
-							token = pdf4net_symbol09.Dictionary;
+							token = PDFTokenType.Dictionary;
 						}
 						else
 						{
-							token = pdf4net_symbol09.String;
+							token = PDFTokenType.String;
 						}
 					}
 					else
 					{
-						token = pdf4net_symbol09.Invalid;
+						token = PDFTokenType.Invalid;
 					}
 					break;
 				case (byte)'n':
@@ -271,16 +271,16 @@ namespace GARSALIX.Components.PDF4NET.Cos
 					{
 						if (data[index] == 'n' && data[index + 1] == 'u' && data[index + 2] == 'l' && data[index + 3] == 'l')
 						{
-							token = pdf4net_symbol09.Null;
+							token = PDFTokenType.Null;
 						}
 						else
 						{
-							token = pdf4net_symbol09.Invalid;
+							token = PDFTokenType.Invalid;
 						}
 					}
 					else
 					{
-						token = pdf4net_symbol09.Invalid;
+						token = PDFTokenType.Invalid;
 					}
 					break;
 				case (byte)'o':
@@ -288,16 +288,16 @@ namespace GARSALIX.Components.PDF4NET.Cos
 					{
 						if (data[index] == 'o' && data[index + 1] == 'b' && data[index + 2] == 'j')
 						{
-							token = pdf4net_symbol09.ObjectStart;
+							token = PDFTokenType.ObjectStart;
 						}
 						else
 						{
-							token = pdf4net_symbol09.Invalid;
+							token = PDFTokenType.Invalid;
 						}
 					}
 					else
 					{
-						token = pdf4net_symbol09.Invalid;
+						token = PDFTokenType.Invalid;
 					}
 					break;
 				default:
@@ -321,7 +321,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 							}
 							if (index == data.Length || CosParserHelper.IsDelimiter(data[index]))
 							{
-								token = pdf4net_symbol09.Number;
+								token = PDFTokenType.Number;
 							}
 							else
 							{
@@ -336,17 +336,17 @@ namespace GARSALIX.Components.PDF4NET.Cos
 									token = GetNextToken(data, index, depth + 1);
 									switch (token)
 									{
-										case pdf4net_symbol09.Number:
+										case PDFTokenType.Number:
 											break;
-										case pdf4net_symbol09.IndirectReference:
+										case PDFTokenType.IndirectReference:
 											break;
-										case pdf4net_symbol09.ObjectStart:
+										case PDFTokenType.ObjectStart:
 											break;
 										default:
 											// Anything else after the number, such as a name or a
 											// third plain number, leaves the leading token a plain
 											// number.
-											token = pdf4net_symbol09.Number;
+											token = PDFTokenType.Number;
 											break;
 									}
 								}
@@ -354,7 +354,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 								{
 									// After two numbers the look-ahead stops, so "1 2 3 R" is
 									// reported as a number.
-									token = pdf4net_symbol09.Number;
+									token = PDFTokenType.Number;
 								}
 							}
 							break;
@@ -364,11 +364,11 @@ namespace GARSALIX.Components.PDF4NET.Cos
 							// numbers; on its own it is invalid.
 							if (depth == 2)
 							{
-								token = pdf4net_symbol09.IndirectReference;
+								token = PDFTokenType.IndirectReference;
 							}
 							else
 							{
-								token = pdf4net_symbol09.Invalid;
+								token = PDFTokenType.Invalid;
 							}
 							break;
 						case (byte)'F':
@@ -381,17 +381,17 @@ namespace GARSALIX.Components.PDF4NET.Cos
 								bool isTrailer = (index + 6) < data.Length && data[index] == 't' && data[index + 1] == 'r' && data[index + 2] == 'a' && data[index + 3] == 'i' && data[index + 4] == 'l' && data[index + 5] == 'e' && data[index + 6] == 'r';
 								if (isTrue || isFalse)
 								{
-									token = pdf4net_symbol09.Boolean;
+									token = PDFTokenType.Boolean;
 								}
 								else
 								{
 									if (isTrailer)
 									{
-										token = pdf4net_symbol09.Trailer;
+										token = PDFTokenType.Trailer;
 									}
 									else
 									{
-										token = pdf4net_symbol09.Invalid;
+										token = PDFTokenType.Invalid;
 									}
 								}
 							}
@@ -399,15 +399,15 @@ namespace GARSALIX.Components.PDF4NET.Cos
 						case (byte)'e':
 							if ((index + 5) < data.Length && data[index] == 'e' && data[index + 1] == 'n' && data[index + 2] == 'd' && data[index + 3] == 'o' && data[index + 4] == 'b' && data[index + 5] == 'j')
 							{
-								token = pdf4net_symbol09.ObjectEnd;
+								token = PDFTokenType.ObjectEnd;
 							}
 							else
 							{
-								token = pdf4net_symbol09.Invalid;
+								token = PDFTokenType.Invalid;
 							}
 							break;
 						default:
-							token = pdf4net_symbol09.Invalid;
+							token = PDFTokenType.Invalid;
 							break;
 					}
 					break;
@@ -421,11 +421,11 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		/// <param name="data">Byte array.</param>
 		/// <param name="position">Position in byte array.</param>
 		/// <returns>Next token.</returns>
-		internal static pdf4net_symbol09 GetNextSimpleToken(byte[] data, int position)
+		internal static PDFTokenType GetNextSimpleToken(byte[] data, int position)
 		{
 			if (data == null)
 			{
-				return pdf4net_symbol09.None;
+				return PDFTokenType.None;
 			}
 			int index = position;
 			while (index < data.Length && CosParserHelper.IsWhiteSpace(data[index]))
@@ -434,42 +434,42 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			}
 			if (index >= data.Length)
 			{
-				return pdf4net_symbol09.None;
+				return PDFTokenType.None;
 			}
-			pdf4net_symbol09 token = pdf4net_symbol09.None;
+			PDFTokenType token = PDFTokenType.None;
 			switch (data[index])
 			{
 				case (byte)'%':
-					token = pdf4net_symbol09.Comment;
+					token = PDFTokenType.Comment;
 					break;
 				case (byte)'/':
-					token = pdf4net_symbol09.Name;
+					token = PDFTokenType.Name;
 					break;
 				case (byte)'[':
-					token = pdf4net_symbol09.Array;
+					token = PDFTokenType.Array;
 					break;
 				case (byte)'(':
-					token = pdf4net_symbol09.String;
+					token = PDFTokenType.String;
 					break;
 				case (byte)'<':
 					if ((index + 1) < data.Length)
 					{
 						if (data[index + 1] == '<')
 						{
-							token = pdf4net_symbol09.Dictionary;
+							token = PDFTokenType.Dictionary;
 						}
 						else
 						{
-							token = pdf4net_symbol09.String;
+							token = PDFTokenType.String;
 						}
 					}
 					else
 					{
-						token = pdf4net_symbol09.Invalid;
+						token = PDFTokenType.Invalid;
 					}
 					break;
 				case (byte)'>':
-					token = pdf4net_symbol09.Invalid;
+					token = PDFTokenType.Invalid;
 					break;
 				case (byte)'-':
 				case (byte)'.':
@@ -491,17 +491,17 @@ namespace GARSALIX.Components.PDF4NET.Cos
 					// followed by whitespace is always a Number.
 					if (index == data.Length || CosParserHelper.IsDelimiter(data[index]) || CosParserHelper.IsWhiteSpace(data[index]))
 					{
-						token = pdf4net_symbol09.Number;
+						token = PDFTokenType.Number;
 					}
 					else
 					{
-						token = pdf4net_symbol09.Invalid;
+						token = PDFTokenType.Invalid;
 					}
 					break;
 				default:
 					// Anything not recognised as a delimiter or number is reported as a Literal,
 					// which covers keywords and operators.
-					token = pdf4net_symbol09.Literal;
+					token = PDFTokenType.Literal;
 					break;
 			}
 			return token;
@@ -652,28 +652,28 @@ namespace GARSALIX.Components.PDF4NET.Cos
 				index++;
 			}
 			end = index;
-			pdf4net_symbol09 token = GetNextToken(data, index, 0);
-			if (token == pdf4net_symbol09.Array)
+			PDFTokenType token = GetNextToken(data, index, 0);
+			if (token == PDFTokenType.Array)
 			{
 				byte[] array = ExtractArray(data, index, out end);
 				return Encoding.ASCII.GetString(array, 0, array.Length).Trim();
 			}
-			if (token == pdf4net_symbol09.PostscriptFunction)
+			if (token == PDFTokenType.PostscriptFunction)
 			{
 				byte[] function = ExtractPostScriptFunction(data, index, out end);
 				return Encoding.ASCII.GetString(function, 0, function.Length).Trim();
 			}
-			if (token == pdf4net_symbol09.IndirectReference)
+			if (token == PDFTokenType.IndirectReference)
 			{
 				byte[] reference = ExtractIndirectReference(data, index, out end);
 				return Encoding.ASCII.GetString(reference, 0, reference.Length).Trim();
 			}
-			if (token == pdf4net_symbol09.ObjectStart)
+			if (token == PDFTokenType.ObjectStart)
 			{
 				byte[] indirectObject = ExtractIndirectObject(data, index, out end);
 				return Encoding.ASCII.GetString(indirectObject, 0, indirectObject.Length).Trim();
 			}
-			if (token == pdf4net_symbol09.Dictionary)
+			if (token == PDFTokenType.Dictionary)
 			{
 				byte[] dictionary = ExtractDictionary(data, index, out end);
 				return Encoding.ASCII.GetString(dictionary, 0, dictionary.Length).Trim();
@@ -1024,21 +1024,21 @@ namespace GARSALIX.Components.PDF4NET.Cos
 				return null;
 			}
 			end = index;
-			pdf4net_symbol09 token = GetNextToken(data, index, 0);
+			PDFTokenType token = GetNextToken(data, index, 0);
 			byte[] bytes = null;
-			if (token == pdf4net_symbol09.Array)
+			if (token == PDFTokenType.Array)
 			{
 				return ExtractArray(data, index, out end);
 			}
-			else if (token == pdf4net_symbol09.IndirectReference)
+			else if (token == PDFTokenType.IndirectReference)
 			{
 				return ExtractIndirectReference(data, index, out end);
 			}
-			else if (token == pdf4net_symbol09.Dictionary)
+			else if (token == PDFTokenType.Dictionary)
 			{
 				return ExtractDictionary(data, index, out end);
 			}
-			else if (token == pdf4net_symbol09.String)
+			else if (token == PDFTokenType.String)
 			{
 				return ParseStringObject(data, index, out end);
 			}
@@ -1066,9 +1066,9 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		/// <param name="start">Start position.</param>
 		/// <param name="end">Position on which parsing finished.</param>
 		/// <returns>Object as byte array.</returns>
-		internal static byte[] ExtractObjectOfType(pdf4net_symbol09 tokenType, byte[] data, int start, out int end)
+		internal static byte[] ExtractObjectOfType(PDFTokenType tokenType, byte[] data, int start, out int end)
 		{
-			if (tokenType == pdf4net_symbol09.None)
+			if (tokenType == PDFTokenType.None)
 			{
 				// For None, end moves one byte past start so the caller's scan keeps advancing.
 				end = start + 1;
@@ -1081,19 +1081,19 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			}
 			end = index;
 			byte[] bytes = null;
-			if (tokenType == pdf4net_symbol09.Array)
+			if (tokenType == PDFTokenType.Array)
 			{
 				return ExtractArray(data, index, out end);
 			}
-			else if (tokenType == pdf4net_symbol09.IndirectReference)
+			else if (tokenType == PDFTokenType.IndirectReference)
 			{
 				return ExtractIndirectReference(data, index, out end);
 			}
-			else if (tokenType == pdf4net_symbol09.Dictionary)
+			else if (tokenType == PDFTokenType.Dictionary)
 			{
 				return ExtractDictionary(data, index, out end);
 			}
-			else if (tokenType == pdf4net_symbol09.String)
+			else if (tokenType == PDFTokenType.String)
 			{
 				return ParseStringObject(data, index, out end);
 			}
@@ -1397,25 +1397,25 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			// Skips the opening "<<" so the first token read is the first key rather than the
 			// dictionary itself.
 			position += 2;
-			pdf4net_symbol09 token = GetNextToken(data, position, 0);
-			while (token != pdf4net_symbol09.None)
+			PDFTokenType token = GetNextToken(data, position, 0);
+			while (token != PDFTokenType.None)
 			{
 				// A name seen while no key is pending becomes the key; the next token is its
 				// value.
-				if (token == pdf4net_symbol09.Name && key == "")
+				if (token == PDFTokenType.Name && key == "")
 				{
 					key = ParseString(data, position, out end);
 					position = end;
 					token = GetNextToken(data, position, 0);
 					// A brace after a key is treated as invalid here, so the loop falls through
 					// without a value and the key is stored with the previous value.
-					if (token == pdf4net_symbol09.PostscriptFunction)
+					if (token == PDFTokenType.PostscriptFunction)
 					{
-						token = pdf4net_symbol09.Invalid;
+						token = PDFTokenType.Invalid;
 					}
 					continue;
 				}
-				if (token == pdf4net_symbol09.Name)
+				if (token == PDFTokenType.Name)
 				{
 					string name = ParseString(data, position, out end);
 					// Names listed in nestedKeys are taken as keys even when a key is pending, so
@@ -1430,25 +1430,25 @@ namespace GARSALIX.Components.PDF4NET.Cos
 					value = Encoding.ASCII.GetBytes(name);
 					position = end;
 				}
-				if (token == pdf4net_symbol09.Comment)
+				if (token == PDFTokenType.Comment)
 				{
 					ExtractComment(data, position, out end);
 					position = end;
 					token = GetNextToken(data, position, 0);
 					continue;
 				}
-				if (token == pdf4net_symbol09.Array)
+				if (token == PDFTokenType.Array)
 				{
 					value = ExtractArray(data, position, out end);
 					position = end;
 				}
-				if (token == pdf4net_symbol09.Boolean)
+				if (token == PDFTokenType.Boolean)
 				{
 					string text = ParseString(data, position, out end);
 					position = end;
 					value = Encoding.ASCII.GetBytes(text);
 				}
-				if (token == pdf4net_symbol09.Dictionary)
+				if (token == PDFTokenType.Dictionary)
 				{
 					if (key != "")
 					{
@@ -1462,48 +1462,48 @@ namespace GARSALIX.Components.PDF4NET.Cos
 						position += 2;
 					}
 				}
-				if (token == pdf4net_symbol09.IndirectReference)
+				if (token == PDFTokenType.IndirectReference)
 				{
 					value = ExtractIndirectReference(data, position, out end);
 					position = end;
 				}
-				if (token == pdf4net_symbol09.String)
+				if (token == PDFTokenType.String)
 				{
 					value = ParseStringObject(data, position, out end);
 					position = end;
 				}
-				if (token == pdf4net_symbol09.Number)
+				if (token == PDFTokenType.Number)
 				{
 					string text = ParseString(data, position, out end);
 					position = end;
 					value = Encoding.ASCII.GetBytes(text);
 				}
-				if (token == pdf4net_symbol09.Null)
+				if (token == PDFTokenType.Null)
 				{
 					ParseString(data, position, out end);
 					position = end;
 					// A null value clears the pending key, so the key is not stored at all.
 					key = "";
 				}
-				if (token == pdf4net_symbol09.None)
+				if (token == PDFTokenType.None)
 				{
 					ExtractWord(data, position, out end);
 					position = end;
 					key = "";
 				}
-				if (token == pdf4net_symbol09.ObjectStart)
+				if (token == PDFTokenType.ObjectStart)
 				{
 					ExtractWord(data, position, out end);
 					position = end;
 					key = "";
 				}
-				if (token == pdf4net_symbol09.ObjectEnd)
+				if (token == PDFTokenType.ObjectEnd)
 				{
 					ExtractWord(data, position, out end);
 					position = end;
 					key = "";
 				}
-				if (token == pdf4net_symbol09.PostscriptFunction)
+				if (token == PDFTokenType.PostscriptFunction)
 				{
 					ExtractWord(data, position, out end);
 					position = end;
@@ -1526,7 +1526,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		/// </summary>
 		/// <param name="data">Byte array.</param>
 		/// <returns>Token type.</returns>
-		internal static pdf4net_symbol09 GetObjectType(byte[] data)
+		internal static PDFTokenType GetObjectType(byte[] data)
 		{
 			int end = 0;
 			return GetObjectType(data, out end);
@@ -1540,7 +1540,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		/// <param name="data">Byte array.</param>
 		/// <param name="end">Array position.</param>
 		/// <returns>Token type.</returns>
-		internal static pdf4net_symbol09 GetObjectType(byte[] data, out int end)
+		internal static PDFTokenType GetObjectType(byte[] data, out int end)
 		{
 			return GetObjectType(data, 0, out end);
 		}
@@ -1554,29 +1554,29 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		/// <param name="start">Starting position.</param>
 		/// <param name="end">Ending position.</param>
 		/// <returns>Token type.</returns>
-		internal static pdf4net_symbol09 GetObjectType(byte[] data, int start, out int end)
+		internal static PDFTokenType GetObjectType(byte[] data, int start, out int end)
 		{
 			int position = start;
 			int next = start;
-			pdf4net_symbol09 token = GetNextToken(data, position, 0);
-			if (token != pdf4net_symbol09.ObjectStart && token != pdf4net_symbol09.Number)
+			PDFTokenType token = GetNextToken(data, position, 0);
+			if (token != PDFTokenType.ObjectStart && token != PDFTokenType.Number)
 			{
 				ThrowParserException("Unexpected token found on first position.", data, position);
 			}
 
 			// "obj" first means the object and generation numbers were already consumed; the type
 			// of the object after the keyword and any comments is returned.
-			if (token == pdf4net_symbol09.ObjectStart)
+			if (token == PDFTokenType.ObjectStart)
 			{
 				//No current object defined
 				ParseString(data, position, out end);
 				token = GetNextToken(data, end, 0);
-				while (token == pdf4net_symbol09.Comment)
+				while (token == PDFTokenType.Comment)
 				{
 					ExtractComment(data, end, out end);
 					token = GetNextToken(data, end, 0);
 				}
-				if (token == pdf4net_symbol09.ObjectStart)
+				if (token == PDFTokenType.ObjectStart)
 				{
 					// A second "obj" is resolved by recursing past it.
 					token = GetObjectType(data, end, out end);
@@ -1591,12 +1591,12 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			}
 
 			token = GetNextToken(data, position, 0);
-			if (token != pdf4net_symbol09.ObjectStart && token != pdf4net_symbol09.Number)
+			if (token != PDFTokenType.ObjectStart && token != PDFTokenType.Number)
 			{
 				ThrowParserException("Unexpected token found on second position.", data, position);
 			}
 
-			if (token == pdf4net_symbol09.Number)
+			if (token == PDFTokenType.Number)
 			{
 				//Handling second number
 				ParseString(data, position, out next);
@@ -1606,7 +1606,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			{
 				ParseString(data, position, out end);
 				token = GetNextToken(data, end, 0);
-				while (token == pdf4net_symbol09.Comment)
+				while (token == PDFTokenType.Comment)
 				{
 					ExtractComment(data, end, out end);
 					token = GetNextToken(data, end, 0);
@@ -1615,13 +1615,13 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			}
 
 			token = GetNextToken(data, position, 0);
-			if (token != pdf4net_symbol09.ObjectStart)
+			if (token != PDFTokenType.ObjectStart)
 			{
 				ThrowParserException("Unexpected token found on third position.", data, position);
 			}
 			ParseString(data, position, out end);
 			token = GetNextToken(data, end, 0);
-			while (token == pdf4net_symbol09.Comment)
+			while (token == PDFTokenType.Comment)
 			{
 				ExtractComment(data, end, out end);
 				token = GetNextToken(data, end, 0);
@@ -1644,35 +1644,35 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			}
 			int position = 0;
 			byte[] content = null;
-			pdf4net_symbol09 token = GetTokenType(data);
-			while (token == pdf4net_symbol09.Comment)
+			PDFTokenType token = GetTokenType(data);
+			while (token == PDFTokenType.Comment)
 			{
 				ExtractComment(data, position, out position);
 				token = GetNextToken(data, position, 0);
 			}
 			// Only data starting with an object header is unwrapped; anything else is returned
 			// unchanged.
-			if (GetNextToken(data, position, 0) == pdf4net_symbol09.ObjectStart)
+			if (GetNextToken(data, position, 0) == PDFTokenType.ObjectStart)
 			{
 				token = GetObjectType(data, position, out position);
-				if (token == pdf4net_symbol09.Array)
+				if (token == PDFTokenType.Array)
 				{
 					content = ExtractArray(data, position, out position);
 				}
-				if (token == pdf4net_symbol09.Dictionary)
+				if (token == PDFTokenType.Dictionary)
 				{
 					content = ExtractDictionary(data, position, out position);
 				}
-				if (token == pdf4net_symbol09.IndirectReference)
+				if (token == PDFTokenType.IndirectReference)
 				{
 					content = ExtractIndirectReference(data, position, out position);
 				}
-				if (token == pdf4net_symbol09.String)
+				if (token == PDFTokenType.String)
 				{
 					content = ParseStringObject(data, position, out position);
 				}
 				// Simple values are returned as their ASCII text, for example "true" or "12.5".
-				if (token == pdf4net_symbol09.Boolean || token == pdf4net_symbol09.Name || token == pdf4net_symbol09.Null || token == pdf4net_symbol09.Number)
+				if (token == PDFTokenType.Boolean || token == PDFTokenType.Name || token == PDFTokenType.Null || token == PDFTokenType.Number)
 				{
 					string text = ParseString(data, position, out position);
 					content = Encoding.ASCII.GetBytes(text);

@@ -11,14 +11,14 @@ namespace GARSALIX.Components.PDF4NET.Cos
  /// Holds a non-empty text value that is written to the output exactly as given, with no escaping
  /// or encryption.
  /// </summary>
- internal class pdf4net_symbol021 : PDFObject
+ internal class PDFStringAsData : PDFObject
  {
  private string text;
 
- internal pdf4net_symbol021()
+ internal PDFStringAsData()
  {}
 
- internal pdf4net_symbol021(string value)
+ internal PDFStringAsData(string value)
  {
  Value = value;
  }
@@ -43,25 +43,25 @@ namespace GARSALIX.Components.PDF4NET.Cos
  return text;
  }
 
- internal override long pdf4net_symbol03(Dictionary<PDFObject, bool> objectsTable)
+ internal override long ComputeLength(Dictionary<PDFObject, bool> objectsTable)
  {
  // The written length equals the character count because the text is emitted unchanged.
  return text.Length;
  }
 
- internal override void pdf4net_symbol00(pdf4net_symbol031 writer, PDFSecurityManager securityManager, long objectIndex)
+ internal override void WriteObject(pdf4net_symbol031 writer, PDFSecurityManager securityManager, long objectIndex)
  {
  WriteValueToStream(writer.DestinationStream, ToString());
  }
 
  protected internal override PDFObject CloneObject(Hashtable cloningCache)
  {
- return new pdf4net_symbol021{ Value = Value };
+ return new PDFStringAsData{ Value = Value };
  }
 
  protected internal override bool IsLogicalMatch(PDFObject objectToMatch)
  {
- pdf4net_symbol021 other = objectToMatch as pdf4net_symbol021;
+ PDFStringAsData other = objectToMatch as PDFStringAsData;
  if (other == null)
  {
  return false;
@@ -140,7 +140,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  /// </summary>
  /// <param name="objectsTable">Cached values for the length of already calculated indirect objects.</param>
  /// <returns>The length of the string containing the value of this PDF string in PDF format.</returns>
- internal override long pdf4net_symbol03(Dictionary<PDFObject, bool> objectsTable)
+ internal override long ComputeLength(Dictionary<PDFObject, bool> objectsTable)
  {
  // The binary value takes priority over the text when both are set, so the length must come from
  // the same bytes that get written.
@@ -158,7 +158,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  /// <param name="writer">The writer whose destination stream receives this PDF string.</param>
  /// <param name="securityManager">Security handler used to encrypt the objects.</param>
  /// <param name="objectIndex">The index of the current object being written.</param>
- internal override void pdf4net_symbol00(pdf4net_symbol031 writer, PDFSecurityManager securityManager, long objectIndex)
+ internal override void WriteObject(pdf4net_symbol031 writer, PDFSecurityManager securityManager, long objectIndex)
  {
  byte[] data = GARSALIX.Components.PDF4NET.pdf4net_symbol03.fai(text);
  if (binary != null)
@@ -240,7 +240,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  return other.Value == Value;
  }
 
- internal override PDFObject pdf4net_symbol04()
+ internal override PDFObject CopyObject()
  {
  return new PDFString(text);
  }

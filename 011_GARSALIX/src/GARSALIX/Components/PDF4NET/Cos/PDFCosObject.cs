@@ -203,7 +203,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         {
             get
             {
-                string sFilter = m_dictionary.pdf4net_symbol01("/Filter", "");
+                string sFilter = m_dictionary.GetValue("/Filter", "");
                 return GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(Stream, sFilter);
             }
         }
@@ -212,7 +212,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
 		#region Internal/private Methods
 		/// <summary>Assigns an object ID to this object when requested and walks its children.</summary>
-		internal long pdf4net_symbol04(pdf4net_symbol031 context, long nextObjectID, bool assignIDs)
+		internal long EstimateLength(pdf4net_symbol031 context, long nextObjectID, bool assignIDs)
 		{
 			// Nothing is numbered or walked when assignIDs is false; the counter comes back
 			// unchanged.
@@ -228,18 +228,18 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			}
 			// /Parent is taken out during the walk so the path does not climb back to the parent,
 			// then put back when set.
-			PDFCosObject parent = Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
-			Dictionary.pdf4net_symbol05("/Parent");
-			nextObjectID = pdf4net_symbol05(m_dictionary, context, nextObjectID);
+			PDFCosObject parent = Dictionary.GetValue("/Parent", (PDFCosObject)null);
+			Dictionary.RemoveObject("/Parent");
+			nextObjectID = EstimateLength(m_dictionary, context, nextObjectID);
 			if (parent != null)
 			{
-				Dictionary.eni("/Parent", parent);
+				Dictionary.SetCosObject("/Parent", parent);
 			}
 			return nextObjectID;
 		}
 
 		/// <summary>Assigns object IDs to this object and the objects it references.</summary>
-		internal long pdf4net_symbol04(pdf4net_symbol031 context, long nextObjectID)
+		internal long EstimateLength(pdf4net_symbol031 context, long nextObjectID)
 		{
 			// Once this object has been visited in the session, neither it nor its children are
 			// walked again.
@@ -258,23 +258,23 @@ namespace GARSALIX.Components.PDF4NET.Cos
 					context.AssignedObjects[this] = true;
 				}
 			}
-			PDFCosObject parent = Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+			PDFCosObject parent = Dictionary.GetValue("/Parent", (PDFCosObject)null);
 			// /Prev is read and put back after the walk, but only /Parent is removed, so /Prev is
 			// still walked through the dictionary.
-			PDFCosObject previous = Dictionary.pdf4net_symbol01("/Prev", (PDFCosObject)null);
+			PDFCosObject previous = Dictionary.GetValue("/Prev", (PDFCosObject)null);
 			// The saved flag is put back after the re-insert, so removing and re-adding /Parent or
 			// /Prev does not leave the object marked modified.
 			bool dictionaryModified = Dictionary.Modified;
-			Dictionary.pdf4net_symbol05("/Parent");
-			nextObjectID = pdf4net_symbol05(m_dictionary, context, nextObjectID);
+			Dictionary.RemoveObject("/Parent");
+			nextObjectID = EstimateLength(m_dictionary, context, nextObjectID);
 			if (parent != null)
 			{
-				Dictionary.eni("/Parent", parent);
+				Dictionary.SetCosObject("/Parent", parent);
 				Dictionary.Modified = dictionaryModified;
 			}
 			if (previous != null)
 			{
-				Dictionary.eni("/Prev", previous);
+				Dictionary.SetCosObject("/Prev", previous);
 				Dictionary.Modified = dictionaryModified;
 			}
 			return nextObjectID;
@@ -285,16 +285,16 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		{
 			// The catalog must have /Pages with /Kids; a null from either lookup makes the
 			// dereference throw.
-			PDFCosObject pages = Dictionary.pdf4net_symbol01("/Pages", (PDFCosObject)null);
-			PDFArray kids = pages.Dictionary.pdf4net_symbol01("/Kids", (PDFArray)null);
+			PDFCosObject pages = Dictionary.GetValue("/Pages", (PDFCosObject)null);
+			PDFArray kids = pages.Dictionary.GetValue("/Kids", (PDFArray)null);
 			// Page objects are numbered first so they get the lowest numbers in this range; the
 			// other catalog entries follow.
 			for (int index = 0; index < kids.Length; index++)
 			{
-				PDFCosObject page = kids.pdf4net_symbol01(index) as PDFCosObject;
+				PDFCosObject page = kids.GetItem(index) as PDFCosObject;
 				if (page != null)
 				{
-					nextObjectID = page.pdf4net_symbol04(context, nextObjectID);
+					nextObjectID = page.EstimateLength(context, nextObjectID);
 				}
 			}
 			string[] keys = Dictionary.Keys;
@@ -302,16 +302,16 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			{
 				// /Pages has already been walked through its kids, so it is skipped here.
 				if (key == "/Pages") continue;
-				PDFCosObject cosObject = Dictionary.pdf4net_symbol01(key, (PDFCosObject)null);
-				if (cosObject != null) nextObjectID = cosObject.pdf4net_symbol04(context, nextObjectID);
+				PDFCosObject cosObject = Dictionary.GetValue(key, (PDFCosObject)null);
+				if (cosObject != null) nextObjectID = cosObject.EstimateLength(context, nextObjectID);
 				else
 				{
-					PDFDictionary childDictionary = Dictionary.pdf4net_symbol01(key, (PDFDictionary)null);
-					if (childDictionary != null) nextObjectID = pdf4net_symbol05(childDictionary, context, nextObjectID);
+					PDFDictionary childDictionary = Dictionary.GetValue(key, (PDFDictionary)null);
+					if (childDictionary != null) nextObjectID = EstimateLength(childDictionary, context, nextObjectID);
 					else
 					{
-						PDFArray childArray = Dictionary.pdf4net_symbol01(key, (PDFArray)null);
-						if (childArray != null) nextObjectID = pdf4net_symbol09(childArray, context, nextObjectID);
+						PDFArray childArray = Dictionary.GetValue(key, (PDFArray)null);
+						if (childArray != null) nextObjectID = EstimateLength(childArray, context, nextObjectID);
 					}
 				}
 			}
@@ -319,21 +319,21 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Assigns object IDs to the objects referenced by a dictionary.</summary>
-		internal virtual long pdf4net_symbol05(PDFDictionary dictionary, pdf4net_symbol031 context, long nextObjectID)
+		internal virtual long EstimateLength(PDFDictionary dictionary, pdf4net_symbol031 context, long nextObjectID)
 		{
 			string[] keys = dictionary.Keys;
 			foreach (string key in keys)
 			{
-				PDFCosObject cosObject = dictionary.pdf4net_symbol01(key, (PDFCosObject)null);
-				if (cosObject != null) nextObjectID = cosObject.pdf4net_symbol04(context, nextObjectID);
+				PDFCosObject cosObject = dictionary.GetValue(key, (PDFCosObject)null);
+				if (cosObject != null) nextObjectID = cosObject.EstimateLength(context, nextObjectID);
 				else
 				{
-					PDFDictionary childDictionary = dictionary.pdf4net_symbol01(key, (PDFDictionary)null);
-					if (childDictionary != null) nextObjectID = pdf4net_symbol05(childDictionary, context, nextObjectID);
+					PDFDictionary childDictionary = dictionary.GetValue(key, (PDFDictionary)null);
+					if (childDictionary != null) nextObjectID = EstimateLength(childDictionary, context, nextObjectID);
 					else
 					{
-						PDFArray childArray = dictionary.pdf4net_symbol01(key, (PDFArray)null);
-						if (childArray != null) nextObjectID = pdf4net_symbol09(childArray, context, nextObjectID);
+						PDFArray childArray = dictionary.GetValue(key, (PDFArray)null);
+						if (childArray != null) nextObjectID = EstimateLength(childArray, context, nextObjectID);
 					}
 				}
 			}
@@ -341,20 +341,20 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Assigns object IDs to the objects referenced by an array.</summary>
-		internal long pdf4net_symbol09(PDFArray arr, pdf4net_symbol031 context, long nextObjectID)
+		internal long EstimateLength(PDFArray arr, pdf4net_symbol031 context, long nextObjectID)
 		{
 			for (int index = 0; index < arr.Length; index++)
 			{
-				PDFCosObject cosObject = arr.pdf4net_symbol01(index) as PDFCosObject;
-				if (cosObject != null) nextObjectID = cosObject.pdf4net_symbol04(context, nextObjectID);
+				PDFCosObject cosObject = arr.GetItem(index) as PDFCosObject;
+				if (cosObject != null) nextObjectID = cosObject.EstimateLength(context, nextObjectID);
 				else
 				{
-					PDFDictionary dictionary = arr.pdf4net_symbol01(index) as PDFDictionary;
-					if (dictionary != null) nextObjectID = pdf4net_symbol05(dictionary, context, nextObjectID);
+					PDFDictionary dictionary = arr.GetItem(index) as PDFDictionary;
+					if (dictionary != null) nextObjectID = EstimateLength(dictionary, context, nextObjectID);
 					else
 					{
-						PDFArray childArray = arr.pdf4net_symbol01(index) as PDFArray;
-						if (childArray != null) nextObjectID = pdf4net_symbol09(childArray, context, nextObjectID);
+						PDFArray childArray = arr.GetItem(index) as PDFArray;
+						if (childArray != null) nextObjectID = EstimateLength(childArray, context, nextObjectID);
 					}
 				}
 			}
@@ -378,15 +378,15 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			string [] keys	= dictionary.Keys;
 			foreach (string key in keys)
 			{
-				PDFCosObject cosObject	= dictionary.pdf4net_symbol01(key, (PDFCosObject)null);
+				PDFCosObject cosObject	= dictionary.GetValue(key, (PDFCosObject)null);
 				if (cosObject != null) cosObject.end();
 				else
 				{
-					PDFDictionary PDFDictionaryChild	= dictionary.pdf4net_symbol01(key, (PDFDictionary)null);
+					PDFDictionary PDFDictionaryChild	= dictionary.GetValue(key, (PDFDictionary)null);
 					if (PDFDictionaryChild != null) pdf4net_symbol09(PDFDictionaryChild);
 					else
 					{
-						PDFArray arrayChild = dictionary.pdf4net_symbol01(key, (PDFArray)null);
+						PDFArray arrayChild = dictionary.GetValue(key, (PDFArray)null);
 						if (arrayChild != null)	pdf4net_symbol04(arrayChild);
 					}
 				}
@@ -397,29 +397,29 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		{
 			for (int index = 0; index < arr.Length; index++)
 			{
-				PDFCosObject cosObject	= arr.pdf4net_symbol01(index) as PDFCosObject;
+				PDFCosObject cosObject	= arr.GetItem(index) as PDFCosObject;
 				if (cosObject != null) cosObject.end();
 				else
 				{
-					PDFDictionary dictionary	= arr.pdf4net_symbol01(index) as PDFDictionary;
+					PDFDictionary dictionary	= arr.GetItem(index) as PDFDictionary;
 					if (dictionary != null) pdf4net_symbol09(dictionary);
 					else
 					{
-						PDFArray childArray	= arr.pdf4net_symbol01(index) as PDFArray;
+						PDFArray childArray	= arr.GetItem(index) as PDFArray;
 						if (childArray != null)	pdf4net_symbol04(childArray);
 					}
 				}
 			}
 		}
 
-		internal override Int64 pdf4net_symbol03(Dictionary<PDFObject, bool> outputCache)
+		internal override Int64 ComputeLength(Dictionary<PDFObject, bool> outputCache)
 		{
 			long retVal = 0;
 			if (outputCache.ContainsKey(this) == false)
 			{
 				outputCache[this] = true;
 
-				retVal = m_dictionary.pdf4net_symbol03(outputCache);
+				retVal = m_dictionary.ComputeLength(outputCache);
 				// Sixteen bytes per object are added on top of the dictionary and stream sizes.
 				// Objects already in the cache add 0, so shared objects count once.
 				retVal += 16;
@@ -430,10 +430,10 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Writes the object and the objects it references to the destination stream.</summary>
-		internal override void pdf4net_symbol00(pdf4net_symbol031 context, PDFSecurityManager securityManager, Int64 objID)
+		internal override void WriteObject(pdf4net_symbol031 context, PDFSecurityManager securityManager, Int64 objID)
 		{
 			if (IsObjectSaved(context.SessionID)) return;
-			base.pdf4net_symbol00(context, securityManager, objID);
+			base.WriteObject(context, securityManager, objID);
 			// Incremental saves leave unmodified objects out of the output but still walk their
 			// children below.
 			if (Modified || !context.IsIncrementalUpdate)
@@ -445,14 +445,14 @@ namespace GARSALIX.Components.PDF4NET.Cos
 					// The stream is encoded for this object's number, generation 0. /Length is set
 					// from the encoded size before the dictionary is written.
 					encodedStream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(securityManager, (int)m_objectID, 0, streamData);
-					m_dictionary.enk("/Length", encodedStream.Length);
+					m_dictionary.SetInt("/Length", encodedStream.Length);
 				}
 				// The offset is recorded just before the "N 0 obj" header because the
 				// cross-reference entry points there.
 				m_objectOffset = context.DestinationStream.Position;
 				long objectID = m_objectID;
 				WriteValueToStream(context.DestinationStream, string.Format(CultureInfo.InvariantCulture, "{0} 0 obj\n", objectID));
-				m_dictionary.pdf4net_symbol00(context, securityManager, m_objectID);
+				m_dictionary.WriteObject(context, securityManager, m_objectID);
 				if (encodedStream != null)
 				{
 					WriteValueToStream(context.DestinationStream, "\nstream\n");
@@ -467,44 +467,44 @@ namespace GARSALIX.Components.PDF4NET.Cos
 				// object in an incremental save this is the offset from an earlier write.
 				context.Xref[ObjectID] = m_objectOffset;
 			}
-			PDFCosObject parent = Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
-			PDFCosObject previous = Dictionary.pdf4net_symbol01("/Prev", (PDFCosObject)null);
+			PDFCosObject parent = Dictionary.GetValue("/Parent", (PDFCosObject)null);
+			PDFCosObject previous = Dictionary.GetValue("/Prev", (PDFCosObject)null);
 			bool dictionaryModified = Dictionary.Modified;
 			// Both /Parent and /Prev are removed before writing the children, so neither link is
 			// followed from here.
-			Dictionary.pdf4net_symbol05("/Parent");
-			Dictionary.pdf4net_symbol05("/Prev");
-			pdf4net_symbol06(m_dictionary, context, securityManager);
+			Dictionary.RemoveObject("/Parent");
+			Dictionary.RemoveObject("/Prev");
+			WritePdfObject(m_dictionary, context, securityManager);
 			if (parent != null)
 			{
-				Dictionary.eni("/Parent", parent);
+				Dictionary.SetCosObject("/Parent", parent);
 				Dictionary.Modified = dictionaryModified;
 			}
 			if (previous != null)
 			{
-				Dictionary.eni("/Prev", previous);
+				Dictionary.SetCosObject("/Prev", previous);
 				Dictionary.Modified = dictionaryModified;
 			}
 		}
 
 		/// <summary>Writes the objects referenced by a dictionary.</summary>
-		internal virtual void pdf4net_symbol06(PDFDictionary dictionary, pdf4net_symbol031 context, PDFSecurityManager securityManager)
+		internal virtual void WritePdfObject(PDFDictionary dictionary, pdf4net_symbol031 context, PDFSecurityManager securityManager)
 		{
 			// The return value of this lookup is discarded.
-			dictionary.pdf4net_symbol01("/Type", "");
+			dictionary.GetValue("/Type", "");
 			string[] keys = dictionary.Keys;
 			foreach (string key in keys)
 			{
-				PDFCosObject cosObject = dictionary.pdf4net_symbol01(key, (PDFCosObject)null);
-				if (cosObject != null) cosObject.pdf4net_symbol00(context, securityManager, 0);
+				PDFCosObject cosObject = dictionary.GetValue(key, (PDFCosObject)null);
+				if (cosObject != null) cosObject.WriteObject(context, securityManager, 0);
 				else
 				{
-					PDFDictionary childDictionary = dictionary.pdf4net_symbol01(key, (PDFDictionary)null);
-					if (childDictionary != null) pdf4net_symbol06(childDictionary, context, securityManager);
+					PDFDictionary childDictionary = dictionary.GetValue(key, (PDFDictionary)null);
+					if (childDictionary != null) WritePdfObject(childDictionary, context, securityManager);
 					else
 					{
-						PDFArray childArray = dictionary.pdf4net_symbol01(key, (PDFArray)null);
-						if (childArray != null) pdf4net_symbol04(childArray, context, securityManager);
+						PDFArray childArray = dictionary.GetValue(key, (PDFArray)null);
+						if (childArray != null) WritePdfObject(childArray, context, securityManager);
 					}
 				}
 			}
@@ -513,7 +513,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		/// <summary>Collects the objects reachable from a dictionary.</summary>
 		internal virtual void pdf4net_symbol07(PDFDictionary dictionary, pdf4net_symbol031 context, PDFSecurityManager securityManager)
 		{
-			dictionary.pdf4net_symbol01("/Type", "");
+			dictionary.GetValue("/Type", "");
 			// A breadth-first walk over a work list. Objects are added again each time they are
 			// met, with no visited check, and the collected items are dropped when the method
 			// returns.
@@ -527,15 +527,15 @@ namespace GARSALIX.Components.PDF4NET.Cos
 					string[] keys = currentDictionary.Keys;
 					foreach (string key in keys)
 					{
-						PDFCosObject cosObject = currentDictionary.pdf4net_symbol01(key, (PDFCosObject)null);
+						PDFCosObject cosObject = currentDictionary.GetValue(key, (PDFCosObject)null);
 						if (cosObject != null) pending.Add(cosObject);
 						else
 						{
-							PDFDictionary childDictionary = currentDictionary.pdf4net_symbol01(key, (PDFDictionary)null);
+							PDFDictionary childDictionary = currentDictionary.GetValue(key, (PDFDictionary)null);
 							if (childDictionary != null) pending.Add(childDictionary);
 							else
 							{
-								PDFArray childArray = currentDictionary.pdf4net_symbol01(key, (PDFArray)null);
+								PDFArray childArray = currentDictionary.GetValue(key, (PDFArray)null);
 								if (childArray != null) pending.Add(childArray);
 							}
 						}
@@ -565,30 +565,30 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Writes the objects referenced by an array.</summary>
-		internal void pdf4net_symbol04(PDFArray arr, pdf4net_symbol031 context, PDFSecurityManager securityManager)
+		internal void WritePdfObject(PDFArray arr, pdf4net_symbol031 context, PDFSecurityManager securityManager)
 		{
 			for (int index = 0; index < arr.Length; index++)
 			{
-				PDFCosObject cosObject = arr.pdf4net_symbol01(index) as PDFCosObject;
-				if (cosObject != null) cosObject.pdf4net_symbol00(context, securityManager, -1);
+				PDFCosObject cosObject = arr.GetItem(index) as PDFCosObject;
+				if (cosObject != null) cosObject.WriteObject(context, securityManager, -1);
 				else
 				{
-					PDFDictionary dictionary = arr.pdf4net_symbol01(index) as PDFDictionary;
-					if (dictionary != null) pdf4net_symbol06(dictionary, context, securityManager);
+					PDFDictionary dictionary = arr.GetItem(index) as PDFDictionary;
+					if (dictionary != null) WritePdfObject(dictionary, context, securityManager);
 					else
 					{
-						PDFArray childArray = arr.pdf4net_symbol01(index) as PDFArray;
-						if (childArray != null) pdf4net_symbol04(childArray, context, securityManager);
+						PDFArray childArray = arr.GetItem(index) as PDFArray;
+						if (childArray != null) WritePdfObject(childArray, context, securityManager);
 					}
 				}
 			}
 		}
 
 		/// <summary>Writes the cross-reference entry of the object.</summary>
-		internal override void pdf4net_symbol01(pdf4net_symbol031 context)
+		internal override void WriteXref(pdf4net_symbol031 context)
 		{
 			if (IsXrefSaved(context.SessionID)) return;
-			base.pdf4net_symbol01(context);
+			base.WriteXref(context);
 			if (Modified || !context.IsIncrementalUpdate)
 			{
 				if (context.IsIncrementalUpdate)
@@ -608,55 +608,55 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			// elsewhere.
 			if (context.IsIncrementalUpdate)
 			{
-				PDFCosObject parent = Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+				PDFCosObject parent = Dictionary.GetValue("/Parent", (PDFCosObject)null);
 				bool dictionaryModified = Dictionary.Modified;
-				Dictionary.pdf4net_symbol05("/Parent");
-				pdf4net_symbol08(m_dictionary, context);
+				Dictionary.RemoveObject("/Parent");
+				SetModified(m_dictionary, context);
 				if (parent != null)
 				{
-					Dictionary.eni("/Parent", parent);
+					Dictionary.SetCosObject("/Parent", parent);
 					Dictionary.Modified = dictionaryModified;
 				}
 			}
 		}
 
 		/// <summary>Writes the cross-reference entries of the objects referenced by a dictionary.</summary>
-		internal virtual void pdf4net_symbol08(PDFDictionary dictionary, pdf4net_symbol031 context)
+		internal virtual void SetModified(PDFDictionary dictionary, pdf4net_symbol031 context)
 		{
-			dictionary.pdf4net_symbol01("/Type", "");
+			dictionary.GetValue("/Type", "");
 			string[] keys = dictionary.Keys;
 			foreach (string key in keys)
 			{
-				PDFCosObject cosObject = dictionary.pdf4net_symbol01(key, (PDFCosObject)null);
-				if (cosObject != null) cosObject.pdf4net_symbol01(context);
+				PDFCosObject cosObject = dictionary.GetValue(key, (PDFCosObject)null);
+				if (cosObject != null) cosObject.WriteXref(context);
 				else
 				{
-					PDFDictionary childDictionary = dictionary.pdf4net_symbol01(key, (PDFDictionary)null);
-					if (childDictionary != null) pdf4net_symbol08(childDictionary, context);
+					PDFDictionary childDictionary = dictionary.GetValue(key, (PDFDictionary)null);
+					if (childDictionary != null) SetModified(childDictionary, context);
 					else
 					{
-						PDFArray childArray = dictionary.pdf4net_symbol01(key, (PDFArray)null);
-						if (childArray != null) pdf4net_symbol04(childArray, context);
+						PDFArray childArray = dictionary.GetValue(key, (PDFArray)null);
+						if (childArray != null) SetModified(childArray, context);
 					}
 				}
 			}
 		}
 
 		/// <summary>Writes the cross-reference entries of the objects referenced by an array.</summary>
-		internal void pdf4net_symbol04(PDFArray arr, pdf4net_symbol031 context)
+		internal void SetModified(PDFArray arr, pdf4net_symbol031 context)
 		{
 			for (int index = 0; index < arr.Length; index++)
 			{
-				PDFCosObject cosObject = arr.pdf4net_symbol01(index) as PDFCosObject;
-				if (cosObject != null) cosObject.pdf4net_symbol01(context);
+				PDFCosObject cosObject = arr.GetItem(index) as PDFCosObject;
+				if (cosObject != null) cosObject.WriteXref(context);
 				else
 				{
-					PDFDictionary dictionary = arr.pdf4net_symbol01(index) as PDFDictionary;
-					if (dictionary != null) pdf4net_symbol08(dictionary, context);
+					PDFDictionary dictionary = arr.GetItem(index) as PDFDictionary;
+					if (dictionary != null) SetModified(dictionary, context);
 					else
 					{
-						PDFArray childArray = arr.pdf4net_symbol01(index) as PDFArray;
-						if (childArray != null) pdf4net_symbol04(childArray, context);
+						PDFArray childArray = arr.GetItem(index) as PDFArray;
+						if (childArray != null) SetModified(childArray, context);
 					}
 				}
 			}
@@ -676,7 +676,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
 		#region Internal/private Methods
 		/// <summary>Releases resources associated with the object.</summary>
-		internal override void pdf4net_symbol02() 
+		internal override void ReleaseObject() 
 		{
 			// A second call does nothing.
 			if (m_disposed) return;
@@ -686,7 +686,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 				m_memStream.Close();
 				m_memStream	= null;
 			}
-			m_dictionary.pdf4net_symbol02();
+			m_dictionary.ReleaseObject();
 		}
 
         /// <summary>Clones this PDFObject.</summary>

@@ -43,7 +43,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		#endregion Public Properties
 
 		#region Internal/private Methods
-		internal override void pdf4net_symbol00(pdf4net_symbol031 context, PDFSecurityManager securityManager, Int64 objID)
+		internal override void WriteObject(pdf4net_symbol031 context, PDFSecurityManager securityManager, Int64 objID)
 		{
 			string date		= ToString();
 			// The date string is converted to bytes, then encoded for objID at generation 0 before
@@ -151,7 +151,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
 		#region Protected Methods
 
-		internal override PDFObject pdf4net_symbol04()
+		internal override PDFObject CopyObject()
 		{
 			return new PDFDateTime(m_value);
 		}

@@ -212,14 +212,14 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// Deep copy: every value is cloned with a fresh cache, so shared sub-objects become
         /// separate copies in the clone.
         /// </summary>
-        internal override PDFObject Clone()
+        internal override PDFObject CopyObject()
         {
             PDFDictionary clonedDic = new PDFDictionary();
 
             string[] dicKeys = this.Keys;
             foreach (string key in dicKeys)
             {
-                clonedDic.SetObject(key, this[key].Clone());
+                clonedDic.SetObject(key, this[key].CopyObject());
             }
 
             return clonedDic;
@@ -336,7 +336,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// The visited set stops cycles and counts a shared dictionary only once; a dictionary
         /// already seen contributes 0.
         /// </summary>
-        internal override long EstimatedLength(Dictionary<PDFObject, bool> visitedDicObjects)
+        internal override long ComputeLength(Dictionary<PDFObject, bool> visitedDicObjects)
         {
             long estimatedLegth = 0;
 
@@ -350,7 +350,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                     // Each entry is key length + 1 for the separating space + value length + 1 for
                     // the newline; for example "/Type /Page" gives 5+1+5+1 = 12. The "<<" and ">>"
                     // delimiters are not counted.
-                    estimatedLegth += (key.Length + 1) + this[key].EstimatedLength(visitedDicObjects) + 1;
+                    estimatedLegth += (key.Length + 1) + this[key].ComputeLength(visitedDicObjects) + 1;
                 }
             }
 
@@ -360,7 +360,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
         #region Write Pdf Object
 
-        internal override void WritePdfObject(PdfSaveOptions saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             WriteValueToStream(saveOptions.DestinationStream, "<<\n");
 
@@ -378,7 +378,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 {
                     saveOptions.DestinationStream.Write(entry.Key, 0, entry.Key.Length);
                     saveOptions.DestinationStream.WriteByte((byte)' ');
-                    entry.Value.WritePdfObject(saveOptions, securityManager, parentObjID);
+                    entry.Value.WriteObject(saveOptions, securityManager, parentObjID);
                     WriteValueToStream(saveOptions.DestinationStream, "\n");
                 }
             }
@@ -403,12 +403,12 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// Each entry's own resources are released first, then the map is emptied; the dictionary
         /// can still be used afterwards but is empty.
         /// </summary>
-        internal override void Release()
+        internal override void ReleaseObject()
         {
             //release every entry before emptying the dictionary
             foreach (KeyValuePair<byte[], PDFObject> entry in this.dictionary)
             {
-                entry.Value.Release();
+                entry.Value.ReleaseObject();
             }
 
             this.dictionary.Clear();
@@ -740,6 +740,37 @@ namespace GARSALIX.Components.PDF4NET.Cos
             //clear all data in the dictionary
             this.dictionary.Clear();
         }
+
+        #region GetValue/SetValue overloads
+        // One name for the getters and setters above, chosen by the type of the default or value.
+        internal PDFObject GetValue(string key) { return GetObject(key); }
+        internal PDFDictionary GetValue(string key, PDFDictionary defaultValue) { return GetDictionary(key, defaultValue); }
+        internal PDFArray GetValue(string key, PDFArray defaultValue) { return GetArray(key, defaultValue); }
+        internal PDFCosObject GetValue(string key, PDFCosObject defaultValue) { return GetCosObject(key, defaultValue); }
+        internal string GetValue(string key, string defaultValue) { return GetString(key, defaultValue); }
+        internal int GetValue(string key, int defaultValue) { return GetInt(key, defaultValue); }
+        internal double GetValue(string key, double defaultValue) { return GetDouble(key, defaultValue); }
+        internal bool GetValue(string key, bool defaultValue) { return GetBoolean(key, defaultValue); }
+        internal byte[] GetValue(string key, byte[] defaultValue) { return GetObject(key, defaultValue); }
+
+        internal void SetValue(string key, PDFObject value) { SetObject(key, value); }
+        internal void SetValue(string key, int value) { SetInt(key, value); }
+        internal void SetValue(string key, double value) { SetDouble(key, value); }
+        internal void SetValue(string key, bool value) { SetBoolean(key, value); }
+        internal void SetValue(string key, DateTime value) { SetDate(key, value); }
+        internal void SetValue(string key, byte[] value) { SetStringAsBytes(key, value); }
+
+        /// <summary>
+        /// A value that starts with "/" is stored as a name, any other as a string.
+        /// </summary>
+        internal void SetValue(string key, string value)
+        {
+            if (value != null && value.Length > 1 && value.StartsWith("/"))
+                SetName(key, value);
+            else
+                SetString(key, value);
+        }
+        #endregion
     }
 
     /// <summary>
@@ -834,7 +865,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             {
                 // Values are cloned, so the source dictionary is not changed by the replacements
                 // below.
-                SetObject(key, source[key].Clone());
+                SetObject(key, source[key].CopyObject());
             }
 
             PDFString contentsPdfString = source.GetObject("/Contents") as PDFString;
@@ -851,7 +882,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             SetStringAsData("/ByteRange", "[                                ]");
         }
 
-        internal override void WritePdfObject(PdfSaveOptions saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             string[] keys = Keys;
 
@@ -880,7 +911,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                     {
                         ContentsStartOffset = saveOptions.DestinationStream.Position;
                     }
-                    entry.WritePdfObject(saveOptions, securityManager, parentObjID);
+                    entry.WriteObject(saveOptions, securityManager, parentObjID);
                     if (key == "/Contents")
                     {
                         // The end position is taken before the trailing newline, so Start..End
@@ -910,7 +941,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// their order except the key that was first, which moves to where /Pages was. A pagesIndex
         /// of 0 or -1 means no swap is needed.
         /// </summary>
-        internal override long EstimateLength(PDFDictionary pageDictionary, PdfSaveOptions saveOptions, long length)
+        internal override long EstimateLength(PDFDictionary pageDictionary, pdf4net_symbol031 saveOptions, long length)
         {
             string[] keys = pageDictionary.Keys;
 
@@ -957,7 +988,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// Same /Pages-first order and type dispatch as EstimateLength, so estimates and writing
         /// visit objects in the same sequence.
         /// </summary>
-        internal override void WritePdfObject(PDFDictionary pageDictionary, PdfSaveOptions saveOptions, PDFSecurityManager securityManager)
+        internal override void WritePdfObject(PDFDictionary pageDictionary, pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager)
         {
             string[] keys = pageDictionary.Keys;
 
@@ -977,7 +1008,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 PDFCosObject cosObj = pageDictionary.GetCosObject(key, null);
                 if (cosObj != null)
                 {
-                    cosObj.WritePdfObject(saveOptions, securityManager, 0);
+                    cosObj.WriteObject(saveOptions, securityManager, 0);
                     continue;
                 }
 
@@ -999,7 +1030,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// <summary>
         /// Same key order and dispatch as WritePdfObject.
         /// </summary>
-        internal override void SetModified(PDFDictionary pageDictionary, PdfSaveOptions saveOptions)
+        internal override void SetModified(PDFDictionary pageDictionary, pdf4net_symbol031 saveOptions)
         {
             string[] keys = pageDictionary.Keys;
 
@@ -1019,7 +1050,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 PDFCosObject cosObj = pageDictionary.GetCosObject(key, null);
                 if (cosObj != null)
                 {
-                    cosObj.SetModified(saveOptions);
+                    cosObj.WriteXref(saveOptions);
                     continue;
                 }
 

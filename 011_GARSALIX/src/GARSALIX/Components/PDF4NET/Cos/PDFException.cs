@@ -260,7 +260,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
                 if (dictItem != null)
                 {
-                    dictItem.pdf4net_symbol05(value);
+                    dictItem.SetModified(value);
                     continue;
                 }
 

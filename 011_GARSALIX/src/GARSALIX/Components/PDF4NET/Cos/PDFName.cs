@@ -45,14 +45,14 @@ namespace GARSALIX.Components.PDF4NET.Cos
             return name;
         }
 
-        internal override long EstimatedLength(Dictionary<PDFObject, bool> visitedDicObjects)
+        internal override long ComputeLength(Dictionary<PDFObject, bool> visitedDicObjects)
         {
             // The estimate is the character count including the slash; the default constructor
             // leaves name null, so calling this before Value is set throws.
             return name.Length;
         }
 
-        internal override void WritePdfObject(PdfSaveOptions saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             WriteValueToStream(saveOptions.DestinationStream, ToString());
         }
@@ -75,7 +75,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             return bName.Value == this.Value;
         }
 
-        internal override PDFObject Clone()
+        internal override PDFObject CopyObject()
         {
             return new PDFName(name);
         }

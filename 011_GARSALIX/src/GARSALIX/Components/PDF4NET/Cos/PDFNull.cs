@@ -15,13 +15,13 @@ namespace GARSALIX.Components.PDF4NET.Cos
             return "null";
         }
 
-        internal override long EstimatedLength(Dictionary<PDFObject, bool> visitedDicObjects)
+        internal override long ComputeLength(Dictionary<PDFObject, bool> visitedDicObjects)
         {
             // Matches the length of the "null" keyword that is written.
             return 4;
         }
 
-        internal override void WritePdfObject(PdfSaveOptions saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             WriteValueToStream(saveOptions.DestinationStream, ToString());
         }

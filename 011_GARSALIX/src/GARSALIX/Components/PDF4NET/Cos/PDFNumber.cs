@@ -31,12 +31,12 @@ namespace GARSALIX.Components.PDF4NET.Cos
             return this.value.ToString("0.#########", System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        internal override long EstimatedLength(Dictionary<PDFObject, bool> visitedDicObjects)
+        internal override long ComputeLength(Dictionary<PDFObject, bool> visitedDicObjects)
         {
             return ToString().Length;
         }
 
-        internal override void WritePdfObject(PdfSaveOptions saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             WriteValueToStream(saveOptions.DestinationStream, ToString());
         }
@@ -59,7 +59,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             return pdfNumber.Value == this.Value;
         }
 
-        internal override PDFObject Clone()
+        internal override PDFObject CopyObject()
         {
             return new PDFNumber(this.value);
         }

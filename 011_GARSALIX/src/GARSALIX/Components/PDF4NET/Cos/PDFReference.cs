@@ -41,12 +41,12 @@ namespace GARSALIX.Components.PDF4NET.Cos
             return string.Format(CultureInfo.InvariantCulture, "{0} {1} R", objectID, seqNo);
         }
 
-        internal override long EstimatedLength(Dictionary<PDFObject, bool> visitedDicObjects)
+        internal override long ComputeLength(Dictionary<PDFObject, bool> visitedDicObjects)
         {
             return ToString().Length;
         }
 
-        internal override void WritePdfObject(PdfSaveOptions saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             WriteValueToStream(saveOptions.DestinationStream, this.ToString());
         }

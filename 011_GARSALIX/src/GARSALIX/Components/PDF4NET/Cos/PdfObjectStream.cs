@@ -71,8 +71,8 @@ namespace GARSALIX.Components.PDF4NET.Cos
             {
                 // The out parameter moves j on to the next token, so the pairs are read one after
                 // another.
-                objs[2 * i] = NumericParser.ParseInt(offsetBytes, j, out j);
-                objs[2 * i + 1] = NumericParser.ParseInt(offsetBytes, j, out j);
+                objs[2 * i] = CosParserHelper.ParseInt(offsetBytes, j, out j);
+                objs[2 * i + 1] = CosParserHelper.ParseInt(offsetBytes, j, out j);
             }
         }
 

@@ -28,12 +28,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             : base()
         {
             PDFDictionary shadingDic = new PDFDictionary();
-            shadingDic.enk("/ShadingType", 2); //type = Axial
+            shadingDic.SetInt("/ShadingType", 2); //type = Axial
             PDFArray extendArr = new PDFArray();
             extendArr.Add(new PDFBoolean(true));
             extendArr.Add(new PDFBoolean(true)); //extend to both sides
-            shadingDic.enh("/Extend", extendArr);
-            GraphicsContainerObject.Dictionary.enn("/Shading", shadingDic);
+            shadingDic.SetArray("/Extend", extendArr);
+            GraphicsContainerObject.Dictionary.SetDictionary("/Shading", shadingDic);
         }
 
 
@@ -54,15 +54,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 return func;
             }
             set {
-                PDFDictionary shadingDic = GraphicsContainerObject.Dictionary.pdf4net_symbol01<PDFDictionary>("/Shading", null);
+                PDFDictionary shadingDic = GraphicsContainerObject.Dictionary.GetValue("/Shading", (PDFDictionary)null);
                 func = value;
                 if (func != null)
                 {
-                    shadingDic.eni("/Function", func.RawFunction);
+                    shadingDic.SetCosObject("/Function", func.RawFunction);
                 }
                 else
                 {
-                    shadingDic.pdf4net_symbol05("/Function");
+                    shadingDic.RemoveObject("/Function");
                 }
             }
         }
@@ -78,15 +78,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             // field rather than reading the dictionary, so for wrapped objects it stays null until
             // set.
             set {
-                PDFDictionary shadingDic = GraphicsContainerObject.Dictionary.pdf4net_symbol01<PDFDictionary>("/Shading", null);
+                PDFDictionary shadingDic = GraphicsContainerObject.Dictionary.GetValue("/Shading", (PDFDictionary)null);
                 colorSpace = value;
                 if (colorSpace != null)
                 {
-                    shadingDic.pdf4net_symbol01("/ColorSpace", colorSpace.RawColorSpace);
+                    shadingDic.SetValue("/ColorSpace", colorSpace.RawColorSpace);
                 }
                 else
                 {
-                    shadingDic.pdf4net_symbol05("/ColorSpace");
+                    shadingDic.RemoveObject("/ColorSpace");
                 }
             }
         }
@@ -96,24 +96,24 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// </summary>
         public double[] Coordinates {
             get {
-                PDFDictionary shadingDic = GraphicsContainerObject.Dictionary.pdf4net_symbol01<PDFDictionary>("/Shading", null);
-                PDFArray coords = shadingDic.pdf4net_symbol01<PDFArray>("/Coords", null);
+                PDFDictionary shadingDic = GraphicsContainerObject.Dictionary.GetValue("/Shading", (PDFDictionary)null);
+                PDFArray coords = shadingDic.GetValue("/Coords", (PDFArray)null);
                 if (coords == null)
                 {
                     return null;
                 }
-                return coords.emv();
+                return coords.ToDoubleArray();
             }
             set {
-                PDFDictionary shadingDic = GraphicsContainerObject.Dictionary.pdf4net_symbol01<PDFDictionary>("/Shading", null);
+                PDFDictionary shadingDic = GraphicsContainerObject.Dictionary.GetValue("/Shading", (PDFDictionary)null);
                 if (value != null)
                 {
                     PDFArray coords = new PDFArray(value);
-                    shadingDic.enh("/Coords", coords);
+                    shadingDic.SetArray("/Coords", coords);
                 }
                 else
                 {
-                    shadingDic.pdf4net_symbol05("/Coords");
+                    shadingDic.RemoveObject("/Coords");
                 }
             }
         }

@@ -58,7 +58,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             color.Gray = Gray;
             return color;
         }
-        internal override double[] GetColorComponents()
+        internal override double[] GetColorValues()
         {
             return new double[] { gray };
         }

@@ -95,7 +95,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             color.Blue = Blue;
             return color;
         }
-        internal override double[] GetColorComponents()
+        internal override double[] GetColorValues()
         {
             return new double[] { red, green, blue };
         }

@@ -25,7 +25,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             : base(page)
         {
             this.lc = new PDFLayerCollection(page);
-            RawStream.Dictionary.SetValue(PDFName.Get("PDF4NET:Type"), PDFName.Get("Canvas"));
+            RawStream.Dictionary.SetValue("/PDF4NET:Type", new PDFName("/Canvas"));
         }
 
         internal PDFGraphicsContainer GraphicsContainer

@@ -113,7 +113,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             color.K = K;
             return color;
         }
-        internal override double[] GetColorComponents()
+        internal override double[] GetColorValues()
         {
             return new double[] { cyan, magenta, yellow, black };
         }
@@ -121,7 +121,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// Adds black into each ink and inverts: channel = 1 - (ink * (1 - k) + k), scaled to
         /// 0–255. Cyan 1 with k 0 gives 0, 255, 255. Any color with k 1 gives black.
         /// </summary>
-        internal override PDFRgbColor ConvertToRgb()
+        internal override PDFRgbColor GetRgb()
         {
             double r = cyan * (1d - black) + black;
             double g = magenta * (1d - black) + black;

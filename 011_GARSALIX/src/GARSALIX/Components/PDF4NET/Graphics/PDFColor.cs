@@ -54,6 +54,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 
         }
 
+        internal virtual void SetGradientBounds(double[] bounds)
+        {
+        }
+
         internal virtual PDFRgbColor GetRgb()
         {
             // Subclasses that do not override this get black.

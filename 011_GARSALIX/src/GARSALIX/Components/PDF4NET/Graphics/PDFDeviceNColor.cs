@@ -95,15 +95,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// DeviceN colors are set with the general operators: SCN for stroking and scn for filling.
         /// </summary>
-        internal override string GetForeColorOperator()
+        internal override string GetStrokingColorOperator()
         {
             return ToString() + " SCN";
         }
-        internal override string GetFillColorOperator()
+        internal override string GetNonStrokingColorOperator()
         {
             return ToString() + " scn";
         }
-        internal override double[] GetColorComponents()
+        internal override double[] GetColorValues()
         {
             return components;
         }

@@ -17,12 +17,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		public PDFExtendedGraphicState()
 			: this(new PDFCosObject())
 		{
-			extGStateObject.Dictionary.SetValue(PDFName.Get("Type"), PDFName.Get("ExtGState"));
+			extGStateObject.Dictionary.SetValue("/Type", new PDFName("/ExtGState"));
 
 			Guid guid = Guid.NewGuid();
 			string guidString = guid.ToString("N").ToUpper();
 
-			extGStateObject.Dictionary.SetValue(PDFName.Get("Name"), PDFName.Get("GS_" + guidString));
+			extGStateObject.Dictionary.SetValue("/Name", new PDFName("/GS_" + guidString));
 		}
 		internal PDFExtendedGraphicState(PDFCosObject extGStateObject)
 		{
@@ -44,7 +44,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		{
 			get
 			{
-				return extGStateObject.Dictionary.GetName("/Name", "");
+				return extGStateObject.Dictionary.GetString("/Name", "");
 			}
 		}
 		/// <summary>
@@ -70,7 +70,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 			}
 			set
 			{
-				extGStateObject.Dictionary.SetValue(PDFName.Get("OP"), value);
+				extGStateObject.Dictionary.SetValue("/OP", value);
 			}
 		}
 
@@ -86,7 +86,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 			}
 			set
 			{
-				extGStateObject.Dictionary.SetValue(PDFName.Get("op"), value);
+				extGStateObject.Dictionary.SetValue("/op", value);
 			}
 		}
 
@@ -100,7 +100,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 				// A missing or unrecognized /BM name falls back to None; parse errors are
 				// swallowed.
 				PDFBlendMode mode = PDFBlendMode.None;
-				string blendMode = extGStateObject.Dictionary.GetName("/BM", "/None");
+				string blendMode = extGStateObject.Dictionary.GetString("/BM", "/None");
 				try
 				{
 					// Substring(1) drops the leading slash of the stored name, and the match
@@ -116,11 +116,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 				// None is never written; the /BM entry is removed so the mode can be inherited.
 				if (value == PDFBlendMode.None)
 				{
-					extGStateObject.Dictionary.Delete("/BM");
+					extGStateObject.Dictionary.RemoveObject("/BM");
 					return;
 				}
 
-				extGStateObject.Dictionary.SetValue(PDFName.Get("BM"), PDFName.Get(value.ToString()));
+				extGStateObject.Dictionary.SetValue("/BM", new PDFName("/" + value.ToString()));
 			}
 		}
 
@@ -144,7 +144,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 				// gives 0 and 150 gives 1.0 in the dictionary.
 				if (value == -1)
 				{
-					extGStateObject.Dictionary.Delete("/CA");
+					extGStateObject.Dictionary.RemoveObject("/CA");
 					return;
 				}
 				if (value < 0)
@@ -155,7 +155,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 				{
 					value = 100;
 				}
-				extGStateObject.Dictionary.SetValue(PDFName.Get("CA"), (double)value / 100.0);
+				extGStateObject.Dictionary.SetValue("/CA", (double)value / 100.0);
 			}
 		}
 
@@ -179,7 +179,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 				// divided by 100.
 				if (value == -1)
 				{
-					extGStateObject.Dictionary.Delete("/ca");
+					extGStateObject.Dictionary.RemoveObject("/ca");
 					return;
 				}
 				if (value < 0)
@@ -190,7 +190,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 				{
 					value = 100;
 				}
-				extGStateObject.Dictionary.SetValue(PDFName.Get("ca"), (double)value / 100.0);
+				extGStateObject.Dictionary.SetValue("/ca", (double)value / 100.0);
 			}
 		}
 	}

@@ -40,15 +40,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// the line cap style of the stroking operations.
         /// </summary>
-        private GARSALIX.Components.PDF4NET.Graphics.PDFLineCap lineCap;
+        private GARSALIX.Components.PDF4NET.Graphics.LineCap lineCap;
         /// <summary>
         /// the line join style of the stroking operations.
         /// </summary>
-        private GARSALIX.Components.PDF4NET.Graphics.PDFLineJoin lineJoin;
+        private GARSALIX.Components.PDF4NET.Graphics.LineJoin lineJoin;
         /// <summary>
         /// the style of the dash pattern of the stroking operations.
         /// </summary>
-        private GARSALIX.Components.PDF4NET.Graphics.PDFDashStyle dashStyle;
+        private GARSALIX.Components.PDF4NET.Graphics.DashStyle dashStyle;
         /// <summary>
         /// the offset (in amount of points), of the dash pattern of the stroking operations.
         /// </summary>
@@ -68,9 +68,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             strokeColor = new GARSALIX.Components.PDF4NET.Graphics.PDFGrayColor();
             fillColor = new GARSALIX.Components.PDF4NET.Graphics.PDFGrayColor();
             lineWidth = 0.01214312321423D;
-            lineCap = GARSALIX.Components.PDF4NET.Graphics.PDFLineCap.Flat;
-            lineJoin = GARSALIX.Components.PDF4NET.Graphics.PDFLineJoin.Miter;
-            dashStyle = GARSALIX.Components.PDF4NET.Graphics.PDFDashStyle.Custom;
+            lineCap = GARSALIX.Components.PDF4NET.Graphics.LineCap.Flat;
+            lineJoin = GARSALIX.Components.PDF4NET.Graphics.LineJoin.Miter;
+            dashStyle = GARSALIX.Components.PDF4NET.Graphics.DashStyle.Custom;
             dashOffset = 0D;
             dashPattern = null;
             scaleX = scaleY = 1D;
@@ -202,7 +202,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// Gets or sets the line cap style of the stroking operations.
         /// </summary>
-        internal GARSALIX.Components.PDF4NET.Graphics.PDFLineCap LineCap
+        internal GARSALIX.Components.PDF4NET.Graphics.LineCap LineCap
         {
             get
             {
@@ -216,7 +216,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// Gets or sets the line join style of the stroking operations.
         /// </summary>
-        internal GARSALIX.Components.PDF4NET.Graphics.PDFLineJoin LineJoin
+        internal GARSALIX.Components.PDF4NET.Graphics.LineJoin LineJoin
         {
             get
             {
@@ -230,7 +230,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// Gets or sets the style of the dash pattern of the stroking operations.
         /// </summary>
-        internal GARSALIX.Components.PDF4NET.Graphics.PDFDashStyle DashStyle
+        internal GARSALIX.Components.PDF4NET.Graphics.DashStyle DashStyle
         {
             get
             {
@@ -331,27 +331,27 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 // pattern.
                 switch (this.DashStyle)
                 {
-                    case GARSALIX.Components.PDF4NET.Graphics.PDFDashStyle.Dash:
+                    case GARSALIX.Components.PDF4NET.Graphics.DashStyle.Dash:
                         {
                             dashArray = new double[] { 0x3 };
                             break;
                         }
-                    case GARSALIX.Components.PDF4NET.Graphics.PDFDashStyle.DashDot:
+                    case GARSALIX.Components.PDF4NET.Graphics.DashStyle.DashDot:
                         {
                             dashArray = new double[] { 0x3, 0x3, 0x1, 0x3 };
                             break;
                         }
-                    case GARSALIX.Components.PDF4NET.Graphics.PDFDashStyle.DashDotDot:
+                    case GARSALIX.Components.PDF4NET.Graphics.DashStyle.DashDotDot:
                         {
                             dashArray = new double[] { 0x3, 0x3, 0x1, 0x3, 0x1, 0x3 };
                             break;
                         }
-                    case GARSALIX.Components.PDF4NET.Graphics.PDFDashStyle.Dot:
+                    case GARSALIX.Components.PDF4NET.Graphics.DashStyle.Dot:
                         {
                             dashArray = new double[] { 0x1 };
                             break;
                         }
-                    case GARSALIX.Components.PDF4NET.Graphics.PDFDashStyle.Solid:
+                    case GARSALIX.Components.PDF4NET.Graphics.DashStyle.Solid:
                         {
                             dashArray = new double[] { };
                             break;

@@ -54,11 +54,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             PDFGrayColor color = new PDFGrayColor(G);
             return color;
         }
-        internal override double[] GetColorComponents()
+        internal override double[] GetColorValues()
         {
             return new double[] { gray };
         }
-        internal override PDFRgbColor ConvertToRgb()
+        internal override PDFRgbColor GetRgb()
         {
             // Each RGB channel is the gray level scaled to 0–255 and rounded. 0.5 gives 128 for
             // all three.

@@ -9,12 +9,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 	/// </summary>
 	public class PDFHatchBrush : PDFBrush
 	{
-		PDFHatchType hatchType;
+		HatchType hatchType;
 
 		/// <summary>
 		/// Instantiates a new hatch brush.
 		/// </summary>
-		public PDFHatchBrush(PDFHatchType hatchType)
+		public PDFHatchBrush(HatchType hatchType)
 		{
 			this.hatchType = hatchType;
 
@@ -28,7 +28,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		/// <summary>
 		/// Gets or sets the hatch type of this brush.
 		/// </summary>
-		public PDFHatchType HatchType
+		public HatchType HatchType
 		{
 			get
 			{

@@ -12,7 +12,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
     public class PDFHatchPattern : PDFTilingPattern
     {
 
-        PDFHatchType hatchType;
+        HatchType hatchType;
         PDFColor backColor;
         PDFColor foreColor;
 
@@ -20,7 +20,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// Ctor. Creates new instance of the <see cref="PDFHatchPattern"/> class.
         /// </summary>
         /// <param name="hatchType">Type of hatch pattern.</param>
-        public PDFHatchPattern(PDFHatchType hatchType)
+        public PDFHatchPattern(HatchType hatchType)
         {
             // Each size setter triggers RenderPattern through the overrides, so the cell is
             // redrawn several times during construction; foreColor is still null then, so only the
@@ -37,7 +37,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// Gets or sets the type of hatch pattern.
         /// </summary>
-        public PDFHatchType HatchType {
+        public HatchType HatchType {
             get {
                 return hatchType;
             }
@@ -97,8 +97,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             // Everything is redrawn from scratch each time so that colour, type or size changes
             // replace the old cell content instead of adding to it.
             this.Canvas.Clear();
-            PDFArray bboxArr = this.GraphicsContainerObject.Dictionary.pdf4net_symbol01<PDFArray>("/BBox", null);
-            this.Canvas.BoundingRectangle = bboxArr.emv();
+            PDFArray bboxArr = this.GraphicsContainerObject.Dictionary.GetValue("/BBox", (PDFArray)null);
+            this.Canvas.BoundingRectangle = bboxArr.ToDoubleArray();
 
             if (backColor != null)
             {
@@ -113,30 +113,30 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 PDFPen pen = new PDFPen(foreColor, 0.5);
                 switch (hatchType)
                 {
-                    case PDFHatchType.BackwardDiagonal:
+                    case HatchType.BackwardDiagonal:
                         // Extra lines reach past the cell so diagonals continue across tile edges
                         // once clipped to the box, with no gaps at the corners.
                         this.Canvas.DrawLine(pen, 0, Height, Width, 0);
                         this.Canvas.DrawLine(pen, -Width, Height, Width, -Height);
                         this.Canvas.DrawLine(pen, 0, 2 * Height, 2 * Width, 0);
                         break;
-                    case PDFHatchType.ForwardDiagonal:
+                    case HatchType.ForwardDiagonal:
                         this.Canvas.DrawLine(pen, 0, 0, Width, Height);
                         this.Canvas.DrawLine(pen, 0, -Height, 2 * Width, Height);
                         this.Canvas.DrawLine(pen, -Width, 0, Width, 2 * Height);
                         break;
-                    case PDFHatchType.Cross:
+                    case HatchType.Cross:
                         this.Canvas.DrawLine(pen, Width / 2, 0, Width / 2, Height);
                         this.Canvas.DrawLine(pen, 0, Height / 2, Width, Height / 2);
                         break;
-                    case PDFHatchType.DiagonalCross:
+                    case HatchType.DiagonalCross:
                         this.Canvas.DrawLine(pen, 0, 0, Width, Height);
                         this.Canvas.DrawLine(pen, 0, Height, Width, 0);
                         break;
-                    case PDFHatchType.Vertical:
+                    case HatchType.Vertical:
                         this.Canvas.DrawLine(pen, Width / 2, 0, Width / 2, Height);
                         break;
-                    case PDFHatchType.Horizontal:
+                    case HatchType.Horizontal:
                         this.Canvas.DrawLine(pen, 0, Height / 2, Width, Height / 2);
                         break;
                     // Unknown hatch types draw the horizontal line.

@@ -96,15 +96,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// ICC based colors are set with SCN for stroking and scn for filling.
         /// </summary>
-        internal override string GetForeColorOperator()
+        internal override string GetStrokingColorOperator()
         {
             return ToString() + " SCN";
         }
-        internal override string GetFillColorOperator()
+        internal override string GetNonStrokingColorOperator()
         {
             return ToString() + " scn";
         }
-        internal override double[] GetColorComponents()
+        internal override double[] GetColorValues()
         {
             return components;
         }

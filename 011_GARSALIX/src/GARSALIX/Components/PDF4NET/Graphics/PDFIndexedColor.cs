@@ -59,7 +59,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             color.ColorIndex = ColorIndex;
             return color;
         }
-        internal override double[] GetColorComponents()
+        internal override double[] GetColorValues()
         {
             // The index becomes the single component as a double, so 3 gives 3.0.
             return new double[] { colorIndex };

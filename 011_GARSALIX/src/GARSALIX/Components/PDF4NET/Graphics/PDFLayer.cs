@@ -19,27 +19,27 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         internal PDFLayer(PDFPage page)
         {
             this.layerObject = new PDFCosObject();
-            this.layerObject.Dictionary.SetValue(PDFName.Get("Type"), PDFName.Get("OCG"));           this.layerObject.Dictionary.SetValue(PDFName.Get("Visible"), true);            
+            this.layerObject.Dictionary.SetValue("/Type", new PDFName("/OCG"));           this.layerObject.Dictionary.SetValue("/Visible", true);            
             Guid guid = Guid.NewGuid();
             string guidString = guid.ToString("N").ToUpper();          
 
             // The LayerID is "OCG_" plus 32 uppercase hex digits from a new GUID. It is used as
             // the /OC property name, so each layer has its own name.
-            this.layerObject.Dictionary.SetValue(PDFName.Get("LayerID"), PDFName.Get("OCG_"+guidString));
+            this.layerObject.Dictionary.SetValue("/LayerID", new PDFName("/OCG_"+guidString));
 
             this.canvas = new PDFCanvas(page);
             // The ID must already be set before this point, because it is written into the BDC
             // operand. The "q" here is matched by the "Q" in the closing canvas.
             byte[] beginBMCcommand = Encoding.ASCII.GetBytes("q\n/OC "+this.ID+" BDC\n");
             this.canvas.RawStream.InternalStream.Write(beginBMCcommand, 0, beginBMCcommand.Length);
-            this.canvas.RawStream.Dictionary.SetValue(PDFName.Get("PDF4NET:Type"), PDFName.Get("StartCanvasLayer"));
+            this.canvas.RawStream.Dictionary.SetValue("/PDF4NET:Type", new PDFName("/StartCanvasLayer"));
 
             this.closeLayerCanvas = new PDFCanvas(page);
             // Closes the marked content, then restores the state saved by the opening canvas, in
             // the reverse order of how they were opened.
             byte[] closeLayerCommand = Encoding.ASCII.GetBytes("EMC\nQ\n");
             this.closeLayerCanvas.RawStream.InternalStream.Write(closeLayerCommand, 0, closeLayerCommand.Length);
-            this.closeLayerCanvas.RawStream.Dictionary.SetValue(PDFName.Get("PDF4NET:Type"), PDFName.Get("EndCanvasLayer"));
+            this.closeLayerCanvas.RawStream.Dictionary.SetValue("/PDF4NET:Type", new PDFName("/EndCanvasLayer"));
         }
 
         internal PDFCosObject LayerObject
@@ -58,7 +58,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         {
             get
             {
-                return layerObject.Dictionary.GetName("/LayerID", "");
+                return layerObject.Dictionary.GetString("/LayerID", "");
             }
         }
 
@@ -91,7 +91,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             }
             set
             {
-                this.layerObject.Dictionary.SetValue(PDFName.Get("Visible"), value);
+                this.layerObject.Dictionary.SetValue("/Visible", value);
             }
         }
 
@@ -99,11 +99,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         {
             get
             {
-                return this.layerObject.Dictionary.GetName("/Name", "");
+                return this.layerObject.Dictionary.GetString("/Name", "");
             }
             set
             {
-                this.layerObject.Dictionary.SetValue(PDFName.Get("Name"), value);
+                this.layerObject.Dictionary.SetValue("/Name", value);
             }
         }
 

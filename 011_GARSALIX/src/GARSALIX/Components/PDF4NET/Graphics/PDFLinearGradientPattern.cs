@@ -64,7 +64,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 // cast yields null and the next line throws.
                 var colorFunction = this.Function as PDFType2Function;
                 // C0 is the colour at domain value 0.
-                colorFunction.C0 = this.startColor.GetColorComponents();
+                colorFunction.C0 = this.startColor.GetColorValues();
             }
         }
 
@@ -87,7 +87,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 this.endColor = value;
                 var colorFunction = this.Function as PDFType2Function;
                 // C1 is the colour at domain value 1.
-                colorFunction.C1 = this.endColor.GetColorComponents();
+                colorFunction.C1 = this.endColor.GetColorValues();
             }
         }
     }

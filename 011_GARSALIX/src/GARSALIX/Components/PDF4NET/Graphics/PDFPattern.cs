@@ -29,10 +29,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// </summary>
         internal string CacheKey {
             get {
-                return this.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/Src", "");
+                return this.GraphicsContainerObject.Dictionary.GetValue("/Src", "");
             }
             set {
-                this.GraphicsContainerObject.Dictionary.pdf4net_symbol05("/Src", value);
+                this.GraphicsContainerObject.Dictionary.SetString("/Src", value);
             }
         }
 
@@ -41,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// </summary>
         internal string Name {
             get {
-                return this.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/Name", "");
+                return this.GraphicsContainerObject.Dictionary.GetValue("/Name", "");
             }
         }
     }

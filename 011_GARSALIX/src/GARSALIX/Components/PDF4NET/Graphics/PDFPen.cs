@@ -7,9 +7,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 	{
 		private PDFColor color;
 		private double width;
-		private PDFLineJoin lineJoin;
-		private PDFLineCap lineCap;
-		private PDFDashStyle dashStyle;
+		private LineJoin lineJoin;
+		private LineCap lineCap;
+		private DashStyle dashStyle;
 		private double dashOffset;
 		private double[] dashPattern;
 
@@ -23,9 +23,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 			Color = color;
 			Width = width;
 
-			LineJoin = PDFLineJoin.Miter;
-			LineCap = PDFLineCap.Flat;
-			DashStyle = PDFDashStyle.Solid;
+			LineJoin = LineJoin.Miter;
+			LineCap = LineCap.Flat;
+			DashStyle = DashStyle.Solid;
 			DashOffset = 0;
 			DashPattern = null;
 		}
@@ -97,7 +97,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		/// <summary>
 		/// Gets or sets the join style for the ends of two consecutive lines drawn with PDFPen.
 		/// </summary>
-		public PDFLineJoin LineJoin
+		public LineJoin LineJoin
 		{
 			get
 			{
@@ -112,7 +112,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		/// <summary>
 		/// Gets or sets the cap style used at each end of the lines drawn with PDFPen.
 		/// </summary>
-		public PDFLineCap LineCap
+		public LineCap LineCap
 		{
 			get
 			{
@@ -125,9 +125,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		}
 
 		/// <summary>
-		/// Gets or sets the PDFDashStyle for this PDFPen.
+		/// Gets or sets the DashStyle for this PDFPen.
 		/// </summary>
-		public PDFDashStyle DashStyle
+		public DashStyle DashStyle
 		{
 			get
 			{
@@ -140,7 +140,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		}
 
 		/// <summary>
-		/// Gets or sets the distance from the start of the line to the start of the PDFDashStyle used by this PDFPen.
+		/// Gets or sets the distance from the start of the line to the start of the DashStyle used by this PDFPen.
 		/// </summary>
 		public double DashOffset
 		{
@@ -155,7 +155,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		}
 
 		/// <summary>
-		/// Gets or sets an array of number representing the PDFDashStyle used by this PDFPen.
+		/// Gets or sets an array of number representing the DashStyle used by this PDFPen.
 		/// </summary>
 		public double[] DashPattern
 		{
@@ -170,11 +170,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 				{
 					// A non-null array, even an empty one, switches the style to Custom. Clearing
 					// the array resets the style to Solid and the offset to 0.
-					this.dashStyle = PDFDashStyle.Custom;
+					this.dashStyle = DashStyle.Custom;
 				}
 				else
 				{
-					this.dashStyle = PDFDashStyle.Solid;
+					this.dashStyle = DashStyle.Solid;
 					this.dashOffset = 0;
 				}
 			}

@@ -133,13 +133,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 			return copyColor;
 		}
 
-		internal override double[] GetComponents()
+		internal override double[] GetColorValues()
 		{
 			// Each byte is mapped to 0..1, so 255 gives 1.0 and 0 gives 0.0.
 			return new double[] { r / 255.0, g / 255.0, b / 255.0 };
 		}
 
-		internal override PDFRgbColor GetRGB()
+		internal override PDFRgbColor GetRgb()
 		{
 			// The instance itself is returned, not a copy, so changes through the result affect
 			// this color.

@@ -57,22 +57,22 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// Separation colors are set with SCN for stroking and scn for filling.
         /// </summary>
-        internal override string GetForeColorOperator()
+        internal override string GetStrokingColorOperator()
         {
             return ToString() + " SCN";
         }
-        internal override string GetFillColorOperator()
+        internal override string GetNonStrokingColorOperator()
         {
             return ToString() + " scn";
         }
-        internal override double[] GetColorComponents()
+        internal override double[] GetColorValues()
         {
             return new double[] { tint };
         }
         /// <summary>
         /// No RGB equivalent is produced here, so callers always receive null.
         /// </summary>
-        internal override PDFRgbColor ConvertToRgb()
+        internal override PDFRgbColor GetRgb()
         {
             return null;
         }

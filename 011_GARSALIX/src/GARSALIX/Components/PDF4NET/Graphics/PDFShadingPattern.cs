@@ -23,9 +23,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             Guid g = Guid.NewGuid();
             string uid = g.ToString("N").ToUpper();
 
-            GraphicsContainerObject.Dictionary.enl("/Type", "/Pattern");
-            GraphicsContainerObject.Dictionary.enl("/Name", "/Pattern_" + uid);
-            GraphicsContainerObject.Dictionary.enk("/PatternType", 2);
+            GraphicsContainerObject.Dictionary.SetName("/Type", "/Pattern");
+            GraphicsContainerObject.Dictionary.SetName("/Name", "/Pattern_" + uid);
+            GraphicsContainerObject.Dictionary.SetInt("/PatternType", 2);
             CacheKey = "SP:" + Name;
         }
 
@@ -39,7 +39,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             Guid g = Guid.NewGuid();
             string uid = g.ToString("N").ToUpper();
 
-            GraphicsContainerObject.Dictionary.enl("/Name", "/Pattern_" + uid);
+            GraphicsContainerObject.Dictionary.SetName("/Name", "/Pattern_" + uid);
             CacheKey = "SP:" + Name;
 
         }

@@ -69,19 +69,19 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 			return copyColor;
 		}
 
-		internal override string GetStrokeColorOperator()
+		internal override string GetStrokingColorOperator()
 		{
 			// The pattern name is written before SCN, so the pattern must already have its name
 			// when content is emitted.
 			return ToString() + " SCN";
 		}
 
-		internal override string GetFillColorOperator()
+		internal override string GetNonStrokingColorOperator()
 		{
 			return ToString() + " scn";
 		}
 
-		internal override double[] GetComponents()
+		internal override double[] GetColorValues()
 		{
 			// A single zero component is returned because a pattern color has no numeric values of
 			// its own.

@@ -27,22 +27,22 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             PDFArray procArr = new PDFArray();
             procArr.Add(new PDFName("/PDF"));
             PDFDictionary resourcesDic = new PDFDictionary();
-            resourcesDic.enh("/ProcSet", procArr);
+            resourcesDic.SetArray("/ProcSet", procArr);
 
             Guid g = Guid.NewGuid();
             string uid = g.ToString("N").ToUpper();
 
-            GraphicsContainerObject.Dictionary.enl("/Type", "/Pattern");
-            GraphicsContainerObject.Dictionary.enl("/Name", "/Pattern_" + uid);
-            GraphicsContainerObject.Dictionary.enk("/PatternType", 1);
-            GraphicsContainerObject.Dictionary.enk("/PaintType", 1); // colored
-            GraphicsContainerObject.Dictionary.enk("/TilingType", 2);// dono't distort appearance
-            GraphicsContainerObject.Dictionary.enj("/XStep", 0);
-            GraphicsContainerObject.Dictionary.enj("/YStep", 0);
-            GraphicsContainerObject.Dictionary.enn("/Resources", resourcesDic);
+            GraphicsContainerObject.Dictionary.SetName("/Type", "/Pattern");
+            GraphicsContainerObject.Dictionary.SetName("/Name", "/Pattern_" + uid);
+            GraphicsContainerObject.Dictionary.SetInt("/PatternType", 1);
+            GraphicsContainerObject.Dictionary.SetInt("/PaintType", 1); // colored
+            GraphicsContainerObject.Dictionary.SetInt("/TilingType", 2);// dono't distort appearance
+            GraphicsContainerObject.Dictionary.SetDouble("/XStep", 0);
+            GraphicsContainerObject.Dictionary.SetDouble("/YStep", 0);
+            GraphicsContainerObject.Dictionary.SetDictionary("/Resources", resourcesDic);
             double[] rect = new double[] { 0, 0, 0, 0 };
             PDFArray bboxArr = new PDFArray(rect);
-            GraphicsContainerObject.Dictionary.enh("/BBox", bboxArr);
+            GraphicsContainerObject.Dictionary.SetArray("/BBox", bboxArr);
             CacheKey = "TP:" + Name;
 
             cnvs = new PDFBasicCanvas(this);
@@ -63,7 +63,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             Guid g = Guid.NewGuid();
             string uid = g.ToString("N").ToUpper();
 
-            GraphicsContainerObject.Dictionary.enl("/Name", "/Pattern_" + uid);
+            GraphicsContainerObject.Dictionary.SetName("/Name", "/Pattern_" + uid);
             CacheKey = "TP:" + Name;
 
             cnvs = new PDFBasicCanvas(this);
@@ -75,9 +75,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// </summary>
         public double Width {
             get {
-                PDFArray rect = this.GraphicsContainerObject.Dictionary.enf("/BBox") as PDFArray;
-                double x1 = rect.emy(0);
-                double x2 = rect.emy(2);
+                PDFArray rect = this.GraphicsContainerObject.Dictionary.GetObject("/BBox") as PDFArray;
+                double x1 = rect.doubleItem(0);
+                double x2 = rect.doubleItem(2);
                 return x2 - x1;
             }
             set {
@@ -88,10 +88,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                     throw new ArgumentOutOfRangeException("Width", "Width cannt be less than zero.");
                 }
 
-                PDFArray rect = this.GraphicsContainerObject.Dictionary.enf("/BBox") as PDFArray;
-                double x1 = rect.emy(0);
+                PDFArray rect = this.GraphicsContainerObject.Dictionary.GetObject("/BBox") as PDFArray;
+                double x1 = rect.doubleItem(0);
                 rect[2] = new PDFNumber(x1 + value);
-                cnvs.BoundingRectangle = rect.emv();
+                cnvs.BoundingRectangle = rect.ToDoubleArray();
                 DoWidthChanged();
             }
         }
@@ -101,9 +101,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// </summary>
         public double Height {
             get {
-                PDFArray rect = this.GraphicsContainerObject.Dictionary.enf("/BBox") as PDFArray;
-                double y1 = rect.emy(1);
-                double y2 = rect.emy(3);
+                PDFArray rect = this.GraphicsContainerObject.Dictionary.GetObject("/BBox") as PDFArray;
+                double y1 = rect.doubleItem(1);
+                double y2 = rect.doubleItem(3);
                 return y2 - y1;
             }
             set {
@@ -112,10 +112,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                     throw new ArgumentOutOfRangeException("Height", "Height cannt be less than zero.");
                 }
 
-                PDFArray rect = this.GraphicsContainerObject.Dictionary.enf("/BBox") as PDFArray;
-                double y1 = rect.emy(1);
+                PDFArray rect = this.GraphicsContainerObject.Dictionary.GetObject("/BBox") as PDFArray;
+                double y1 = rect.doubleItem(1);
                 rect[3] = new PDFNumber(y1 + value);
-                cnvs.BoundingRectangle = rect.emv();
+                cnvs.BoundingRectangle = rect.ToDoubleArray();
                 DoHeightChanged();
             }
         }
@@ -125,7 +125,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// </summary>
         public double XStep {
             get {
-                return this.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/XStep", 0.0);
+                return this.GraphicsContainerObject.Dictionary.GetValue("/XStep", 0.0);
             }
             set {
                 // Only zero is rejected; a negative step is accepted.
@@ -133,7 +133,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 {
                     throw new ArgumentOutOfRangeException("XStep", "XStep cannot be equal to zero.");
                 }
-                this.GraphicsContainerObject.Dictionary.enj("/XStep", value);
+                this.GraphicsContainerObject.Dictionary.SetDouble("/XStep", value);
             }
         }
 
@@ -142,14 +142,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// </summary>
         public double YStep {
             get {
-                return this.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/YStep", 0.0);
+                return this.GraphicsContainerObject.Dictionary.GetValue("/YStep", 0.0);
             }
             set {
                 if (value == 0)
                 {
                     throw new ArgumentOutOfRangeException("YStep", "YStep cannot be equal to zero.");
                 }
-                this.GraphicsContainerObject.Dictionary.enj("/YStep", value);
+                this.GraphicsContainerObject.Dictionary.SetDouble("/YStep", value);
             }
         }
 
@@ -192,7 +192,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             double posY = 0;
             // The Y origin is flipped against the pattern height, e.g. height 10, y 2 and height
             // argument 3 give moveY 5 plus the box's lower edge.
-            double[] BBox = this.GraphicsContainerObject.Dictionary.pdf4net_symbol01<PDFArray>("/BBox", null).emv();
+            double[] BBox = this.GraphicsContainerObject.Dictionary.GetValue("/BBox", (PDFArray)null).ToDoubleArray();
             moveX = BBox[0] + x;
             moveY = Height - y - height + BBox[1];
 

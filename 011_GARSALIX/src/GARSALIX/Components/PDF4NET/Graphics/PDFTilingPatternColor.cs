@@ -73,17 +73,17 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 			return copyColor;
 		}
 
-		internal override string GetStrokeColorOperator()
+		internal override string GetStrokingColorOperator()
 		{
 			return ToString() + " SCN";
 		}
 
-		internal override string GetFillColorOperator()
+		internal override string GetNonStrokingColorOperator()
 		{
 			return ToString() + " scn";
 		}
 
-		internal override double[] GetComponents()
+		internal override double[] GetColorValues()
 		{
 			// A pattern color carries no numeric components, so one zero value is returned.
 			double[] components = new double[1];

@@ -113,10 +113,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             get
             {
                 //Get Pages dictionary
-                PDFDictionary pages = pdfParser.DocumentCatalog.Dictionary.Get<PDFDictionary>("/Pages", null);
+                PDFDictionary pages = pdfParser.DocumentCatalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
 
                 //Get kids array
-                PDFArray kids = pages.Get<PDFArray>("/Kids", null);
+                PDFArray kids = pages.GetValue("/Kids", (PDFArray)null);
 
                 //Get page count
                 int count = (kids != null ? kids.Length : 0);
@@ -174,7 +174,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
                 // The version is stored as a name with its leading slash, so "/1.4" maps to
                 // Version14; a missing entry gives "" and any other text leaves Unknown.
-                string pdfVersionString = this.Parser.DocumentCatalog.Dictionary.Get<string>("/Version", "");
+                string pdfVersionString = this.Parser.DocumentCatalog.Dictionary.GetValue("/Version", (string)"");
 
                 switch (pdfVersionString)
                 {
@@ -374,10 +374,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
         public PDFImportedContent ExtractPageContent(int pageNumber, bool removeUnusedResources)
         {
             //Get Pages dictionary
-            PDFDictionary pages = pdfParser.DocumentCatalog.Dictionary.Get<PDFDictionary>("/Pages", null);
+            PDFDictionary pages = pdfParser.DocumentCatalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
 
             //Get kids array
-            PDFArray kids = pages.Get<PDFArray>("/Kids", null);
+            PDFArray kids = pages.GetValue("/Kids", (PDFArray)null);
 
             //Get page count
             int count = (kids != null ? kids.Length : 0);
@@ -397,7 +397,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             PDFImportedContent importedPage = new PDFImportedContent(pageObject.Dictionary);
             if (pageObject.Dictionary["/SeparationInfo"] != null)
             {
-                PDFDictionary separationInfo = pageObject.Dictionary.Get<PDFDictionary>("/SeparationInfo", null);
+                PDFDictionary separationInfo = pageObject.Dictionary.GetValue("/SeparationInfo", (PDFDictionary)null);
 
                 PDFSeparationInfo separationInfoObj = new PDFSeparationInfo(kids, separationInfo);
 
@@ -699,10 +699,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
         public PDFImportedPageInfo ExtractPageInfo(int pageNumber)
         {
             //Get Pages dictionary
-            PDFDictionary pages = pdfParser.DocumentCatalog.Dictionary.Get<PDFDictionary>("/Pages", null);
+            PDFDictionary pages = pdfParser.DocumentCatalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
 
             //Get kids array
-            PDFArray kids = pages.Get<PDFArray>("/Kids", null);
+            PDFArray kids = pages.GetValue("/Kids", (PDFArray)null);
 
             //Get page count
             int count = (kids != null) ? kids.Length : 0;
@@ -725,13 +725,13 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             PDFSeparationInfo separationInfo = null;
             if (pageObject.Dictionary["/SeparationInfo"] != null)
             {
-                PDFDictionary separationInfoDict = pageObject.Dictionary.Get<PDFDictionary>("/SeparationInfo", null);
+                PDFDictionary separationInfoDict = pageObject.Dictionary.GetValue("/SeparationInfo", (PDFDictionary)null);
 
                 separationInfo = new PDFSeparationInfo(kids, separationInfoDict);
             }
 
             //Rotation
-            int pageRotation = pageObject.Dictionary.Get<int>("/Rotate", 0);
+            int pageRotation = pageObject.Dictionary.GetValue("/Rotate", (int)0);
             // A rotation of -90 is the same turn as 270, the value the cast below expects.
             if (pageRotation == -90)
             {
@@ -743,7 +743,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             //Media box
             PDFRectangle mediaBox = null;
             // Each box is null when the page dictionary has no entry for it.
-            PDFArray mediaBoxArray = pageObject.Dictionary.Get<PDFArray>("/MediaBox", null);
+            PDFArray mediaBoxArray = pageObject.Dictionary.GetValue("/MediaBox", (PDFArray)null);
             if (mediaBoxArray != null)
             {
                 mediaBox = new PDFRectangle(mediaBoxArray);
@@ -751,7 +751,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
             //Crop box
             PDFRectangle cropBox = null;
-            PDFArray cropBoxArray = pageObject.Dictionary.Get<PDFArray>("/CropBox", null);
+            PDFArray cropBoxArray = pageObject.Dictionary.GetValue("/CropBox", (PDFArray)null);
             if (cropBoxArray != null)
             {
                 cropBox = new PDFRectangle(cropBoxArray);
@@ -759,7 +759,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
             //Art box
             PDFRectangle artBox = null;
-            PDFArray artBoxArray = pageObject.Dictionary.Get<PDFArray>("/ArtBox", null);
+            PDFArray artBoxArray = pageObject.Dictionary.GetValue("/ArtBox", (PDFArray)null);
             if (artBoxArray != null)
             {
                 artBox = new PDFRectangle(artBoxArray);
@@ -767,7 +767,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
             //Trim box
             PDFRectangle trimBox = null;
-            PDFArray trimBoxArray = pageObject.Dictionary.Get<PDFArray>("/TrimBox", null);
+            PDFArray trimBoxArray = pageObject.Dictionary.GetValue("/TrimBox", (PDFArray)null);
             if (trimBoxArray != null)
             {
                 trimBox = new PDFRectangle(trimBoxArray);
@@ -775,7 +775,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
             //Bleed Box
             PDFRectangle bleedBox = null;
-            PDFArray bleedBoxArray = pageObject.Dictionary.Get<PDFArray>("/BleedBox", null);
+            PDFArray bleedBoxArray = pageObject.Dictionary.GetValue("/BleedBox", (PDFArray)null);
             if (bleedBoxArray != null)
             {
                 bleedBox = new PDFRectangle(bleedBoxArray);
@@ -860,12 +860,12 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
             PDFCosObject docCatalog = this.Parser.DocumentCatalog;
 
-            PDFDictionary namesDir = docCatalog.Dictionary.Get<PDFDictionary>("/Names", null);
+            PDFDictionary namesDir = docCatalog.Dictionary.GetValue("/Names", (PDFDictionary)null);
             if (namesDir != null)
             {
                 // The collection is built only when the catalog has a /Names dictionary with a
                 // /JavaScript entry; otherwise null is returned.
-                PDFCosObject javaScriptObject = namesDir.Get<PDFCosObject>("/JavaScript", null);
+                PDFCosObject javaScriptObject = namesDir.GetValue("/JavaScript", (PDFCosObject)null);
                 if (javaScriptObject != null)
                 {
                     jsCollection = new PDFJavaScriptCollection(docCatalog);
@@ -968,10 +968,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                     }
 
                     //Merge Bookmarks
-                    PDFDictionary outlinesDictOutput = outputDoc.File.Parser.DocumentCatalog.Dictionary.Get<PDFDictionary>("/Outlines", null);
+                    PDFDictionary outlinesDictOutput = outputDoc.File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
                     // Bookmarks are converted against srcPages so they point at the pages just
                     // added to the output.
-                    PDFDictionary outlinesDictInput = file.Parser.DocumentCatalog.Dictionary.Get<PDFDictionary>("/Outlines", null);
+                    PDFDictionary outlinesDictInput = file.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
                     if (outlinesDictInput != null)
                     { 
                         OutlinesConverter.ConvertOutlines( outlinesDictOutput, outlinesDictInput, srcPages);
@@ -1062,10 +1062,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
                     //Merge Bookmarks
 
-                    PDFDictionary outlinesDictOutput = outputDoc.File.Parser.DocumentCatalog.Dictionary.Get<PDFDictionary>("/Outlines", null);
+                    PDFDictionary outlinesDictOutput = outputDoc.File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
                     // Bookmarks are converted against srcPages so they point at the pages just
                     // added to the output.
-                    PDFDictionary outlinesDictInput = file.Parser.DocumentCatalog.Dictionary.Get<PDFDictionary>("/Outlines", null);
+                    PDFDictionary outlinesDictInput = file.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
                     if (outlinesDictInput != null)
                     {
                         OutlinesConverter.ConvertOutlines(outlinesDictOutput, outlinesDictInput, srcPages);
@@ -1231,10 +1231,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
         internal PDFImportedPage ExtractPage(int pageNumber, bool removeUnusedResources, bool fixAnnotPrintFlags)
         {
             //Get Pages dictionary
-            PDFDictionary pages = pdfParser.DocumentCatalog.Dictionary.Get<PDFDictionary>("/Pages", null);
+            PDFDictionary pages = pdfParser.DocumentCatalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
 
             //Get kids array
-            PDFArray kids = pages.Get<PDFArray>("/Kids", null);
+            PDFArray kids = pages.GetValue("/Kids", (PDFArray)null);
 
             //Get page count
             int count = kids != null ? kids.Length : 0;
@@ -1254,14 +1254,14 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             // page's widgets.
             importedPage.LoadPageAnnotations(true);
 
-            PDFDictionary acroForm = pdfParser.DocumentCatalog.Dictionary.Get<PDFDictionary>("/AcroForm", null);
+            PDFDictionary acroForm = pdfParser.DocumentCatalog.Dictionary.GetValue("/AcroForm", (PDFDictionary)null);
             importedPage.LoadFormFields(acroForm);
 
             // Separation info is built with the root /Kids array so it can relate the page to the
             // other pages.
             if (pageObject.Dictionary["/SeparationInfo"] != null)
             {
-                PDFDictionary separationInfo = pageObject.Dictionary.Get<PDFDictionary>("/SeparationInfo", null);
+                PDFDictionary separationInfo = pageObject.Dictionary.GetValue("/SeparationInfo", (PDFDictionary)null);
 
                 PDFSeparationInfo separationInfoObj = new PDFSeparationInfo(kids, separationInfo);
 
@@ -1272,7 +1272,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             // an action, is replaced by null, because the target page is not carried along.
             if (fixAnnotPrintFlags)
             {
-                PDFArray annots = pageObject.Dictionary.Get<PDFArray>("/Annots", null);
+                PDFArray annots = pageObject.Dictionary.GetValue("/Annots", (PDFArray)null);
                 if (annots != null)
                 {
                     for (int i = 0; i < annots.Length; i++)
@@ -1280,16 +1280,16 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                         PDFDictionary annotDict = annots.GetDictionaryItem(i);
                         if (annotDict != null)
                         {
-                            string subtype = annotDict.Get<string>("/Subtype", "");
+                            string subtype = annotDict.GetValue("/Subtype", (string)"");
                             if (subtype == "/Link")
                             {
-                                PDFArray linkDestination = annotDict.Get<PDFArray>("/Dest", null);
+                                PDFArray linkDestination = annotDict.GetValue("/Dest", (PDFArray)null);
                                 if (linkDestination == null)
                                 {
-                                    PDFDictionary actionDictionary = annotDict.Get<PDFDictionary>("/A", null);
+                                    PDFDictionary actionDictionary = annotDict.GetValue("/A", (PDFDictionary)null);
                                     if (actionDictionary != null)
                                     {
-                                        linkDestination = actionDictionary.Get<PDFArray>("/D", null);
+                                        linkDestination = actionDictionary.GetValue("/D", (PDFArray)null);
                                     }
                                 }
                                 if (linkDestination != null)
@@ -1314,7 +1314,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
         {
             for (int i = 0; i < pages.Length; i++)
             {
-                PDFArray annots = pages[i].Dictionary.Get<PDFArray>("/Annots", null);
+                PDFArray annots = pages[i].Dictionary.GetValue("/Annots", (PDFArray)null);
                 if (annots != null)
                 {
                     for (int j = 0; j < annots.Length; j++)
@@ -1322,16 +1322,16 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                         PDFDictionary annotDict = annots.GetDictionaryItem(j);
                         if (annotDict != null)
                         {
-                            string subtype = annotDict.Get<string>("/Subtype", "");
+                            string subtype = annotDict.GetValue("/Subtype", (string)"");
                             if (subtype == "/Link")
                             {
-                                PDFArray linkDestination = annotDict.Get<PDFArray>("/Dest", null);
+                                PDFArray linkDestination = annotDict.GetValue("/Dest", (PDFArray)null);
                                 if (linkDestination == null)
                                 {
-                                    PDFDictionary actionDictionary = annotDict.Get<PDFDictionary>("/A", null);
+                                    PDFDictionary actionDictionary = annotDict.GetValue("/A", (PDFDictionary)null);
                                     if (actionDictionary != null)
                                     {
-                                        linkDestination = actionDictionary.Get<PDFArray>("/D", null);
+                                        linkDestination = actionDictionary.GetValue("/D", (PDFArray)null);
                                     }
                                 }
                                 if (linkDestination != null)

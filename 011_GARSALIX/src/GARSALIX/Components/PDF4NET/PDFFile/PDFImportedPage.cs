@@ -100,14 +100,14 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			get
 			{
 				byte[] result = null;
-				PDFArray contents = ((PDFGraphicsContainer)this).GraphicsContainerObject.Dictionary.pdf4net_symbol01("/Contents", (PDFArray)null);
+				PDFArray contents = ((PDFGraphicsContainer)this).GraphicsContainerObject.Dictionary.GetValue("/Contents", (PDFArray)null);
 				if (contents != null)
 				{
 					MemoryStream memoryStream = new MemoryStream();
 					for (int i = 0; i < contents.Length; i++)
 					{
-						PDFCosObject pDFCosObject = contents.emx(i);
-						string text = pDFCosObject.Dictionary.pdf4net_symbol01("/PDF4NET:Type", "");
+						PDFCosObject pDFCosObject = contents.cosObjectItem(i);
+						string text = pDFCosObject.Dictionary.GetValue("/PDF4NET:Type", "");
 						if (text == "")
 						{
 							byte[] decodedStream = pDFCosObject.DecodedStream;
@@ -129,20 +129,20 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			if (createPageCanvas)
 			{
 				underCanvas = new PDFCanvas(this);
-				((PDFBasicCanvas)underCanvas).RawStream.Dictionary.enl("/PDF4NET:Type", "/UnderCanvas");
-				PDFArray pDFArray = ((PDFGraphicsContainer)this).GraphicsContainerObject.Dictionary.pdf4net_symbol01("/Contents", (PDFArray)null);
+				((PDFBasicCanvas)underCanvas).RawStream.Dictionary.SetName("/PDF4NET:Type", "/UnderCanvas");
+				PDFArray pDFArray = ((PDFGraphicsContainer)this).GraphicsContainerObject.Dictionary.GetValue("/Contents", (PDFArray)null);
 				pDFArray.Insert(0, ((PDFBasicCanvas)underCanvas).RawStream);
 				underCanvas.BoundingRectangle = ((CropBox != null) ? CropBox.fas() : MediaBox.fas());
 			}
-			PDFDictionary pDFDictionary = rawPage.Dictionary.pdf4net_symbol01("/AA", (PDFDictionary)null);
+			PDFDictionary pDFDictionary = rawPage.Dictionary.GetValue("/AA", (PDFDictionary)null);
 			if (pDFDictionary != null)
 			{
-				PDFDictionary pDFDictionary2 = pDFDictionary.pdf4net_symbol01("/O", (PDFDictionary)null);
+				PDFDictionary pDFDictionary2 = pDFDictionary.GetValue("/O", (PDFDictionary)null);
 				if (pDFDictionary2 != null)
 				{
 					openAction = PDFAction.pdf4net_symbol00(pDFDictionary2);
 				}
-				PDFDictionary pDFDictionary3 = pDFDictionary.pdf4net_symbol01("/PC", (PDFDictionary)null);
+				PDFDictionary pDFDictionary3 = pDFDictionary.GetValue("/PC", (PDFDictionary)null);
 				if (pDFDictionary3 != null)
 				{
 					closeAction = PDFAction.pdf4net_symbol00(pDFDictionary3);
@@ -236,7 +236,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		public Bitmap[] ExtractImages()
 		{
 			List<Bitmap> list = new List<Bitmap>();
-			PDFDictionary pDFDictionary = Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			PDFDictionary pDFDictionary = Dictionary.GetValue("/Resources", (PDFDictionary)null);
 			if (pDFDictionary != null)
 			{
 				CollectImages(pDFDictionary, list);
@@ -254,10 +254,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			{
 				throw new ArgumentNullException("imageID", "ImageID cannot be null or empty.");
 			}
-			PDFDictionary pDFDictionary = Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			PDFDictionary pDFDictionary = Dictionary.GetValue("/Resources", (PDFDictionary)null);
 			if (pDFDictionary != null)
 			{
-				PDFDictionary pDFDictionary2 = pDFDictionary.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+				PDFDictionary pDFDictionary2 = pDFDictionary.GetValue("/XObject", (PDFDictionary)null);
 				if (pDFDictionary2 != null && pDFDictionary2["/" + imageID] != null)
 				{
 					pDFDictionary2["/" + imageID] = newImage.ImageObject;
@@ -275,12 +275,12 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			{
 				throw new ArgumentOutOfRangeException("imageIndex", "ImageIndex cannot be less than zero.");
 			}
-			PDFDictionary pDFDictionary = Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			PDFDictionary pDFDictionary = Dictionary.GetValue("/Resources", (PDFDictionary)null);
 			if (pDFDictionary == null)
 			{
 				return;
 			}
-			PDFDictionary pDFDictionary2 = pDFDictionary.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+			PDFDictionary pDFDictionary2 = pDFDictionary.GetValue("/XObject", (PDFDictionary)null);
 			if (pDFDictionary2 != null)
 			{
 				int num = 0;
@@ -308,7 +308,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		public PDFTextRunCollection ExtractTextRuns()
 		{
 			Hashtable colorspaces = new Hashtable();
-			PDFDictionary resources = Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			PDFDictionary resources = Dictionary.GetValue("/Resources", (PDFDictionary)null);
 			pdf4net_symbol08.pdf4net_symbol031 extractor = new pdf4net_symbol08.pdf4net_symbol031(ContentStream, resources, colorspaces);
 			List<PDFTextRun> list = extractor.pdf4net_symbol01();
 			extractor.Dispose();
@@ -332,7 +332,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 					pDFBounds.LLY = pDFBounds.URY;
 					pDFBounds.URY = lLY;
 				}
-				list[i].DisplayBounds = global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(list[i].PDFBounds, this);
+				list[i].DisplayBounds = global::pdf4net_symbol06.PageGeometry.ToDisplayRectangle(list[i].PDFBounds, this);
 				for (int j = 0; j < list[i].Glyphs.Count; j++)
 				{
 					pDFBounds = list[i].Glyphs[j].PDFBounds;
@@ -351,7 +351,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 						pDFBounds.LLY = pDFBounds.URY;
 						pDFBounds.URY = lLY;
 					}
-					list[i].Glyphs[j].DisplayBounds = global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(list[i].Glyphs[j].PDFBounds, this);
+					list[i].Glyphs[j].DisplayBounds = global::pdf4net_symbol06.PageGeometry.ToDisplayRectangle(list[i].Glyphs[j].PDFBounds, this);
 				}
 			}
 			return new PDFTextRunCollection(list);
@@ -371,7 +371,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			{
 				pDFRectangle = MediaBox;
 			}
-			global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(pDFRectangle.LLX, pDFRectangle.LLY, pDFRectangle.URX, pDFRectangle.URY, (int)Rotation, matrix2);
+			global::pdf4net_symbol06.PageGeometry.BuildPageTransform(pDFRectangle.LLX, pDFRectangle.LLY, pDFRectangle.URX, pDFRectangle.URY, (int)Rotation, matrix2);
 			for (int i = 0; i < pDFTextRunCollection.Count; i++)
 			{
 				if (matrix != null)
@@ -411,7 +411,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			double num = 0.0;
 			Matrix matrix2 = new Matrix();
 			double[] array = ((CropBox != null) ? CropBox.fas() : MediaBox.fas());
-			global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(array[0], array[1], array[2], array[3], (int)Rotation, matrix2);
+			global::pdf4net_symbol06.PageGeometry.BuildPageTransform(array[0], array[1], array[2], array[3], (int)Rotation, matrix2);
 			int num2 = 0;
 			global::pdf4net_symbol05.pdf4net_symbol00 match = null;
 			List<global::pdf4net_symbol05.pdf4net_symbol00> list = new List<global::pdf4net_symbol05.pdf4net_symbol00>();
@@ -539,10 +539,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 					PDFSearchTextResult pDFSearchTextResult = new PDFSearchTextResult(list[i]);
 					for (int j = 0; j < pDFSearchTextResult.TextRuns.Count; j++)
 					{
-						pDFSearchTextResult.TextRuns[j].DisplayBounds = global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(pDFSearchTextResult.TextRuns[j].PDFBounds, this);
+						pDFSearchTextResult.TextRuns[j].DisplayBounds = global::pdf4net_symbol06.PageGeometry.ToDisplayRectangle(pDFSearchTextResult.TextRuns[j].PDFBounds, this);
 						for (int k = 0; k < pDFSearchTextResult.TextRuns[j].Glyphs.Count; k++)
 						{
-							pDFSearchTextResult.TextRuns[j].Glyphs[k].DisplayBounds = global::pdf4net_symbol06.pdf4net_symbol04.pdf4net_symbol00(pDFSearchTextResult.TextRuns[j].Glyphs[k].PDFBounds, this);
+							pDFSearchTextResult.TextRuns[j].Glyphs[k].DisplayBounds = global::pdf4net_symbol06.PageGeometry.ToDisplayRectangle(pDFSearchTextResult.TextRuns[j].Glyphs[k].PDFBounds, this);
 						}
 					}
 					list2.Add(pDFSearchTextResult);
@@ -554,7 +554,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
 		private void CollectImages(PDFDictionary resources, List<Bitmap> images)
 		{
-			PDFDictionary pDFDictionary = resources.pdf4net_symbol01("/XObject", (PDFDictionary)null);
+			PDFDictionary pDFDictionary = resources.GetValue("/XObject", (PDFDictionary)null);
 			if (pDFDictionary == null)
 			{
 				return;
@@ -562,14 +562,14 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			string[] keys = pDFDictionary.Keys;
 			foreach (string pDFString in keys)
 			{
-				PDFCosObject pDFCosObject = pDFDictionary.pdf4net_symbol01(pDFString, (PDFCosObject)null);
+				PDFCosObject pDFCosObject = pDFDictionary.GetValue(pDFString, (PDFCosObject)null);
 				if (pDFCosObject == null)
 				{
 					continue;
 				}
-				if (pDFCosObject.Dictionary.pdf4net_symbol01("/Subtype", "") == "/Form")
+				if (pDFCosObject.Dictionary.GetValue("/Subtype", "") == "/Form")
 				{
-					PDFDictionary pDFDictionary2 = pDFCosObject.Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+					PDFDictionary pDFDictionary2 = pDFCosObject.Dictionary.GetValue("/Resources", (PDFDictionary)null);
 					if (pDFDictionary2 != null)
 					{
 						CollectImages(pDFDictionary2, images);
@@ -627,10 +627,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		public PDFColorSpaceCollection ExtractColorSpaces()
 		{
 			List<PDFColorSpace> list = new List<PDFColorSpace>();
-			PDFDictionary resources = Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+			PDFDictionary resources = Dictionary.GetValue("/Resources", (PDFDictionary)null);
 			if (resources != null)
 			{
-				PDFDictionary pDFDictionary = resources.pdf4net_symbol01("/ColorSpace", (PDFDictionary)null);
+				PDFDictionary pDFDictionary = resources.GetValue("/ColorSpace", (PDFDictionary)null);
 				if (pDFDictionary != null)
 				{
 					string[] keys = pDFDictionary.Keys;

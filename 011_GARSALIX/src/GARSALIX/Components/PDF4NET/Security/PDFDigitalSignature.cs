@@ -26,14 +26,14 @@ namespace GARSALIX.Components.PDF4NET.Security
 			this.signatureObject = new PDFCosObject(new pdf4net_symbol04());
 			// Padded with spaces so the real byte range can overwrite it in place without changing
 			// the file length.
-			this.signatureObject.Dictionary.pdf4net_symbol06("/ByteRange", "[                                ]");
-			this.signatureObject.Dictionary.enl("/Type", "/Sig");
-			this.signatureObject.Dictionary.enl("/Filter", "/Adobe.PPKMS");
-			this.signatureObject.Dictionary.enl("/SubFilter", "/adbe.pkcs7.sha1");
+			this.signatureObject.Dictionary.SetStringAsData("/ByteRange", "[                                ]");
+			this.signatureObject.Dictionary.SetName("/Type", "/Sig");
+			this.signatureObject.Dictionary.SetName("/Filter", "/Adobe.PPKMS");
+			this.signatureObject.Dictionary.SetName("/SubFilter", "/adbe.pkcs7.sha1");
 			// This time is taken at construction, not when the signature is applied.
-			this.signatureObject.Dictionary.pdf4net_symbol01("/M", DateTime.Now);
+			this.signatureObject.Dictionary.GetValue("/M", DateTime.Now);
 			string text = pdf4net_symbol03.pdf4net_symbol01(new byte[this.contentsLength]);
-			this.signatureObject.Dictionary.pdf4net_symbol06("/Contents", text);
+			this.signatureObject.Dictionary.SetStringAsData("/Contents", text);
 		}
 
 		internal PDFDigitalSignature(PDFCosObject signatureObject)
@@ -94,18 +94,18 @@ namespace GARSALIX.Components.PDF4NET.Security
 		{
 			get
 			{
-				return this.signatureObject.Dictionary.pdf4net_symbol01("/Location", "");
+				return this.signatureObject.Dictionary.GetValue("/Location", "");
 			}
 			set
 			{
 				// Null removes the entry, and the getter then returns an empty string.
 				if (value == null)
 				{
-					this.signatureObject.Dictionary.pdf4net_symbol05("/Location");
+					this.signatureObject.Dictionary.RemoveObject("/Location");
 				}
 				else
 				{
-					this.signatureObject.Dictionary.pdf4net_symbol05("/Location", value);
+					this.signatureObject.Dictionary.SetString("/Location", value);
 				}
 			}
 		}
@@ -114,17 +114,17 @@ namespace GARSALIX.Components.PDF4NET.Security
 		{
 			get
 			{
-				return this.signatureObject.Dictionary.pdf4net_symbol01("/Reason", "");
+				return this.signatureObject.Dictionary.GetValue("/Reason", "");
 			}
 			set
 			{
 				if (value == null)
 				{
-					this.signatureObject.Dictionary.pdf4net_symbol05("/Reason");
+					this.signatureObject.Dictionary.RemoveObject("/Reason");
 				}
 				else
 				{
-					this.signatureObject.Dictionary.pdf4net_symbol05("/Reason", value);
+					this.signatureObject.Dictionary.SetString("/Reason", value);
 				}
 			}
 		}
@@ -133,17 +133,17 @@ namespace GARSALIX.Components.PDF4NET.Security
 		{
 			get
 			{
-				return this.signatureObject.Dictionary.pdf4net_symbol01("/Name", "");
+				return this.signatureObject.Dictionary.GetValue("/Name", "");
 			}
 			set
 			{
 				if (value == null)
 				{
-					this.signatureObject.Dictionary.pdf4net_symbol05("/Name");
+					this.signatureObject.Dictionary.RemoveObject("/Name");
 				}
 				else
 				{
-					this.signatureObject.Dictionary.pdf4net_symbol05("/Name", value);
+					this.signatureObject.Dictionary.SetString("/Name", value);
 				}
 			}
 		}
@@ -152,17 +152,17 @@ namespace GARSALIX.Components.PDF4NET.Security
 		{
 			get
 			{
-				return this.signatureObject.Dictionary.pdf4net_symbol01("/ContactInfo", "");
+				return this.signatureObject.Dictionary.GetValue("/ContactInfo", "");
 			}
 			set
 			{
 				if (value == null)
 				{
-					this.signatureObject.Dictionary.pdf4net_symbol05("/ContactInfo");
+					this.signatureObject.Dictionary.RemoveObject("/ContactInfo");
 				}
 				else
 				{
-					this.signatureObject.Dictionary.pdf4net_symbol05("/ContactInfo", value);
+					this.signatureObject.Dictionary.SetString("/ContactInfo", value);
 				}
 			}
 		}

@@ -5,7 +5,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Drawing;
 using PDF.NET.Contents.Operators;
-using PDF.NET.Contents.Graphics;
+using GraphicState = pdf4net_symbol001.GraphicsState;
 
 namespace PDF.NET.Contents.Processing
 {
@@ -60,13 +60,13 @@ namespace PDF.NET.Contents.Processing
 			try
 			{
 				int i = 0;
-				PDFTokenType type = PDFLexer.PeekTokenType(streamData, i);
+				PDFTokenType type = CosParserHelper.GetNextSimpleToken(streamData, i);
 				while (type != PDFTokenType.None)
 				{
-					byte[] token = PDFLexer.ReadToken(type, streamData, i, out i);
+					byte[] token = CosParserHelper.ExtractObjectOfType(type, streamData, i, out i);
 					if (type == PDFTokenType.Literal)
 					{
-						StreamOperator eSop = PDF.NET.Contents.Decoding.StreamOperatorParser.Parse(token);
+						StreamOperator eSop = pdf4net_symbol08.ContentOperatorParser.ParseOperator(token);
 						OnOperator(eSop);
 						if (eSop == StreamOperator.ID)
 						{
@@ -82,7 +82,7 @@ namespace PDF.NET.Contents.Processing
 						operandStack.Push(token);
 					}
 
-					type = PDFLexer.PeekTokenType(streamData, i);
+					type = CosParserHelper.GetNextSimpleToken(streamData, i);
 				}
 			}
 			catch
@@ -127,7 +127,7 @@ namespace PDF.NET.Contents.Processing
 							// For ASCII85 data, walks back over whitespace to check whether the
 							// encoded data ended just before this EI.
 							int j = pos - 2;
-							for (; PDFLexer.IsWhiteSpace(contentStream[j]); j--) ;
+							for (; CosParserHelper.IsWhiteSpace(contentStream[j]); j--) ;
 
 							if (contentStream[j] == 0x3E)
 								break;

@@ -2,7 +2,7 @@ using System;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 {
-	internal class DataMatrixBase256Encoder : global::pdf4net_symbol05.pdf4net_symbol01
+	internal class DataMatrixBase256Encoder : IDataMatrixEncoder
 	{
 		internal DataMatrixBase256Encoder()
 		{

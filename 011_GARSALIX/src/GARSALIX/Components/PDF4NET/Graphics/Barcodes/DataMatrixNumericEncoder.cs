@@ -3,7 +3,7 @@ using GARSALIX.Components.PDF4NET.Graphics.Barcodes;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 {
-	internal class DataMatrixNumericEncoder : global::pdf4net_symbol05.pdf4net_symbol01
+	internal class DataMatrixNumericEncoder : IDataMatrixEncoder
 	{
 		internal DataMatrixNumericEncoder()
 		{

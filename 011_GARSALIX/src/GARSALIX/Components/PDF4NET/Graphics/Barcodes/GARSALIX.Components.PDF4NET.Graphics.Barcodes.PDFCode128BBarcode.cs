@@ -1,6 +1,7 @@
+using PDFBarcodeSymbol = BarcodeSymbols.BarcodeSymbolElement;
 using System;
 using GARSALIX.Components.PDF4NET;
-using GARSALIX.Components.PDF4NET.Fonts;
+using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Graphics;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes

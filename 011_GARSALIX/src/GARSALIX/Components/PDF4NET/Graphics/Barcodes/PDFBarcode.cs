@@ -7,7 +7,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 	public abstract class PDFBarcode
 	{
 
-		internal pdf4net_symbol041 barcodeRenderer;
+		internal BarcodeCanvasRenderer barcodeRenderer;
 
 		protected double left;
 
@@ -42,7 +42,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			this.backColor = new PDFRgbColor((byte)255, (byte)255, (byte)255);
 			this.barColor = new PDFRgbColor((byte)0, (byte)0, (byte)0);
 			this.textColor = new PDFRgbColor((byte)0, (byte)0, (byte)0);
-			this.barcodeRenderer = new pdf4net_symbol041();
+			this.barcodeRenderer = new BarcodeCanvasRenderer();
 			this.xDimension = 0.8640000224113464;
 			this.yDimension = 40;
 			this.leftQuietZone = this.rightQuietZone = this.topQuietZone = this.bottomQuietZone = 2;
@@ -309,7 +309,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			{
 				if (isBar)
 				{
-					this.barcodeRenderer.pdf4net_symbol01(left, top, bars[i] * barWidth, barHeight, this.barColor);
+					this.barcodeRenderer.FillRectangle(left, top, bars[i] * barWidth, barHeight, this.barColor);
 				}
 				left += bars[i] * barWidth;
 				isBar = !isBar;

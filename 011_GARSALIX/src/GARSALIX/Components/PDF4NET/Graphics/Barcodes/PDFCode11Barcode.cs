@@ -1,3 +1,4 @@
+using PDF4NETSymbolShell = BarcodeSymbols.BarcodeSymbolElement;
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using BarcodeSymbol = BarcodeSymbols.BarcodeSymbolElement;
 using System;
 using System.Text;
 using GARSALIX.Components.PDF4NET.Graphics;

@@ -1,3 +1,4 @@
+using PDFBarcodeSymbol = BarcodeSymbols.BarcodeSymbolElement;
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 {
     using System;

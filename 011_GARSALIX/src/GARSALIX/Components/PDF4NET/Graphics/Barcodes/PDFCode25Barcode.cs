@@ -1,3 +1,4 @@
+using PDFBarcodeSymbol = BarcodeSymbols.BarcodeSymbolElement;
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 {
 	using System;
@@ -107,16 +108,16 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			return null;
 		}
 
-		internal override double getSymbolHotZone(char symbol)
+		internal override double RenderBarcodeSymbol(char symbol)
 		{
 			PDFBarcodeSymbol barcodeSymbol = (PDFBarcodeSymbol) this.barcodeSymbols[symbol];
 			// An unknown symbol takes up no width.
 			if (barcodeSymbol == null)
 				return 0;
-			return barcodeSymbol.GetSumWidth(this.wideToNarrowRatio);
+			return barcodeSymbol.GetWidth(this.wideToNarrowRatio);
 		}
 
-		internal override double drawSymbol(char symbol, double x, double y, double height, double barWidth)
+		internal override double RenderCharacter(char symbol, double x, double y, double height, double barWidth)
 		{
 			PDFBarcodeSymbol barcodeSymbol = (PDFBarcodeSymbol) this.barcodeSymbols[symbol];
 			double baseX = x;
@@ -138,12 +139,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 							// The bar is drawn barWidthReduction narrower and shifted right by
 							// half of it, so it stays centred in its slot. x still advances by the
 							// full slot width.
-							this.drawSBar(x + this.barWidthReduction / 2, y, (barWidth * this.wideToNarrowRatio - this.barWidthReduction), height, barColor);
+							this.barcodeRenderer.FillRectangle(x + this.barWidthReduction / 2, y, (barWidth * this.wideToNarrowRatio - this.barWidthReduction), height, barColor);
 							x += barWidth * this.wideToNarrowRatio;							
 						}
 						else
 						{
-							this.drawSBar(x + this.barWidthReduction / 2, y, (barWidth - this.barWidthReduction), height, barColor);
+							this.barcodeRenderer.FillRectangle(x + this.barWidthReduction / 2, y, (barWidth - this.barWidthReduction), height, barColor);
 							x += barWidth;
 						}
 					}

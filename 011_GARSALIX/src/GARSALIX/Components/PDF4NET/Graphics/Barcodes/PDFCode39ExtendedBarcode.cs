@@ -3,7 +3,7 @@ using System.Text;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-using GARSALIX.Components.PDF4NET.Fonts;
+using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes

@@ -1,7 +1,8 @@
+using PDFBarcodeSymbol = BarcodeSymbols.BarcodeSymbolElement;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-using GARSALIX.Components.PDF4NET.Fonts;
+using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
@@ -104,7 +105,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
             barcodeSymbols[(char)0xFF] = new PDFBarcodeSymbol((char)0xFF, 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
             // Chars 0xFB to 0xFE carry check values 43 to 46 so that every result of a mod 47 sum
             // maps back to a symbol.
-            barcodeSymbols[(char)0xFB] = new PDFBarcodeSymbol((char)0xFB, 43, new byte[] { 1, 2, 1, 2, 2, 0 });
+            barcodeSymbols[(char)0xFB] = new PDFBarcodeSymbol((char)0xFB, 43, new byte[] { 1, 2, 1, 2, 2, 1 });
             barcodeSymbols[(char)0xFC] = new PDFBarcodeSymbol((char)0xFC, 44, new byte[] { 3, 1, 2, 1, 1, 1 });
             barcodeSymbols[(char)0xFD] = new PDFBarcodeSymbol((char)0xFD, 45, new byte[] { 3, 1, 1, 1, 2, 1 });
             barcodeSymbols[(char)0xFE] = new PDFBarcodeSymbol((char)0xFE, 46, new byte[] { 1, 2, 2, 2, 1, 1 });

@@ -261,7 +261,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 		private void AddSymbol(char symbol, int value, params byte[] bars)
 		{
 			// Adding a character that is already present replaces its earlier entry.
-			barcodeSymbols[symbol] = new global::BarcodeHelper.BarcodeSymbol(symbol, value, bars);
+			barcodeSymbols[symbol] = new BarcodeSymbols.BarcodeSymbolElement(symbol, value, bars);
 		}
 		#endregion
 	}

@@ -1,3 +1,5 @@
+using PDFTextAlign = GARSALIX.Components.PDF4NET.Graphics.Shapes.TextAlign;
+using BarcodeSymbol = BarcodeSymbols.BarcodeSymbolElement;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using GARSALIX.Components.PDF4NET.Graphics;
@@ -573,7 +575,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			double offsetTop = top + topQuietZone * cs;
 			if (backColor != null)
 			{
-				DrawingPrimitives.DrawRectangle(left, top, actualWidth, actualHeight, backColor);
+				barcodeRenderer.FillRectangle(left, top, actualWidth, actualHeight, backColor);
 			}
 			// From here on, actualHeight excludes the quiet zones, and text layout is based on it.
 			actualHeight -= (topQuietZone + bottomQuietZone) * cs;
@@ -609,16 +611,16 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 				{
 					symbolOffsetTop = symbolFontHeight + fontSize / 2;
 				}
-				// DrawChar returns the advance actually used, which includes the per-bar width
+				// RenderCharacter returns the advance actually used, which includes the per-bar width
 				// adjustments. Accumulating it keeps later symbols aligned.
-				symbolWidth = DrawChar(text[i], offsetLeft, offsetTop + symbolOffsetTop, scs - symbolFontHeight, cs);
+				symbolWidth = RenderCharacter(text[i], offsetLeft, offsetTop + symbolOffsetTop, scs - symbolFontHeight, cs);
 				offsetLeft += symbolWidth;
 			}
 			PDFTextAlign align;
 			if (firstDigitWidth > 0)
 			{
 				align = dataDisplayLocation == BarcodeTextLocation.AboveEmbedded ? PDFTextAlign.TopRight : PDFTextAlign.BottomRight;
-				DrawingPrimitives.DrawText(GetFirstDigit(), font, left + leftQuietZone * cs, offsetTop + fontSize / 2,
+				barcodeRenderer.DrawText(GetFirstDigit(), font, left + leftQuietZone * cs, offsetTop + fontSize / 2,
 					firstDigitWidth, actualHeight - fontSize, firstDigitWidth, align, textColor, null);
 			}
 
@@ -632,7 +634,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 				double barcodeWidth1 = barWidth * cs * groupEncodeCount;
 				string leftSymbols = barcodeText.Substring(offset, groupDisplayCount);
 				textWidth = font.MeasureString(leftSymbols);
-				DrawingPrimitives.DrawText(leftSymbols, font, left + leftQuietZone * cs + firstDigitWidth + topBottomMargin,
+				barcodeRenderer.DrawText(leftSymbols, font, left + leftQuietZone * cs + firstDigitWidth + topBottomMargin,
 					offsetTop, barcodeWidth1, actualHeight, textWidth, align, textColor, null);
 
 				// The right text starts after the first group and, when a first digit is present,
@@ -643,7 +645,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 					rightSymbols = rightSymbols.Substring(0, rightSymbols.Length - 1);
 				}
 				textWidth = font.MeasureString(rightSymbols);
-				DrawingPrimitives.DrawText(rightSymbols, font, left + leftQuietZone * cs + firstDigitWidth + topBottomMargin +
+				barcodeRenderer.DrawText(rightSymbols, font, left + leftQuietZone * cs + firstDigitWidth + topBottomMargin +
 					barcodeWidth1 + topBottomMargin + cs, offsetTop, barcodeWidth1, actualHeight, textWidth, align, textColor, null);
 			}
 			else
@@ -659,7 +661,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 				{
 					textToDraw = textToDraw.Substring(0, textToDraw.Length - 1);
 				}
-				DrawingPrimitives.DrawText(textToDraw, font, left + leftQuietZone * cs + firstDigitWidth + 1 + topBottomMargin, offsetTop,
+				barcodeRenderer.DrawText(textToDraw, font, left + leftQuietZone * cs + firstDigitWidth + 1 + topBottomMargin, offsetTop,
 					textWidth, actualHeight, textWidth, align, textColor, null);
 			}
 
@@ -668,13 +670,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 				// The check digit is placed just past the bars, excluding the quiet zones.
 				double actualWidth1 = base.GetActualWidth() - (leftQuietZone + rightQuietZone) * cs;
 				string cd = barcodeText.Substring(barcodeText.Length - 1);
-				DrawingPrimitives.DrawText(cd, font, left + leftQuietZone * cs + firstDigitWidth + actualWidth1, offsetTop + fontSize / 2,
+				barcodeRenderer.DrawText(cd, font, left + leftQuietZone * cs + firstDigitWidth + actualWidth1, offsetTop + fontSize / 2,
 					checkDigitWidth, actualHeight - fontSize, checkDigitWidth, align, textColor, null);
 			}
 			this.RenderSupplement(actualHeight - (topQuietZone + bottomQuietZone) * cs, fontSize);
 		}
 
-		internal override double DrawChar(char text, double left, double top, double height, double cs)
+		internal override double RenderCharacter(char text, double left, double top, double height, double cs)
 		{
 			// delta alternates the sign of the adjustment between successive elements, so widening
 			// one bar narrows the following space and the total symbol width is kept.
@@ -752,7 +754,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 						// still advanced.
 						if ((symbol.Bars[i] * cs - barWidthReduction) > 0)
 						{
-							DrawingPrimitives.DrawRectangle(left + barWidthReduction / 2, top, symbol.Bars[i] * cs - barWidthReduction - realBarWidthReductionFactor, height, barColor);
+							barcodeRenderer.FillRectangle(left + barWidthReduction / 2, top, symbol.Bars[i] * cs - barWidthReduction - realBarWidthReductionFactor, height, barColor);
 						}
 					}
 					// Zero-width elements do not advance the position and do not flip delta, so
@@ -804,7 +806,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 				string supText = GetSupplementSymbols();
 				for (int i = 0; i < supText.Length; i++)
 				{
-					charWidth = DrawChar(supText[i], supWidth, offsetTop1, supTop, cs);
+					charWidth = RenderCharacter(supText[i], supWidth, offsetTop1, supTop, cs);
 					supWidth += charWidth;
 				}
 
@@ -814,7 +816,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 						supplementDisplayLocation == BarcodeTextLocation.Above ? PDFTextAlign.TopCenter : PDFTextAlign.BottomCenter);
 
 					double supWidth1 = font.MeasureString(supplement);
-					DrawingPrimitives.DrawText(supplement, font, left + Width - supLeft, top,
+					barcodeRenderer.DrawText(supplement, font, left + Width - supLeft, top,
 						supLeft, realHeight, supWidth1, align, textColor, null);
 				}
 			}

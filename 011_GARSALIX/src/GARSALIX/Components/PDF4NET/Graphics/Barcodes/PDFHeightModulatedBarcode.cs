@@ -1,3 +1,5 @@
+using PDFTextAlign = GARSALIX.Components.PDF4NET.Graphics.Shapes.TextAlign;
+using BarcodeSymbol = BarcodeSymbols.BarcodeSymbolElement;
 using System.Diagnostics.CodeAnalysis;
 using GARSALIX.Components.PDF4NET.Graphics;
 
@@ -79,7 +81,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 
 			if (backColor != null)
 			{
-				DrawingPrimitives.DrawRectangle(left, top, actualWidth, actualHeight, backColor);
+				barcodeRenderer.FillRectangle(left, top, actualWidth, actualHeight, backColor);
 			}
 
             double offsetLeft = 0;
@@ -87,7 +89,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 
             for (int i = 0; i < symbols.Length; i++)
 			{
-				double symbolWidth = DrawChar(symbols[i], offsetLeft, offsetTop, barsHeight, xDimension);
+				double symbolWidth = RenderCharacter(symbols[i], offsetLeft, offsetTop, barsHeight, xDimension);
 				offsetLeft = offsetLeft + symbolWidth + intercharacterGapSize * xDimension;
 			}
 
@@ -95,7 +97,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			{
 				PDFTextAlign align = (dataDisplayLocation == BarcodeTextLocation.Above ||
 					dataDisplayLocation == BarcodeTextLocation.AboveEmbedded ? PDFTextAlign.TopCenter : PDFTextAlign.BottomCenter);
-				DrawingPrimitives.DrawText(barcodeText, font, this.left,
+				barcodeRenderer.DrawText(barcodeText, font, this.left,
 					top + topQuietZone * xDimension, this.Width, actualHeight - (topQuietZone + bottomQuietZone) * xDimension,
 					realTextWidth, align, textColor, backColor);
 			}
@@ -110,7 +112,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 		/// <param name="height">Height of the symbol.</param>
 		/// <param name="cs">xDimension</param>
 		/// <returns>Returns the symbol widths.</returns>
-		internal override double DrawChar(char text, double left, double top, double height, double cs)
+		internal override double RenderCharacter(char text, double left, double top, double height, double cs)
 		{
 			BarcodeSymbol symbol = (BarcodeSymbol)barcodeSymbols[text];
 			double oldLeft = left;
@@ -124,24 +126,24 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 					// the position.
 					if (symbol.Bars[i] == 1)
 					{
-						DrawingPrimitives.DrawRectangle(left + barWidthReduction / 2, top + height / 2,
+						barcodeRenderer.FillRectangle(left + barWidthReduction / 2, top + height / 2,
 							cs - barWidthReduction, height / 2, barColor);
 					}
 					if (symbol.Bars[i] == 2)
 					{
-						DrawingPrimitives.DrawRectangle(left + barWidthReduction / 2, top, cs - barWidthReduction, height, barColor);
+						barcodeRenderer.FillRectangle(left + barWidthReduction / 2, top, cs - barWidthReduction, height, barColor);
 					}
 					if (symbol.Bars[i] == 3)
 					{
-						DrawingPrimitives.DrawRectangle(left + barWidthReduction / 2, top, cs - barWidthReduction, 0.625 * height, barColor);
+						barcodeRenderer.FillRectangle(left + barWidthReduction / 2, top, cs - barWidthReduction, 0.625 * height, barColor);
 					}
 					if (symbol.Bars[i] == 0)
 					{
-						DrawingPrimitives.DrawRectangle(left + barWidthReduction / 2, top + 0.375 * height, cs - barWidthReduction, 0.25 * height, barColor);
+						barcodeRenderer.FillRectangle(left + barWidthReduction / 2, top + 0.375 * height, cs - barWidthReduction, 0.25 * height, barColor);
 					}
 					if (symbol.Bars[i] == 6)
 					{
-						DrawingPrimitives.DrawRectangle(left + barWidthReduction / 2, top + 0.375 * height, cs - barWidthReduction, 0.625 * height, barColor);
+						barcodeRenderer.FillRectangle(left + barWidthReduction / 2, top + 0.375 * height, cs - barWidthReduction, 0.625 * height, barColor);
 					}
 					left += cs;
 					// Every element is followed by a one-module space except the last, so a symbol

@@ -69,29 +69,29 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			allowedSymbols = "0123456789";
             // '0' is the wide bar and '1' is the narrow bar. Drawing only tests whether the first
             // element is greater than 1.
-            barcodeSymbols['0'] = new pdf4net_symbol01.pdf4net_symbol08('0', 0, new byte[] { 3 });
-            barcodeSymbols['1'] = new pdf4net_symbol01.pdf4net_symbol08('1', 1, new byte[] { 1 });
+            barcodeSymbols['0'] = new BarcodeSymbols.BarcodeSymbolElement('0', 0, new byte[] { 3 });
+            barcodeSymbols['1'] = new BarcodeSymbols.BarcodeSymbolElement('1', 1, new byte[] { 1 });
         }
 
 		/// <summary>
 		/// This draws exactly one bar for the symbol. It returns the width consumed, measured from
 		/// the offset passed in.
 		/// </summary>
-		internal override double pdf4net_symbol00(char symbol, double left, double eSop, double height, double barWidth)
+		internal override double RenderCharacter(char symbol, double left, double eSop, double height, double barWidth)
 		{
-			pdf4net_symbol01.pdf4net_symbol08 barcodeSymbol = (pdf4net_symbol01.pdf4net_symbol08)barcodeSymbols[symbol];
+			BarcodeSymbols.BarcodeSymbolElement barcodeSymbol = (BarcodeSymbols.BarcodeSymbolElement)barcodeSymbols[symbol];
 			double symWidth = left;
 			left = this.left + left;
 			if (barcodeSymbol.Bars[0] > 1)
 			{
 				// The bar reduction is split evenly between the two edges, which keeps the bar
 				// centred in its slot.
-				zc.pdf4net_symbol01(left + (this.barWidthReduction / 2), eSop, (barWidth * this.wideToNarrowRatio) - this.barWidthReduction, height, this.barColor);
+				barcodeRenderer.FillRectangle(left + (this.barWidthReduction / 2), eSop, (barWidth * this.wideToNarrowRatio) - this.barWidthReduction, height, this.barColor);
 				left += barWidth * this.wideToNarrowRatio;
 			}
 			else
 			{
-				zc.pdf4net_symbol01(left + (this.barWidthReduction / 2), eSop, barWidth - this.barWidthReduction, height, this.barColor);
+				barcodeRenderer.FillRectangle(left + (this.barWidthReduction / 2), eSop, barWidth - this.barWidthReduction, height, this.barColor);
 				left += barWidth;
 			}
 			return (left - this.left) - symWidth;

@@ -1,3 +1,5 @@
+using PDFTextAlign = GARSALIX.Components.PDF4NET.Graphics.Shapes.TextAlign;
+using PDFBarcodeSymbol = BarcodeSymbols.BarcodeSymbolElement;
 using GARSALIX.Components.PDF4NET.Exceptions;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
@@ -110,7 +112,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
             //If background color was specified, draw it 
             if (this.backColor != null)
             {
-                this.pdfRenderer.FillRectangle(this.left, this.top, currentWith, currentHeight, this.backColor);
+                this.barcodeRenderer.FillRectangle(this.left, this.top, currentWith, currentHeight, this.backColor);
             }
 
             // The quiet zones are removed from the height before the text is placed.
@@ -134,7 +136,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
                 //2 units
-                this.pdfRenderer.FillRectangle(currentLeft, currentTop, this.yDimension, this.xDimension, this.barColor);
+                this.barcodeRenderer.FillRectangle(currentLeft, currentTop, this.yDimension, this.xDimension, this.barColor);
                 currentTop += 2 * this.xDimension;
             }
 
@@ -142,7 +144,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
             {
                 PDFTextAlign textAlignment = (this.dataDisplayLocation == BarcodeTextLocation.Above
                     || this.dataDisplayLocation == BarcodeTextLocation.AboveEmbedded ? PDFTextAlign.TopRight : PDFTextAlign.BottomRight);
-                this.pdfRenderer.DrawString(barcodeOriginalText, this.font, this.left, this.top + (this.topQuietZone * this.xDimension), width, currentHeight, totalWidth, textAlignment, this.textColor, this.backColor);
+                this.barcodeRenderer.DrawText(barcodeOriginalText, this.font, this.left, this.top + (this.topQuietZone * this.xDimension), width, currentHeight, totalWidth, textAlignment, this.textColor, this.backColor);
             }
         }
 

@@ -1,3 +1,6 @@
+using PDFFontFace = GARSALIX.Components.PDF4NET.Graphics.FontFace;
+using PDFTextAlign = GARSALIX.Components.PDF4NET.Graphics.Shapes.TextAlign;
+using PDF4NETSymbolShell = BarcodeSymbols.BarcodeSymbolElement;
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 {
     #region using
@@ -302,7 +305,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			if (this.backColor != null)
 			{
 				// The background fill covers the whole Width by Height box, quiet zones included.
-				this.page.DrawFillRectangle(this.left, this.top, extraWidth, extraHeight, this.backColor);
+				this.barcodeRenderer.FillRectangle(this.left, this.top, extraWidth, extraHeight, this.backColor);
 			}
 
 			// remove quiet top/bottom spaces
@@ -335,7 +338,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			double barcodeSymbolsLeftPos = this.leftQuietZone * this.xDimension;
 			for (int i = 0; i < barcodeSymbols.Length; i++)
 			{
-				double symbolWidth = this.RenderBarcodeSymbol(
+				double symbolWidth = this.RenderCharacter(
 					barcodeSymbols[i],
 					barcodeSymbolsLeftPos,
 					actualTop,
@@ -356,7 +359,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 
 				// The caption is aligned inside the barcode box below the top quiet zone, at its
 				// top or bottom edge depending on location.
-				this.page.DrawString(
+				this.barcodeRenderer.DrawText(
 					barcodeData,
 					this.font,
 					this.left,
@@ -375,7 +378,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 		/// each side, so the total advance never changes. A bar that would shrink to zero or less
 		/// is skipped. An unknown symbol returns 0.
 		/// </summary>
-		internal override double RenderBarcodeSymbol(char symbol, double symbolLeftPosition, double top, double extraHeight, double xDimension) {
+		internal override double RenderCharacter(char symbol, double symbolLeftPosition, double top, double extraHeight, double xDimension) {
 			double result = symbolLeftPosition;
 
 			symbolLeftPosition = this.left + symbolLeftPosition;
@@ -390,7 +393,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 						// bar
 						if (barcodeSymbol.Bars[i] * xDimension - this.barWidthReduction > 0)
 						{
-							this.page.DrawFillRectangle(
+							this.barcodeRenderer.FillRectangle(
 								symbolLeftPosition + this.barWidthReduction / 2,
 								top,
 								barcodeSymbol.Bars[i] * xDimension - this.barWidthReduction,

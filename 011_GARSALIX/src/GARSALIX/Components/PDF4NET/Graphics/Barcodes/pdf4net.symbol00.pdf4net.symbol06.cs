@@ -56,7 +56,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			double dWidth = 0;
 			byte[] arrEncodeData = this.EncodeData();
 			
-			pdf4net_symbol061.pdf4net_symbol06 tDataGridSize= this.GetDataMatrixGridSize(arrEncodeData);
+			DataMatrixSymbolInfo tDataGridSize= this.GetDataMatrixGridSize(arrEncodeData);
 			if (tDataGridSize!= null)
 			{
 				// Every module is square with side xDimension, so both the width and the height
@@ -71,7 +71,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			double dHeight = 0;
 			byte[] arrEncodeData = this.EncodeData();
 			
-			pdf4net_symbol061.pdf4net_symbol06 tDataGridSize = this.GetDataMatrixGridSize(arrEncodeData);
+			DataMatrixSymbolInfo tDataGridSize = this.GetDataMatrixGridSize(arrEncodeData);
 			if (tDataGridSize != null)
 			{
 				dHeight = tDataGridSize.SymbolRows * this.xDimension + (this.topQuietZone + this.bottomQuietZone) * this.xDimension;
@@ -142,22 +142,22 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			return tEncoding;
 		}
 		
-		private global::pdf4net_symbol05.pdf4net_symbol01 CreateEncodeScheme(DataMatrixEncoding encoding)
+		private IDataMatrixEncoder CreateEncodeScheme(DataMatrixEncoding encoding)
 		{
-			global::pdf4net_symbol05.pdf4net_symbol01 tEncodeScheme = null;
+			IDataMatrixEncoder tEncodeScheme = null;
 			
 			DataMatrixEncoding tEncoding = encoding;
 			
 			switch (tEncoding)
 			{
 				case DataMatrixEncoding.Numeric:
-					tEncodeScheme = new global::pdf4net_symbol05.pdf4net_symbol061();
+					tEncodeScheme = new DataMatrixNumericEncoder();
 					break;
 				case DataMatrixEncoding.Base256:
-					tEncodeScheme = new global::pdf4net_symbol02.pdf4net_symbol08();
+					tEncodeScheme = new DataMatrixBase256Encoder();
 					break;
 				default:
-					tEncodeScheme = new pdf4net_symbol09.pdf4net_symbol02();
+					tEncodeScheme = new DataMatrixAsciiEncoder();
 					break;
 			}
 			return tEncodeScheme;
@@ -166,47 +166,47 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 		private byte[] EncodeData()
 		{
 			DataMatrixEncoding tEncoding = this.GetEncoding();
-			global::pdf4net_symbol05.pdf4net_symbol01 tEncodeScheme = this.CreateEncodeScheme(tEncoding);
+			IDataMatrixEncoder tEncodeScheme = this.CreateEncodeScheme(tEncoding);
 			byte[] arrEncodeData = tEncodeScheme.pdf4net_symbol00(this.GetData());
 			return arrEncodeData;
 		}
 		
-		private static pdf4net_symbol061.pdf4net_symbol06[] _gridSizes = new pdf4net_symbol061.pdf4net_symbol06[]{
+		private static DataMatrixSymbolInfo[] _gridSizes = new DataMatrixSymbolInfo[]{
 			//square, 8-bit words
-			new pdf4net_symbol061.pdf4net_symbol06( 10,   10,   1, 1, 3,    5,    1,  3),
-			new pdf4net_symbol061.pdf4net_symbol06( 12,   12,   1, 1, 5,    7,    1,  5),
-			new pdf4net_symbol061.pdf4net_symbol06( 14,   14,   1, 1, 8,    10,   1,  8),
-			new pdf4net_symbol061.pdf4net_symbol06( 16,   16,   1, 1, 12,   12,   1,  12),
-			new pdf4net_symbol061.pdf4net_symbol06( 18,   18,   1, 1, 18,   14,   1,  18),
-			new pdf4net_symbol061.pdf4net_symbol06( 20,   20,   1, 1, 22,   18,   1,  22),
-			new pdf4net_symbol061.pdf4net_symbol06( 22,   22,   1, 1, 30,   20,   1,  30),
-			new pdf4net_symbol061.pdf4net_symbol06( 24,   24,   1, 1, 36,   24,   1,  32),
-			new pdf4net_symbol061.pdf4net_symbol06( 26,   26,   1, 1, 44,   28,   1,  44),
-			new pdf4net_symbol061.pdf4net_symbol06( 32,   32,   2, 2, 62,   36,   1,  62),
-			new pdf4net_symbol061.pdf4net_symbol06( 36,   36,   2, 2, 86,   42,   1,  86),
-			new pdf4net_symbol061.pdf4net_symbol06( 40,   40,   2, 2, 114,  48,   1,  114),
-			new pdf4net_symbol061.pdf4net_symbol06( 44,   44,   2, 2, 144,  56,   1,  144),
-			new pdf4net_symbol061.pdf4net_symbol06( 48,   48,   2, 2, 174,  68,   1,  174),
-			new pdf4net_symbol061.pdf4net_symbol06( 52,   52,   2, 2, 204,  84,   2,  102),
-			new pdf4net_symbol061.pdf4net_symbol06( 64,   64,   4, 4, 280,  112,  2,  140),
-			new pdf4net_symbol061.pdf4net_symbol06( 72,   72,   4, 4, 368,  144,  4,  92),
-			new pdf4net_symbol061.pdf4net_symbol06( 80,   80,   4, 4, 456,  192,  4,  114),
-			new pdf4net_symbol061.pdf4net_symbol06( 88,   88,   4, 4, 576,  224,  4,  144),
-			new pdf4net_symbol061.pdf4net_symbol06( 96,   96,   4, 4, 696,  272,  4,  174),
-			new pdf4net_symbol061.pdf4net_symbol06( 104, 104,   4, 4, 816,  336,  6,  136),
-			new pdf4net_symbol061.pdf4net_symbol06( 120, 120,   6, 6, 1050, 408,  6,  175),
-			new pdf4net_symbol061.pdf4net_symbol06( 132, 132,   6, 6, 1304, 496,  8,  163),
-			new pdf4net_symbol061.pdf4net_symbol06( 144, 144,   6, 6, 1558, 620,  10, 156),
+			new DataMatrixSymbolInfo( 10,   10,   1, 1, 3,    5,    1,  3),
+			new DataMatrixSymbolInfo( 12,   12,   1, 1, 5,    7,    1,  5),
+			new DataMatrixSymbolInfo( 14,   14,   1, 1, 8,    10,   1,  8),
+			new DataMatrixSymbolInfo( 16,   16,   1, 1, 12,   12,   1,  12),
+			new DataMatrixSymbolInfo( 18,   18,   1, 1, 18,   14,   1,  18),
+			new DataMatrixSymbolInfo( 20,   20,   1, 1, 22,   18,   1,  22),
+			new DataMatrixSymbolInfo( 22,   22,   1, 1, 30,   20,   1,  30),
+			new DataMatrixSymbolInfo( 24,   24,   1, 1, 36,   24,   1,  32),
+			new DataMatrixSymbolInfo( 26,   26,   1, 1, 44,   28,   1,  44),
+			new DataMatrixSymbolInfo( 32,   32,   2, 2, 62,   36,   1,  62),
+			new DataMatrixSymbolInfo( 36,   36,   2, 2, 86,   42,   1,  86),
+			new DataMatrixSymbolInfo( 40,   40,   2, 2, 114,  48,   1,  114),
+			new DataMatrixSymbolInfo( 44,   44,   2, 2, 144,  56,   1,  144),
+			new DataMatrixSymbolInfo( 48,   48,   2, 2, 174,  68,   1,  174),
+			new DataMatrixSymbolInfo( 52,   52,   2, 2, 204,  84,   2,  102),
+			new DataMatrixSymbolInfo( 64,   64,   4, 4, 280,  112,  2,  140),
+			new DataMatrixSymbolInfo( 72,   72,   4, 4, 368,  144,  4,  92),
+			new DataMatrixSymbolInfo( 80,   80,   4, 4, 456,  192,  4,  114),
+			new DataMatrixSymbolInfo( 88,   88,   4, 4, 576,  224,  4,  144),
+			new DataMatrixSymbolInfo( 96,   96,   4, 4, 696,  272,  4,  174),
+			new DataMatrixSymbolInfo( 104, 104,   4, 4, 816,  336,  6,  136),
+			new DataMatrixSymbolInfo( 120, 120,   6, 6, 1050, 408,  6,  175),
+			new DataMatrixSymbolInfo( 132, 132,   6, 6, 1304, 496,  8,  163),
+			new DataMatrixSymbolInfo( 144, 144,   6, 6, 1558, 620,  10, 156),
 			//rectangular, 8-bit words
-			new pdf4net_symbol061.pdf4net_symbol06( 8,    18,   1, 1, 5,    7,    1,  5),
-			new pdf4net_symbol061.pdf4net_symbol06( 8,    32,   2, 1, 10,   11,   1,  10),
-			new pdf4net_symbol061.pdf4net_symbol06( 12,   26,   1, 1, 16,   14,   1,  16),
-			new pdf4net_symbol061.pdf4net_symbol06( 12,   36,   2, 1, 22,   18,   1,  22),
-			new pdf4net_symbol061.pdf4net_symbol06( 16,   36,   2, 1, 32,   24,   1,  32),
-			new pdf4net_symbol061.pdf4net_symbol06( 16,   48,   2, 1, 49,   28,   1,  49)};
-		private pdf4net_symbol061.pdf4net_symbol06 GetDataMatrixGridSize(byte[] encodedData)
+			new DataMatrixSymbolInfo( 8,    18,   1, 1, 5,    7,    1,  5),
+			new DataMatrixSymbolInfo( 8,    32,   2, 1, 10,   11,   1,  10),
+			new DataMatrixSymbolInfo( 12,   26,   1, 1, 16,   14,   1,  16),
+			new DataMatrixSymbolInfo( 12,   36,   2, 1, 22,   18,   1,  22),
+			new DataMatrixSymbolInfo( 16,   36,   2, 1, 32,   24,   1,  32),
+			new DataMatrixSymbolInfo( 16,   48,   2, 1, 49,   28,   1,  49)};
+		private DataMatrixSymbolInfo GetDataMatrixGridSize(byte[] encodedData)
 		{
-			pdf4net_symbol061.pdf4net_symbol06 tDataGridSize=null;
+			DataMatrixSymbolInfo tDataGridSize=null;
 			if (this._symbolSize != DataMatrixSymbolSize.Auto)
 			{
 				// The enum value is used as a direct index into _gridSizes, so the order of the
@@ -234,7 +234,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			}
 			return tDataGridSize;
 		}
-		private byte[] PadData(byte[] encodedData,pdf4net_symbol061.pdf4net_symbol06 gridSize)
+		private byte[] PadData(byte[] encodedData,DataMatrixSymbolInfo gridSize)
 		{
 			byte[] paddedData = encodedData;
 			if(encodedData.Length < gridSize.DataCodewords)
@@ -258,7 +258,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			}
 			return paddedData;
 		}
-		private byte[] AddErrorCorrection(byte[] encodedData,pdf4net_symbol061.pdf4net_symbol06 gridSize)
+		private byte[] AddErrorCorrection(byte[] encodedData,DataMatrixSymbolInfo gridSize)
 		{
 			byte[] c=null;
 			
@@ -338,7 +338,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 		protected internal override void Render()
 		{
 			byte[] arrEncodeData = this.EncodeData();
-			pdf4net_symbol061.pdf4net_symbol06 tDataGridSize= this.GetDataMatrixGridSize(arrEncodeData);
+			DataMatrixSymbolInfo tDataGridSize= this.GetDataMatrixGridSize(arrEncodeData);
 			if (tDataGridSize == null)
 			{
 				throw (new BarcodeEncodingException("The data can not be encoded as a DataMatrix barcode."));
@@ -346,8 +346,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 
 			byte[] arrBitStream=this.AddErrorCorrection(arrEncodeData,tDataGridSize);
 			
-			global::pdf4net_symbol03.pdf4net_symbol09 tDataMM= new global::pdf4net_symbol03.pdf4net_symbol09();
-			int[]   arrMappingMatrix = tDataMM.pdf4net_symbol00(tDataGridSize.MappingMatrixRows, tDataGridSize.MappingMatrixColumns);
+			DataMatrixPlacement tDataMM= new DataMatrixPlacement();
+			int[]   arrMappingMatrix = tDataMM.Place(tDataGridSize.MappingMatrixRows, tDataGridSize.MappingMatrixColumns);
 			tDataMM= null;
 
 			double xModuleWidth = this.xDimension;
@@ -359,7 +359,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			//Draw the background
 			if (this.backColor != null)
 			{
-				this.zc.pdf4net_symbol01(left, top, Width, Height, this.backColor);
+				this.barcodeRenderer.FillRectangle(left, top, Width, Height, this.backColor);
 			}
 			
 			// Skips one module of quiet zone before drawing the finder and timing patterns.
@@ -375,12 +375,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 				for(int h=0;h<tDataGridSize.HorizontalDataRegions;h++)
 				{
 					//left bar
-					this.zc.pdf4net_symbol01(left+h * dReginWidth,
+					this.barcodeRenderer.FillRectangle(left+h * dReginWidth,
 					                              top+v * dReginHeight,
 					                              xModuleWidth,dReginHeight,
 					                              this.barColor);
 					//bottom
-					this.zc.pdf4net_symbol01(left + h*dReginWidth,
+					this.barcodeRenderer.FillRectangle(left + h*dReginWidth,
 					                              top+v*dReginHeight+dReginHeight-xModuleHeight,
 					                              dReginWidth,xModuleHeight,
 					                              this.barColor);
@@ -389,7 +389,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 					{
 						if (t % 2 == 1)
 						{
-							this.zc.pdf4net_symbol01(left + h * dReginWidth + xModuleWidth + t * xModuleWidth,
+							this.barcodeRenderer.FillRectangle(left + h * dReginWidth + xModuleWidth + t * xModuleWidth,
 							                              top + v * dReginHeight,
 							                              xModuleWidth,xModuleHeight,
 							                              this.barColor);
@@ -400,7 +400,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 					{
 						if (t % 2 == 1)
 						{
-							this.zc.pdf4net_symbol01(left + h * dReginWidth + dReginWidth - xModuleWidth,
+							this.barcodeRenderer.FillRectangle(left + h * dReginWidth + dReginWidth - xModuleWidth,
 							                              top + v * dReginHeight + t * xModuleHeight,
 							                              xModuleWidth,xModuleHeight,
 							                              this.barColor);
@@ -431,7 +431,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 						
 						if (v == 1)//padding
 						{
-							this.zc.pdf4net_symbol01(x, y, xModuleWidth,xModuleHeight, this.barColor);
+							this.barcodeRenderer.FillRectangle(x, y, xModuleWidth,xModuleHeight, this.barColor);
 						}
 						else
 						{
@@ -446,7 +446,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 							d >>= 8- bit;
 							if ((d&0x01) == 0x01) //1 bit ON
 							{
-								this.zc.pdf4net_symbol01(x, y, xModuleWidth,xModuleHeight, this.barColor);
+								this.barcodeRenderer.FillRectangle(x, y, xModuleWidth,xModuleHeight, this.barColor);
 							}
 						}
 					}

@@ -160,52 +160,52 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             int index = (int)this.cjkFontFace;
 
             PDFDictionary pdfStyleDictionary = new PDFDictionary();
-            pdfStyleDictionary.SetTextValue("/Panose", Cjkfonts.CidSystemInfo[index][3]);
+            pdfStyleDictionary.SetString("/Panose", Cjkfonts.CidSystemInfo[index][3]);
 
             // Create FontDescriptor...
             PDFCosObject fontDescriptorCosObject = new PDFCosObject();
-			fontDescriptorCosObject.Dictionary.SetNameValue("/Type", "/FontDescriptor");
-			fontDescriptorCosObject.Dictionary.SetNameValue("/FontName", Cjkfonts.FontNames[fontCode]);
-			fontDescriptorCosObject.Dictionary.SetInt32Value("/Flags", Cjkfonts.Flags[index]);
-			fontDescriptorCosObject.Dictionary.SetArrayValue("/FontBBox", Cjkfonts.FontBBoxes[index]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/ItalicAngle", Cjkfonts.Metrics[index][0]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/Ascent", Cjkfonts.Metrics[index][1]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/Descent", Cjkfonts.Metrics[index][2]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/Leading", Cjkfonts.Metrics[index][3]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/CapHeight", Cjkfonts.Metrics[index][4]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/XHeight", Cjkfonts.Metrics[index][5]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/StemV", Cjkfonts.Metrics[index][6]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/StemH", Cjkfonts.Metrics[index][7]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/AvgWidth", Cjkfonts.Metrics[index][8]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/MaxWidth", Cjkfonts.Metrics[index][9]);
-            fontDescriptorCosObject.Dictionary.SetNumberValue("/MissingWidth", Cjkfonts.Metrics[index][10]);
-            fontDescriptorCosObject.Dictionary.SetDictionaryValue("/Style", pdfStyleDictionary);
+			fontDescriptorCosObject.Dictionary.SetName("/Type", "/FontDescriptor");
+			fontDescriptorCosObject.Dictionary.SetName("/FontName", Cjkfonts.FontNames[fontCode]);
+			fontDescriptorCosObject.Dictionary.SetInt("/Flags", Cjkfonts.Flags[index]);
+			fontDescriptorCosObject.Dictionary.SetArray("/FontBBox", Cjkfonts.FontBBoxes[index]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/ItalicAngle", Cjkfonts.Metrics[index][0]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/Ascent", Cjkfonts.Metrics[index][1]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/Descent", Cjkfonts.Metrics[index][2]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/Leading", Cjkfonts.Metrics[index][3]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/CapHeight", Cjkfonts.Metrics[index][4]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/XHeight", Cjkfonts.Metrics[index][5]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/StemV", Cjkfonts.Metrics[index][6]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/StemH", Cjkfonts.Metrics[index][7]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/AvgWidth", Cjkfonts.Metrics[index][8]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/MaxWidth", Cjkfonts.Metrics[index][9]);
+            fontDescriptorCosObject.Dictionary.SetDouble("/MissingWidth", Cjkfonts.Metrics[index][10]);
+            fontDescriptorCosObject.Dictionary.SetValue("/Style", pdfStyleDictionary);
 
             PDFDictionary pdfCidSystemInfoDictionary = new PDFDictionary();
-            pdfCidSystemInfoDictionary.SetTextValue("/Registry", Cjkfonts.CidSystemInfo[index][0]);
-            pdfCidSystemInfoDictionary.SetTextValue("/Ordering", Cjkfonts.CidSystemInfo[index][1]);
-            pdfCidSystemInfoDictionary.SetArrayValue("/Supplement", Cjkfonts.CidSystemInfo[index][2]);
+            pdfCidSystemInfoDictionary.SetString("/Registry", Cjkfonts.CidSystemInfo[index][0]);
+            pdfCidSystemInfoDictionary.SetString("/Ordering", Cjkfonts.CidSystemInfo[index][1]);
+            pdfCidSystemInfoDictionary.SetArray("/Supplement", Cjkfonts.CidSystemInfo[index][2]);
 
 			// Create DecendanceFont...
             PDFCosObject decendanceFontCosObject = new PDFCosObject();
-			decendanceFontCosObject.Dictionary.SetNameValue("/Type", "/Font");
-			decendanceFontCosObject.Dictionary.SetNameValue("/Subtype", "/CIDFontType2");
-			decendanceFontCosObject.Dictionary.SetNameValue("/BaseFont", Cjkfonts.FontNames[fontCode]);
-			decendanceFontCosObject.Dictionary.SetDictionaryValue("/CIDSystemInfo", pdfCidSystemInfoDictionary);
-            decendanceFontCosObject.Dictionary.SetReferenceValue("/FontDescriptor", fontDescriptorCosObject);
-            decendanceFontCosObject.Dictionary.SetArrayValue("/W", Cjkfonts.Widths[index]);
-            decendanceFontCosObject.Dictionary.SetNumberValue("/DW", 1000);
+			decendanceFontCosObject.Dictionary.SetName("/Type", "/Font");
+			decendanceFontCosObject.Dictionary.SetName("/Subtype", "/CIDFontType2");
+			decendanceFontCosObject.Dictionary.SetName("/BaseFont", Cjkfonts.FontNames[fontCode]);
+			decendanceFontCosObject.Dictionary.SetValue("/CIDSystemInfo", pdfCidSystemInfoDictionary);
+            decendanceFontCosObject.Dictionary.SetValue("/FontDescriptor", fontDescriptorCosObject);
+            decendanceFontCosObject.Dictionary.SetArray("/W", Cjkfonts.Widths[index]);
+            decendanceFontCosObject.Dictionary.SetDouble("/DW", 1000);
 
 			// Create font...
             PDFCosObject fontCosObject = new PDFCosObject();
-			fontCosObject.Dictionary.SetNameValue("/Type", "/Font");
-			fontCosObject.Dictionary.SetNameValue("/Subtype", "/Type0");
-			fontCosObject.Dictionary.SetNameValue("/Encoding", Cjkfonts.Encodings[index]);
-			fontCosObject.Dictionary.SetNameValue("/BaseFont", Cjkfonts.FontNames[fontCode]);
+			fontCosObject.Dictionary.SetName("/Type", "/Font");
+			fontCosObject.Dictionary.SetName("/Subtype", "/Type0");
+			fontCosObject.Dictionary.SetName("/Encoding", Cjkfonts.Encodings[index]);
+			fontCosObject.Dictionary.SetName("/BaseFont", Cjkfonts.FontNames[fontCode]);
 			PDFArray arr = new PDFArray();
             arr.Add(decendanceFontCosObject);
-			fontCosObject.Dictionary.SetArrayValue("/DescendantFonts", arr);
-            fontCosObject.Dictionary.SetNameValue("/ResName", Cjkfonts.FontNames[fontCode]);
+			fontCosObject.Dictionary.SetArray("/DescendantFonts", arr);
+            fontCosObject.Dictionary.SetName("/ResName", Cjkfonts.FontNames[fontCode]);
 
 			return fontCosObject;
 		}
@@ -216,23 +216,23 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		/// </summary>
 	    private void ProcessFontDictionary()
 	    {
-            PDFArray pdfArray = this.FontDictionaryObject.Dictionary.GetArrayValue("/DescendantFonts", null);
+            PDFArray pdfArray = this.FontDictionaryObject.Dictionary.GetArray("/DescendantFonts", null);
 
-            PDFDictionary pdfDictionary1 = pdfArray.GetDictionary(0);
+            PDFDictionary pdfDictionary1 = pdfArray.dictItem(0);
 
-            PDFDictionary pdfFontDescriptorDict = pdfDictionary1.GetDictionaryValue("/FontDescriptor", null);
+            PDFDictionary pdfFontDescriptorDict = pdfDictionary1.GetDictionary("/FontDescriptor", null);
 
-            string strFontName = StringUtility.ProcessControlCharacters(pdfFontDescriptorDict.GetNameValue("/FontName", "/").Substring(1));
-            string fontBBox = pdfFontDescriptorDict.GetArrayValue("/FontBBox", "[0 0 0 0]");
-            double ascent = pdfFontDescriptorDict.GetNumberValue("/Ascent", 0);
-            double descent = pdfFontDescriptorDict.GetNumberValue("/Descent", 0);
-            double leading = pdfFontDescriptorDict.GetNumberValue("/Leading", 0);
-            double capHeight = pdfFontDescriptorDict.GetNumberValue("/CapHeight", 0);
-            double xHeight = pdfFontDescriptorDict.GetNumberValue("/XHeight", 0);
-            double stemV = pdfFontDescriptorDict.GetNumberValue("/StemV", 0);
-            double stemH = pdfFontDescriptorDict.GetNumberValue("/StemH", 0);
-            double avgWidth = pdfFontDescriptorDict.GetNumberValue("/AvgWidth", 0);
-            double maxWidth = pdfFontDescriptorDict.GetNumberValue("/MaxWidth", 0);
+            string strFontName = StringUtility.ProcessControlCharacters(pdfFontDescriptorDict.GetString("/FontName", "/").Substring(1));
+            string fontBBox = pdfFontDescriptorDict.GetArray("/FontBBox", "[0 0 0 0]");
+            double ascent = pdfFontDescriptorDict.GetDouble("/Ascent", 0);
+            double descent = pdfFontDescriptorDict.GetDouble("/Descent", 0);
+            double leading = pdfFontDescriptorDict.GetDouble("/Leading", 0);
+            double capHeight = pdfFontDescriptorDict.GetDouble("/CapHeight", 0);
+            double xHeight = pdfFontDescriptorDict.GetDouble("/XHeight", 0);
+            double stemV = pdfFontDescriptorDict.GetDouble("/StemV", 0);
+            double stemH = pdfFontDescriptorDict.GetDouble("/StemH", 0);
+            double avgWidth = pdfFontDescriptorDict.GetDouble("/AvgWidth", 0);
+            double maxWidth = pdfFontDescriptorDict.GetDouble("/MaxWidth", 0);
 
             this.fontMetrics = new PDFFontMetrics(strFontName,
                 ascent, descent, leading, capHeight, xHeight,

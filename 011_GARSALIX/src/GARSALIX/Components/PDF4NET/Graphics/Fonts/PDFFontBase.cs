@@ -88,7 +88,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			get
 			{
 				// Missing /ResName gives an empty string; a null font dictionary throws.
-				return fontDictionaryObject.Dictionary.GetSafeValue("/ResName", "");
+				return fontDictionaryObject.Dictionary.GetValue("/ResName", "");
 			}
 
 		}
@@ -113,7 +113,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		{
 			get
 			{
-				return fontDictionaryObject.Dictionary.GetSafeValue("/BaseFont", "");
+				return fontDictionaryObject.Dictionary.GetValue("/BaseFont", "");
 			}
 		}
 
@@ -223,7 +223,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
 			// Leading spaces are kept only when asked for and the alignment sorts before Justify
 			// in the enum.
-			if (tfo.KeepWhiteSpaces && ((int)tfo.Align < (int)PDFTextAlign.Justify))
+			if (tfo.KeepWhiteSpaces && ((int)tfo.Align < (int)TextAlign.Justified))
 				tmp = text;
 			else
 			{
@@ -417,14 +417,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		internal static PDFFontBase Create(PDFCosObject fontDictionaryObject)
 		{
 			PDFFontBase font = null;
-			string subType = fontDictionaryObject.Dictionary.GetSafeValue("/Subtype", "");
-			string baseFont = fontDictionaryObject.Dictionary.GetSafeValue("/BaseFont", "");
+			string subType = fontDictionaryObject.Dictionary.GetValue("/Subtype", "");
+			string baseFont = fontDictionaryObject.Dictionary.GetValue("/BaseFont", "");
 
 			switch (subType)
 			{
 				case "/Type1":
 					PDFCosObject fontDescriptorObject =
-						fontDictionaryObject.Dictionary.GetSafeValue("/FontDescriptor", (PDFCosObject)null);
+						fontDictionaryObject.Dictionary.GetValue("/FontDescriptor", (PDFCosObject)null);
 					if (fontDescriptorObject == null)
 					{
 						font = new PDFFont(fontDictionaryObject);
@@ -456,13 +456,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 					}
 					else
 					{
-						PDFArray arr = fontDictionaryObject.Dictionary.GetSafeValue("/DescendantFonts", (PDFArray)null);
+						PDFArray arr = fontDictionaryObject.Dictionary.GetValue("/DescendantFonts", (PDFArray)null);
 						if (arr != null)
 						{
 							// Only the first descendant font decides between TrueType and Type0
 							// handling.
-							PDFDictionary obj = arr.GetSafePDFDictionary(0);
-							subType = obj.GetSafeValue("/Subtype", "");
+							PDFDictionary obj = arr.dictItem(0);
+							subType = obj.GetValue("/Subtype", "");
 							if (subType == "/CIDFontType2")
 							{
 								font = new TrueTypeFont(fontDictionaryObject, false);

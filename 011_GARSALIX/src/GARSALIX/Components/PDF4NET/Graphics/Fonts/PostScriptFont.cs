@@ -70,12 +70,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             this.FontDictionaryObject = fontDictionaryObject;
             PDFArray
-                cW = fontDictionaryObject.Dictionary.pdf4net_symbol01<PDFArray>("/Widths", null);
+                cW = fontDictionaryObject.Dictionary.GetValue("/Widths", (PDFArray)null);
             if (cW != null)
             {
-                double[] arrWidths = cW.emv();
-                int firstChar = fontDictionaryObject.Dictionary.pdf4net_symbol01
-                    ("/FirstChar", 0), lastChar = fontDictionaryObject.Dictionary.pdf4net_symbol01("/LastChar", 255);
+                double[] arrWidths = cW.ToDoubleArray();
+                int firstChar = fontDictionaryObject.Dictionary.GetValue
+                    ("/FirstChar", 0), lastChar = fontDictionaryObject.Dictionary.GetValue("/LastChar", 255);
                 charWidths = new double[256];
                 // The range is clamped to 0..255 and the loop also stops at the end of the widths
                 // array, so a short or shifted array cannot index out of bounds.
@@ -132,15 +132,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             }
 
             PDFCosObject fontDescriptorDict = new PDFCosObject();
-            fontDescriptorDict.Dictionary.enl("/Type", "/FontDescriptor");
-            fontDescriptorDict.Dictionary.enl("/FontName", "/" + GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(pfmFile.FontName));
-            fontDescriptorDict.Dictionary.enj("/CapHeight", pfmFile.CapHeight);
-            fontDescriptorDict.Dictionary.enj("/Ascent", pfmFile.Ascender);
-            fontDescriptorDict.Dictionary.enj("/Descent", pfmFile.Descender);
-            fontDescriptorDict.Dictionary.enj("/ItalicAngle", pfmFile.ItalicAngle);
-            fontDescriptorDict.Dictionary.enj("/StemV", pfmFile.StdVW);
-            fontDescriptorDict.Dictionary.enh("/FontBBox", new PDFArray(pfmFile.FontBBox));
-            fontDescriptorDict.Dictionary.enk("/Flags", pfmFile.Flags);
+            fontDescriptorDict.Dictionary.SetName("/Type", "/FontDescriptor");
+            fontDescriptorDict.Dictionary.SetName("/FontName", "/" + GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(pfmFile.FontName));
+            fontDescriptorDict.Dictionary.SetDouble("/CapHeight", pfmFile.CapHeight);
+            fontDescriptorDict.Dictionary.SetDouble("/Ascent", pfmFile.Ascender);
+            fontDescriptorDict.Dictionary.SetDouble("/Descent", pfmFile.Descender);
+            fontDescriptorDict.Dictionary.SetDouble("/ItalicAngle", pfmFile.ItalicAngle);
+            fontDescriptorDict.Dictionary.SetDouble("/StemV", pfmFile.StdVW);
+            fontDescriptorDict.Dictionary.SetArray("/FontBBox", new PDFArray(pfmFile.FontBBox));
+            fontDescriptorDict.Dictionary.SetInt("/Flags", pfmFile.Flags);
 
             if (fontDataFile != null)
             {
@@ -152,42 +152,42 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 PDFCosObject fontFileDict = new PDFCosObject();
                 fontFileDict.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(mstream.ToArray());
                 mstream.Close();
-                fontFileDict.Dictionary.enl("/Filter", "/FlateDecode");
-                fontFileDict.Dictionary.enk("/Length1", lengths[0]);
-                fontFileDict.Dictionary.enk("/Length2", lengths[1]);
-                fontFileDict.Dictionary.enk("/Length3", lengths[2]);
+                fontFileDict.Dictionary.SetName("/Filter", "/FlateDecode");
+                fontFileDict.Dictionary.SetInt("/Length1", lengths[0]);
+                fontFileDict.Dictionary.SetInt("/Length2", lengths[1]);
+                fontFileDict.Dictionary.SetInt("/Length3", lengths[2]);
 
-                fontDescriptorDict.Dictionary.eni("/FontFile", fontFileDict);
+                fontDescriptorDict.Dictionary.SetCosObject("/FontFile", fontFileDict);
             }
             PDFCosObject fontDict = new PDFCosObject();
-            fontDict.Dictionary.enl("/Type", "/Font");
-            fontDict.Dictionary.enl("/Subtype", "/Type1");
-            fontDict.Dictionary.enl("/BaseFont", "/" + GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(pfmFile.FontName));
-            fontDict.Dictionary.enl("/Name", "/" + GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(pfmFile.FontName));
+            fontDict.Dictionary.SetName("/Type", "/Font");
+            fontDict.Dictionary.SetName("/Subtype", "/Type1");
+            fontDict.Dictionary.SetName("/BaseFont", "/" + GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(pfmFile.FontName));
+            fontDict.Dictionary.SetName("/Name", "/" + GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(pfmFile.FontName));
             // Widths are indexed by single WinAnsi byte codes, which is why the text methods below
             // encode with code page 1252.
-            fontDict.Dictionary.enl("/Encoding", "/WinAnsiEncoding");
-            fontDict.Dictionary.enk("/FirstChar", 0);
-            fontDict.Dictionary.enk("/LastChar", 255);
+            fontDict.Dictionary.SetName("/Encoding", "/WinAnsiEncoding");
+            fontDict.Dictionary.SetInt("/FirstChar", 0);
+            fontDict.Dictionary.SetInt("/LastChar", 255);
             PDFArray widths = new PDFArray(charWidths);
-            fontDict.Dictionary.enh("/Widths", widths);
-            fontDict.Dictionary.eni("/FontDescriptor", fontDescriptorDict);
+            fontDict.Dictionary.SetArray("/Widths", widths);
+            fontDict.Dictionary.SetCosObject("/FontDescriptor", fontDescriptorDict);
 
             return fontDict;
         }
 
         private void LoadFontMetrics()
         {
-            PDFDictionary fontDescriptorDict = base.FontDictionaryObject.Dictionary.pdf4net_symbol01<PDFDictionary>("/FontDescriptor", null);
+            PDFDictionary fontDescriptorDict = base.FontDictionaryObject.Dictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
             if (fontDescriptorDict != null)
             {
                 string
-                    fontName = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol02(fontDescriptorDict.pdf4net_symbol01("/FontName", "/").Substring(1));
-                string fontBBox = fontDescriptorDict.pdf4net_symbol01("/FontBBox", "[0 0 0 0]");
-                double ascent = fontDescriptorDict.pdf4net_symbol01("/Ascent", 0.0), descent = fontDescriptorDict.pdf4net_symbol01("/Descent", 0.0), leading = fontDescriptorDict.pdf4net_symbol01("/Leading", 0.0), 
-                    capHeight = fontDescriptorDict.pdf4net_symbol01("/CapHeight", 0.0), xHeight = fontDescriptorDict.pdf4net_symbol01("/XHeight", 0.0), 
-                    stemV = fontDescriptorDict.pdf4net_symbol01("/StemV", 0.0), stemH = fontDescriptorDict.pdf4net_symbol01("/StemH", 0.0), 
-                    avgWidth = fontDescriptorDict.pdf4net_symbol01("/AvgWidth", 0.0), maxWidth = fontDescriptorDict.pdf4net_symbol01("/MaxWidth", 0.0);
+                    fontName = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol02(fontDescriptorDict.GetValue("/FontName", "/").Substring(1));
+                string fontBBox = fontDescriptorDict.GetValue("/FontBBox", "[0 0 0 0]");
+                double ascent = fontDescriptorDict.GetValue("/Ascent", 0.0), descent = fontDescriptorDict.GetValue("/Descent", 0.0), leading = fontDescriptorDict.GetValue("/Leading", 0.0), 
+                    capHeight = fontDescriptorDict.GetValue("/CapHeight", 0.0), xHeight = fontDescriptorDict.GetValue("/XHeight", 0.0), 
+                    stemV = fontDescriptorDict.GetValue("/StemV", 0.0), stemH = fontDescriptorDict.GetValue("/StemH", 0.0), 
+                    avgWidth = fontDescriptorDict.GetValue("/AvgWidth", 0.0), maxWidth = fontDescriptorDict.GetValue("/MaxWidth", 0.0);
 
                 fontMetrics = new PDFFontMetrics(fontName, ascent, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth, fontBBox);
             }
@@ -201,12 +201,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 // scales from 1000-unit glyph space, e.g. size 12 with cap height 700 gives 8.4.
                 double capHeight = 750;
 
-                PDFDictionary fontDescriptorDict = base.FontDictionaryObject.Dictionary.pdf4net_symbol01<PDFDictionary>
-                    ("/FontDescriptor", null);
-                capHeight = fontDescriptorDict.pdf4net_symbol01("/CapHeight", -1.0);
+                PDFDictionary fontDescriptorDict = base.FontDictionaryObject.Dictionary.GetValue
+                    ("/FontDescriptor", (PDFDictionary)null);
+                capHeight = fontDescriptorDict.GetValue("/CapHeight", -1.0);
                 if (capHeight < 0)
                 {
-                    capHeight = fontDescriptorDict.pdf4net_symbol01("/Ascent", -1.0);
+                    capHeight = fontDescriptorDict.GetValue("/Ascent", -1.0);
                     if (capHeight < 0)
                     {
                         capHeight = 750;

@@ -46,12 +46,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			this.FontDictionaryObject = fontDictionaryObject;
 
             // determine font friendly name
-            PDFDictionary fd = FontDictionaryObject.Dictionary.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+            PDFDictionary fd = FontDictionaryObject.Dictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
 
             if (fd != null)
             {
                 // test if embedded
-                PDFCosObject ffObj = fd.pdf4net_symbol01("/FontFile2", (PDFCosObject)null);
+                PDFCosObject ffObj = fd.GetValue("/FontFile2", (PDFCosObject)null);
                 // The parser is built only when asked and the font is embedded; otherwise the name
                 // comes from /BaseFont.
                 if(ffObj != null && buildParser != false)
@@ -67,7 +67,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 else
                 {
                     // get name
-                    friendlyName = fontDictionaryObject.Dictionary.pdf4net_symbol01("/BaseFont", @"/").Substring(1);
+                    friendlyName = fontDictionaryObject.Dictionary.GetValue("/BaseFont", @"/").Substring(1);
 
                     // remove subset prefix
                     int index = friendlyName.IndexOf("+");
@@ -84,10 +84,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             if (FontDictionaryObject.Dictionary["/ResName"] == null)
             {
                 // get basefont name
-                string baseFontName = FontDictionaryObject.Dictionary.pdf4net_symbol01("/BaseFont", "");
+                string baseFontName = FontDictionaryObject.Dictionary.GetValue("/BaseFont", "");
 
                 // add it as internal member in the font dictionary
-                FontDictionaryObject.Dictionary.enl("/ResName", baseFontName);
+                FontDictionaryObject.Dictionary.SetName("/ResName", baseFontName);
             }
 
             // initialize font metrics
@@ -198,7 +198,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
                     if (!isFontSubset)
                     {
-                        string baseFontName = FontDictionaryObject.Dictionary.pdf4net_symbol01("/BaseFont", "");
+                        string baseFontName = FontDictionaryObject.Dictionary.GetValue("/BaseFont", "");
 
                         // remove the subset prefix if present
                         int index = baseFontName.IndexOf("+");
@@ -209,7 +209,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                             baseFontName = "/" + baseFontName.Substring(index + 1);
                         }
 
-                        FontDictionaryObject.Dictionary.enl("/BaseFont", baseFontName);
+                        FontDictionaryObject.Dictionary.SetName("/BaseFont", baseFontName);
                     }
                 }
             }
@@ -225,22 +225,22 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 PDFDictionary fd = null;
                 if (IsWordSpacingSupported)
                 {
-                    fd = FontDictionaryObject.Dictionary.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+                    fd = FontDictionaryObject.Dictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
                 }
                 else
                 {
                     // Type0 fonts keep their descriptor in the first descendant font; a missing
                     // /DescendantFonts array throws here.
-                    PDFArray da = FontDictionaryObject.Dictionary.pdf4net_symbol01("/DescendantFonts", (PDFArray)null);
-                    PDFCosObject dfo = da.emx(0);
-                    fd = dfo.Dictionary.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+                    PDFArray da = FontDictionaryObject.Dictionary.GetValue("/DescendantFonts", (PDFArray)null);
+                    PDFCosObject dfo = da.cosObjectItem(0);
+                    fd = dfo.Dictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
                 }
 
-                ascent = fd.pdf4net_symbol01("/Ascent", -1.0d);
+                ascent = fd.GetValue("/Ascent", -1.0d);
                 // A missing or negative /Ascent falls back to /CapHeight, then to 750 units.
                 if (ascent < 0)
                 {
-                    ascent = fd.pdf4net_symbol01("/CapHeight", -1.0d);
+                    ascent = fd.GetValue("/CapHeight", -1.0d);
                     if (ascent < 0)
                     {
                         ascent = 750;
@@ -278,7 +278,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return FontDictionaryObject.Dictionary.pdf4net_symbol01("/Subtype", "") == "/TrueType";
+                return FontDictionaryObject.Dictionary.GetValue("/Subtype", "") == "/TrueType";
             }
         }
 
@@ -307,8 +307,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             FontDictionaryObject = parser.pdf4net_symbol02(embed, unicode);
             
             // use the base font name as resource name
-            string baseFontName = FontDictionaryObject.Dictionary.pdf4net_symbol01("/BaseFont", "");
-            FontDictionaryObject.Dictionary.enl("/ResName", baseFontName);
+            string baseFontName = FontDictionaryObject.Dictionary.GetValue("/BaseFont", "");
+            FontDictionaryObject.Dictionary.SetName("/ResName", baseFontName);
 
             InitializeFontMetrics();
         }
@@ -321,18 +321,18 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         private void InitializeFontMetrics()
         {
             // get font descriptor dictionary
-            PDFDictionary fd = FontDictionaryObject.Dictionary.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+            PDFDictionary fd = FontDictionaryObject.Dictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
 
             // try to get the font descriptor from the descendant font as fallback
             if (fd == null)
             {
-                PDFArray da = FontDictionaryObject.Dictionary.pdf4net_symbol01("/DescendantFonts", (PDFArray)null);
+                PDFArray da = FontDictionaryObject.Dictionary.GetValue("/DescendantFonts", (PDFArray)null);
                 if (da != null)
                 {
-                    PDFDictionary cidFontDictionary = da.enc(0);
+                    PDFDictionary cidFontDictionary = da.dictItem(0);
                     if (cidFontDictionary != null)
                     {
-                        fd = cidFontDictionary.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+                        fd = cidFontDictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
                     }
                 }
             }
@@ -340,27 +340,27 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             if (fd != null)
             {
                 // font name
-                string fontName = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol02(fd.pdf4net_symbol01("/FontName", "/").Substring(1));
+                string fontName = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol02(fd.GetValue("/FontName", "/").Substring(1));
                 // font bounding box
-                string fontBBox = fd.pdf4net_symbol01("/FontBBox", "[0 0 0 0]");
+                string fontBBox = fd.GetValue("/FontBBox", "[0 0 0 0]");
                 // font ascent
-                double ascent = fd.pdf4net_symbol01("/Ascent", 0.0);
+                double ascent = fd.GetValue("/Ascent", 0.0);
                 // font descent
-                double descent = fd.pdf4net_symbol01("/Descent", 0.0);
+                double descent = fd.GetValue("/Descent", 0.0);
                 // font leading
-                double leading = fd.pdf4net_symbol01("/Leading", 0.0);
+                double leading = fd.GetValue("/Leading", 0.0);
                 // cap height
-                double capHeight = fd.pdf4net_symbol01("/CapHeight", 0.0);
+                double capHeight = fd.GetValue("/CapHeight", 0.0);
                 // x height
-                double xHeight = fd.pdf4net_symbol01("/XHeight", 0.0);
+                double xHeight = fd.GetValue("/XHeight", 0.0);
                 // stem v
-                double stemV = fd.pdf4net_symbol01("/StemV", 0.0);
+                double stemV = fd.GetValue("/StemV", 0.0);
                 // stem h
-                double stemH = fd.pdf4net_symbol01("/StemH", 0.0);
+                double stemH = fd.GetValue("/StemH", 0.0);
                 // avg width
-                double avgWidth = fd.pdf4net_symbol01("/AvgWidth", 0.0);
+                double avgWidth = fd.GetValue("/AvgWidth", 0.0);
                 // max width
-                double maxWidth = fd.pdf4net_symbol01("/MaxWidth", 0.0);
+                double maxWidth = fd.GetValue("/MaxWidth", 0.0);
                 fontMetrics = new PDFFontMetrics(fontName, ascent, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth, fontBBox);
             }
         }
@@ -373,12 +373,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             // otherwise from the installed system font.
             if (parser == null)
             {
-                PDFDictionary fd = FontDictionaryObject.Dictionary.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+                PDFDictionary fd = FontDictionaryObject.Dictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
 
                 // embedded font
                 if (fd != null)
                 {
-                    PDFCosObject ffObj = fd.pdf4net_symbol01("/FontFile2", (PDFCosObject)null);
+                    PDFCosObject ffObj = fd.GetValue("/FontFile2", (PDFCosObject)null);
                     if (ffObj != null)
                     {
                         MemoryStream input = new MemoryStream(ffObj.DecodedStream);
@@ -534,14 +534,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 				data = e.GetBytes(text);
 
 				string encoding = "";
-				PDFDictionary fdEncodingObj = FontDictionaryObject.Dictionary.pdf4net_symbol01("/Encoding", (PDFDictionary)null);
+				PDFDictionary fdEncodingObj = FontDictionaryObject.Dictionary.GetValue("/Encoding", (PDFDictionary)null);
 				if (fdEncodingObj != null)
 				{
-					encoding = fdEncodingObj.pdf4net_symbol01("/BaseEncoding", "");
+					encoding = fdEncodingObj.GetValue("/BaseEncoding", "");
 				}
 				else
 				{
-					encoding = FontDictionaryObject.Dictionary.pdf4net_symbol01("/Encoding", "");
+					encoding = FontDictionaryObject.Dictionary.GetValue("/Encoding", "");
 				}
 
 				// MacRoman fonts need the 1252 bytes remapped, including the parentheses added
@@ -666,10 +666,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             // W (width) entry
             if (!IsWordSpacingSupported)
             {
-                PDFArray da = FontDictionaryObject.Dictionary.pdf4net_symbol01("/DescendantFonts", (PDFArray)null);
-                PDFCosObject dfo = da.emx(0);
+                PDFArray da = FontDictionaryObject.Dictionary.GetValue("/DescendantFonts", (PDFArray)null);
+                PDFCosObject dfo = da.cosObjectItem(0);
 
-                PDFArray wa = dfo.Dictionary.pdf4net_symbol01("/W", (PDFArray)null);
+                PDFArray wa = dfo.Dictionary.GetValue("/W", (PDFArray)null);
 
                 for (int j = 0; j < glyphIndices.Length; j++)
                 {
@@ -680,8 +680,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                         // Walks /W as pairs or triples; a missing /W array throws here.
                         for (int i = 0; i < wa.Length; i++)
                         {
-                            double firstCode = wa.emy(i);
-                            PDFNumber k = wa.pdf4net_symbol01(i + 1) as PDFNumber;
+                            double firstCode = wa.doubleItem(i);
+                            PDFNumber k = wa.GetItem(i + 1) as PDFNumber;
                             if (k != null)
                             {
                                 double lastCode = k.Value;
@@ -696,7 +696,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                             }
                             else
                             {
-                                PDFArray widths = wa.emw(i + 1);
+                                PDFArray widths = wa.arrayItem(i + 1);
                                 if (widths != null)
                                 {
                                     // An array segment covers firstCode up to firstCode plus its
@@ -796,7 +796,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             }
             else
             {
-                int fc = FontDictionaryObject.Dictionary.pdf4net_symbol01("/FirstChar", 0);
+                int fc = FontDictionaryObject.Dictionary.GetValue("/FirstChar", 0);
                 PDFArray wa = FontDictionaryObject.Dictionary["/Widths"] as PDFArray;
                 if(wa != null)
                 {
@@ -804,7 +804,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                     int j = charCode - fc;
                     if (j >= 0 && j < wa.Length)
                     {
-                        width = wa.emy(j);
+                        width = wa.doubleItem(j);
                     }
                     else
                     {

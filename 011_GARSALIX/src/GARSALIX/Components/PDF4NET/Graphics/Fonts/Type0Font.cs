@@ -28,14 +28,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			{
                 double capHeight = 750;
                 PDFDictionary fontDescriptor = null;
-                PDFArray kids = this.FontDictionaryObject.Dictionary.pdf4net_symbol01("/DescendantFonts", (PDFArray)null);
-                PDFCosObject descendantFont = kids.emx(0);
-                fontDescriptor = descendantFont.Dictionary.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
-                capHeight = fontDescriptor.pdf4net_symbol01("/CapHeight", -1.0);
+                PDFArray kids = this.FontDictionaryObject.Dictionary.GetValue("/DescendantFonts", (PDFArray)null);
+                PDFCosObject descendantFont = kids.cosObjectItem(0);
+                fontDescriptor = descendantFont.Dictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
+                capHeight = fontDescriptor.GetValue("/CapHeight", -1.0);
 				// A negative value marks a missing key, because -1 is passed as the default.
 				if(capHeight < 0)
 				{
-                    capHeight = fontDescriptor.pdf4net_symbol01("/Ascent", -1.0);
+                    capHeight = fontDescriptor.GetValue("/Ascent", -1.0);
 					if(capHeight < 0)
 						capHeight = 750.0;
 				}
@@ -69,13 +69,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		private void pdf4net_symbol04()
 		{
 			PDFDictionary fontDescriptor = null;
-            PDFArray descendantFonts = this.FontDictionaryObject.Dictionary.pdf4net_symbol01("/DescendantFonts", (PDFArray)null);
+            PDFArray descendantFonts = this.FontDictionaryObject.Dictionary.GetValue("/DescendantFonts", (PDFArray)null);
 			if(descendantFonts != null)
 			{
-                PDFDictionary descendantFont = descendantFonts.enc(0);
+                PDFDictionary descendantFont = descendantFonts.dictItem(0);
 				if(descendantFont != null)
 				{
-					fontDescriptor = descendantFont.pdf4net_symbol01("/FontDescriptor", (PDFDictionary)null);
+					fontDescriptor = descendantFont.GetValue("/FontDescriptor", (PDFDictionary)null);
 				}
 			}
 
@@ -83,18 +83,18 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			{
 				// Substring(1) drops the leading slash of the name, so the "/" default yields an
 				// empty string.
-				string fontName = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol02(fontDescriptor.pdf4net_symbol01("/FontName", "/").Substring(1));
+				string fontName = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol02(fontDescriptor.GetValue("/FontName", "/").Substring(1));
                 // A missing bounding box becomes all zeros.
-                string fontBBox = fontDescriptor.pdf4net_symbol01("/FontBBox", "[0 0 0 0]");
-                double ascent = fontDescriptor.pdf4net_symbol01("/Ascent", 0.0);
-                double descent = fontDescriptor.pdf4net_symbol01("/Descent", 0.0);
-                double leading = fontDescriptor.pdf4net_symbol01("/Leading", 0.0);
-                double capHeight = fontDescriptor.pdf4net_symbol01("/CapHeight", 0.0);
-                double xHeight = fontDescriptor.pdf4net_symbol01("/XHeight", 0.0);
-                double stemV = fontDescriptor.pdf4net_symbol01("/StemV", 0.0);
-                double stemH = fontDescriptor.pdf4net_symbol01("/StemH", 0.0);
-                double avgWidth = fontDescriptor.pdf4net_symbol01("/AvgWidth", 0.0);
-                double maxWidth = fontDescriptor.pdf4net_symbol01("/MaxWidth", 0.0);
+                string fontBBox = fontDescriptor.GetValue("/FontBBox", "[0 0 0 0]");
+                double ascent = fontDescriptor.GetValue("/Ascent", 0.0);
+                double descent = fontDescriptor.GetValue("/Descent", 0.0);
+                double leading = fontDescriptor.GetValue("/Leading", 0.0);
+                double capHeight = fontDescriptor.GetValue("/CapHeight", 0.0);
+                double xHeight = fontDescriptor.GetValue("/XHeight", 0.0);
+                double stemV = fontDescriptor.GetValue("/StemV", 0.0);
+                double stemH = fontDescriptor.GetValue("/StemH", 0.0);
+                double avgWidth = fontDescriptor.GetValue("/AvgWidth", 0.0);
+                double maxWidth = fontDescriptor.GetValue("/MaxWidth", 0.0);
 				fontMetrics = new PDFFontMetrics(fontName, ascent, descent, leading, capHeight,
 					xHeight, stemV, stemH, avgWidth, maxWidth, fontBBox);
 			}
@@ -124,7 +124,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             PDFArray widths = this.FontDictionaryObject.Dictionary["/Widths"] as PDFArray;
 			if(widths != null)
 			{
-                width = widths.emy(charCode);
+                width = widths.doubleItem(charCode);
 			}
 			return width;
 		}

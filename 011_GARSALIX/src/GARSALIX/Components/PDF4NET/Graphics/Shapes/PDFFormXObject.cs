@@ -23,12 +23,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             // digits; RetrieveCachedXObject matches forms on this name.
             Guid g = Guid.NewGuid();
             string id = g.ToString("N").ToUpper();
-            this.GraphicsContainerObject.Dictionary.AddKeyValue("/Type", "/XObject");
-            this.GraphicsContainerObject.Dictionary.AddKeyValue("/Subtype", "/Form");
-            this.GraphicsContainerObject.Dictionary.AddKeyValue("/Name", "/Form_" + id);
+            this.GraphicsContainerObject.Dictionary.SetValue("/Type", "/XObject");
+            this.GraphicsContainerObject.Dictionary.SetValue("/Subtype", "/Form");
+            this.GraphicsContainerObject.Dictionary.SetValue("/Name", "/Form_" + id);
             // The unit box 0,0,1,1 is only a placeholder; the Width and Height setters later move
             // its upper-right corner.
-            this.GraphicsContainerObject.Dictionary.AddKeyValue("/BBox", new PDFArray(new double[] { 0, 0, 1, 1 }));
+            this.GraphicsContainerObject.Dictionary.SetValue("/BBox", new PDFArray(new double[] { 0, 0, 1, 1 }));
             PDFArray procSet = new PDFArray();
             procSet.Add(new PDFName("/PDF"));
             procSet.Add(new PDFName("/Text"));
@@ -60,8 +60,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             // gets its own name and cache key.
             Guid g = Guid.NewGuid();
             string id = g.ToString("N").ToUpper();
-            this.GraphicsContainerObject.Dictionary.AddKeyValue("/Subtype", "/Form");
-            this.GraphicsContainerObject.Dictionary.AddKeyValue("/Name", "/Form_" + id);
+            this.GraphicsContainerObject.Dictionary.SetValue("/Subtype", "/Form");
+            this.GraphicsContainerObject.Dictionary.SetValue("/Name", "/Form_" + id);
 
             this.CacheKey = "XO:" + this.Name;
 
@@ -78,8 +78,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             Guid g = Guid.NewGuid();
             string id = g.ToString("N").ToUpper();
-            this.GraphicsContainerObject.Dictionary.AddKeyValue("/Subtype", "/Form");
-            this.GraphicsContainerObject.Dictionary.AddKeyValue("/Name", "/Form_" + id);
+            this.GraphicsContainerObject.Dictionary.SetValue("/Subtype", "/Form");
+            this.GraphicsContainerObject.Dictionary.SetValue("/Name", "/Form_" + id);
 
             this.CacheKey = "XO:" + this.Name;
 
@@ -101,7 +101,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
             set
             {
-                this.GraphicsContainerObject.Dictionary.AddStringValue("/Src", value);
+                this.GraphicsContainerObject.Dictionary.SetString("/Src", value);
             }
         }
 
@@ -127,9 +127,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             {
                 // This assumes /BBox exists; with no entry the cast gives null and the next line
                 // throws.
-                PDFArray BoundingBoxArray = this.GraphicsContainerObject.Dictionary.GetValue("/BBox") as PDFArray;
-                double start = BoundingBoxArray.GetDouble(0);
-                double end = BoundingBoxArray.GetDouble(2);
+                PDFArray BoundingBoxArray = this.GraphicsContainerObject.Dictionary.GetObject("/BBox") as PDFArray;
+                double start = BoundingBoxArray.doubleItem(0);
+                double end = BoundingBoxArray.doubleItem(2);
 
                 return end - start;
             }
@@ -143,8 +143,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                     throw new ArgumentOutOfRangeException("Width", "Width cannt be less than zero.");
                 }
 
-                PDFArray BoundingBoxArray = this.GraphicsContainerObject.Dictionary.GetValue("/BBox") as PDFArray;
-                double start = BoundingBoxArray.GetDouble(0);
+                PDFArray BoundingBoxArray = this.GraphicsContainerObject.Dictionary.GetObject("/BBox") as PDFArray;
+                double start = BoundingBoxArray.doubleItem(0);
                 // Only the right edge moves, so the left edge stays put; for a box 0,0,1,1 with
                 // value 200 the result is 0,0,200,1.
                 BoundingBoxArray[2] = new PDFNumber(start + value);
@@ -157,9 +157,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             get
             {
-                PDFArray boundingBoxArray = this.GraphicsContainerObject.Dictionary.GetValue("/BBox") as PDFArray;
-                double start = boundingBoxArray.GetDouble(1);
-                double end = boundingBoxArray.GetDouble(3);
+                PDFArray boundingBoxArray = this.GraphicsContainerObject.Dictionary.GetObject("/BBox") as PDFArray;
+                double start = boundingBoxArray.doubleItem(1);
+                double end = boundingBoxArray.doubleItem(3);
 
                 return end - start;
             }
@@ -171,8 +171,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                     throw new ArgumentOutOfRangeException("Height", "Height cannt be less than zero.");
                 }
 
-                PDFArray boundingBoxArray = this.GraphicsContainerObject.Dictionary.GetValue("/BBox") as PDFArray;
-                double start = boundingBoxArray.GetDouble(1);
+                PDFArray boundingBoxArray = this.GraphicsContainerObject.Dictionary.GetObject("/BBox") as PDFArray;
+                double start = boundingBoxArray.doubleItem(1);
                 boundingBoxArray[3] = new PDFNumber(start + value);
                 this.canvas.BoundingRectangle = boundingBoxArray.ToDoubleArray();
             }

@@ -47,7 +47,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             // The bitmap is disposed right after the image object is built, so the result must not
             // depend on it afterwards.
             Bitmap bmp = new Bitmap(fileName);
-            this.m_imageObject = PDFImageWriter.GetImageObject(bmp, activeFrame, imageCompression);
+            this.m_imageObject = PDFImageConverter.GetImageXObject(bmp, activeFrame, imageCompression);
             bmp.Dispose();
 
             // Every image gets a unique name of the form /Image_ followed by 32 upper-case hex
@@ -88,7 +88,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             // The stream is only read here and is not disposed; it stays owned by the caller.
             Bitmap bmp = new Bitmap(stream);
-            this.m_imageObject = PDFImageWriter.GetImageObject(bmp, activeFrame, imageCompression);
+            this.m_imageObject = PDFImageConverter.GetImageXObject(bmp, activeFrame, imageCompression);
             bmp.Dispose();
 
             Guid uid = Guid.NewGuid();
@@ -126,7 +126,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         public PDFImage(Bitmap image, int activeFrame, PDFImageCompression imageCompression)
         {
             // The caller's bitmap is not disposed here, because the caller still owns it.
-            this.m_imageObject = PDFImageWriter.GetImageObject(image, activeFrame, imageCompression);
+            this.m_imageObject = PDFImageConverter.GetImageXObject(image, activeFrame, imageCompression);
             Guid uid = Guid.NewGuid();
             string sUid = uid.ToString("N").ToUpper();
             m_imageObject.Dictionary.SetName("/Name", string.Format("/Image_{0}", sUid));
@@ -165,7 +165,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             }
             set
             {
-                this.m_imageObject.Dictionary.SetStringUni("/Src", value);
+                this.m_imageObject.Dictionary.SetString("/Src", value);
             }
         }
 
@@ -173,7 +173,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             get
             {
-                return m_imageObject.Dictionary.GetName("/Name", "");
+                return m_imageObject.Dictionary.GetString("/Name", "");
             }
         }
         /// <summary>
@@ -241,12 +241,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             {
                 // Both mask keys are cleared first, so only one kind is present and a null value
                 // removes the mask completely.
-                this.m_imageObject.Dictionary.RemoveKey("/Mask");
-                this.m_imageObject.Dictionary.RemoveKey("/SMask");
+                this.m_imageObject.Dictionary.RemoveObject("/Mask");
+                this.m_imageObject.Dictionary.RemoveObject("/SMask");
                 this.m_mask = value;
                 if (m_mask != null)
                 {
-                    PDFObject mask = m_mask.GetMaskObject();
+                    Cos.PDFObject mask = m_mask.CreateMaskObject();
                     if (mask != null)
                     {
                         // An alpha-channel mask is written as /SMask; any other mask goes under
@@ -263,7 +263,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                                 // A non-alpha mask dictionary is marked as a stencil mask, so its
                                 // /ColorSpace is removed, as a stencil mask must not carry one.
                                 dictObject.Dictionary.SetBoolean("/ImageMask", true);
-                                dictObject.Dictionary.RemoveKey("/ColorSpace");
+                                dictObject.Dictionary.RemoveObject("/ColorSpace");
                             }
                             this.m_imageObject.Dictionary.SetObject("/Mask", mask);
                         }

@@ -1,3 +1,5 @@
+using PDFClipText = GARSALIX.Components.PDF4NET.Graphics.Shapes.ClipText;
+using PDFTextAlign = GARSALIX.Components.PDF4NET.Graphics.Shapes.TextAlign;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Shapes

@@ -14,7 +14,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
 		public PDFBaseImageMask()
 		{
 		}
-		internal virtual PDFObject CreateMaskObject()
+		internal virtual Cos.PDFObject CreateMaskObject()
 		{
 			throw new NotSupportedException();
 		}
@@ -35,7 +35,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
 				{
 					throw new ArgumentOutOfRangeException("fileName", "Image is not a valid 8bpp indexed image.");
 				}
-				this.maskObject = PDFMasks.CreateAlphaChannelMask(bitmap);
+				this.maskObject = PDFImageConverter.GetImageXObjectPixelFormat8(bitmap);
 			}
 		}
 		public PDFAlphaChannelMask(Stream stream)
@@ -46,7 +46,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
 				{
 					throw new ArgumentOutOfRangeException("stream", "Image is not a valid 8bpp indexed image.");
 				}
-				this.maskObject = PDFMasks.CreateAlphaChannelMask(bitmap);
+				this.maskObject = PDFImageConverter.GetImageXObjectPixelFormat8(bitmap);
 			}
 		}
 		public PDFAlphaChannelMask(Bitmap image)
@@ -55,7 +55,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
 			{
 				throw new ArgumentOutOfRangeException("image", "Image is not a valid 8bpp indexed image.");
 			}
-			this.maskObject = PDFMasks.CreateAlphaChannelMask(image);
+			this.maskObject = PDFImageConverter.GetImageXObjectPixelFormat8(image);
 		}
 	}
 	public sealed class PDFColorImageMask : PDFBaseImageMask
@@ -97,12 +97,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
 		/// to 1.0) becomes integers; e.g. start 1,0,0 and end 1,0.5,0 give 255 255 0 128 0 0.
 		/// Returns null unless both colors are set.
 		/// </summary>
-		internal override PDFObject CreateMaskObject()
+		internal override Cos.PDFObject CreateMaskObject()
 		{
 			PDFArray pDFArray = null;
 			if (this.startColor != null && this.endColor != null)
 			{
-				double[] array = this.startColor.GetRGB();
+				double[] array = this.startColor.GetColorValues();
 				if (array.Length == 3)
 				{
 					// Three-component results are rounded to the nearest 0 to 255 integer, e.g.
@@ -114,7 +114,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
 						(int)(array[2] * 255.0 + 0.5)
 					};
 				}
-				double[] array2 = this.endColor.GetRGB();
+				double[] array2 = this.endColor.GetColorValues();
 				if (array2.Length == 3)
 				{
 					array2 = new double[]
