@@ -125,7 +125,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
       folderPath = string.Empty;
       // Expansion goes through the host instance. The bool result comes from that call, and
       // folderPath holds its output even when it returns false.
-      return this.PlugInMain.scanToPDFInstance.ExpandVariableExpression(UnresolvedBackupFolder, out folderPath);
+      return this.PlugInMain.ScanToPDFInstance.ExpandVariableExpression(UnresolvedBackupFolder, out folderPath);
 
     }
 
@@ -146,7 +146,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
     //Load the Settings of the plugin from file
     public bool LoadFromXMLFile(string xmlFilePath)
     {
-      Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[{0}] xmlFile: {1}", this.PlugInMain.Name, xmlFilePath));
+      Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[{0}] xmlFile: {1}", this.PlugInMain.Name, xmlFilePath));
 
       // Defaults are reset first so a missing file or a partial import never leaves values from an
       // earlier load. Returns true only when the file exists and ImportFromXmlElement ran, even if
@@ -167,7 +167,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
       }
       catch (Exception exc)
       {
-        Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceError, string.Format("[{0}]  An unhandled exception has been thrown by trying to load file: {1}\n{2}",
+        Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[{0}]  An unhandled exception has been thrown by trying to load file: {1}\n{2}",
               this.PlugInMain.Name, xmlFilePath, exc.Message));
       }
       return false;
@@ -186,7 +186,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
       {
         try
         {
-          Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[{0}] creating: {1}", this.PlugInMain.Name, file.DirectoryName));
+          Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[{0}] creating: {1}", this.PlugInMain.Name, file.DirectoryName));
           Directory.CreateDirectory(file.DirectoryName);
         }
         catch { }
@@ -198,13 +198,13 @@ namespace ScanToPDF.Plugin.AutoFileImport
       Document.AppendChild(element);
       try
       {
-        Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[{0}] saving: {1}", this.PlugInMain.Name, xmlFilePath));
+        Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[{0}] saving: {1}", this.PlugInMain.Name, xmlFilePath));
         Document.Save(xmlFilePath);
         return true;
       }
       catch (Exception exc)
       {
-        Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceError, string.Format("[{0}]  An unhandled exception has been thrown by trying to save file: {1}\n{2}",
+        Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[{0}]  An unhandled exception has been thrown by trying to save file: {1}\n{2}",
               this.PlugInMain.Name, xmlFilePath, exc.Message));
       }
       return false;

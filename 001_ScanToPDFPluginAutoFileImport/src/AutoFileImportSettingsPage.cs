@@ -445,10 +445,10 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             // list.
             fileCompareModeKeyValueDictionary = new Dictionary<FileCompareMode, string> {
                 { FileCompareMode.None,                string.Empty },
-                { FileCompareMode.FileName,            string.Empty },
-                { FileCompareMode.FileSize,            string.Empty },
-                { FileCompareMode.FileCreationDate,    string.Empty },
-                { FileCompareMode.FileLastAccessDate,  string.Empty }
+                { FileCompareMode.Name,                string.Empty },
+                { FileCompareMode.Size,                string.Empty },
+                { FileCompareMode.CreationDate,        string.Empty },
+                { FileCompareMode.LastAccessDate,      string.Empty }
             };
 
             operatingModeKeyValueDictionary = new Dictionary<OperatingMode,string> {
@@ -477,7 +477,7 @@ namespace ScanToPDF.Plugin.AutoFileImport {
     	public override void OnInit() {
             // Labels and lists must be filled before LoadData, because LoadData selects values in
             // lists that this call builds.
-            LoadLanguageDependentResources(plugInMain.scanToPDFInstance.Localiser);
+            LoadLanguageDependentResources(plugInMain.ScanToPDFInstance.Localiser);
             // A failure part way through loading leaves the page half filled, with DataLoaded
             // already true. That is why DataLoaded is set as the first step of LoadData.
             try { LoadData(); } catch { }
@@ -510,20 +510,20 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             // This rebuilds the list with the current selection preserved. On the first call
             // nothing is selected, so CurrentEditOperatingMode falls back to None until LoadData
             // sets the stored mode.
-            plugInMain.scanToPDFInstance.LoadListControl<OperatingMode>(operatingModeComboBox    , operatingModeKeyValueDictionary, CurrentEditOperatingMode);
+            plugInMain.ScanToPDFInstance.LoadListControl<OperatingMode>(operatingModeComboBox    , operatingModeKeyValueDictionary, CurrentEditOperatingMode);
 
             // File Import
             fileImportGroupBox                    .Text = localiser.ResourceString("Dialog.Preferences.FileImport.Text");
             fileCompareModeKeyValueDictionary[FileCompareMode.None]                = localiser.ResourceString("FileCompareMode.None.DisplayString");
-            fileCompareModeKeyValueDictionary[FileCompareMode.FileName]            = localiser.ResourceString("FileCompareMode.Name.DisplayString");
-    		fileCompareModeKeyValueDictionary[FileCompareMode.FileSize]            = localiser.ResourceString("FileCompareMode.Size.DisplayString");
-    		fileCompareModeKeyValueDictionary[FileCompareMode.FileCreationDate]    = localiser.ResourceString("FileCompareMode.CreationDate.DisplayString");
-    		fileCompareModeKeyValueDictionary[FileCompareMode.FileLastAccessDate]  = localiser.ResourceString("FileCompareMode.LastAccessDate.DisplayString");
+            fileCompareModeKeyValueDictionary[FileCompareMode.Name]                = localiser.ResourceString("FileCompareMode.Name.DisplayString");
+    		fileCompareModeKeyValueDictionary[FileCompareMode.Size]                = localiser.ResourceString("FileCompareMode.Size.DisplayString");
+    		fileCompareModeKeyValueDictionary[FileCompareMode.CreationDate]        = localiser.ResourceString("FileCompareMode.CreationDate.DisplayString");
+    		fileCompareModeKeyValueDictionary[FileCompareMode.LastAccessDate]      = localiser.ResourceString("FileCompareMode.LastAccessDate.DisplayString");
             // On a language change, the sort selection is kept by reading it back before the list
             // is reloaded. The first time, SelectedValue is null and None is used.
             var selectedIndex = FileCompareMode.None;
             if (sortFileModeComboBox.SelectedValue != null) selectedIndex = (FileCompareMode)sortFileModeComboBox.SelectedValue;
-            plugInMain.scanToPDFInstance.LoadListControl<FileCompareMode>(sortFileModeComboBox, fileCompareModeKeyValueDictionary, selectedIndex);
+            plugInMain.ScanToPDFInstance.LoadListControl<FileCompareMode>(sortFileModeComboBox, fileCompareModeKeyValueDictionary, selectedIndex);
 
             fileSortAscendingCheckBox             .Text = localiser.ResourceString("Dialog.Preferences.GeneralTab.FileSortAscendingCheckBox.Text");
             labelSortFiles                        .Text = localiser.ResourceString("Dialog.Preferences.GeneralTab.LabelSortFiles.Text");
@@ -546,10 +546,10 @@ namespace ScanToPDF.Plugin.AutoFileImport {
 
             // Same preserve-selection pattern as the operating mode. The fallback before data is
             // loaded is MakeUniqueFileNameUsingIncrementSuffix.
-            plugInMain.scanToPDFInstance.LoadListControl<CopyMode>(copyModeComboBox         , copyModeKeyValueDictionary         , CurrentEditCopyMode);
+            plugInMain.ScanToPDFInstance.LoadListControl<CopyMode>(copyModeComboBox         , copyModeKeyValueDictionary         , CurrentEditCopyMode);
         }
 
-        public override void OnSetActive() { plugInMain.scanToPDFInstance.InitialiseHelpTopics(this); }
+        public override void OnSetActive() { plugInMain.ScanToPDFInstance.InitialiseHelpTopics(this); }
 
         ///<summary>The framework calls this member when the user selects OK in the page.</summary>
         public override void OnApply() {
@@ -581,7 +581,7 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             importFolderTextBox                 .Text = editedSettings.ImportSourceDefinition.ImportFolder;
             // Reloading the list with the stored sort mode selects it. FlushData casts
             // SelectedValue directly, so the combo must hold a selection before OnApply runs.
-            plugInMain.scanToPDFInstance.LoadListControl<FileCompareMode>(sortFileModeComboBox, fileCompareModeKeyValueDictionary, editedSettings.ImportSourceDefinition.ImportFileSortMode);
+            plugInMain.ScanToPDFInstance.LoadListControl<FileCompareMode>(sortFileModeComboBox, fileCompareModeKeyValueDictionary, editedSettings.ImportSourceDefinition.ImportFileSortMode);
             fileSortAscendingCheckBox         .Checked = editedSettings.ImportSourceDefinition.ImportFileSortAscending;
             // Range is 0..10000. A stored value outside it throws and aborts the rest of LoadData,
             // as described for the file-access value.
@@ -593,8 +593,8 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             autoCreateFolderCheckBox.Checked           = editedSettings.AutoCreateFolder;             
             deleteFilesFromSourceFolderCheckBox.Checked = editedSettings.DeleteFilesFromSourceFolder;
 
-            plugInMain.scanToPDFInstance.LoadListControl<OperatingMode>(operatingModeComboBox    , operatingModeKeyValueDictionary, editedSettings.OperatingMode);
-            plugInMain.scanToPDFInstance.LoadListControl<CopyMode>(copyModeComboBox         , copyModeKeyValueDictionary, editedSettings.CopyMode);
+            plugInMain.ScanToPDFInstance.LoadListControl<OperatingMode>(operatingModeComboBox    , operatingModeKeyValueDictionary, editedSettings.OperatingMode);
+            plugInMain.ScanToPDFInstance.LoadListControl<CopyMode>(copyModeComboBox         , copyModeKeyValueDictionary, editedSettings.CopyMode);
 
             // Only a starting state: OnInit calls RefreshButtons right after LoadData, which sets
             // Enabled from the loaded operating mode (enabled only for Timer). So what this line
@@ -647,9 +647,9 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             // One handler serves both browse buttons. The sender tells which text box receives the
             // chosen path and which caption is shown.
             if (sender == cmdBrowseCaptureFolder)
-                BrowseForFolder(plugInMain.scanToPDFInstance.Localiser.ResourceString("Dialog.BrowseForFolder.ChooseScanFolder"), importFolderTextBox);
+                BrowseForFolder(plugInMain.ScanToPDFInstance.Localiser.ResourceString("Dialog.BrowseForFolder.ChooseScanFolder"), importFolderTextBox);
             else
-                BrowseForFolder(plugInMain.scanToPDFInstance.Localiser.ResourceString("Dialog.BrowseForFolder.ChooseSaveFolder"), backupFolderTextBox);
+                BrowseForFolder(plugInMain.ScanToPDFInstance.Localiser.ResourceString("Dialog.BrowseForFolder.ChooseSaveFolder"), backupFolderTextBox);
         }
 
         private void operatingModeComboBox_SelectedIndexChanged(object sender, EventArgs e) {

@@ -284,7 +284,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
         {
             // Auto-starts for a non-manual mode with AutoStartOnStartup on, or whenever the
             // autoimportatstartup argument is true.
-            if ((PlugInSettings.AutoStartOnStartup && (!PlugInSettings.OperatingModeIsManual)) || Convert.ToBoolean(scanToPDFInstance.CommandLineArguments["autoimportatstartup"]))
+            if ((PlugInSettings.AutoStartOnStartup && (!PlugInSettings.OperatingModeIsManual)) || Convert.ToBoolean(ScanToPDFInstance.CommandLineArguments["autoimportatstartup"]))
             {
                 ActOnAutoProcess(true);
             }
@@ -373,7 +373,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
         /// </summary>
         private void DocumentSaved(object sender, DocumentJobEventArgs e)
         {
-            Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, "[AutoFileImport] DocumentSaved");
+            Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, "[AutoFileImport] DocumentSaved");
 
             bool deletePages = PlugInSettings.DeleteFilesFromSourceFolder;
 
@@ -422,7 +422,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
             // no backup folder: either delete the files or leave them alone
             if (string.IsNullOrEmpty(absBackupFolder))
             {
-                Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[AutoFileImport] FileSaved ---) backupFolder={0} deletePages={1} ", absBackupFolder, deletePages));
+                Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[AutoFileImport] FileSaved ---) backupFolder={0} deletePages={1} ", absBackupFolder, deletePages));
                 fMode = deletePages ? FileAction.Delete : FileAction.Ignore;
             }
             else
@@ -604,8 +604,8 @@ namespace ScanToPDF.Plugin.AutoFileImport
             {
                 if (FileGrabbingWatcher.EnableRaisingEvents)
                 {
-                    scanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(
-                       scanToPDFInstance.Localiser.ResourceString(
+                    ScanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(
+                       ScanToPDFInstance.Localiser.ResourceString(
                        "AutoFileImport.ProcessingNewFile.Msg",
                        DateTime.Now, PlugInSettings.ImportSourceDefinition.ImportFolder));
                     // trigger import with watch dirs: we need to do this in all cases
@@ -640,7 +640,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
             string timingMessageTxt = null;
             if (startFlag)
             {
-                scanToPDFInstance.AutoFileImportMode = true;
+                ScanToPDFInstance.AutoFileImportMode = true;
             }
 
             if (PlugInSettings.OperatingModeIsTimer)
@@ -672,7 +672,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
                     }
 
                     // this section sets the status message
-                    timingMessageTxt = scanToPDFInstance.Localiser.ResourceString(
+                    timingMessageTxt = ScanToPDFInstance.Localiser.ResourceString(
                         startFlag ? 
                         "AutoFileImport.TimerStarted.Msg" : "AutoFileImport.TimerStopped.Msg",
                         DateTime.Now, PlugInSettings.ImportTimerInterval);
@@ -707,35 +707,35 @@ namespace ScanToPDF.Plugin.AutoFileImport
                 {
                     FileGrabbingWatcher.EnableRaisingEvents = startFlag;
 
-                    timingMessageTxt = scanToPDFInstance.Localiser.ResourceString(
+                    timingMessageTxt = ScanToPDFInstance.Localiser.ResourceString(
                         startFlag ?
                         "AutoFileImport.FolderWatcherStarted.Msg" : "AutoFileImport.FolderWatcherStopped.Msg",
                         DateTime.Now);
-                    scanToPDFInstance.ScanToPDFUI.MessageBoxWarning(timingMessageTxt);
+                    ScanToPDFInstance.ScanToPDFUI.MessageBoxWarning(timingMessageTxt);
                 }
             }
             if (!string.IsNullOrEmpty(timingMessageTxt))
             {
-                scanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(timingMessageTxt);
+                ScanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(timingMessageTxt);
             }
             if (!startFlag)
             {
-                scanToPDFInstance.AutoFileImportMode = false;
+                ScanToPDFInstance.AutoFileImportMode = false;
             }
-            scanToPDFInstance.RefreshUI();
+            ScanToPDFInstance.RefreshUI();
         }
 
         // triggers import of the files in the import folder
         private void TriggerImageCapture(int timeOut)
         {
-            if (!ApplicationIsBusy && scanToPDFInstance.WaitUntilApplicationIsIdleOrTimeOut(timeOut))
+            if (!ApplicationIsBusy && ScanToPDFInstance.WaitUntilApplicationIsIdleOrTimeOut(timeOut))
             {
-                scanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(scanToPDFInstance.Localiser.ResourceString(
+                ScanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(ScanToPDFInstance.Localiser.ResourceString(
                         "AutoFileImport.CheckingImagesInFolder.Msg",
                         DateTime.Now, PlugInSettings.ImportSourceDefinition.ImportFolder));
-                if (scanToPDFInstance.WaitUntilApplicationIsIdleOrTimeOut(timeOut))
+                if (ScanToPDFInstance.WaitUntilApplicationIsIdleOrTimeOut(timeOut))
                 {
-                    scanToPDFInstance.ScanToPDFUI.QueueButtonClick("tbScanFromFolder");
+                    ScanToPDFInstance.ScanToPDFUI.QueueButtonClick("tbScanFromFolder");
                 }
             }
         }
@@ -759,7 +759,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
             }
             if (actualise)
             {
-                scanToPDFInstance.ScanToPDFUI.Actualise();
+                ScanToPDFInstance.ScanToPDFUI.Actualise();
             }
         }
 
@@ -807,7 +807,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
         {
             if (fMode == FileAction.Copy)
             {
-                Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[AutoFileImport] copy {0} to {1}", importFilePath, destImageFilePath));
+                Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[AutoFileImport] copy {0} to {1}", importFilePath, destImageFilePath));
                 // copy file
                 try
                 {
@@ -815,7 +815,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
                 }
                 catch (Exception e)
                 {
-                    Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceError, string.Format("[AutoFileImport] exception while copying {0}:\n{1}", destImageFilePath, e.Message));
+                    Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[AutoFileImport] exception while copying {0}:\n{1}", destImageFilePath, e.Message));
                 }
             }
             else
@@ -825,17 +825,17 @@ namespace ScanToPDF.Plugin.AutoFileImport
                 if (File.Exists(destImageFilePath))
                 {
                     // overwrite
-                    Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[AutoFileImport] delete existing {0}", importFilePath));
+                    Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[AutoFileImport] delete existing {0}", importFilePath));
                     try
                     {
                         File.Delete(destImageFilePath);
                     }
                     catch (Exception e)
                     {
-                        Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceError, string.Format("[AutoFileImport] exception while deleting {0}:\n{1}", destImageFilePath, e.Message));
+                        Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[AutoFileImport] exception while deleting {0}:\n{1}", destImageFilePath, e.Message));
                     }
                 }
-                Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[AutoFileImport] move {0} to {1}", importFilePath, destImageFilePath));
+                Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[AutoFileImport] move {0} to {1}", importFilePath, destImageFilePath));
                 // now move it
                 try
                 {
@@ -843,7 +843,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
                 }
                 catch (Exception e)
                 {
-                    Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceError, string.Format("[AutoFileImport] exception while moving {0}:\n{1}", destImageFilePath, e.Message));
+                    Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[AutoFileImport] exception while moving {0}:\n{1}", destImageFilePath, e.Message));
                 }
             }
         }

@@ -216,7 +216,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition {
         /// skipped.
         /// </summary>
         public bool LoadFromXMLFile(string xmlFilePath) {
-            Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] xmlFile: {1}", PlugInMain.Name, xmlFilePath));
+            Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] xmlFile: {1}", PlugInMain.Name, xmlFilePath));
             this.SetDefaults();
             XmlDocument doc = new XmlDocument();
 
@@ -231,7 +231,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition {
                 }
             }
             catch (Exception ex) {
-                Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to load file: {1}\n{2}", PlugInMain.Name, xmlFilePath, ex.Message));
+                Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to load file: {1}\n{2}", PlugInMain.Name, xmlFilePath, ex.Message));
                 return false;
             }
             // Runs after the import so CaptureRegex is built from the RegexCaptureScript just
@@ -247,7 +247,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition {
             if (!fi.Exists) {
                 // create directory
                 try {
-                    Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] creating: {1}", PlugInMain.Name, fi.DirectoryName));
+                    Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] creating: {1}", PlugInMain.Name, fi.DirectoryName));
                     Directory.CreateDirectory(fi.DirectoryName);
                 } catch {
                     // ignore error here
@@ -266,11 +266,11 @@ namespace ScanToPDF.Plugin.BarcodeRecognition {
 
             // save xml in place
             try {
-                Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] saving: {1}", PlugInMain.Name, xmlFilePath));
+                Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] saving: {1}", PlugInMain.Name, xmlFilePath));
                 doc.Save(xmlFilePath);
             }
             catch (Exception ex) {
-                Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to save file: {1}\n{2}", PlugInMain.Name, xmlFilePath, ex.Message));
+                Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to save file: {1}\n{2}", PlugInMain.Name, xmlFilePath, ex.Message));
                 return false;
             }
 

@@ -70,7 +70,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
         public BarcodeRecognitionSettingsPage(PlugInMain plugInMain)
         {
             this.ParentInstance = plugInMain;
-           this.Localiser = ParentInstance.scanToPDFInstance.Localiser;
+           this.Localiser = ParentInstance.ScanToPDFInstance.Localiser;
 
             this.DataLoaded = false;
             this.DataChanged = false;
@@ -94,11 +94,11 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
             // Variable names are registered as keywords and function names as methods with "()"
             // appended. This has to happen before CompileTokens so that highlighting picks them
             // up.
-            foreach (VariableDefinition variableDefinition in plugInMain.scanToPDFInstance.VariableDefinitions.Values)
+            foreach (VariableDefinition variableDefinition in plugInMain.ScanToPDFInstance.VariableDefinitions.Values)
             {
                 this.actionScriptTextBox.Settings.Keywords.Add(variableDefinition.Name);
             }
-            foreach (FunctionDefinition functionDefinition in plugInMain.scanToPDFInstance.FunctionDefinitions.Values)
+            foreach (FunctionDefinition functionDefinition in plugInMain.ScanToPDFInstance.FunctionDefinitions.Values)
             {
                 this.actionScriptTextBox.Settings.Methods.Add(functionDefinition.Name + "()");
             }
@@ -194,7 +194,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
         public override void OnInit()
         {
             // Force first language load
-            this.LoadLanguageDependentResources(this.ParentInstance.scanToPDFInstance.Localiser);
+            this.LoadLanguageDependentResources(this.ParentInstance.ScanToPDFInstance.Localiser);
 
             // Load data
             try
@@ -208,7 +208,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
 
         public override void OnSetActive()
         {
-            this.ParentInstance.scanToPDFInstance.InitialiseHelpTopics(this);
+            this.ParentInstance.ScanToPDFInstance.InitialiseHelpTopics(this);
         }
 
         /// <summary>
@@ -277,7 +277,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
                 // Reloading the list is needed so the new language's texts replace the old ones.
                 // The dictionary entries are updated in place first, and then the control is
                 // rebuilt from them.
-                this.ParentInstance.scanToPDFInstance.LoadListControl(quietZoneSizeComboBox,
+                this.ParentInstance.ScanToPDFInstance.LoadListControl(quietZoneSizeComboBox,
                     quietZoneSizeValueDictionary, this.editedSettings.QuietZoneSize);
                 #endregion Load QuietZoneSizeEnum string to culture dependent values and load into combo box.
 
@@ -313,7 +313,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
                         // We use a default value if nothing is configured
                     }
                 }
-                this.ParentInstance.scanToPDFInstance.LoadListControl(onTimeoutProceedWithComboBox,
+                this.ParentInstance.ScanToPDFInstance.LoadListControl(onTimeoutProceedWithComboBox,
                     onErrorProceedWithActionValueDictionary, specifiedOnTimeoutProceedWithActionValue);
                 #endregion Load OnTimeoutProceedWithAction values to culture dependent values and load into combo box.
 
@@ -370,7 +370,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
             Array values;
             try
             {
-                this.ParentInstance.scanToPDFInstance.LoadListControl(this.barcodeTypeComboBox, Enum.GetNames(typeof(BarcodeType)), string.Empty);
+                this.ParentInstance.ScanToPDFInstance.LoadListControl(this.barcodeTypeComboBox, Enum.GetNames(typeof(BarcodeType)), string.Empty);
             }
             catch
             {
@@ -401,7 +401,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
             // Barcode directions
             try
             {
-                this.ParentInstance.scanToPDFInstance.LoadListControl(this.barcodeDirectionComboBox,
+                this.ParentInstance.ScanToPDFInstance.LoadListControl(this.barcodeDirectionComboBox,
                     Enum.GetNames(typeof(BarcodeDirection)), editedSettings.BarCodeDirection.ToString());
             }
             catch
@@ -417,14 +417,14 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
                                                             : false)));
             }
 
-            this.ParentInstance.scanToPDFInstance.LoadListControl(this.quietZoneSizeComboBox,
+            this.ParentInstance.ScanToPDFInstance.LoadListControl(this.quietZoneSizeComboBox,
                 this.quietZoneSizeValueDictionary, this.editedSettings.QuietZoneSize);
 
             // Check checksum
             errorCheckCheckBox.Checked = editedSettings.ErrorCheck;
             // Recognition  timeout
             this.timeoutNumericUpDown.Value = editedSettings.RecognitionTimeout;
-            this.ParentInstance.scanToPDFInstance.LoadListControl(this.onTimeoutProceedWithComboBox,
+            this.ParentInstance.ScanToPDFInstance.LoadListControl(this.onTimeoutProceedWithComboBox,
                 this.onErrorProceedWithActionValueDictionary, this.editedSettings.OnTimeoutProceedWithAction);
             // Advanced Mode
             this.AdvancedMode = this.editedSettings.AdvancedModeEnabled;

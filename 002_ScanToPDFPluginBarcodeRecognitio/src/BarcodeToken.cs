@@ -21,6 +21,10 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
         {
             return coordinates.Contains(Coordinates);
         }
+        /// <summary>
+        /// Barcode coordinates are taken from the page image, never absolute PDF page coordinates.
+        /// </summary>
+        public bool AbsoluteCoordinates { get { return false; } }
         public BarcodeType Type { get; private set; }
         public BarcodeDirection Direction { get; private set; }
         public PointF TopLeftPoint { get; private set; }

@@ -20,7 +20,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
         {
             get
             {
-                return this.scanToPDFInstance.PlugInCollection.ContainsKey("barcode2D");
+                return this.ScanToPDFInstance.PlugInCollection.ContainsKey("barcode2D");
             }
         }
         public bool IsLicenced
@@ -28,7 +28,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
             get
             {
                 // Either the base licence or a 2D recognition module licence is enough.
-                return base.IsLicenced || ((scanToPDFInstance != null) && (scanToPDFInstance.IsModuleLicensed(ScanToPDFModule.ScanToPDFModuleID.BarCodeRecognition2D)));
+                return base.IsLicenced || ((ScanToPDFInstance != null) && (ScanToPDFInstance.IsModuleLicensed(ScanToPDFModule.ScanToPDFModuleID.BarCodeRecognition2D)));
             }
         }
         public bool ProcessBCOnlyFile { get; private set; }
@@ -143,7 +143,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
         {
             if (e.Page.BarcodeRecognitionHasBeenPerformed)
             {
-                Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] Recognition has already been performed (skip)"));
+                Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] Recognition has already been performed (skip)"));
                 return;
             }
             // The file-only flag can turn recognition off but never on; a disabled setting always
@@ -160,7 +160,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
             }
             else
             {
-                Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] !RecognitionEnabled (skip)"));
+                Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] !RecognitionEnabled (skip)"));
             }
             // Reset on every path so variable and function lookups outside recognition fall back
             // to event data.
@@ -171,7 +171,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
             // Set before the engine runs so a failing or throwing engine still marks the page and
             // is not retried.
             e.Page.BarcodeRecognitionHasBeenPerformed = true; // Do it once only
-            Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] ProcessBitmap -> PerformBarcodeRecognition"));
+            Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] ProcessBitmap -> PerformBarcodeRecognition"));
             if ((this.barcodeEngine != null) && (barcodeEngine.IsEngineAvailable()))
             {
                 int returnValue = 0;
@@ -182,20 +182,20 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
                 }
                 catch (Exception exc)
                 {
-                    Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceError, "[BarcodeRecognition] Error performing barcode recognition " + exc.Message);
+                    Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceError, "[BarcodeRecognition] Error performing barcode recognition " + exc.Message);
                     // Any nonzero result, including this one for a thrown exception, skips storing
                     // barcodes.
                     returnValue = 1;
                 }
                 if ((returnValue == 0) && (barcodesList != null))
                 {
-                    Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] {0} barcode returned", barcodesList.Count));
+                    Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] {0} barcode returned", barcodesList.Count));
                     // All tokens are added to the page before any script runs, so scripts can see
                     // every barcode on the page.
                     e.Page.AddBarcodeTokens(barcodesList);
                     foreach (IBarcodeToken token in barcodesList)
                     {
-                        Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] bc={0} at pos={1}", token.Text, token.Coordinates));
+                        Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] bc={0} at pos={1}", token.Text, token.Coordinates));
                         // Makes %Barcode% resolve to this token while its capture and action
                         // script run.
                         this.currentBarcodeToken = token;
@@ -204,10 +204,10 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
                         {
                             if (base.PlugInSettings.CaptureRegex.HasRegex)
                             {
-                                Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] Applying regex capture: {0}", base.PlugInSettings.RegexCaptureScript));
+                                Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] Applying regex capture: {0}", base.PlugInSettings.RegexCaptureScript));
                                 if (base.PlugInSettings.CaptureRegex.Match(token.Text))
                                 {
-                                    Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] regex match"));
+                                    Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] regex match"));
                                     // The shared capture object is added, so what later reads see
                                     // depends on its most recent Match; with several barcodes that
                                     // is the last one processed.
@@ -215,14 +215,14 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
                                 }
                                 else
                                 {
-                                    Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] regex no match"));
+                                    Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] regex no match"));
                                 }
                             }
                         }
                         // Apply the action script if any...
                         if (!String.IsNullOrEmpty(base.PlugInSettings.ActionScript))
                         {
-                            Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] Evaluating action script for {0}", token.Text));
+                            Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] Evaluating action script for {0}", token.Text));
                             String script = base.PlugInSettings.ActionScript;
                             ExpressionParser eParser = e.ScanToPDFInstance.GetExpressionParser(script);
                             if (eParser != null)
@@ -240,12 +240,12 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
                 }
                 else
                 {
-                    Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceError, String.Format("[BarcodeRecognition] Error performing barcode recognition OICErr={0}", returnValue));
+                    Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceError, String.Format("[BarcodeRecognition] Error performing barcode recognition OICErr={0}", returnValue));
                 }
             }
             else
             {
-                Trace.WriteLineIf(base.scanToPDFInstance.TraceSwitch.TraceError, "[BarcodeRecognition] engine is missing");
+                Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceError, "[BarcodeRecognition] engine is missing");
             }
         }
         public PropertyPage[] PropertyPages

@@ -99,7 +99,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
 			}
 			catch(Exception exc)
 			{
-				Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceError, String.Format("[BarcodeRecognition] Exception matching {0}\n{1}", text, exc.Message));
+				Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, String.Format("[BarcodeRecognition] Exception matching {0}\n{1}", text, exc.Message));
 			}
 			if ((RegexMatch != null) && (RegexMatch.Success))
 			{
@@ -128,7 +128,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
 			}
 			catch(Exception exc)
 			{
-				Trace.WriteLineIf(this.plugInMain.scanToPDFInstance.TraceSwitch.TraceError, String.Format("[BarcodeRecognition] Build regex exception {0}", exc.Message));
+				Trace.WriteLineIf(this.plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, String.Format("[BarcodeRecognition] Build regex exception {0}", exc.Message));
 				// An invalid pattern leaves Regex null, giving an empty name list and HasRegex
 				// false instead of failing the load.
 				Regex = null;

@@ -258,18 +258,18 @@ namespace ScanToPDF.Plugin.BatchSeparation
                         Regex reg = new Regex(regexp);
                         if (!reg.IsMatch(barcodeValue))
                         {
-                            Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, "[BatchSeparation] sep barcode rejected:" + barcodeValue + " does not match " + regexp);
+                            Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, "[BatchSeparation] sep barcode rejected:" + barcodeValue + " does not match " + regexp);
                             continue;
                         }
                         else
                         {
-                            Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, "[BatchSeparation] sep barcode accepted:" + barcodeValue + " matches " + regexp);
+                            Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, "[BatchSeparation] sep barcode accepted:" + barcodeValue + " matches " + regexp);
                             return true;
                         }
                     }
                     catch (Exception ex)
                     {
-                        Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, "[BatchSeparation] " + ex.Message + " (BarcodeSepPattern=" + regexp + ")");
+                        Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, "[BatchSeparation] " + ex.Message + " (BarcodeSepPattern=" + regexp + ")");
                         continue;
                     }
                 }
@@ -328,7 +328,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 
             // This is called from the constructor, so PlugInMain must be assigned before
             // SetDefaults runs.
-            SetVisualisationDefaults(PlugInMain.scanToPDFInstance.Localiser);
+            SetVisualisationDefaults(PlugInMain.ScanToPDFInstance.Localiser);
         }
 
         public void SetVisualisationDefaults(ILocaliser localiser)
@@ -350,7 +350,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 
         public bool LoadFromXMLFile(string xmlFilePath)
         {
-            Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] xmlFile: {1}", PlugInMain.Name, xmlFilePath));
+            Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] xmlFile: {1}", PlugInMain.Name, xmlFilePath));
 
             // Defaults are reset first, so any attribute missing from the file keeps its default
             // and no earlier values carry over.
@@ -375,7 +375,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
             }
             catch (Exception ex)
             {
-                Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to load file: {1}\n{2}", PlugInMain.Name, xmlFilePath, ex.Message));
+                Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to load file: {1}\n{2}", PlugInMain.Name, xmlFilePath, ex.Message));
             }
             return false;
         }
@@ -389,7 +389,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
             {
                 try
                 {
-                    Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] creating: {1}", PlugInMain.Name, fileInfo.DirectoryName));
+                    Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] creating: {1}", PlugInMain.Name, fileInfo.DirectoryName));
                     Directory.CreateDirectory(fileInfo.DirectoryName);
                 }
                 catch { }
@@ -402,19 +402,19 @@ namespace ScanToPDF.Plugin.BatchSeparation
 
             try
             {
-                Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] saving: {1}", PlugInMain.Name, xmlFilePath));
+                Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] saving: {1}", PlugInMain.Name, xmlFilePath));
                 doc.Save(xmlFilePath);
                 return true;
             }
             catch (Exception ex)
             {
-                Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to save file: {1}\n{2}", PlugInMain.Name, xmlFilePath, ex.Message));
+                Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to save file: {1}\n{2}", PlugInMain.Name, xmlFilePath, ex.Message));
 
-                String message = PlugInMain.scanToPDFInstance.Localiser.ResourceString("Error.XMLFileAccess");
+                String message = PlugInMain.ScanToPDFInstance.Localiser.ResourceString("Error.XMLFileAccess");
                 message = String.Format(message, xmlFilePath);
                 // Save failures are reported to the user in a message box, while load failures are
                 // only traced.
-                PlugInMain.scanToPDFInstance.ScanToPDFUI.MessageBoxError(message);
+                PlugInMain.ScanToPDFInstance.ScanToPDFUI.MessageBoxError(message);
             }
             return false;
         }

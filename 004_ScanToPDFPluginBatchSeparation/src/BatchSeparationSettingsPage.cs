@@ -825,23 +825,23 @@ namespace ScanToPDF.Plugin.BatchSeparation
 	      	// Each expression box offers the current variable names, read fresh every time the
 	      	// list opens rather than captured here.
 	      	this.expressionTextBox.PopulateList += new System.EventHandler<Vallator.Gui.Intellisense.PopulateListEventArgs>((object sender, Vallator.Gui.Intellisense.PopulateListEventArgs e)=> {
-	      	                                                                                                                e.Items = plugInMain.scanToPDFInstance.VariableList.VariableNameList;
+	      	                                                                                                                e.Items = plugInMain.ScanToPDFInstance.VariableList.VariableNameList;
 	      	                                                                                                                });
 			
 	      	this.documentHeaderTextBox.PopulateList += new System.EventHandler<Vallator.Gui.Intellisense.PopulateListEventArgs>((object sender, Vallator.Gui.Intellisense.PopulateListEventArgs e)=> {
-	      	                                                                                                                e.Items = plugInMain.scanToPDFInstance.VariableList.VariableNameList;
+	      	                                                                                                                e.Items = plugInMain.ScanToPDFInstance.VariableList.VariableNameList;
 	      	                                                                                                                });
 
 	      	this.documentFooterTextBox.PopulateList += new System.EventHandler<Vallator.Gui.Intellisense.PopulateListEventArgs>((object sender, Vallator.Gui.Intellisense.PopulateListEventArgs e)=> {
-	      	                                                                                                                e.Items = plugInMain.scanToPDFInstance.VariableList.VariableNameList;
+	      	                                                                                                                e.Items = plugInMain.ScanToPDFInstance.VariableList.VariableNameList;
 	      	                                                                                                                });
 
 	      	this.pageCaptionTextBox.PopulateList += new System.EventHandler<Vallator.Gui.Intellisense.PopulateListEventArgs>((object sender, Vallator.Gui.Intellisense.PopulateListEventArgs e)=> {
-	      	                                                                                                                e.Items = plugInMain.scanToPDFInstance.VariableList.VariableNameList;
+	      	                                                                                                                e.Items = plugInMain.ScanToPDFInstance.VariableList.VariableNameList;
 	      	                                                                                                                });
 
 	      	this.statusBarMessageTextBox.PopulateList += new System.EventHandler<Vallator.Gui.Intellisense.PopulateListEventArgs>((object sender, Vallator.Gui.Intellisense.PopulateListEventArgs e)=> {
-	      	                                                                                                                e.Items = plugInMain.scanToPDFInstance.VariableList.VariableNameList;
+	      	                                                                                                                e.Items = plugInMain.ScanToPDFInstance.VariableList.VariableNameList;
 	      	                                                                                                                });
 			
 			// The page edits the plug-in's settings object in place rather than a copy made here.
@@ -923,7 +923,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 		{
 			// Captions and bindings have to be set before LoadData, which binds lists using the
 			// captions filled here.
-			this.LoadLanguageDependentResources(this.plugInMain.scanToPDFInstance.Localiser);
+			this.LoadLanguageDependentResources(this.plugInMain.ScanToPDFInstance.Localiser);
 			try
 			{
 			  	this.LoadData();
@@ -976,7 +976,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 				// value is kept, and it falls back to OnePDFFilePerBatch before anything has been
 				// bound.
 				if (this.saveModeComboBox.SelectedValue != null) selectedMode = (SaveMode) this.saveModeComboBox.SelectedValue;
-				plugInMain.scanToPDFInstance.LoadListControl<SaveMode>(this.saveModeComboBox, this.saveModeKeyValueDictionary, selectedMode);
+				plugInMain.ScanToPDFInstance.LoadListControl<SaveMode>(this.saveModeComboBox, this.saveModeKeyValueDictionary, selectedMode);
 				
 				this.separatorTypeValueDictionary[SeparatorType.Barcoded] = localiser.ResourceString("BatchSeparation.SeparatorType.Barcoded");
 				this.separatorTypeValueDictionary[SeparatorType.Black] = localiser.ResourceString("BatchSeparation.SeparatorType.Black");
@@ -992,7 +992,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 					currCheckedIndices = new int[separatorTypeCheckedListBox.CheckedIndices.Count];
 					separatorTypeCheckedListBox.CheckedIndices.CopyTo(currCheckedIndices, 0);
 				}
-				plugInMain.scanToPDFInstance.LoadListControl<SeparatorType>(this.separatorTypeCheckedListBox, this.separatorTypeValueDictionary, null);
+				plugInMain.ScanToPDFInstance.LoadListControl<SeparatorType>(this.separatorTypeCheckedListBox, this.separatorTypeValueDictionary, null);
 				if (currSelIndex >= 0) separatorTypeCheckedListBox.SelectedIndex = currSelIndex;
 				if (cnt > 0)
 				{
@@ -1034,7 +1034,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 		/// </summary>
 		public override void OnSetActive()
 		{
-			plugInMain.scanToPDFInstance.InitialiseHelpTopics(this);
+			plugInMain.ScanToPDFInstance.InitialiseHelpTopics(this);
 		}
 		
 		
@@ -1099,7 +1099,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 			DataLoaded = true;
 			
 			// general
-			plugInMain.scanToPDFInstance.LoadListControl<SaveMode>(this.saveModeComboBox, this.saveModeKeyValueDictionary, this.editedSettings.SaveMode);
+			plugInMain.ScanToPDFInstance.LoadListControl<SaveMode>(this.saveModeComboBox, this.saveModeKeyValueDictionary, this.editedSettings.SaveMode);
 			fixedPagesRadioButton.Checked = this.editedSettings.FixedPages;
 			variablePagesRadioButton.Checked = ! this.editedSettings.FixedPages;
 			
@@ -1113,7 +1113,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 			pageCountNumericUpDown.Value = this.editedSettings.ConcatenationCount;
 			
 			// separator
-			plugInMain.scanToPDFInstance.LoadListControl<SeparatorType>(this.separatorTypeCheckedListBox, this.separatorTypeValueDictionary, null);
+			plugInMain.ScanToPDFInstance.LoadListControl<SeparatorType>(this.separatorTypeCheckedListBox, this.separatorTypeValueDictionary, null);
 			
 			System.Array separatorTypes = System.Enum.GetValues(typeof(SeparatorType));
 			for (int i=0; i < separatorTypeCheckedListBox.Items.Count;i++)
@@ -1237,7 +1237,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 		private void ButtonCalibrateFromImageClick(object sender, EventArgs e)
 		{
 			OpenFileDialog d = new OpenFileDialog();
-			d.Filter = this.plugInMain.scanToPDFInstance.Localiser.ResourceString("BatchSeparation.Calibrate.Filter");
+			d.Filter = this.plugInMain.ScanToPDFInstance.Localiser.ResourceString("BatchSeparation.Calibrate.Filter");
 			d.FilterIndex = 1;
 			d.RestoreDirectory = true;
 			if (d.ShowDialog() == DialogResult.OK)
@@ -1258,7 +1258,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 				}
 				catch(Exception x)
 				{
-					MessageBox.Show(plugInMain.scanToPDFInstance.Localiser.ResourceString("BatchSeparation.Calibrate.Error", d.FileName, x.Message));
+					MessageBox.Show(plugInMain.ScanToPDFInstance.Localiser.ResourceString("BatchSeparation.Calibrate.Error", d.FileName, x.Message));
 				}
 				
 				if (brightness >= 0)
@@ -1324,7 +1324,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 			// This overwrites the visualisation fields on the live settings object right away,
 			// before Apply. The controls are then refreshed from it so that a later FlushData
 			// keeps the defaults.
-			this.editedSettings.SetVisualisationDefaults(this.plugInMain.scanToPDFInstance.Localiser);
+			this.editedSettings.SetVisualisationDefaults(this.plugInMain.ScanToPDFInstance.Localiser);
 			this.bracketsColorEntryLabel.BackColor = this.editedSettings.VisualisationColor;
 			this.docHeaderColorEntryLabel.BackColor = this.editedSettings.DocumentHeaderExpressionColor;
 			this.docFooterColorEntryLabel.BackColor = this.editedSettings.DocumentFooterExpressionColor;

@@ -54,10 +54,10 @@ namespace ScanToPDF.Plugin.BatchSeparation
         {
             // The handler is always removed before it may be added again, so calling this
             // repeatedly never attaches it twice.
-            scanToPDFInstance.plugInThumbnailListItemPaint -= ThumbnailListItemPaint;
+            ScanToPDFInstance.plugInThumbnailListItemPaint -= ThumbnailListItemPaint;
             if (PlugInSettings.BatchVisualisationEnabled)
             {
-                this.scanToPDFInstance.plugInThumbnailListItemPaint += ThumbnailListItemPaint;
+                this.ScanToPDFInstance.plugInThumbnailListItemPaint += ThumbnailListItemPaint;
             }
         }
 
@@ -107,7 +107,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 
         private void CalibrateImage(object sender, EventArgs e)
         {
-            ScanToPDFPage selectedPage = scanToPDFInstance.GetCurrentPage();
+            ScanToPDFPage selectedPage = ScanToPDFInstance.GetCurrentPage();
             if (selectedPage != null)
             {
                 if (selectedPage.PageBrightness == -1f)
@@ -122,7 +122,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 
         private void StartOfSaveBatch(object sender, StartOfSaveBatchEventArgs e)
         {
-            ExpressionParser xp = scanToPDFInstance.GetExpressionParser(PlugInSettings.Expression);
+            ExpressionParser xp = ScanToPDFInstance.GetExpressionParser(PlugInSettings.Expression);
             VariablesFoundInExpression = xp.VariableNameList;
 
             // The collection is created only once and lives across StartOfSaveBatch calls until
@@ -152,7 +152,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 
         private void BatchSeparation(object sender, DocumentJobEventArgs e)
         {
-            Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, "[BatchSeparation] GetImagesToSave");
+            Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, "[BatchSeparation] GetImagesToSave");
 
             if (PlugInSettings.SaveMode == SaveMode.None)
                 return;
@@ -171,7 +171,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
             // The document can contain pages that are all excluded, so the warning tests the
             // included count and not the page count.
             if (e.Document.IncludedPageCount <= 0 && PlugInSettings.DisplayErrorOnEmptyDocument)
-                scanToPDFInstance.ScanToPDFUI.MessageBoxWarning(scanToPDFInstance.Localiser.ResourceString("BatchSeparation.EmptyDocument.Error"));
+                ScanToPDFInstance.ScanToPDFUI.MessageBoxWarning(ScanToPDFInstance.Localiser.ResourceString("BatchSeparation.EmptyDocument.Error"));
 
             // Set only when pages were supplied, so in every early return above the host keeps its
             // own handling.
@@ -226,8 +226,8 @@ namespace ScanToPDF.Plugin.BatchSeparation
                 // Expression splitting only applies when an expression is set and the separator
                 // type includes the matching-data flag. Otherwise the page-based separator tests
                 // below decide the split.
-                bool useExpression = !string.IsNullOrEmpty(PlugInSettings.Expression) && (PlugInSettings.SeparatorType & SeparatorType.AllPagesWithDataMatchingExpression) > 0;
-                foreach (ScanToPDFPage page in scanToPDFInstance.CapturedPageCollection)
+                bool useExpression = !string.IsNullOrEmpty(PlugInSettings.Expression) && (PlugInSettings.SeparatorType & SeparatorType.ChangingExpression) > 0;
+                foreach (ScanToPDFPage page in ScanToPDFInstance.CapturedPageCollection)
                 {
                     bool separatorPage = false;
                     bool newDocument = false;
@@ -252,7 +252,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
                             }
                         }
 
-                        xp = scanToPDFInstance.GetExpressionParser(PlugInSettings.Expression, expressionSourceValues);
+                        xp = ScanToPDFInstance.GetExpressionParser(PlugInSettings.Expression, expressionSourceValues);
                         // The parser is limited to the page's values and the promoted values, so
                         // variables from other pages do not affect this page's result.
                         xp.UsePageContextOnly = true;
@@ -418,7 +418,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
         {
             get
             {
-                return !string.IsNullOrEmpty(PlugInSettings.Expression) && (PlugInSettings.SeparatorType & SeparatorType.AllPagesWithDataMatchingExpression) > 0 && VariablesFoundInExpression != null && VariablesFoundInExpression.Count > 1 && PlugInSettings.PromoteVariables;
+                return !string.IsNullOrEmpty(PlugInSettings.Expression) && (PlugInSettings.SeparatorType & SeparatorType.ChangingExpression) > 0 && VariablesFoundInExpression != null && VariablesFoundInExpression.Count > 1 && PlugInSettings.PromoteVariables;
             }
         }
 
@@ -450,7 +450,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 
         internal void RefreshVisualisation()
         {
-            ActOnBatchVisualisation(this, new DocumentJobEventArgs(scanToPDFInstance, scanToPDFInstance.CapturedPageCollection));
+            ActOnBatchVisualisation(this, new DocumentJobEventArgs(ScanToPDFInstance, ScanToPDFInstance.CapturedPageCollection));
         }
 
         private void ActOnBatchVisualisation(object sender, DocumentJobEventArgs evArgs)
@@ -459,7 +459,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
             // GetContextualDocument read it afterwards.
             listOfSeparateDocuments.Clear();
             ProcessImagesToBeSaved(evArgs, listOfSeparateDocuments);
-            scanToPDFInstance.ScanToPDFUI.RefreshThumbnailList((PlugInSettings.BatchVisualisationEnabled ? 0x41 : 0));
+            ScanToPDFInstance.ScanToPDFUI.RefreshThumbnailList((PlugInSettings.BatchVisualisationEnabled ? 0x41 : 0));
 
             // File names are previewed once for each separated document, including a trailing
             // empty one.
@@ -467,8 +467,8 @@ namespace ScanToPDF.Plugin.BatchSeparation
                 return;
             foreach (ScanToPDFDocument doc in listOfSeparateDocuments)
             {
-                OutputPathEventArgs args = new OutputPathEventArgs(this.scanToPDFInstance, doc, string.Empty);
-                scanToPDFInstance.PreviewOutputPath(this, args);
+                OutputPathEventArgs args = new OutputPathEventArgs(this.ScanToPDFInstance, doc, string.Empty);
+                ScanToPDFInstance.PreviewOutputPath(this, args);
             }
         }
 
@@ -477,8 +477,8 @@ namespace ScanToPDF.Plugin.BatchSeparation
             // I added this code that was previously in the document module but proven to be necessary when
             // and error occurs with the saving of the document.  In that case the CapturedPageCollection i snot returned to
             // it's pre-call state.
-            if (PlugInSettings.BatchVisualisationEnabled && scanToPDFInstance.CapturedPageCollection != null)
-                scanToPDFInstance.CapturedPageCollection.DecrementDocumentNumberId();
+            if (PlugInSettings.BatchVisualisationEnabled && ScanToPDFInstance.CapturedPageCollection != null)
+                ScanToPDFInstance.CapturedPageCollection.DecrementDocumentNumberId();
         }
 
         private void ThumbnailListItemPaint(object sender, ThumbnailListItemPaintEventArgs e)

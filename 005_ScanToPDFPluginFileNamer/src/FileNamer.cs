@@ -125,19 +125,19 @@ namespace ScanToPDF.Plugin.FileNamer
                         }
                         // Writes the counter to the global variables before parsing, so the
                         // parser's increment variable shows the new value.
-                        Parent.PlugInMain.scanToPDFInstance.GlobalVars.Write(PlugInMain.STR_Increment, incrementValue);
+                        Parent.PlugInMain.ScanToPDFInstance.GlobalVars.Write(PlugInMain.STR_Increment, incrementValue);
                     }
                     if (DoVersion(fileFormat))
                     {
                         versionValue++;
-                        Parent.PlugInMain.scanToPDFInstance.GlobalVars.Write(PlugInMain.STR_Version, versionValue);
+                        Parent.PlugInMain.ScanToPDFInstance.GlobalVars.Write(PlugInMain.STR_Version, versionValue);
                     }
 
                     string filenamePreFix = string.Empty;
 
                     // A new parser is made for every attempt so it reads the just-written counter
                     // and version values.
-                    ExpressionParser parser = Parent.PlugInMain.scanToPDFInstance.GetExpressionParser(fileFormat);
+                    ExpressionParser parser = Parent.PlugInMain.ScanToPDFInstance.GetExpressionParser(fileFormat);
                     parser.ContextualDocument = document;
                     parserSuccessful = parser.TryParse(out filenamePreFix);
                     if (parserSuccessful)

@@ -109,7 +109,7 @@ namespace ScanToPDF.Plugin.FileNamer
             catch (System.Exception exp)
             {
                 returnValue = false;
-                System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceError, "[FileNamer] An unhandled exception has been thrown by trying to load file " + xmlFilePath + "\n" + exp.Message);
+                System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError, "[FileNamer] An unhandled exception has been thrown by trying to load file " + xmlFilePath + "\n" + exp.Message);
             }
 
             return returnValue;
@@ -130,7 +130,7 @@ namespace ScanToPDF.Plugin.FileNamer
             {
                 try
                 {
-                    System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] creating: {1}", this.PlugInMain.Name, fileInfo.DirectoryName));
+                    System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] creating: {1}", this.PlugInMain.Name, fileInfo.DirectoryName));
                     System.IO.Directory.CreateDirectory(fileInfo.DirectoryName);
                 }
                 catch
@@ -155,9 +155,9 @@ namespace ScanToPDF.Plugin.FileNamer
             }
             catch
             {
-                string errorMessage = this.PlugInMain.scanToPDFInstance.Localiser.ResourceString("Error.XMLFileAccess");
+                string errorMessage = this.PlugInMain.ScanToPDFInstance.Localiser.ResourceString("Error.XMLFileAccess");
                 errorMessage = String.Format(errorMessage, xmlFilePath);
-                this.PlugInMain.scanToPDFInstance.ScanToPDFUI.MessageBoxError(errorMessage);
+                this.PlugInMain.ScanToPDFInstance.ScanToPDFUI.MessageBoxError(errorMessage);
                 return false;
             }
             return true;
@@ -207,7 +207,7 @@ namespace ScanToPDF.Plugin.FileNamer
                         try
                         {
                             this.IncrementValue = Convert.ToInt64(node.Attributes["value"].InnerText);
-                            System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, "[FileNamer] load Counter value=" + this.IncrementValue);
+                            System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, "[FileNamer] load Counter value=" + this.IncrementValue);
                         }
                         catch
                         { }
@@ -217,11 +217,11 @@ namespace ScanToPDF.Plugin.FileNamer
                         try
                         {
                             this.AutomaticReset = Convert.ToBoolean(node.Attributes["reset"].InnerText);
-                            System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, "[FileNamer] load reset value=" + this.AutomaticReset);
+                            System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, "[FileNamer] load reset value=" + this.AutomaticReset);
                             this.AutomaticResetMin = Convert.ToInt64(node.Attributes["min"].InnerText);
-                            System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, "[FileNamer] load min value=" + this.AutomaticResetMin);
+                            System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, "[FileNamer] load min value=" + this.AutomaticResetMin);
                             this.AutomaticResetMax = Convert.ToInt64(node.Attributes["max"].InnerText);
-                            System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, "[FileNamer] load max value=" + this.AutomaticResetMax);
+                            System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, "[FileNamer] load max value=" + this.AutomaticResetMax);
                         }
                         catch
                         { }
@@ -244,7 +244,7 @@ namespace ScanToPDF.Plugin.FileNamer
             this.FileNamerAlt.ExportToXmlElement(doc, child);
             root.AppendChild(child);
 
-            System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, "[FileNamer] save Counter=" + this.IncrementValue);
+            System.Diagnostics.Trace.WriteLineIf(this.PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, "[FileNamer] save Counter=" + this.IncrementValue);
             child = doc.CreateElement(cstCounter);
             XmlAttribute at = doc.CreateAttribute("value");
             // Numbers and booleans are written with ToString and read back with Convert, which use

@@ -171,7 +171,7 @@ namespace ScanToPDF.Plugin.FileNamer
 		{
 			// Texts are set before the data is loaded. A failed load is ignored, so the tab enable
 			// state below is still set.
-			this.LoadLanguageDependentResources(	this.plugInMain.scanToPDFInstance.Localiser);			
+			this.LoadLanguageDependentResources(	this.plugInMain.ScanToPDFInstance.Localiser);			
 			try
 			{
 				this.LoadData();
@@ -216,7 +216,7 @@ namespace ScanToPDF.Plugin.FileNamer
 		/// </summary>
 		public override void OnSetActive()
 		{
-			this.plugInMain.scanToPDFInstance.InitialiseHelpTopics(this);
+			this.plugInMain.ScanToPDFInstance.InitialiseHelpTopics(this);
 		}
 
 		/// <summary>
@@ -342,7 +342,7 @@ namespace ScanToPDF.Plugin.FileNamer
 		/// </summary>
 		private void CounterResetButtonClick(object sender, System.EventArgs e)
 		{
-			ILocaliser currentLocaliser = this.plugInMain.scanToPDFInstance.Localiser;
+			ILocaliser currentLocaliser = this.plugInMain.ScanToPDFInstance.Localiser;
 			// With no localiser no confirmation is shown, and the reset does not happen.
 			if (currentLocaliser != null)
 			{

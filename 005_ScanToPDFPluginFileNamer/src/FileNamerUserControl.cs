@@ -274,7 +274,7 @@ namespace ScanToPDF.Plugin.FileNamer
                 {
                     //do nothing here
                 }
-                this.plugInMain.scanToPDFInstance.LoadListControl<AppendChoice>(this.appendChoiceComboBox, this.appendChoiceKeyValueDictionary, appendChoice);
+                this.plugInMain.ScanToPDFInstance.LoadListControl<AppendChoice>(this.appendChoiceComboBox, this.appendChoiceKeyValueDictionary, appendChoice);
 
                 this.onErrorProceedWithLabel.Text = localiser.ResourceString("FileNamer.ProceedWithActionLabel.Text");
                 this.onErrorProceedWithActionValueDictionary[ProceedWithAction.ErrorCase] = localiser.ResourceString("FileNamer.ProceedWithAction.ErrorCase");
@@ -299,7 +299,7 @@ namespace ScanToPDF.Plugin.FileNamer
                 }
                 // The dictionary passed here must match the one LoadFromFilenamer used, or the
                 // preserved selection may not be in the list.
-                this.plugInMain.scanToPDFInstance.LoadListControl<ProceedWithAction>(this.onErrorProceedWithComboBox, isErrorCase ? this.onErrorProceedWithAction2ValueDictionary : this.onErrorProceedWithActionValueDictionary, onErrorProceedWithAction);
+                this.plugInMain.ScanToPDFInstance.LoadListControl<ProceedWithAction>(this.onErrorProceedWithComboBox, isErrorCase ? this.onErrorProceedWithAction2ValueDictionary : this.onErrorProceedWithActionValueDictionary, onErrorProceedWithAction);
             }
         }
         #endregion
@@ -319,10 +319,10 @@ namespace ScanToPDF.Plugin.FileNamer
             this.postFormattingCheckBox.Checked = fNamer.FileNamePostFormatEnabled;
             this.postFormatIntelliTextBox.Text = fNamer.FileNamePostFormat;
             this.showAppendChoiceDialogCheckBox.Checked = fNamer.ShowAppendChoiceDialog;
-            this.plugInMain.scanToPDFInstance.LoadListControl<AppendChoice>(this.appendChoiceComboBox, this.appendChoiceKeyValueDictionary, fNamer.AppendChoice);
+            this.plugInMain.ScanToPDFInstance.LoadListControl<AppendChoice>(this.appendChoiceComboBox, this.appendChoiceKeyValueDictionary, fNamer.AppendChoice);
             // If the stored action is ErrorCase while isErrorCase is true, that value is not among
             // the listed keys.
-            this.plugInMain.scanToPDFInstance.LoadListControl<ProceedWithAction>(this.onErrorProceedWithComboBox, isErrorCase ? this.onErrorProceedWithAction2ValueDictionary : this.onErrorProceedWithActionValueDictionary, fNamer.OnErrorProceedWith);
+            this.plugInMain.ScanToPDFInstance.LoadListControl<ProceedWithAction>(this.onErrorProceedWithComboBox, isErrorCase ? this.onErrorProceedWithAction2ValueDictionary : this.onErrorProceedWithActionValueDictionary, fNamer.OnErrorProceedWith);
 
             // Syncs the enabled state of the post-format box with the checkbox just loaded.
             this.EnableButtons();
@@ -397,7 +397,7 @@ namespace ScanToPDF.Plugin.FileNamer
         private void CmdBrowseForFolderButtonClick(object sender, EventArgs e)
         {
             // The chosen folder replaces the whole file-name pattern text, not just a part of it.
-            this.BrowseForFolder(this.plugInMain.scanToPDFInstance.Localiser.ResourceString("Dialog.BrowseForFolder.ChooseSaveFolder"), this.fileFormatTextBox);
+            this.BrowseForFolder(this.plugInMain.ScanToPDFInstance.Localiser.ResourceString("Dialog.BrowseForFolder.ChooseSaveFolder"), this.fileFormatTextBox);
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace ScanToPDF.Plugin.FileNamer
         private void PopulateList(object sender, PopulateListEventArgs e)
         {
             // Both pattern boxes offer the same variable names for completion.
-            e.Items = this.plugInMain.scanToPDFInstance.VariableList.VariableNameList;
+            e.Items = this.plugInMain.ScanToPDFInstance.VariableList.VariableNameList;
         }
 
         private void postFormattingCheckBox_CheckedChanged(object sender, EventArgs e)

@@ -248,15 +248,15 @@ namespace ScanToPDF.Plugin.FileNamer
         public DialogResult ShowDialog()
         {
             DialogResult dialogResult = DialogResult.OK;
-            plugInMain.scanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(
-                plugInMain.scanToPDFInstance.Localiser.ResourceString("StatusBar.EnterFileName"));
+            plugInMain.ScanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(
+                plugInMain.ScanToPDFInstance.Localiser.ResourceString("StatusBar.EnterFileName"));
 
             ofn.lStructSize = Marshal.SizeOf(ofn);
             // With no filter given, the localised PDF filter and the .pdf default extension are
             // used together.
             if (string.IsNullOrEmpty(Filter))
             {
-                Filter = plugInMain.scanToPDFInstance.Localiser.ResourceString("OutputFormat.Filter.PDF");
+                Filter = plugInMain.ScanToPDFInstance.Localiser.ResourceString("OutputFormat.Filter.PDF");
                 DefaultExt = STR_PDF_extension;
             }
 
@@ -278,11 +278,11 @@ namespace ScanToPDF.Plugin.FileNamer
             }
 
             ofn.lpstrDefExt = DefaultExt;
-            ofn.hwndOwner = plugInMain.scanToPDFInstance.ScanToPDFUI.IWin32Window.Handle;
+            ofn.hwndOwner = plugInMain.ScanToPDFInstance.ScanToPDFUI.IWin32Window.Handle;
 
             // The screen is captured before the dialog opens, and the hook centres on it during
             // WM_INITDIALOG.
-            m_ActiveScreen = Screen.FromControl(plugInMain.scanToPDFInstance.ScanToPDFUI.MainWindow);
+            m_ActiveScreen = Screen.FromControl(plugInMain.ScanToPDFInstance.ScanToPDFUI.MainWindow);
 
             // OFN_EXPLORER is required for the hook to receive WM_NOTIFY. OFN_PATHMUSTEXIST makes
             // the dialog reject folders that do not exist.
@@ -301,7 +301,7 @@ namespace ScanToPDF.Plugin.FileNamer
             // Save the file if they didn't cancel
             if (!GetSaveFileName(ref ofn))
             {
-                plugInMain.scanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(string.Empty);
+                plugInMain.ScanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(string.Empty);
                 dialogResult = DialogResult.Cancel;
             }
             else
@@ -309,7 +309,7 @@ namespace ScanToPDF.Plugin.FileNamer
                 dialogResult = DialogResult.OK;
             }
 
-            plugInMain.scanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(string.Empty);
+            plugInMain.ScanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(string.Empty);
             return dialogResult;
         }
         #endregion ShowDialog
@@ -358,7 +358,7 @@ namespace ScanToPDF.Plugin.FileNamer
                         WS_VISIBLE | WS_CHILD | WS_TABSTOP, pFNameTopLeft.X, pFNameTopLeft.Y + 16, 200, 100,
                         hParent, 0, 0, 0);
 
-                    SetWindowText(secondFilenameLabelHandle, plugInMain.scanToPDFInstance.Localiser.ResourceString("FileNamer.SaveFileDialogWithFilenameDoubleInput.SecondaryFilename.Text"));
+                    SetWindowText(secondFilenameLabelHandle, plugInMain.ScanToPDFInstance.Localiser.ResourceString("FileNamer.SaveFileDialogWithFilenameDoubleInput.SecondaryFilename.Text"));
 
                     // The new controls take the font of the file name box so they match the dialog
                     // text.
@@ -451,11 +451,11 @@ namespace ScanToPDF.Plugin.FileNamer
                         if (string.Compare(firstName, secondName, true) != 0 ||
                             string.Compare(firstExt, secondExt, true) != 0)
                         {
-                            string error = plugInMain.scanToPDFInstance.Localiser.ResourceString("FileNamer.SaveFileDialogWithFilenameDoubleInput.Error.NonMatchingFilenames");
+                            string error = plugInMain.ScanToPDFInstance.Localiser.ResourceString("FileNamer.SaveFileDialogWithFilenameDoubleInput.Error.NonMatchingFilenames");
 
                             error = string.Format(error, firstName, firstExt, secondName, secondExt);
 
-                            plugInMain.scanToPDFInstance.ScanToPDFUI.MessageBoxError(error);
+                            plugInMain.ScanToPDFInstance.ScanToPDFUI.MessageBoxError(error);
                             // Setting DWL_MSGRESULT to nonzero and returning nonzero rejects the
                             // OK press, so the dialog stays open until the names match.
                             SetWindowLong(hDialog, DWL_MSGRESULT, -1);

@@ -189,14 +189,14 @@ namespace ScanToPDF.Plugin.FileNamer
 			if (!e.Document.OutputFilePathHasValidChars) // If it's not valid
 			{
 				// The error box appears only for a non-empty path, never while previewing, and
-				// under the DefaultPath setting only on the alternative attempt. This reads the
+				// under the ErrorCase setting only on the alternative attempt. This reads the
 				// primary rules' setting even when the alternative rules are current.
-				if (!String.IsNullOrEmpty(e.Document.OutputFilePath) && ((PlugInSettings.FileNamer.OnErrorProceedWith != ProceedWithAction.DefaultPath) || ((PlugInSettings.FileNamer.OnErrorProceedWith == ProceedWithAction.DefaultPath) && errorCase)) && !previewing)
+				if (!String.IsNullOrEmpty(e.Document.OutputFilePath) && ((PlugInSettings.FileNamer.OnErrorProceedWith != ProceedWithAction.ErrorCase) || ((PlugInSettings.FileNamer.OnErrorProceedWith == ProceedWithAction.ErrorCase) && errorCase)) && !previewing)
 				{
-					string msg = scanToPDFInstance.Localiser.ResourceString("FileNamer.Error.EmptyOrInvalid", e.Document.OutputFilePath);
+					string msg = ScanToPDFInstance.Localiser.ResourceString("FileNamer.Error.EmptyOrInvalid", e.Document.OutputFilePath);
 					if (!String.IsNullOrEmpty(msg))
 					{
-						scanToPDFInstance.ScanToPDFUI.MessageBoxError(msg);
+						ScanToPDFInstance.ScanToPDFUI.MessageBoxError(msg);
 					}
 				}
 			}
@@ -244,8 +244,8 @@ namespace ScanToPDF.Plugin.FileNamer
 				if (!newFileName.StartsWith(fixedParentFolder.ToLower()))
 				{
 					e.Cancel = true;
-					string msg = scanToPDFInstance.Localiser.ResourceString("Error.SubFolder",fixedParentFolder);
-					scanToPDFInstance.ScanToPDFUI.MessageBoxError(msg);
+					string msg = ScanToPDFInstance.Localiser.ResourceString("Error.SubFolder",fixedParentFolder);
+					ScanToPDFInstance.ScanToPDFUI.MessageBoxError(msg);
 				}
 			}
 		}

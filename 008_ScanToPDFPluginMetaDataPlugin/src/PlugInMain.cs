@@ -129,10 +129,10 @@ namespace ScanToPDF.Plugin.MetaDataPlugin {
 			dialog.MetaData = metaData;
 
 			DialogResult result = DialogResult.OK;
-			// ShowAtEnd shows the dialog on every save. ShowAtStart shows it only until
+			// ShowForEachDocument shows the dialog on every save. ShowAtStart shows it only until
 			// dialogAlreadyShown is set, which the scan button, the end of a batch or a cancelled
 			// save resets.
-			if ((dialog.DisplayMode == MetaDataDialog.DisplayModes.ShowAtEnd) ||
+			if ((dialog.DisplayMode == MetaDataDialog.DisplayModes.ShowForEachDocument) ||
 				((dialog.DisplayMode == MetaDataDialog.DisplayModes.ShowAtStart) && (!dialogAlreadyShown))) {
 				result = dialog.ShowDialog(owner);
 				dialogAlreadyShown = true;

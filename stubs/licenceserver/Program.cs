@@ -4,7 +4,7 @@
 // no licences, so a "Connect" gets NoLicenseAvailable (or the error its request deserves), a "Disconnect" gets
 // SerialNoNotFound (no seat is held), any other command CommandUnknown. Each request is written to the console.
 // It listens on this machine only: the loopback address 127.0.0.1 unless another local address is given.
-// The plug-in is pointed at it by its setting (serverName in stpe-lic.xml, e.g. 127.0.0.1).
+// The plug-in is pointed at it by its setting: ServerName 127.0.0.1 in stpe-lic.xml beside stpe-lic.dll.
 //   mono LicenceServerStandIn.exe [--address 127.0.0.1] [--seconds N]
 // It stops after N seconds when --seconds is given, else when its standard input ends.
 using System;

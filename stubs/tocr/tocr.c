@@ -6,7 +6,8 @@
  * leptonica.
  *
  * Built twice by gcc from this file:
- *  - libTOCRRDLL.so in the program's folder, where Mono serves DllImport("TOCRRDLL"). Each job slot
+ *  - libTOCRRDLL.so in the Plugins folder beside the plug-in (Mono serves DllImport("TOCRRDLL") from the folder
+ *    of the assembly that calls it). Each job slot
  *    (TOCRInitialise) owns a tesseract instance; TOCRDoJob runs the recognition on a thread of its own while the
  *    caller polls TOCRGetJobStatusEx, then TOCRGetJobResults gives one result item per character (spaces between
  *    words, a carriage return at each line end) with its box in pixels.

@@ -20,21 +20,15 @@ namespace WIA
     {
         UnspecifiedDeviceType = 0,
         ScannerDeviceType = 1,
-        CameraDeviceType = 2,
-        VideoDeviceType = 3,
     }
 
     public enum WiaImageIntent
     {
         UnspecifiedIntent = 0,
-        ColorIntent = 1,
-        GrayscaleIntent = 2,
-        TextIntent = 4,
     }
 
     public enum WiaImageBias
     {
-        MinimizeSize = 65536,
         MaximizeQuality = 131072,
     }
 
@@ -144,13 +138,11 @@ namespace WIA
     {
         private readonly byte[] data;
 
-        internal ImageFile(byte[] data, string formatID)
+        internal ImageFile(byte[] data)
         {
             this.data = data;
-            FormatID = formatID;
         }
 
-        public string FormatID { get; private set; }
         public Vector FileData { get { return new Vector(data); } }
     }
 
@@ -180,7 +172,7 @@ namespace WIA
                 image.Save(output, format.Guid == ImageFormat.Tiff.Guid || format.Guid == ImageFormat.Bmp.Guid
                     || format.Guid == ImageFormat.Png.Guid || format.Guid == ImageFormat.Jpeg.Guid || format.Guid == ImageFormat.Gif.Guid
                     ? format : ImageFormat.Bmp);
-                return new ImageFile(output.ToArray(), FormatID);
+                return new ImageFile(output.ToArray());
             }
         }
     }
@@ -202,8 +194,7 @@ namespace WIA
     public class Device
     {
         public string DeviceID { get { return FolderScanner.DeviceID; } }
-        public WiaDeviceType Type { get { return WiaDeviceType.ScannerDeviceType; } }
-        public Properties Properties { get { return new Properties(new Property("Name", FolderScanner.Name), new Property("Description", FolderScanner.Name)); } }
+        public Properties Properties { get { return new Properties(new Property("Name", FolderScanner.Name)); } }
 
         /// <summary>One item per page now in the folder.</summary>
         public Items Items
@@ -223,8 +214,7 @@ namespace WIA
     public class DeviceInfo
     {
         public string DeviceID { get { return FolderScanner.DeviceID; } }
-        public WiaDeviceType Type { get { return WiaDeviceType.ScannerDeviceType; } }
-        public Properties Properties { get { return new Properties(new Property("Name", FolderScanner.Name), new Property("Description", FolderScanner.Name)); } }
+        public Properties Properties { get { return new Properties(new Property("Name", FolderScanner.Name)); } }
 
         public Device Connect()
         {

@@ -19,13 +19,13 @@ namespace Multimedia
             mediaClipObject = new GARSALIX.Components.PDF4NET.Cos.PDFCosObject();
             // /S /MCD makes this a media clip data dictionary, the form that names the media file
             // in /D and its content type in /CT.
-            mediaClipObject.Dictionary.AddNameValue("/S", "/MCD");
+            mediaClipObject.Dictionary.SetName("/S", "/MCD");
             
             //Create temp data file access object
             GARSALIX.Components.PDF4NET.Cos.PDFDictionary tempFileAccessDictionary = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
             // The /TF value TEMPACCESS in the /P permissions entry lets a viewer write the media
             // to a temporary file when its player needs one.
-            tempFileAccessDictionary.AddNameString("/TF", "TEMPACCESS");
+            tempFileAccessDictionary.SetName("/TF", "TEMPACCESS");
             
             //Add data file access object to the media clip object.
             mediaClipObject.Dictionary.AddNameObject("/P", tempFileAccessDictionary);
@@ -53,11 +53,11 @@ namespace Multimedia
         {
             get
             {
-                return mediaClipObject.Dictionary.GetNameString("/N", "");
+                return mediaClipObject.Dictionary.GetString("/N", "");
             }
             set
             {
-                mediaClipObject.Dictionary.AddNameString("/N", value);
+                mediaClipObject.Dictionary.SetName("/N", value);
             }
         }
 
@@ -65,11 +65,11 @@ namespace Multimedia
         {
             get
             {
-                return mediaClipObject.Dictionary.GetNameString("/CT", "");
+                return mediaClipObject.Dictionary.GetString("/CT", "");
             }
             set
             {
-                mediaClipObject.Dictionary.AddNameString("/CT", value);
+                mediaClipObject.Dictionary.SetName("/CT", value);
             }
         }
 
@@ -90,11 +90,11 @@ namespace Multimedia
                 // value points /D at the new file's object by indirect reference.
                 if (fileSpecification != null)
                 {
-                    mediaClipObject.Dictionary.AddNameReference("/D", fileSpecification.FileSpecificationObject);
+                    mediaClipObject.Dictionary.SetName("/D", fileSpecification.FileSpecificationObject);
                 }
                 else
                 {
-                    mediaClipObject.Dictionary.Remove("/D");
+                    mediaClipObject.Dictionary.RemoveObject("/D");
                 }
             }
         }

@@ -17,23 +17,23 @@ namespace PdfForms
         /// <returns>Extracted Widget dictionary.</returns>
         internal static PDFCosObject ExtractWidget(PDFCosObject field)
         {
-            string subtype = field.Dictionary.pdf4net_symbol01("/Subtype", "");
-            string fieldType = field.Dictionary.pdf4net_symbol01("/FT", "");
+            string subtype = field.Dictionary.GetValue("/Subtype", "");
+            string fieldType = field.Dictionary.GetValue("/FT", "");
             PDFCosObject widget = null;
 
-            PDFArray kids = field.Dictionary.pdf4net_symbol01("/Kids", (PDFArray)null);
+            PDFArray kids = field.Dictionary.GetValue("/Kids", (PDFArray)null);
             if (kids == null && subtype == "/Widget" && fieldType == "")
                 widget = field;
             else
             {
                 kids = new PDFArray();
 
-                field.Dictionary.enh("/Kids", kids);
+                field.Dictionary.SetArray("/Kids", kids);
                 widget = new PDFCosObject();
-                widget.Dictionary.enl("/Type", "/Annot");
+                widget.Dictionary.SetName("/Type", "/Annot");
 
-                widget.Dictionary.enl("/Subtype", "/Widget");
-                widget.Dictionary.eni("/Parent", field);
+                widget.Dictionary.SetName("/Subtype", "/Widget");
+                widget.Dictionary.SetCosObject("/Parent", field);
 
                 kids.Add(widget);
 
@@ -96,10 +96,10 @@ namespace PdfForms
         /// <param name="field">The fields dictionary</param>
         internal static string GetDefaultAppearance(PDFDictionary field)
         {
-            PDFCosObject parent = field.pdf4net_symbol01("/Parent", (PDFCosObject)null);
-            string appearance = field.pdf4net_symbol01("/DA", "");
+            PDFCosObject parent = field.GetValue("/Parent", (PDFCosObject)null);
+            string appearance = field.GetValue("/DA", "");
 
-            for (; appearance == "" && parent != null; appearance = parent.Dictionary.pdf4net_symbol01("/DA", ""), parent = parent.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null)) ;
+            for (; appearance == "" && parent != null; appearance = parent.Dictionary.GetValue("/DA", ""), parent = parent.Dictionary.GetValue("/Parent", (PDFCosObject)null)) ;
 
 
             return appearance;
@@ -117,16 +117,16 @@ namespace PdfForms
 
             PDFCosObject font = null;
 
-            PDFDictionary dictAP = widget.Dictionary.pdf4net_symbol01("/AP", (PDFDictionary)null);
+            PDFDictionary dictAP = widget.Dictionary.GetValue("/AP", (PDFDictionary)null);
             if (dictAP != null)
             {
-                PDFDictionary dictN = dictAP.pdf4net_symbol01("/N", (PDFDictionary)null);
+                PDFDictionary dictN = dictAP.GetValue("/N", (PDFDictionary)null);
                 if (dictN != null)
                 {
-                    PDFDictionary dictNResources = dictN.pdf4net_symbol01("/Resources", (PDFDictionary)null);
+                    PDFDictionary dictNResources = dictN.GetValue("/Resources", (PDFDictionary)null);
                     if (dictNResources != null)
                     {
-                        PDFDictionary dictNResourcesFont = dictNResources.pdf4net_symbol01("/Font", (PDFDictionary)null);
+                        PDFDictionary dictNResourcesFont = dictNResources.GetValue("/Font", (PDFDictionary)null);
                         if (dictNResourcesFont != null)
                         {
                             font = dictNResourcesFont.pdf4net_symbol01(fontName, (PDFCosObject)null);
@@ -146,10 +146,10 @@ namespace PdfForms
                 {
                     while (current != null)
                     {
-                        PDFDictionary dictR = current.Dictionary.pdf4net_symbol01("/DR", (PDFDictionary)null);
+                        PDFDictionary dictR = current.Dictionary.GetValue("/DR", (PDFDictionary)null);
                         if (dictR != null)
                         {
-                            PDFDictionary dictResourcesFont = dictR.pdf4net_symbol01("/Font", (PDFDictionary)null);
+                            PDFDictionary dictResourcesFont = dictR.GetValue("/Font", (PDFDictionary)null);
                             if (dictResourcesFont != null)
                             {
                                 font = dictResourcesFont.pdf4net_symbol01(candidateNames[index], (PDFCosObject)null);
@@ -158,7 +158,7 @@ namespace PdfForms
 
                         if (font != null)
                             break;
-                        current = current.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null);
+                        current = current.Dictionary.GetValue("/Parent", (PDFCosObject)null);
                     }
                 }
 
@@ -176,18 +176,18 @@ namespace PdfForms
                     case "/Helv":
                     case "/Helvetica":
                         font = new PDFCosObject();
-                        font.Dictionary.enl("/Type", "/Font");
-                        font.Dictionary.enl("/Subtype", "/Type1");
-                        font.Dictionary.enl("/Encoding", "/WinAnsiEncoding");
-                        font.Dictionary.enl("/BaseFont", "/Helvetica");
+                        font.Dictionary.SetName("/Type", "/Font");
+                        font.Dictionary.SetName("/Subtype", "/Type1");
+                        font.Dictionary.SetName("/Encoding", "/WinAnsiEncoding");
+                        font.Dictionary.SetName("/BaseFont", "/Helvetica");
                         break;
                     case "/Cour":
                     case "/Courier":
                         font = new PDFCosObject();
-                        font.Dictionary.enl("/Type", "/Font");
-                        font.Dictionary.enl("/Subtype", "/Type1");
-                        font.Dictionary.enl("/Encoding", "/WinAnsiEncoding");
-                        font.Dictionary.enl("/BaseFont", "/Courier");
+                        font.Dictionary.SetName("/Type", "/Font");
+                        font.Dictionary.SetName("/Subtype", "/Type1");
+                        font.Dictionary.SetName("/Encoding", "/WinAnsiEncoding");
+                        font.Dictionary.SetName("/BaseFont", "/Courier");
                         break;
                 }
             }
@@ -207,24 +207,24 @@ namespace PdfForms
 
             PDFCosObject clone = new PDFCosObject(source.Dictionary.pdf4net_symbol04() as PDFDictionary);
            
-            clone.Dictionary.pdf4net_symbol05("/Parent");
+            clone.Dictionary.RemoveObject("/Parent");
 
-            string fullName = source.Dictionary.pdf4net_symbol01("/T", "");
-            string fieldType = source.Dictionary.pdf4net_symbol01("/FT", "");
+            string fullName = source.Dictionary.GetValue("/T", "");
+            string fieldType = source.Dictionary.GetValue("/FT", "");
 
-            for (PDFCosObject parent = source.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null); parent != null;
-                parent = parent.Dictionary.pdf4net_symbol01("/Parent", (PDFCosObject)null))
+            for (PDFCosObject parent = source.Dictionary.GetValue("/Parent", (PDFCosObject)null); parent != null;
+                parent = parent.Dictionary.GetValue("/Parent", (PDFCosObject)null))
             {
                 if (fieldType == "")
-                    fieldType = parent.Dictionary.pdf4net_symbol01("/FT", "");
+                    fieldType = parent.Dictionary.GetValue("/FT", "");
 
-                string parentName = parent.Dictionary.pdf4net_symbol01("/T", "");
+                string parentName = parent.Dictionary.GetValue("/T", "");
 
                 if (parentName == "")
                     break;
 
                 if (fieldType == "")
-                    fieldType = parent.Dictionary.pdf4net_symbol01("/FT", "");
+                    fieldType = parent.Dictionary.GetValue("/FT", "");
 
                 fullName = fullName != "" ? parentName + "." + fullName : parentName;
 
@@ -238,11 +238,11 @@ namespace PdfForms
                         else
                             if (key == "/AA" || parent.Dictionary["/AA"] != null)
                             {
-                                PDFDictionary actions = clone.Dictionary.pdf4net_symbol01("/AA", (PDFDictionary)null);
+                                PDFDictionary actions = clone.Dictionary.GetValue("/AA", (PDFDictionary)null);
                                 if (actions == null)
                                     actions = new PDFDictionary();
 
-                                PDFDictionary parentActions = parent.Dictionary.pdf4net_symbol01("/AA", (PDFDictionary)null);
+                                PDFDictionary parentActions = parent.Dictionary.GetValue("/AA", (PDFDictionary)null);
                                 string[] actionKeys = parentActions.Keys;
                                 foreach (string actionKey in actionKeys)
                                     actions[actionKey] = parentActions[actionKey].pdf4net_symbol04();
@@ -255,7 +255,7 @@ namespace PdfForms
             }
 
             if (fieldType != "")
-                clone.Dictionary.pdf4net_symbol05("/T", fullName);
+                clone.Dictionary.SetString("/T", fullName);
             else
                 clone = null;
 
@@ -275,16 +275,16 @@ namespace PdfForms
         {
             for (int i = 0; i < fields.Length; i++)
             {
-                PDFCosObject field = fields.emx(i);
+                PDFCosObject field = fields.cosObjectItem(i);
                 if (field != null && visited.Add(field))
                 {
-                    PDFArray kids = field.Dictionary.pdf4net_symbol01("/Kids", (PDFArray)null);
+                    PDFArray kids = field.Dictionary.GetValue("/Kids", (PDFArray)null);
                     bool hasChildFields = kids != null && kids.Length > 0;
                     if (hasChildFields)
                     {
-                        PDFCosObject firstKid = kids.emx(0);
-                        string subtype = firstKid.Dictionary.pdf4net_symbol01("/Subtype", "");
-                        string name = firstKid.Dictionary.pdf4net_symbol01("/T", "");
+                        PDFCosObject firstKid = kids.cosObjectItem(0);
+                        string subtype = firstKid.Dictionary.GetValue("/Subtype", "");
+                        string name = firstKid.Dictionary.GetValue("/T", "");
                         if (subtype == "/Widget" && name.Length == 0)
                             hasChildFields = false;
                     }
@@ -302,21 +302,21 @@ namespace PdfForms
 
         internal static PDFCosObject BuildFieldHierarchy(PDFCosObject field)
         {
-            string fullName = field.Dictionary.pdf4net_symbol01("/T", "");
+            string fullName = field.Dictionary.GetValue("/T", "");
             string[] parts = fullName.Split('.');
 
             PDFCosObject current = field;
-            field.Dictionary.pdf4net_symbol05("/T", parts[parts.Length - 1]);
+            field.Dictionary.SetString("/T", parts[parts.Length - 1]);
 
             for (int i = parts.Length - 2; i >= 0; i--)
             {
                 PDFCosObject parent = new PDFCosObject();
-                parent.Dictionary.pdf4net_symbol05("/T", parts[i]);
-                current.Dictionary.eni("/Parent", parent);
+                parent.Dictionary.SetString("/T", parts[i]);
+                current.Dictionary.SetCosObject("/Parent", parent);
 
                 PDFArray kids = new PDFArray();
                 kids.Add(current);
-                parent.Dictionary.enh("/Kids", kids);
+                parent.Dictionary.SetArray("/Kids", kids);
 
                 current = parent;
 
@@ -327,10 +327,10 @@ namespace PdfForms
 
         internal static PDFField CreateField(PDFCosObject field, bool isNew)
         {
-            string fieldTypeName = field.Dictionary.pdf4net_symbol01("/FT", "");
-            int flags = field.Dictionary.pdf4net_symbol01("/Ff", 0);
+            string fieldTypeName = field.Dictionary.GetValue("/FT", "");
+            int flags = field.Dictionary.GetValue("/Ff", 0);
             PDFFieldType fieldType = GetFieldType(fieldTypeName, flags);
-            string name = field.Dictionary.pdf4net_symbol01("/T", "");
+            string name = field.Dictionary.GetValue("/T", "");
             PDFField result = null;
 
 

@@ -14,11 +14,11 @@ namespace PdfOutlines
         /// <param name="pages">the document's pages.</param>
         internal static void MergeOutlines(PDFDictionary destination, PDFDictionary source, PDFImportedPage[] pages)
         {
-            PDFCosObject destFirst = destination.pdf4net_symbol01("/First", (PDFCosObject)null);
-            PDFCosObject destLast = destination.pdf4net_symbol01("/Last", (PDFCosObject)null);
+            PDFCosObject destFirst = destination.GetValue("/First", (PDFCosObject)null);
+            PDFCosObject destLast = destination.GetValue("/Last", (PDFCosObject)null);
 
-            PDFCosObject sourceFirst = source.pdf4net_symbol01("/First", (PDFCosObject)null);
-            PDFCosObject sourceLast = source.pdf4net_symbol01("/Last", (PDFCosObject)null);
+            PDFCosObject sourceFirst = source.GetValue("/First", (PDFCosObject)null);
+            PDFCosObject sourceLast = source.GetValue("/Last", (PDFCosObject)null);
 
             if (sourceFirst == null || sourceLast == null)
                 return;
@@ -28,17 +28,17 @@ namespace PdfOutlines
             if (destFirst == null || destLast == null)
             {
                 destination["/First"] = sourceFirst;
-                sourceFirst.Dictionary.pdf4net_symbol05("/Parent");
+                sourceFirst.Dictionary.RemoveObject("/Parent");
 
                 destination["/Last"] = sourceLast;
-                sourceLast.Dictionary.pdf4net_symbol05("/Parent");
+                sourceLast.Dictionary.RemoveObject("/Parent");
             }
             else
             {
                 destLast.Dictionary["/Next"] = sourceFirst;
                 sourceFirst.Dictionary["/Prev"] = destLast;
-                sourceFirst.Dictionary.pdf4net_symbol05("/Parent");
-                sourceLast.Dictionary.pdf4net_symbol05("/Parent");
+                sourceFirst.Dictionary.RemoveObject("/Parent");
+                sourceLast.Dictionary.RemoveObject("/Parent");
                 destination["/Last"] = sourceLast;
             }
         }
@@ -67,8 +67,8 @@ namespace PdfOutlines
 
                 if (dest == null)
                 {
-                    PDFDictionary action = item.Dictionary.pdf4net_symbol01("/A", (PDFDictionary)null);
-                    if (action != null && action.pdf4net_symbol01("/S", "") == "/GoTo")
+                    PDFDictionary action = item.Dictionary.GetValue("/A", (PDFDictionary)null);
+                    if (action != null && action.GetValue("/S", "") == "/GoTo")
                         dest = action["/D"] as PDFArray;
                 }
                 if (dest != null)
@@ -83,11 +83,11 @@ namespace PdfOutlines
                             }
                 }
 
-                PDFCosObject firstChild = item.Dictionary.pdf4net_symbol01("/First", (PDFCosObject)null);
+                PDFCosObject firstChild = item.Dictionary.GetValue("/First", (PDFCosObject)null);
                 if (firstChild != null)
                     pending.Push(firstChild);
 
-                item = item.Dictionary.pdf4net_symbol01("/Next", (PDFCosObject)null);
+                item = item.Dictionary.GetValue("/Next", (PDFCosObject)null);
             }
         }
     }

@@ -21,8 +21,8 @@ namespace Renditions
         internal Rendition()
             : this(new GARSALIX.Components.PDF4NET.Cos.PDFCosObject())
         {
-            renditionObject.Dictionary.AddNameValue("/Type", "/Rendition");
-            renditionObject.Dictionary.AddNameValue("/S", "/MR");
+            renditionObject.Dictionary.SetName("/Type", "/Rendition");
+            renditionObject.Dictionary.SetName("/S", "/MR");
 
             MediaClip = new Multimedia.MediaClip();
             // The getter already reads false while /P is absent, so on a new rendition this writes
@@ -57,18 +57,18 @@ namespace Renditions
         {
             get
             {
-                return renditionObject.Dictionary.GetNameString("/N", "");
+                return renditionObject.Dictionary.GetString("/N", "");
             }
             set
             {
                 // Null removes /N instead of storing a null string.
                 if (value != null)
                 {
-                    renditionObject.Dictionary.AddNameString("/N", value);
+                    renditionObject.Dictionary.SetName("/N", value);
                 }
                 else
                 {
-                    renditionObject.Dictionary.Remove("/N");
+                    renditionObject.Dictionary.RemoveObject("/N");
                 }
             }
         }
@@ -85,11 +85,11 @@ namespace Renditions
                 // Null drops /C so the rendition keeps no reference to a clip it no longer holds.
                 if (mediaClip != null)
                 {
-                    renditionObject.Dictionary.AddNameReference("/C", mediaClip.MediaClipObject);
+                    renditionObject.Dictionary.SetName("/C", mediaClip.MediaClipObject);
                 }
                 else
                 {
-                    renditionObject.Dictionary.Remove("/C");
+                    renditionObject.Dictionary.RemoveObject("/C");
                 }
             }
         }
@@ -102,13 +102,13 @@ namespace Renditions
 
                 // Controls are read only from /C in the /BE dictionary under /P; a missing /P, /BE
                 // or /C reads as false.
-                GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerDictionary = renditionObject.Dictionary.GetNameDictionary("/P", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerDictionary = renditionObject.Dictionary.GetDictionary("/P", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                 if (mediaPlayerDictionary != null)
                 {
-                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerRenditionDict = mediaPlayerDictionary.GetNameDictionary("/BE", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerRenditionDict = mediaPlayerDictionary.GetDictionary("/BE", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                     if (mediaPlayerRenditionDict != null)
                     {
-                        showControls = mediaPlayerRenditionDict.GetNameBool("/C", false);
+                        showControls = mediaPlayerRenditionDict.GetBoolean("/C", false);
                     }
                 }
                 return showControls;
@@ -119,20 +119,20 @@ namespace Renditions
                 // value equals the current one, such as false on a new rendition.
                 if (value != ShowPlayerControls)
                 {
-                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerDictionary = renditionObject.Dictionary.GetNameDictionary("/P", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerDictionary = renditionObject.Dictionary.GetDictionary("/P", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                     if (mediaPlayerDictionary == null)
                     {
                         mediaPlayerDictionary = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
                         renditionObject.Dictionary.AddNameObject("/P", mediaPlayerDictionary);
                     }
 
-                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerRenditionDict = mediaPlayerDictionary.GetNameDictionary("/BE", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerRenditionDict = mediaPlayerDictionary.GetDictionary("/BE", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                     if (mediaPlayerRenditionDict == null)
                     {
                         mediaPlayerRenditionDict = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
                         mediaPlayerDictionary.AddNameObject("/BE", mediaPlayerRenditionDict);
                     }
-                    mediaPlayerRenditionDict.AddNameBool("/C", value);
+                    mediaPlayerRenditionDict.SetBoolean("/C", value);
                 }
             }
         }
@@ -145,24 +145,24 @@ namespace Renditions
                 // /F), and a positive value is seconds from /T /V. An /S of /T whose /T lacks /V
                 // also reads -1.
                 double duration = -1;
-                GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerDictionary = renditionObject.Dictionary.GetNameDictionary("/P", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerDictionary = renditionObject.Dictionary.GetDictionary("/P", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                 if (mediaPlayerDictionary != null)
                 {
-                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerRenditionDict = mediaPlayerDictionary.GetNameDictionary("/BE", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerRenditionDict = mediaPlayerDictionary.GetDictionary("/BE", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                     if (mediaPlayerRenditionDict != null)
                     {
                         //duration is either a time span or the entire file
-                        GARSALIX.Components.PDF4NET.Cos.PDFDictionary documentationDic = mediaPlayerRenditionDict.GetNameDictionary("/D", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                        GARSALIX.Components.PDF4NET.Cos.PDFDictionary documentationDic = mediaPlayerRenditionDict.GetDictionary("/D", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                         if (documentationDic != null)
                         {
-                            string durationType = documentationDic.GetNameString("/S", "");
+                            string durationType = documentationDic.GetString("/S", "");
                             if (durationType == "/T")
                             {
                                 //time in second
-                                GARSALIX.Components.PDF4NET.Cos.PDFDictionary durationDic = documentationDic.GetNameDictionary("/T", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                                GARSALIX.Components.PDF4NET.Cos.PDFDictionary durationDic = documentationDic.GetDictionary("/T", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                                 if (durationDic != null)
                                 {
-                                    duration = durationDic.GetNameReal("/V", -1);
+                                    duration = durationDic.GetDouble("/V", -1);
                                 }
                             }
                             else if (durationType == "/F")
@@ -188,21 +188,21 @@ namespace Renditions
                 // creates /P or /BE.
                 if (value != Duration)
                 {
-                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerDictionary = renditionObject.Dictionary.GetNameDictionary("/P", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerDictionary = renditionObject.Dictionary.GetDictionary("/P", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                     if (mediaPlayerDictionary == null)
                     {
                         mediaPlayerDictionary = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
                         renditionObject.Dictionary.AddNameObject("/P", mediaPlayerDictionary);
                     }
 
-                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerRenditionDict = mediaPlayerDictionary.GetNameDictionary("/BE", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerRenditionDict = mediaPlayerDictionary.GetDictionary("/BE", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                     if (mediaPlayerRenditionDict == null)
                     {
                         mediaPlayerRenditionDict = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
                         mediaPlayerDictionary.AddNameObject("/BE", mediaPlayerRenditionDict);
                     }
 
-                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary documentationDic = mediaPlayerRenditionDict.GetNameDictionary("/D", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                    GARSALIX.Components.PDF4NET.Cos.PDFDictionary documentationDic = mediaPlayerRenditionDict.GetDictionary("/D", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                     if (documentationDic == null)
                     {
                         // -1 never creates /D, since there is nothing to clear.
@@ -216,32 +216,32 @@ namespace Renditions
                     {
                         // Nulling the local skips the write block below, so -1 leaves /D absent.
                         documentationDic = null;
-                        mediaPlayerRenditionDict.Remove("/D");
+                        mediaPlayerRenditionDict.RemoveObject("/D");
                     }
 
                     if (documentationDic != null)
                     {
                         if (value == 0)
                         {
-                            documentationDic.AddNameValue("/S", "/F");
+                            documentationDic.SetName("/S", "/F");
                             // Dropping /T leaves no stale time span beside /S /F.
-                            documentationDic.Remove("/T");
+                            documentationDic.RemoveObject("/T");
                         }
                         else
                         {
-                            documentationDic.AddNameValue("/S", "/T");
-                            GARSALIX.Components.PDF4NET.Cos.PDFDictionary durationDic = documentationDic.GetNameDictionary("/T", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
+                            documentationDic.SetName("/S", "/T");
+                            GARSALIX.Components.PDF4NET.Cos.PDFDictionary durationDic = documentationDic.GetDictionary("/T", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                             if (durationDic == null)
                             {
                                 durationDic = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
                                 // A new time span is marked /S /S, seconds; an existing /T keeps
                                 // its own /S. Duration = 12.5 yields /D << /S /T /T << /S /S /V
                                 // 12.5 >> >>.
-                                durationDic.AddNameValue("/S", "/S");
+                                durationDic.SetName("/S", "/S");
                                 documentationDic.AddNameObject("/T", durationDic);
                             }
 
-                            durationDic.AddNameReal("/V", value);
+                            durationDic.SetDouble("/V", value);
                         }
                     }
                 }

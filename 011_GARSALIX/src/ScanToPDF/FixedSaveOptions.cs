@@ -1,6 +1,8 @@
 using System;
 using System.Xml;
 
+using ScanToPDF.Plugin;
+
 namespace ScanToPDF
 {
     public class FixedSaveOptions : ICloneable

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Threading;
-using Vallator.Win32;
 using ScanToPDF;
 using ScanToPDF.Plugin;
 
@@ -48,7 +47,7 @@ namespace ScanToPDF
 			if (Bitmap != null) {
 				// A null bitmap skips all work yet still returns 1.
 				ScanToPDFPage page = new ScanToPDFPage (Bitmap, false);
-				ImagesEventArgs ee = new ImagesEventArgs (mainFrame, page);
+				ImagesEventArgs ee = new ImagesEventArgs (mainFrame.ScanToPDFCore, page);
                 if (PreprocessBitmapHandler != null) {
                     this.mainFrame.TriggerPlugInEvent("plugInPreprocessBitmap", PreprocessBitmapHandler, ee, EventTriggerId.PreProcessBitmap, null, true);
                     // Cancel is read only after the preprocess plugins run, and stops every page

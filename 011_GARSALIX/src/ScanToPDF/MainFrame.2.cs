@@ -15,12 +15,11 @@ namespace ScanToPDF
     using System.Resources;
     using System.Reflection;
     using Vallator.ToolKit.Wia;
-    using Vallator.Twain.WinFormsUI;
     using Vallator.Core;
+    using Vallator.Core.Localisation;
     using ScanToPDF.Core;
     using ScanToPDF.Plugin;
     using System.Xml;
-    using ScanToPDF.Core.ThumbnailManagement;
     using ScanToPDF.UI;
 
     using System.Collections.Generic;
@@ -65,6 +64,35 @@ namespace ScanToPDF
             ///   <c>true</c> if [auto preview conversion output images]; otherwise, <c>false</c>.
             /// </value>
             public bool AutoPreviewConversionOutputImages { get; set; }
+
+            /// <summary>
+            /// The thumbnail clicked to open the context menu: captured pages go in at its
+            /// position. Null captures at the end of the batch.
+            /// </summary>
+            public Vallator.Gui.ThumbnailListBox.ListClickEventArgs ListClickEventArgs { get; set; }
+
+            /// <summary>
+            /// True when the captured page is to replace the clicked one.
+            /// </summary>
+            public bool ReplacePage { get; set; }
+
+            /// <summary>
+            /// A command from the toolbar or menu: the pages go at the end of the batch.
+            /// </summary>
+            public void Set(bool scanAndSend)
+            {
+                Set(scanAndSend, false);
+                ListClickEventArgs = null;
+            }
+
+            /// <summary>
+            /// A command from the context menu: the clicked position is kept.
+            /// </summary>
+            public void Set(bool scanAndSend, bool replacePage)
+            {
+                ScanAndSend = scanAndSend;
+                ReplacePage = replacePage;
+            }
         }
         #endregion
 
@@ -91,6 +119,8 @@ namespace ScanToPDF
         public MainFrame(string[] Args)
             : this(new ScanToPDFCore(ScanToPDFMode.Default, Args), null)
         {
+            // Built on its own (key activation launcher), the frame is the UI of its own core.
+            scanToPDFCore.AttachUI(this, false);
         }
 
         /// <summary>
@@ -144,7 +174,7 @@ namespace ScanToPDF
             languageMaster = (LanguageMaster)scanToPDFCore.Localiser;
             resourceMaster = new ResourceMaster(scanToPDFCore);
 
-            LanguageEventArgs = new LanguageEventArgs(this, Localiser);
+            LanguageEventArgs = new LanguageEventArgs(scanToPDFCore, Localiser);
 
             UserPreferences = scanToPDFCore.CoreSettings;
 
@@ -212,9 +242,9 @@ namespace ScanToPDF
 
             capturedPagesthumbnailList.Multiselect = true;
 
-            capturedPagesthumbnailList.ItemRightClick += new EventHandler<ThumbnailListBox.ListClickEventArgs>(scannedPagesListBox_ItemRightClick);
+            capturedPagesthumbnailList.ItemRightClick += new EventHandler<Vallator.Gui.ThumbnailListBox.ListClickEventArgs>(scannedPagesListBox_ItemRightClick);
 
-            capturedPagesthumbnailList.FileDrop += new EventHandler<ThumbnailListBox.FileDropEventArgs>(scannedPagesListBox_FileDrop);
+            capturedPagesthumbnailList.FileDrop += new EventHandler<Vallator.Gui.ThumbnailListBox.FileDropEventArgs>(scannedPagesListBox_FileDrop);
 
             capturedPagesthumbnailList.KeyDown += new KeyEventHandler(scannedPagesListBox_KeyDown);
 
@@ -222,7 +252,7 @@ namespace ScanToPDF
 
             capturedPagesthumbnailList.SelectedIndexChanged += new EventHandler(scannedPagesListBox_SelectedIndexChanged);
 
-            capturedPagesthumbnailList.ShowToolTip += new EventHandler<ThumbnailListBox.ThumnailListBoxItemToolTipEventArgs>(scannedPagesListBox_ShowToolTip);
+            capturedPagesthumbnailList.ShowToolTip += new EventHandler<Vallator.Gui.ThumbnailListBox.ThumnailListBoxItemToolTipEventArgs>(scannedPagesListBox_ShowToolTip);
 
             capturedPagesthumbnailList.ImageDragDrop += new DragEventHandler(scannedPagesListBox_ImageDragDrop);
 
@@ -257,11 +287,11 @@ namespace ScanToPDF
             // Variable and function names are matched without regard to case.
             VariableDefinitions = new Dictionary<string, VariableDefinition>(StringComparer.CurrentCultureIgnoreCase);
 
-            FunctionDefinitions = new Dictionary<string, FunctionDefinition>(StringComparer.CurrentCultureIgnoreCase);
+            FunctionDefinitions = new Dictionary<string, Vallator.Parsers.FunctionDefinition>(StringComparer.CurrentCultureIgnoreCase);
 
             ExpressionParser.InitialiseVariableAndFunctionDefinitions(VariableDefinitions, FunctionDefinitions);
 
-            ScanToPDFStaticCore.Init(this);
+            ScanToPDFStaticCore.Init(scanToPDFCore);
 
             if (TraceSwitch.TraceVerbose)
             {
@@ -300,7 +330,7 @@ namespace ScanToPDF
                 switch (ImageCaptureEngine)
                 {
                     default:
-                        TwainInterface = new Vallator.Twain.EZTwainDevice(this);
+                        TwainInterface = new Vallator.Twain.EZTwainDevice(scanToPDFCore);
                         break;
                 }
 
@@ -358,7 +388,7 @@ namespace ScanToPDF
 
             // Disable the picture viewer internal toolstrip
             pictureViewer.ToolStrip.Enabled = false;
-            capturedPagesthumbnailList.InternalScanToPDFInstance = this;
+            capturedPagesthumbnailList.InternalScanToPDFInstance = scanToPDFCore;
 
             // Must run after GlobalVars exists, because assignments write into the document
             // metadata.

@@ -4,7 +4,6 @@ using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.PDFFile;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using Vallator.Win32;
-using Vallator.Serialisation;
 using System.ComponentModel;
 using System.Collections;
 using System.IO;
@@ -15,7 +14,6 @@ using ScanToPDF.Core;
 using ScanToPDF.Plugin;
 using Vallator.ToolKit.PDF;
 using Vallator.Core.Localisation;
-using ScanToPDF.Core.Security;
 using System.Threading;
 using System.Drawing;
 using Vallator.ToolKit.Wia;
@@ -23,9 +21,6 @@ using System.ServiceProcess;
 using Vallator.Twain;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
-using ScanToPDF.Core.Configuration;
-using ICSharpCode.SharpZipLib;
-using ICSharpCode.SharpZipLib.Zip;
 
 namespace ScanToPDF
 {
@@ -100,7 +95,7 @@ namespace ScanToPDF
 				// Set, and only when they return an ImportSourceDefinition.
 				GetVariableValueEventArgs gvv = new GetVariableValueEventArgs(scanToPDFCore, STR_ImportSourceDefinition);
 				gvv.Value = _ImportSourceDefinition.Clone();
-				if (TriggerPlugInEvent("plugInGetVariableValue", plugInGetVariableValue, gvv, EventTriggerId.GetVariableValue, null, false))
+				if (TriggerPlugInEvent("plugInGetVariableValue", fg, gvv, EventTriggerId.GetVariableValue, null, false))
 				{
 					if (gvv.HasValue && (gvv.Value is ImportSourceDefinition))
 					{
@@ -126,7 +121,7 @@ namespace ScanToPDF
 				// change the preferences themselves.
 				_SaveOptionsDefinition = (SaveOptionsDefinition)UserPreferences.CapturePreferences.SaveOptionsDefinition.Clone();
 				gvv.Value = _SaveOptionsDefinition.Clone();
-				if (TriggerPlugInEvent("plugInGetVariableValue", plugInGetVariableValue, gvv, EventTriggerId.GetVariableValue, null, false))
+				if (TriggerPlugInEvent("plugInGetVariableValue", fg, gvv, EventTriggerId.GetVariableValue, null, false))
 				{
 					if (gvv.HasValue && (gvv.Value is SaveOptionsDefinition))
 					{
@@ -596,7 +591,7 @@ namespace ScanToPDF
 						}
 						// Page size in inches comes from the size in points. A 612 x 792 point
 						// page gives 8.5 x 11 inches.
-						SizeF pagePhysicalDimension = new SizeF(PointsToInches(currPage.Width), PointsToInches(currPage.Height));
+						SizeF pagePhysicalDimension = new SizeF(PointsToInches((float)currPage.Width), PointsToInches((float)currPage.Height));
 
 						Bitmap[] imageOnPage = currPage.ExtractImages();
 

@@ -17,9 +17,6 @@ using Vallator.Gui.ThumbnailListBox;
 using Vallator.Core;
 using Vallator.Core.Localisation;
 using Vallator.Core.Serialization;
-using Vallator.Core.Diagnostic;
-using Vallator.Core.PDF;
-using Vallator.Core.Xml;
 
 #pragma warning disable 1591
 
@@ -207,7 +204,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 					this._ImportSourceDefinition=new  ImportSourceDefinition(UserPreferences.CapturePreferences.ImportSourceDefinition);
 					_SaveOptionsDefinition=null;
 				
-					ScanToPDF.Core.ScanToPDFStaticCore.SaveSettings(this.UserPreferences);
+					scanToPDFCore.SaveSettings();
 			
 				this.MailUI=UserPreferences.CapturePreferences.LaunchMailClient;
 			

@@ -4,6 +4,7 @@ using Drawing = System.Drawing;
 using System.Security.Cryptography;
 using Vallator.Core.Localisation;
 using ScanToPDF.Plugin;
+using Vallator.ToolKit.PDF;
 
 namespace ScanToPDF
 {

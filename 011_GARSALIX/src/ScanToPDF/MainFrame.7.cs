@@ -137,7 +137,7 @@ namespace ScanToPDF
             // built-in licence consulted.
             if (IsELicence(moduleID)) return true;
 
-            return ScanToPDFLicence.IsModuleLicenced(moduleID);
+            return ScanToPDFLicence.IsModuleLicensed(moduleID);
         }
         public bool IsELicence(ScanToPDFModule.ScanToPDFModuleID moduleID)
         {
@@ -190,7 +190,7 @@ namespace ScanToPDF
             try 
             {
                 regExtPlugIn 
-                    = new ScanToPDFPlugIn(this, apiAssembly);
+                    = new ScanToPDFPlugIn(scanToPDFCore, apiAssembly);
             } 
             catch
             {
@@ -223,7 +223,7 @@ namespace ScanToPDF
                 // A fresh wrapper is built only to learn the plug-in Id; removal goes by that Id.
                 // If construction throws, the result is false.
                 regExtPlugIn
-                    = new ScanToPDFPlugIn(this, apiAssembly);
+                    = new ScanToPDFPlugIn(scanToPDFCore, apiAssembly);
             }
             catch
             {
@@ -255,8 +255,8 @@ namespace ScanToPDF
         }
         public ScanToPDFDocumentCollection DocumentSavedCollection
         {
-            get;
-            private set;
+            get { return scanToPDFCore.DocumentSavedCollection; }
+            private set { scanToPDFCore.DocumentSavedCollection = value; }
         }
         public string RedirectedPluginsDataFolder
         {

@@ -10,11 +10,8 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Drawing.Imaging;
 using System.Windows.Win32API;
-using System.Windows.Win32API.Forms.Utils;
 using Vallator.Win32;
-using ScanToPDFCL;
 using Vallator.Gui;
-using Vallator.Core.Generic;
 using Vallator.Core.Localisation;
 using ScanToPDF.Plugin;
 using Vallator.ToolKit.PDF;
@@ -44,11 +41,11 @@ namespace ScanToPDF
 			} //eof no condition
 			// A non-empty Name means the condition was read as an assignment "name=value";
 			// otherwise the whole string is treated as an expression.
-			ScanToPDFVariable variable = this.GetVarFromAssignmentExpression(condition);
+			scanToPDFCore.GetVarFromAssignmentExpression(condition, out ScanToPDFVariable variable);
 			ExpressionParser expressionParser = null;
 			if (variable == null || String.IsNullOrEmpty(variable.Name))
 			{
-				expressionParser = new ExpressionParser(this, condition, localVars);
+				expressionParser = new ExpressionParser(scanToPDFCore, condition, localVars);
 				if (expressionParser.TryParse())
 				{
 					ret = true;
@@ -85,7 +82,7 @@ namespace ScanToPDF
 			}
 			else if (String.Compare(variable.StringValue, "null", false) == 0)
 			{//variable compared to null
-				expressionParser = new ExpressionParser(this, variable.Name, localVars);
+				expressionParser = new ExpressionParser(scanToPDFCore, variable.Name, localVars);
 				if (expressionParser.TryParse())
 				{
 					Object localValue = expressionParser.GetVariableValue(variable.Name);
@@ -96,7 +93,7 @@ namespace ScanToPDF
 			else
 			{
 				//variable compared to expression
-				expressionParser = new ExpressionParser(this, variable.StringValue, localVars);
+				expressionParser = new ExpressionParser(scanToPDFCore, variable.StringValue, localVars);
 				if (expressionParser.TryParse())
 				{
 					Object localValue = expressionParser.GetVariableValue(variable.Name);
@@ -116,22 +113,22 @@ namespace ScanToPDF
 
 		public ExpressionParser GetExpressionParser(string expression)
 		{
-			return new ExpressionParser(this, expression);
+			return new ExpressionParser(scanToPDFCore, expression);
 		}
 
 		public ExpressionParser GetExpressionParser(string expression, List<IScanToPDFValueCollection> valCollection)
 		{
-			return new ExpressionParser(this, expression, valCollection);
+			return new ExpressionParser(scanToPDFCore, expression, valCollection);
 		}
 
 		public bool ExpandVariableExpression(string expression, out Object formattedString)
 		{
-			return new ExpressionParser(this, expression).TryParse(out formattedString);
+			return new ExpressionParser(scanToPDFCore, expression).TryParse(out formattedString);
 		}
 
 		public bool ExpandVariableExpression(string expression, out string formattedString)
 		{
-			return new ExpressionParser(this, expression).TryParse(out formattedString);
+			return new ExpressionParser(scanToPDFCore, expression).TryParse(out formattedString);
 		}
 
 		/// <summary>
@@ -915,7 +912,7 @@ namespace ScanToPDF
 			this.TriggerPlugInEvent("plugInShowMetaDataDialog",
 				this.onMetaDataDialogHandler, e, EventTriggerId.MetadataDialog, null, false);
 			// Any dialog result other than OK, including none set, cancels the save.
-			if (e.Cancel || e.DialogResult != DialogResult.OK)
+			if (e.Cancel || e.DialogResult != true)
 			{
 				this.SaveHasBeenCancelled(this, new SaveCancelledEventArgs(scanToPDFCore, ScanToPDF.Plugin.SaveCancellationReason.MetadataDialogCancelled));
 				return;

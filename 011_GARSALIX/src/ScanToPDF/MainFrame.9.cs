@@ -68,7 +68,7 @@ namespace ScanToPDF
                     {
                         if (!evArgs1.JobDoneByPlugIn)
                         {
-                            if (evArgs1.DialogResult != DialogResult.Cancel)
+                            if (evArgs1.DialogResult != false)
                             {
                                 DecideOnOutputFilePath(this, evArgs1);
                             }
@@ -79,7 +79,7 @@ namespace ScanToPDF
 
             // Only an OK result carries on to building. Every other outcome ends in
             // SaveDialogCancelled.
-            if (evArgs1.DialogResult == DialogResult.OK)
+            if (evArgs1.DialogResult == true)
             {
                 // The same args object was used for the path event, so its Cancel flag is reset
                 // before reuse.
@@ -199,21 +199,21 @@ namespace ScanToPDF
                 ScanToPDFUI.SetStatusBarMessage(Localiser.ResourceString("StatusBar.EnterFileName"));
                 try
                 {
-                    evArgs.DialogResult = f.ShowDialog(evArgs.ScanToPDFInstance.ScanToPDFUI.IWin32Window);
+                    evArgs.DialogResult = (f.ShowDialog(evArgs.ScanToPDFInstance.ScanToPDFUI.IWin32Window) == DialogResult.OK);
                 }
                 catch (System.InvalidOperationException ie)
                 {
                     ScanToPDFUI.MessageBoxError(ie.Message);
                     f.FileName = string.Empty;
-                    evArgs.DialogResult = f.ShowDialog(evArgs.ScanToPDFInstance.ScanToPDFUI.IWin32Window);
+                    evArgs.DialogResult = (f.ShowDialog(evArgs.ScanToPDFInstance.ScanToPDFUI.IWin32Window) == DialogResult.OK);
                 }
-                if (evArgs.DialogResult == DialogResult.OK)
+                if (evArgs.DialogResult == true)
                 {
                     evArgs.Document.OutputFilePath = f.FileName;
                     // An OK with an empty file name is turned into a cancel.
                     if (string.IsNullOrEmpty(evArgs.Document.OutputFilePath))
                     {
-                        evArgs.DialogResult = DialogResult.Cancel;
+                        evArgs.DialogResult = false;
                     }
                     else
                     {
@@ -291,14 +291,14 @@ namespace ScanToPDF
                             using (FileAppendDialog appendDlg = new FileAppendDialog(evArgs, this.SaveOptionsDefinition))
                             {
                                 ScanToPDFUI.SetStatusBarMessage(evArgs.ScanToPDFInstance.Localiser.ResourceString("StatusBar.FileExists", evArgs.Document.OutputFilePath));
-                                evArgs.DialogResult = appendDlg.ShowDialog(evArgs.ScanToPDFInstance.ScanToPDFUI.IWin32Window);
+                                evArgs.DialogResult = (appendDlg.ShowDialog(evArgs.ScanToPDFInstance.ScanToPDFUI.IWin32Window) == DialogResult.OK);
                                 // The insertion page and append choice are copied back even when
                                 // the dialog was cancelled. Cancellation is decided below.
                                 evArgs.Document.InsertionPageNumber = appendDlg.InsertAfterPageNumber;
                                 evArgs.Document.AppendChoice = appendDlg.AppendChoice;
                             }
                         }
-                        if (evArgs.Cancel || (evArgs.DialogResult != DialogResult.OK))
+                        if (evArgs.Cancel || (evArgs.DialogResult != true))
                         {
                             // Only a declined append sets a specific reason; other cancellations
                             // arrive here with None.
@@ -308,7 +308,7 @@ namespace ScanToPDF
                 }
             }
 
-            if (evArgs.Cancel || (evArgs.DialogResult != DialogResult.OK))
+            if (evArgs.Cancel || (evArgs.DialogResult != true))
             {
                 SaveHasBeenCancelled(this,
                     new SaveCancelledEventArgs(scanToPDFCore, cancellationReason));

@@ -15,11 +15,9 @@ namespace ScanToPDF
     using System.Resources;
     using System.Reflection;
     using Vallator.ToolKit.Wia;
-    using Vallator.Twain.WinFormsUI;
     using Vallator.Core;
     using ScanToPDF.Core;
     using ScanToPDF.Plugin;
-    using ScanToPDF.Core.ThumbnailManagement;
 
     using System.Collections.Generic;
 
@@ -255,7 +253,7 @@ namespace ScanToPDF
         /// <summary>
         /// 
         /// </summary>
-        public ScanToPDFDocument ActiveOutputDocument { get; private set; }
+        public ScanToPDFDocument ActiveOutputDocument { get { return scanToPDFCore.ActiveOutputDocument; } private set { scanToPDFCore.ActiveOutputDocument = value; } }
 
         /// <summary>
         /// 
@@ -405,20 +403,21 @@ namespace ScanToPDF
         /// <summary>
         /// 
         /// </summary>
-        public Dictionary<string, FunctionDefinition> FunctionDefinitions { get; private set; }
+        public Dictionary<string, Vallator.Parsers.FunctionDefinition> FunctionDefinitions { get; private set; }
 
         /// <summary>
         /// 
         /// </summary>
         public ApplicationState CurrentApplicationState
         {
-            get { return _CurrentApplicationState; }
+            get { return scanToPDFCore.CurrentApplicationState; }
 
             set
             {
                 // Every assignment repaints the UI; code that must not trigger a refresh writes
                 // the backing field directly.
                 _CurrentApplicationState = value;
+                scanToPDFCore.CurrentApplicationState = value;
                 RefreshUI();
             }
         }

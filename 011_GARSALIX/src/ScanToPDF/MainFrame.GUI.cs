@@ -12,15 +12,12 @@ using ScanToPDF;
 using ScanToPDF.Core;
 using ScanToPDF.Plugin;
 using Vallator.ToolKit.PDF;
-using AutoSizeFormClass;
 using Vallator.Gui.ThumbnailListBox;
 using Vallator.ToolKit;
-using ScanToPDF.PDF.PDFHandling;
 
 using Vallator.Core;
 using Vallator.Core.Localisation;
 using Vallator.Win32.WIAServices;
-using Vallator.Model;
 
 namespace ScanToPDF
 {
@@ -153,7 +150,7 @@ namespace ScanToPDF
 			// Preferences are taken from the live controls before they are saved. Swapping these
 			// two lines would write out the values loaded at startup.
 			FlushDisplayPreferences();
-			ScanToPDFStaticCore.SaveSettings(UserPreferences);
+			scanToPDFCore.SaveSettings();
 			// ClearBatchCommand runs again after closing, and its result is not used because the
 			// close can no longer be cancelled.
 			ClearBatchCommand();
@@ -745,7 +742,7 @@ namespace ScanToPDF
 				}
 
 				// Add functions
-				foreach(FunctionDefinition fd in FunctionDefinitions.Values)
+				foreach(Vallator.Parsers.FunctionDefinition fd in FunctionDefinitions.Values)
 				{
 					list.Add(fd.DisplayNameWithBrackets, new ScanToPDFVariable(fd.DisplayNameWithBrackets));
 				}
@@ -882,7 +879,7 @@ namespace ScanToPDF
 			{
 				// Both paths are lowercased, so the prefix test ignores case. Cancelling keeps the
 				// save dialog open so the user can choose again.
-				string filename = ((SaveFileDialog)sender).FileName.ToLower();
+				string filename = ((System.Windows.Forms.SaveFileDialog)sender).FileName.ToLower();
 				if(!filename.StartsWith(folder.ToLower()))
 				{
 					e.Cancel = true;

@@ -28,7 +28,11 @@ namespace ScanToPDF
         private ScanToPDFCore scanToPDFCore;
         private TabbedMainFrame tabbedMainFrame;
         private static MainFrame theMainFrameSingleton;
-        private TextWriterTraceListener tl;
+        private static TextWriterTraceListener tl;
+        /// <summary>
+        /// Counts the debug image batches, so their colours alternate.
+        /// </summary>
+        private int randBrush;
 
         /// <summary>
         /// The core has parsed the command line already; this window reads the same arguments.
@@ -38,7 +42,7 @@ namespace ScanToPDF
             StaticCommandLineArguments = args;
         }
 
-        private static CommandLineArguments StaticCommandLineArguments
+        internal static CommandLineArguments StaticCommandLineArguments
         {
             get { return theMainFrameSingleton?.scanToPDFCore?.CommandLineArguments; }
             set { theMainFrameSingleton.scanToPDFCore.CommandLineArguments = value; }
@@ -61,6 +65,14 @@ namespace ScanToPDF
 
         public bool IsRestarting { get; set; }
 
+        /// <summary>
+        /// The folder given on the command line to import from (the core reads the switch).
+        /// </summary>
+        private string ScanFromFileFolderPath
+        {
+            get { return scanToPDFCore.ScanFromFolderArg; }
+        }
+
         public ScanToPDFEdition Edition
         {
             get { return ScanToPDFLicence.Edition; }
@@ -72,11 +84,18 @@ namespace ScanToPDF
         /// </summary>
         public void Scan()
         {
-            scanToPDFCore.Scan();
+            Scan(CaptureMode.Scan);
         }
 
+        /// <summary>
+        /// The capture properties set for this command (scan and send, the page clicked for an
+        /// insert) go to the core with the capture.
+        /// </summary>
         public void Scan(CaptureMode captureMode)
         {
+            int insertPosition = (captureProperties.ListClickEventArgs != null && captureProperties.ListClickEventArgs.Page != null)
+                ? captureProperties.ListClickEventArgs.Index : -1;
+            scanToPDFCore.CaptureProperties.Set(captureProperties.ScanAndSend, insertPosition);
             scanToPDFCore.Scan(captureMode);
         }
 
@@ -113,6 +132,26 @@ namespace ScanToPDF
         internal ScanToPDFCore ScanToPDFCore
         {
             get { return scanToPDFCore; }
+        }
+
+        /// <summary>
+        /// A second launch of the program hands its command line to this window (WM_COPYDATA,
+        /// SingleProgramInstance.PassArguments): its switches replace the current ones.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == (int)Win32Interop.User32.WindowsMessages.COPYDATA)
+            {
+                var copyData = (Win32Interop.User32.COPYDATASTRUCT)m.GetLParam(typeof(Win32Interop.User32.COPYDATASTRUCT));
+                string commandLine = System.Runtime.InteropServices.Marshal.PtrToStringUni(copyData.lpData);
+                if (!string.IsNullOrEmpty(commandLine))
+                {
+                    UpdateCommandLineArguments(commandLine);
+                }
+                m.Result = (IntPtr)1;
+                return;
+            }
+            base.WndProc(ref m);
         }
         #endregion
 
@@ -865,7 +904,14 @@ namespace ScanToPDF
                     Invalidate(true);
                     return true;
                 case UICommand.CaptureCompleted:
-                    QueueButtonClick("CaptureComplete");
+                    // The core has finished the capture and tells the plug-ins; the window shows the
+                    // page count and a page.
+                    SetStatusBarToNumberOfPages();
+                    if (CapturedPageCollection.Count > 0 && !UserPreferences.CapturePreferences.DisplayOnlyThumbsWhileScanning)
+                    {
+                        AssignViewerToPage(GetCurrentPage() ?? GetPageFromThumbnailsListItem(0));
+                    }
+                    Actualise();
                     return true;
                 case UICommand.GetImportFile:
                     result = OpenFileDialogBrowseForFile(p0 as string,
@@ -882,10 +928,11 @@ namespace ScanToPDF
                         (parameters.Length > 2 && parameters[2] != null) ? parameters[2].ToString() : string.Empty);
                     return true;
                 case UICommand.End:
-                    ExitApplication();
-                    return true;
+                case UICommand.ForcedEnd:
                 case UICommand.Restart:
-                    AttemptRestart(null);
+                    // For a restart the core has set IsRestarting; Program restarts once the
+                    // window has closed.
+                    ExitApplication();
                     return true;
             }
             return false;
@@ -947,12 +994,25 @@ namespace ScanToPDF
             return typeof(ScanToPDFCore).GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
         }
 
+        /// <summary>
+        /// The events this form declares itself (MainFrame.6.cs) are read from its own fields.
+        /// </summary>
+        private FieldInfo OwnPlugInEventField(string eventName)
+        {
+            return typeof(MainFrame).GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic);
+        }
+
         private Delegate GetPlugInEvent(string eventName)
         {
             var field = CorePlugInEventField(eventName);
             if (field != null && scanToPDFCore != null)
             {
                 return field.GetValue(scanToPDFCore) as Delegate;
+            }
+            field = OwnPlugInEventField(eventName);
+            if (field != null)
+            {
+                return field.GetValue(this) as Delegate;
             }
             Delegate d;
             uiPlugInEvents.TryGetValue(eventName, out d);
@@ -971,6 +1031,29 @@ namespace ScanToPDF
                 uiPlugInEvents[eventName] = value;
             }
         }
+
+        /// <summary>
+        /// Plug-ins that still work on the pages (OCR...) may hold the next step of a job until
+        /// they are done: they clear FollowThrough and call the step themselves. Otherwise the
+        /// step runs at once.
+        /// </summary>
+        private void TriggerWaitEventOrFollowThrough(EventTriggerId eventTriggerId,
+            EventHandler<PDFProgressEventArgs> progressEventHandler,
+            EventHandler<ScanToPDFBaseEventArgs> followThroughFunctionEventHandler)
+        {
+            var waitEventArgs = new WaitEventArgs(scanToPDFCore, eventTriggerId, progressEventHandler, followThroughFunctionEventHandler);
+            TriggerPlugInEvent("plugInWaitUntilIdleEvent", GetPlugInEvent("plugInWaitUntilIdleEvent"), waitEventArgs, eventTriggerId);
+            if (waitEventArgs.FollowThrough)
+            {
+                followThroughFunctionEventHandler(this, new ScanToPDFBaseEventArgs(scanToPDFCore));
+            }
+        }
+
+        // The steps a page goes through on the work threads (ImageWorkTask, DibWorkTask).
+        private EventHandler<ImageEventArgs> dibReadyCallback { get { return ds; } }
+        private EventHandler<ImagesEventArgs> pageReadyCallback { get { return DelegatedPreprocessBitmap; } }
+        private EventHandler<ImageEventArgs> thumbnailReadyCallback { get { return DelegatedScannedBitmap; } }
+        private EventHandler<ImageEventArgs> workCompletedCallback { get { return ScannedImage; } }
 
         private EventHandler<ScanToPDFCancelBaseEventArgs> de { get { return GetPlugInEvent("plugInApplicationStartup") as EventHandler<ScanToPDFCancelBaseEventArgs>; } set { SetPlugInEvent("plugInApplicationStartup", value); } }
         private EventHandler<ActivationEventArgs> df { get { return GetPlugInEvent("plugInGetActivationKey") as EventHandler<ActivationEventArgs>; } set { SetPlugInEvent("plugInGetActivationKey", value); } }

@@ -8,21 +8,14 @@ using System.Collections.Generic;
 using System.Windows.Win32API;                        // for reading DPI
 using Amib.Threading;
 
-using Vallator.Gui.CroppingTool;
-using Vallator.KeyValuePair;
 using Vallator.Core.Localisation;
-using Vallator.Core.HotKey;
-using Vallator.Core.Messaging;
 using Vallator.Gui.ThumbnailListBox;
 using Vallator.Gui.PictureViewer;
 using Vallator.Core.CommandLine;
-using Vallator.Gui.Banner;
-using Vallator.Core.Step;
 using Vallator.ToolKit.Wia;
 
 using ScanToPDF.Core;
 using ScanToPDF.Plugin;
-using ScanToPDF.Interaction;
 
 namespace ScanToPDF {
     public partial class MainFrame : Form, IScanToPDFUI, ILocalisable
@@ -88,7 +81,7 @@ namespace ScanToPDF {
       private String _DocumentProfileSyntax;
       
       private System.Drawing.Image theCurrentImage=null;
-      private ScanToPDF.Plugin.ImageCaptureEngine _ImageCaptureEngine=null;
+      private ScanToPDF.Plugin.ImageCaptureEngine _ImageCaptureEngine;
 
       private WiaCtrl wiaCtrl;
       
@@ -605,7 +598,7 @@ namespace ScanToPDF {
       /// </summary>
       private bool InvalidLicense {
         get {
-          if (ScanToPDFLicence.DoesNotContainAPermanentValidLicence == false) {
+          if (ScanToPDFLicence.DoesNotContainAPermanentValidLicenceNorAValidTemporaryOne == false) {
             if ((PlugInCollection.UnlicencedPlugInsCollection == null) || PlugInCollection.UnlicencedPlugInsCollection.Count <= 0)
             {
               if (PlugInCollection.IsAPIEnabled)
@@ -697,7 +690,7 @@ namespace ScanToPDF {
       /// </summary>
       bool restartHasOccured = false;        // true if restart has occured.  It is then time to close this instance
 
-      public ScanToPDF.Plugin.IScanToPDFUI ScanToPDFUI { get { return this; } }
+      public MainFrame ScanToPDFUI { get { return this; } }
 
       public UIEventArgs UIEventArgs { get; private set; }                                              // this is the one that does the UI job
 
@@ -713,7 +706,7 @@ namespace ScanToPDF {
 
       //--------------------------------------------------------------------------------------------
       
-      private ScanToPDF.Core.ScanToPDFLicence ScanToPDFLicence { get; set; }
+      private ScanToPDF.Core.ScanToPDFLicence ScanToPDFLicence { get { return scanToPDFCore.ScanToPDFLicence; } set { scanToPDFCore.ScanToPDFLicence = value; } }
 
       //--------------------------------------------------------------------------------------------
 

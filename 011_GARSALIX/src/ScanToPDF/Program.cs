@@ -184,6 +184,8 @@ namespace ScanToPDF
 
         internal partial class ThreadExceptionHandler
         {
+            private readonly ScanToPDFCore scanToPDFCore;
+
             public ThreadExceptionHandler(ScanToPDFCore parent)
             {
                 scanToPDFCore = parent;

@@ -1,12 +1,10 @@
 using System;
-using Vallator.Win32;
 using System.Reflection;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Resources;
 using System.Windows.Forms;
-using Vallator.Win32.Dll;
 using Vallator;
 using ScanToPDF.Plugin;
 using Vallator.Core;
@@ -380,6 +378,29 @@ namespace ScanToPDF
 				}
 			}
 			return returnedObject;
+		}
+		/// <summary>
+		/// The resource for the key; its kind follows from the key (see LoadExternalResourceEventArgs).
+		/// </summary>
+		public object GetResource (LoadExternalResourceEventArgs.ResourceTypes resourceType, string resourceKey)
+		{
+			return GetResource (resourceKey);
+		}
+
+		/// <summary>
+		/// The images of the program's image list for the folder and size.
+		/// </summary>
+		public System.Collections.Generic.List<Image> GetImageList (string folder, Type resourceEnumType, Size size)
+		{
+			ImageList imageList = GetImageList (Assembly.GetExecutingAssembly (), "ScanToPDF", folder, resourceEnumType, size);
+			if ( imageList == null ) {
+				return null;
+			}
+			System.Collections.Generic.List<Image> images = new System.Collections.Generic.List<Image> ();
+			foreach ( Image image in imageList.Images ) {
+				images.Add (image);
+			}
+			return images;
 		}
 		#endregion // public members
 		#endregion // iResourcer

@@ -13,7 +13,7 @@ namespace ScanToPDF
         #region Public Properties
         public bool OnlySubFolders { get; set; }
         public string DefaultFolder { get; set; }
-        public ScanToPDF.Plugin.AppendChoice AppendChoice { get; set; }
+        public ScanToPDF.AppendChoice AppendChoice { get; set; }
         public int AppendChoicesEnabled { get; set; }
         #endregion
 
@@ -42,7 +42,7 @@ namespace ScanToPDF
         {
             OnlySubFolders = false;
             DefaultFolder = String.Empty;
-            AppendChoice = ScanToPDF.Plugin.AppendChoice.InsertAtEnd;
+            AppendChoice = ScanToPDF.AppendChoice.InsertAtEnd;
             AppendChoicesEnabled = 30;
         }
 
@@ -65,7 +65,7 @@ namespace ScanToPDF
 
             try
             {
-                AppendChoice = (ScanToPDF.Plugin.AppendChoice)(Enum.Parse(typeof(ScanToPDF.Plugin.AppendChoice), subElement.Attributes["appendChoice"].InnerText));
+                AppendChoice = (ScanToPDF.AppendChoice)(Enum.Parse(typeof(ScanToPDF.AppendChoice), subElement.Attributes["appendChoice"].InnerText));
             }
             catch
             {
@@ -104,7 +104,7 @@ namespace ScanToPDF
         /// True if any bit of the choice is in the mask: with mask 30, a choice of 4 gives 4 &amp;
         /// 30 = 4, so it is available.
         /// </summary>
-        public bool IsAppendChoiceAvailable(ScanToPDF.Plugin.AppendChoice appendChoice)
+        public bool IsAppendChoiceAvailable(ScanToPDF.AppendChoice appendChoice)
         {
             return (((int)appendChoice & this.AppendChoicesEnabled) != 0);
         }
@@ -112,7 +112,7 @@ namespace ScanToPDF
         /// <summary>
         /// True only when the mask holds exactly this choice and nothing else.
         /// </summary>
-        public bool IsSingleAppendChoiceAvailable(ScanToPDF.Plugin.AppendChoice appendChoice)
+        public bool IsSingleAppendChoiceAvailable(ScanToPDF.AppendChoice appendChoice)
         {
             return ((int)appendChoice == this.AppendChoicesEnabled);
         }

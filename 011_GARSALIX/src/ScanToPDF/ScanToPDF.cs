@@ -1,24 +1,11 @@
 using Vallator.Twain;
 using Vallator.Images;
-using Vallator.Gui.ListView;
 using Vallator.Gui.ThumbnailListBox;
-using Vallator.Gui.ComboBox;
-using Vallator.Gui.Metadata;
-using Vallator.ToolKit.FileUtils;
-using Vallator.ToolKit.FileUtils.PDF;
-using Vallator.ToolKit.MimeUtils;
-using Vallator.ToolKit.ExceptionHandler;
-using Vallator.ToolKit.Log.TraceLog;
 using Vallator.ToolKit.PDF;
 #if !NO_OCRINTERFACE
-using Vallator.ToolKit.PDF.OCRInterface;
 #endif
-using Vallator.ToolKit.Dialogs;
-using Vallator.ToolKit.Security;
 using Vallator.Core;
 using Vallator.Core.CommandLine;
-using Vallator.Core.OperatingSystem;
-using Vallator.Core.OperatingSystem.Win32;
 using ScanToPDF.Core;
 using ScanToPDF.Plugin;
 using System.Drawing;

@@ -14,7 +14,7 @@ namespace ScanToPDF
     {
         #region Static settings of the pages
 
-        public static void SetJpegQuality(int jpegQuality)
+        public static void SetJpegQuality(long jpegQuality)
         {
             ScanToPDFPage.JpegQuality = jpegQuality;
         }
@@ -107,6 +107,18 @@ namespace ScanToPDF
         }
 
         #endregion
+
+        /// <summary>
+        /// A new document with the same pages (not copies of them), to walk while the batch
+        /// changes.
+        /// </summary>
+        public ScanToPDFDocument Clone()
+        {
+            ScanToPDFDocument clone = new ScanToPDFDocument(ScanToPDFInstance);
+            clone.AddRange(this);
+            clone.MetaData = MetaData;
+            return clone;
+        }
 
         #region Variables
 

@@ -27,7 +27,7 @@ namespace ScanToPDF
         /// <summary>
         /// Quality (0-100) of the JPEG images of colour pages.
         /// </summary>
-        public static int JpegQuality { get; set; } = 75;
+        public static long JpegQuality { get; set; } = 75;
 
         public static void SaveToTiffFormat(Bitmap bitmap, Stream stream)
         {
@@ -211,7 +211,7 @@ namespace ScanToPDF
         {
             if (_Dib != IntPtr.Zero)
             {
-                Marshal.FreeHGlobal(_Dib);
+                Vallator.Twain.EZTwain.NativeMethods.DIB_Free(_Dib);
                 _Dib = IntPtr.Zero;
             }
         }

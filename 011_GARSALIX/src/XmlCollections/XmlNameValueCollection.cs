@@ -133,7 +133,7 @@ namespace XmlCollections
 		#endregion
 
 		#region Local proprties
-		internal pdf4net_symbol051 cacheEntry;
+		internal global::pdf4net_symbol00.pdf4net_symbol051 cacheEntry;
 		#endregion
 	}
 }

@@ -35,8 +35,8 @@ namespace pdf4net_symbol011
             // The header must be read first because it supplies the offsets used by the three
             // seeks that follow.
             global::pdf4net_symbol041.pdf4net_symbol08 header = this.ReadHeader(reader);
-            global::pdf4net_symbol02.pdf4net_symbol041 extension = this.ReadExtension(reader, header.ahn);
-            string faceName = this.ReadFaceName(reader, header.ahs);
+            global::pdf4net_symbol02.pdf4net_symbol041 extension = this.ReadExtension(reader, (long)header.ahn);
+            string faceName = this.ReadFaceName(reader, (long)header.ahs);
             // With an empty face name, the file name without folder or extension is used instead,
             // e.g. "C:\fonts\abc.pfm" gives "abc".
             if (faceName == "")
@@ -48,7 +48,7 @@ namespace pdf4net_symbol011
                 faceName = fileName.Substring(start, end - start);
             }
 
-            int[] widths = this.ReadWidths(reader, header.aho, header.ahf, header.ahg);
+            int[] widths = this.ReadWidths(reader, (long)header.aho, header.ahf, header.ahg);
 
             // Every read has completed by now; an exception thrown by an earlier read leaves the
             // stream open.

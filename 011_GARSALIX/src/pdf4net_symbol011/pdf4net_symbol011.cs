@@ -122,10 +122,10 @@ namespace pdf4net_symbol011
 
         internal void pdf4net_symbol00(Stream source)
         {
-            pdf4net_symbol00(source, null, "");
+            Parse(source, null, "");
         }
 
-        internal void pdf4net_symbol00(Stream source, byte[] password, string unicodePassword)
+        internal void Parse(Stream source, byte[] password, string unicodePassword)
         {
             Load("", source, password, unicodePassword);
         }
@@ -139,7 +139,7 @@ namespace pdf4net_symbol011
             pdf4net_symbol01(true);
         }
 
-        internal void ezc()
+        internal void Clear()
         {
             loadedObjects.Clear();
         }
@@ -2613,7 +2613,7 @@ namespace pdf4net_symbol011
             }
             return encryption;
         }
-        internal PDFCosObject ezk(int index)
+        internal PDFCosObject GetPage(int index)
         {
             PDFDictionary nodePageDict = catalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
             PDFArray array = nodePageDict.GetValue("/Kids", (PDFArray)null);
@@ -2716,7 +2716,7 @@ namespace pdf4net_symbol011
             }
         }
 
-        internal PDFCosObject pdf4net_symbol00(int pageIndex, string[] keysToLoad)
+        internal PDFCosObject GetPage(int pageIndex, string[] keysToLoad)
         {
             PDFDictionary nodePageDict = catalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
             PDFArray array = nodePageDict.GetValue("/Kids", (PDFArray)null);

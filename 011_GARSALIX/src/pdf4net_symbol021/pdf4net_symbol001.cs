@@ -271,8 +271,8 @@ namespace pdf4net_symbol021
                 // Each content stream is parsed against the page resources, and its colour flags
                 // are ORed into the page totals, so one stream using RGB is enough to mark the
                 // page.
-                global::pdf4net_symbol031.pdf4net_symbol02 parser = new global::pdf4net_symbol031.pdf4net_symbol02(content.DecodedStream, resources);
-                parser.eof();
+                PDF.NET.Contents.Analysis.PageOriginalColorSpaceUsageDetector parser = new PDF.NET.Contents.Analysis.PageOriginalColorSpaceUsageDetector(content.DecodedStream, resources);
+                parser.Detect();
 
                 rgbUsed = rgbUsed || parser.IsRgbUsed;
                 cmykUsed = cmykUsed || parser.IsCmykUsed;

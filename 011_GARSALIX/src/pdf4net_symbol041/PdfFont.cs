@@ -349,14 +349,14 @@ namespace pdf4net_symbol041
                 PDFDictionary descendantDict = (PDFDictionary)null;
                 // The first descendant may be an indirect object or an inline dictionary, so both
                 // forms are tried.
-                PDFCosObject descendantObject = descendants.pdf4net_symbol01(0) as PDFCosObject;
+                PDFCosObject descendantObject = descendants.GetItem(0) as PDFCosObject;
                 if (descendantObject != null)
                 {
                     descendantDict = descendantObject.Dictionary;
                 }
                 if (descendantDict == null)
                 {
-                    descendantDict = descendants.pdf4net_symbol01(0) as PDFDictionary;
+                    descendantDict = descendants.GetItem(0) as PDFDictionary;
                 }
                 // The descendant's fields replace everything parsed so far for the Type0 font
                 // except the encoding, which comes from the Type0 dictionary and is put back.
@@ -371,7 +371,7 @@ namespace pdf4net_symbol041
             // the codes they list.
             if (differences.Length > 0)
             {
-                differenceItems = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001.eoj(System.Text.Encoding.ASCII.GetBytes(differences));
+                differenceItems = GARSALIX.Components.PDF4NET.Cos.CosParserHelper.UnpackArray(System.Text.Encoding.ASCII.GetBytes(differences));
                 encodingTable = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(encodingTable, differenceItems);
             }
 
@@ -533,7 +533,7 @@ namespace pdf4net_symbol041
             {
                 // A leading '[' marks an array form, which is split into its items. Any other
                 // input is handled as a single string item.
-                items = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001.eoj(data);
+                items = GARSALIX.Components.PDF4NET.Cos.CosParserHelper.UnpackArray(data);
             }
             else
             {
@@ -544,7 +544,7 @@ namespace pdf4net_symbol041
             {
                 byte[] item = (byte[])items[i];
                 // Numeric items in the array are position adjustments and produce no glyphs.
-                if (GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001.eom(item) != GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol09.Number)
+                if (GARSALIX.Components.PDF4NET.Cos.CosParserHelper.GetObjectType(item) != GARSALIX.Components.PDF4NET.Cos.PDFTokenType.Number)
                 {
                     // A ToUnicode map, when present, takes precedence over every encoding-based
                     // branch below.

@@ -497,7 +497,7 @@ namespace pdf4net_symbol06
                     targetCategory);
             }
 
-            source = source.pdf4net_symbol01(
+            source = source.GetValue(
                 category, (PDFDictionary)null);
 
             if (source != null)
@@ -507,7 +507,7 @@ namespace pdf4net_symbol06
 
                 foreach (string key in keys)
                 {
-                    targetCategory.pdf4net_symbol01(key,
+                    targetCategory.SetObject(key,
                         source.GetObject(key));
                 }
             }

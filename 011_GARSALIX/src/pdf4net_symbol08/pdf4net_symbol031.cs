@@ -225,22 +225,22 @@ namespace pdf4net_symbol08
 			string strXformLabel = System.Text.Encoding.ASCII.GetString((byte[])operandStack.Pop()); // get name assigned to XObject to be invoked in content stream, ignoring other semantics of Do , being only about text here
 			if( pageResources != null )
 			{
-				PDFDictionary xobjEntry = pageResources.pdf4net_symbol01( "/XObject", (PDFDictionary)null );
+				PDFDictionary xobjEntry = pageResources.GetValue( "/XObject", (PDFDictionary)null );
                 if (xobjEntry != null)
 				{
 					PDFCosObject xobjCos = xobjEntry[ strXformLabel ] as PDFCosObject; // get xobject associated with the label eventually
 
 					if( xobjCos != null )
 					{
-						string subtype = xobjCos.Dictionary.pdf4net_symbol01( "/Subtype", "" );
+						string subtype = xobjCos.Dictionary.GetValue( "/Subtype", "" );
 						long formId = xobjCos.SourceObjectID;
 						if( subtype == "/Form" && !this.formsInProgress.Contains( formId ) ) // form xobject not already being executed
 						{
 							// execute form procedures
-							byte[] buffer = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00( xobjCos.Stream, xobjCos.Dictionary.pdf4net_symbol01( "/Filter", "" ) );
+							byte[] buffer = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00( xobjCos.Stream, xobjCos.Dictionary.GetValue( "/Filter", "" ) );
 							// The form gets its own resources but shares the cache, so fonts
 							// loaded once are reused across forms.
-							pdf4net_symbol031 parser = new pdf4net_symbol031( buffer, xobjCos.Dictionary.pdf4net_symbol01( "/Resources", (PDFDictionary)null ), this.rl );
+							pdf4net_symbol031 parser = new pdf4net_symbol031( buffer, xobjCos.Dictionary.GetValue( "/Resources", (PDFDictionary)null ), this.sharedCache );
 							// The set of forms being executed is copied, not shared, so sibling
 							// calls to the same form still run while a form that invokes itself
 							// directly or indirectly is skipped.
@@ -343,8 +343,8 @@ namespace pdf4net_symbol08
 			double fontSize = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			string fontLabel = System.Text.Encoding.ASCII.GetString((byte[])operandStack.Pop()); // get name assigned to font label in resource dict
 
-			global::pdf4net_symbol041.pdf4net_symbol09 fontData = null;
-			PDFDictionary fontEntry = pageResources != null ? pageResources.pdf4net_symbol01( "/Font", (PDFDictionary)null ) : null;
+			global::pdf4net_symbol041.PdfFont fontData = null;
+			PDFDictionary fontEntry = pageResources != null ? pageResources.GetValue( "/Font", (PDFDictionary)null ) : null;
 			if( fontEntry != null )
 			{
 				PDFCosObject fontCos = fontEntry[ fontLabel ] as PDFCosObject; // get pdfdictionary associated with the fontlabel eventually
@@ -355,14 +355,14 @@ namespace pdf4net_symbol08
 					string key = objid.ToString( System.Globalization.CultureInfo.InvariantCulture );
 					// Fonts are cached by object id in the shared cache, so the same font object
 					// is parsed only once across the page and its forms.
-					if( this.rl[ key ] != null )
+					if( this.sharedCache[ key ] != null )
 					{
-						fontData = this.rl[ key ] as global::pdf4net_symbol041.pdf4net_symbol09; // font already exist in the collection use it
+						fontData = this.sharedCache[ key ] as global::pdf4net_symbol041.PdfFont; // font already exist in the collection use it
 					}
 					else
 					{
-						fontData = global::pdf4net_symbol041.pdf4net_symbol09.pdf4net_symbol01( fontCos.Dictionary );
-						this.rl[ key ] = fontData;
+						fontData = global::pdf4net_symbol041.PdfFont.Parse( fontCos.Dictionary );
+						this.sharedCache[ key ] = fontData;
 					}
 				}
 			}
@@ -440,7 +440,7 @@ namespace pdf4net_symbol08
 			if( base.ActiveGraphicState.FontData != null ) // required if there is no Tf operator specified
 			{
 
-				List<PDFGlyph> measurements = base.ActiveGraphicState.FontData.fag( strData );
+				List<PDFGlyph> measurements = base.ActiveGraphicState.FontData.GetGlyphs( strData );
 
 				StringBuilder textBuilder = new StringBuilder();
 				for( int i = 0; i < measurements.Count; i++ )
@@ -492,7 +492,7 @@ namespace pdf4net_symbol08
 					// count returned by the font.
 					run.Glyphs[ i ].PDFBounds = boxes[ i ];
 				}
-				run.pdf4net_symbol00();
+				run.ComputeInfo();
 
 				runs.Add( run );
 			}
@@ -502,7 +502,7 @@ namespace pdf4net_symbol08
 		{
 			List<PDFRectangle> boxes = new List<PDFRectangle>();
 			global::pdf4net_symbol001.GraphicsState gs = this.ActiveGraphicState;
-			global::pdf4net_symbol041.pdf4net_symbol09 fontRes = gs.FontData;
+			global::pdf4net_symbol041.PdfFont fontRes = gs.FontData;
 			if (fontRes == null)
 			{
 				// Without a font the result still holds one element, so index 0 is always present
@@ -523,7 +523,7 @@ namespace pdf4net_symbol08
 			//special case if the input is an array with number eles in it
 			if( tStr[ 0 ] == (int)'[' )//special case, convert the bytes collection greedily into strings
 			{
-				items = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001.eoj( tStr );
+				items = GARSALIX.Components.PDF4NET.Cos.CosParserHelper.UnpackArray( tStr );
 			}
 			else
 			{
@@ -538,11 +538,11 @@ namespace pdf4net_symbol08
 			for( int i = 0; i < items.Count; i++ )
 			{
 				tStr = (byte[])items[ i ];
-				if( GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001.eom( tStr ) == GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol09.Number )
+				if( GARSALIX.Components.PDF4NET.Cos.CosParserHelper.GetObjectType( tStr ) == GARSALIX.Components.PDF4NET.Cos.PDFTokenType.Number )
 				{
 					// In an array operand a number shifts the following glyphs left by that many
 					// thousandths of an em; it creates no box of its own.
-					double adj = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol001.eoo( tStr );//special case adjust the accumulated space
+					double adj = GARSALIX.Components.PDF4NET.Cos.CosParserHelper.ParseFloat( tStr );//special case adjust the accumulated space
 					tm -= adj;
 				}
 				else if( fontRes.IsComposite ) // treated as 2byte strings

@@ -136,7 +136,7 @@ namespace pdf4net_symbol09
                 PDFDictionary dictionary = this.pageResources.GetValue("/XObject", (PDFDictionary) null);
                 if (dictionary != null)
                 {
-                    PDFCosObject xObject = dictionary.pdf4net_symbol01(key, (PDFCosObject) null);
+                    PDFCosObject xObject = dictionary.GetValue(key, (PDFCosObject) null);
                     if (xObject != null)
                     {
                         string subtype = xObject.Dictionary.GetValue("/Subtype", "");

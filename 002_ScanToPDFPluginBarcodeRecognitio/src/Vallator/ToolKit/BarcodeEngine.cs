@@ -36,7 +36,7 @@ namespace Vallator.ToolKit {
         public BarcodeEngine(PlugInMain plugInMain) {
             this.plugInMain = plugInMain;
             if (plugInMain != null) {
-                this.traceSwitch = plugInMain.scanToPDFInstance.TraceSwitch;
+                this.traceSwitch = plugInMain.ScanToPDFInstance.TraceSwitch;
                 this.CanDo2DBarcodes = plugInMain.CanDo2DBarcode;
             }
 
@@ -162,13 +162,13 @@ namespace Vallator.ToolKit {
                         // the caller gets 0 with an empty list.
                         case OnTimeoutProceedWithAction.ErrorCase: {
                                 // report the error with a message
-                                string str = plugInMain.scanToPDFInstance.Localiser.ResourceString(
+                                string str = plugInMain.ScanToPDFInstance.Localiser.ResourceString(
                                         "BarcodeRecognition.Timeout.Error"
                                         , parameters.RecognitionTimeout
                                         , dtkEx.Message
                                         , String.Empty);
 
-                                plugInMain.scanToPDFInstance.ScanToPDFUI.MessageBoxError(str);
+                                plugInMain.ScanToPDFInstance.ScanToPDFUI.MessageBoxError(str);
                             }
                             break;
                         case OnTimeoutProceedWithAction.DoNothing:

@@ -12,9 +12,9 @@ namespace Pdf4Net.RichMedia
         internal RichMediaConfiguration()
         {
             this.configurationObject = new PDFCosObject();
-            this.configurationObject.Dictionary.enl("/Type", "/RichMediaConfiguration");
-            this.configurationObject.Dictionary.enl("/Subtype", "/Flash");
-            this.configurationObject.Dictionary.pdf4net_symbol05("/Name", "Flash");
+            this.configurationObject.Dictionary.SetName("/Type", "/RichMediaConfiguration");
+            this.configurationObject.Dictionary.SetName("/Subtype", "/Flash");
+            this.configurationObject.Dictionary.SetString("/Name", "Flash");
             // Going through the setter creates the /Instances array holding the new instance's
             // object.
             this.Instance = new RichMediaInstance();

@@ -11,7 +11,7 @@ namespace Pdf4Net.RichMedia
         internal RichMediaContent()
         {
             this.contentObject = new PDFCosObject();
-            this.contentObject.Dictionary.enl("/Type", "/RichMediaContent");
+            this.contentObject.Dictionary.SetName("/Type", "/RichMediaContent");
             // Both go through their setters so /Configurations and /Assets are written into the
             // new dictionary.
             this.Configuration = new RichMediaConfiguration();

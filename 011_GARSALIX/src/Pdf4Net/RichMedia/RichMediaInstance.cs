@@ -11,8 +11,8 @@ namespace Pdf4Net.RichMedia
         internal RichMediaInstance()
         {
             this.instanceObject = new PDFCosObject();
-            this.instanceObject.Dictionary.enl("/Type", "/RichMediaInstance");
-            this.instanceObject.Dictionary.enl("/Subtype", "/Flash");
+            this.instanceObject.Dictionary.SetName("/Type", "/RichMediaInstance");
+            this.instanceObject.Dictionary.SetName("/Subtype", "/Flash");
             // Uses the setter so /Params is written into the new dictionary; /Asset starts absent.
             Parameters = new RichMediaParameters();
         }

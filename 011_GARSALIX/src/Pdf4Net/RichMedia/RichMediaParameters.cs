@@ -12,14 +12,14 @@ namespace Pdf4Net.RichMedia
         {
             PDFDictionary pdfDictionary = new PDFDictionary();
             // /Settings starts as an empty dictionary whose /Length is 0.
-            pdfDictionary.enk("/Length", 0);
+            pdfDictionary.SetInt("/Length", 0);
             this.parametersObject = new PDFCosObject();
-            this.parametersObject.Dictionary.enl("/Type", "/RichMediaParams");
-            this.parametersObject.Dictionary.enl("/Binding", "/Background");
-            this.parametersObject.Dictionary.enn("/Settings", pdfDictionary);
+            this.parametersObject.Dictionary.SetName("/Type", "/RichMediaParams");
+            this.parametersObject.Dictionary.SetName("/Binding", "/Background");
+            this.parametersObject.Dictionary.SetDictionary("/Settings", pdfDictionary);
             // /FlashVars starts empty rather than absent so the getter's default and the stored
             // value agree.
-            this.parametersObject.Dictionary.pdf4net_symbol05("/FlashVars", "");
+            this.parametersObject.Dictionary.SetString("/FlashVars", "");
         }
 
         // ReSharper disable once SuggestBaseTypeForParameter
@@ -36,9 +36,9 @@ namespace Pdf4Net.RichMedia
 
         internal string FlashVariables
         {
-            get { return this.parametersObject.Dictionary.pdf4net_symbol01("/FlashVars", ""); }
+            get { return this.parametersObject.Dictionary.GetValue("/FlashVars", ""); }
             // Null is stored as an empty string, so the key is always present after a set.
-            set { this.parametersObject.Dictionary.pdf4net_symbol05("/FlashVars", (value != null) ? value : ""); }
+            set { this.parametersObject.Dictionary.SetString("/FlashVars", (value != null) ? value : ""); }
         }
 
         private PDFCosObject parametersObject;

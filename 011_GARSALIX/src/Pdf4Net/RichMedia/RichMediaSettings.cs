@@ -13,8 +13,8 @@ namespace Pdf4Net.RichMedia
         internal RichMediaSettings()
         {
             this.settingsObject = new PDFCosObject();
-            this.settingsObject.Dictionary.enl("/Type", "/RichMediaSettings");
-            this.settingsObject.Dictionary.enl("/Subtype", "/Flash");
+            this.settingsObject.Dictionary.SetName("/Type", "/RichMediaSettings");
+            this.settingsObject.Dictionary.SetName("/Subtype", "/Flash");
             // Both values equal what the getters return with no dictionary, so these setters
             // return early and /Activation and /Deactivation stay absent.
             this.ActivationCondition = PDFRichMediaActivationCondition.ExplicitActivation;
@@ -39,12 +39,12 @@ namespace Pdf4Net.RichMedia
             {
                 PDFRichMediaActivationCondition result = PDFRichMediaActivationCondition.ExplicitActivation;
                 // A missing /Activation dictionary reads as ExplicitActivation.
-                PDFDictionary pdfDictionary = this.settingsObject.Dictionary.pdf4net_symbol01("/Activation", (PDFDictionary) null);
+                PDFDictionary pdfDictionary = this.settingsObject.Dictionary.GetValue("/Activation", (PDFDictionary) null);
                 if (pdfDictionary != null)
                 {
                     // A missing /Condition defaults to /XA; any value other than /XA, /PO or /PV
                     // also yields ExplicitActivation.
-                    string condition = pdfDictionary.pdf4net_symbol01("/Condition", "/XA");
+                    string condition = pdfDictionary.GetValue("/Condition", "/XA");
                     if (condition != null)
                     {
                         if (!(condition == "/XA"))
@@ -76,27 +76,27 @@ namespace Pdf4Net.RichMedia
                 // dictionary.
                 if (this.ActivationCondition != value)
                 {
-                    PDFDictionary pdfDictionary = this.settingsObject.Dictionary.pdf4net_symbol01("/Activation", (PDFDictionary) null);
+                    PDFDictionary pdfDictionary = this.settingsObject.Dictionary.GetValue("/Activation", (PDFDictionary) null);
                     // The dictionary is created only when first needed and tagged with its /Type.
                     if (pdfDictionary == null)
                     {
                         pdfDictionary = new PDFDictionary();
-                        pdfDictionary.enl("/Type", "/RichMediaActivation");
+                        pdfDictionary.SetName("/Type", "/RichMediaActivation");
                         this.settingsObject.Dictionary["/Activation"] = pdfDictionary;
                     }
 
                     switch (value)
                     {
                         case PDFRichMediaActivationCondition.ExplicitActivation:
-                            pdfDictionary.enl("/Condition", "/XA");
+                            pdfDictionary.SetName("/Condition", "/XA");
                             return;
 
                         case PDFRichMediaActivationCondition.PageOpen:
-                            pdfDictionary.enl("/Condition", "/PO");
+                            pdfDictionary.SetName("/Condition", "/PO");
                             return;
 
                         case PDFRichMediaActivationCondition.PageVisible:
-                            pdfDictionary.enl("/Condition", "/PV");
+                            pdfDictionary.SetName("/Condition", "/PV");
                             return;
 
                         // Values outside the three known conditions change nothing, though an
@@ -114,12 +114,12 @@ namespace Pdf4Net.RichMedia
             {
                 PDFRichMediaDeactivationCondition result = PDFRichMediaDeactivationCondition.ExplicitDeactivation;
                 // A missing /Deactivation dictionary reads as ExplicitDeactivation.
-                PDFDictionary pdfDictionary = this.settingsObject.Dictionary.pdf4net_symbol01("/Deactivation", (PDFDictionary) null);
+                PDFDictionary pdfDictionary = this.settingsObject.Dictionary.GetValue("/Deactivation", (PDFDictionary) null);
                 if (pdfDictionary != null)
                 {
                     // A missing /Condition defaults to /XD; unknown values such as a misspelt name
                     // also read as ExplicitDeactivation.
-                    string condition = pdfDictionary.pdf4net_symbol01("/Condition", "/XD");
+                    string condition = pdfDictionary.GetValue("/Condition", "/XD");
                     if (condition != null)
                     {
                         if (!(condition == "/XD"))
@@ -151,26 +151,26 @@ namespace Pdf4Net.RichMedia
                 // dictionary.
                 if (this.DeactivationCondition != value)
                 {
-                    PDFDictionary pdfDictionary = this.settingsObject.Dictionary.pdf4net_symbol01("/Deactivation", (PDFDictionary) null);
+                    PDFDictionary pdfDictionary = this.settingsObject.Dictionary.GetValue("/Deactivation", (PDFDictionary) null);
                     if (pdfDictionary == null)
                     {
                         pdfDictionary = new PDFDictionary();
-                        pdfDictionary.enl("/Type", "/RichMediaDeactivation");
+                        pdfDictionary.SetName("/Type", "/RichMediaDeactivation");
                         this.settingsObject.Dictionary["/Deactivation"] = pdfDictionary;
                     }
 
                     switch (value)
                     {
                         case PDFRichMediaDeactivationCondition.ExplicitDeactivation:
-                            pdfDictionary.enl("/Condition", "/XD");
+                            pdfDictionary.SetName("/Condition", "/XD");
                             return;
 
                         case PDFRichMediaDeactivationCondition.PageClose:
-                            pdfDictionary.enl("/Condition", "/PC");
+                            pdfDictionary.SetName("/Condition", "/PC");
                             return;
 
                         case PDFRichMediaDeactivationCondition.PageInvisible:
-                            pdfDictionary.enl("/Condition", "/PI");
+                            pdfDictionary.SetName("/Condition", "/PI");
                             return;
 
                         // Unknown values write no condition; a newly created dictionary then has

@@ -1,4 +1,5 @@
 using System;
+using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 
 namespace ScanDesign.PDFCreation

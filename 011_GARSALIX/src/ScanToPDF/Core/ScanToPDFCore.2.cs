@@ -1,7 +1,8 @@
 namespace ScanToPDF.Core
 {
+    using SaveCancellationReason = ScanToPDF.Plugin.SaveCancellationReason;
+    using ResourceTypes = ScanToPDF.Plugin.LoadExternalResourceEventArgs.ResourceTypes;
     using Vallator;
-    using Vallator.Core.Text;
     using System;
     using System.Drawing;
     using System.Drawing.Imaging;
@@ -9,8 +10,6 @@ namespace ScanToPDF.Core
     using System.Resources;
     using System.Threading.Tasks;
     using ScanToPDF;
-    using ScanToPDF.Core.Helper;
-    using ScanToPDF.Core.Settings.Model.Properties;
     using ScanToPDF.Plugin;
 
     public partial class ScanToPDFCore : ScanToPDF.Plugin.IScanToPDF, ITracer, IInternalNamed, IDisposable, IResourcer, IResourceSupplier
@@ -176,7 +175,7 @@ namespace ScanToPDF.Core
             }
         }
 
-        private void LoadInitialLanguageResources(object sender, Vallator.Core.Localisation.LanguageEventArgs languageEventArgs)
+        internal void LoadInitialLanguageResources(object sender, Vallator.Core.Localisation.LanguageEventArgs languageEventArgs)
         {
             if (this.TraceSwitch.TraceVerbose)
             {
@@ -189,7 +188,7 @@ namespace ScanToPDF.Core
         /// Order matters: plug-ins first add their resource managers so the UI refresh and the
         /// later language-change event can resolve their strings.
         /// </summary>
-        private void LoadPluginsLanguageResources(object sender, Vallator.Core.Localisation.LanguageEventArgs languageEventArgs)
+        internal void LoadPluginsLanguageResources(object sender, Vallator.Core.Localisation.LanguageEventArgs languageEventArgs)
         {
             if (this.TraceSwitch.TraceVerbose)
             {
@@ -356,7 +355,7 @@ namespace ScanToPDF.Core
             }
             else
             {
-                this.PushImageFile(this, evArgs);
+                this.PushImageFile(this, evArgs, evArgs.FilePath);
             }
             if (evArgs.ErrorOnImport)
             {

@@ -10,6 +10,8 @@ using ScanToPDF.Plugin;
 
 namespace ScanToPDF.Core
 {
+    using SaveCancellationReason = ScanToPDF.Plugin.SaveCancellationReason;
+    using ResourceTypes = ScanToPDF.Plugin.LoadExternalResourceEventArgs.ResourceTypes;
     /// <summary>
     /// Accesses the imaging API, activates PlugIns and serves as a broker between the user interface
     /// and various services.

@@ -1,18 +1,11 @@
 using Vallator.Core;
 using Vallator.Core.Localisation;
-using Vallator.Core.Logging;
-using Vallator.Core.SLD;
-using Vallator.Core.SLD.Validation;
-using Vallator.Core.SLD.Validation.Constrainers;
 using Vallator.Core.Security;
-using Vallator.Protect;
 using Vallator.ToolKit;
 using Vallator.ToolKit.PDF;
 using Vallator.Twain;
-using Vallator.Core.SLD.Validation.ValueProviders;
 using Vallator.Capture;
 using Vallator.Wia;
-using ScanToPDF.Core.PlugIns;
 using ScanToPDF.Plugin;
 using System;
 using System.Collections.Generic;
@@ -29,7 +22,6 @@ using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.PDFFile;
 using System.Collections;
 using Timer = System.Timers.Timer;
-using ScanToPDF.Plugin.Events;
 
 namespace ScanToPDF.Core
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using System.Threading.Tasks.Schedulers;
 using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,19 +12,12 @@ using System.Windows.Forms;
 using Vallator;
 using Vallator.Capture;
 using Vallator.Core;
-using Vallator.Core.Colour;
-using Vallator.Core.Images;
 using Vallator.Core.Localisation;
-using Vallator.ImageUtility;
-using Vallator.IO;
-using Vallator.Security;
 using Vallator.Twain;
 using Vallator.Twain.EZTwain;
 using Vallator.Wia;
-using ScanToPDF.Core.Arguments;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Graphics;
-using ScanToPDF.Core.Exceptions;
 using ScanToPDF.Plugin;
 
 

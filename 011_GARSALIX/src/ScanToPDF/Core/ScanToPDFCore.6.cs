@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 using Microsoft.Win32;
 
-using Vallator.Win32;
+
 
 using ScanToPDF.Plugin;
 
@@ -20,6 +20,7 @@ using System.Runtime.Versioning;
 
 namespace ScanToPDF.Core
 {
+    using ResourceTypes = ScanToPDF.Plugin.LoadExternalResourceEventArgs.ResourceTypes;
 	public partial class ScanToPDFCore : IScanToPDF
 	{
 		public static TraceSwitch StaticTraceSwitch =

@@ -10,18 +10,16 @@ using System.Xml;
 using System.Threading;
 
 using System.Windows.Interop;
-using Vallator.Win32;
+
 using Vallator;
-using Vallator.WinForm;
-using Vallator.Twain.Counter;
 using System.Management;
-using PDF4NET.IO.Streams;
 using Vallator.Twain.EZTwain;
 using Vallator.Parsers;
 using ScanToPDF.Plugin;
 
 namespace ScanToPDF.Core
 {
+    using ExpressionParser = Vallator.Parsers.ExpressionParser;
     public partial class ScanToPDFCore : ScanToPDF.Plugin.IScanToPDF, Vallator.ITracer, IInternalNamed, System.IDisposable, IResourcer, IResourceSupplier
     {
         #region Switches

@@ -9,8 +9,6 @@ using System.Text;
 using System.Xml;
 using System.Linq;
 using ScanToPDF.Plugin;
-using Vallator.Core.Text;
-using Vallator.Core.Tools;
 
 using ScanToPDF.Core.Kernel32;
 

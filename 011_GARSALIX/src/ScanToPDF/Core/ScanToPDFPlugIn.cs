@@ -406,7 +406,7 @@ namespace ScanToPDF.Core
                             ScanToPDFCore.StaticWriteLine("Find DTK.BarReader!");
                         // This assembly is taken from a subfolder matching the process bitness,
                         // e.g. a 64-bit process uses Plugins\DTK\x64\DTK.BarReader.dll.
-                        string target = System.Environment.Is64BitProcess ? "DTK\\x64" : "DTK\\x86";
+                        string target = System.Environment.Is64BitProcess ? Path.Combine("DTK", "x64") : Path.Combine("DTK", "x86");
                         requestingAssemblyPath2 = Path.Combine(Path.Combine(ScanToPDFCore.StaticPluginsFolder, target), "DTK.BarReader.dll");
                         if (ScanToPDFCore.StaticTraceSwitch.TraceVerbose)
                             ScanToPDFCore.StaticWriteLine("DTK.BarReader path=" + requestingAssemblyPath2);

@@ -36,7 +36,7 @@ namespace ScanToPDF.Core
 
             // Settings are created before the file check so AppSettings is never null after Init,
             // even when no config file exists or loading fails.
-            appSettings = new AppSettings();
+            appSettings = new AppSettings(scanToPDFInternalInstance as ScanToPDFCore);
 
             if (scanToPDFInternalInstance.TraceSwitch.TraceVerbose)
             {
@@ -56,7 +56,7 @@ namespace ScanToPDF.Core
                 }
                 if (appSettings == null)
                 {
-                    appSettings = new AppSettings();
+                    appSettings = new AppSettings(scanToPDFInternalInstance as ScanToPDFCore);
                 }
                 // A corrupt or unreadable settings file is only traced; startup continues with
                 // default settings.
@@ -78,7 +78,7 @@ namespace ScanToPDF.Core
         /// Application settings are saved before user preferences, and a failure there is swallowed
         /// so the user preferences are still written.
         /// </summary>
-        public static void SaveSettings(UserPreferences userPreferences)
+        public static void SaveSettings(CoreSettings userPreferences)
         {
             try
             {
@@ -292,18 +292,18 @@ namespace ScanToPDF.Core
             //read from global licence file if it exists otherwise read from local licence file
             string licenceFilePath = GlobalLicenceFilePath;
 
-            if (MainFrame.StaticTraceSwitch.TraceInfo)
+            if (ScanToPDFCore.StaticTraceSwitch.TraceInfo)
             {
-                MainFrame.StaticWriteLine("globalLicenceFilePath=" + licenceFilePath);
+                ScanToPDFCore.StaticWriteLine("globalLicenceFilePath=" + licenceFilePath);
             }
             if (!File.Exists(licenceFilePath))
             {
                 //if local exists then use local licence otherwise use external licence
                 licenceFilePath = LocalLicenceFilePath;
 
-                if (MainFrame.StaticTraceSwitch.TraceInfo)
+                if (ScanToPDFCore.StaticTraceSwitch.TraceInfo)
                 {
-                    MainFrame.StaticWriteLine("userlicenceFilePath=" + licenceFilePath);
+                    ScanToPDFCore.StaticWriteLine("userlicenceFilePath=" + licenceFilePath);
                 }
             }
             return licenceFilePath;

@@ -1,6 +1,5 @@
 using System;
 using Vallator.Core.Serialization;
-using Vallator.Core.Tools;
 using System.Xml;
 using Vallator.Core.Localisation;
 using ScanToPDF.Plugin;

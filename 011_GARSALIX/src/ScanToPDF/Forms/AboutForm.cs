@@ -39,7 +39,7 @@ namespace ScanToPDF
             this.plugIns = plugIns;
             this.maintenanceMode = maintenanceMode;
 
-            Text = mainFrame.Text;
+            Text = mainFrame.Resourcer.ProductName;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;
@@ -51,7 +51,7 @@ namespace ScanToPDF
             productLabel.Location = new Point(12, 12);
             productLabel.Size = new Size(456, 20);
             productLabel.Font = new Font(Font, FontStyle.Bold);
-            productLabel.Text = string.Format("{0} {1}", Application.ProductName, Assembly.GetExecutingAssembly().GetName().Version);
+            productLabel.Text = string.Format("{0} {1}", mainFrame.Resourcer.ProductName, Assembly.GetExecutingAssembly().GetName().Version);
 
             serialLabel = new Label();
             serialLabel.Location = new Point(12, 40);

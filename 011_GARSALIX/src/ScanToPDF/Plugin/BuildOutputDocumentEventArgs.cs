@@ -1,8 +1,7 @@
 using System;
 using System.Drawing;
 
-using Vallator.Pdf;
-using ScanToPDF.PDF;
+using Vallator.ToolKit.PDF;
 
 namespace ScanToPDF.Plugin
 {

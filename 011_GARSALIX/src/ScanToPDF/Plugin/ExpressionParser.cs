@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.IO;
 using System.Windows.Forms;
 using System.Diagnostics;
+using Vallator.Parsers;
 
 
 namespace ScanToPDF.Plugin

@@ -1,4 +1,5 @@
 using System;
+using Vallator.ToolKit.PDF;
 
 using System.Collections.Generic;
 using System.Drawing;
@@ -105,6 +106,20 @@ namespace ScanToPDF.Plugin
         event EventHandler<LoadLanguageResourceManagersEventArgs> plugInLoadLanguageResourceManagers;
         event EventHandler<ModuleCommunicationEventArgs> plugInModuleCommunication;
         event EventHandler<ParametersManagementEventArgs> plugInParametersManagement;
+
+        /// <summary>
+        /// Events of the main window's own steps (menus and toolbar, thumbnail menu, waits, append
+        /// and loop-save decisions, the save dialog), raised by the user interface.
+        /// </summary>
+        event EventHandler<UIEventArgs> plugInBuildMainUI;
+        event EventHandler<UIEventArgs> plugInNegotiateUIState;
+        event EventHandler<UIEventArgs> plugInActualiseUI;
+        event EventHandler<BuildContextMenuEventArgs> plugInBuildThumbnailMenu;
+        event EventHandler<WaitEventArgs> plugInWaitUntilIdleEvent;
+        event EventHandler<ScanToPDFCancelBaseEventArgs> plugInEndOfProcessIdleCallback;
+        event EventHandler<DocumentDialogEventArgs> plugInShowAppendChoiceDialog;
+        event EventHandler<DecideOnLoopSaveEventArgs> plugInDecideOnLoopSave;
+        event System.ComponentModel.CancelEventHandler plugInSaveFileDialogFileOk;
 
         #endregion
 
@@ -553,6 +568,7 @@ namespace ScanToPDF.Plugin
         Basic = 2,
         Standard = 3,
         Professional = 4,
+        Service = 5,
         Universal = 999
     }
 
@@ -570,6 +586,7 @@ namespace ScanToPDF.Plugin
     {
         Normal,
         Forced,
-        Restart
+        Restart,
+        User
     }
 }

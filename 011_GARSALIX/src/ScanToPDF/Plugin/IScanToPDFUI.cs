@@ -2,6 +2,7 @@ using ScanToPDF.Plugin;
 using Vallator.Core.CommandLine;
 using Vallator.Core.Localisation;
 using System;
+using Vallator.ToolKit.PDF;
 using System.Collections.Generic;
 using System.IO;
 using ScanToPDF.Core;
@@ -60,6 +61,16 @@ namespace ScanToPDF.Plugin
         void InitialiseHelpTopics(object parentObject, object childObject, Stream resourceStream);
         void WriteLogMessage(string msg);
         void MessageBox(MessageBoxType messageBoxType, string message, string caption);
+        void SetStatusBarMessage(string message);
+        void MessageBoxError(string message);
+        void MessageBoxWarning(string message);
+        System.Windows.Forms.DialogResult MessageBoxWarningDialog(string message);
+        void MessageBoxInfo(string message, string caption);
+        System.Windows.Forms.ImageList ToolBarImages { get; }
+        System.Windows.Forms.IWin32Window IWin32Window { get; }
+        void RefreshClientUI();
+        bool OnRestartWarningOKDecision();
+        UIEventArgs UIEventArgs { get; }
         /// <summary>
         /// The int result stands for the button chosen; defaultToYes sets which button is
         /// preselected.
@@ -179,7 +190,8 @@ namespace ScanToPDF.Plugin
         AllowProfileChange = 124,
         ExportSettings = 125,
         SelectCaptureSource = 126,
-        SetEcoMode = 127
+        SetEcoMode = 127,
+        AboutBox = 128
     }
 
     public enum UIElement

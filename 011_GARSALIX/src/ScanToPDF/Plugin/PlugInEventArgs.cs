@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Vallator.ToolKit.PDF;
 
 namespace ScanToPDF.Plugin
 {
@@ -37,15 +38,15 @@ namespace ScanToPDF.Plugin
 
     /// <summary>
     /// Event arguments of a job step: cancellable, and a handler tells the host it has done the
-    /// work itself through Handled.
+    /// work itself through JobDoneByPlugIn.
     /// </summary>
     public class ScanToPDFJobBaseEventArgs : ScanToPDFCancelBaseEventArgs
     {
-        public bool Handled { get; set; }
+        public bool JobDoneByPlugIn { get; set; }
 
         public ScanToPDFJobBaseEventArgs(IScanToPDF scanToPDFInstance) : base(scanToPDFInstance)
         {
-            Handled = false;
+            JobDoneByPlugIn = false;
         }
     }
 
@@ -110,16 +111,26 @@ namespace ScanToPDF.Plugin
     }
 
     /// <summary>
-    /// A page whose bitmap may be replaced by several bitmaps (pre-processing can split a page).
+    /// A page that pre-processing may unfold into several pages (or none): the pages to go on
+    /// with are UnfoldedPages.
     /// </summary>
     public class ImagesEventArgs : ImageEventArgs
     {
-        public List<Bitmap> Bitmaps { get; set; }
+        public List<ScanToPDFPage> UnfoldedPages { get; set; }
+
+        public bool HasImages
+        {
+            get { return UnfoldedPages != null && UnfoldedPages.Count > 0; }
+        }
+
+        public ImagesEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFPage page) : this(new ImageEventArgs(scanToPDFInstance, page)) { }
 
         public ImagesEventArgs(ImageEventArgs imageEventArgs) : base(imageEventArgs.ScanToPDFInstance, imageEventArgs.Page)
         {
             EventTriggerId = imageEventArgs.EventTriggerId;
-            Bitmaps = new List<Bitmap>();
+            UnfoldedPages = new List<ScanToPDFPage>();
+            if (imageEventArgs.Page != null)
+                UnfoldedPages.Add(imageEventArgs.Page);
         }
     }
 
@@ -130,6 +141,27 @@ namespace ScanToPDF.Plugin
     {
         public string FilePath { get; set; }
         public bool Skip { get; set; }
+        /// <summary>
+        /// Number of pages the file gave.
+        /// </summary>
+        public int BitmapCount { get; set; }
+        /// <summary>
+        /// Import the text of a text-based PDF rather than its images.
+        /// </summary>
+        public bool RenderText { get; set; }
+        public bool ErrorOnImport { get; set; }
+        public bool ReportError { get; set; }
+        public string ErrorMessage { get; set; }
+
+        public bool IsImportingPDF
+        {
+            get { return string.Compare(System.IO.Path.GetExtension(FilePath ?? string.Empty), ".pdf", true) == 0; }
+        }
+
+        public bool IsImportingTextPDF
+        {
+            get { return IsImportingPDF && RenderText; }
+        }
 
         public ImportFileEventArgs(IScanToPDF scanToPDFInstance, string filePath) : base(scanToPDFInstance)
         {
@@ -144,6 +176,8 @@ namespace ScanToPDF.Plugin
     public class DocumentImportEventArgs : DocumentJobEventArgs
     {
         public string FilePath { get; set; }
+        public Exception Exception { get; set; }
+        public bool RaisedError { get { return Exception != null; } }
 
         public DocumentImportEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFDocument document, string filePath)
             : base(scanToPDFInstance, document)
@@ -211,16 +245,33 @@ namespace ScanToPDF.Plugin
     /// </summary>
     public class UIEventArgs : ScanToPDFJobBaseEventArgs
     {
+        public object MenuStrip { get; set; }
         public object ToolStrip { get; set; }
+        public object ClientAreaPanel { get; set; }
+        public UICommand UICommand { get; set; }
+        public object[] UICommandParameters { get; set; }
+        public object UICommandResult { get; set; }
         public bool AllowActivationKeyEditing { get; set; }
         public bool AllowDocumentProfileChange { get; set; }
         public bool AllowCapture { get; set; }
+        public bool AllowFileDrop { get; set; }
+        public bool AllowDocumentRelease { get; set; }
+        public bool AllowOpenSaveFolder { get; set; }
+        public bool AllowViewLastSavedFile { get; set; }
+        public bool AllowClearBatch { get; set; }
+        public bool AllowOptionsEditing { get; set; }
 
         public UIEventArgs(IScanToPDF scanToPDFInstance) : base(scanToPDFInstance)
         {
             AllowActivationKeyEditing = true;
             AllowDocumentProfileChange = true;
             AllowCapture = true;
+            AllowFileDrop = true;
+            AllowDocumentRelease = true;
+            AllowOpenSaveFolder = true;
+            AllowViewLastSavedFile = true;
+            AllowClearBatch = true;
+            AllowOptionsEditing = true;
         }
     }
 
@@ -239,6 +290,27 @@ namespace ScanToPDF.Plugin
         }
     }
 
+    /// <summary>
+    /// A step that waits for the plug-ins: a plug-in still at work clears FollowThrough and runs
+    /// FollowThroughFunction itself once done, reporting through ProgressEventHandler.
+    /// </summary>
+    public class WaitEventArgs : ScanToPDFCancelBaseEventArgs
+    {
+        public bool FollowThrough { get; set; }
+        public EventHandler<PDFProgressEventArgs> ProgressEventHandler { get; private set; }
+        public EventHandler<ScanToPDFBaseEventArgs> FollowThroughFunction { get; private set; }
+
+        public WaitEventArgs(IScanToPDF scanToPDFInstance, EventTriggerId eventTriggerId,
+            EventHandler<PDFProgressEventArgs> progressEventHandler, EventHandler<ScanToPDFBaseEventArgs> followThroughFunction)
+            : base(scanToPDFInstance)
+        {
+            EventTriggerId = eventTriggerId;
+            FollowThrough = true;
+            ProgressEventHandler = progressEventHandler;
+            FollowThroughFunction = followThroughFunction;
+        }
+    }
+
     #endregion
 
     #region Save
@@ -250,6 +322,10 @@ namespace ScanToPDF.Plugin
     {
         public string DefaultSaveFolder { get; set; }
         public string OutputFilePath { get; set; }
+        /// <summary>
+        /// Answer of the dialog: true OK, false cancelled, no value when none was shown.
+        /// </summary>
+        public bool? DialogResult { get; set; }
 
         public OutputPathEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFDocument document, string defaultFolder)
             : base(scanToPDFInstance, document)
@@ -263,6 +339,11 @@ namespace ScanToPDF.Plugin
     /// </summary>
     public class DocumentDialogEventArgs : DocumentJobEventArgs
     {
+        /// <summary>
+        /// Answer of the dialog: true OK, false cancelled, no value when none was shown.
+        /// </summary>
+        public bool? DialogResult { get; set; }
+
         public DocumentDialogEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFDocument document) : base(scanToPDFInstance, document) { }
     }
 
@@ -453,7 +534,8 @@ namespace ScanToPDF.Plugin
     public class RunScriptEventArgs : ScanToPDFJobBaseEventArgs
     {
         public string Script { get; private set; }
-        public object Result { get; set; }
+        public object Value { get; set; }
+        public bool Success { get; set; }
 
         public RunScriptEventArgs(IScanToPDF scanToPDFInstance, string script) : base(scanToPDFInstance)
         {
@@ -513,14 +595,17 @@ namespace ScanToPDF.Plugin
     /// </summary>
     public class ParametersManagementEventArgs : ScanToPDFCancelBaseEventArgs
     {
-        public string DocumentProfileName { get; set; }
-        public string NewDocumentProfileName { get; set; }
+        public DocumentProfile Profile { get; set; }
+        /// <summary>
+        /// Target profile of a copy or rename.
+        /// </summary>
+        public string DestinationProfileName { get; set; }
 
         public ParametersManagementEventArgs(IScanToPDF scanToPDFInstance, EventTriggerId eventTriggerId, string documentProfileName)
             : base(scanToPDFInstance)
         {
             EventTriggerId = eventTriggerId;
-            DocumentProfileName = documentProfileName;
+            Profile = new DocumentProfile(documentProfileName);
         }
     }
 
@@ -538,28 +623,62 @@ namespace ScanToPDF.Plugin
     }
 
     /// <summary>
-    /// Activation keys that a plug-in supplies (the licence XML), for the modules asked.
+    /// Activation keys for the serial number: a plug-in may supply the licence XML (InnerXML)
+    /// and mark the job done, name a floating licence server, or cancel the start.
     /// </summary>
-    public class ActivationEventArgs : ScanToPDFCancelBaseEventArgs
+    public class ActivationEventArgs : ScanToPDFJobBaseEventArgs
     {
-        public ScanToPDFModule.ScanToPDFModuleID RequestedModules { get; set; }
-        public string ActivationXml { get; set; }
-        public bool Handled { get; set; }
+        public string SerialNo { get; private set; }
+        public bool FixedSerialNo { get; private set; }
+        public ScanToPDFModule.ScanToPDFModuleID RequestedModules { get; private set; }
+        public ScanToPDFModule.ScanToPDFModuleID RequiredModules { get; private set; }
+        public string InnerXML { get; set; }
+        public string FloatingLicenseServer { get; set; }
 
-        public ActivationEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFModule.ScanToPDFModuleID requestedModules) : base(scanToPDFInstance)
+        public ActivationEventArgs(IScanToPDF scanToPDFInstance, string serialNo, bool fixedSerialNo,
+            ScanToPDFModule.ScanToPDFModuleID requestedModules, ScanToPDFModule.ScanToPDFModuleID requiredModules)
+            : base(scanToPDFInstance)
         {
+            SerialNo = serialNo;
+            FixedSerialNo = fixedSerialNo;
             RequestedModules = requestedModules;
+            RequiredModules = requiredModules;
+        }
+
+        /// <summary>
+        /// The modules asked for by the program and those the plug-ins require.
+        /// </summary>
+        public ScanToPDFModule.ScanToPDFModuleID ModulesToLicense
+        {
+            get { return RequestedModules | RequiredModules; }
+        }
+
+        /// <summary>
+        /// Licences come from a floating licence server rather than from licence files.
+        /// </summary>
+        public bool ConcurrentLicensingModel
+        {
+            get { return !string.IsNullOrEmpty(FloatingLicenseServer); }
+        }
+
+        public void Reset()
+        {
+            Cancel = false;
+            JobDoneByPlugIn = false;
+            InnerXML = null;
+            FloatingLicenseServer = null;
         }
     }
 
     /// <summary>
-    /// Exchange between the host and a licence module plug-in.
+    /// Exchange between the host and a licence module plug-in: the plug-in answers with its hash
+    /// code and a list of messages.
     /// </summary>
     public class ModuleCommunicationEventArgs : ScanToPDFJobBaseEventArgs
     {
         public ScanToPDFModule.ScanToPDFModuleID ModuleID { get; set; }
         public int ModuleHashCode { get; set; }
-        public object Data { get; set; }
+        public List<string> Messages { get; set; }
 
         public ModuleCommunicationEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFModule.ScanToPDFModuleID moduleID) : base(scanToPDFInstance)
         {

@@ -24,6 +24,7 @@ namespace ScanToPDF
     public interface IScanToPDFVariableCollection
     {
         int Count { get; }
+        List<string> VariableNameList { get; }
         bool ContainsKey(string varName);
         void Write(ScanToPDFVariable var);
         void Write(string varName, object varValue);
@@ -103,6 +104,8 @@ namespace ScanToPDF.Plugin
         bool MailUI { get; }
         bool ResolveCondition(string condition, bool defaultValue, out bool resultCondition);
         object RunDynamicCode(string dynamicCodeScript);
+        object EvaluateExternalFunction(string functionName, string unparsedFunctionParameters, List<object> funcParameters, ScanToPDFDocument document, ScanToPDFPage page);
+        void UIDrawThumbnailListBoxItem(System.Windows.Forms.DrawItemEventArgs itemDrawEventArgs, Vallator.Gui.ThumbnailListBox.ThumbnailListBoxItem thumbnailListBoxItem);
     }
 
     /// <summary>

@@ -3,10 +3,9 @@ using System.IO;
 using System.Reflection;
 
 using Vallator.Core.Localisation;
-using Vallator.Core.Utility;
+
 
 using ScanToPDF.Core;
-using ScanToPDF.Core.Localisation;
 
 namespace ScanToPDF.Plugin
 {

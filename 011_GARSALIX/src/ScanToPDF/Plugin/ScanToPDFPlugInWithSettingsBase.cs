@@ -1,8 +1,9 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Vallator.Core.Localisation;
 
-using Vallator.Core.Utility;
+
 
 using ScanToPDF.Core;
 
@@ -46,8 +47,38 @@ namespace ScanToPDF.Plugin
         }
 
         public override void Unload(object sender, PlugInUnloadEventArgs plugInUnloadEventArgs) {
+            if (SavePluginSettingsOnExit && PlugInSettings != null) {
+                PlugInSettings.SaveToXMLFile(GetCurrentSettingsFilePath());
+            }
             base.Unload(sender, plugInUnloadEventArgs);
             plugInUnloadEventArgs.ScanToPDFInstance.plugInParametersManagement -= new EventHandler<ParametersManagementEventArgs>(ParametersManagement);
+        }
+
+        /// <summary>
+        /// When set, the settings of the current document profile are saved when the plug-in
+        /// unloads.
+        /// </summary>
+        public bool SavePluginSettingsOnExit { get; set; }
+
+        /// <summary>
+        /// Reads the plug-in's fixed settings (whether it follows the document profile).
+        /// </summary>
+        public bool LoadPlugInSettings() {
+            return LoadFixedPluginSettings();
+        }
+
+        /// <summary>
+        /// Loads the settings of the current document profile.
+        /// </summary>
+        public void ReloadDocumentProfile() {
+            ParametersManagement(this, new ParametersManagementEventArgs(ScanToPDFInstance, EventTriggerId.ParametersLoad, ScanToPDFInstance.DocumentProfile));
+        }
+
+        /// <summary>
+        /// Handler of plugInDocumentProfileChanged: the settings of the new profile are loaded.
+        /// </summary>
+        protected void DocumentProfileChanged(object sender, DocumentProfileEventArgs e) {
+            ReloadDocumentProfile();
         }
 
         protected bool SettingsPageValid {

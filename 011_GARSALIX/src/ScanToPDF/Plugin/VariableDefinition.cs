@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Vallator.Core.Localisation;
 
-using ScanToPDF.Core.Localisation;
 
 namespace ScanToPDF.Plugin
 {
@@ -86,6 +85,9 @@ namespace ScanToPDF.Plugin
         public VariableDefinition(string name, VariableDataType dataType) {
             Name = name;
             DataType = dataType;
+        }
+
+        public VariableDefinition(string name) : this(name, VariableDataType.varDataType) {
         }
 
         /// <summary>

@@ -8,6 +8,11 @@ namespace Vallator.Core.Localisation
 		string ResourceString(string key);
 
 		/// <summary>
+		/// The localised string of the key, formatted with the arguments.
+		/// </summary>
+		string ResourceString(string key, params object[] args);
+
+		/// <summary>
 		/// The language the strings are given in.
 		/// </summary>
 		ILanguage Language { get; }

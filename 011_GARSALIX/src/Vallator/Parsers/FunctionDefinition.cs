@@ -5,7 +5,7 @@ namespace Vallator.Parsers
 	/// <summary>
 	/// Evaluates a function of an expression from its parameters; returns false when it could not.
 	/// </summary>
-	public delegate bool FunctionEvaluatorHandler(string functionName, ParameterList operandList, out object result);
+	public delegate bool FunctionEvaluatorDelegate(string functionName, ParameterList operandList, out object result);
 
 	/// <summary>
 	/// A function that expressions may call: its name, how many parameters it takes and, for the
@@ -21,14 +21,14 @@ namespace Vallator.Parsers
 		public string Name { get; private set; }
 		public int MinimumParameters { get; private set; }
 		public int MaximumParameters { get; private set; }
-		public FunctionEvaluatorHandler FunctionEvaluator { get; private set; }
+		public FunctionEvaluatorDelegate FunctionEvaluator { get; private set; }
 
 		public FunctionDefinition(string name, int minimumParameters, int maximumParameters)
 			: this(name, minimumParameters, maximumParameters, null)
 		{
 		}
 
-		public FunctionDefinition(string name, int minimumParameters, int maximumParameters, FunctionEvaluatorHandler functionEvaluator)
+		public FunctionDefinition(string name, int minimumParameters, int maximumParameters, FunctionEvaluatorDelegate functionEvaluator)
 		{
 			Name = name;
 			MinimumParameters = minimumParameters;

@@ -12,5 +12,12 @@ namespace Vallator.Twain
         public CapabilityRange ()
         {
         }
+
+        public CapabilityRange (float min, float max, float step)
+        {
+            Min = min;
+            Max = max;
+            Step = step;
+        }
     }
 }

@@ -6,7 +6,7 @@ using ScanToPDF.Plugin;
 namespace Vallator.Twain
 {
     /// <summary>
-    /// Instance of a TWAIN Device accessed through EZTwain.
+    /// Instance of a TWAIN Device accessed through EZTwain.NativeMethods.
     /// </summary>
     internal class EZTwainDevice : ITwain, IDeviceCapabilities
     {
@@ -31,7 +31,7 @@ namespace Vallator.Twain
 
             try
             {
-                EZTwain.ApplicationLicense("ScanToPDF", SDK_TempKey);
+                EZTwain.NativeMethods.ApplicationLicense("ScanToPDF", SDK_TempKey);
                 ScanToPDFinstance.WriteLineIf(ScanToPDFinstance.TraceSwitch.TraceVerbose, "(EZTwain) Constructed OK");
             }
             catch (Exception ex)
@@ -53,14 +53,14 @@ namespace Vallator.Twain
             {
                 List<string> sources = new List<string>();
 
-                if (EZTwain.GetSourceList())
+                if (EZTwain.NativeMethods.GetSourceList())
                 {
                     string sourceName = null;
                     // NextSourceName returns null or empty after the last source, which ends the
                     // walk.
                     do
                     {
-                        sourceName = EZTwain.NextSourceName();
+                        sourceName = EZTwain.NativeMethods.NextSourceName();
                         if (!string.IsNullOrEmpty(sourceName))
                         {
                             sources.Add(sourceName);
@@ -76,7 +76,7 @@ namespace Vallator.Twain
         /// </summary>
         public int State
         {
-            get { return EZTwain.State(); }
+            get { return EZTwain.NativeMethods.State(); }
         }
 
         /// <summary>
@@ -92,9 +92,9 @@ namespace Vallator.Twain
         /// </summary>
         public string CurrentSourceName
         {
-            get { return EZTwain.SourceName(); }
+            get { return EZTwain.NativeMethods.SourceName(); }
             // Setting the name opens that source rather than just storing it.
-            set { EZTwain.OpenSource(value); }
+            set { EZTwain.NativeMethods.OpenSource(value); }
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace Vallator.Twain
         /// </summary>
         public string DefaultSourceName
         {
-            get { return EZTwain.DefaultSourceName(); }
+            get { return EZTwain.NativeMethods.DefaultSourceName(); }
         }
         #endregion
 
@@ -121,56 +121,56 @@ namespace Vallator.Twain
 
             // Resolution is set after the pixel type because the device may offer different
             // resolutions per pixel type.
-            EZTwain.SetResolution(deviceParameters.Resolution);
+            EZTwain.NativeMethods.SetResolution(deviceParameters.Resolution);
             this.DebugLog("SetResolution");
 
-            EZTwain.SetPixelFlavor(0);
+            EZTwain.NativeMethods.SetPixelFlavor(0);
             this.DebugLog("SetPixelFlavor");
 
             // Units are set to 0 before any region is sent; custom sizes below are converted to
             // inches to match.
-            EZTwain.SetUnits(0);
+            EZTwain.NativeMethods.SetUnits(0);
             this.DebugLog("SetUnits");
 
             ScanToPDFinstance.WriteLineIf(ScanToPDFinstance.TraceSwitch.TraceVerbose, "(EZTwain) paper size=" + deviceParameters.PaperSize.ToString());
-            if (deviceParameters.PaperSize != TwSS.Custom)
+            if (deviceParameters.PaperSize != TwSS.None)
             {
-                EZTwain.SetPaperSize((short)deviceParameters.PaperSize);
+                EZTwain.NativeMethods.SetPaperSize((short)deviceParameters.PaperSize);
             }
             else
             {
                 // Paper size 0 clears any fixed size so the custom region set next takes effect.
-                EZTwain.SetPaperSize(0);
+                EZTwain.NativeMethods.SetPaperSize(0);
                 ScanToPDFinstance.WriteLineIf(ScanToPDFinstance.TraceSwitch.TraceVerbose, "(EZTwain) customScanSize=" + deviceParameters.CustomScanSize.ToString());
                 RectangleF r = deviceParameters.CustomScanSize.GetCoordinates(TwUN.Inches);
-                EZTwain.SetRegion(r.Left, r.Top, r.Right, r.Bottom);
+                EZTwain.NativeMethods.SetRegion(r.Left, r.Top, r.Right, r.Bottom);
             }
 
-            EZTwain.SetCapOneValue((int)TwCapFlag.TWAIN_ICAP_ORIENTATION, 1, (short)deviceParameters.ScanOrientation);
+            EZTwain.NativeMethods.SetCapOneValue((int)TwCap.Orientation, 1, (short)deviceParameters.ScanOrientation);
             this.DebugLog("ICAP_ORIENTATION");
 
-            EZTwain.SelectFeeder(deviceParameters.UseADF);
+            EZTwain.NativeMethods.SelectFeeder(deviceParameters.UseADF);
             this.DebugLog("SelectFeeder");
 
-            EZTwain.SetAutoFeed(deviceParameters.UseAutoFeed);
+            EZTwain.NativeMethods.SetAutoFeed(deviceParameters.UseAutoFeed);
             this.DebugLog("SetAutoFeed");
 
-            EZTwain.EnableDuplex(deviceParameters.EnableDuplex);
+            EZTwain.NativeMethods.EnableDuplex(deviceParameters.EnableDuplex);
             this.DebugLog("EnableDuplex");
 
-            EZTwain.SetAutoBright(deviceParameters.AutoBrightness);
-            EZTwain.SetBrightness(deviceParameters.Brightness);
-            EZTwain.SetContrast(deviceParameters.Contrast);
-            EZTwain.SetThreshold(deviceParameters.Threshold);
+            EZTwain.NativeMethods.SetAutoBright(deviceParameters.AutoBrightness);
+            EZTwain.NativeMethods.SetBrightness(deviceParameters.Brightness);
+            EZTwain.NativeMethods.SetContrast(deviceParameters.Contrast);
+            EZTwain.NativeMethods.SetThreshold(deviceParameters.Threshold);
             this.DebugLog("SetAutoBright/SetBrightness/SetContrast/SetThreshold");
 
             // Only the indicators are set here; the log label also names SetHideUI, which is not
             // called.
-            EZTwain.SetIndicators(deviceParameters.ShowTwainProgress);
+            EZTwain.NativeMethods.SetIndicators(deviceParameters.ShowTwainProgress);
 
             this.DebugLog("SetHideUI/SetIndicators");
 
-            EZTwain.SetAutoNegate(deviceParameters.AutoNegate);
+            EZTwain.NativeMethods.SetAutoNegate(deviceParameters.AutoNegate);
         }
 
         /// <summary>
@@ -178,7 +178,7 @@ namespace Vallator.Twain
         /// </summary>
         public bool HasFeeder
         {
-            get { return EZTwain.HasFeeder(); }
+            get { return EZTwain.NativeMethods.HasFeeder(); }
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace Vallator.Twain
         public bool CanDoAutoFeed
         {
             // Reading this property turns auto-feed on as a side effect.
-            get { return EZTwain.SetAutoFeed(true); }
+            get { return EZTwain.NativeMethods.SetAutoFeed(true); }
         }
 
         /// <summary>
@@ -197,7 +197,7 @@ namespace Vallator.Twain
         {
             // A device without a feeder counts as flatbed; otherwise this selects the flatbed, so
             // reading it changes the feeder setting.
-            get { return (HasFeeder == false || EZTwain.SelectFeeder(false)); }
+            get { return (HasFeeder == false || EZTwain.NativeMethods.SelectFeeder(false)); }
         }
 
         /// <summary>
@@ -214,7 +214,7 @@ namespace Vallator.Twain
         /// </summary>
         public int DuplexSupport
         {
-            get { return EZTwain.GetDuplexSupport(); }
+            get { return EZTwain.NativeMethods.GetDuplexSupport(); }
         }
 
         /// <summary>
@@ -228,18 +228,18 @@ namespace Vallator.Twain
 
                 // Units are set first so the reported resolutions are in the same unit used by
                 // SetParameters.
-                EZTwain.SetUnits(0);
-                int capabilityContainer = EZTwain.Get((int)ICAPCapability.ICAP_XRESOLUTION);
+                EZTwain.NativeMethods.SetUnits(0);
+                int capabilityContainer = EZTwain.NativeMethods.Get((int)TwCap.ICapXResolution);
                 if (capabilityContainer != 0)
                 {
-                    int containerTypeFormat = EZTwain.CONTAINER_Format(capabilityContainer);
+                    int containerTypeFormat = EZTwain.NativeMethods.CONTAINER_Format(capabilityContainer);
                     switch (containerTypeFormat)
                     {
-                        case (int)CapabilityConstants.TWON_RANGE:
+                        case (int)TwOn.Range:
                             CapabilityRange capabilityValueRange = new CapabilityRange();
-                            capabilityValueRange.Min = (float)EZTwain.CONTAINER_MinValue(capabilityContainer);
-                            capabilityValueRange.Max = (float)EZTwain.CONTAINER_MaxValue(capabilityContainer);
-                            capabilityValueRange.Step = (float)EZTwain.CONTAINER_StepSize(capabilityContainer);
+                            capabilityValueRange.Min = (float)EZTwain.NativeMethods.CONTAINER_MinValue(capabilityContainer);
+                            capabilityValueRange.Max = (float)EZTwain.NativeMethods.CONTAINER_MaxValue(capabilityContainer);
+                            capabilityValueRange.Step = (float)EZTwain.NativeMethods.CONTAINER_StepSize(capabilityContainer);
                             // Max is excluded by the strict less-than; e.g. Min 100, Max 600, Step
                             // 100 gives 100 to 500.
                             for (float f = capabilityValueRange.Min; f < capabilityValueRange.Max; f += capabilityValueRange.Step)
@@ -248,9 +248,9 @@ namespace Vallator.Twain
                             }
                             break;
                         default:
-                            for (int i = 0; i < EZTwain.CONTAINER_ItemCount(capabilityContainer); i++)
+                            for (int i = 0; i < EZTwain.NativeMethods.CONTAINER_ItemCount(capabilityContainer); i++)
                             {
-                                double d = EZTwain.CONTAINER_FloatValue(capabilityContainer, i);
+                                double d = EZTwain.NativeMethods.CONTAINER_FloatValue(capabilityContainer, i);
                                 supportedResolutionslist.Add((float)d);
                             }
                             break;
@@ -258,11 +258,11 @@ namespace Vallator.Twain
 
                     // Containers are freed after reading, so each call of this property asks the
                     // device afresh.
-                    EZTwain.CONTAINER_Free(capabilityContainer);
+                    EZTwain.NativeMethods.CONTAINER_Free(capabilityContainer);
                 }
                 // Resets the X resolution to its default, so any resolution set earlier is lost
                 // when the list is read.
-                EZTwain.Reset((int)ICAPCapability.ICAP_XRESOLUTION);
+                EZTwain.NativeMethods.Reset((int)TwCap.ICapXResolution);
                 return supportedResolutionslist;
             }
         }
@@ -272,7 +272,7 @@ namespace Vallator.Twain
         /// </summary>
         public List<int> SupportedPaperSizes
         {
-            get { return GetIntCapList((int)ICAPCapability.ICAP_SUPPORTEDSIZES); }
+            get { return GetIntCapList((int)TwCap.SupportedSizes); }
         }
 
         /// <summary>
@@ -280,7 +280,7 @@ namespace Vallator.Twain
         /// </summary>
         public List<int> SupportedOrientations
         {
-            get { return GetIntCapList((int)ICAPCapability.ICAP_ORIENTATION); }
+            get { return GetIntCapList((int)TwCap.Orientation); }
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace Vallator.Twain
         /// </summary>
         public List<int> SupportedPixelTypes
         {
-            get { return GetIntCapList((int)TwCapFlag.TWAIN_ICAP_PIXELTYPE); }
+            get { return GetIntCapList((int)TwCap.IPixelType); }
         }
 
         /// <summary>
@@ -296,21 +296,21 @@ namespace Vallator.Twain
         /// </summary>
         public int HasControllableUI
         {
-            get { return EZTwain.HasControllableUI(); }
+            get { return EZTwain.NativeMethods.HasControllableUI(); }
         }
 
         private List<int> GetIntCapList(int capability)
         {
             var list = new List<int>();
-            int capabilityContainer = EZTwain.Get(capability);
+            int capabilityContainer = EZTwain.NativeMethods.Get(capability);
             // A zero handle means the device does not report the capability, giving an empty list.
             if (capabilityContainer != 0)
             {
-                for (int i = 0; i < EZTwain.CONTAINER_ItemCount(capabilityContainer); i++)
+                for (int i = 0; i < EZTwain.NativeMethods.CONTAINER_ItemCount(capabilityContainer); i++)
                 {
-                    list.Add(EZTwain.CONTAINER_IntValue(capabilityContainer, i));
+                    list.Add(EZTwain.NativeMethods.CONTAINER_IntValue(capabilityContainer, i));
                 }
-                EZTwain.CONTAINER_Free(capabilityContainer);
+                EZTwain.NativeMethods.CONTAINER_Free(capabilityContainer);
             }
             return list;
         }
@@ -321,7 +321,7 @@ namespace Vallator.Twain
         /// <returns>`TRUE` if successful, `FALSE` on error.</returns>
         public bool SetPixelType(TwPT pixelType)
         {
-            return EZTwain.SetPixelType((short)pixelType);
+            return EZTwain.NativeMethods.SetPixelType((short)pixelType);
         }
 
         /// <summary>
@@ -337,7 +337,7 @@ namespace Vallator.Twain
             // check.
             if (capabilityContainer != 0)
             {
-                returnValue = EZTwain.CONTAINER_IsValid(capabilityContainer);
+                returnValue = EZTwain.NativeMethods.CONTAINER_IsValid(capabilityContainer);
                 this.FreeCapabilityContainer(capabilityContainer);
                 return returnValue;
             }
@@ -349,7 +349,7 @@ namespace Vallator.Twain
         /// </summary>
         public void ResetAllCapabilities()
         {
-            EZTwain.ResetAll();
+            EZTwain.NativeMethods.ResetAll();
         }
 
         /// <summary>
@@ -358,7 +358,7 @@ namespace Vallator.Twain
         /// <param name="capability">The capability to reset.</param>
         public void ResetCapability(int capability)
         {
-            EZTwain.Reset(capability);
+            EZTwain.NativeMethods.Reset(capability);
         }
 
         /// <summary>
@@ -368,7 +368,7 @@ namespace Vallator.Twain
         /// <returns>A pointer to an EZTwain capability container.</returns>
         public int GetCapabilityContainer(int capability)
         {
-            return EZTwain.Get(capability);
+            return EZTwain.NativeMethods.Get(capability);
         }
 
         /// <summary>
@@ -378,7 +378,7 @@ namespace Vallator.Twain
         /// <returns>The format of the container (0 thru 6).</returns>
         public int GetCapabilityContainerFormat(int capabilityContainer)
         {
-            return EZTwain.CONTAINER_Format(capabilityContainer);
+            return EZTwain.NativeMethods.CONTAINER_Format(capabilityContainer);
         }
 
         /// <summary>
@@ -387,7 +387,7 @@ namespace Vallator.Twain
         /// <param name="capabilityContainer">An EZTwain capability container.</param>
         public void FreeCapabilityContainer(int capabilityContainer)
         {
-            EZTwain.CONTAINER_Free(capabilityContainer);
+            EZTwain.NativeMethods.CONTAINER_Free(capabilityContainer);
         }
 
         /// <summary>
@@ -401,17 +401,17 @@ namespace Vallator.Twain
             // tell them apart.
             if (capabilityContainer != 0)
             {
-                return ((float)EZTwain.CONTAINER_DefaultValue(capabilityContainer));
+                return ((float)EZTwain.NativeMethods.CONTAINER_DefaultValue(capabilityContainer));
             }
             return 0.0f;
         }
 
         /// <summary>
-        /// Get the range of a EZTwain capability container of format CapabilityConstants.TWON_RANGE
+        /// Get the range of a EZTwain capability container of format TwOn.Range
         /// </summary>
         /// <param name="capabilityContainer">Pointer to an EZTwain capability container.</param>
         /// <param name="capabilityRange">Output the range</param>
-        /// <returns>`true` if `capabilityContainer` is a valid container with format CapabilityConstants.TWON_RANGE; otherwise `false`.</returns>
+        /// <returns>`true` if `capabilityContainer` is a valid container with format TwOn.Range; otherwise `false`.</returns>
         public bool GetContainerCapabilityRange(int capabilityContainer, out CapabilityRange capabilityRange)
         {
             bool returnValue = false;
@@ -419,11 +419,11 @@ namespace Vallator.Twain
             capabilityRange = new CapabilityRange();
             // Only TWON_RANGE containers fill the range; other formats return false with a zeroed
             // range.
-            if (capabilityContainer != 0 && EZTwain.CONTAINER_Format(capabilityContainer) == (int)CapabilityConstants.TWON_RANGE)
+            if (capabilityContainer != 0 && EZTwain.NativeMethods.CONTAINER_Format(capabilityContainer) == (int)TwOn.Range)
             {
-                capabilityRange.Min = (float)EZTwain.CONTAINER_MinValue(capabilityContainer);
-                capabilityRange.Max = (float)EZTwain.CONTAINER_MaxValue(capabilityContainer);
-                capabilityRange.Step = (float)EZTwain.CONTAINER_StepSize(capabilityContainer);
+                capabilityRange.Min = (float)EZTwain.NativeMethods.CONTAINER_MinValue(capabilityContainer);
+                capabilityRange.Max = (float)EZTwain.NativeMethods.CONTAINER_MaxValue(capabilityContainer);
+                capabilityRange.Step = (float)EZTwain.NativeMethods.CONTAINER_StepSize(capabilityContainer);
                 if (ScanToPDFinstance.TraceSwitch.TraceVerbose)
                 {
                     ScanToPDFinstance.WriteLine(string.Format("TWON_RANGE is Min={0}, Max={1}, Step={2}", capabilityRange.Min, capabilityRange.Max, capabilityRange.Step));
@@ -443,7 +443,7 @@ namespace Vallator.Twain
             int returnValue = 0;
             if (capabilityContainer != 0)
             {
-                returnValue = EZTwain.CONTAINER_ItemCount(capabilityContainer);
+                returnValue = EZTwain.NativeMethods.CONTAINER_ItemCount(capabilityContainer);
             }
             return returnValue;
         }
@@ -462,7 +462,7 @@ namespace Vallator.Twain
             // GetCapabilityListItemCount.
             if (capabilityContainer != 0)
             {
-                capabilityValue = (float)EZTwain.CONTAINER_FloatValue(capabilityContainer, index);
+                capabilityValue = (float)EZTwain.NativeMethods.CONTAINER_FloatValue(capabilityContainer, index);
                 return true;
             }
             return false;
@@ -474,7 +474,7 @@ namespace Vallator.Twain
         /// </summary>
         public void ClearError()
         {
-            EZTwain.ClearError();
+            EZTwain.NativeMethods.ClearError();
         }
 
         /// <summary>
@@ -482,7 +482,7 @@ namespace Vallator.Twain
         /// </summary>
         public int LastError
         {
-            get { return EZTwain.LastErrorCode(); }
+            get { return EZTwain.NativeMethods.LastErrorCode(); }
         }
 
         /// <summary>
@@ -493,7 +493,7 @@ namespace Vallator.Twain
         {
             if (ScanToPDFinstance.TraceSwitch.TraceVerbose)
             {
-                int state = EZTwain.State();
+                int state = EZTwain.NativeMethods.State();
                 // Argument order is swapped in the format so the message comes first and the state
                 // last.
                 ScanToPDFinstance.WriteLine(string.Format("(EZTwain) {1} (TwainSate={0})", state, msg));

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using Vallator.Twain;
 
-namespace Vallator.WIA
+namespace Vallator.Wia
 {
 	public delegate void WiaEvent(object sender, WiaEventArgs e);
 	

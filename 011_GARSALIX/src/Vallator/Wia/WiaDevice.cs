@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Vallator.Win32;
 using Vallator.Capture;
 using WIA;
 using ScanToPDF.Plugin;
-using Vallator.ASPrise;
-using Vallator.Win32.WIA;
+using Vallator.Twain;
 
 namespace Vallator.Wia
 {
@@ -15,7 +13,7 @@ namespace Vallator.Wia
         /// Gets the display name from WIAManager using the id.
         /// </summary>
         public WiaDevice(IScanToPDF scanToPDFInstance, string deviceId)
-			: base(scanToPDFInstance, ImageCaptureEngine.WIA, deviceId, Vallator.Win32.WIAManager.GetDeviceName(deviceId))
+			: base(scanToPDFInstance, ImageCaptureEngine.WIA, deviceId, WIAManager.GetDeviceName(deviceId))
 		{ }
 
         public WiaDevice(IScanToPDF scanToPDFInstance, string deviceId, string deviceName)
@@ -29,13 +27,13 @@ namespace Vallator.Wia
 			base.Select();
             WIA.Device tmpWIADevice;
             // The WIA device handed back is not kept.
-            return Vallator.Win32.WIAManager.SelectDevice(this, out tmpWIADevice);
+            return WIAManager.SelectDevice(this, out tmpWIADevice);
 		}
 
 		public override void Release()
 		{
 			base.Release ();
-            Vallator.Win32.WIAManager.Release(this);
+            WIAManager.Release(this);
 		}
 
 		// ICaptureDevice methods
@@ -124,19 +122,19 @@ namespace Vallator.Wia
 		/// </summary>
 		public bool SupportsCapability(int capability)
 		{
-            if (capability == TwainCapabilities.ICAP_BRIGHTNESS)
+            if (capability == (int)TwCap.Brightness)
             {
                 // device supports brightness                
                 return this.BrightnessCapabilityRange != null;
             }
 
-            if (capability == TwainCapabilities.ICAP_CONTRAST)
+            if (capability == (int)TwCap.Contrast)
             {
                 // device supports contrast                
                 return this.ContrastCapabilityRange != null;
             }
 
-            if (capability == TwainCapabilities.ICAP_THRESHOLD)
+            if (capability == (int)TwCap.Threshold)
             {
                 // device supports threshold                
                 return this.ThresholdCapabilityRange != null;
@@ -169,13 +167,13 @@ namespace Vallator.Wia
 
             switch (capability)
             {
-                case TwainCapabilities.ICAP_BRIGHTNESS:
+                case (int)TwCap.Brightness:
                     capHolder = this.BrightnessCapabilityRange;
                     break;
-                case TwainCapabilities.ICAP_CONTRAST:
+                case (int)TwCap.Contrast:
                     capHolder = this.ContrastCapabilityRange;
                     break;
-                case TwainCapabilities.ICAP_THRESHOLD:
+                case (int)TwCap.Threshold:
                     capHolder = this.ThresholdCapabilityRange;
                     break;
             }

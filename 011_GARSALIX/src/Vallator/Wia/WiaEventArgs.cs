@@ -2,7 +2,7 @@ using System;
 
 namespace Vallator.Wia
 {
-    class WiaEventArgs : EventArgs
+    public class WiaEventArgs : EventArgs
     {
         public string DeviceId { get; private set; }
 

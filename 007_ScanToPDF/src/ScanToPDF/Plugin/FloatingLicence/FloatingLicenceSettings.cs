@@ -40,7 +40,7 @@ namespace ScanToPDF.Plugin.FloatingLicence
     }
 
     public bool LoadFromXMLFile(string xmlFilePath) {
-      Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] xmlFile: {1}", PlugInMain.Name, xmlFilePath));
+      Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] xmlFile: {1}", PlugInMain.Name, xmlFilePath));
       SetDefaults();
       XmlDocument doc = new XmlDocument();
       try {
@@ -52,7 +52,7 @@ namespace ScanToPDF.Plugin.FloatingLicence
         }
       }
       catch(Exception x) {
-        Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to load file: {1}\n{2}", PlugInMain.Name, xmlFilePath, x.Message));
+        Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to load file: {1}\n{2}", PlugInMain.Name, xmlFilePath, x.Message));
       }
       return false;
     }
@@ -61,7 +61,7 @@ namespace ScanToPDF.Plugin.FloatingLicence
       FileInfo fi = new FileInfo(xmlFilePath);
       if(!fi.Exists) {
         try {
-          Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] creating: {1}", PlugInMain.Name, fi.DirectoryName));
+          Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] creating: {1}", PlugInMain.Name, fi.DirectoryName));
           Directory.CreateDirectory(fi.DirectoryName);
         }
         catch {
@@ -72,12 +72,12 @@ namespace ScanToPDF.Plugin.FloatingLicence
       doc.AppendChild(el);
 
       try {
-        Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] saving: {1}", PlugInMain.Name, xmlFilePath));
+        Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[{0}] saving: {1}", PlugInMain.Name, xmlFilePath));
         doc.Save(xmlFilePath);
         return true;
       }
       catch(Exception x) {
-        Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to save file: {1}\n{2}", PlugInMain.Name, xmlFilePath, x.Message));
+        Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError, String.Format("[{0}]  An unhandled exception has been thrown by trying to save file: {1}\n{2}", PlugInMain.Name, xmlFilePath, x.Message));
       }
       return false;
     }

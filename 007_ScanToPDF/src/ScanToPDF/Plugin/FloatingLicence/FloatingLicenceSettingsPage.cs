@@ -63,7 +63,7 @@ namespace ScanToPDF.Plugin.FloatingLicence {
     /// Called for intialising the page
     /// </summary>
     public override void OnInit() {
-      this.LoadLanguageDependentResources(plugInMain.scanToPDFInstance.Localiser);
+      this.LoadLanguageDependentResources(plugInMain.ScanToPDFInstance.Localiser);
       try {
         LoadData();
       }
@@ -79,7 +79,7 @@ namespace ScanToPDF.Plugin.FloatingLicence {
     /// Called when page becomes active.
     /// </summary>
     public override void OnSetActive() {
-      plugInMain.scanToPDFInstance.ScanToPDFUI.InitialiseHelpTopics(this, null, plugInMain.HelpTableResourceStream);
+      plugInMain.ScanToPDFInstance.ScanToPDFUI.InitialiseHelpTopics(this, null, plugInMain.HelpTableResourceStream);
     }
 
     /// <summary>

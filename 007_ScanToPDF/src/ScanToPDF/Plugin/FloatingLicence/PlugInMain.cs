@@ -100,7 +100,7 @@ namespace ScanToPDF.Plugin.FloatingLicence {
       {
         evArgs.Cancel = true;
         if (File.Exists("OiCSelectServer.exe")) {
-          scanToPDFInstance.ScanToPDFUI.MessageBox(MessageBoxType.Warning, scanToPDFInstance.Localiser.ResourceString("FloatingLicense.UndefinedServer"));
+          ScanToPDFInstance.ScanToPDFUI.MessageBox(MessageBoxType.Warning, ScanToPDFInstance.Localiser.ResourceString("FloatingLicense.UndefinedServer"));
           try {
             Process.Start(new ProcessStartInfo("OiCSelectServer.exe"));
           }
@@ -108,7 +108,7 @@ namespace ScanToPDF.Plugin.FloatingLicence {
           }
         }
         else {
-          scanToPDFInstance.ScanToPDFUI.MessageBox(MessageBoxType.Warning, scanToPDFInstance.Localiser.ResourceString("FloatingLicense.MissingSelectServer"));
+          ScanToPDFInstance.ScanToPDFUI.MessageBox(MessageBoxType.Warning, ScanToPDFInstance.Localiser.ResourceString("FloatingLicense.MissingSelectServer"));
         }
         return;
       }
@@ -160,7 +160,7 @@ namespace ScanToPDF.Plugin.FloatingLicence {
 
     private void EndOfProcessIdleCallback(object sender, ScanToPDFCancelBaseEventArgs evArgs) {
       if(MustTerminate) {
-        scanToPDFInstance.ExitApplication();
+        ScanToPDFInstance.ExitApplication();
       }
     }
 
@@ -192,7 +192,7 @@ namespace ScanToPDF.Plugin.FloatingLicence {
 
       case (int)LicenseServerErrors.ErrorID.NoConnectionWithServer:
         if (!WasConnected) {
-          scanToPDFInstance.ScanToPDFUI.MessageBox(MessageBoxType.Warning, scanToPDFInstance.Localiser.ResourceString("FloatingLicense.NoConnectionWithServer", ServerName));
+          ScanToPDFInstance.ScanToPDFUI.MessageBox(MessageBoxType.Warning, ScanToPDFInstance.Localiser.ResourceString("FloatingLicense.NoConnectionWithServer", ServerName));
           if(Timer != null) {
             Timer.Stop();
           }
@@ -202,7 +202,7 @@ namespace ScanToPDF.Plugin.FloatingLicence {
         break;
 
       case (int)LicenseServerErrors.ErrorID.NoLicenseAvailable:
-        scanToPDFInstance.ScanToPDFUI.MessageBox(MessageBoxType.Warning, scanToPDFInstance.Localiser.ResourceString("FloatingLicense.NoLicenseAvailable"));
+        ScanToPDFInstance.ScanToPDFUI.MessageBox(MessageBoxType.Warning, ScanToPDFInstance.Localiser.ResourceString("FloatingLicense.NoLicenseAvailable"));
         if(Timer != null) {
           Timer.Stop();
         }
@@ -214,13 +214,13 @@ namespace ScanToPDF.Plugin.FloatingLicence {
           Timer.Stop();
         }
         IsConnected = false;
-        scanToPDFInstance.ScanToPDFUI.MessageBox(MessageBoxType.Warning, scanToPDFInstance.Localiser.ResourceString("FloatingLicense.ExpiredLicense"));
-        if (scanToPDFInstance.CurrentApplicationState == ApplicationState.Idle) {
-          scanToPDFInstance.ExitApplication();
+        ScanToPDFInstance.ScanToPDFUI.MessageBox(MessageBoxType.Warning, ScanToPDFInstance.Localiser.ResourceString("FloatingLicense.ExpiredLicense"));
+        if (ScanToPDFInstance.CurrentApplicationState == ApplicationState.Idle) {
+          ScanToPDFInstance.ExitApplication();
           return false;
         }
         else {
-          scanToPDFInstance.plugInEndOfProcessIdleCallback += EndOfProcessIdleCallback;
+          ScanToPDFInstance.plugInEndOfProcessIdleCallback += EndOfProcessIdleCallback;
           MustTerminate = true;
           return false;
         }
@@ -230,7 +230,7 @@ namespace ScanToPDF.Plugin.FloatingLicence {
     }
     
     void timerReconnect_Tick(object sender, EventArgs e) {
-      if(scanToPDFInstance.CurrentApplicationState == ApplicationState.Idle) {
+      if(ScanToPDFInstance.CurrentApplicationState == ApplicationState.Idle) {
         connect();
       }
     }

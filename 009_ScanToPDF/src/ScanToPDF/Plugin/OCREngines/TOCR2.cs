@@ -338,7 +338,7 @@ namespace ScanToPDF.Plugin.OCREngines
             int JobNo = OCRJobNumber;
             if (JobNo < 0)
             {
-                Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceError,
+                Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError,
                     String.Format("[TOCR2] Error=OCRJobNotAvailable"));
                 return OCRRecognition.OCREngineExitCode.OCRJobNotAvailable;
             }
@@ -359,7 +359,7 @@ namespace ScanToPDF.Plugin.OCREngines
             int apiStatus = TOCRDoJob(JobNo, JobInfo);
             if (apiStatus != TOCR_OK)
             {
-                Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceError,
+                Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError,
                     String.Format("[TOCR2] Error={0} {1}", apiStatus, String.Empty));
                 // The native status code is cast straight to the exit code enum.
                 return (OCRRecognition.OCREngineExitCode)apiStatus;
@@ -404,7 +404,7 @@ namespace ScanToPDF.Plugin.OCREngines
                     if (apiStatus == TOCR_OK && sBuilder.Length > 0)
                     {
                         ocrErrorMsg = sBuilder.ToString();
-                        Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceError,
+                        Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError,
                             String.Format("[TOCR2] Error apiStatus={0} jobStatus={1} {2}", apiStatus, jobStatus, ocrErrorMsg));
                     }
 
@@ -416,7 +416,7 @@ namespace ScanToPDF.Plugin.OCREngines
                     if (GetResults(JobNo, Results))
                     {
 
-                        Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose,
+                        Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose,
                             String.Format("[TOCR2] Items found={0}", Results.Hdr.NumItems));
 
                         float textRotationAngle= 0;
@@ -509,7 +509,7 @@ namespace ScanToPDF.Plugin.OCREngines
                     }
                     else
                     {
-                        Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceError,
+                        Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError,
                             String.Format("[TOCR2] GetResultsEx failed"));
                     }
                 }

@@ -1242,7 +1242,7 @@ namespace ScanToPDF.Plugin.OCREngines
             // no slot.
             if (JobNo < 0)
             {
-                System.Diagnostics.Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceError, "[TOCR3] Error=OCRJobNotAvailable");
+                System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, "[TOCR3] Error=OCRJobNotAvailable");
                 return OCREngineExitCode.OCRJobNotAvailable;
             }
 
@@ -1271,7 +1271,7 @@ namespace ScanToPDF.Plugin.OCREngines
 
             if (returnStatusCode != TOCR_OK)
             {
-                System.Diagnostics.Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceError, string.Format("[TOCR3] Error={0} {1}", returnStatusCode, String.Empty));
+                System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[TOCR3] Error={0} {1}", returnStatusCode, String.Empty));
                 return (OCREngineExitCode)returnStatusCode;
             }
 
@@ -1325,7 +1325,7 @@ namespace ScanToPDF.Plugin.OCREngines
                     if (returnStatusCode == TOCR_OK && m.Length > 0)
                     {
                         ocrErrorMsg = m.ToString();
-                        System.Diagnostics.Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceError, string.Format("[TOCR3] Error apiStatus={0} jobStatus={1} {2}", returnStatusCode, looper, ocrErrorMsg));
+                        System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[TOCR3] Error apiStatus={0} jobStatus={1} {2}", returnStatusCode, looper, ocrErrorMsg));
                     }
                     returnCode = OCREngineExitCode.OCRFailure;
                 }
@@ -1333,7 +1333,7 @@ namespace ScanToPDF.Plugin.OCREngines
                 {
                     if (GetResultsEx(JobNo, ref results))
                     {
-                        System.Diagnostics.Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[TOCR3] Items found={0}", results.Hdr.NumItems));
+                        System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[TOCR3] Items found={0}", results.Hdr.NumItems));
 
                         float ocrWordOrientation = 0;
                         // AUTO, OFF and any unlisted value all give 0 degrees.
@@ -1430,7 +1430,7 @@ namespace ScanToPDF.Plugin.OCREngines
                         }
                     }
                     else
-                        System.Diagnostics.Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceError, "[TOCR3] GetResultsEx failed");
+                        System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, "[TOCR3] GetResultsEx failed");
                 }
             }
 
@@ -1472,7 +1472,7 @@ namespace ScanToPDF.Plugin.OCREngines
             string version = "unknown";
             int jobSlots = GetNumberOfLicencedJobSlots();
 
-            System.Diagnostics.Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose,
+            System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose,
                 string.Format("[TOCR3] v={0} slots={1}", version, jobSlots));
 
             return jobSlots > 0;
@@ -1498,8 +1498,8 @@ namespace ScanToPDF.Plugin.OCREngines
           }
           catch (Exception ex)
           {
-            System.Diagnostics.Trace.WriteLineIf(plugInMain.scanToPDFInstance.TraceSwitch.TraceError, string.Format("[TOCR3] Error={0}", ex.Message));
-            plugInMain.scanToPDFInstance.ScanToPDFUI.MessageBoxError(string.Format("[TOCR3] Error={0}", ex.Message));
+            System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[TOCR3] Error={0}", ex.Message));
+            plugInMain.ScanToPDFInstance.ScanToPDFUI.MessageBoxError(string.Format("[TOCR3] Error={0}", ex.Message));
           }
 
           return jobSlots;

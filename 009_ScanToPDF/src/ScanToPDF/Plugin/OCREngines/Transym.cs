@@ -28,6 +28,13 @@ namespace ScanToPDF.Plugin.OCREngines
         {
             return ScanToPDF.Plugin.OCRRecognition.OCREngineExitCode.InsufficientLicence;
         }
+        public bool IsEngineAvailable
+        {
+            get
+            {
+                return false;
+            }
+        }
         public int MaxNumberOfWorkerThreads
         { 
             get

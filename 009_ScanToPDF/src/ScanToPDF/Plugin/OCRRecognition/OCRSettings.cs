@@ -80,7 +80,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
         /// </summary>
         public bool LoadFromXMLFile(string xmlFilePath)
         {
-            Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose,
+            Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose,
                 String.Format("[{0}] xmlFile: {1}", PlugInMain.Name, xmlFilePath));
             // Reset before reading so any optional attribute missing from the file takes its
             // default.
@@ -100,7 +100,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
             }
             catch (Exception ex)
             {
-                Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceError,
+                Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError,
                     String.Format("[{0}]  An unhandled exception has been thrown by trying to load file: {1}\n{2}",
                     PlugInMain.Name, xmlFilePath, ex.Message));
             }
@@ -119,7 +119,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
             {
                 try
                 {
-                    Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose,
+                    Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose,
                         String.Format("[{0}] creating: {1}", PlugInMain.Name, itemFileInfo.DirectoryName));
                     Directory.CreateDirectory(itemFileInfo.DirectoryName);
                 }
@@ -135,14 +135,14 @@ namespace ScanToPDF.Plugin.OCRRecognition
 
             try
             {
-                Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceVerbose,
+                Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceVerbose,
                     String.Format("[{0}] saving: {1}", PlugInMain.Name, xmlFilePath));
                 doc.Save(xmlFilePath);
                 return true;
             }
             catch (Exception ex)
             {
-                Trace.WriteLineIf(PlugInMain.scanToPDFInstance.TraceSwitch.TraceError,
+                Trace.WriteLineIf(PlugInMain.ScanToPDFInstance.TraceSwitch.TraceError,
                     String.Format("[{0}]  An unhandled exception has been thrown by trying to save file: {1}\n{2}",
                     PlugInMain.Name, xmlFilePath, ex.Message));
             }

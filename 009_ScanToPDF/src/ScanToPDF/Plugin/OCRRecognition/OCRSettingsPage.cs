@@ -125,7 +125,7 @@ namespace ScanToPDF.Plugin.OCRRecognition {
 			try {
 				// Localisation and loading failures are swallowed so a bad resource or setting
 				// cannot stop the dialog from opening.
-				this.LoadLanguageDependentResources(plugInMain.scanToPDFInstance.Localiser);
+				this.LoadLanguageDependentResources(plugInMain.ScanToPDFInstance.Localiser);
 			}
 			catch {
 			}
@@ -166,7 +166,7 @@ namespace ScanToPDF.Plugin.OCRRecognition {
 			//
 			// initialise Help support
 			//
-			plugInMain.scanToPDFInstance.InitialiseHelpTopics(this);
+			plugInMain.ScanToPDFInstance.InitialiseHelpTopics(this);
 
 		}
 
@@ -286,7 +286,7 @@ namespace ScanToPDF.Plugin.OCRRecognition {
 			// The fraction, not the percent, is passed to the localised format string, so the
 			// string decides how it is shown.
 			float scaledValue = (float) (value / 100.0f);
-			colorPageThresholdPercentLabel.Text		= plugInMain.scanToPDFInstance.Localiser.ResourceString("OCRRecognition.ColorPageConversionThresholdDisplay.Text", scaledValue);
+			colorPageThresholdPercentLabel.Text		= plugInMain.ScanToPDFInstance.Localiser.ResourceString("OCRRecognition.ColorPageConversionThresholdDisplay.Text", scaledValue);
 		}
 
 		/// <summary>

@@ -36,6 +36,38 @@ namespace ScanToPDF.Plugin.OCRRecognition
 			// A token whose text is exactly a newline marks a line end.
 			get { return (Text == "\n"); }
 		}
+
+		/// <summary>
+		/// OCR coordinates are taken from the page image, never absolute PDF page coordinates.
+		/// </summary>
+		public bool AbsoluteCoordinates
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// The word is placed where it was read, not centred in a box.
+		/// </summary>
+		public bool IsBoxed
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// The face of Font.
+		/// </summary>
+		public string FontName
+		{
+			get { return "Helvetica"; }
+		}
+
+		/// <summary>
+		/// The size of Font in hundredths.
+		/// </summary>
+		public float FontSize
+		{
+			get { return Font.Size * 100f; }
+		}
 		
 		public PDFFont Font
 		{

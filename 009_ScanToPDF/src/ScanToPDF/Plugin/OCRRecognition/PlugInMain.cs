@@ -107,7 +107,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 			{
 				// The thread pool and the result map exist only when the engine initialised
 				// successfully.
-				if(ocrEngine.Initialise(PlugInSettings.Silent) == OCREngineExitCode.ok)
+				if(ocrEngine.Initialise(PlugInSettings.Silent) == OCREngineExitCode.OK)
 				{
 					InitializeThreadPool();
 					ocrWorkItemResults = new Dictionary<ScanToPDFPage, IWorkItemResult>();
@@ -215,7 +215,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 		{
 			PlugInMainMenuItem.Visible = PlugInSettings.VisibleOnUI;
 			uiWindowCheckBox.Visible = PlugInSettings.VisibleOnUI;
-			scanToPDFInstance.ScanToPDFUI.RefreshClientUI();
+			ScanToPDFInstance.ScanToPDFUI.RefreshClientUI();
 		}
 		#endregion
 
@@ -408,7 +408,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 			{
 				try 
 				{
-					Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose,"[OCRRecognition] queuing task (filePath" + e.Page.FilePath + ")");
+					Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose,"[OCRRecognition] queuing task (filePath" + e.Page.FilePath + ")");
 					IWorkItemResult wi = ocrSmartThreadPool.QueueWorkItem(new Action<ScanToPDFPage>(OCRProcessPage), e.Page);
 					// Each page is keyed to its work item so that a later wait can block on just
 					// the pages of a given document. Adding the same page twice throws, and that
@@ -417,7 +417,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 				}
 				catch(Exception ex)
 				{
-					Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceError, "[OCRRecognition] Exception: " + ex.Message);
+					Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceError, "[OCRRecognition] Exception: " + ex.Message);
 				}
 			}
 		}
@@ -425,7 +425,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 		private void InformScanToPDFofProgress(Control ctrlToInvoke, Delegate delegatedFunctionToInvoke, int curJob, int maxJobs)
 		{
 			if(!shouldInform) return;
-			Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, "[OCRRecognition] InformScanToPDFofProgress");
+			Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, "[OCRRecognition] InformScanToPDFofProgress");
 			
 			if(ctrlToInvoke != null && delegatedFunctionToInvoke != null)
 			{
@@ -435,7 +435,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 				// synchronous Invoke so the bar is gone before the caller continues.
 				if(maxJobs <= 0) 
 				{
-					pdfProgressEventArgs = new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.Hide);
+					pdfProgressEventArgs = new PDFProgressEventArgs(ScanToPDFInstance, PDFProgressEventArgs.ActionType.Hide);
 					pdfProgressEventArgs.Message = string.Empty;
 					ctrlToInvoke.Invoke(delegatedFunctionToInvoke, new object[2] {this, pdfProgressEventArgs});
 					return;
@@ -445,7 +445,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 				if(curJob == 0)
 				{
 					pdfProgressEventArgs = new PDFProgressEventArgs(
-						scanToPDFInstance,
+						ScanToPDFInstance,
 						PDFProgressEventArgs.ActionType.Set,
 						statusBarMessage,
 						0, maxJobs, 0, 1);
@@ -454,7 +454,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 				else
 				{
 					pdfProgressEventArgs = new PDFProgressEventArgs(
-						scanToPDFInstance,
+						ScanToPDFInstance,
 						PDFProgressEventArgs.ActionType.SetValue,
 						statusBarMessage,
 						0, maxJobs, 
@@ -488,8 +488,8 @@ namespace ScanToPDF.Plugin.OCRRecognition
 					{
 						if(ocrItemsToWaitFor.Count > 0)
 						{
-						    Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[OCRRecognition] Wait for {0} pages", ocrItemsToWaitFor.Count));
-			                Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, "[OCRRecognition] Starting waitOCRThread");
+						    Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[OCRRecognition] Wait for {0} pages", ocrItemsToWaitFor.Count));
+			                Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, "[OCRRecognition] Starting waitOCRThread");
 							// Waiting runs on a background thread so the UI thread stays free to
 							// process the progress updates sent with BeginInvoke.
 							Thread waitOCRThread = new Thread(WaitForOCRCompletedForRequiredPages);
@@ -536,7 +536,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 				    IWorkItemResult wir = item.Value;
 				    if(wir != null)
 				    {
-					    Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[OCRRecognition] Waiting for ocr on {0}", item.Key.FilePath));
+					    Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[OCRRecognition] Waiting for ocr on {0}", item.Key.FilePath));
 					    // GetResult blocks until that page's OCR work item has finished.
 					    wir.GetResult();
 					    
@@ -556,7 +556,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 
 			if(waitEventArgs.FollowThroughFunctionEventHandler != null)
 			{
-				Trace.WriteLineIf(scanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[OCRRecognition] BeginInvoke of {0} {1}", waitEventArgs.FollowThroughFunctionEventHandler.Method, waitEventArgs.FollowThroughFunctionEventHandler.Target));
+				Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, string.Format("[OCRRecognition] BeginInvoke of {0} {1}", waitEventArgs.FollowThroughFunctionEventHandler.Method, waitEventArgs.FollowThroughFunctionEventHandler.Target));
 				waitEventArgs.FollowThrough = false;
 				// The follow-through is marshalled to the UI thread, since this method runs on the
 				// wait thread.
@@ -607,7 +607,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 						
 					// Tokens are attached only on a successful exit with at least one token.
 					// Failures and timeouts leave the page untouched.
-					if(exitCode == OCREngineExitCode.ok)
+					if(exitCode == OCREngineExitCode.OK)
 					{
 						if(ocrTokens != null)
 						{

@@ -252,7 +252,7 @@ namespace GARSALIX.Components.PDF4NET {
 		/// </summary>
 		internal PDFDocument(string fileName, Stream stream, PDFDocumentLoadOptions loadOptions) {
 			try {
-                documentFile = PDFFile.PDFFile.pdf4net_symbol00(fileName, stream, loadOptions, true);
+                documentFile = PDFFile.PDFFile.FromFile(fileName, stream, loadOptions, true);
                 Initialize(documentFile, loadOptions.CreatePageCanvas, loadOptions.CheckCyclicBookmarks);
                 securityManager = documentFile.Parser.SecurityManager;
 			}
@@ -1601,9 +1601,9 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			if (metadata != null) {
 				if (documentInformation != null) {
-					metadata.pdf4net_symbol00(documentInformation);
+					metadata.MapToDocInfo(documentInformation);
 				}
-				metadata.pdf4net_symbol00(this, saveOptions);
+				metadata.Save(this, saveOptions);
 				if (documentInformation != null && documentInformation.Dictionary.Modified) {
 					metadata.MetadataObject.Modified = true;
 				}
@@ -1678,9 +1678,9 @@ namespace GARSALIX.Components.PDF4NET {
 				List<PDFLayer> underLayerList = new List<PDFLayer>();
 				PDFImportedPage importedPage = Pages[pageIndex] as PDFImportedPage;
 				if (importedPage != null) {
-					underLayerList = importedPage.UnderCanvas.Layers.pdf4net_symbol00();
+					underLayerList = importedPage.UnderCanvas.Layers.GetLinearLayersList();
 				}
-				List<PDFLayer> overLayerList = Pages[pageIndex].Canvas.Layers.pdf4net_symbol00();
+				List<PDFLayer> overLayerList = Pages[pageIndex].Canvas.Layers.GetLinearLayersList();
 				if (underLayerList.Count + overLayerList.Count > 0) {
 					PDFDictionary resources = Pages[pageIndex].Dictionary.GetValue("/Resources", (PDFDictionary)null);
 					if (resources == null) {
@@ -1716,12 +1716,12 @@ namespace GARSALIX.Components.PDF4NET {
 					}
 					PDFArray contentLayerArray = null;
 					if (importedPage != null) {
-						contentLayerArray = importedPage.UnderCanvas.Layers.erq();
+						contentLayerArray = importedPage.UnderCanvas.Layers.GetArrayOfContents();
 						for (int i = 0; i < contentLayerArray.Length; i++) {
 							newContentsArray.Insert(i + 1, contentLayerArray.GetItem(i));
 						}
 					}
-					contentLayerArray = Pages[pageIndex].Canvas.Layers.erq();
+					contentLayerArray = Pages[pageIndex].Canvas.Layers.GetArrayOfContents();
 					for (int i = 0; i < contentLayerArray.Length; i++) {
 						newContentsArray.Add(contentLayerArray.GetItem(i));
 					}
@@ -1777,7 +1777,7 @@ namespace GARSALIX.Components.PDF4NET {
 					PDFArray layersArray = null;
 					switch (layerSet) {
 						case "flat" : 
-							layersArray = Pages[i].pdf4net_symbol06();
+							layersArray = Pages[i].GetRenderableLayers();
 							if (Pages[i].Background != null) {
 								PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.GetValue("/OC", (PDFCosObject)null);
 								PDFCosObject existingOCGObject = ocObject.Dictionary.GetValue("/OCGs", (PDFCosObject)null);
@@ -1793,7 +1793,7 @@ namespace GARSALIX.Components.PDF4NET {
 							}
 							break;
 						case "visible" : 
-							layersArray = Pages[i].pdf4net_symbol08();
+							layersArray = Pages[i].GetTransitionsLayers();
 							if (Pages[i].Background != null && Pages[i].Background.Display && Pages[i].Background.Print) {
 								PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.GetValue("/OC", (PDFCosObject)null);
 								PDFCosObject existingOCGObject = ocObject.Dictionary.GetValue("/OCGs", (PDFCosObject)null);
@@ -1809,7 +1809,7 @@ namespace GARSALIX.Components.PDF4NET {
 							}
 							break;
 						case "invisible" : 
-							layersArray = Pages[i].pdf4net_symbol09();
+							layersArray = Pages[i].GetThumbnailsLayers();
 							if (Pages[i].Background != null && (!Pages[i].Background.Display || !Pages[i].Background.Print)) {
 								PDFCosObject ocObject = Pages[i].Background.GraphicsContainerObject.Dictionary.GetValue("/OC", (PDFCosObject)null);
 								PDFCosObject existingOCGObject = ocObject.Dictionary.GetValue("/OCGs", (PDFCosObject)null);
@@ -1825,7 +1825,7 @@ namespace GARSALIX.Components.PDF4NET {
 							}
 							break;
 						case "ordered" : 
-							layersArray = Pages[i].pdf4net_symbol07();
+							layersArray = Pages[i].GetBookmarksLayers();
 							break;
 					}
 					for (int j = 0; j < layersArray.Length; j++) {

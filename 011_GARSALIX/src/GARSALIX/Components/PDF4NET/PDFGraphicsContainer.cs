@@ -15,7 +15,7 @@ namespace GARSALIX.Components.PDF4NET
         /// <summary>
         /// <see cref="PDFCosObject"/> representing the current PDF graphics container.
         /// </summary>
-        protected PDFObject rawGraphicsContainer;
+        protected Cos.PDFObject rawGraphicsContainer;
 
         #region Constructor
 
@@ -41,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET
             }
         }
 
-        internal PDFObject RawGraphicsContainer
+        internal Cos.PDFObject RawGraphicsContainer
         {
             get
             {
@@ -152,7 +152,7 @@ namespace GARSALIX.Components.PDF4NET
         /// Device color spaces need no resource entry and are returned directly; for any other type
         /// the local /Resources and its subdictionaries are created if they are missing.
         /// </summary>
-        internal virtual PDFObject RetrieveCachedColorSpace(PDFColorSpace colorSpace, out String colorSpaceName)
+        internal virtual Cos.PDFObject RetrieveCachedColorSpace(PDFColorSpace colorSpace, out String colorSpaceName)
         {
             colorSpaceName = null;
 
@@ -174,7 +174,7 @@ namespace GARSALIX.Components.PDF4NET
                 this.GraphicsContainerObject.Dictionary.SetValue("/Resources", localResources);
             }
 
-            PDFObject retVal = null;
+            Cos.PDFObject retVal = null;
 
             //lookup ColorSpace
             if (colorSpace.Type != PDFColorSpaceType.Pattern)
@@ -212,7 +212,7 @@ namespace GARSALIX.Components.PDF4NET
 
                 if (colorSpaceName == null)
                 {
-                    localCSResources.GetValue(colorSpace.Name, colorSpace.RawColorSpace);
+                    localCSResources.SetValue(colorSpace.Name, colorSpace.RawColorSpace);
                 }
             }
             else
@@ -232,7 +232,7 @@ namespace GARSALIX.Components.PDF4NET
                     return colorSpace.RawColorSpace;
                 }
 
-                localCSResources.GetValue(((PDFPatternColorSpace)colorSpace).Pattern.Name, colorSpace.RawColorSpace);
+                localCSResources.SetValue(((PDFPatternColorSpace)colorSpace).Pattern.Name, colorSpace.RawColorSpace);
             }
             return retVal;
         }
@@ -258,6 +258,59 @@ namespace GARSALIX.Components.PDF4NET
             }
 
             return state;
+        }
+
+        /// <summary>
+        /// Looks for resourceType in the resource dictionary (in each of its category
+        /// dictionaries: /Font, /XObject, /ExtGState ...) and returns the object stored there;
+        /// resourceType itself when it is not found. The match is by reference.
+        /// </summary>
+        internal virtual PDFCosObject GetResourceObject(PDFDictionary t_pResDic, PDFCosObject resourceType)
+        {
+            return FindResourceObject(t_pResDic, resourceType, false);
+        }
+
+        /// <summary>
+        /// As GetResourceObject, but an object with the same content matches too.
+        /// </summary>
+        internal virtual PDFCosObject GetResourceObjectByValue(PDFDictionary t_pResDic, PDFCosObject resourceType)
+        {
+            return FindResourceObject(t_pResDic, resourceType, true);
+        }
+
+        private static PDFCosObject FindResourceObject(PDFDictionary resources, PDFCosObject resourceType, bool byValue)
+        {
+            if (resources == null || resourceType == null)
+            {
+                return resourceType;
+            }
+            foreach (string category in resources.Keys)
+            {
+                PDFDictionary entries = resources.GetDictionary(category, null);
+                if (entries == null)
+                {
+                    continue;
+                }
+                foreach (string key in entries.Keys)
+                {
+                    PDFCosObject item = entries.GetCosObject(key, null);
+                    if (item != null && (item == resourceType || (byValue && item.IsLogicalMatch(resourceType))))
+                    {
+                        return item;
+                    }
+                }
+            }
+            return resourceType;
+        }
+
+        /// <summary>
+        /// Turns a canvas rectangle (left, top, width, height; Y down from the top) into the
+        /// container's PDF space as llx, lly, urx, ury. Containers without their own rule use
+        /// ComputeCoordinates.
+        /// </summary>
+        internal virtual double[] TransformCoordinates(double x, double y, double width, double height)
+        {
+            return ComputeCoordinates(x, y, width, height);
         }
 
         internal virtual double[] ComputeCoordinates(double xPos, double yPos, double shapeW, double shapeH)

@@ -28,7 +28,7 @@ namespace GARSALIX.Components.PDF4NET
         {
             int width = image.Dictionary.GetInt("/Width", 0);
             int height = image.Dictionary.GetInt("/Height", 0);
-            PDFCosObject smask = image.Dictionary.GetValue("/SMask", null) as PDFCosObject;
+            PDFCosObject smask = image.Dictionary.GetObject("/SMask") as PDFCosObject;
             if (smask == null)
             {
 				byte[] alphaData = new byte[width * height];

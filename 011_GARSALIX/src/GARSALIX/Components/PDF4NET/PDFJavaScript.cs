@@ -54,7 +54,7 @@ namespace GARSALIX.Components.PDF4NET
 			: this()
 		{
 			// Determine how to treate the JavaScript component object.
-			PDFObject jsEntry = javaScriptObject.Dictionary.GetValue("/JS");
+			Cos.PDFObject jsEntry = javaScriptObject.Dictionary.GetValue("/JS");
 
 			// Null js entry.
 			if (jsEntry == null)

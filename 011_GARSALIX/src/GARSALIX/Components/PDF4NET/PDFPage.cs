@@ -23,7 +23,7 @@ using System.Reflection;
         private PDFPageNumber pageNumber;
 		private PDFFieldCollection fieldsCol;
 		private PDFAnnotationCollection annotationsCol;
-		private PDFCanvas canvas;
+		private Graphics.PDFCanvas canvas;
 		private PDFRectangle mediaBox;
 		private PDFRectangle cropBox;
 		private PDFRectangle artBox;
@@ -52,7 +52,7 @@ using System.Reflection;
 				cArray = this.GraphicsContainerObject.Dictionary.GetArray("/Contents", null);
 			}
 
-            //Array could be inderect reference, i.e. a single PDFRef object
+            //Array could be inderect reference, i.e. a single PDFReference object
             if (cArray == null) {
                 cArray = new PDFArray();
                 PDFCosObject cosObj = this.GraphicsContainerObject.Dictionary.GetCosObject("/Contents", null);
@@ -60,7 +60,7 @@ using System.Reflection;
                     cArray.Add(cosObj);
                 }
                 else {
-                    PDFRef pdfReference = this.GraphicsContainerObject.Dictionary["/Contents"] as PDFRef;
+                    PDFReference pdfReference = this.GraphicsContainerObject.Dictionary["/Contents"] as PDFReference;
                     if (pdfReference != null) {
                         cArray.Add(pdfReference);
                     }
@@ -71,7 +71,7 @@ using System.Reflection;
 
 			//Create canvas; if exists don't create
 			if (createPageCanvas) {
-				this.canvas = new PDFCanvas(this);
+				this.canvas = new Graphics.PDFCanvas(this);
 
 				//Render the page with save and restore operators
 				PDFCosObject cosObjSaveGset = new PDFCosObject();
@@ -93,9 +93,9 @@ using System.Reflection;
 
 				//Adjust anchor position acording to the MediaBox
 				if (this.cropBox != null)
-					this.canvas.BoundingRectangle = this.cropBox.ToDoubleArray();
+					this.canvas.BoundingRectangle = this.cropBox.ToArray();
 				else
-					this.canvas.BoundingRectangle = this.mediaBox.ToDoubleArray();
+					this.canvas.BoundingRectangle = this.mediaBox.ToArray();
 			}
 
 			//Add Annotations
@@ -106,7 +106,7 @@ using System.Reflection;
             this.fieldsCol.Page = this;
             // Called last, after the contents array, canvas and collections are set up on the raw
             // dictionary.
-            rawPage.Dictionary.ExchangeElements(false);
+            rawPage.Dictionary.SetModified(false);
         }
 
 		/// <summary>
@@ -116,7 +116,7 @@ using System.Reflection;
 		public PDFPage():
 			base(new PDFCosObject()) {
                 
-			this.canvas = new PDFCanvas(this);
+			this.canvas = new Graphics.PDFCanvas(this);
             this.GraphicsContainerObject.Dictionary.SetValue("/Type", "/Page");
 
 			PDFArray cArray = new PDFArray();
@@ -125,7 +125,7 @@ using System.Reflection;
 			cArray.Add(this.canvas.RawStream);
 
 			this.MediaBox = new PDFRectangle(0, 0, 612, 792);
-			this.canvas.BoundingRectangle = this.cropBox != null? this.cropBox.ToDoubleArray() : this.mediaBox.ToDoubleArray();
+			this.canvas.BoundingRectangle = this.cropBox != null? this.cropBox.ToArray() : this.mediaBox.ToArray();
 
 			//Set the annotations and the fields
 			this.annotationsCol = new PDFAnnotationCollection(this);
@@ -135,7 +135,7 @@ using System.Reflection;
 		/// <summary>
 		/// Returns low level PDF Dictionary Object which contains the PDF Page
 		/// </summary>
-		internal PDFObject RawPage {
+		internal Cos.PDFObject RawPage {
 			get{return this.GraphicsContainerObject;}
 		}
 
@@ -248,19 +248,19 @@ using System.Reflection;
 		}
 
 		internal virtual PDFArray GetRenderableLayers() {
-            return this.Canvas.Layers.GetRenderableLayers();
+            return this.Canvas.Layers.GetArrayOfOCGroups();
 		}
 		
 		internal virtual PDFArray GetBookmarksLayers() {
-            return this.Canvas.Layers.GetBookmarksLayers();
+            return this.Canvas.Layers.GetGroupsHierarchy();
 		}
 
 		internal virtual PDFArray GetTransitionsLayers() {
-			return this.Canvas.Layers.GetTransitionsLayers();
+			return this.Canvas.Layers.GetInitialArrayOfOpenLayers();
 		}
 		
 		internal virtual PDFArray GetThumbnailsLayers() {
-            return this.Canvas.Layers.GetThumbnailsLayers();
+            return this.Canvas.Layers.GetInitialArrayOfCloseLayers();
 		}
 
         internal virtual void Close(bool discardContent) {
@@ -302,7 +302,7 @@ using System.Reflection;
 
 			if (!discardContent) {
 				long rObjID = this.GraphicsContainerObject.ObjectID;
-				PDFRef refPData = new PDFRef();
+				PDFReference refPData = new PDFReference();
 				refPData.RefObjectId = rObjID;
 
 				// When the content is kept, the page's entry in the parent /Kids array is replaced
@@ -333,7 +333,7 @@ using System.Reflection;
                     if (cosObj != null) {
                         string pdf4netType = cosObj.Dictionary.GetString("/PDF4NET:Type", "");
                         if (pdf4netType == "/Canvas") {
-                            PDFRef refObj = new PDFRef();
+                            PDFReference refObj = new PDFReference();
                             refObj.RefObjectId = cosObj.ObjectID;
                             contents[i] = refObj;
                             refIndex = i;
@@ -346,7 +346,7 @@ using System.Reflection;
             if (this.canvas != null && refIndex != -1) {
                 this.canvas.RawStream = new PDFCosObject();
                 this.canvas.RawStream.InternalStream = new MemoryStream();
-                this.canvas.RawStream.Dictionary.SetItem("/PDF4NET:Type", "/Canvas");
+                this.canvas.RawStream.Dictionary.SetValue("/PDF4NET:Type", "/Canvas");
                 contents.Insert(refIndex + 1, this.canvas.RawStream);
             }
         }
@@ -380,13 +380,13 @@ using System.Reflection;
                 
                 // A separate canvas tagged /PageNumberCanvas is used so DeleteNumber can find the
                 // number again and remove it without touching the page canvas.
-                PDFCanvas pageNumCanvas = new PDFCanvas(this);
-                pageNumCanvas.RawStream.Dictionary.SetItem("/PDF4NET:Type", "/PageNumberCanvas");
+                Graphics.PDFCanvas pageNumCanvas = new Graphics.PDFCanvas(this);
+                pageNumCanvas.RawStream.Dictionary.SetValue("/PDF4NET:Type", "/PageNumberCanvas");
                 
                 if (this.cropBox != null)
-                    pageNumCanvas.BoundingRectangle = this.cropBox.ToDoubleArray();
+                    pageNumCanvas.BoundingRectangle = this.cropBox.ToArray();
                 else
-                    pageNumCanvas.BoundingRectangle = this.mediaBox.ToDoubleArray();
+                    pageNumCanvas.BoundingRectangle = this.mediaBox.ToArray();
                 
 
                 pageNumCanvas.DrawText(numStr, this.pageNumber.Font, this.pageNumber.Pen, this.pageNumber.Brush, numPosX, numPosY, 0, this.pageNumber.Align);
@@ -424,9 +424,9 @@ using System.Reflection;
             Version ver = Assembly.GetExecutingAssembly().GetName().Version;
             string semVer = string.Format(CultureInfo.InvariantCulture, "{0}.{1}.{2}.{3}", ver.Major, ver.Minor, ver.Build, ver.Revision);
 
-            double[] box = mediaBox.ToDoubleArray();
+            double[] box = mediaBox.ToArray();
             if (this.cropBox != null)
-                box = cropBox.ToDoubleArray();
+                box = cropBox.ToArray();
 
             PDFCosObject cosObjSaveGState = new PDFCosObject();
             string stringSaveGState = "q ";
@@ -852,7 +852,7 @@ using System.Reflection;
 			DisplayRectangle pageArea = new DisplayRectangle(x, y, width, height);
 			PDFRectangle pdfArea = PDFResourcesResolver.TranslateDisplayRectangleToPDFRectangle(pageArea, this);
 
-			return pdfArea.ToDoubleArray();
+			return pdfArea.ToArray();
 		}
 
         #region Public Properties
@@ -887,7 +887,7 @@ using System.Reflection;
         /// Gets the canvas available in the page. Use canvas properties to insert custom contents, 
         /// graphic primitives, texts or to insert already created images (i.e. jpegs, pngs, gifs, etc.)
         /// </summary>
-        public PDFCanvas Canvas {
+        public Graphics.PDFCanvas Canvas {
 			get { return this.canvas;}
 		}
 
@@ -912,7 +912,7 @@ using System.Reflection;
                 // The canvas follows the media box only while there is no crop box, because the
                 // crop box takes precedence for the drawing area.
                 if (this.cropBox == null && this.canvas != null) {
-                    this.canvas.BoundingRectangle = this.mediaBox.ToDoubleArray();
+                    this.canvas.BoundingRectangle = this.mediaBox.ToArray();
                 }
 			}
 		}
@@ -936,7 +936,7 @@ using System.Reflection;
 
                 // Clearing the crop box makes the canvas fall back to the media box.
                 if (this.canvas != null) {
-                    this.canvas.BoundingRectangle = (this.cropBox != null) ? this.cropBox.ToDoubleArray() : this.mediaBox.ToDoubleArray();
+                    this.canvas.BoundingRectangle = (this.cropBox != null) ? this.cropBox.ToArray() : this.mediaBox.ToArray();
                 }
 			}
 		}
@@ -1205,7 +1205,7 @@ using System.Reflection;
                     // Rotation changes which sides count as width and height, so the canvas bounds
                     // are refreshed.
                     if (this.canvas != null) {
-                        this.canvas.BoundingRectangle = (this.cropBox != null) ? this.cropBox.ToDoubleArray() : this.mediaBox.ToDoubleArray();
+                        this.canvas.BoundingRectangle = (this.cropBox != null) ? this.cropBox.ToArray() : this.mediaBox.ToArray();
                     }
                 }
             }
@@ -1242,8 +1242,8 @@ using System.Reflection;
 			get {				
                 // The shared map keeps objects that are reachable more than once from being
                 // counted twice.
-                Dictionary<PDFObject, bool> processed = new Dictionary<PDFObject,bool>();
-                long totalBytes = this.Dictionary.ByteCount(processed);
+                Dictionary<Cos.PDFObject, bool> processed = new Dictionary<Cos.PDFObject,bool>();
+                long totalBytes = this.Dictionary.ComputeLength(processed);
                 processed.Clear();
                 return totalBytes;
 			}

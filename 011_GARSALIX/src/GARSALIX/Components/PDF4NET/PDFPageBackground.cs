@@ -83,7 +83,7 @@ namespace GARSALIX.Components.PDF4NET
                 // equals the old one.
                 for (int i = 0; i < mPages.Count; ++i)
                 {
-                    mPages[i].GetDestinationMatrix();
+                    mPages[i].SetBackground();
                 }
             }
         }
@@ -104,7 +104,7 @@ namespace GARSALIX.Components.PDF4NET
                     this.mOrientation = value;
                     for (int i = 0; i < mPages.Count; ++i)
                     {
-                        mPages[i].GetDestinationMatrix();
+                        mPages[i].SetBackground();
                     }
                 }
             }
@@ -262,7 +262,7 @@ namespace GARSALIX.Components.PDF4NET
             {
                 PDFCosObject ocgObject = new PDFCosObject();
                 // The group name is stored as a hex string.
-                ocgObject.Dictionary.SetStringAsBytes("/Name", "Background");
+                ocgObject.Dictionary.SetStringAsBytes("/Name", System.Text.Encoding.ASCII.GetBytes("Background"));
                 ocgObject.Dictionary.SetName("/Type", "/OCG");
 
                 ocgs = new PDFArray();

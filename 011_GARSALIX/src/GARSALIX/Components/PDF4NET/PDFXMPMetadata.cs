@@ -120,7 +120,7 @@ namespace GARSALIX.Components.PDF4NET
             //Write metadata schemas
             for (int i = 0; i < metadataSchemas.Count; i++)
             {
-                metadataSchemas[i].Save(stream);
+                metadataSchemas[i].WriteRdf(stream);
             }
 
             // Raw text is written verbatim, so it must already be well-formed rdf content to keep

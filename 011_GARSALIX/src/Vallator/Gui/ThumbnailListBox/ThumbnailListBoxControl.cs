@@ -132,6 +132,22 @@ namespace Vallator.Gui.ThumbnailListBox
         }
 
         /// <summary>
+        /// Selects every item.
+        /// </summary>
+        public void SelectAll()
+        {
+            this.BeginUpdate();
+            try
+            {
+                for (int i = 0; i < this.Items.Count; i++) this.SetSelected(i, true);
+            }
+            finally
+            {
+                this.EndUpdate();
+            }
+        }
+
+        /// <summary>
         /// Redraws an item from its page (after the page changed, for example was rotated).
         /// </summary>
         public void RefreshItem(int index)

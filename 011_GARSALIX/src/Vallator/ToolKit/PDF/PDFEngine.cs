@@ -24,7 +24,6 @@ namespace Vallator.ToolKit.PDF {
     using GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency;
     using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
     using GARSALIX.Components.PDF4NET.Graphics.Barcodes;
-    using GARSALIX.Components.PDF4NET.Logical.TaggedPDF;
     using GARSALIX.Components.PDF4NET.Forms;
     using PDF4NET = GARSALIX.Components.PDF4NET;
 
@@ -33,6 +32,9 @@ namespace Vallator.ToolKit.PDF {
     using ScanToPDF.Core;
     using Vallator.Core;
     using Vallator.Parsers;
+    using ExpressionParser = Vallator.Parsers.ExpressionParser;
+    using SaveCancellationReason = ScanToPDF.Plugin.SaveCancellationReason;
+    using PDFRectangle = GARSALIX.Components.PDF4NET.PDFRectangle;
 
     
     /// <summary>
@@ -1013,7 +1015,7 @@ namespace Vallator.ToolKit.PDF {
                 this.outputPDFDoc = this.CreatePDFDocument();
                 // No need to remove any existing file at this stage, PDF .Save action will overwrite
                 // existing file as necessary.
-                outputDocument.OutputIOStatus = (outputFileExists ? OutputIOStatus.Overwrite : OutputIOStatus.New);
+                outputDocument.OutputIOStatus = (outputFileExists ? OutputIOStatus.Overwrite : OutputIOStatus.Create);
                 // A new or overwritten document always appends, so any insert mode requested for
                 // it is reset here.
                 outputDocument.AppendChoice = AppendChoice.InsertAtEnd;
@@ -1413,7 +1415,7 @@ namespace Vallator.ToolKit.PDF {
                 progressValue++;
 
                 // Handle Security; cannot encrypt archiving format.
-                if (this.ActivePDFPreferences.UsePDFSecurity && savingFormat == PDF4NET.PDFDocumentSaveFormat.Pdf) {
+                if (this.ActivePDFPreferences.UsePDFSecurity && savingFormat == PDF4NET.PDFDocumentSaveFormat.Regular) {
                     this.PDFSecurity(this.outputPDFDoc);
                     scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", this.PDFProgressEvent, null,
                                 new PDFProgressEventArgs(this.scanToPDFInstance, PDFProgressEventArgs.ActionType.StepProgressUpdate, "StatusBar.DocumentBuild", 0, maxProgress, 1, progressValue),
@@ -1482,7 +1484,7 @@ namespace Vallator.ToolKit.PDF {
                         PDFDocumentSaveOptions options = new PDFDocumentSaveOptions();
                         // This path saves by file path with either PDF/A-1b or plain PDF, ignoring
                         // the configured save format.
-                        options.SaveFormat = this.ActivePDFPreferences.UsePDFAFormat ? PDF4NET.PDFDocumentSaveFormat.PdfA1b : PDF4NET.PDFDocumentSaveFormat.Pdf;
+                        options.SaveFormat = this.ActivePDFPreferences.UsePDFAFormat ? PDF4NET.PDFDocumentSaveFormat.PDFA1b : PDF4NET.PDFDocumentSaveFormat.Regular;
                         scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", this.PDFProgressEvent, null,
                                         new PDFProgressEventArgs(this.scanToPDFInstance, PDFProgressEventArgs.ActionType.StepProgressUpdate, "StatusBar.DocumentWrite", 0, this.outputPDFDoc.Pages.Count, 1, 0),
                                         EventTriggerId.PDFBuildProgress);
@@ -2035,7 +2037,7 @@ namespace Vallator.ToolKit.PDF {
             if (scanToPDFInstance.TraceSwitch.TraceVerbose) {
                 scanToPDFInstance.WriteLine("Loading AdobeRGB1998.icc resource");
             }
-            using (System.IO.Stream iccStream = scanToPDFInstance.Resourcer.GetResource(ScanToPDF.ResourceTypes.Stream, "AdobeRGB1998.icc") as Stream) {
+            using (System.IO.Stream iccStream = scanToPDFInstance.Resourcer.GetResource(ScanToPDF.Plugin.LoadExternalResourceEventArgs.ResourceTypes.Stream, "AdobeRGB1998.icc") as Stream) {
                 // The whole ICC profile is read into a buffer sized to the stream length.
                 newICCData = new byte[iccStream.Length];
                 iccStream.Read(newICCData, 0, newICCData.Length);

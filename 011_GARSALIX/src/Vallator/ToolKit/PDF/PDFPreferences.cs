@@ -2,6 +2,7 @@ using System;
 using System.Xml;
 using ScanToPDF;
 using ScanToPDF.Plugin;
+using PDFExpressionParser = Vallator.Parsers.ExpressionParser;
 
 namespace Vallator.ToolKit.PDF
 {
@@ -32,7 +33,7 @@ namespace Vallator.ToolKit.PDF
 
 		public PDFVersion pdfVersion = PDFVersion.Version17;
 		public bool	Linearised = false;
-		public PDFDocumentSaveFormat PDFDocumentSaveFormat = PDFDocumentSaveFormat.PDF17;
+		public PDFDocumentSaveFormat PDFDocumentSaveFormat = PDFDocumentSaveFormat.Regular;
 		public PDFDisplayMode displayMode = PDFDisplayMode.UseThumbs;
 		public PDFPageLayout pageLayout = PDFPageLayout.SinglePage;
 		public bool fitWindow = true;
@@ -119,7 +120,7 @@ namespace Vallator.ToolKit.PDF
 			}
 		}
 
-		public bool UsePDFAFormat { get { return PDFDocumentSaveFormat != PDFDocumentSaveFormat.PDF17; } }
+		public bool UsePDFAFormat { get { return PDFDocumentSaveFormat != PDFDocumentSaveFormat.Regular; } }
 		/// <summary>
 		/// Does this PDFPreferences object contain settings that require security information
 		/// </summary>

@@ -141,7 +141,7 @@ namespace Vallator.ToolKit.PDF
             bool retVal = false;
 
             // Send a marker for a new build 
-            scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.Minimum, string.Empty, 0, restep, 1, 0), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
+            scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.Minimum, string.Empty, 0, restep, 1, 0), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
 
             ScanToPDF.Plugin.DocumentOperationEventArgs eventArgs = new ScanToPDF.Plugin.DocumentOperationEventArgs(scanToPDFInstance, outputDocument, 0, null);
 
@@ -156,7 +156,7 @@ namespace Vallator.ToolKit.PDF
 
             // Appending happens only when the target file exists and the choice is not OverWrite.
             // Otherwise a new document is built and any existing file is replaced when saved.
-            if (File.Exists(outputDocument.OutputFilePath) && outputDocument.AppendChoice != ScanToPDF.Plugin.AppendChoice.OverWrite)
+            if (File.Exists(outputDocument.OutputFilePath) && outputDocument.AppendChoice != ScanToPDF.AppendChoice.OverWrite)
             {
                 // A document already opened by CreateAppendDoc is reused, so pages from several
                 // builds can be collected before one write.
@@ -177,14 +177,14 @@ namespace Vallator.ToolKit.PDF
                 }
 
                 // Paranoid check
-                if (outputDocument.AppendChoice == ScanToPDF.Plugin.AppendChoice.InsertAfterPage)
+                if (outputDocument.AppendChoice == ScanToPDF.AppendChoice.InsertAfterPage)
                 {
                     // A negative insertion page falls back to appending at the end, and one past
                     // the last page is clamped to the page count. For example, page 12 in a 9-page
                     // file becomes 9, which inserts after the last page.
                     if (outputDocument.InsertionPageNumber < 0)
                     {
-                        outputDocument.AppendChoice = ScanToPDF.Plugin.AppendChoice.InsertAtEnd;
+                        outputDocument.AppendChoice = ScanToPDF.AppendChoice.InsertAtEnd;
                     }
                     else if (outputDocument.InsertionPageNumber > this.outputPDFDoc.Pages.Count)
                     {
@@ -195,16 +195,16 @@ namespace Vallator.ToolKit.PDF
             else
             {
                 outputPDFDoc = CreatePDFDocument();
-                outputDocument.OutputIOStatus = File.Exists(outputDocument.OutputFilePath) ? ScanToPDF.Plugin.OutputIOStatus.Overwrite : ScanToPDF.Plugin.OutputIOStatus.New;
+                outputDocument.OutputIOStatus = File.Exists(outputDocument.OutputFilePath) ? ScanToPDF.Plugin.OutputIOStatus.Overwrite : ScanToPDF.Plugin.OutputIOStatus.Create;
                 // A new document always has its pages appended in order, whatever insertion choice
                 // was asked for.
-                outputDocument.AppendChoice = ScanToPDF.Plugin.AppendChoice.InsertAtEnd;
+                outputDocument.AppendChoice = ScanToPDF.AppendChoice.InsertAtEnd;
             }
 
             if (null != this.outputPDFDoc && saveAllowed)
             {
                 outputPDFDoc.SerialNumber = PDF4NETSerialNumber;
-                outputPDFDoc.PDFVersion = ActivePDFPreferences.pdfVersion;
+                outputPDFDoc.PDFVersion = (GARSALIX.Components.PDF4NET.PDFVersion)ActivePDFPreferences.pdfVersion;
 
                 // currModStep starts at -1 so the first counted page gets 0, which is the insert
                 // offset for InsertAtStart and the step value for progress.
@@ -308,7 +308,7 @@ namespace Vallator.ToolKit.PDF
 
                     currModStep++;
                     newPageCount++;
-                    if ((outputDocument.AppendChoice == ScanToPDF.Plugin.AppendChoice.InsertAtEnd) || (outputDocument.AppendChoice == ScanToPDF.Plugin.AppendChoice.OverWrite))
+                    if ((outputDocument.AppendChoice == ScanToPDF.AppendChoice.InsertAtEnd) || (outputDocument.AppendChoice == ScanToPDF.AppendChoice.OverWrite))
                     {
                         if (scanToPDFInstance.TraceSwitch.TraceVerbose)
                         {
@@ -320,7 +320,7 @@ namespace Vallator.ToolKit.PDF
                         // new page's position.
                         newPageIndex = outputPDFDoc.Pages.Count;
                     }
-                    else if (outputDocument.AppendChoice == ScanToPDF.Plugin.AppendChoice.InsertAtStart)
+                    else if (outputDocument.AppendChoice == ScanToPDF.AppendChoice.InsertAtStart)
                     {
                         if (scanToPDFInstance.TraceSwitch.TraceVerbose)
                         {
@@ -332,7 +332,7 @@ namespace Vallator.ToolKit.PDF
                         outputPDFDoc.Pages.Insert(currModStep, outputPage.PDFPage);
                         newPageIndex = currModStep + 1;
                     }
-                    else if (outputDocument.AppendChoice == ScanToPDF.Plugin.AppendChoice.InsertAfterPage)
+                    else if (outputDocument.AppendChoice == ScanToPDF.AppendChoice.InsertAfterPage)
                     {
                         if (scanToPDFInstance.TraceSwitch.TraceVerbose)
                         {
@@ -461,7 +461,7 @@ namespace Vallator.ToolKit.PDF
                         }
                     }//if
 
-                    ScanToPDF.Plugin.PDFStampingEventArgs eventArgsStamping = new ScanToPDF.Plugin.PDFStampingEventArgs(scanToPDFInstance, outputDocument, outputPage, outputDocument.OutputFilePath, newPageIndex);
+                    PDFStampingEventArgs eventArgsStamping = new PDFStampingEventArgs(scanToPDFInstance, outputDocument, outputPage, outputDocument.OutputFilePath, newPageIndex);
 
                     if (scanToPDFInstance.TriggerPlugInEvent("PDFStampingEvent", this.PDFStampingEvent, null, eventArgsStamping, ScanToPDF.Plugin.EventTriggerId.PDFStamping))
                     {
@@ -506,7 +506,7 @@ namespace Vallator.ToolKit.PDF
                         PlaceSearchableText(outputPage, currModStep);
                     }
 
-                    scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.Step, "StatusBar.DocumentBuild", 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
+                    scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.Step, "StatusBar.DocumentBuild", 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
                 }
 
                 // These extra steps fill the three progress slots reserved in restep beyond the
@@ -581,7 +581,7 @@ namespace Vallator.ToolKit.PDF
                         && eventDigitalSigArgs.Cancel)
                     {
                         saveCancellationReason = ScanToPDF.Plugin.SaveCancellationReason.CannotSignDocument;
-                        scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.End, string.Empty, 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
+                        scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.End, string.Empty, 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
 
                         if (null != this.outputPDFDoc)
                         {
@@ -593,7 +593,7 @@ namespace Vallator.ToolKit.PDF
                     }
                 }
 
-                scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.Step, "StatusBar.DocumentBuild", 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
+                scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.Step, "StatusBar.DocumentBuild", 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
                 currModStep++;
 
                 if (ActivePDFPreferences.UsePDFSecurity)
@@ -601,7 +601,7 @@ namespace Vallator.ToolKit.PDF
                     // Security is applied after metadata and signing so that these settings are
                     // part of the document when it is saved.
                     PDFSecurity(outputPDFDoc);
-                    scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.Step, "StatusBar.DocumentBuild", 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
+                    scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.Step, "StatusBar.DocumentBuild", 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
                 }
 
                 if (scanToPDFInstance.TraceSwitch.TraceInfo)
@@ -629,7 +629,7 @@ namespace Vallator.ToolKit.PDF
                         outputStream = GetDocumentFileStream(outputDocument, FileMode.Create, out attemptCount, out exception);
                         if (null != exception)
                         {
-                            scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", this.PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.ReportException, string.Empty, 0, restep, 1, currModStep, exception, outputDocument.OutputFilePath), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgressError);
+                            scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", this.PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.ReportException, string.Empty, 0, restep, 1, currModStep, exception, outputDocument.OutputFilePath), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgressError);
                         }
 
                         if (null != outputStream)
@@ -639,14 +639,14 @@ namespace Vallator.ToolKit.PDF
                                 // PDF/A save format is chosen from the preference even for
                                 // appended external documents that got no output intent, which can
                                 // end in PDFInvalidPDFAFormatException reported as a warning.
-                                outputPDFDoc.BeginSave(outputStream, ActivePDFPreferences.UsePDFAFormat ? PDFDocumentSaveFormat.PDFA : PDFDocumentSaveFormat.Normal);
+                                outputPDFDoc.BeginSave(outputStream, ActivePDFPreferences.UsePDFAFormat ? PDFDocumentSaveFormat.PDFA1b : PDFDocumentSaveFormat.Regular);
 
                                 // Each page is written as it goes, so progress is shown per page
                                 // against the final page count, not against restep.
                                 for (int i = 0; i < outputPDFDoc.Pages.Count; i++)
                                 {
                                     outputPDFDoc.SavePage(i);
-                                    scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.Step, "StatusBar.DocumentWrite", 0, outputPDFDoc.Pages.Count, 1, i), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
+                                    scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.Step, "StatusBar.DocumentWrite", 0, outputPDFDoc.Pages.Count, 1, i), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
                                 }
 
                                 outputPDFDoc.EndSave();
@@ -656,11 +656,11 @@ namespace Vallator.ToolKit.PDF
                             }
                             catch (PDFInvalidPDFAFormatException pdfaEx)
                             {
-                                scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.ReportWarning, string.Empty, 0, restep, 1, currModStep, pdfaEx, outputDocument.OutputFilePath), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgressError);
+                                scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.ReportWarning, string.Empty, 0, restep, 1, currModStep, pdfaEx, outputDocument.OutputFilePath), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgressError);
                             }
                             catch (Exception ex)
                             {
-                                scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.ReportException, string.Empty, 0, restep, 1, currModStep, ex, outputDocument.OutputFilePath), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgressError);
+                                scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.ReportException, string.Empty, 0, restep, 1, currModStep, ex, outputDocument.OutputFilePath), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgressError);
                             }
                             finally
                             {
@@ -670,21 +670,21 @@ namespace Vallator.ToolKit.PDF
                             }
                         }
 
-                        scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.End, string.Empty, 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
+                        scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.End, string.Empty, 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
                     }
                     else
                     {
                         PDFDocumentSaveOptions saveOptions = new PDFDocumentSaveOptions();
-                        saveOptions.SaveFormat = ActivePDFPreferences.UsePDFAFormat ? PDFDocumentSaveFormat.PDFA : PDFDocumentSaveFormat.Normal;
+                        saveOptions.SaveFormat = ActivePDFPreferences.UsePDFAFormat ? PDFDocumentSaveFormat.PDFA1b : PDFDocumentSaveFormat.Regular;
 
-                        scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.Step, "StatusBar.DocumentWrite", 0, outputPDFDoc.Pages.Count, 1, 0), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
+                        scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.Step, "StatusBar.DocumentWrite", 0, outputPDFDoc.Pages.Count, 1, 0), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
 
                         outputPDFDoc.Save(outputDocument.OutputFilePath, saveOptions);
 
                         currModStep++;
                         retVal = true;
 
-                        scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.End, string.Empty, 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
+                        scanToPDFInstance.TriggerPlugInEvent("PDFProgressEvent", PDFProgressEvent, null, new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.End, string.Empty, 0, restep, 1, currModStep), ScanToPDF.Plugin.EventTriggerId.PDFBuildProgress);
                     }
                 } // if (!eventArgsWrite.Cancel)
 
@@ -843,7 +843,7 @@ namespace Vallator.ToolKit.PDF
             // TriggerPlugInEvent.
             if ((null != exception) && (null != this.PDFProgressEvent))
             {
-                var eventArgsOperation = new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.OpenFile);
+                var eventArgsOperation = new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.OpenFile);
                 eventArgsOperation.minValue = 0;
                 eventArgsOperation.step = 1;
                 eventArgsOperation.Exception = exception;
@@ -921,7 +921,7 @@ namespace Vallator.ToolKit.PDF
                                 repeatOperation = true;
                             }
                             else if (!passwordRequestIssued && null != this.PDFProgressEvent) {
-                                ScanToPDF.Plugin.PDFProgressEventArgs pwdEventArgs = new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.RequestPassword, outputDoc.OutputFilePath);
+                                PDFProgressEventArgs pwdEventArgs = new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.RequestPassword, outputDoc.OutputFilePath);
 
                                 // the user has not provided a valid user or master password and so
                                 // any protested PDF file will be unopenable long term.
@@ -957,7 +957,7 @@ namespace Vallator.ToolKit.PDF
 
                         if (!repeatOperation && !string.IsNullOrEmpty(exceptionType) && (null != ex) && (null != this.PDFProgressEvent))
                         {
-                            var eventArgsOperation = new ScanToPDF.Plugin.PDFProgressEventArgs(scanToPDFInstance, ScanToPDF.Plugin.PDFProgressEventArgs.ActionType.ReportException);
+                            var eventArgsOperation = new PDFProgressEventArgs(scanToPDFInstance, PDFProgressEventArgs.ActionType.ReportException);
                             eventArgsOperation.minValue = 0;
                             eventArgsOperation.step = 1;
                             eventArgsOperation.Exception = ex;
@@ -1081,8 +1081,8 @@ namespace Vallator.ToolKit.PDF
                 scanToPDFInstance.WriteLine("SetDocumentPreferences()");
             }
 
-            pdfDoc.PageLayout = ActivePDFPreferences.pageLayout;
-            pdfDoc.DisplayMode = ActivePDFPreferences.displayMode;
+            pdfDoc.PageLayout = (GARSALIX.Components.PDF4NET.PDFPageLayout)ActivePDFPreferences.pageLayout;
+            pdfDoc.DisplayMode = (GARSALIX.Components.PDF4NET.PDFDisplayMode)ActivePDFPreferences.displayMode;
 
             try
             {
@@ -1359,7 +1359,7 @@ namespace Vallator.ToolKit.PDF
 
             // The RGB colour profile is read from the application resources. A short Read would
             // leave the end of the buffer as zeros.
-            using (Stream outputIntentsStream = scanToPDFInstance.Resourcer.GetResource(ScanToPDF.ResourceTypes.Stream, "AdobeRGB1998.icc") as Stream)
+            using (Stream outputIntentsStream = scanToPDFInstance.Resourcer.GetResource(ScanToPDF.Plugin.LoadExternalResourceEventArgs.ResourceTypes.Stream, "AdobeRGB1998.icc") as Stream)
             {
                 profileData = new byte[outputIntentsStream.Length];
                 outputIntentsStream.Read(profileData, 0, profileData.Length);

@@ -1,11 +1,12 @@
 using System;
+using ScanToPDF.Plugin;
 namespace Vallator.ToolKit.PDF
 {
 	/// <summary>
 	/// Carries progress, password and error notifications from the PDF toolkit. Which fields are
 	/// meaningful depends on Action.
 	/// </summary>
-	public class PDFProgressEventArgs : EventArgs
+	public class PDFProgressEventArgs : ScanToPDFCancelBaseEventArgs
 	{
 		// progress event parameters
 		public ActionType Action = ActionType.Progress;
@@ -21,7 +22,35 @@ namespace Vallator.ToolKit.PDF
 		// Error event paramter
 		public Exception ex = null;
 
+		/// <summary>
+		/// The message (a resource key for progress steps).
+		/// </summary>
+		public string Message
+		{
+			get { return buildMessage; }
+			set { buildMessage = value; }
+		}
+
+		/// <summary>
+		/// The exception of an error notification.
+		/// </summary>
+		public Exception Exception
+		{
+			get { return ex; }
+			set { ex = value; }
+		}
+
+		/// <summary>
+		/// The save format of the document that failed to be written.
+		/// </summary>
+		public PDFDocumentSaveFormat PDFDocumentSaveFormat { get; private set; }
+
 		public PDFProgressEventArgs(PDFProgressEventArgs.ActionType action)
+			: this(null, action)
+		{
+		}
+		public PDFProgressEventArgs(IScanToPDF scanToPDFInstance, PDFProgressEventArgs.ActionType action)
+			: base(scanToPDFInstance)
 		{
 			this.Action = action;
 		}
@@ -29,6 +58,33 @@ namespace Vallator.ToolKit.PDF
 									string buildMessage,
 									int minValue, int maxValue,
 									int step, int currentValue)
+			: this(null, action, buildMessage, minValue, maxValue, step, currentValue)
+		{
+		}
+		public PDFProgressEventArgs(IScanToPDF scanToPDFInstance, PDFProgressEventArgs.ActionType action,
+									string buildMessage,
+									int minValue, int maxValue,
+									int step, int currentValue,
+									Exception exception, string fileName)
+			: this(scanToPDFInstance, action, buildMessage, minValue, maxValue, step, currentValue)
+		{
+			this.ex = exception;
+			this.FileName = fileName;
+		}
+		public PDFProgressEventArgs(IScanToPDF scanToPDFInstance, PDFProgressEventArgs.ActionType action,
+									string buildMessage,
+									int minValue, int maxValue,
+									int step, int currentValue,
+									Exception exception, string fileName, PDFDocumentSaveFormat saveFormat)
+			: this(scanToPDFInstance, action, buildMessage, minValue, maxValue, step, currentValue, exception, fileName)
+		{
+			this.PDFDocumentSaveFormat = saveFormat;
+		}
+		public PDFProgressEventArgs(IScanToPDF scanToPDFInstance, PDFProgressEventArgs.ActionType action,
+									string buildMessage,
+									int minValue, int maxValue,
+									int step, int currentValue)
+			: base(scanToPDFInstance)
 		{
 			this.Action = action;
 			this.buildMessage = buildMessage;
@@ -48,6 +104,12 @@ namespace Vallator.ToolKit.PDF
 		}
 		public PDFProgressEventArgs(PDFProgressEventArgs.ActionType action, 
 									string FileName)
+			: this(null, action, FileName)
+		{
+		}
+		public PDFProgressEventArgs(IScanToPDF scanToPDFInstance, PDFProgressEventArgs.ActionType action,
+									string FileName)
+			: base(scanToPDFInstance)
 		{
 			this.Action = action;
 			this.FileName = FileName;
@@ -65,7 +127,23 @@ namespace Vallator.ToolKit.PDF
 			End = 3,
 			Error = 4,
 			PasswordError = 5,
-			Password = 6
+			Password = 6,
+			// Steps of building and writing a document (PDFEngine, PDFProducer)
+			Minimum = 7,
+			Step = 8,
+			StepProgressShow = 9,
+			StepProgressUpdate = 10,
+			StepProgressDispose = 11,
+			OpenFile = 12,
+			// Errors and requests
+			ReportException = 13,
+			ReportWarning = 14,
+			IOError = 15,
+			InvalidFormat = 16,
+			LoadError = 17,
+			LoadRequirePassword = 18,
+			RequestPassword = 19,
+			PDFA1bError = 20
 		}
 	}
 }

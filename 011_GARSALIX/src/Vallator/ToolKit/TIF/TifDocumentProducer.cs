@@ -6,6 +6,7 @@ using Encoder = System.Drawing.Imaging.Encoder;
 using Vallator.ToolKit.PDF;
 using ScanToPDF;
 using ScanToPDF.Plugin;
+using SaveCancellationReason = ScanToPDF.Plugin.SaveCancellationReason;
 
 namespace Vallator.ToolKit.TIF
 {

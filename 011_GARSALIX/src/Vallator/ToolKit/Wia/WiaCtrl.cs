@@ -5,7 +5,6 @@ using ScanToPDF.Plugin;
 
 using IO=System.IO;
 using Microsoft.Win32;
-using Vallator.Win32;
 using System.Windows.Forms;
 using System.Drawing;
 #endregion
@@ -31,6 +30,22 @@ namespace Vallator.ToolKit.Wia
 
         private WIA.Device         currentWiaDevice = null;
         private bool               showTransferUI = true;
+#endregion
+
+#region Constructor
+        /// <summary>
+        /// Creates the WIA device manager and dialog and listens to the device manager's events;
+        /// throws when WIA cannot be used.
+        /// </summary>
+        public WiaCtrl(IScanToPDFUI scanToPDFUI)
+        {
+            this.ScanToPDFUI = scanToPDFUI;
+            deviceManager = new WIA.DeviceManager();
+            wiaCommonDialog = new WIA.CommonDialog();
+            deviceManager.OnEvent += deviceManager_OnEvent;
+            deviceManager.RegisterEvent(WIA.EventID.wiaEventDeviceConnected, "*");
+            deviceManager.RegisterEvent(WIA.EventID.wiaEventDeviceDisconnected, "*");
+        }
 #endregion
 
 #region Properties
@@ -349,6 +364,7 @@ namespace Vallator.ToolKit.Wia
 #region External WIA Methods
         internal void ReleaseDevice()
         {
+            this.CurrentWiaDevice = null;
         }
 #endregion
 

@@ -187,6 +187,16 @@ namespace Vallator.Twain.EZTwain
 			return Marshal.PtrToStringAnsi(NextSourceNamePtr());
 		}
 
+        /// <summary>
+        /// The name of the open source, empty when none is open.
+        /// </summary>
+        public static string SourceName()
+        {
+            StringBuilder sName = new StringBuilder(256);
+            GetSourceName(sName);
+            return sName.ToString();
+        }
+
         [DllImport(dllNamev3, EntryPoint = "TWAIN_GetDefaultSourceName", ExactSpelling = true, CharSet = CharSet.Ansi)]
         internal static extern bool GetDefaultSourceName(StringBuilder sName);
 
@@ -445,6 +455,9 @@ namespace Vallator.Twain.EZTwain
 
         [DllImport(dllNamev3, EntryPoint = "TWAIN_Reset", ExactSpelling = true, CharSet = CharSet.Ansi)]
         internal static extern bool Reset(int uCap);
+
+        [DllImport(dllNamev3, EntryPoint = "TWAIN_ResetAll", ExactSpelling = true, CharSet = CharSet.Ansi)]
+        internal static extern void ResetAll();
 
         [DllImport(dllNamev3, EntryPoint = "TWAIN_QuerySupport", ExactSpelling = true, CharSet = CharSet.Ansi)]
         internal static extern int QuerySupport(int uCap);

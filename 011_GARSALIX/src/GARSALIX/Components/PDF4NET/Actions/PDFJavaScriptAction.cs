@@ -1,5 +1,4 @@
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.Barcode;
 
 using System.Text;
 
@@ -42,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     // 2-byte mark, a script of up to 31 characters stays raw.
                     if (data.Length > 64)
                     {
-                        cos.Stream = FlateEncoder.Compress(data);
+                        cos.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(data);
 
                         cos.Dictionary["/Filter"] = new PDFName("/FlateDecode");
                     }
@@ -95,7 +94,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                 // behind by an earlier, longer script.
                 if (data.Length > 64)
                 {
-                    cos.Stream = FlateEncoder.Compress(data);
+                    cos.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(data);
 
                     cos.Dictionary["/Filter"] = new PDFName("/FlateDecode");
                 }

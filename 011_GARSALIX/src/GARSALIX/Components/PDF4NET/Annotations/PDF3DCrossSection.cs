@@ -44,7 +44,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 PDFArray centerArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.C);
                 if (centerArray != null)
                 {
-                    center = centerArray.ToArrayOfDouble();
+                    center = centerArray.ToDoubleArray();
                 }
 
                 return center;

@@ -98,7 +98,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 PDFArray matrixArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.M);
                 if (matrixArray != null)
                 {
-                    matrix = matrixArray.ToArrayOfDouble();
+                    matrix = matrixArray.ToDoubleArray();
                 }
 
                 return matrix;

@@ -78,6 +78,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		internal PDFCosObject AnnotationObject
 		{
 			get { return annotationObject; }
+			set { annotationObject = value; }
 		}
 
 		/// <summary>
@@ -176,6 +177,15 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		/// </summary>
 		internal virtual void UpdateAppearance()
 		{
+		}
+
+		/// <summary>
+		/// Returns the annotation object as it is to be written; annotations that draw content of their
+		/// own into it first (push buttons with an XFA image) override it.
+		/// </summary>
+		internal virtual PDFCosObject pdf4net_symbol00()
+		{
+			return annotationObject;
 		}
 
 		/// <summary>

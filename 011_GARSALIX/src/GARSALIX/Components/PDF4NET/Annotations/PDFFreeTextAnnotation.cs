@@ -73,7 +73,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 if (value != this.Contents) {
                     base.RawAnnotation.SetString("/Contents", value);
                     // The appearance is redrawn because it carries the laid-out text.
-                    this.pdf4net_symbol02();
+                    this.UpdateAppearance();
                 }
             }
         }
@@ -81,9 +81,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         public double BorderWidth {
             get {
                 double width = 0.0;
-                PDFDictionary borderStyle = base.RawAnnotation.GetValue("/BS", null);
+                PDFDictionary borderStyle = base.RawAnnotation.GetValue("/BS", (PDFDictionary)null);
                 if (borderStyle != null) {
-                    width = borderStyle.pdf4net_symbol01("/W", 0.0);
+                    width = borderStyle.GetValue("/W", 0.0);
                 }
                 return width;
             }
@@ -93,24 +93,24 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 if (value < 0.0) {
                     value = 0.0;
                 }
-                PDFDictionary dictionary = base.RawAnnotation.GetValue("/BS", null);
+                PDFDictionary dictionary = base.RawAnnotation.GetValue("/BS", (PDFDictionary)null);
                 if (dictionary == null) {
                     dictionary = new PDFDictionary();
                     base.RawAnnotation.SetDictionary("/BS", dictionary);
                 }
                 dictionary.SetDouble("/W", value);
-                this.pdf4net_symbol02();
+                this.UpdateAppearance();
             }
         }
 
         public PDFBorderStyle BorderStyle {
             get {
                 PDFBorderStyle solid = PDFBorderStyle.Solid;
-                PDFDictionary borderStyle = base.RawAnnotation.GetValue("/BS", null);
+                PDFDictionary borderStyle = base.RawAnnotation.GetValue("/BS", (PDFDictionary)null);
                 if (borderStyle != null) {
                     // A missing /S defaults to "/S", so a /BS without a style reads as Solid, as
                     // does any unknown name.
-                    string str = borderStyle.pdf4net_symbol01("/S", "/S");
+                    string str = borderStyle.GetValue("/S", "/S");
                     if (str != null) {
                         if (!(str == "/S")) {
                             if (str == "/D") {
@@ -133,7 +133,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 return solid;
             }
             set {
-                PDFDictionary dictionary = base.RawAnnotation.GetValue("/BS", null);
+                PDFDictionary dictionary = base.RawAnnotation.GetValue("/BS", (PDFDictionary)null);
                 if (dictionary == null) {
                     dictionary = new PDFDictionary();
                     base.RawAnnotation.SetDictionary("/BS", dictionary);
@@ -147,23 +147,23 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     PDFArray array = new PDFArray(new double[] { 3.0 });
                     dictionary.SetArray("/D", array);
                 }
-                this.pdf4net_symbol02();
+                this.UpdateAppearance();
             }
         }
 
         public PDFDeviceColor BorderColor {
             get {
                 PDFDeviceColor color = null;
-                PDFDictionary appearanceCharacteristics = base.RawAnnotation.GetValue("/MK", null);
+                PDFDictionary appearanceCharacteristics = base.RawAnnotation.GetValue("/MK", (PDFDictionary)null);
                 if (appearanceCharacteristics != null) {
-                    PDFArray borderColor = appearanceCharacteristics.pdf4net_symbol01("/BC", null);
+                    PDFArray borderColor = appearanceCharacteristics.GetValue("/BC", (PDFArray)null);
                     color = PDFDeviceColor.pdf4net_symbol00(borderColor);
                 }
                 return color;
             }
             set {
                 if (value != null) {
-                    PDFDictionary dictionary = base.RawAnnotation.GetValue("/MK", null);
+                    PDFDictionary dictionary = base.RawAnnotation.GetValue("/MK", (PDFDictionary)null);
                     if (dictionary == null) {
                         dictionary = new PDFDictionary();
                         base.RawAnnotation.SetDictionary("/MK", dictionary);
@@ -173,15 +173,15 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     dictionary.SetArray("/BC", array);
                 } else {
                     // A null colour removes only /BC, and drops /MK as well once it is left empty.
-                    PDFDictionary appearanceCharacteristics = base.RawAnnotation.GetValue("/MK", null);
+                    PDFDictionary appearanceCharacteristics = base.RawAnnotation.GetValue("/MK", (PDFDictionary)null);
                     if (appearanceCharacteristics != null) {
-                        appearanceCharacteristics.pdf4net_symbol05("/BC");
+                        appearanceCharacteristics.RemoveObject("/BC");
                         if (appearanceCharacteristics.Count == 0) {
                             base.RawAnnotation.RemoveObject("/MK");
                         }
                     }
                 }
-                this.pdf4net_symbol02();
+                this.UpdateAppearance();
             }
         }
 
@@ -194,7 +194,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 // /DA is rewritten from the new font together with the colour currently parsed
                 // from /DA, so the text colour survives a font change.
                 this.SetDefaultAppearance(this.textFont, this.TextColor);
-                this.pdf4net_symbol02();
+                this.UpdateAppearance();
             }
         }
 
@@ -256,7 +256,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     } else {
                         base.RawAnnotation.RemoveObject("/DA");
                     }
-                    this.pdf4net_symbol02();
+                    this.UpdateAppearance();
                 }
             }
         }
@@ -282,12 +282,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     value.URY = lLY;
                 }
                 base.RawAnnotation["/Rect"] = value.RawRectangle;
-                this.pdf4net_symbol02();
+                this.UpdateAppearance();
             }
         }
 
-        internal override void pdf4net_symbol04() {
-            base.pdf4net_symbol04();
+        internal override void fnUpdateFromRaw() {
+            base.fnUpdateFromRaw();
             string font = "";
             double size = 0.0;
             string s = global::pdf4net_symbol05.pdf4net_symbol08.pdf4net_symbol00(base.RawAnnotation);
@@ -320,7 +320,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             string str = this.FormatDefaultAppearance(font, color);
             base.RawAnnotation.SetString("/DA", str);
             if (font != null) {
-                PDFDictionary dictionary = base.RawAnnotation.GetValue("/DR", null);
+                PDFDictionary dictionary = base.RawAnnotation.GetValue("/DR", (PDFDictionary)null);
                 if (dictionary == null) {
                     dictionary = new PDFDictionary();
                     base.RawAnnotation["/DR"] = dictionary;
@@ -359,7 +359,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             return (str + str2);
         }
 
-        internal override void pdf4net_symbol02() {
+        internal override void UpdateAppearance() {
             // An empty rectangle leaves the existing appearance untouched.
             if (!base.PDFRectangle.IsEmpty) {
                 this.Appearance = new PDFAnnotationAppearance();
@@ -389,7 +389,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, 0.0, 0.0, base.appearance.Width, base.appearance.Height, 0.0);
                 pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol02(base.appearance.Canvas.RawStream.InternalStream);
                 if (this.Font != null) {
-                    PDFDictionary dictionary = base.RawAnnotation.GetValue("/DR", null);
+                    PDFDictionary dictionary = base.RawAnnotation.GetValue("/DR", (PDFDictionary)null);
                     if (dictionary == null) {
                         dictionary = new PDFDictionary();
                         base.RawAnnotation.SetDictionary("/DR", dictionary);
@@ -403,15 +403,15 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     // That substitute is given the contents so it can prepare those glyphs.
                     PDFFontBase fontToUse = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(this.Font, this.Contents, new Dictionary<string, object>());
                     if (!object.ReferenceEquals(fontToUse, this.Font)) {
-                        fontToUse.pdf4net_symbol06(this.Contents);
+                        fontToUse.ParseText(this.Contents);
                     }
-                    PDFDictionary resources = base.appearance.GraphicsContainerObject.Dictionary.GetValue("/Resources", null);
+                    PDFDictionary resources = base.appearance.GraphicsContainerObject.Dictionary.GetValue("/Resources", (PDFDictionary)null);
                     if (resources == null) {
                         resources = new PDFDictionary();
                         base.appearance.GraphicsContainerObject.Dictionary.SetDictionary("/Resources", resources);
                     }
                     PDFDictionary dictionary3 = new PDFDictionary();
-                    resources.enn("/Font", dictionary3);
+                    resources.SetDictionary("/Font", dictionary3);
                     dictionary3.eni(fontToUse.FontName, fontToUse.FontDictionaryObject);
                     PDFArray procSet = new PDFArray();
                     procSet.Add(new PDFName("/PDF"));
@@ -419,7 +419,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     procSet.Add(new PDFName("/ImageC"));
                     procSet.Add(new PDFName("/ImageB"));
                     procSet.Add(new PDFName("/ImageI"));
-                    resources.enh("/ProcSet", procSet);
+                    resources.SetArray("/ProcSet", procSet);
                     // The text is wrapped in a /Tx marked-content section and a BT/ET block.
                     GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
                     str = this.FormatDefaultAppearance(fontToUse, this.TextColor);
@@ -451,7 +451,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                         offsetX = Math.Max(((double) (borderWidth * 2.0)), 2.0);
                         string moveCommand = string.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} Td\n", new object[] { offsetX - previousOffsetX, offsetY });
                         GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, moveCommand);
-                        byte[] buffer = fontToUse.pdf4net_symbol03(lines[i].TrimEnd(new char[] { '\r', '\n' }));
+                        byte[] buffer = fontToUse.EncodeText(lines[i].TrimEnd(new char[] { '\r', '\n' }));
                         base.appearance.Canvas.RawStream.InternalStream.Write(buffer, 0, buffer.Length);
                         GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, " Tj\n");
                         previousOffsetX = offsetX;

@@ -21,9 +21,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         internal override PDFRotationMode Rotation {
             set {
                 double[] numArray = null;
-                PDFArray array = base.GraphicsContainerObject.Dictionary.GetValue("/BBox", null);
+                PDFArray array = base.GraphicsContainerObject.Dictionary.GetValue("/BBox", (PDFArray)null);
                 // Assumes /BBox is present; it is read as llx, lly, urx, ury.
-                double[] rect = array.emv();
+                double[] rect = array.ToDoubleArray();
                 switch (value) {
                     case PDFRotationMode.Rotate0Degrees:
                         // Each matrix rotates the form and then shifts the rotated BBox back to

@@ -28,17 +28,17 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
 
         internal PDFInkAnnotation(PDFCosObject rawAnnotation)
             : base(rawAnnotation) {
-            PDFDictionary borderStyle = base.RawAnnotation.GetValue("/BS", null);
+            PDFDictionary borderStyle = base.RawAnnotation.GetValue("/BS", (PDFDictionary)null);
             if (borderStyle != null) {
                 this.border = new PDFAnnotationBorder(borderStyle);
             }
             this.points = new PDFPointsCollection(this);
-            PDFArray inkList = base.RawAnnotation.GetValue("/InkList", null);
+            PDFArray inkList = base.RawAnnotation.GetValue("/InkList", (PDFArray)null);
             if (inkList != null) {
                 for (int i = 0; i < inkList.Length; i++) {
                     // Each /InkList entry is assumed to be an array of numbers, one stroke per
                     // entry.
-                    double[] numArray = (inkList.pdf4net_symbol01(i) as PDFArray).emv();
+                    double[] numArray = (inkList.pdf4net_symbol01(i) as PDFArray).ToDoubleArray();
                     this.points.Add(numArray);
                 }
             }

@@ -97,7 +97,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				PDFArray larray = RawAnnotation["/L"] as PDFArray;
 				if (larray != null)
 				{
-					lvalues = larray.ToRealArray();
+					lvalues = larray.ToDoubleArray();
 					// An all-zero /L is treated as no line at all. The bounds checks assume /L
 					// holds at least four numbers.
 					if (lvalues[0] == 0 && lvalues[1] == 0 && lvalues[2] == 0 && lvalues[3] == 0)
@@ -387,7 +387,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				PDFArray array = RawAnnotation.GetArrayItem("/L");
 				if (array != null)
 				{
-					double[] values = array.ToRealArray();
+					double[] values = array.ToDoubleArray();
 					// The orientation code depends on the rotation as well as the points, so the
 					// same /L can read as different directions on differently rotated pages.
 					string stVal = PDFLineGeometry.GetLineOrientation(values, (int)Rotation);
@@ -428,7 +428,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				PDFArray lineArray = RawAnnotation.GetArrayItem("/L");
 				if (lineArray != null)
 				{
-					double[] val = lineArray.ToRealArray();
+					double[] val = lineArray.ToDoubleArray();
 					// An all-zero /L counts as missing, so that setting the default direction
 					// still writes real points.
 					if (val[0] == 0 && val[1] == 0 && val[2] == 0 && val[3] == 0)
@@ -480,7 +480,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				RawAnnotation.SetValue("/L", larray);
 			}
 
-			double[] lvalues = larray.ToRealArray();
+			double[] lvalues = larray.ToDoubleArray();
 
 			double lineBeginX1 = linePoints[0];
 			double lineBeginY1 = linePoints[1];
@@ -839,7 +839,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			double lwidth = border != null ? border.Width : 1;
 
 			PDFArray larray = RawAnnotation["/L"] as PDFArray;
-			double[] lvalues = larray.ToRealArray();
+			double[] lvalues = larray.ToDoubleArray();
 
 			double[] retval = null;
 			switch (Rotation)

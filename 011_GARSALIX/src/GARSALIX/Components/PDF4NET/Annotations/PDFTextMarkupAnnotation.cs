@@ -47,9 +47,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         public double[] QuadPoints {
             get {
                 double[] array = null;
-                PDFArray quadPoints = base.RawAnnotation.GetValue("/QuadPoints", null);
+                PDFArray quadPoints = base.RawAnnotation.GetValue("/QuadPoints", (PDFArray)null);
                 if (quadPoints != null) {
-                    array = quadPoints.emv();
+                    array = quadPoints.ToDoubleArray();
                 }
                 return array;
             }
@@ -63,14 +63,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             }
         }
 
-        internal override void pdf4net_symbol01(double[] rectVertices, double[] points, PDFRotationMode rotation, int rotationAxis) {
+        internal override void TransformLine(double[] rectVertices, double[] points, PDFRotationMode rotation, int rotationAxis) {
             // Reads points as llx, lly, urx, ury and writes them in the same corner order used by
             // the PDFRectangle setter.
             double[] numArray = new double[] { points[0], points[3], points[2], points[3], points[0], points[1], points[2], points[1] };
             this.QuadPoints = numArray;
         }
 
-        internal override void pdf4net_symbol03(double borderWidth, double margin) {
+        internal override void RebuildAnnotationAppearance(double borderWidth, double margin) {
         }
     }
 }

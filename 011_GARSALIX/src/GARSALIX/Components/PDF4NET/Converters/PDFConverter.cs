@@ -134,7 +134,7 @@ namespace GARSALIX.Components.PDF4NET.Converters
 
             // The image is stretched over the whole page and its aspect ratio is not kept.
             PDFImage img = new PDFImage(tiffStream, pageNumber);
-            page.Canvas.DrawImage(img, 0, 0, page.Width, page.Height, 0, PDFKeepAspectRatio.KeepNone);            
+            page.Canvas.DrawImage(img, 0, 0, page.Width, page.Height, 0, KeepAspectRatio.KeepNone);            
         }
 
     }

@@ -2,7 +2,6 @@ using System.IO;
 using System.Collections.Generic;
 
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.IO;
 
 namespace GARSALIX.Components.PDF4NET.Forms
 {
@@ -108,15 +107,15 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
             // Expects a /FDF dictionary in the catalog. If it is missing, catalog is null and the
             // next line throws.
-            PDFDictionary catalog = reader.DocumentCatalog.Dictionary.GetValueAsDictionaryAt("/FDF", null);
-            PDFArray fields = catalog.GetValueAsArrayAt("/Fields", null);
+            PDFDictionary catalog = reader.DocumentCatalog.Dictionary.GetDictionary("/FDF", null);
+            PDFArray fields = catalog.GetArray("/Fields", null);
             if (fields != null)
             {
                 GetFieldsFromArray(fields, "", this.fields);
             }
 
             // /F is the path of the PDF the data belongs to. If it is missing, the path is empty.
-            pdfFileName = catalog.GetItemAsStringAt("/F", "");
+            pdfFileName = catalog.GetString("/F", "");
 
             // Only streams opened by FromFile are closed here, and caller-supplied streams stay
             // open.
@@ -134,14 +133,14 @@ namespace GARSALIX.Components.PDF4NET.Forms
         {
             for (int i = 0; i < array.Length; i++)
             {
-                PDFDictionary field = array.GetDictionaryAt(i);
-                string name = field.GetItemAsStringAt("/T", "");
+                PDFDictionary field = array.dictItem(i);
+                string name = field.GetString("/T", "");
                 if (parentName != "")
                 {
                     name = parentName + "." + name;
                 }
 
-                PDFArray kids = field.GetValueAsArrayAt("/Kids", null);
+                PDFArray kids = field.GetArray("/Kids", null);
 
                 // An empty /Kids array counts as a leaf, so the node's own value and flags are
                 // read.
@@ -154,13 +153,13 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 {
                     FDFField nf = new FDFField();
                     nf.Name = name;
-                    nf.Value = field.GetItemAsStringAt("/V", "");
-                    nf.Ff = ToFlagValue(field.GetValueAsNumberAt("/Ff", long.MaxValue));
-                    nf.SetFf = ToFlagValue(field.GetValueAsNumberAt("/SetFf", long.MaxValue));
-                    nf.ClrFf = ToFlagValue(field.GetValueAsNumberAt("/ClrFf", long.MaxValue));
-                    nf.F = ToFlagValue(field.GetValueAsNumberAt("/F", long.MaxValue));
-                    nf.SetF = ToFlagValue(field.GetValueAsNumberAt("/SetF", long.MaxValue));
-                    nf.ClrF = ToFlagValue(field.GetValueAsNumberAt("/ClrF", long.MaxValue));
+                    nf.Value = field.GetString("/V", "");
+                    nf.Ff = ToFlagValue(field.GetDouble("/Ff", long.MaxValue));
+                    nf.SetFf = ToFlagValue(field.GetDouble("/SetFf", long.MaxValue));
+                    nf.ClrFf = ToFlagValue(field.GetDouble("/ClrFf", long.MaxValue));
+                    nf.F = ToFlagValue(field.GetDouble("/F", long.MaxValue));
+                    nf.SetF = ToFlagValue(field.GetDouble("/SetF", long.MaxValue));
+                    nf.ClrF = ToFlagValue(field.GetDouble("/ClrF", long.MaxValue));
                     fields.Add(nf);
                 }
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GARSALIX.Components.PDF4NET.Cos;
-using PDF4NETInternals;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Annotations;
@@ -23,30 +22,30 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		{
 			this.CheckAnnotationName(name);
 			Type = PDFFieldType.CheckBox;
-			FieldObject.Dictionary.SetAttributeAsName("/FT", "/Btn");
-			FieldObject.Dictionary.SetAttributeAsString("/T", name);
-			FieldObject.Dictionary.SetAttributeAsName("/Type", "/Annot");
-			FieldObject.Dictionary.SetAttributeAsName("/Subtype", "/Widget");
-			FieldObject.Dictionary.SetAttributeAsName("/H", "/I");
+			FieldObject.Dictionary.SetName("/FT", "/Btn");
+			FieldObject.Dictionary.SetString("/T", name);
+			FieldObject.Dictionary.SetName("/Type", "/Annot");
+			FieldObject.Dictionary.SetName("/Subtype", "/Widget");
+			FieldObject.Dictionary.SetName("/H", "/I");
 			// A new check box starts unchecked: appearance state and value are both "/Off".
-			FieldObject.Dictionary.SetAttributeAsName("/AS", "/Off");
-			FieldObject.Dictionary.SetAttributeAsName("/V", "/Off" );
+			FieldObject.Dictionary.SetName("/AS", "/Off");
+			FieldObject.Dictionary.SetName("/V", "/Off" );
 			double[] values = new double[4] { 0, 0, 0, 0 };
 			PDFArray rectangle = new PDFArray(values);
 			FieldObject.Dictionary.SetDirectAttribute("/Rect", rectangle);
 			// A flags value of 4 is the print flag, so the widget prints.
-			FieldObject.Dictionary.SetAttributeAsInteger("/F", 4);
+			FieldObject.Dictionary.SetInt("/F", 4);
 			PDFDictionary same = new PDFDictionary();
 			same.SetDirectAttribute("/Yes", (PDFObject)new PDFNull());
 			PDFDictionary normalAppearance = new PDFDictionary();
 			normalAppearance.SetDirectAttribute("/N", same);
 			FieldObject.Dictionary.SetDirectAttribute("/AP", normalAppearance);
 			
-			TopParentObject = FieldTree.FindTopParent(FieldObject);
+			TopParentObject = XFAFieldHelper.GetTopParent(FieldObject);
 			//Create common properties of CheckBox widget
 			AddCommonProperties();
 			//Set default properties
-			Widgets[0].Font = new PDFFont(PDFFontFace.ZapfDingbats, 0);
+			Widgets[0].Font = new PDFFont(FontFace.ZapfDingbats, 0);
 			Widgets[0].TextColor = new PDFRgbColor(0,0,0);
 			(Widgets[0] as PDFCheckBoxWidget).CheckedNormalAppearance = new PDFAnnotationAppearance();
 			(Widgets[0] as PDFCheckBoxWidget).UncheckedNormalAppearance = new PDFAnnotationAppearance();
@@ -62,7 +61,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			if (isPageExtraction == true)
 			{
 				this.name = name;
-				TopParentObject = FieldTree.FindTopParent(this.FieldObject);
+				TopParentObject = XFAFieldHelper.GetTopParent(this.FieldObject);
 			}
 			//Create common properties of CheckBox widget
 			AddCommonProperties();
@@ -150,7 +149,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 		//Summary:
 		//Import value from FDF to widget of checkbox
-		internal override void ImportFromFDF(FDFField eSop)
+		internal override void ApplyFDFSettings(FDFField eSop)
 		{
 			// Read-only is lifted only while the imported value is applied, then restored to its
 			// previous setting.
@@ -164,12 +163,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				this.Value = eSop.Value.Substring(adapterVal);
 			}
 			this.ReadOnly = isReadOnly;
-			base.ImportFromFDF(eSop);
+			base.ApplyFDFSettings(eSop);
 		}
 
 		//Summary:
 		//Import value from XFDF to widget of checkbox
-		internal override void ImportFromXFDF(XFDFField eSop)
+		internal override void ApplyXFDFSettings(XFDFField eSop)
 		{
 			bool isReadOnly = this.ReadOnly;
 			this.ReadOnly = false;

@@ -111,7 +111,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         {
             if (this.isLoading == false)
             {
-                PDFArray options = this.parent.FieldObject.Dictionary.GetArrayValue("/Opt", null);
+                PDFArray options = this.parent.FieldObject.Dictionary.GetArray("/Opt", null);
 
                 PDFArray newOption = new PDFArray();
                 newOption.Add(new PDFString(newItem.Value));
@@ -130,7 +130,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
             if (this.isLoading == false)
             {
-                PDFArray options = this.parent.FieldObject.Dictionary.GetArrayValue("/Opt", null);
+                PDFArray options = this.parent.FieldObject.Dictionary.GetArray("/Opt", null);
 
                 PDFArray option = new PDFArray();
                 option.Add(new PDFString(newItem.Value));
@@ -149,7 +149,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
             if (this.isLoading == false)
             {
-                PDFArray options = this.parent.FieldObject.Dictionary.GetArrayValue("/Opt", null);
+                PDFArray options = this.parent.FieldObject.Dictionary.GetArray("/Opt", null);
                 options.RemoveAt(index);
             }
 

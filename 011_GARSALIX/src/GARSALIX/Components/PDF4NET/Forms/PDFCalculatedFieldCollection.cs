@@ -15,11 +15,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
             // already there.
             if (parent != null)
             {
-                PDFArray coList = parent.FormObject.Dictionary.GetCollection<PDFArray>("/CO", null);
+                PDFArray coList = parent.FormObject.Dictionary.GetValue("/CO", (PDFArray)null);
                 if (coList == null)
                 {
                     coList = new PDFArray();
-                    parent.FormObject.Dictionary.SetCollection("/CO", coList);
+                    parent.FormObject.Dictionary.SetArray("/CO", coList);
                 }
             }
         }
@@ -30,11 +30,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
             // the call gives no sign it was skipped.
             if (IndexOf(newItem) == -1)
             {
-                PDFArray coList = parent.FormObject.Dictionary.GetCollection<PDFArray>("/CO", null);
+                PDFArray coList = parent.FormObject.Dictionary.GetValue("/CO", (PDFArray)null);
                 if (coList == null)
                 {
                     coList = new PDFArray();
-                    parent.FormObject.Dictionary.SetCollection("/CO", coList);
+                    parent.FormObject.Dictionary.SetArray("/CO", coList);
                 }
                 // The base insert runs first so a bad index throws before /CO is changed; the two
                 // lists stay at the same positions.
@@ -48,11 +48,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
             // Reading the slot first makes a bad index throw before either list is changed.
             _ = this.Items[index];
             base.SetItem(index, newItem);
-            PDFArray coList = parent.FormObject.Dictionary.GetCollection<PDFArray>("/CO", null);
+            PDFArray coList = parent.FormObject.Dictionary.GetValue("/CO", (PDFArray)null);
             if (coList == null)
             {
                 coList = new PDFArray();
-                parent.FormObject.Dictionary.SetCollection("/CO", coList);
+                parent.FormObject.Dictionary.SetArray("/CO", coList);
             }
             coList[index] = newItem.FieldObject;
         }
@@ -61,7 +61,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         {
             _ = this.Items[index];
             base.RemoveItem(index);
-            PDFArray coList = parent.FormObject.Dictionary.GetCollection<PDFArray>("/CO", null);
+            PDFArray coList = parent.FormObject.Dictionary.GetValue("/CO", (PDFArray)null);
             // The /CO array is assumed to exist here, since it is created in the constructor and
             // on every insert.
             coList.RemoveAt(index);
@@ -70,7 +70,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         protected override void ClearItems()
         {
             // The whole /CO entry is dropped, not emptied; the next insert creates a fresh one.
-            parent.FormObject.Dictionary.RemoveKey("/CO");
+            parent.FormObject.Dictionary.RemoveObject("/CO");
             base.ClearItems();
         }
     }

@@ -7,8 +7,6 @@ using GARSALIX.Components.PDF4NET.Annotations;
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
-using GARSALIX.Components.PDF4NET.Forms.Internal;
-using GARSALIX.Components.PDF4NET.Content;
 
 namespace GARSALIX.Components.PDF4NET.Forms
 {
@@ -62,7 +60,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						{
 							// Key.Substring(1) drops the leading "/" of the name before
 							// unescaping, e.g. "/Yes" becomes "Yes".
-							exportValue = PDFCommon.UnescapeName(key.Substring(1));
+							exportValue = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol02(key.Substring(1));
 
 							PDFDictionary parent = RawAnnotation["/Parent"] as PDFDictionary;
 							if (parent == null)
@@ -80,7 +78,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 							if (exportValueIndex >= _kids.Length)
 							    break;
 
-							exportValue = _kids.GetString(exportValueIndex);
+							exportValue = _kids.nameItem(exportValueIndex);
 							_index = exportValueIndex;
 
 							break;
@@ -101,7 +99,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				string str = "";
 				if (_index == -1)
 				{
-					str = "/" + PDFCommon.EscapeName(this.ExportValue);
+					str = "/" + GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(this.ExportValue);
 				}
 				else
 				{
@@ -217,10 +215,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					PDFDictionary mkDict = RawAnnotation["/MK"] as PDFDictionary;
 					if (mkDict != null)
 					{
-						mkDict.Delete("/CA");
+						mkDict.RemoveObject("/CA");
 						if (mkDict.Count == 0)
 						{
-							RawAnnotation.Delete("/MK");
+							RawAnnotation.RemoveObject("/MK");
 						}
 					}
 				}
@@ -250,7 +248,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				{
 					// The old name is built before exportValue is overwritten, because it is
 					// needed to find the existing /N entry.
-					string checkedStateName = "/" + PDFCommon.EscapeName(this.ExportValue);
+					string checkedStateName = "/" + GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(this.ExportValue);
 					exportValue = value;
 
 					PDFDictionary ap = RawAnnotation["/AP"] as PDFDictionary;
@@ -259,9 +257,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						PDFDictionary n = ap["/N"] as PDFDictionary;
 						if (n != null)
 						{
-							PDFObject obj = n[checkedStateName];
-							n.Delete(checkedStateName);
-							n["/" + PDFCommon.EscapeName(exportValue)] = obj;
+							Cos.PDFObject obj = n[checkedStateName];
+							n.RemoveObject(checkedStateName);
+							n["/" + GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(exportValue)] = obj;
 						}
 					}
 				}
@@ -287,7 +285,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			get 
 			{
 				if (_index == -1)
-					return this.AppearanceState == "/" + PDFCommon.EscapeName(this.ExportValue);
+					return this.AppearanceState == "/" + GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(this.ExportValue);
 				else
 					return this.AppearanceState == "/" + _index;
 			}
@@ -485,7 +483,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// The state name arrives with a leading "/". The slash is stripped, the rest is
 			// escaped, and the slash is put back.
 			stateName = stateName.Substring(1);
-			stateName = PDFCommon.EscapeName(stateName);
+			stateName = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(stateName);
 			stateName = "/" + stateName;
 
 			if (aS != null)
@@ -514,10 +512,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					PDFDictionary normal = ap[appearanceMode] as PDFDictionary;
 					if (normal != null)
 					{
-						normal.Delete(stateName);
+						normal.RemoveObject(stateName);
 						if (normal.Count == 0)
 						{
-							ap.Delete(appearanceMode);
+							ap.RemoveObject(appearanceMode);
 						}
 					}
 				}
@@ -528,7 +526,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// Loads the stored streams for each mode. "/Off" fills the unchecked slot and any other
 		/// key fills the checked slot, so with several non-Off keys the last one wins.
 		/// </summary>
-		internal override void LoadAppearance()
+		internal override void fnUpdateFromRaw()
 		{
 			PDFDictionary ap = RawAnnotation["/AP"] as PDFDictionary;
 			if (ap != null)
@@ -667,14 +665,14 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		    // The graphics state is reset before redrawing, so that state from an earlier build
 		    // does not carry into the new stream.
 		    appearance.Canvas.CanvasGraphicsState.Reset();
-			PDFArray matrix = calculateMatrixTransformation();
+			PDFArray matrix = GetMatrixArray();
 			((PDFGraphicsContainer)appearance).GraphicsContainerObject.Dictionary["/Matrix"] = matrix;
 
-			SetCanvasState(appearance);
+			DrawBackground(appearance);
 
 			// The pressed ("/D") mode is passed so that the border can be drawn differently. The
 			// returned rectangle is the area inside the border.
-			PDFRectangle clipRect = SetBackBorderProperties(appearance, normalMode == "/D");
+			PDFRectangle clipRect = DrawBorder(appearance, normalMode == "/D");
 
 			// The unchecked states get background and border only, with no symbol.
 			if (isChecked)
@@ -684,7 +682,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
             // The stream is compressed after all drawing, and /Filter is set to match so that
             // readers decode it.
-            appearance.Canvas.RawStream.Stream = appearance.Canvas.RawStream.Stream.EncodeFlateDecode();
+            appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(appearance.Canvas.RawStream.Stream);
             appearance.Canvas.RawStream.Dictionary.SetName("/Filter", "/FlateDecode");
 		}
 
@@ -702,10 +700,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			PDFDeviceColor borderColor  = this.TextColor;
 			if (borderColor != null)
 			{
-                PDFCommandSyntax.SetStrokeColor(appearance.Canvas.RawStream.InternalStream, borderColor);
-                PDFCommandSyntax.SetStrokeColorSpace(appearance.Canvas.RawStream.InternalStream, borderColor);
-                PDFCommandSyntax.SetFillColorSpace(appearance.Canvas.RawStream.InternalStream, borderColor);
-                PDFCommandSyntax.SetFillColor(appearance.Canvas.RawStream.InternalStream, borderColor);
+                global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol02(appearance.Canvas.RawStream.InternalStream, borderColor);
+                global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, borderColor);
+                global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol01(appearance.Canvas.RawStream.InternalStream, borderColor);
+                global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol03(appearance.Canvas.RawStream.InternalStream, borderColor);
 
 				switch (this.CheckSymbolStyle)
 				{
@@ -719,10 +717,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
                         PDFCommandSyntax.Concat(appearance.Canvas.RawStream.InternalStream, 1, 0, 0, -1, 0, 0);
 
                         string content = "12.867188 1.4000387 m 13.130859 1.85707 l 11.414063 3.0699606 9.8232422 4.6051168 8.3583984 6.4625387 c 6.8935547 8.3199606 5.8359375 10.139297 5.1855469 11.920547 c 4.7988281 12.175429 l 4.4648438 12.392226 4.1777344 12.609023 3.9375 12.82582 c 3.8964844 12.614882 3.7822266 12.275039 3.5947266 11.806289 c 3.3925781 11.305312 l 2.953125 10.221328 2.5825195 9.4640036 2.2807617 9.0333395 c 1.9790039 8.6026754 1.6523438 8.3697653 1.3007813 8.334609 c 1.7753906 7.9010153 2.1884766 7.6842184 2.5400391 7.6842184 c 3.0263672 7.6842184 3.5595703 8.3375387 4.1396484 9.6441793 c 4.4560547 10.347304 l 5.4931641 8.4898825 6.7456055 6.778945 8.2133789 5.2144918 c 9.6811523 3.6500387 11.232422 2.3785543 12.867188 1.4000387 c f ";
-						PDFCommon.WriteStringToStream(appearance.Canvas.RawStream.InternalStream, content);
+						GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, content);
 						break;
 					case PDFCheckSymbolStyle.Circle:
-                        PDFCommandSyntax.AppendEllipse(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
+                        GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFEllipse(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
                         PDFCommandSyntax.FillPath(appearance.Canvas.RawStream.InternalStream);
 						break;
 					// All three cross styles draw the same two diagonal strokes. They differ only
@@ -730,22 +728,22 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					case PDFCheckSymbolStyle.Cross:
 					case PDFCheckSymbolStyle.Cross2:
 					case PDFCheckSymbolStyle.Cross3:
-                        PDFCommandSyntax.SetLineWidth(appearance.Canvas.RawStream.InternalStream, 1);
-                        PDFCommandSyntax.AppendLine(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY);
-                        PDFCommandSyntax.AppendLine(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.URY, rect.URX, rect.LLY);
+                        global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, 1.0);
+                        GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFMoveTo(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY); GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFLineTo(appearance.Canvas.RawStream.InternalStream, rect.URX, rect.URY);
+                        GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFMoveTo(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.URY); GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFLineTo(appearance.Canvas.RawStream.InternalStream, rect.URX, rect.LLY);
                         PDFCommandSyntax.StrokePath(appearance.Canvas.RawStream.InternalStream);
 						break;
 					case PDFCheckSymbolStyle.Diamond:
                         // The four diamond points are the midpoints of the rectangle's sides. The
                         // fill closes the path back to the start.
-                        PDFCommandSyntax.MoveTo(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY + rect.Height / 2);
-                        PDFCommandSyntax.LineTo(appearance.Canvas.RawStream.InternalStream, rect.LLX + rect.Width / 2, rect.URY);
-                        PDFCommandSyntax.LineTo(appearance.Canvas.RawStream.InternalStream, rect.URX, rect.LLY + rect.Height / 2);
-                        PDFCommandSyntax.LineTo(appearance.Canvas.RawStream.InternalStream, rect.LLX + rect.Width / 2, rect.LLY);
+                        GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFMoveTo(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY + rect.Height / 2);
+                        GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFLineTo(appearance.Canvas.RawStream.InternalStream, rect.LLX + rect.Width / 2, rect.URY);
+                        GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFLineTo(appearance.Canvas.RawStream.InternalStream, rect.URX, rect.LLY + rect.Height / 2);
+                        GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFLineTo(appearance.Canvas.RawStream.InternalStream, rect.LLX + rect.Width / 2, rect.LLY);
                         PDFCommandSyntax.FillPath(appearance.Canvas.RawStream.InternalStream);
 						break;
 					case PDFCheckSymbolStyle.Square:
-                        PDFCommandSyntax.AppendRectangle(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
+                        global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
                         PDFCommandSyntax.FillPath(appearance.Canvas.RawStream.InternalStream);
 						break;
 					case PDFCheckSymbolStyle.Star:
@@ -757,15 +755,15 @@ namespace GARSALIX.Components.PDF4NET.Forms
                         PDFCommandSyntax.Concat(appearance.Canvas.RawStream.InternalStream, 1, 0, 0, -1, 0, 0);
 
                         string content1 = "7.71875 3.052578 m 9.1236982 7.3774481 l 13.66862 7.3774481 l 9.9954424 10.051928 l 11.400391 14.376797 l 7.71875 11.702318 l 4.0371094 14.376797 l 5.4420571 10.051928 l 1.7688802 7.3774481 l 6.3138022 7.3774481 l f";
-						PDFCommon.WriteStringToStream(appearance.Canvas.RawStream.InternalStream, content1);
+						GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, content1);
 						break;
 				}
 			}
 		}
 
-		internal override string PDFContentAppearanceSettings(PDFFontBase content, PDFDeviceColor borderColor)
+		internal override string GetDefaultAppearanceString(PDFFontBase content, PDFDeviceColor borderColor)
 		{
-            string appearanceSettings = base.PDFContentAppearanceSettings(content, borderColor);
+            string appearanceSettings = base.GetDefaultAppearanceString(content, borderColor);
 			// When no font is given, the font operator is set to ZapfDingbats at size 0 before the
 			// base settings.
 			if (content == null)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
-using GARSALIX.Components.PDF4NET.DataExchange;
 
 namespace GARSALIX.Components.PDF4NET.Forms
 {
@@ -11,26 +10,26 @@ namespace GARSALIX.Components.PDF4NET.Forms
 	{
 		public PDFDropDownListField (string name) : base(name)
 		{
-			SetDefaultName(name);
+			ValidateFieldName(name);
 			Type = PDFFieldType.DropDownList;
 
-			FieldObject.Dictionary.Add("/FT", "/Ch");
-			FieldObject.Dictionary.Add("/Type", "/Annot");
+			FieldObject.Dictionary.SetValue("/FT", "/Ch");
+			FieldObject.Dictionary.SetValue("/Type", "/Annot");
 			// 131072 is bit 18 of /Ff, which turns a choice field into a drop-down list.
-			FieldObject.Dictionary.Add("/Ff", 131072);
-			FieldObject.Dictionary.Add("/Subtype", "/Widget");
+			FieldObject.Dictionary.SetValue("/Ff", 131072);
+			FieldObject.Dictionary.SetValue("/Subtype", "/Widget");
 			double[] values = new double[4];
 			PDFArray rect = new PDFArray(values);
-			FieldObject.Dictionary.Add("/Rect", rect);
+			FieldObject.Dictionary.SetValue("/Rect", rect);
 			// Annotation flag 4 makes the widget printable.
-			FieldObject.Dictionary.Add("/F", 4);
-			FieldObject.Dictionary.AddString("/T", name);
-			FieldObject.Dictionary.Add("/Opt", new PDFArray());
+			FieldObject.Dictionary.SetValue("/F", 4);
+			FieldObject.Dictionary.SetString("/T", name);
+			FieldObject.Dictionary.SetValue("/Opt", new PDFArray());
 			// The top parent is set before PopulateWidget, so the widget it makes can reach it.
-			TopParentObject = AcroFormEntry.GetIndirectTopParentReference(FieldObject);
-			PopulateWidget();
+			TopParentObject = XFAFieldHelper.GetTopParent(FieldObject);
+			EnumWidgets();
 			// Widgets[0] exists only because PopulateWidget has just made it.
-			Widgets[0].Font = new PDFFont(PDFFontFace.Helvetica, 10);
+			Widgets[0].Font = new PDFFont(FontFace.Helvetica, 10);
 			Widgets[0].TextColor = new PDFRgbColor(0, 0, 0);
 		}
 
@@ -38,13 +37,13 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		{
 			Type = PDFFieldType.DropDownList;
 			
-			PDFArray opt = fieldObject.Dictionary.Get("/Opt", (PDFArray)null);
+			PDFArray opt = fieldObject.Dictionary.GetValue("/Opt", (PDFArray)null);
 			// An /Opt array is always present afterwards, so later reads and writes of the options
 			// find an array.
 			if (opt == null)
 			{
 				opt = new PDFArray();
-				fieldObject.Dictionary.Add("/Opt", opt);
+				fieldObject.Dictionary.SetValue("/Opt", opt);
 			}
 
 			FieldObject = fieldObject;
@@ -54,10 +53,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			if (isPageExtraction)
 			{
 				base.name = name;
-				TopParentObject = AcroFormEntry.GetIndirectTopParentReference(FieldObject);
+				TopParentObject = XFAFieldHelper.GetTopParent(FieldObject);
 			}
 			
-			PopulateWidget();
+			EnumWidgets();
 			PopulateField();
 		}
 
@@ -105,7 +104,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		}
 
 		/// <summary/>
-		internal override void Import (FDFField field)
+		internal override void ApplyFDFSettings(FDFField field)
 		{
 			bool rFlags = ReadOnly;
 			ReadOnly = false;
@@ -113,7 +112,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// its earlier state when the value is matched.
 			SelectedValue = field.Value;
 			ReadOnly = rFlags;
-			base.Import (field);
+			base.ApplyFDFSettings(field);
 			// long.MaxValue means that no Ff was given. A full Ff replaces all four settings,
 			// while SetFf and ClrFf each change only the bits they contain.
 			if (field.Ff != long.MaxValue)

@@ -4,8 +4,6 @@ using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Annotations;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
-using GARSALIX.Components.PDF4NET.PDFFilter;
-using GARSALIX.Components.PDF4NET.DataExchange;
 
 namespace GARSALIX.Components.PDF4NET.Forms
 {
@@ -28,7 +26,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		}
 
 		/// <summary/>
-		internal override void UpdateAppearanceStream()
+		internal override void UpdateAppearance()
 		{
 			// A widget with no rectangle gets no appearance stream.
 			if (PDFRectangle.IsEmpty)
@@ -47,31 +45,31 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// The canvas is reset on every call, so the stream is always built again from scratch.
 			appearance.Canvas.InitFormXObject();
 
-			PDFArray matrix = GetMatrix();
-			appearance.GraphicsContainerObject.Dictionary.Add("/Matrix", matrix);
+			PDFArray matrix = GetMatrixArray();
+			appearance.GraphicsContainerObject.Dictionary.SetValue("/Matrix", matrix);
 
-			SetAppearanceOperators(appearance);
-			PDFRectangle bbox = GetAppearanceBBox (appearance, false);
+			DrawBackground(appearance);
+			PDFRectangle bbox = DrawBorder (appearance, false);
 			
 			// draw background
-			PDFTransformationMatrix.DrawRectangle(appearance.Canvas.RawStream.InternalStream, bbox.LLX, bbox.LLY, bbox.Width, bbox.Height, 0);
-			PDFTransformationMatrix.Fill(appearance.Canvas.RawStream.InternalStream);
+			global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, bbox.LLX, bbox.LLY, bbox.Width, bbox.Height, 0);
+			PDFCommandSyntax.FillPath(appearance.Canvas.RawStream.InternalStream);
 
 			// With no font or no selection, only the background is drawn.
 			if ((Font == null) || (DropDownListField.SelectedIndex == -1))
 				return;
 
 			// draw text
-			PDFDictionary resources = appearance.GraphicsContainerObject.Dictionary.Get("/Resources", (PDFDictionary)null);
+			PDFDictionary resources = appearance.GraphicsContainerObject.Dictionary.GetValue("/Resources", (PDFDictionary)null);
 			if (resources == null)
 			{
 				resources = new PDFDictionary();
-				appearance.GraphicsContainerObject.Dictionary.Add("/Resources", resources);
+				appearance.GraphicsContainerObject.Dictionary.SetValue("/Resources", resources);
 			}
 			PDFDictionary fonts = new PDFDictionary();
 			// /Font is replaced each time, so only the current font is listed in the resources.
-			resources.Add("/Font", fonts);
-			fonts.Add(Font.FontName, Font.FontDictionaryObject);
+			resources.SetValue("/Font", fonts);
+			fonts.SetValue(Font.FontName, Font.FontDictionaryObject);
 
 			PDFArray procSetArray = new PDFArray();
 			procSetArray.Add(new PDFName("/PDF"));
@@ -79,32 +77,32 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			procSetArray.Add(new PDFName("/ImageC"));
 			procSetArray.Add(new PDFName("/ImageB"));
 			procSetArray.Add(new PDFName("/ImageI"));
-			resources.Add("/ProcSet", procSetArray);
+			resources.SetValue("/ProcSet", procSetArray);
 
-			PDFDictionary dic = RawAnnotation.Get("/DR", (PDFDictionary)null);
+			PDFDictionary dic = RawAnnotation.GetValue("/DR", (PDFDictionary)null);
 			if (dic == null)
 			{
 				dic = new PDFDictionary();
-				RawAnnotation.Add("/DR", dic);
+				RawAnnotation.SetValue("/DR", dic);
 			}
 			
 			// /DR gets the same font too, so that a viewer regenerating the appearance can resolve
 			// the font name.
 			PDFDictionary fonts1 = new PDFDictionary();
-			dic.Add("/Font", fonts1);
-			fonts1.Add(Font.FontName, Font.FontDictionaryObject);
+			dic.SetValue("/Font", fonts1);
+			fonts1.SetValue(Font.FontName, Font.FontDictionaryObject);
 			
-			PDFDataManipulation.Write(appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
-			string fontString = GetFontString(Font, TextColor);
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
+			string fontString = GetDefaultAppearanceString(Font, TextColor);
 			// A size of 0 means auto size; a size of 10 is used for the font operator only, and 0
 			// is then put back.
 			if (Font.Size == 0)
 			{
 				Font.Size = 10;
-				fontString = GetFontString(Font, TextColor);
+				fontString = GetDefaultAppearanceString(Font, TextColor);
 				Font.Size = 0;
 			}
-			PDFDataManipulation.Write(appearance.Canvas.RawStream.InternalStream,fontString);
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream,fontString);
 
 			// This centers the text vertically; for example, a height of 20 and a font height of
 			// 10 give 5. If the text would fall below zero, it is placed at 1 instead.
@@ -116,15 +114,15 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			double textX = Math.Max(bbox.LLX * 2, 2d);
 			
 			string textMatrix = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} Td\n", textX, textY);
-			PDFDataManipulation.Write(appearance.Canvas.RawStream.InternalStream, textMatrix);
-			byte[] selectedText = Font.ConvertString (DropDownListField.SelectedItem.Name);
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, textMatrix);
+			byte[] selectedText = Font.EncodeText(DropDownListField.SelectedItem.Name);
 			appearance.Canvas.RawStream.InternalStream.Write(selectedText, 0, selectedText.Length);
-			PDFDataManipulation.Write(appearance.Canvas.RawStream.InternalStream, " Tj\n");
-			PDFDataManipulation.Write(appearance.Canvas.RawStream.InternalStream, "ET\nEMC\n");
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, " Tj\n");
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, "ET\nEMC\n");
 
 			// Compression comes last, after all operators are written, and /Filter must match it.
-			appearance.Canvas.RawStream.Stream = PDFDataManipulation.Compress(appearance.Canvas.RawStream.Stream);
-			appearance.Canvas.RawStream.Dictionary.Add("/Filter", "/FlateDecode");
+			appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(appearance.Canvas.RawStream.Stream);
+			appearance.Canvas.RawStream.Dictionary.SetValue("/Filter", "/FlateDecode");
 		}
 	}
 }

@@ -5,9 +5,7 @@ using GARSALIX.Components.PDF4NET.Actions;
 using GARSALIX.Components.PDF4NET.Annotations;
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Graphics;
-using GARSALIX.Components.PDF4NET.IO;
 using GARSALIX.Components.PDF4NET.Forms.XFA;
-using GARSALIX.Components.PDF4NET.Graphics.Text;
 
 namespace GARSALIX.Components.PDF4NET.Forms
 {
@@ -57,7 +55,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 bool first = true;
                 while (true)
                 {
-                    string partialName = obj.Dictionary.GetItemAsStringAt("/T", "");
+                    string partialName = obj.Dictionary.GetString("/T", "");
                     // The field's own empty /T is still used, but the walk stops at the first
                     // ancestor without /T. For example, kid "b" under "a" gives "a.b".
                     if (partialName == "" && !first)
@@ -75,7 +73,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                         fullName = partialName;
                     }
 
-                    PDFCosObject parent = obj.Dictionary.GetValueAsObjectAt("/Parent", null);
+                    PDFCosObject parent = obj.Dictionary.GetCosObject("/Parent", null);
                     first = false;
                     if (parent == null)
                     {
@@ -113,7 +111,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 PDFCosObject obj = fieldObject;
                 while (true)
                 {
-                    PDFCosObject parent = obj.Dictionary.GetValueAsObjectAt("/Parent", null);
+                    PDFCosObject parent = obj.Dictionary.GetCosObject("/Parent", null);
                     if (parent == null)
                     {
                         break;
@@ -121,7 +119,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                     else
                     {
                         obj = parent;
-                        PDFArray fields = obj.Dictionary.GetValueAsArrayAt("/Fields", null);
+                        PDFArray fields = obj.Dictionary.GetArray("/Fields", null);
                         if (fields != null)
                         {
                             break;
@@ -140,8 +138,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
         internal int Flags
         {
             // A missing /Ff reads as 0, meaning no flags set.
-            get { return fieldObject.Dictionary.GetValueAsIntAt("/Ff", 0); }
-            set { fieldObject.Dictionary.SetItemAtKey("/Ff", value); }
+            get { return fieldObject.Dictionary.GetInt("/Ff", 0); }
+            set { fieldObject.Dictionary.SetValue("/Ff", value); }
         }
 
         internal bool UpdateInProgress
@@ -206,16 +204,16 @@ namespace GARSALIX.Components.PDF4NET.Forms
                         }
                     }
 
-                    Form.UpdateFieldHast(this);
+                    Form.RemoveField(this);
                 }
 
-                fieldObject.Dictionary.InsertStringAt("/T", value);
+                fieldObject.Dictionary.SetString("/T", value);
                 // The top parent must be recomputed after /T changes.
                 topParentObject = XFAFieldHelper.GetTopParent(fieldObject);
 
                 if (Form != null)
                 {
-                    Form.FixUniqueFieldName(this, value);
+                    Form.AddOrMergeField(this, value);
                 }
 
                 // The cached name is set last, after the form bookkeeping has seen the old value.
@@ -238,16 +236,16 @@ namespace GARSALIX.Components.PDF4NET.Forms
         /// </summary>
         public virtual string Tooltip
         {
-            get { return fieldObject.Dictionary.GetItemAsStringAt("/TU", ""); }
+            get { return fieldObject.Dictionary.GetString("/TU", ""); }
             set
             {
                 if (value != null)
                 {
-                    fieldObject.Dictionary.InsertStringAt("/TU", value);
+                    fieldObject.Dictionary.SetString("/TU", value);
                 }
                 else
                 {
-                    fieldObject.Dictionary.InsertStringAt("/TU", "");
+                    fieldObject.Dictionary.SetString("/TU", "");
                 }
             }
         }
@@ -258,16 +256,16 @@ namespace GARSALIX.Components.PDF4NET.Forms
         /// </summary>
         public string MappingName
         {
-            get { return fieldObject.Dictionary.GetItemAsStringAt("/TM", ""); }
+            get { return fieldObject.Dictionary.GetString("/TM", ""); }
             set
             {
                 if (value != null)
                 {
-                    fieldObject.Dictionary.InsertStringAt("/TM", value);
+                    fieldObject.Dictionary.SetString("/TM", value);
                 }
                 else
                 {
-                    fieldObject.Dictionary.InsertStringAt("/TM", "");
+                    fieldObject.Dictionary.SetString("/TM", "");
                 }
             }
         }
@@ -406,7 +404,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         /// <returns>Object representing the field value.</returns>
         protected virtual object GetFieldValue()
         {
-            return fieldObject.Dictionary.GetItemAsStringAt("/V", "");
+            return fieldObject.Dictionary.GetString("/V", "");
         }
 
         /// <summary>
@@ -422,7 +420,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
             {
                 // Null is stored as an empty string.
                 string strValue = value != null ? value.ToString() : "";
-                fieldObject.Dictionary.InsertStringAt("/V", strValue);
+                fieldObject.Dictionary.SetString("/V", strValue);
             }
         }
 
@@ -437,7 +435,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         {
             // Only merged field-widget objects are handled. widgets[0] must exist, so EnumWidgets
             // has to have run first.
-            if (fieldObject.Dictionary.GetItemAsStringAt("/Subtype", "") == "/Widget")
+            if (fieldObject.Dictionary.GetString("/Subtype", "") == "/Widget")
             {
                 int index = -1;
                 if (widgets[0].Page != null && widgets[0].Page.Annotations != null)
@@ -451,7 +449,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                     widgets[0].AnnotationObject = annotObject;
                     if (index != -1)
                     {
-                        PDFArray annotArray = widgets[0].Page.Dictionary.GetValueAsArrayAt("/Annots", null);
+                        PDFArray annotArray = widgets[0].Page.Dictionary.GetArray("/Annots", null);
                         // Keeps the page /Annots entry pointing at the new annotation object at
                         // the same position.
                         annotArray[index] = annotObject;
@@ -488,7 +486,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         internal void EnumWidgets()
         {
             //Handle widget
-            string subtype = fieldObject.Dictionary.GetItemAsStringAt("/Subtype", "");
+            string subtype = fieldObject.Dictionary.GetString("/Subtype", "");
             if (subtype == "/Widget")
             {
                 PDFFieldWidget widget = CreateWidget(fieldObject);
@@ -497,12 +495,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
             else
             {            
                 //Handle non-terminal field
-                PDFArray kids = fieldObject.Dictionary.GetValueAsArrayAt("/Kids", null);
+                PDFArray kids = fieldObject.Dictionary.GetArray("/Kids", null);
                 if (kids != null)
                 {
                     for (int i = 0; i < kids.Length; i++)
                     {
-                        PDFCosObject widgetObject = kids.GetCosObjectAt(i);
+                        PDFCosObject widgetObject = kids.cosObjectItem(i);
                         PDFFieldWidget widget = CreateWidget(widgetObject);
                         widgets.Add(widget);
                     }
@@ -552,28 +550,28 @@ namespace GARSALIX.Components.PDF4NET.Forms
         /// </summary>
         void GetFieldActions()
         {
-            PDFDictionary actionDict = fieldObject.Dictionary.GetValueAsDictionaryAt("/AA", null);
+            PDFDictionary actionDict = fieldObject.Dictionary.GetDictionary("/AA", null);
             if (actionDict != null)
             {
-                PDFDictionary calcDict = actionDict.GetValueAsDictionaryAt("/C", null);
+                PDFDictionary calcDict = actionDict.GetDictionary("/C", null);
                 if (calcDict != null)
                 {
                     this.calculateAction = new PDFJavaScriptAction(calcDict);
                 }
 
-                PDFDictionary formDict = actionDict.GetValueAsDictionaryAt("/F", null);
+                PDFDictionary formDict = actionDict.GetDictionary("/F", null);
                 if (formDict != null)
                 {
                     this.formatAction = new PDFJavaScriptAction(formDict);
                 }
 
-                PDFDictionary validateDict = actionDict.GetValueAsDictionaryAt("/V", null);
+                PDFDictionary validateDict = actionDict.GetDictionary("/V", null);
                 if (validateDict != null)
                 {
                     this.validateAction = new PDFJavaScriptAction(validateDict);
                 }
 
-                PDFDictionary keyPressDict = actionDict.GetValueAsDictionaryAt("/K", null);
+                PDFDictionary keyPressDict = actionDict.GetDictionary("/K", null);
                 if (keyPressDict != null)
                 {
                     this.keyPressAction = new PDFJavaScriptAction(keyPressDict);
@@ -588,24 +586,24 @@ namespace GARSALIX.Components.PDF4NET.Forms
         {
             if (action != null)
             {
-                PDFDictionary actionDict = fieldObject.Dictionary.GetValueAsDictionaryAt("/AA", null);
+                PDFDictionary actionDict = fieldObject.Dictionary.GetDictionary("/AA", null);
                 if (actionDict == null)
                 {
                     actionDict = new PDFDictionary();
-                    fieldObject.Dictionary.AddObjectAt("/AA", actionDict);
+                    fieldObject.Dictionary.SetValue("/AA", actionDict);
                 }
 
-                actionDict.AddObjectAt(actionType, action.Dictionary);
+                actionDict.SetValue(actionType, action.Dictionary);
             }
             else
             {
-                PDFDictionary actionDict = fieldObject.Dictionary.GetValueAsDictionaryAt("/AA", null);
+                PDFDictionary actionDict = fieldObject.Dictionary.GetDictionary("/AA", null);
                 if(actionDict != null)
                 {
-                    actionDict.RemoveKey(actionType);
+                    actionDict.RemoveObject(actionType);
                     if(actionDict.Count == 0)
                     {
-                        fieldObject.Dictionary.RemoveKey("/AA");
+                        fieldObject.Dictionary.RemoveObject("/AA");
                     }
                 }
             }
@@ -657,7 +655,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
             // is not rewritten.
             if (!updateInProgress && this.Form != null && Form.XFAForm.RawXFAData != null)
             {
-                this.Form.XFAForm.UpdateField(this);
+                this.Form.XFAForm.Synchronize(this);
             }
         }
 

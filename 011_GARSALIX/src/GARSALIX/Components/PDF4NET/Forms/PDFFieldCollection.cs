@@ -3,7 +3,6 @@ using GARSALIX.Components.PDF4NET.Cos;
 using System.Collections.Generic;
 using GARSALIX.Components.PDF4NET.Annotations;
 using GARSALIX.Components.PDF4NET.Graphics;
-using GARSALIX.Components.PDF4NET.DataExchange;
 
 namespace GARSALIX.Components.PDF4NET.Forms
 {
@@ -22,11 +21,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// has a /Fields array.
 			if (parent != null)
 			{
-				PDFArray fields = parent.FormObject.Dictionary.Get("/Fields", (PDFArray)null);
+				PDFArray fields = parent.FormObject.Dictionary.GetValue("/Fields", (PDFArray)null);
 				if (fields == null)
 				{
 					fields = new PDFArray();
-					parent.FormObject.Dictionary.Add("/Fields", fields);
+					parent.FormObject.Dictionary.SetValue("/Fields", fields);
 				}
 			}
 		}
@@ -52,7 +51,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				throw new InvalidOperationException("This method can be called only for document Fields.");
 
 			newItem.Form = parent;
-			parent.UpdateField(newItem, newItem.Name);
+			parent.AddOrMergeField(newItem, newItem.Name);
 			// Names are unique in the document collection, so a field with an existing name is
 			// merged by UpdateField and not listed a second time.
 			if (this[newItem.Name] == null)
@@ -82,8 +81,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// already belong to a field.
 			if (this[newItem.Name] != null)
 			{
-				newItem.EnsureFieldInitialization();
-				this[newItem.Name].EnsureFieldInitialization();
+				newItem.ReplaceAnnotationObject();
+				this[newItem.Name].ReplaceAnnotationObject();
 				for (int i = 0; i < newItem.Widgets.Count; i++)
 				{
 					newItem.Widgets[i].Field = null;
@@ -96,8 +95,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				PDFField existingField = page.Document.Form.Fields[newItem.Name];
 				if (existingField != null)
 				{
-					newItem.EnsureFieldInitialization();
-					existingField.EnsureFieldInitialization();
+					newItem.ReplaceAnnotationObject();
+					existingField.ReplaceAnnotationObject();
 					for (int i = 0; i < newItem.Widgets.Count; i++)
 					{
 						newItem.Widgets[i].Field = null;
@@ -137,7 +136,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// the field.
 				for (int j = field.Widgets.Count - 1; j >= 0; j--)
 					field.Widgets[j].Page.Annotations.Remove(field.Widgets[j]);
-				parent.Delete(field);
+				parent.RemoveField(field);
 			}
 			base.RemoveItem (index);
 		}
@@ -233,7 +232,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		{
 			for (int i = 0; i < Count; i++)
 			{
-				if (base[i].InternalContainsPoint(rectangle))
+				if (base[i].IsApproximatelyEqual(rectangle))
 					return base[i];
 			}
 			return null;

@@ -18,7 +18,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		
 		public PDFFieldWidget()
 		{
-			RawAnnotation.Set("/Subtype", "/Widget");
+			RawAnnotation.SetValue("/Subtype", "/Widget");
 			annotationType = PDFAnnotationType.Widget;
 		}
 
@@ -74,29 +74,29 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 					if (appearance != null)
 					{
-						PDFDictionary appearanceDictionary = (PDFDictionary)RawAnnotation.Get("/AP", null);
+						PDFDictionary appearanceDictionary = RawAnnotation.GetValue("/AP", (PDFDictionary)null);
 
 						if (appearanceDictionary == null)
 						{
 							appearanceDictionary = new PDFDictionary();
-							RawAnnotation.Set("/AP", appearanceDictionary);
+							RawAnnotation.SetValue("/AP", appearanceDictionary);
 						}
 
-						appearanceDictionary.Set("/N", appearance.GraphicsContainerObject);
+						appearanceDictionary.SetValue("/N", appearance.GraphicsContainerObject);
 
 						appearance.Rotation = Rotation;
 					}
 					else
 					{
-						PDFDictionary appearanceDictionary = (PDFDictionary)RawAnnotation.Get("/AP", null);
+						PDFDictionary appearanceDictionary = RawAnnotation.GetValue("/AP", (PDFDictionary)null);
 
 						if (appearanceDictionary != null)
 						{
-							appearanceDictionary.Remove("/N");
+							appearanceDictionary.RemoveObject("/N");
 
 							if (appearanceDictionary.Count == 0)
 							{
-								RawAnnotation.Remove("/AP");
+								RawAnnotation.RemoveObject("/AP");
 							}
 						}
 					}
@@ -112,10 +112,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// treats this as 1.
 				double borderWidth = -1;
 				
-				PDFDictionary borderStyle = (PDFDictionary)RawAnnotation.Get("/BS", null);
+				PDFDictionary borderStyle = RawAnnotation.GetValue("/BS", (PDFDictionary)null);
 				if (borderStyle != null)
 				{
-					borderWidth = (double)(borderStyle.Get("/W", -1.0));
+					borderWidth = (double)(borderStyle.GetValue("/W", -1.0));
 				}
 
 				return borderWidth;
@@ -131,25 +131,25 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				
 				if (value != 0)
 				{
-					PDFDictionary borderStyle = (PDFDictionary)RawAnnotation.Get("/BS", null);
+					PDFDictionary borderStyle = RawAnnotation.GetValue("/BS", (PDFDictionary)null);
 					if (borderStyle == null)
 					{
 						borderStyle = new PDFDictionary();
-						RawAnnotation.Set("/BS", borderStyle);
+						RawAnnotation.SetValue("/BS", borderStyle);
 					}
 
-					borderStyle.Set("/W", value);
+					borderStyle.SetValue("/W", value);
 				}
 				else
 				{
-					PDFDictionary borderStyle = (PDFDictionary)RawAnnotation.Get("/BS", null);
+					PDFDictionary borderStyle = RawAnnotation.GetValue("/BS", (PDFDictionary)null);
 					if (borderStyle != null)
 					{
-						borderStyle.Remove("/W");
+						borderStyle.RemoveObject("/W");
 
 						if (borderStyle.Count == 0)
 						{
-							RawAnnotation.Remove("/BS");
+							RawAnnotation.RemoveObject("/BS");
 						}
 					}
 				}
@@ -164,10 +164,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				PDFBorderStyle result = PDFBorderStyle.Solid;
 
-				PDFDictionary borderStyle = (PDFDictionary)RawAnnotation.Get("/BS", null);
+				PDFDictionary borderStyle = RawAnnotation.GetValue("/BS", (PDFDictionary)null);
 				if (borderStyle != null)
 				{
-					string style = (string)borderStyle.Get("/S", "/S");
+					string style = (string)borderStyle.GetValue("/S", "/S");
 
 					switch (style)
 					{
@@ -183,21 +183,21 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			}
 			set
 			{
-				PDFDictionary borderStyle = (PDFDictionary)RawAnnotation.Get("/BS", null);
+				PDFDictionary borderStyle = RawAnnotation.GetValue("/BS", (PDFDictionary)null);
 				if (borderStyle == null)
 				{
 					borderStyle = new PDFDictionary();
-					RawAnnotation.Set("/BS", borderStyle);
+					RawAnnotation.SetValue("/BS", borderStyle);
 				}
 
-				borderStyle.Set("/S", "/" + value.ToString().Substring(0, 1));
+				borderStyle.SetValue("/S", "/" + value.ToString().Substring(0, 1));
 
 				if (value == PDFBorderStyle.Dashed)
 				{
 					// Dashed borders get a default dash array of 3 so viewers draw something. It
 					// is left in place if the style later changes.
 					PDFArray da = new PDFArray(new double[] { 3 });
-					borderStyle.Set("/D", da);
+					borderStyle.SetValue("/D", da);
 				}
 
 				UpdateAppearance();
@@ -210,10 +210,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				PDFDeviceColor borderColor = null;
 
-				PDFDictionary mk = (PDFDictionary)RawAnnotation.Get("/MK", null);
+				PDFDictionary mk = RawAnnotation.GetValue("/MK", (PDFDictionary)null);
 				if (mk != null)
 				{
-					PDFArray borderArray = (PDFArray)mk.Get("/BC", null);
+					PDFArray borderArray = mk.GetValue("/BC", (PDFArray)null);
 					borderColor = PDFDeviceColor.Create(borderArray);
 				}
 
@@ -223,30 +223,30 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				if (value != null)
 				{
-					PDFDictionary mk = (PDFDictionary)RawAnnotation.Get("/MK", null);
+					PDFDictionary mk = RawAnnotation.GetValue("/MK", (PDFDictionary)null);
 					if (mk == null)
 					{
 						mk = new PDFDictionary();
-						RawAnnotation.Set("/MK", mk);
+						RawAnnotation.SetValue("/MK", mk);
 					}
 
-					double[] colorComponents = value.ColorValue;
+					double[] colorComponents = value.GetColorValues();
 
 					PDFArray borderArray = new PDFArray(colorComponents);
 
-					mk.Set("/BC", borderArray);
+					mk.SetValue("/BC", borderArray);
 				}
 				else
 				{
-					PDFDictionary mk = (PDFDictionary)RawAnnotation.Get("/MK", null);
+					PDFDictionary mk = RawAnnotation.GetValue("/MK", (PDFDictionary)null);
 
 					if (mk != null)
 					{
-						mk.Remove("/BC");
+						mk.RemoveObject("/BC");
 
 						if (mk.Count == 0)
 						{
-							RawAnnotation.Remove("/MK");
+							RawAnnotation.RemoveObject("/MK");
 						}
 					}
 				}
@@ -261,10 +261,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				PDFDeviceColor backColor = null;
 
-				PDFDictionary mk = (PDFDictionary)RawAnnotation.Get("/MK", null);
+				PDFDictionary mk = RawAnnotation.GetValue("/MK", (PDFDictionary)null);
 				if (mk != null)
 				{
-					PDFArray backGroundArray = (PDFArray)mk.Get("/BG", null);
+					PDFArray backGroundArray = mk.GetValue("/BG", (PDFArray)null);
 					backColor = PDFDeviceColor.Create(backGroundArray);
 				}
 
@@ -274,29 +274,29 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				if (value != null)
 				{
-					PDFDictionary mk = (PDFDictionary)RawAnnotation.Get("/MK", null);
+					PDFDictionary mk = RawAnnotation.GetValue("/MK", (PDFDictionary)null);
 					if (mk == null)
 					{
 						mk = new PDFDictionary();
-						RawAnnotation.Set("/MK", mk);
+						RawAnnotation.SetValue("/MK", mk);
 					}
 
-					double[] colorComponents = value.ColorValue;
+					double[] colorComponents = value.GetColorValues();
 					PDFArray backGroundArray = new PDFArray(colorComponents);
 
-					mk.Set("/BG", backGroundArray);
+					mk.SetValue("/BG", backGroundArray);
 				}
 				else
 				{
-					PDFDictionary mk = (PDFDictionary)RawAnnotation.Get("/MK", null);
+					PDFDictionary mk = RawAnnotation.GetValue("/MK", (PDFDictionary)null);
 
 					if (mk != null)
 					{
-						mk.Remove("/BG");
+						mk.RemoveObject("/BG");
 
 						if (mk.Count == 0)
 						{
-							RawAnnotation.Remove("/MK");
+							RawAnnotation.RemoveObject("/MK");
 						}
 					}
 				}
@@ -411,10 +411,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				int rotation = 0;
 
-				PDFDictionary mk = (PDFDictionary)RawAnnotation.Get("/MK", null);
+				PDFDictionary mk = RawAnnotation.GetValue("/MK", (PDFDictionary)null);
 				if (mk != null)
 				{
-					rotation = (int)(mk.Get<int>("/R", 0));
+					rotation = (int)(mk.GetValue("/R", (int)0));
 				}
 
 				// A stored rotation of -90 is treated as 270 so it matches a defined rotation
@@ -430,14 +430,14 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				if (value != Rotation)
 				{
-					PDFDictionary mk = (PDFDictionary)RawAnnotation.Get("/MK", null);
+					PDFDictionary mk = RawAnnotation.GetValue("/MK", (PDFDictionary)null);
 					if (mk == null)
 					{
 						mk = new PDFDictionary();
-						RawAnnotation.Set("/MK", mk);
+						RawAnnotation.SetValue("/MK", mk);
 					}
 
-					mk.Set("/R", (int)value);
+					mk.SetValue("/R", (int)value);
 
 					// The appearance is dropped so the following update regenerates it for the new
 					// angle, instead of reusing a stream drawn for the old one.
@@ -678,7 +678,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		{
 			base.fnUpdatePredefinedActions();
 
-			PDFDictionary aa = (PDFDictionary)RawAnnotation.Get("/AA", null);
+			PDFDictionary aa = RawAnnotation.GetValue("/AA", (PDFDictionary)null);
 			if (aa != null)
 			{
 				InitAdditionalAction(aa, "/Fo", ref focus);
@@ -686,7 +686,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			}
 		}
 
-		internal virtual string fnBuildDefaultAppearance(PDFFontBase font, PDFDeviceColor color)
+		internal virtual string GetDefaultAppearanceString(PDFFontBase font, PDFDeviceColor color)
 		{
 			string da = "";
 			
@@ -701,7 +701,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			
 			if (color != null)
 			{
-				double[] colorComponents = color.ColorValue;
+				double[] colorComponents = color.GetColorValues();
 				
 				switch (colorComponents.Length)
 				{
@@ -724,13 +724,13 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 		internal void fnCompleteDefaultAppearance(PDFFontBase font, PDFDeviceColor color)
 		{
-			string da = fnBuildDefaultAppearance(font, color);
+			string da = GetDefaultAppearanceString(font, color);
 			
-			RawAnnotation.Set("/DA", da);
+			RawAnnotation.SetValue("/DA", da);
 			
 			if (font != null)
 			{
-				PDFDictionary dr = (PDFDictionary)RawAnnotation.Get("/DR", null);
+				PDFDictionary dr = RawAnnotation.GetValue("/DR", (PDFDictionary)null);
 				if (dr == null)
 				{
 					dr = new PDFDictionary();
@@ -746,7 +746,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			}
 		}
 		
-		internal virtual void fnDrawBackground(PDFAnnotationAppearance appearance)
+		internal virtual void DrawBackground(PDFAnnotationAppearance appearance)
 		{
 			PDFDeviceColor backColor = BackColor;
 			
@@ -757,7 +757,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			}
 		}
 
-		internal virtual PDFRectangle fnDrawBorder(PDFAnnotationAppearance appearance, bool raised)
+		internal virtual PDFRectangle DrawBorder(PDFAnnotationAppearance appearance, bool raised)
 		{
 			PDFDeviceColor borderColor = BorderColor;
 			double borderWidth = BorderWidth;
@@ -788,7 +788,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				{
 					if (borderStyle == PDFBorderStyle.Dashed)
 					{
-						borderPen.DashStyle = PDFDashStyle.Custom;
+						borderPen.DashStyle = DashStyle.Custom;
 						borderPen.DashPattern = new double[] { 3 * borderWidth };
 					}
 
@@ -874,7 +874,43 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			return new PDFRectangle(x, y, appearance.Width - right, appearance.Height - bottom);
 		}
 
-		internal override void fnActualizeAppearance(double previousWidth, double previousHeight)
+		/// <summary>
+		/// The /Matrix of the appearance stream that turns its bounding box (0 0 width height of the
+		/// logical rectangle) to the widget rotation (/MK /R).
+		/// </summary>
+		internal PDFArray GetMatrixArray()
+		{
+			PDFRectangle lr = LogicalRectangle;
+			double w = lr.Width;
+			double h = lr.Height;
+			double[] matrix;
+			switch (Rotation)
+			{
+				case PDFRotationMode.Rotate90Degrees:
+					matrix = new double[] { 0, 1, -1, 0, h, 0 };
+					break;
+				case PDFRotationMode.Rotate180Degrees:
+					matrix = new double[] { -1, 0, 0, -1, w, h };
+					break;
+				case PDFRotationMode.Rotate270Degrees:
+					matrix = new double[] { 0, -1, 1, 0, 0, w };
+					break;
+				default:
+					matrix = new double[] { 1, 0, 0, 1, 0, 0 };
+					break;
+			}
+			return new PDFArray(matrix);
+		}
+
+		/// <summary>
+		/// Draws the text area of the widget appearance; widgets with a text area of their own
+		/// override it.
+		/// </summary>
+		internal virtual void DrawTextArea(double width, double height)
+		{
+		}
+
+		internal override void RectangleModified(double previousWidth, double previousHeight)
 		{
 			if (appearance != null)
 			{

@@ -47,13 +47,13 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				if (parent.Type != PDFFieldType.RadioButton)
 					throw new ArgumentException("A PDFRadioButtonItem can be added only to a PDFRadioButtonListField.");
 
-				PDFArray kids = parent.FieldObject.Dictionary.Get("/Kids", (PDFArray)null);
+				PDFArray kids = parent.FieldObject.Dictionary.GetValue("/Kids", (PDFArray)null);
 				// A radio item is linked under /Kids only if that array already exists and does
 				// not already hold it.
 				if ((kids != null) && (kids.IndexOf(((PDFRadioButtonItem)newItem).AnnotationObject) == -1))
 				{
 					kids.Add(((PDFRadioButtonItem)newItem).AnnotationObject);
-					((PDFRadioButtonItem)newItem).AnnotationObject.Dictionary.Add("/Parent", parent.FieldObject);
+					((PDFRadioButtonItem)newItem).AnnotationObject.Dictionary.SetValue("/Parent", parent.FieldObject);
 				}
 			}
 
@@ -64,12 +64,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				{
 					// Initialization runs before /Kids is read, because kids is dereferenced
 					// without a null check.
-					parent.EnsureFieldInitialization();
-					PDFArray kids = parent.FieldObject.Dictionary.Get("/Kids", (PDFArray)null);
+					parent.ReplaceAnnotationObject();
+					PDFArray kids = parent.FieldObject.Dictionary.GetValue("/Kids", (PDFArray)null);
 					if (kids.IndexOf(newItem.AnnotationObject) == -1)
 					{
 						kids.Add(newItem.AnnotationObject);
-						newItem.AnnotationObject.Dictionary.Add("/Parent", parent.FieldObject);
+						newItem.AnnotationObject.Dictionary.SetValue("/Parent", parent.FieldObject);
 					}
 				}
 				
@@ -98,13 +98,13 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		{
 			PDFFieldWidget oldItem = Items[index];
 			// Initialization runs before /Kids is read, while oldItem.Field is still set.
-			oldItem.Field.EnsureFieldInitialization();
+			oldItem.Field.ReplaceAnnotationObject();
 
 			oldItem.Field = null;
 			
-			PDFArray kids = parent.FieldObject.Dictionary.Get("/Kids", (PDFArray)null);
+			PDFArray kids = parent.FieldObject.Dictionary.GetValue("/Kids", (PDFArray)null);
 			kids.Remove(oldItem.AnnotationObject);
-			oldItem.AnnotationObject.Dictionary.Delete("/Parent");
+			oldItem.AnnotationObject.Dictionary.RemoveObject("/Parent");
 
 			// The widget is also taken off its page, so no orphan annotation is left behind.
 			if (oldItem.Page != null)

@@ -29,17 +29,17 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		{
 			this.document = document;
 
-			formObject = catalogObject.Dictionary.Get<PDFCosObject>("/AcroForm", null);
+			formObject = catalogObject.Dictionary.GetValue("/AcroForm", (PDFCosObject)null);
 			if (formObject == null)
 			{
-				PDFDictionary dict = catalogObject.Dictionary.Get<PDFDictionary>("/AcroForm", null);
+				PDFDictionary dict = catalogObject.Dictionary.GetValue("/AcroForm", (PDFDictionary)null);
 				if (dict == null)
 				{
 					dict = new PDFDictionary();
-					dict.Set("/Fields", new PDFArray());
+					dict.SetValue("/Fields", new PDFArray());
 				}
 				formObject = new PDFCosObject(dict);
-				catalogObject.Dictionary.Set("/AcroForm", formObject);
+				catalogObject.Dictionary.SetValue("/AcroForm", formObject);
 			}
 
 			fields = new PDFFieldCollection(this);
@@ -87,8 +87,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 		public bool NeedAppearances
 		{
-			get { return this.formObject.Dictionary.Get<bool>("/NeedAppearances", false); }
-			set { this.formObject.Dictionary.Set("/NeedAppearances", value); }
+			get { return this.formObject.Dictionary.GetValue("/NeedAppearances", (bool)false); }
+			set { this.formObject.Dictionary.SetValue("/NeedAppearances", value); }
 		}
 
 		#endregion
@@ -104,8 +104,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			if (fields[name] != null)
 			{
 				PDFField parentField = fields[name];
-				parentField.ObjectChanged();
-				field.ObjectChanged();
+				parentField.FieldObject.Modified = true;
+				field.FieldObject.Modified = true;
 				for (int i = 0; i < field.Widgets.Count; i++)
 				{
 					field.Widgets[i].Field = null;
@@ -115,7 +115,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			else
 			{
 				PDFCosObject lastCreated = null;
-				PDFArray fArray = (PDFArray)formObject.Dictionary.Get<IPDFObject>("/Fields", null);
+				PDFArray fArray = formObject.Dictionary.GetValue("/Fields", (PDFArray)null);
 
 				// FieldChain is indexed from 0 here, so it must hold at least one object; fs[0] is
 				// taken as the top of the new field's hierarchy.
@@ -132,19 +132,19 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					for (int i = 0; i < fs.Count; i++)
 					{
 						bool f = false;
-						string parentName = fs[i].Dictionary.Get<string>("/T", "");
+						string parentName = fs[i].Dictionary.GetValue("/T", (string)"");
 
 						for (int j = 0; j < fArray.Length; j++)
 						{
 							PDFCosObject obj1 = (PDFCosObject)fArray[j];
-							string name1 = obj1.Dictionary.Get<string>("/T", "");
+							string name1 = obj1.Dictionary.GetValue("/T", (string)"");
 							if (name1 == parentName)
 							{
 								f = true;
 								lastCreated = obj1;
 								// The matched node must carry a /Kids array when the chain
 								// continues; otherwise the next level would search a null array.
-								fArray = (PDFArray)lastCreated.Dictionary.Get<IPDFObject>("/Kids", null);
+								fArray = lastCreated.Dictionary.GetValue("/Kids", (PDFArray)null);
 								break;
 							}
 						}
@@ -156,17 +156,17 @@ namespace GARSALIX.Components.PDF4NET.Forms
 							// absorbs the new branch instead of gaining a duplicate sibling.
 							if (i + 1 == fs.Count)
 							{
-								lastCreated.ObjectChanged();
-								fs[i].ObjectChanged();
+								lastCreated.Modified = true;
+								fs[i].Modified = true;
 
-								PDFArray rem = (PDFArray)lastCreated.Dictionary.Get<IPDFObject>("/Kids", null);
-								PDFArray add = (PDFArray)fs[i].Dictionary.Get<IPDFObject>("/Kids", null);
+								PDFArray rem = lastCreated.Dictionary.GetValue("/Kids", (PDFArray)null);
+								PDFArray add = fs[i].Dictionary.GetValue("/Kids", (PDFArray)null);
 
 								for (int j = 0; j < add.Length; j++)
 								{
 									PDFCosObject c = (PDFCosObject)add[j];
 									rem.Add(c);
-									c.Dictionary.Set("/Parent", lastCreated);//Kids should have parents
+									c.Dictionary.SetValue("/Parent", lastCreated);//Kids should have parents
 								}
 							}
 						}
@@ -178,13 +178,13 @@ namespace GARSALIX.Components.PDF4NET.Forms
 							// /Kids.
 							if (lastCreated != null)
 							{
-								fs[i].Dictionary.Set("/Parent", lastCreated);//Kids should have parents
+								fs[i].Dictionary.SetValue("/Parent", lastCreated);//Kids should have parents
 							}
 							else
 							{
 								// A root-level entry in /Fields gets no /Parent, so any stale
 								// parent link from the chain is dropped.
-								fs[i].Dictionary.Remove("/Parent");
+								fs[i].Dictionary.RemoveObject("/Parent");
 							}
 							fArray.Add(fs[i]);
 							break;
@@ -202,17 +202,17 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		internal void RemoveField(PDFField field)
 		{
 			PDFCosObject obj = field.FieldObject;
-			PDFCosObject parent = obj.Dictionary.Get<PDFCosObject>("/Parent", null);
+			PDFCosObject parent = obj.Dictionary.GetValue("/Parent", (PDFCosObject)null);
 			while (parent != null)
 			{
-				PDFArray fArray = (PDFArray)parent.Dictionary.Get<IPDFObject>("/Kids", null);
+				PDFArray fArray = parent.Dictionary.GetValue("/Kids", (PDFArray)null);
 
 				if (fArray == null)
 				{
 					break;
 				}
 
-				obj.Dictionary.Remove("/Parent");
+				obj.Dictionary.RemoveObject("/Parent");
 
 				fArray.Remove(obj);
 
@@ -226,7 +226,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 				obj = parent;
 
-				parent = obj.Dictionary.Get<PDFCosObject>("/Parent", null);
+				parent = obj.Dictionary.GetValue("/Parent", (PDFCosObject)null);
 			}
 
 			// obj is non-null only when the walk climbed to a parentless node or reached a node
@@ -234,7 +234,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// removal has no effect.
 			if (obj != null)
 			{
-				PDFArray fArray = (PDFArray)FormObject.Dictionary.Get<IPDFObject>("/Fields", null);
+				PDFArray fArray = FormObject.Dictionary.GetValue("/Fields", (PDFArray)null);
 				fArray.Remove(obj);
 			}
 		}
@@ -250,7 +250,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// then marked with /XFld below.
 			bool IsXFA = formObject.Dictionary["/XFA"] != null;
 
-			PDFArray fieldsArray = formObject.Dictionary.Get<PDFArray>("/Fields", null);
+			PDFArray fieldsArray = formObject.Dictionary.GetValue("/Fields", (PDFArray)null);
 
 			if (fieldsArray != null)
 			{
@@ -261,9 +261,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					// every field has a parent during the parse. Clearing Modified keeps this
 					// in-memory link from counting as a document change.
 					if (fieldObj != null
-						&& fieldObj.Dictionary.Get<PDFCosObject>("/Parent", null) == null)
+						&& fieldObj.Dictionary.GetValue("/Parent", (PDFCosObject)null) == null)
 					{
-						fieldObj.Dictionary.Set("/Parent", formObject);
+						fieldObj.Dictionary.SetValue("/Parent", formObject);
 						fieldObj.Dictionary.Modified = false;
 					}
 				}
@@ -277,8 +277,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// This assumes the root /Pages has a flat /Kids array of page objects: a widget's page
 			// index is taken as its position in that array, and a missing /Kids would fail on
 			// kids.Length.
-			PDFDictionary rootPages = this.document.File.Parser.DocumentCatalog.Dictionary.Get<PDFDictionary>("/Pages", null);
-			PDFArray kids = rootPages.Get<PDFArray>("/Kids", null);
+			PDFDictionary rootPages = this.document.File.Parser.DocumentCatalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
+			PDFArray kids = rootPages.GetValue("/Kids", (PDFArray)null);
 			for (int i = 0; i < fields.Count; i++)
 			{
 				PDFField f = fields[i];
@@ -289,7 +289,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				f.Form = this;
 				for (int j = 0; j < f.Widgets.Count; j++)
 				{
-					PDFCosObject pCos = ((PDFAnnotation)f.Widgets[j]).RawAnnotation.Get<PDFCosObject>("/P", null);
+					PDFCosObject pCos = ((PDFAnnotation)f.Widgets[j]).RawAnnotation.GetValue("/P", (PDFCosObject)null);
 					// A widget without /P is matched to a page by searching each page's /Annots
 					// for the widget object. The first page that lists it wins.
 					if (pCos == null)
@@ -297,7 +297,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						for (int k = 0; k < kids.Length; k++)
 						{
 							PDFCosObject kCos = kids[k] as PDFCosObject;
-							PDFArray annots = kCos.Dictionary.Get<PDFArray>("/Annots", null);
+							PDFArray annots = kCos.Dictionary.GetValue("/Annots", (PDFArray)null);
 							if (annots != null)
 							{
 								if (annots.IndexOf(((PDFAnnotation)f.Widgets[j]).AnnotationObject) != -1)
@@ -325,7 +325,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 			// Reads /Fields again, and resets the modified state of the whole field tree and its
 			// normal appearances, so that loading alone does not mark the document as changed.
-			fieldsArray = formObject.Dictionary.Get<PDFArray>("/Fields", null);
+			fieldsArray = formObject.Dictionary.GetValue("/Fields", (PDFArray)null);
 
 			if (fieldsArray != null)
 			{
@@ -342,7 +342,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			fields.Clear();
 			formObject = new PDFCosObject();
 			formObject.Dictionary["/Fields"] = new PDFArray();
-			document.File.Parser.DocumentCatalog.Dictionary.Set("/AcroForm", formObject);
+			document.File.Parser.DocumentCatalog.Dictionary.SetValue("/AcroForm", formObject);
 		}
 
 		/// <summary>
@@ -359,16 +359,16 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				if (obj != null)
 				{
 					obj.Dictionary.SetModified(value);
-					PDFArray kids = obj.Dictionary.Get<PDFArray>("/Kids", null);
+					PDFArray kids = obj.Dictionary.GetValue("/Kids", (PDFArray)null);
 					if (kids != null)
 					{
 						SetModified(kids, value);
 					}
-					PDFDictionary ap = obj.Dictionary.Get<PDFDictionary>("/AP", null);
+					PDFDictionary ap = obj.Dictionary.GetValue("/AP", (PDFDictionary)null);
 					if (ap != null)
 					{
 						ap.SetModified(value);
-						PDFCosObject n = ap.Get<PDFCosObject>("/N", null);
+						PDFCosObject n = ap.GetValue("/N", (PDFCosObject)null);
 						if (n != null)
 						{
 							n.Modified = value;
@@ -532,7 +532,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				{
 					try
 					{
-						field.ImportField(fldC);
+						field.ApplyFDFSettings(fldC);
 					}
 					catch(System.Exception ex)
 					{
@@ -598,7 +598,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					{
 						try
 						{
-							field.ImportField(flds[i]);
+							field.ApplyXFDFSettings(flds[i]);
 						}
 						catch (System.Exception ex)
 						{
@@ -700,7 +700,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					{
 						try
 						{
-							field.SetValue(val);
+							field.ApplyXFASettings(val);
 						}
 						catch (System.Exception ex)
 						{
@@ -824,20 +824,20 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// </param>
 		private void ExportFdfData(Stream stream, PDFExportDataOptions options, string pdfFilename)
 		{
-			COSWriter writer = new COSWriter(0, stream, false);
+			GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031 writer = new GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031(0, stream, false);
 
 			// The FDF is written as raw text: a header, then one object whose /F holds the PDF
 			// file name as hex. The document ID is used as both /ID entries.
 			byte[] fdfHeader = Encoding.ASCII.GetBytes("%FDF-1.2\n");
 			stream.Write(fdfHeader, 0, fdfHeader.Length);
 			StringBuilder sb = new StringBuilder();
-			sb.AppendFormat("1 0 obj<</FDF <</F <{0}> /ID [<{1}><{1}>] /Fields [", PDFTextHelper.ToHexString(PDFTextHelper.GetBytes(pdfFilename)), document.ID);
+			sb.AppendFormat("1 0 obj<</FDF <</F <{0}> /ID [<{1}><{1}>] /Fields [", PDFEncoding.BytesToHexString(PDFEncoding.StringToBytes(pdfFilename)), document.ID);
 			fdfHeader = Encoding.ASCII.GetBytes(sb.ToString());
 			stream.Write(fdfHeader, 0, fdfHeader.Length);
 
 			if ((options & PDFExportDataOptions.FormData) == PDFExportDataOptions.FormData)
 			{
-				PDFArray flds = formObject.Dictionary.Get<PDFArray>("/Fields", null);
+				PDFArray flds = formObject.Dictionary.GetValue("/Fields", (PDFArray)null);
 
 				if (flds != null)
 				{
@@ -859,21 +859,21 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// </summary>
 		/// <param name="writer"></param>
 		/// <param name="field"></param>
-		private void WriteFdfField(COSWriter writer, PDFCosObject field)
+		private void WriteFdfField(GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031 writer, PDFCosObject field)
 		{
 			// Fields without a partial name are skipped, and so are their kids.
-			string name = field.Dictionary.Get<string>("/T", "");
+			string name = field.Dictionary.GetValue("/T", (string)"");
 			if (name != "")
 			{
 				byte[] fldHeader = Encoding.ASCII.GetBytes("<<\n");
 				writer.DestinationStream.Write(fldHeader, 0, fldHeader.Length);
 				fldHeader = Encoding.ASCII.GetBytes("/T ");
 				writer.DestinationStream.Write(fldHeader, 0, fldHeader.Length);
-				field.Dictionary["/T"].Save(writer, null, 0);
+				field.Dictionary["/T"].WriteObject(writer, null, 0);
 				writer.DestinationStream.WriteByte(10);
 				// Kids are written inline inside the parent's dictionary rather than under a /Kids
 				// key.
-				PDFArray kids = field.Dictionary.Get<PDFArray>("/Kids", null);
+				PDFArray kids = field.Dictionary.GetValue("/Kids", (PDFArray)null);
 				if (kids != null)
 				{
 					for (int i = 0; i < kids.Length; i++)
@@ -886,7 +886,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				{
 					fldHeader = Encoding.ASCII.GetBytes("/V ");
 					writer.DestinationStream.Write(fldHeader, 0, fldHeader.Length);
-					field.Dictionary["/V"].Save(writer, null, 0);
+					field.Dictionary["/V"].WriteObject(writer, null, 0);
 					writer.DestinationStream.WriteByte(10);
 				}
 
@@ -918,7 +918,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			if ((options & PDFExportDataOptions.FormData) == PDFExportDataOptions.FormData)
 			{
 				writer.WriteStartElement("fields");
-				PDFArray flds = formObject.Dictionary.Get<PDFArray>("/Fields", null);
+				PDFArray flds = formObject.Dictionary.GetValue("/Fields", (PDFArray)null);
 
 				if (flds != null)
 				{
@@ -942,9 +942,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// <param name="field"></param>
 		private void WriteXfdfField(XmlTextWriter writer, PDFCosObject field)
 		{
-			string name = field.Dictionary.Get<string>("/T", "");
-			string value = field.Dictionary.Get<string>("/V", "");
-			PDFArray kids = field.Dictionary.Get<PDFArray>("/Kids", null);
+			string name = field.Dictionary.GetValue("/T", (string)"");
+			string value = field.Dictionary.GetValue("/V", (string)"");
+			PDFArray kids = field.Dictionary.GetValue("/Kids", (PDFArray)null);
 			// A field with kids but no name is still written, with an empty name attribute. Only
 			// leaf nodes get a value element.
 			if (name != "" || kids != null)
@@ -985,7 +985,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				writer.WriteStartElement("fields");
 
-				PDFArray flds = formObject.Dictionary.Get<PDFArray>("/Fields", null);
+				PDFArray flds = formObject.Dictionary.GetValue("/Fields", (PDFArray)null);
 
 				if (flds != null)
 				{
@@ -1009,9 +1009,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// <param name="field"></param>
 		private void WriteXmlField(XmlTextWriter writer, PDFCosObject field)
 		{
-			string name = field.Dictionary.Get<string>("/T", "");
-			string value = field.Dictionary.Get<string>("/V", "");
-			PDFArray kids = field.Dictionary.Get<PDFArray>("/Kids", null);
+			string name = field.Dictionary.GetValue("/T", (string)"");
+			string value = field.Dictionary.GetValue("/V", (string)"");
+			PDFArray kids = field.Dictionary.GetValue("/Kids", (PDFArray)null);
 			if (name != "")
 			{
 				// XML element names cannot start with a digit, so such names go on a generic field
@@ -1056,7 +1056,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// flattened fields no longer appear in the AcroForm.
 			for (int i = 0; i < document.Pages.Count; i++)
 			{
-				document.Pages[i].FlattenFormFields();
+				document.Pages[i].ImportFormFields();
 			}
 
 			CreateNewForm();

@@ -22,22 +22,22 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		public PDFListBoxField(string name)
 			: base(name)
 		{
-			this.CreateField(name);
+			this.ValidateFieldName(name);
 			this.Type = PDFFieldType.ListBox;
-			this.FieldObject.Dictionary.SetEntry("/FT", "/Ch");
-			this.FieldObject.Dictionary.SetEntry("/Type", "/Annot");
-			this.FieldObject.Dictionary.SetEntry("/Subtype", "/Widget");
+			this.FieldObject.Dictionary.SetValue("/FT", "/Ch");
+			this.FieldObject.Dictionary.SetValue("/Type", "/Annot");
+			this.FieldObject.Dictionary.SetValue("/Subtype", "/Widget");
 			double[] rect = { 0, 0, 0, 0 };
 			PDFArray rectangle = new PDFArray(rect);
-			this.FieldObject.Dictionary.SetEntry("/Rect", rectangle);
-			this.FieldObject.Dictionary.SetEntry("/F", 4);
-			this.FieldObject.Dictionary.SetStringEntry("/T", name);
+			this.FieldObject.Dictionary.SetValue("/Rect", rectangle);
+			this.FieldObject.Dictionary.SetValue("/F", 4);
+			this.FieldObject.Dictionary.SetString("/T", name);
 			// A choice field starts with an empty /Opt array, which the item collection edits in
 			// place.
-			this.FieldObject.Dictionary.SetEntry("/Opt", new PDFArray());
-			this.TopParentObject = PDFExtremeTweak.PDFAcroForm.GetTopLevelField(this.FieldObject);
-			this.InitAcrobatWidget();
-			this.Widgets[0].Font = new PDFFont(PDFFontFace.Helvetica, 10);
+			this.FieldObject.Dictionary.SetValue("/Opt", new PDFArray());
+			this.TopParentObject = XFAFieldHelper.GetTopParent(this.FieldObject);
+			this.EnumWidgets();
+			this.Widgets[0].Font = new PDFFont(FontFace.Helvetica, 10);
 			this.Widgets[0].TextColor = new Graphics.PDFRgbColor(0, 0, 0);
 		}
 
@@ -54,31 +54,31 @@ namespace GARSALIX.Components.PDF4NET.Forms
             this.Type = PDFFieldType.ListBox;
 			// Options (required)
 			// array of text strings to be presented in the list
-			PDFArray options = fieldObject.Dictionary.GetArrayValue("/Opt", null);
+			PDFArray options = fieldObject.Dictionary.GetArray("/Opt", null);
 			if (options == null)
 			{
 				options = new PDFArray();
-				fieldObject.Dictionary.SetEntry("/Opt", options);
+				fieldObject.Dictionary.SetValue("/Opt", options);
 			}
 			this.FieldObject = fieldObject;
 			if (isPageExtraction == true)
 			{
 				this.name = name;
-				this.TopParentObject = PDFExtremeTweak.PDFAcroForm.GetTopLevelField(this.FieldObject);
+				this.TopParentObject = XFAFieldHelper.GetTopParent(this.FieldObject);
 			}
 			// Widgets are set up before PopulateField fills the items from the dictionary.
-			this.InitAcrobatWidget();
+			this.EnumWidgets();
 			this.PopulateField();
 		}
 
-		internal override void ImportData(FDFField field)
+		internal override void ApplyFDFSettings(FDFField field)
 		{
 			// ReadOnly is lifted only while the selection is written, then restored.
 			bool isReadOnly = this.ReadOnly;
 			this.ReadOnly = false;
 			this.SelectedValue = field.Value;
 			this.ReadOnly = isReadOnly;
-			base.ImportData(field);
+			base.ApplyFDFSettings(field);
 
 			// Field Flags
 

@@ -6,6 +6,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
     using GARSALIX.Components.PDF4NET;
     using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Annotations;
     using GARSALIX.Components.PDF4NET.Graphics;
     using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 
@@ -70,16 +71,16 @@ namespace GARSALIX.Components.PDF4NET.Forms
             // The whole stream is rebuilt on each update, so earlier content never stacks.
             this.Appearance.Canvas.Clear();
 
-            PDFArray matrix = this.ComputeMatrix();
-            this.Appearance.GraphicsContainerObject.Dictionary.SetEntry("/Matrix", matrix);
+            PDFArray matrix = this.GetMatrixArray();
+            this.Appearance.GraphicsContainerObject.Dictionary.SetValue("/Matrix", matrix);
 
             // draw the border outline.
-            this.DrawBorder(this.Appearance);
+            this.DrawBackground(this.Appearance);
 
-            PDFRectangle clipRect = this.GetClipRect(appearance, false);
+            PDFRectangle clipRect = this.DrawBorder(appearance, false);
             // Clips drawing to the inner rectangle so that item text cannot spill over the border.
-            this.GraphicsStates.SaveState(this.Appearance.Canvas.RawStream.InternalStream, clipRect.LLX, clipRect.LLY, clipRect.Width, clipRect.Height, 0);
-            this.GraphicsStates.EndPath(this.Appearance.Canvas.RawStream.InternalStream);
+            global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(this.Appearance.Canvas.RawStream.InternalStream, clipRect.LLX, clipRect.LLY, clipRect.Width, clipRect.Height, 0);
+            global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol02(this.Appearance.Canvas.RawStream.InternalStream);
 
             // draw listbox's items
 
@@ -88,18 +89,18 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 return;
             }
 
-            PDFDictionary appRes = this.Appearance.GraphicsContainerObject.Dictionary.GetObjectValue("/Resources", null);
+            PDFDictionary appRes = this.Appearance.GraphicsContainerObject.Dictionary.GetDictionary("/Resources", null);
             if (appRes == null)
             {
                 appRes = new PDFDictionary();
-                this.Appearance.GraphicsContainerObject.Dictionary.SetEntry("/Resources", appRes);
+                this.Appearance.GraphicsContainerObject.Dictionary.SetValue("/Resources", appRes);
             }
 
             // A fresh /Font dictionary replaces any earlier one, so the appearance lists only the
             // current font, in both /Resources and /DR.
             PDFDictionary appResFont = new PDFDictionary();
-            (appRes as PDFDictionary).SetEntry("/Font", appResFont);
-            (appResFont as PDFDictionary).SetEntry(this.Font.FontName, this.Font.FontDictionaryObject);
+            (appRes as PDFDictionary).SetValue("/Font", appResFont);
+            (appResFont as PDFDictionary).SetValue(this.Font.FontName, this.Font.FontDictionaryObject);
 
             PDFArray procSet = new PDFArray();
             procSet.Add(new PDFName("/PDF"));
@@ -107,19 +108,19 @@ namespace GARSALIX.Components.PDF4NET.Forms
             procSet.Add(new PDFName("/ImageC"));
             procSet.Add(new PDFName("/ImageB"));
             procSet.Add(new PDFName("/ImageI"));
-            (appRes as PDFDictionary).SetEntry("/ProcSet", procSet);
+            (appRes as PDFDictionary).SetValue("/ProcSet", procSet);
 
             // assure there is a document appearance dictionary
-            PDFDictionary docRes = this.RawAnnotation.GetObjectValue("/DR", null);
+            PDFDictionary docRes = this.RawAnnotation.GetDictionary("/DR", null);
             if (docRes == null)
             {
                 docRes = new PDFDictionary();
-                this.RawAnnotation.SetEntry("/DR", docRes);
+                this.RawAnnotation.SetValue("/DR", docRes);
             }
 
             PDFDictionary docResFont = new PDFDictionary();
-            (docRes as PDFDictionary).SetEntry("/Font", docResFont);
-            (docResFont as PDFDictionary).SetEntry(this.Font.FontName, this.Font.FontDictionaryObject);
+            (docRes as PDFDictionary).SetValue("/Font", docResFont);
+            (docResFont as PDFDictionary).SetValue(this.Font.FontName, this.Font.FontDictionaryObject);
 
             // compute position
             double fontSize = Font.Size;
@@ -179,7 +180,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
                 // Highlight the selected item.
                 // Background color is hard coded to reproduce the Adobe Reader behaviour.
-                Color highlightColor = Color.FromKnownColor(KnownColor.Highlight);
+                Color highlightColor = System.Drawing.Color.FromKnownColor(KnownColor.Highlight);
                 PDFBrush highlightBrush = new PDFBrush(new PDFRgbColor(highlightColor));
                 appearance.Canvas.DrawRectangle(
                     highlightBrush,
@@ -191,14 +192,14 @@ namespace GARSALIX.Components.PDF4NET.Forms
             }
 
 
-            Functions.Write(appearance.Canvas.RawStream.InternalStream,
+            GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream,
                 "/Tx BMC\nBT\n");
 
             // Set the list color.
-            string colorString = this.CreateColorCommand(
+            string colorString = this.GetDefaultAppearanceString(
                 this.Font, this.TextColor);
 
-            Functions.Write(appearance.Canvas.RawStream.InternalStream, colorString);
+            GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, colorString);
 
 
             double y = x;
@@ -210,23 +211,23 @@ namespace GARSALIX.Components.PDF4NET.Forms
             {
                 string infoLabelText = string.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} Td\n",
                     xt, y);
-                Functions.Write(appearance.Canvas.RawStream.InternalStream, infoLabelText);
+                GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, infoLabelText);
 
-                byte[] text = this.Font.GetEncodedValue(this.ListBoxField.Items[i].Name);
+                byte[] text = this.Font.EncodeText(this.ListBoxField.Items[i].Name);
 
                 appearance.Canvas.RawStream.InternalStream.Write(text, 0, text.Length);
-                Functions.Write(appearance.Canvas.RawStream.InternalStream, " Tj\n");
+                GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, " Tj\n");
                 xt = 0;
                 y = (-Font.Size) * verticalOffset;
             }
 
-            Functions.Write(appearance.Canvas.RawStream.InternalStream,
+            GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream,
                 "ET\nEMC\n");
 
             // The content is compressed once, after the full stream has been written, and /Filter
             // has to match it.
-            appearance.Canvas.RawStream.Stream = Functions.Flate(this.Appearance.Canvas.RawStream.Stream);
-            appearance.Canvas.RawStream.Dictionary.SetEntry("/Filter", "/FlateDecode");
+            appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(this.Appearance.Canvas.RawStream.Stream);
+            appearance.Canvas.RawStream.Dictionary.SetValue("/Filter", "/FlateDecode");
         }
 
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.DataExchange;
 
 namespace GARSALIX.Components.PDF4NET.Forms
 {
@@ -89,10 +88,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 					// Refresh widgets
 					for (int i = 0; i < Widgets.Count; i++)
-						Widgets[i].UpdateAppearanceStream();
+						Widgets[i].UpdateAppearance();
 
 					// Refresh page annotations
-					Refresh();
+					UpdateXFA();
 				}
 			}
 		}
@@ -114,9 +113,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// /I holds the selected index as a one-element array, and is removed when nothing
 				// is selected.
 				if (selectedIndex >= 0)
-					FieldObject.Dictionary.Add("/I", new PDFArray(new double[] { selectedIndex }));
+					FieldObject.Dictionary.SetValue("/I", new PDFArray(new double[] { selectedIndex }));
 				else
-					FieldObject.Dictionary.Delete("/I");
+					FieldObject.Dictionary.RemoveObject("/I");
 			}
 		}
 
@@ -201,13 +200,13 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		protected internal void PopulateField()
 		{
 			PDFDictionary dictionary = FieldObject.Dictionary;
-			string value = dictionary.Get("/V", null as string);
+			string value = dictionary.GetValue("/V", null as string);
 			// Bit 19 (value 262144) marks an editable list, where typed values need not match any
 			// option.
 			edit = ((Flags & 262144) == 262144);
 			
 			itemsInternal.IsLoading = true;
-			PDFArray options = dictionary.Get("/Opt", (PDFArray)null);
+			PDFArray options = dictionary.GetValue("/Opt", (PDFArray)null);
 			if (options != null)
 			{
 				for (int i = 0; i < options.Length; i++)
@@ -281,7 +280,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			SelectedValue = value.ToString();
 		}
 		/// <summary/>
-		internal override void Import (XFDFField field)
+		internal override void ApplyXFDFSettings(XFDFField field)
 		{
 			bool rFlags = ReadOnly;
 			ReadOnly = false;

@@ -4,6 +4,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 	using GARSALIX.Components.PDF4NET.Annotations;
 	using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Graphics;
 	using GARSALIX.Components.PDF4NET.Forms;
 	using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 
@@ -20,24 +21,24 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		public PDFPushButtonField(string name)
 			: base(name)
 		{
-			this.CreateField(name);
+			this.ValidateFieldName(name);
 			this.Type = PDFFieldType.PushButton;
-			this.FieldObject.Dictionary.SetEntry("/FT", "/Btn");
-			this.FieldObject.Dictionary.SetStringEntry("/T", name);
-			this.FieldObject.Dictionary.SetEntry("/Type", "/Annot");
-			this.FieldObject.Dictionary.SetEntry("/Subtype", "/Widget");
+			this.FieldObject.Dictionary.SetValue("/FT", "/Btn");
+			this.FieldObject.Dictionary.SetString("/T", name);
+			this.FieldObject.Dictionary.SetValue("/Type", "/Annot");
+			this.FieldObject.Dictionary.SetValue("/Subtype", "/Widget");
 			// /H /I sets the highlight mode that inverts the button when it is pressed.
-			this.FieldObject.Dictionary.SetEntry("/H", "/I");
+			this.FieldObject.Dictionary.SetValue("/H", "/I");
 			double[] rect = { 0, 0, 0, 0 };
 			PDFArray rectangle = new PDFArray(rect);
-			this.FieldObject.Dictionary.SetEntry("/Rect", rectangle);
-			this.FieldObject.Dictionary.SetEntry("/F", 4);
+			this.FieldObject.Dictionary.SetValue("/Rect", rectangle);
+			this.FieldObject.Dictionary.SetValue("/F", 4);
 			// 65536 is bit 17, the push-button flag, which tells push buttons apart from check
 			// boxes and radio buttons sharing /Btn.
-			this.FieldObject.Dictionary.SetEntry("/Ff", 65536);
-			this.TopParentObject = PDFExtremeTweak.PDFAcroForm.GetTopLevelField(this.FieldObject);
-			this.InitAcrobatWidget();
-			this.Widgets[0].Font = new PDFFont(PDFFontFace.Helvetica, 10);
+			this.FieldObject.Dictionary.SetValue("/Ff", 65536);
+			this.TopParentObject = XFAFieldHelper.GetTopParent(this.FieldObject);
+			this.EnumWidgets();
+			this.Widgets[0].Font = new PDFFont(FontFace.Helvetica, 10);
 			this.Widgets[0].TextColor = new Graphics.PDFRgbColor(0, 0, 0);
 		}
 		
@@ -55,9 +56,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			if (isPageExtraction == true)
 			{
 				this.name = name;
-				this.TopParentObject = PDFExtremeTweak.PDFAcroForm.GetTopLevelField(this.FieldObject);
+				this.TopParentObject = XFAFieldHelper.GetTopParent(this.FieldObject);
 			}
-			this.InitAcrobatWidget();
+			this.EnumWidgets();
 		}
 
 		/// <summary>
@@ -74,13 +75,13 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 string caption = "";
 
                 PDFFieldWidget widget = this.Widgets[0] as PDFFieldWidget;
-                PDFDictionary appChar = widget.RawAnnotation.GetObjectValue("/MK", null);
+                PDFDictionary appChar = widget.RawAnnotation.GetDictionary("/MK", null);
                 if (appChar != null)
                 {
                     // text to display
                     // Caption
 
-                    caption = (appChar as PDFDictionary).GetStringValue("/CA", "");
+                    caption = (appChar as PDFDictionary).GetString("/CA", "");
                 }
 
                 return caption;

@@ -82,25 +82,25 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 					if (_rolloverAppearance != null)
 					{
-						PDFDictionary apDictionary = RawAnnotation.pdf4net_symbol01("/AP", (PDFDictionary)null) as PDFDictionary;
+						PDFDictionary apDictionary = RawAnnotation.GetValue("/AP", (PDFDictionary)null) as PDFDictionary;
 						if (apDictionary == null)
 						{
 							apDictionary = new PDFDictionary();
-							RawAnnotation.enn("/AP", apDictionary);
+							RawAnnotation.SetDictionary("/AP", apDictionary);
 						}
 
-						apDictionary.eni("/R", _rolloverAppearance.GraphicsContainerObject);
+						apDictionary.SetCosObject("/R", _rolloverAppearance.GraphicsContainerObject);
 					}
 					else
 					{
 						// Clearing the rollover removes only /R, and drops /AP entirely once no
 						// appearance remains, so no empty dictionary is written.
-						PDFDictionary apDictionary = RawAnnotation.pdf4net_symbol01("/AP", (PDFDictionary)null) as PDFDictionary;
+						PDFDictionary apDictionary = RawAnnotation.GetValue("/AP", (PDFDictionary)null) as PDFDictionary;
 						if (apDictionary != null)
 						{
-							apDictionary.pdf4net_symbol05("/R");
+							apDictionary.RemoveObject("/R");
 							if (apDictionary.Count == 0)
-								RawAnnotation.pdf4net_symbol05("/AP");
+								RawAnnotation.RemoveObject("/AP");
 						}
 					}
 				}
@@ -118,24 +118,24 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 					if (_downAppearance != null)
 					{
-						PDFDictionary apDictionary = RawAnnotation.pdf4net_symbol01("/AP", (PDFDictionary)null) as PDFDictionary;
+						PDFDictionary apDictionary = RawAnnotation.GetValue("/AP", (PDFDictionary)null) as PDFDictionary;
 						if (apDictionary == null)
 						{
 							apDictionary = new PDFDictionary();
-							RawAnnotation.enn("/AP", apDictionary);
+							RawAnnotation.SetDictionary("/AP", apDictionary);
 						}
 
-						apDictionary.eni("/D", _downAppearance.GraphicsContainerObject);
+						apDictionary.SetCosObject("/D", _downAppearance.GraphicsContainerObject);
 					}
 					else
 					{
 						// Same cleanup as for rollover: remove /D, then /AP if it is left empty.
-						PDFDictionary apDictionary = RawAnnotation.pdf4net_symbol01("/AP", (PDFDictionary)null) as PDFDictionary;
+						PDFDictionary apDictionary = RawAnnotation.GetValue("/AP", (PDFDictionary)null) as PDFDictionary;
 						if (apDictionary != null)
 						{
-							apDictionary.pdf4net_symbol05("/D");
+							apDictionary.RemoveObject("/D");
 							if (apDictionary.Count == 0)
-								RawAnnotation.pdf4net_symbol05("/AP");
+								RawAnnotation.RemoveObject("/AP");
 						}
 					}
 				}
@@ -149,7 +149,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				PDFPushButtonHighlightMode mode = PDFPushButtonHighlightMode.None;
 				// A missing /H key yields the empty string, which matches no case and so reads as
 				// None.
-				string vode = RawAnnotation.pdf4net_symbol01("/H", "") as string;
+				string vode = RawAnnotation.GetValue("/H", "") as string;
 				switch (vode)
 				{
 					case "/I": mode = PDFPushButtonHighlightMode.Invert; break;
@@ -164,7 +164,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// The PDF name is the first letter of the enum name, e.g. Invert becomes "/I" and
 				// Push becomes "/P"; a new member must start with the letter the PDF spec expects.
 				string mode = "/" + value.ToString().Substring(0, 1);
-				RawAnnotation.enl("/H", mode);
+				RawAnnotation.SetName("/H", mode);
 			}
 		}
 
@@ -173,11 +173,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			get
 			{
 				string caption = "";
-				PDFDictionary characteristics = RawAnnotation.pdf4net_symbol01("/MK", (PDFDictionary)null) as PDFDictionary;
+				PDFDictionary characteristics = RawAnnotation.GetValue("/MK", (PDFDictionary)null) as PDFDictionary;
 				if (characteristics != null)
 				{
 					// An /MK dictionary without /CA reads as an empty caption, never null.
-					caption = characteristics.pdf4net_symbol01("/CA", "") as string;
+					caption = characteristics.GetValue("/CA", "") as string;
 				}
 
 				return caption;
@@ -187,29 +187,29 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// A null or empty caption removes /CA and, if /MK is then empty, /MK itself.
 				if (!string.IsNullOrEmpty(value))
 				{
-					PDFDictionary characteristics = RawAnnotation.pdf4net_symbol01("/MK", (PDFDictionary)null) as PDFDictionary;
+					PDFDictionary characteristics = RawAnnotation.GetValue("/MK", (PDFDictionary)null) as PDFDictionary;
 					if (characteristics == null)
 					{
 						characteristics = new PDFDictionary();
-						RawAnnotation.enn("/MK", characteristics);
+						RawAnnotation.SetDictionary("/MK", characteristics);
 					}
 
-					characteristics.pdf4net_symbol05("/CA", value);
+					characteristics.SetString("/CA", value);
 				}
 				else
 				{
-					PDFDictionary characteristics = RawAnnotation.pdf4net_symbol01("/MK", (PDFDictionary)null) as PDFDictionary;
+					PDFDictionary characteristics = RawAnnotation.GetValue("/MK", (PDFDictionary)null) as PDFDictionary;
 					if (characteristics != null)
 					{
-						characteristics.pdf4net_symbol05("/CA");
+						characteristics.RemoveObject("/CA");
 						if (characteristics.Count == 0)
-							RawAnnotation.pdf4net_symbol05("/MK");
+							RawAnnotation.RemoveObject("/MK");
 					}
 				}
 
 				// The appearance is regenerated on every caption assignment, even when the value
 				// is unchanged.
-				pdf4net_symbol02();
+				UpdateAppearance();
 			}
 		}
 
@@ -226,30 +226,30 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						// Assigning an icon resets IconSize to the XObject's width and height,
 						// overwriting any size set earlier.
 						_iconSize = new SizeF((float)_icon.Width, (float)_icon.Height);
-						PDFDictionary characteristics = RawAnnotation.pdf4net_symbol01("/MK", (PDFDictionary)null) as PDFDictionary;
+						PDFDictionary characteristics = RawAnnotation.GetValue("/MK", (PDFDictionary)null) as PDFDictionary;
 						if (characteristics == null)
 						{
 							characteristics = new PDFDictionary();
-							RawAnnotation.enn("/MK", characteristics);
+							RawAnnotation.SetDictionary("/MK", characteristics);
 						}
 
-						characteristics.eni("/I", value.GraphicsContainerObject);
+						characteristics.SetCosObject("/I", value.GraphicsContainerObject);
 					}
 					else
 					{
 						// Clearing the icon zeroes the size, which also suppresses icon drawing in
 						// the appearance code.
 						_iconSize = new SizeF(0, 0);
-						PDFDictionary characteristics = RawAnnotation.pdf4net_symbol01("/MK", (PDFDictionary)null) as PDFDictionary;
+						PDFDictionary characteristics = RawAnnotation.GetValue("/MK", (PDFDictionary)null) as PDFDictionary;
 						if (characteristics != null)
 						{
-							characteristics.pdf4net_symbol05("/I");
+							characteristics.RemoveObject("/I");
 							if (characteristics.Count == 0)
-								RawAnnotation.pdf4net_symbol05("/MK");
+								RawAnnotation.RemoveObject("/MK");
 						}
 					}
 
-					pdf4net_symbol02();
+					UpdateAppearance();
 				}
 			}
 		}
@@ -262,7 +262,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				if (_iconSize != value)
 				{
 					_iconSize = value;
-					pdf4net_symbol02();
+					UpdateAppearance();
 				}
 			}
 		}
@@ -272,12 +272,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			get
 			{
 				PDFPushButtonIconLayoutMode mode = PDFPushButtonIconLayoutMode.NoIcon;
-				PDFDictionary characteristics = RawAnnotation.pdf4net_symbol01("/MK", (PDFDictionary)null) as PDFDictionary;
+				PDFDictionary characteristics = RawAnnotation.GetValue("/MK", (PDFDictionary)null) as PDFDictionary;
 				if (characteristics != null)
 				{
 					// /TP is cast straight to the enum, so its integer codes must keep the order
 					// and values used in the /TP entry.
-					mode = (PDFPushButtonIconLayoutMode)characteristics.pdf4net_symbol01("/TP", 0);
+					mode = (PDFPushButtonIconLayoutMode)characteristics.GetValue("/TP", 0);
 				}
 
 				return mode;
@@ -288,15 +288,15 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// redraw.
 				if (IconLayoutMode != value)
 				{
-					PDFDictionary characteristics = RawAnnotation.pdf4net_symbol01("/MK", (PDFDictionary)null) as PDFDictionary;
+					PDFDictionary characteristics = RawAnnotation.GetValue("/MK", (PDFDictionary)null) as PDFDictionary;
 					if (characteristics == null)
 					{
 						characteristics = new PDFDictionary();
-						RawAnnotation.enn("/MK", characteristics);
+						RawAnnotation.SetDictionary("/MK", characteristics);
 					}
 
-					characteristics.enk("/TP", (int)value);
-					pdf4net_symbol02();
+					characteristics.SetInt("/TP", (int)value);
+					UpdateAppearance();
 				}
 			}
 		}
@@ -304,45 +304,45 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		public PDFFieldTextAlign Align
 		{
 			// A missing /Q reads as Center, not as the PDF default of left.
-			get	{ return (PDFFieldTextAlign)RawAnnotation.pdf4net_symbol01("/Q", (int)PDFFieldTextAlign.Center); }
+			get	{ return (PDFFieldTextAlign)RawAnnotation.GetValue("/Q", (int)PDFFieldTextAlign.Center); }
 			set
 			{
 				if (value != Align)
 				{
-					RawAnnotation.enk("/Q", (int)value);
-					pdf4net_symbol02();
+					RawAnnotation.SetInt("/Q", (int)value);
+					UpdateAppearance();
 				}
 			}
 		}
 		#endregion
 
 		#region Overrides
-		internal override void pdf4net_symbol04()
+		internal override void fnUpdateFromRaw()
 		{
 			// The base load runs first, then the /N, /R and /D streams and the /MK icon are
 			// wrapped; absent entries leave the fields null.
-			base.pdf4net_symbol04();
+			base.fnUpdateFromRaw();
 
-			PDFDictionary appearanceStreamDict = RawAnnotation.pdf4net_symbol01("/AP", (PDFDictionary)null) as PDFDictionary;
+			PDFDictionary appearanceStreamDict = RawAnnotation.GetValue("/AP", (PDFDictionary)null) as PDFDictionary;
 			if (appearanceStreamDict != null)
 			{
-				PDFCosObject streamObject = appearanceStreamDict.pdf4net_symbol01("/N", (PDFCosObject)null) as PDFCosObject;
+				PDFCosObject streamObject = appearanceStreamDict.GetValue("/N", (PDFCosObject)null) as PDFCosObject;
 				if (streamObject != null)
 					appearance = new PDFAnnotationAppearance(streamObject);
 
-				streamObject = appearanceStreamDict.pdf4net_symbol01("/R", (PDFCosObject)null) as PDFCosObject;
+				streamObject = appearanceStreamDict.GetValue("/R", (PDFCosObject)null) as PDFCosObject;
 				if (streamObject != null)
 					_rolloverAppearance = new PDFAnnotationAppearance(streamObject);
 
-				streamObject = appearanceStreamDict.pdf4net_symbol01("/D", (PDFCosObject)null) as PDFCosObject;
+				streamObject = appearanceStreamDict.GetValue("/D", (PDFCosObject)null) as PDFCosObject;
 				if (streamObject != null)
 					_downAppearance = new PDFAnnotationAppearance(streamObject);
 			}
 
-			PDFDictionary characteristics = RawAnnotation.pdf4net_symbol01("/MK", (PDFDictionary)null) as PDFDictionary;
+			PDFDictionary characteristics = RawAnnotation.GetValue("/MK", (PDFDictionary)null) as PDFDictionary;
 			if (characteristics != null)
 			{
-				PDFCosObject cos = characteristics.pdf4net_symbol01("/I", (PDFCosObject)null) as PDFCosObject;
+				PDFCosObject cos = characteristics.GetValue("/I", (PDFCosObject)null) as PDFCosObject;
 				if (cos != null)
 					_icon = new PDFFormXObject(cos);
 			}
@@ -355,7 +355,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
             // is drawn before the base serialization runs.
             if (Field.Form != null && Field.Form.XFAForm != null)
             {
-                XFAField f = Field.Form.XFAForm.GetXFAField(Field.Name);
+                XFAField f = Field.Form.XFAForm.GetXFAFieldByName(Field.Name);
                 if (f is XFAImageEditField)
                 {
                     pdf4net_symbol01(f as XFAImageEditField);
@@ -365,7 +365,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
             return base.pdf4net_symbol00();
         }
 
-        internal override void pdf4net_symbol02()
+        internal override void UpdateAppearance()
         {
             if (appearance == null)
                 Appearance = new PDFAnnotationAppearance();
@@ -374,7 +374,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
             // rollover/down streams are not drawn for it.
             if (Field.Form != null && Field.Form.XFAForm != null)
             {
-                XFAField f = Field.Form.XFAForm.GetXFAField(Field.Name);
+                XFAField f = Field.Form.XFAForm.GetXFAFieldByName(Field.Name);
                 if (f is XFAImageEditField)
                 {
                     pdf4net_symbol01(f as XFAImageEditField);
@@ -415,7 +415,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 			// matrix
 			PDFArray matrix = pdf4net_symbol03();
-			apStream.GraphicsContainerObject.Dictionary.enh("/Matrix", matrix);
+			apStream.GraphicsContainerObject.Dictionary.SetArray("/Matrix", matrix);
 
 			// border and background
 			pdf4net_symbol07(apStream);
@@ -440,18 +440,18 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// Reference comparison: only a font substituted from the shared cache gets the
 			// caption's glyphs registered.
 			if ((object)pdfFont != (object)Font)
-				pdfFont.pdf4net_symbol06(text);
+				pdfFont.ParseText(text);
 			// adding a Font into field's appearance resources
-			PDFDictionary resources = apStream.GraphicsContainerObject.Dictionary.pdf4net_symbol01("/Resources", (PDFDictionary)null) as PDFDictionary;
+			PDFDictionary resources = apStream.GraphicsContainerObject.Dictionary.GetValue("/Resources", (PDFDictionary)null) as PDFDictionary;
 			if (resources == null)
 			{
 				resources = new PDFDictionary();
-				apStream.GraphicsContainerObject.Dictionary.enn("/Resources", resources);
+				apStream.GraphicsContainerObject.Dictionary.SetDictionary("/Resources", resources);
 			}
 			// A new /Font dictionary replaces any existing one, so each appearance lists only the
 			// caption font.
 			PDFDictionary fonts = new PDFDictionary();
-			resources.enn("/Font", fonts);
+			resources.SetDictionary("/Font", fonts);
 			fonts.eni(pdfFont.ResourceName, pdfFont.FontDictionaryObject);
 
 			PDFArray procSets = new PDFArray();
@@ -460,18 +460,18 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			procSets.Add(new PDFName("/ImageC"));
 			procSets.Add(new PDFName("/ImageB"));
 			procSets.Add(new PDFName("/ImageI"));
-			resources.enh("/ProcSet", procSets);
+			resources.SetArray("/ProcSet", procSets);
 
 			// acroform fonts
-			PDFDictionary defaultResources = RawAnnotation.pdf4net_symbol01( "/DR", (PDFDictionary)null) as PDFDictionary;
+			PDFDictionary defaultResources = RawAnnotation.GetValue( "/DR", (PDFDictionary)null) as PDFDictionary;
 			if (defaultResources == null)
 			{
 				defaultResources = new PDFDictionary();
-				RawAnnotation.enn( "/DR", defaultResources);
+				RawAnnotation.SetDictionary( "/DR", defaultResources);
 			}
 			// /DR /Font is likewise replaced on every redraw, keeping only this font.
 			PDFDictionary defaultFonts = new PDFDictionary();
-			defaultResources.enn("/Font", defaultFonts);
+			defaultResources.SetDictionary("/Font", defaultFonts);
 			defaultFonts.eni(font.FontName, font.FontDictionaryObject);
 
 			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, "BT\n");
@@ -587,7 +587,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// e.g. "12.5 6 Td".
 				string s = string.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} Td\n", textX, textY);
 				GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, s);//text position
-				byte[] bText = Font.pdf4net_symbol03(text);
+				byte[] bText = Font.EncodeText(text);
 				apStream.Canvas.RawStream.InternalStream.Write(bText, 0, bText.Length);//"(text)"
 				GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, " Tj\n");//"Tj"
 				GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, "ET\n");//"ET"
@@ -625,11 +625,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 appearance.Canvas.SetClipRegion(path);
             }
             PDFImage image = new PDFImage(fieldImage);            
-            PDFKeepAspectRatio ratio = PDFKeepAspectRatio.KeepBoth;
+            KeepAspectRatio ratio = KeepAspectRatio.KeepBoth;
             double drawWidth = appearance.Width;
             double drawHeight = appearance.Height;
             if (xfaField.ImageAspect == XFAImageAspect.None)
-                ratio = PDFKeepAspectRatio.KeepNone;
+                ratio = KeepAspectRatio.KeepNone;
             if (xfaField.ImageAspect == XFAImageAspect.Actual)
             {
                 double xRes = fieldImage.HorizontalResolution;
@@ -640,12 +640,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 // Pixels become points at 72 per inch, e.g. 192 px at 96 dpi is 144 points.
                 drawWidth = 72 * fieldImage.Width / xRes;
                 drawHeight = 72 * fieldImage.Height / yRes;
-                ratio = PDFKeepAspectRatio.KeepNone;
+                ratio = KeepAspectRatio.KeepNone;
             }
             if (xfaField.ImageAspect == XFAImageAspect.Width)
-                ratio = PDFKeepAspectRatio.KeepWidth;
+                ratio = KeepAspectRatio.KeepWidth;
             if (xfaField.ImageAspect == XFAImageAspect.Height)
-                ratio = PDFKeepAspectRatio.KeepHeight;
+                ratio = KeepAspectRatio.KeepHeight;
             appearance.Canvas.DrawImage(image, 0, 0, drawWidth, drawHeight, 0, ratio);
 
             fieldImage.Dispose();

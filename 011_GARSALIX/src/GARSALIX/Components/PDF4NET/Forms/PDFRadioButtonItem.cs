@@ -1,6 +1,5 @@
 using System;
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.Common;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Annotations;
@@ -16,30 +15,30 @@ namespace GARSALIX.Components.PDF4NET.Forms
 	{
 		public PDFRadioButtonItem()
 		{
-			RawAnnotation.SetDictionaryEntry("/Type", "/Annot");
-			RawAnnotation.SetDictionaryEntry("/Subtype", "/Widget");
+			RawAnnotation.SetValue("/Type", "/Annot");
+			RawAnnotation.SetValue("/Subtype", "/Widget");
 			// /H /I inverts the widget colours while it is pressed; /AS /Off makes the item start
 			// out unchecked.
-			RawAnnotation.SetDictionaryEntry("/H", "/I");
-			RawAnnotation.SetDictionaryEntry("/AS", "/Off");
+			RawAnnotation.SetValue("/H", "/I");
+			RawAnnotation.SetValue("/AS", "/Off");
 
 			// /Rect [0, 0, 0, 0], will be updated once the page is added to a document
 			double[] tmp = new double[4];
 			PDFArray arrRect = new PDFArray(tmp);
-			RawAnnotation.SetDictionaryEntry("/Rect", arrRect);
+			RawAnnotation.SetValue("/Rect", arrRect);
 
 			// Flag value 4 is the print flag, so the widget is printed along with the page.
-			RawAnnotation.SetDictionaryEntry("/F", 4);
+			RawAnnotation.SetValue("/F", 4);
 
 			PDFDictionary dicNS = new PDFDictionary();
 			// The normal appearance is keyed by the export value, so the on-state name here
 			// matches ExportValue as it is at construction time.
-			dicNS.SetDictionaryEntry("/" + ExportValue, new PDFNull());
+			dicNS.SetValue("/" + ExportValue, new PDFNull());
 			PDFDictionary dicAP = new PDFDictionary();
-			dicAP.SetDictionaryEntry("/N", dicNS);
-			RawAnnotation.SetDictionaryEntry("/AP", dicAP);
+			dicAP.SetValue("/N", dicNS);
+			RawAnnotation.SetValue("/AP", dicAP);
 
-			Font = new PDFFont(PDFFontFace.ZapfDingbats, 1);
+			Font = new PDFFont(FontFace.ZapfDingbats, 1);
 			TextColor = new PDFRgbColor(0, 0, 0);
 
             CheckedNormalAppearance = new PDFAnnotationAppearance();
@@ -106,7 +105,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				{
 					if (styleBorder == PDFBorderStyle.Dashed)
 					{
-						penBorder.DashStyle = PDFDashStyle.Custom;
+						penBorder.DashStyle = DashStyle.Custom;
 						// The dash length is three times the border width, so a 2-point border
 						// gives 6-point dashes and gaps.
 						penBorder.DashPattern = new double[] { widthBorder*3 };

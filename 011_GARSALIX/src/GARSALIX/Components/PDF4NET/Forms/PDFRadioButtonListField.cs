@@ -22,20 +22,20 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			: base(name)
 		{
             // The field name is handled before any dictionary entry is written.
-            this.pdf4net_symbol03(name);
+            this.ValidateFieldName(name);
 
 			Type = PDFFieldType.RadioButton;
 
-			FieldObject.Dictionary.enl("/FT", "/Btn");
-			FieldObject.Dictionary.pdf4net_symbol05("/T", name);
-			FieldObject.Dictionary.enl("/V", "/Off");
+			FieldObject.Dictionary.SetName("/FT", "/Btn");
+			FieldObject.Dictionary.SetString("/T", name);
+			FieldObject.Dictionary.SetName("/V", "/Off");
 			// 0x8000 is the Radio flag (bit 16) of /Ff; it marks this /Btn field as a radio group
 			// rather than a check box.
-			FieldObject.Dictionary.enk("/Ff", 0x8000);
+			FieldObject.Dictionary.SetInt("/Ff", 0x8000);
 			PDFArray widgetList = new PDFArray();
-			FieldObject.Dictionary.enh("/Kids", widgetList);
+			FieldObject.Dictionary.SetArray("/Kids", widgetList);
 
-			TopParentObject = global::pdf4net_symbol05.pdf4net_symbol08.pdf4net_symbol03(FieldObject);
+			TopParentObject = XFAFieldHelper.GetTopParent(FieldObject);
 		}
         
 		/// <param name="name"></param>
@@ -44,7 +44,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		internal PDFRadioButtonListField(string name, PDFCosObject fieldObject, bool isPageExtraction)
 			: base(name)
 		{
-            this.pdf4net_symbol03(name);
+            this.ValidateFieldName(name);
 
 			Type = PDFFieldType.RadioButton;
 			FieldObject = fieldObject;
@@ -53,10 +53,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			if (isPageExtraction)//make the difference between init and when extract
 			{
 				this.name = name;
-				TopParentObject = global::pdf4net_symbol05.pdf4net_symbol08.pdf4net_symbol03(FieldObject);
+				TopParentObject = XFAFieldHelper.GetTopParent(FieldObject);
 			}
 
-			pdf4net_symbol04();
+			EnumWidgets();
 		}
 		#endregion
 
@@ -123,7 +123,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					widget.Checked = true;
 				}
 
-				pdf4net_symbol06();
+				UpdateXFA();
 			}
 		}
 
@@ -252,7 +252,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			}
 		}
 
-		internal override void pdf4net_symbol00(FDFField fdfField)
+		internal override void ApplyFDFSettings(FDFField fdfField)
 		{	
 			bool isReadOnly = ReadOnly;
 			// ReadOnly is lifted for the import so the value can be written, then restored.
@@ -267,7 +267,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 			ReadOnly = isReadOnly;
 
-			base.pdf4net_symbol00(fdfField);
+			base.ApplyFDFSettings(fdfField);
 			// A full /Ff takes precedence; /SetFf and /ClrFf apply only when /Ff is absent, with
 			// ClrFf winning when both are present.
 			if (fdfField.Ff != long.MaxValue)
@@ -281,7 +281,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				NoToggleToOff = !((fdfField.ClrFf & 16384) == 16384);
 		}
 
-		internal override void pdf4net_symbol01(XFDFField fdfField)
+		internal override void ApplyXFDFSettings(XFDFField fdfField)
 		{
 			bool isReadOnly = ReadOnly;
 			ReadOnly = false;

@@ -19,25 +19,25 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		{
 			// The name goes into both the base field and /T; /FT /Sig marks this as a signature
 			// field, and the field dictionary also acts as its own widget.
-			SetName(name);
+			ValidateFieldName(name);
 			this.Type = PDFFieldType.Signature;
-			this.FieldObject.Dictionary.SetDictionaryEntry("/FT", "/Sig");
-			this.FieldObject.Dictionary.SetDictionaryEntry("/T", name);
-			this.FieldObject.Dictionary.SetDictionaryEntry("/Type", "/Annot");
-			this.FieldObject.Dictionary.SetDictionaryEntry("/Subtype", "/Widget");
+			this.FieldObject.Dictionary.SetValue("/FT", "/Sig");
+			this.FieldObject.Dictionary.SetValue("/T", name);
+			this.FieldObject.Dictionary.SetValue("/Type", "/Annot");
+			this.FieldObject.Dictionary.SetValue("/Subtype", "/Widget");
 
 			// /Rect [0, 0, 0, 0], will be updated once the page is added to a document
 			double[] tmp = new double[4];
 			PDFArray arrRect = new PDFArray(tmp);
-			this.FieldObject.Dictionary.SetDictionaryEntry("/Rect", arrRect);
+			this.FieldObject.Dictionary.SetValue("/Rect", arrRect);
 
-			this.FieldObject.Dictionary.SetDictionaryEntry("/F", 4);
+			this.FieldObject.Dictionary.SetValue("/F", 4);
 
 			// The top parent is taken before the widget collection is built from this field
 			// object.
-			this.TopParentObject = PDFForm.GetTopParent(this.FieldObject);
+			this.TopParentObject = XFAFieldHelper.GetTopParent(this.FieldObject);
 
-			CreateWidgetCollection();
+			EnumWidgets();
 		}
 
 		internal PDFSignatureField(string name, PDFCosObject fieldObject, bool isPageExtraction)
@@ -48,7 +48,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 			// /Lock and /V are read only when present, so a field without them leaves lockAction
 			// and signature null.
-			PDFCosObject lockObject = FieldObject.Dictionary.GetDictionaryEntry("/Lock", (PDFCosObject)null);
+			PDFCosObject lockObject = FieldObject.Dictionary.GetCosObject("/Lock", null);
 			if (lockObject != null)
 			{
 				this.lockAction = new PDFSignatureLockFieldAction(lockObject);
@@ -57,16 +57,16 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// The top parent is only recomputed when the field is loaded for page extraction.
 			if (isPageExtraction)
 			{
-				this.TopParentObject = PDFForm.GetTopParent(this.FieldObject);
+				this.TopParentObject = XFAFieldHelper.GetTopParent(this.FieldObject);
 			}
 
-			PDFCosObject signatureObject = FieldObject.Dictionary.GetDictionaryEntry("/V", (PDFCosObject)null);
+			PDFCosObject signatureObject = FieldObject.Dictionary.GetCosObject("/V", null);
 			if (signatureObject != null)
 			{
 				this.signature = new PDFDigitalSignature(signatureObject);
 			}
 
-			CreateWidgetCollection();
+			EnumWidgets();
 		}
 
 		public PDFDigitalSignature Signature
@@ -80,11 +80,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				{
 					// Clearing the signature removes /V, and the appearance is rebuilt either way
 					// so the visible stamp matches the value.
-					this.FieldObject.Dictionary.RemoveDictionaryEntry("/V");
+					this.FieldObject.Dictionary.RemoveObject("/V");
 				}
 				else
 				{
-					this.FieldObject.Dictionary.SetDictionaryEntryIndirect("/V", this.signature.SignatureObject);
+					this.FieldObject.Dictionary.SetCosObject("/V", this.signature.SignatureObject);
 				}
 				CreateAppearance();
 			}
@@ -99,7 +99,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				this.lockAction = value;
 				if (this.lockAction == null)
 				{
-					this.FieldObject.Dictionary.RemoveDictionaryEntry("/Lock");
+					this.FieldObject.Dictionary.RemoveObject("/Lock");
 				}
 				else
 				{
@@ -121,7 +121,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				return;
 			}
 
-			signatureWidget.CreateAppearance();
+			signatureWidget.UpdateAppearance();
 		}
 	}
 }

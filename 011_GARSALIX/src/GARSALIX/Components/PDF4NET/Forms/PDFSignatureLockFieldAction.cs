@@ -13,8 +13,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// </summary>
 		public PDFSignatureLockFieldAction() : this(new PDFCosObject())
 		{
-			this.rawLockAction.Dictionary.SetDictionaryEntry("/Type", "/SigFieldLock");
-			this.rawLockAction.Dictionary.SetDictionaryEntry("/Action", "/All");
+			this.rawLockAction.Dictionary.SetValue("/Type", "/SigFieldLock");
+			this.rawLockAction.Dictionary.SetValue("/Action", "/All");
 		}
 
 		internal PDFSignatureLockFieldAction(PDFCosObject rawLockAction)
@@ -35,7 +35,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 				try
 				{
-					string value = this.rawLockAction.Dictionary.GetDictionaryEntry("/Action", "/All");
+					string value = this.rawLockAction.Dictionary.GetString("/Action", "/All");
 					// The leading slash of the name is stripped before parsing; names of one
 					// character or less are parsed as they are.
 					if (value.Length > 1)
@@ -56,7 +56,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 			set
 			{
-				this.rawLockAction.Dictionary.SetDictionaryEntry("/Action", "/" + value.ToString());
+				this.rawLockAction.Dictionary.SetValue("/Action", "/" + value.ToString());
 			}
 		}
 
@@ -69,12 +69,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				List<string> fields = new List<string>();
 
-				PDFArray fieldsArray = this.rawLockAction.Dictionary.GetDictionaryEntry("/Fields", (PDFArray)null);
+				PDFArray fieldsArray = this.rawLockAction.Dictionary.GetArray("/Fields", null);
 				if (fieldsArray != null)
 				{
 					for (int i = 0; i < fieldsArray.Length; i++)
 					{
-						fields.Add(fieldsArray.GetArrayEntry(i));
+						fields.Add(fieldsArray.nameItem(i));
 					}
 				}
 
@@ -87,7 +87,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// /Fields entry.
 				if (value == null)
 				{
-					this.rawLockAction.Dictionary.RemoveDictionaryEntry("/Fields");
+					this.rawLockAction.Dictionary.RemoveObject("/Fields");
 				}
 				else
 				{
@@ -96,7 +96,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					{
 						fieldsArray.Add(new PDFString(value[i]));
 					}
-					this.rawLockAction.Dictionary.SetDictionaryEntry("/Fields", fieldsArray);
+					this.rawLockAction.Dictionary.SetValue("/Fields", fieldsArray);
 				}
 			}
 		}

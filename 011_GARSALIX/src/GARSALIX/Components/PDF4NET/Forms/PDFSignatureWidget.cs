@@ -39,7 +39,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			base.DrawTextArea(width, height);
 		}
 
-		internal override void CreateAppearance()
+		internal override void UpdateAppearance()
 		{
 			// Do not create appearance for the signature that already have one.
 			// Appearance will be created when digital signature will be signed.
@@ -61,14 +61,14 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			this.Appearance.Height = this.PDFRectangle.Height > 0 ? this.PDFRectangle.Height : 100;
 
 			PDFArray arrMatrix = GetMatrixArray();
-			appearance.GraphicsContainerObject.Dictionary.SetDictionaryEntry("/Matrix", arrMatrix);
+			appearance.GraphicsContainerObject.Dictionary.SetValue("/Matrix", arrMatrix);
 			
 
 			// Signature form XObject n2
 			PDFFormXObject xObjectText = new PDFFormXObject();
-			xObjectText.GraphicsContainerObject.Dictionary.SetDictionaryEntry("/Name", "/n2");
+			xObjectText.GraphicsContainerObject.Dictionary.SetValue("/Name", "/n2");
 
-            PDFFont fontReal = new PDFFont(PDFFontFace.Helvetica, 10);
+            PDFFont fontReal = new PDFFont(FontFace.Helvetica, 10);
 
             PDFBrush brush = new PDFBrush(this.TextColor != null ? this.TextColor : new PDFRgbColor(0, 0, 0));
 
@@ -124,7 +124,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 			// Background form XObject n0
 			PDFFormXObject xObjectBackground = new PDFFormXObject();
-			xObjectBackground.GraphicsContainerObject.Dictionary.SetDictionaryEntry("/Name", "/n0");
+			xObjectBackground.GraphicsContainerObject.Dictionary.SetValue("/Name", "/n0");
 			xObjectBackground.Width = widthText;
 			xObjectBackground.Height = 40;
 

@@ -4,6 +4,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 	using GARSALIX.Components.PDF4NET.Annotations;
 	using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Graphics;
 	using GARSALIX.Components.PDF4NET.Forms;
 	using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 
@@ -229,17 +230,17 @@ namespace GARSALIX.Components.PDF4NET.Forms
             {
                 // Returns null when /DV is absent; assigning null removes the entry rather than
                 // storing an empty string.
-                return this.FieldObject.Dictionary.GetStringValue("/DV", null);
+                return this.FieldObject.Dictionary.GetString("/DV", null);
             }
             set
             {
                 if (value == null)
                 {
-                    this.FieldObject.Dictionary.RemoveEntry("/DV");
+                    this.FieldObject.Dictionary.RemoveObject("/DV");
 					return;
 				}
 
-                this.FieldObject.Dictionary.SetStringEntry("/DV", value);
+                this.FieldObject.Dictionary.SetString("/DV", value);
             }
         }
 
@@ -276,7 +277,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
             get
             {
                 // A missing /MaxLen reads as 0, which means no limit is stored.
-                int maxLength = this.FieldObject.Dictionary.GetIntValue("/MaxLen", 0);
+                int maxLength = this.FieldObject.Dictionary.GetInt("/MaxLen", 0);
                 return maxLength;
             }
             set
@@ -284,7 +285,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 // Writes only on change, so setting the current value never adds a /MaxLen entry.
                 if (this.MaxLength != value)
                 {
-                    this.FieldObject.Dictionary.SetEntry("/MaxLen", value);
+                    this.FieldObject.Dictionary.SetValue("/MaxLen", value);
                 }
             }
         }
@@ -298,10 +299,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
             {
                 // /TV takes precedence over /V; when neither exists the text is an empty string,
                 // never null.
-                string tmpVal = this.FieldObject.Dictionary.GetStringValue("/TV", null);
+                string tmpVal = this.FieldObject.Dictionary.GetString("/TV", null);
                 if (tmpVal == null)
                 {
-                    tmpVal = this.FieldObject.Dictionary.GetStringValue("/V", "");
+                    tmpVal = this.FieldObject.Dictionary.GetString("/V", "");
                 }
                 return tmpVal;
             }
@@ -309,13 +310,13 @@ namespace GARSALIX.Components.PDF4NET.Forms
             {
                 // /V is only written while no /TV exists yet; once /TV is present, later
                 // assignments update /TV alone and leave /V as it was.
-                string tmpVal = this.FieldObject.Dictionary.GetStringValue("/TV", null);
+                string tmpVal = this.FieldObject.Dictionary.GetString("/TV", null);
                 if (tmpVal == null)
                 {
                     this.SetFieldValue(value);
                 }
 
-                this.FieldObject.Dictionary.SetStringEntry("/TV", value);
+                this.FieldObject.Dictionary.SetString("/TV", value);
 
                 // update field's widgets
 
@@ -339,10 +340,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				if (value != null)
 				{
 					string newValue = value.ToString();
-					this.FieldObject.Dictionary.SetStringEntry("/V", newValue);
+					this.FieldObject.Dictionary.SetString("/V", newValue);
 				}
 				else
-					this.FieldObject.Dictionary.RemoveEntry("/V");
+					this.FieldObject.Dictionary.RemoveObject("/V");
 
 				// Every widget redraws before the changed event fires, so handlers see the updated
 				// appearance.
@@ -350,7 +351,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				{
 					this.Widgets[i].UpdateAppearance();
 				}
-				this.RaiseChangedEvent();
+				this.UpdateXFA();
 			}
 		}
 
@@ -364,16 +365,16 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		{
 			// The field dictionary doubles as its own widget annotation (/Type /Annot, /Subtype
 			// /Widget), with an empty rectangle until it is placed; /F 4 is the print flag.
-			this.CreateField(name);
+			this.ValidateFieldName(name);
 			this.Type = PDFFieldType.TextBox;
-			this.FieldObject.Dictionary.SetEntry("/FT", "/Tx");
-			this.FieldObject.Dictionary.SetEntry("/Type", "/Annot");
-			this.FieldObject.Dictionary.SetEntry("/Subtype", "/Widget");
+			this.FieldObject.Dictionary.SetValue("/FT", "/Tx");
+			this.FieldObject.Dictionary.SetValue("/Type", "/Annot");
+			this.FieldObject.Dictionary.SetValue("/Subtype", "/Widget");
 			double[] rect = { 0, 0, 0, 0 };
 			PDFArray rectangle = new PDFArray(rect);
-			this.FieldObject.Dictionary.SetEntry("/Rect", rectangle);
-			this.FieldObject.Dictionary.SetEntry("/F", 4);
-			this.FieldObject.Dictionary.SetStringEntry("/T", name);
+			this.FieldObject.Dictionary.SetValue("/Rect", rectangle);
+			this.FieldObject.Dictionary.SetValue("/F", 4);
+			this.FieldObject.Dictionary.SetString("/T", name);
 			// Set before the widget is created, so the new field starts without the DoNotScroll
 			// flag.
 			this.ScrollLongText = true;
@@ -381,9 +382,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			this.ReadOnly = false;
 			// The top-level field has to be known before InitAcrobatWidget runs, and Widgets[0]
 			// exists only after that call.
-			this.TopParentObject = PDFExtremeTweak.PDFAcroForm.GetTopLevelField(this.FieldObject);
-			this.InitAcrobatWidget();
-			this.Widgets[0].Font = new PDFFont(PDFFontFace.Helvetica, 10);
+			this.TopParentObject = XFAFieldHelper.GetTopParent(this.FieldObject);
+			this.EnumWidgets();
+			this.Widgets[0].Font = new PDFFont(FontFace.Helvetica, 10);
 			this.Widgets[0].TextColor = new Graphics.PDFRgbColor(0, 0, 0);
 		}
 
@@ -403,12 +404,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			if (isPageExtraction == true)
 			{
 				this.name = name;
-				this.TopParentObject = PDFExtremeTweak.PDFAcroForm.GetTopLevelField(this.FieldObject);
+				this.TopParentObject = XFAFieldHelper.GetTopParent(this.FieldObject);
 			}
-			this.InitAcrobatWidget();
+			this.EnumWidgets();
 		}
 
-		internal override void ImportData(FDFField field)
+		internal override void ApplyFDFSettings(FDFField field)
 		{
 			// ReadOnly is cleared for the duration of the value write and restored afterward, so
 			// imported data lands even on read-only fields.
@@ -417,7 +418,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			this.Value = field.Value;
 			this.Text = field.Value;
 			this.ReadOnly = isReadOnly;
-			base.ImportData(field);
+			base.ApplyFDFSettings(field);
 
 			// Field Flags
 
@@ -450,7 +451,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
             }
 		}
 
-		internal override void ImportData(XFDFField field)
+		internal override void ApplyXFDFSettings(XFDFField field)
 		{
 			// The XFDF import carries only the value: no flags and no base import.
 			bool isReadOnly = this.ReadOnly;

@@ -1,6 +1,6 @@
 using System;
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.Common;
+using GARSALIX.Components.PDF4NET.Annotations;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Graphics;
 using System.Globalization;
@@ -24,20 +24,20 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		public PDFFieldTextAlign Align
 		{
 			// A missing /Q reads as 0.
-			get { return (PDFFieldTextAlign)this.RawAnnotation.GetDictionaryEntry("/Q", 0); }
+			get { return (PDFFieldTextAlign)this.RawAnnotation.GetInt("/Q", 0); }
 			set
 			{
 				if (value != this.Align)
 				{
-					this.RawAnnotation.SetDictionaryEntry("/Q", (int)value);
+					this.RawAnnotation.SetValue("/Q", (int)value);
 					// Changing the alignment rebuilds the appearance straight away; setting the
 					// same value again does nothing.
-					this.CreateAppearance();
+					this.UpdateAppearance();
 				}
 			}
 		}
 
-		internal override void CreateAppearance()
+		internal override void UpdateAppearance()
 		{
 			if (this.PDFRectangle.IsEmpty)
 			{
@@ -66,14 +66,14 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			appearance.Canvas.RemoveContent();
 
 			PDFArray arrMatrix = this.GetMatrixArray();
-			appearance.GraphicsContainerObject.Dictionary.SetDictionaryEntry("/Matrix", arrMatrix);
+			appearance.GraphicsContainerObject.Dictionary.SetValue("/Matrix", arrMatrix);
 
 			this.DrawBackground(appearance);
 			PDFRectangle rectInside = this.DrawBorder(appearance, false);
 
 			// Content is clipped to the area inside the border that DrawBorder returned.
-			PDFGraphicsHelper.AppendRectangle(appearance.Canvas.RawStream.InternalStream, rectInside.LLX, rectInside.LLY, rectInside.Width, rectInside.Height, 0);
-			PDFGraphicsHelper.Clip(appearance.Canvas.RawStream.InternalStream);
+			global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, rectInside.LLX, rectInside.LLY, rectInside.Width, rectInside.Height, 0);
+			global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol02(appearance.Canvas.RawStream.InternalStream);
 
 			double combCharWidth = 0;
 			if (this.TextBoxField.Comb)
@@ -98,21 +98,21 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			}
 
 			// Update default appearance
-			PDFDictionary dicDR = RawAnnotation.GetDictionaryEntry("/DR", (PDFDictionary)null);
+			PDFDictionary dicDR = RawAnnotation.GetDictionary("/DR", (PDFDictionary)null);
 			if (dicDR == null)
 			{
 				dicDR = new PDFDictionary();
-				RawAnnotation.SetDictionaryEntry("/DR", dicDR);
+				RawAnnotation.SetValue("/DR", dicDR);
 			}
 
 			// /DR /Font is replaced with only the current font each time the appearance is built.
 			PDFDictionary dicFontsDR = new PDFDictionary();
-			dicDR.SetDictionaryEntry("/Font", dicFontsDR);
-			dicFontsDR.SetDictionaryEntryIndirect(Font.FontName, Font.FontDictionaryObject);
+			dicDR.SetValue("/Font", dicFontsDR);
+			dicFontsDR.SetCosObject(Font.FontName, Font.FontDictionaryObject);
 
 			string strDA = GetDefaultAppearanceString(Font, TextColor);
 
-			RawAnnotation.SetDictionaryEntry("/DA", strDA);
+			RawAnnotation.SetValue("/DA", strDA);
 
 			string text = this.TextBoxField.Text;
 			Dictionary<string, object> sharedObjects = (Field.Form != null) ? Field.Form.Document.SharedObjectsCache : null;
@@ -122,24 +122,24 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			PDFFontBase fontReal = PDFHelper.GetPreferredFontForString(Font, text, sharedObjects);
 			if (fontReal != Font)
 			{
-				fontReal.AddUsage(text);
+				fontReal.ParseText(text);
 			}
 
-			PDFDictionary dicResources = appearance.GraphicsContainerObject.Dictionary.GetDictionaryEntry("/Resources", (PDFDictionary)null);
+			PDFDictionary dicResources = appearance.GraphicsContainerObject.Dictionary.GetDictionary("/Resources", (PDFDictionary)null);
 			if (dicResources == null)
 			{
 				dicResources = new PDFDictionary();
-				appearance.GraphicsContainerObject.Dictionary.SetDictionaryEntry("/Resources", dicResources);
+				appearance.GraphicsContainerObject.Dictionary.SetValue("/Resources", dicResources);
 			}
 
-			PDFDictionary dicFonts = dicResources.GetDictionaryEntry("/Font", (PDFDictionary)null);
+			PDFDictionary dicFonts = dicResources.GetDictionary("/Font", (PDFDictionary)null);
 			if (dicFonts == null)
 			{
 				dicFonts = new PDFDictionary();
-				dicResources.SetDictionaryEntry("/Font", dicFonts);
+				dicResources.SetValue("/Font", dicFonts);
 			}
 
-			dicFonts.SetDictionaryEntryIndirect(fontReal.FontName, fontReal.FontDictionaryObject);
+			dicFonts.SetCosObject(fontReal.FontName, fontReal.FontDictionaryObject);
 
 			PDFArray arrProcSet = new PDFArray();
 			arrProcSet.Add(new PDFName("/PDF"));
@@ -147,9 +147,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			arrProcSet.Add(new PDFName("/ImageC"));
 			arrProcSet.Add(new PDFName("/ImageB"));
 			arrProcSet.Add(new PDFName("/ImageI"));
-			dicResources.SetDictionaryEntry("/ProcSet", arrProcSet);
+			dicResources.SetValue("/ProcSet", arrProcSet);
 
-			PDFHelper.WriteTextStreamASCII(appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
 
 			// update /DA entry with font which is really used
 			strDA = GetDefaultAppearanceString(fontReal, this.TextColor);
@@ -177,8 +177,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				strDA = GetDefaultAppearanceString(fontReal, this.TextColor);
 			}
 
-			PDFHelper.WriteTextStreamASCII(appearance.Canvas.RawStream.InternalStream, strDA);
-			PDFHelper.WriteTextStreamASCII(appearance.Canvas.RawStream.InternalStream, "\n");
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, strDA);
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, "\n");
 
 			bool isXFA = (Field.Form != null) ? (Field.Form.FormObject.Dictionary["/XFA"] != null) : false;
 
@@ -241,12 +241,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						"{0:0.######} {1:0.######} Td\n",
 						currentX - oldX, currentY);
 
-					PDFHelper.WriteTextStreamASCII(appearance.Canvas.RawStream.InternalStream, strText);
+					GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, strText);
 
-					byte[] encText = fontReal.EncodeString(textSplitted[i].TrimEnd(new char[] { '\r', '\n' }));
+					byte[] encText = fontReal.EncodeText(textSplitted[i].TrimEnd(new char[] { '\r', '\n' }));
 					appearance.Canvas.RawStream.InternalStream.Write(encText, 0, encText.Length);
 
-					PDFHelper.WriteTextStreamASCII(appearance.Canvas.RawStream.InternalStream, " Tj\n");
+					GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, " Tj\n");
 
 					oldX = currentX;
 					// Td moves are relative, so after the first line each line steps down by a
@@ -284,12 +284,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						"{0:0.######} {1:0.######} Td\n",
 						charCurrentXDelta, currentY);
 
-					PDFHelper.WriteTextStreamASCII(appearance.Canvas.RawStream.InternalStream, strText);
+					GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, strText);
 
-					byte[] encText = fontReal.EncodeString(text.Substring(i, 1));
+					byte[] encText = fontReal.EncodeText(text.Substring(i, 1));
 					appearance.Canvas.RawStream.InternalStream.Write(encText, 0, encText.Length);
 
-					PDFHelper.WriteTextStreamASCII(appearance.Canvas.RawStream.InternalStream, " Tj\n");
+					GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, " Tj\n");
 
 					oldX2 = charCurrentX;
 					currentY = 0;
@@ -303,11 +303,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				this.Font.Size = 0;
 			}
 
-			PDFHelper.WriteTextStreamASCII(appearance.Canvas.RawStream.InternalStream, "ET\nEMC\n");
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, "ET\nEMC\n");
 			// The stream is compressed only after all text has been written, and the /Filter entry
 			// is set to match.
-			appearance.Canvas.RawStream.Stream = PDFHelper.FlatteAndCompress(appearance.Canvas.RawStream.Stream);
-			appearance.Canvas.RawStream.Dictionary.SetDictionaryEntry("/Filter", "/FlateDecode");
+			appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(appearance.Canvas.RawStream.Stream);
+			appearance.Canvas.RawStream.Dictionary.SetValue("/Filter", "/FlateDecode");
 		}
 	}
 }

@@ -113,10 +113,10 @@ namespace GARSALIX.Components.PDF4NET.Functions
             get
             {
                 double[] result = null;
-                PDFArray domain = rawFunction.Dictionary.GetValue("/Domain", null) as PDFArray;
+                PDFArray domain = rawFunction.Dictionary.GetValue("/Domain", (PDFArray)null);
                 if (domain != null)
                 {
-                    result = domain.AsDoubles();
+                    result = domain.ToDoubleArray();
                 }
                 return result;
             }
@@ -139,10 +139,10 @@ namespace GARSALIX.Components.PDF4NET.Functions
             get
             {
                 double[] result = null;
-                PDFArray range = rawFunction.Dictionary.GetValue("/Range", null) as PDFArray;
+                PDFArray range = rawFunction.Dictionary.GetValue("/Range", (PDFArray)null);
                 if (range != null)
                 {
-                    result = range.AsDoubles();
+                    result = range.ToDoubleArray();
                 }
                 return result;
             }
@@ -152,7 +152,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
                 if (value != null)
                     rawFunction.Dictionary.SetValue("/Range", new PDFArray(value));
                 else
-                    rawFunction.Dictionary.RemoveValue("/Range");
+                    rawFunction.Dictionary.RemoveObject("/Range");
             }
         }
 

@@ -78,10 +78,10 @@ namespace GARSALIX.Components.PDF4NET.Functions
             get
             {
                 int[] result = null;
-                PDFArray size = this.RawFunction.Dictionary.GetValue("/Size", null) as PDFArray;
+                PDFArray size = this.RawFunction.Dictionary.GetValue("/Size", (PDFArray)null);
                 if (size != null)
                 {
-                    result = size.AsIntegers();
+                    result = size.ToIntArray();
                 }
                 return result;
             }
@@ -102,10 +102,10 @@ namespace GARSALIX.Components.PDF4NET.Functions
             get
             {
                 double[] result = null;
-                PDFArray encode = this.RawFunction.Dictionary.GetValue("/Encode", null) as PDFArray;
+                PDFArray encode = this.RawFunction.Dictionary.GetValue("/Encode", (PDFArray)null);
                 if (encode != null)
                 {
-                    result = encode.AsDoubles();
+                    result = encode.ToDoubleArray();
                 }
                 return result;
             }
@@ -114,7 +114,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
                 if (value != null)
                     this.RawFunction.Dictionary.SetValue("/Encode", new PDFArray(value));
                 else
-                    this.RawFunction.Dictionary.RemoveValue("/Encode");
+                    this.RawFunction.Dictionary.RemoveObject("/Encode");
             }
         }
 
@@ -126,10 +126,10 @@ namespace GARSALIX.Components.PDF4NET.Functions
             get
             {
                 double[] result = null;
-                PDFArray decode = this.RawFunction.Dictionary.GetValue("/Decode", null) as PDFArray;
+                PDFArray decode = this.RawFunction.Dictionary.GetValue("/Decode", (PDFArray)null);
                 if (decode != null)
                 {
-                    result = decode.AsDoubles();
+                    result = decode.ToDoubleArray();
                 }
                 return result;
             }
@@ -138,7 +138,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
                 if (value != null)
                     this.RawFunction.Dictionary.SetValue("/Decode", new PDFArray(value));
                 else
-                    this.RawFunction.Dictionary.RemoveValue("/Decode");
+                    this.RawFunction.Dictionary.RemoveObject("/Decode");
             }
         }
 

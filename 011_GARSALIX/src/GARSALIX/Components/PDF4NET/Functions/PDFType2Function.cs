@@ -25,7 +25,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 
 		public PDFType2Function()
 		{
-			this.RawFunction.Dictionary.enk("/FunctionType", 2);
+			this.RawFunction.Dictionary.SetInt("/FunctionType", 2);
 		}
 
 		internal PDFType2Function(bool cmykInit) : this() 
@@ -35,7 +35,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			Exponent = 1;
 
 			C0 = new double[]{0, 0, 0, 0};
-			this.RawFunction.Dictionary.enk("/FunctionType", 2);
+			this.RawFunction.Dictionary.SetInt("/FunctionType", 2);
 		}
 
 		public PDFType2Function(double[] c0, double[] c1, int exponent)
@@ -44,7 +44,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			C1 = c1;
 			Exponent = exponent;
 			
-			this.RawFunction.Dictionary.enk("/FunctionType", 2);
+			this.RawFunction.Dictionary.SetInt("/FunctionType", 2);
 		}
 
 		/// <summary>
@@ -56,10 +56,10 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			get
 			{
 				double[] c0 = null;
-				GARSALIX.Components.PDF4NET.Cos.PDFArray a = this.RawFunction.Dictionary.pdf4net_symbol01("/C0", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
+				GARSALIX.Components.PDF4NET.Cos.PDFArray a = this.RawFunction.Dictionary.GetValue("/C0", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
 				if (a != null)
 				{
-					c0 = a.emv();
+					c0 = a.ToDoubleArray();
 				}
 				return c0;
 			}
@@ -69,11 +69,11 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				// array.
 				if (value != null)
 				{
-					this.RawFunction.Dictionary.enh("/C0", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
+					this.RawFunction.Dictionary.SetArray("/C0", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
 				}
 				else
 				{
-					this.RawFunction.Dictionary.pdf4net_symbol05("/C0");
+					this.RawFunction.Dictionary.RemoveObject("/C0");
 				}
 			}
 		}
@@ -87,10 +87,10 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			get
 			{
 				double[] c1 = null;
-				GARSALIX.Components.PDF4NET.Cos.PDFArray a = this.RawFunction.Dictionary.pdf4net_symbol01("/C1", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
+				GARSALIX.Components.PDF4NET.Cos.PDFArray a = this.RawFunction.Dictionary.GetValue("/C1", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
 				if (a != null)
 				{
-					c1 = a.emv();
+					c1 = a.ToDoubleArray();
 				}
 				return c1;
 			}
@@ -100,11 +100,11 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				// array.
 				if (value != null)
 				{
-					this.RawFunction.Dictionary.enh("/C1", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
+					this.RawFunction.Dictionary.SetArray("/C1", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
 				}
 				else
 				{
-					this.RawFunction.Dictionary.pdf4net_symbol05("/C1");
+					this.RawFunction.Dictionary.RemoveObject("/C1");
 				}
 			}
 		}
@@ -117,11 +117,11 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			get
 			{
 				// When /N is absent, the exponent reads as 0.0.
-				return this.RawFunction.Dictionary.pdf4net_symbol01("/N", 0.0);
+				return this.RawFunction.Dictionary.GetValue("/N", 0.0);
 			}
 			set
 			{
-				this.RawFunction.Dictionary.enj("/N", value);
+				this.RawFunction.Dictionary.SetDouble("/N", value);
 			}
 		}
 

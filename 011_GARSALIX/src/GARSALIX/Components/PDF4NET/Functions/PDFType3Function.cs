@@ -33,11 +33,11 @@ namespace GARSALIX.Components.PDF4NET.Functions
 
 		internal PDFType3Function(Cos.PDFCosObject rawFunction) : base(rawFunction) 
 		{
-			GARSALIX.Components.PDF4NET.Cos.PDFArray functionArray = this.RawFunction.Dictionary.pdf4net_symbol01("/Functions", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
+			GARSALIX.Components.PDF4NET.Cos.PDFArray functionArray = this.RawFunction.Dictionary.GetValue("/Functions", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
 			if (functionArray == null)
 			{
 				functionArray = new GARSALIX.Components.PDF4NET.Cos.PDFArray();
-				this.RawFunction.Dictionary.enh("/Functions", functionArray);
+				this.RawFunction.Dictionary.SetArray("/Functions", functionArray);
 			}
 			this.functions = new PDFFunctionCollection(functionArray);
 		}
@@ -45,9 +45,9 @@ namespace GARSALIX.Components.PDF4NET.Functions
 		public PDFType3Function()
 		{
 			GARSALIX.Components.PDF4NET.Cos.PDFArray functionArray = new GARSALIX.Components.PDF4NET.Cos.PDFArray();
-			this.RawFunction.Dictionary.enh("/Functions", functionArray);
+			this.RawFunction.Dictionary.SetArray("/Functions", functionArray);
 			this.functions = new PDFFunctionCollection(functionArray);
-			this.RawFunction.Dictionary.enk("/FunctionType", 3);
+			this.RawFunction.Dictionary.SetInt("/FunctionType", 3);
 		}
 
 		public PDFFunctionCollection Functions
@@ -64,10 +64,10 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			get
 			{
 				double[] bounds = null;
-				GARSALIX.Components.PDF4NET.Cos.PDFArray a = this.RawFunction.Dictionary.pdf4net_symbol01("/Bounds", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
+				GARSALIX.Components.PDF4NET.Cos.PDFArray a = this.RawFunction.Dictionary.GetValue("/Bounds", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
 				if (a != null)
 				{
-					bounds = a.emv();
+					bounds = a.ToDoubleArray();
 				}
 				return bounds;
 			}
@@ -77,7 +77,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				{
 					throw new ArgumentNullException("Bounds", "Bounds cannot be null.");
 				}
-				this.RawFunction.Dictionary.enh("/Bounds", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
+				this.RawFunction.Dictionary.SetArray("/Bounds", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
 			}
 		}
 
@@ -86,10 +86,10 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			get
 			{
 				double[] encode = null;
-				GARSALIX.Components.PDF4NET.Cos.PDFArray a = this.RawFunction.Dictionary.pdf4net_symbol01("/Encode", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
+				GARSALIX.Components.PDF4NET.Cos.PDFArray a = this.RawFunction.Dictionary.GetValue("/Encode", (GARSALIX.Components.PDF4NET.Cos.PDFArray)null);
 				if (a != null)
 				{
-					encode = a.emv();
+					encode = a.ToDoubleArray();
 				}
 				return encode;
 			}
@@ -100,7 +100,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				{
 					throw new ArgumentNullException("Encode", "Encode cannot be null.");
 				}
-				this.RawFunction.Dictionary.enh("/Encode", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
+				this.RawFunction.Dictionary.SetArray("/Encode", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
 			}
 		}
 	}

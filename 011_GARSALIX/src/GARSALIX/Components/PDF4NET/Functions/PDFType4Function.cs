@@ -72,13 +72,13 @@ namespace GARSALIX.Components.PDF4NET.Functions
 
 		public PDFType4Function()
 		{
-			this.RawFunction.Dictionary.enk("/FunctionType", 4);
+			this.RawFunction.Dictionary.SetInt("/FunctionType", 4);
 		}
 
 		public PDFType4Function(byte[] code) : this()
 		{
 			this.Stream = code;
-			this.RawFunction.Dictionary.enk("/FunctionType", 4);
+			this.RawFunction.Dictionary.SetInt("/FunctionType", 4);
 		}
 
 		public byte[] Stream

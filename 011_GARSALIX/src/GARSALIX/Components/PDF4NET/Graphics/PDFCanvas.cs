@@ -3,11 +3,9 @@ using System.IO;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 
-using GARSALIX.Components.PDF4NET.Errors;
 
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.Graphics.Shading;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.IO;
 

@@ -47,6 +47,29 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             return this.ToString() + " sc";
         }
 
+        /// <summary>
+        /// Operator that makes this colour the stroking (true) or filling colour. Device colours
+        /// use the operator of their own colour space (G/g, RG/rg, K/k), so they do not depend on
+        /// the current colour space; other colours use their SC/sc form.
+        /// </summary>
+        internal string GetColorOperator(bool stroking)
+        {
+            if (this is PDFDeviceColor)
+            {
+                double[] values = GetColorValues();
+                string op = values.Length == 1 ? "G" : (values.Length == 4 ? "K" : "RG");
+                System.Text.StringBuilder sb = new System.Text.StringBuilder(32);
+                for (int i = 0; i < values.Length; i++)
+                {
+                    sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.####} ", values[i]);
+                }
+                sb.Append(stroking ? op : op.ToLowerInvariant());
+                sb.Append("\n");
+                return sb.ToString();
+            }
+            return (stroking ? GetStrokingColorOperator() : GetNonStrokingColorOperator()) + "\n";
+        }
+
         internal abstract double[] GetColorValues();
 
         internal virtual void SetColorValues(double[] values)

@@ -6,7 +6,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
     /// <summary>
     /// Base for colors in the device gray, RGB and CMYK color spaces.
     /// </summary>
-    public class PDFDeviceColor : PDFColor
+    public abstract class PDFDeviceColor : PDFColor
     {
         internal PDFDeviceColor(PDFDeviceColorSpace deviceColorSpace) : base(deviceColorSpace)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 
 namespace GARSALIX.Components.PDF4NET.Graphics
 {
@@ -93,19 +94,19 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		/// <summary>
 		/// Gets or sets the current blend mode to be used in the transparent imaging model.
 		/// </summary>
-		public PDFBlendMode BlendMode
+		public BlendMode BlendMode
 		{
 			get
 			{
 				// A missing or unrecognized /BM name falls back to None; parse errors are
 				// swallowed.
-				PDFBlendMode mode = PDFBlendMode.None;
+				BlendMode mode = BlendMode.None;
 				string blendMode = extGStateObject.Dictionary.GetString("/BM", "/None");
 				try
 				{
 					// Substring(1) drops the leading slash of the stored name, and the match
 					// ignores case.
-					mode = (PDFBlendMode)Enum.Parse(typeof(PDFBlendMode), blendMode.Substring(1), true);
+					mode = (BlendMode)Enum.Parse(typeof(BlendMode), blendMode.Substring(1), true);
 				}
 				catch { }
 
@@ -114,7 +115,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 			set
 			{
 				// None is never written; the /BM entry is removed so the mode can be inherited.
-				if (value == PDFBlendMode.None)
+				if (value == BlendMode.None)
 				{
 					extGStateObject.Dictionary.RemoveObject("/BM");
 					return;

@@ -147,7 +147,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 			{
 				if (Pen.Color != null)
 				{
-					sb.Append(GetColorOperator(Pen.Color, true));
+					sb.Append(Pen.Color.GetColorOperator(true));
 				}
 				sb.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} w\n{1} J\n{2} j\n",
 					Pen.Width, (int)Pen.LineCap, (int)Pen.LineJoin);
@@ -155,31 +155,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 			}
 			if (Brush != null && Brush.Color != null)
 			{
-				sb.Append(GetColorOperator(Brush.Color, false));
+				sb.Append(Brush.Color.GetColorOperator(false));
 			}
 			writeStringToStream(stream, sb.ToString());
-		}
-
-		/// <summary>
-		/// Device colors are written with the operator of their own color space (G/g, RG/rg, K/k),
-		/// so they do not depend on the current color space; other colors use their SC/sc form.
-		/// </summary>
-		internal static string GetColorOperator(PDFColor color, bool stroking)
-		{
-			if (color is PDFDeviceColor)
-			{
-				double[] values = color.GetColorValues();
-				string op = values.Length == 1 ? "G" : (values.Length == 4 ? "K" : "RG");
-				StringBuilder sb = new StringBuilder(32);
-				for (int i = 0; i < values.Length; i++)
-				{
-					sb.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} ", values[i]);
-				}
-				sb.Append(stroking ? op : op.ToLower(CultureInfo.InvariantCulture));
-				sb.Append("\n");
-				return sb.ToString();
-			}
-			return (stroking ? color.GetStrokingColorOperator() : color.GetNonStrokingColorOperator()) + "\n";
 		}
 
 		/// <summary>
@@ -435,8 +413,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		/// </summary>
 		internal override string Action()
 		{
-			float top = destinationPage.Height - ownerCanvas.LogicalUnit.ToPDFUnitY(topDestination);
-			return string.Format(CultureInfo.InvariantCulture, "/S /GoTo\r/D [{0} 0 R /XYZ 0 {1:0.###} 0]", destinationPage.ObjectID, top);
+			double top = destinationPage.Height - ownerCanvas.LogicalUnit.ToPDFUnitY(topDestination);
+			return string.Format(CultureInfo.InvariantCulture, "/S /GoTo\r/D [{0} 0 R /XYZ 0 {1:0.###} 0]", destinationPage.GraphicsContainerObject.ObjectID, top);
 		}
 	}
 }
@@ -455,7 +433,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
 		/// <summary>
 		/// Mask object built by the subclass constructor.
 		/// </summary>
-		protected PDFObject maskObject;
+		protected Cos.PDFObject maskObject;
 		/// <summary>
 		/// Image object the canvas created for this mask.
 		/// </summary>
@@ -493,7 +471,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
 			this.imageObject = imageObject;
 		}
 
-		internal override PDFObject CreateMaskObject()
+		internal override Cos.PDFObject CreateMaskObject()
 		{
 			return maskObject;
 		}

@@ -12,11 +12,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// Indicates whether X axis has been adjusted to be left to right
         /// </summary>
-        private GARSALIX.Components.PDF4NET.Graphics.PDFXAxisDirection xAxisDirection;
+        private GARSALIX.Components.PDF4NET.XAxisDirection xAxisDirection;
         /// <summary>
         /// Indicates whether Y axis has been adjusted to be bottom to top
         /// </summary>
-        private GARSALIX.Components.PDF4NET.Graphics.PDFYAxisDirection yAxisDirection;
+        private GARSALIX.Components.PDF4NET.YAxisDirection yAxisDirection;
         /// <summary>
         /// Indicates the scale factor for X axis
         /// </summary>
@@ -74,8 +74,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             dashOffset = 0D;
             dashPattern = null;
             scaleX = scaleY = 1D;
-            xAxisDirection = GARSALIX.Components.PDF4NET.Graphics.PDFXAxisDirection.LeftToRight;
-            yAxisDirection = GARSALIX.Components.PDF4NET.Graphics.PDFYAxisDirection.TopToBottom;
+            xAxisDirection = GARSALIX.Components.PDF4NET.XAxisDirection.LeftToRight;
+            yAxisDirection = GARSALIX.Components.PDF4NET.YAxisDirection.TopToBottom;
         }
         /// <summary>
         /// Initializes a new instance of the PDFGraphicsState class, using values from the specified state object as an prototype.
@@ -104,7 +104,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// Indicates whether X axis has been adjusted to be left to right.
         /// </summary>
-        internal GARSALIX.Components.PDF4NET.Graphics.PDFXAxisDirection XAxisDirection
+        internal GARSALIX.Components.PDF4NET.XAxisDirection XAxisDirection
         {
             get
             {
@@ -118,7 +118,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// Indicates whether Y axis has been adjusted to be bottom to top.
         /// </summary>
-        internal GARSALIX.Components.PDF4NET.Graphics.PDFYAxisDirection YAxisDirection
+        internal GARSALIX.Components.PDF4NET.YAxisDirection YAxisDirection
         {
             get
             {
@@ -287,7 +287,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             // The color space is registered in the container's resources before any comparison.
             // When the container returns a resource name, the color space uses that name from then
             // on.
-            pen.Color.ColorSpace.RawColorSpace = container.pdf4net_symbol02(pen.Color.ColorSpace, out colorSpaceName);
+            pen.Color.ColorSpace.RawColorSpace = container.RetrieveCachedColorSpace(pen.Color.ColorSpace, out colorSpaceName);
             if (colorSpaceName != null)
             {
                 pen.Color.ColorSpace.Name = colorSpaceName;
@@ -387,7 +387,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             }
 
             string colorSpaceName = null;
-            brush.Color.ColorSpace.RawColorSpace = container.pdf4net_symbol02(brush.Color.ColorSpace, out colorSpaceName);
+            brush.Color.ColorSpace.RawColorSpace = container.RetrieveCachedColorSpace(brush.Color.ColorSpace, out colorSpaceName);
             if (colorSpaceName != null)
             {
                 brush.Color.ColorSpace.Name = colorSpaceName;

@@ -215,7 +215,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 PDFArray children = this[i].Canvas.Layers.GetArrayOfContents();
                 for (int j = 0; j <children.Length ; j++)
                 {
-                    toReturn.Add(children.GetObject(j));
+                    toReturn.Add(children.GetItem(j));
                 }
                 toReturn.Add(this[i].CloseLayerCanvas.RawStream);
 
@@ -233,7 +233,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 PDFArray children = this[i].Canvas.Layers.GetArrayOfOCGroups();
                 for (int j = 0; j < children.Length; j++)
                 {
-                    toReturn.Add(children.GetObject(j));
+                    toReturn.Add(children.GetItem(j));
                 }
 
             }
@@ -276,7 +276,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                     PDFArray children = this[i].Canvas.Layers.GetInitialArrayOfOpenLayers();
                     for (int j = 0; j < children.Length; j++)
                     {
-                        toReturn.Add(children.GetObject(j));
+                        toReturn.Add(children.GetItem(j));
                     }
                 }
 
@@ -300,7 +300,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                     PDFArray children = this[i].Canvas.Layers.GetInitialArrayOfCloseLayers();
                     for (int j = 0; j < children.Length; j++)
                     {
-                        toReturn.Add(children.GetObject(j));
+                        toReturn.Add(children.GetItem(j));
                     }
                 }
 

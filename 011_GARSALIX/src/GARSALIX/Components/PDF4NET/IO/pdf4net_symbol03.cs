@@ -64,6 +64,63 @@ namespace GARSALIX.Components.PDF4NET
             return hex.ToString();
         }
 
+        /// <summary>The bytes as hexadecimal text without brackets, for example "0A1B".</summary>
+        internal static string faj(byte[] data)
+        {
+            StringBuilder hex = new StringBuilder(data.Length * 2);
+            foreach (byte b in data)
+                hex.Append(b.ToString("X2", CultureInfo.InvariantCulture));
+            return hex.ToString();
+        }
+
+        /// <summary>
+        /// The label text of a page number in a numbering style: 1 2 3, I II III, i ii iii,
+        /// A .. Z AA .., a .. z aa ..; None gives no text.
+        /// </summary>
+        internal static string pdf4net_symbol00(int pageNumber, PDFNumberingStyle style)
+        {
+            switch (style)
+            {
+                case PDFNumberingStyle.Arabic:
+                    return pageNumber.ToString(CultureInfo.InvariantCulture);
+                case PDFNumberingStyle.UpperCaseRoman:
+                    return Roman(pageNumber);
+                case PDFNumberingStyle.LowerCaseRoman:
+                    return Roman(pageNumber).ToLowerInvariant();
+                case PDFNumberingStyle.UpperCaseLetter:
+                    return Letters(pageNumber, 'A');
+                case PDFNumberingStyle.LowerCaseLetter:
+                    return Letters(pageNumber, 'a');
+                default:
+                    return "";
+            }
+        }
+
+        private static string Roman(int number)
+        {
+            int[] values = { 1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1 };
+            string[] numerals = { "M", "CM", "D", "CD", "C", "XC", "L", "XL", "X", "IX", "V", "IV", "I" };
+            StringBuilder text = new StringBuilder();
+            for (int i = 0; i < values.Length; i++)
+            {
+                while (number >= values[i])
+                {
+                    text.Append(numerals[i]);
+                    number -= values[i];
+                }
+            }
+            return text.ToString();
+        }
+
+        /// <summary>Letters as page labels: 1 = A, 26 = Z, 27 = AA, 53 = AAA.</summary>
+        private static string Letters(int number, char first)
+        {
+            if (number < 1)
+                return "";
+            int count = (number - 1) / 26 + 1;
+            return new string((char)(first + (number - 1) % 26), count);
+        }
+
         /// <summary>A number token as a double (invariant culture); 0 when it is no number.</summary>
         internal static double pdf4net_symbol00(byte[] data)
         {

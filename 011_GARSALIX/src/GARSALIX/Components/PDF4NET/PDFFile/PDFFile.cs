@@ -6,15 +6,8 @@ using GARSALIX.Components.PDF4NET.Security;
 using GARSALIX.Components.PDF4NET.PDFFile;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Annotations;
-using GARSALIX.Components.PDF4NET.Outlines;
-using GARSALIX.Components.PDF4NET.Graphics.Contents;
 using GARSALIX.Components.PDF4NET.Graphics.Shadings;
-using GARSALIX.Components.PDF4NET.Graphics.Shadings.Patterns;
 using GARSALIX.Components.PDF4NET.Forms;
-using GARSALIX.Components.PDF4NET.Attachments;
-using GARSALIX.Components.PDF4NET.Optional_Content;
-using GARSALIX.Components.PDF4NET.Logical_Structure;
-using GARSALIX.Components.PDF4NET.Blending;
 using GARSALIX.Components.PDF4NET.Actions;
 
 namespace GARSALIX.Components.PDF4NET.PDFFile
@@ -974,7 +967,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                     PDFDictionary outlinesDictInput = file.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
                     if (outlinesDictInput != null)
                     { 
-                        OutlinesConverter.ConvertOutlines( outlinesDictOutput, outlinesDictInput, srcPages);
+                        PdfOutlines.OutlineMerger.MergeOutlines(outlinesDictOutput, outlinesDictInput, srcPages);
                     }
 
 
@@ -1068,7 +1061,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                     PDFDictionary outlinesDictInput = file.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
                     if (outlinesDictInput != null)
                     {
-                        OutlinesConverter.ConvertOutlines(outlinesDictOutput, outlinesDictInput, srcPages);
+                        PdfOutlines.OutlineMerger.MergeOutlines(outlinesDictOutput, outlinesDictInput, srcPages);
                     }
 
                     //close opened file
@@ -1252,10 +1245,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             PDFImportedPage importedPage = new PDFImportedPage(pageObject, true);
             // Annotations are loaded before form fields so the fields can be attached to the
             // page's widgets.
-            importedPage.LoadPageAnnotations(true);
+            importedPage.SetAnnotations(true);
 
             PDFDictionary acroForm = pdfParser.DocumentCatalog.Dictionary.GetValue("/AcroForm", (PDFDictionary)null);
-            importedPage.LoadFormFields(acroForm);
+            importedPage.SetFields(acroForm);
 
             // Separation info is built with the root /Kids array so it can relate the page to the
             // other pages.
@@ -1277,7 +1270,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                 {
                     for (int i = 0; i < annots.Length; i++)
                     {
-                        PDFDictionary annotDict = annots.GetDictionaryItem(i);
+                        PDFDictionary annotDict = annots.dictItem(i);
                         if (annotDict != null)
                         {
                             string subtype = annotDict.GetValue("/Subtype", (string)"");
@@ -1319,7 +1312,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                 {
                     for (int j = 0; j < annots.Length; j++)
                     {
-                        PDFDictionary annotDict = annots.GetDictionaryItem(j);
+                        PDFDictionary annotDict = annots.dictItem(j);
                         if (annotDict != null)
                         {
                             string subtype = annotDict.GetValue("/Subtype", (string)"");
@@ -1339,7 +1332,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                                     // A reference is rebound to the extracted page with the same
                                     // source object id; a reference to a page outside the set, or
                                     // a first entry that is no reference, becomes null.
-                                    PDFObjectReference reference = linkDestination[0] as PDFObjectReference;
+                                    PDFReference reference = linkDestination[0] as PDFReference;
                                     if (reference != null)
                                     {
                                         bool founded = true;

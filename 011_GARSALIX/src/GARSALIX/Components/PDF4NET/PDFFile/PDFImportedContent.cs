@@ -57,11 +57,11 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
         {
             get
             {
-                return this.GraphicsContainerObject.Dictionary.GetText("/Src", "");
+                return this.GraphicsContainerObject.Dictionary.GetString("/Src", "");
             }
             set
             {
-                this.GraphicsContainerObject.Dictionary.SetText("/Src", value);
+                this.GraphicsContainerObject.Dictionary.SetString("/Src", value);
             }
         }
         /// <summary>
@@ -71,7 +71,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
         {
             get
             {
-                return this.GraphicsContainerObject.Dictionary.GetText("/Name", "");
+                return this.GraphicsContainerObject.Dictionary.GetString("/Name", "");
             }
         }
 
@@ -115,7 +115,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                 formx.GraphicsContainerObject.Dictionary["/BBox"] = mBox;
                 for (int i = 0; i < contentsArray.Length; i++)
                 {
-                    contentsItem = contentsArray.GetValue(i);
+                    contentsItem = contentsArray.cosObjectItem(i);
                     byte[] desbarr = contentsItem.DecodedStream;
                     formx.GraphicsContainerObject.InternalStream.Write(desbarr, 0, desbarr.Length);
                     // The space keeps the last token of one stream from running into the first
@@ -123,7 +123,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                     formx.GraphicsContainerObject.InternalStream.WriteByte((byte)' ');
                 }
                 byte[] wholearr = formx.GraphicsContainerObject.InternalStream.ToArray();
-                byte[] wholedeflate = PDFWriter.Deflate(wholearr);
+                byte[] wholedeflate = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(wholearr);
                 formx.GraphicsContainerObject.Stream = wholedeflate;
                 // The stream now holds deflated bytes, so the filter must be declared for readers
                 // to decode it.
@@ -143,7 +143,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                     // A single content stream is reused as the form directly. The page's own
                     // stream object therefore gains the Type, Subtype, BBox and Resources entries
                     // set below.
-                    whole = contentsArray.GetValue(0);
+                    whole = contentsArray.cosObjectItem(0);
                 }
                 else
                 {
@@ -183,14 +183,14 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
             GraphicsContainerObject.Dictionary.SetValue("/MBox", mBox);
             GraphicsContainerObject.Dictionary.SetValue("/CBox", cBox);
-            double realUx = cBox.GetNumber(3);
-            double maxUx = mBox.GetNumber(3);
+            double realUx = cBox.doubleItem(3);
+            double maxUx = mBox.doubleItem(3);
             // These are the distances from the media box's top and left edges to the crop box. For
             // example, MediaBox [0 0 612 792] with CropBox [10 20 600 780] gives clTop = 12 and
             // clLeft = 10.
             clTop = maxUx - realUx;
-            double realLx = cBox.GetNumber(0);
-            double maxLx = mBox.GetNumber(0);
+            double realLx = cBox.doubleItem(0);
+            double maxLx = mBox.doubleItem(0);
             clLeft = realLx - maxLx;
 
 
@@ -205,10 +205,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
         /// </summary>
         private void SetBBox(PDFArray box)
         {
-            double lx = box.GetNumber(0);
-            double ly = box.GetNumber(1);
-            double ux = box.GetNumber(2);
-            double uy = box.GetNumber(3);
+            double lx = box.doubleItem(0);
+            double ly = box.doubleItem(1);
+            double ux = box.doubleItem(2);
+            double uy = box.doubleItem(3);
 
             double w = 0, h = 0;
 
@@ -271,8 +271,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                 // rotation changes them.
                 PDFArray rectMBox = this.GraphicsContainerObject.Dictionary.GetValue("/MBox") as PDFArray;
 
-                double lx = rectMBox.GetNumber(0);
-                double ux = rectMBox.GetNumber(2);
+                double lx = rectMBox.doubleItem(0);
+                double ux = rectMBox.doubleItem(2);
 
                 return ux - lx;
             }
@@ -287,8 +287,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             {
                 PDFArray rectMBox = this.GraphicsContainerObject.Dictionary.GetValue("/MBox") as PDFArray;
 
-                double ly = rectMBox.GetNumber(1);
-                double uy = rectMBox.GetNumber(3);
+                double ly = rectMBox.doubleItem(1);
+                double uy = rectMBox.doubleItem(3);
 
                 return uy - ly;
             }
@@ -322,7 +322,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                 // the edits made by the previous ones.
                 PDFArray rectCBox = this.GraphicsContainerObject.Dictionary.GetValue("/CBox") as PDFArray;
 
-                double cBox_uy = rectCBox.GetNumber(3);
+                double cBox_uy = rectCBox.doubleItem(3);
                 rectCBox[3] = new PDFNumber(cBox_uy - delta);
 
                 SetBBox(rectCBox);
@@ -350,7 +350,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
                 PDFArray rectCBox = this.GraphicsContainerObject.Dictionary.GetValue("/CBox") as PDFArray;
 
-                double cBox_lx = rectCBox.GetNumber(0);
+                double cBox_lx = rectCBox.doubleItem(0);
                 rectCBox[0] = new PDFNumber(cBox_lx + delta);
 
                 SetBBox(rectCBox);
@@ -368,8 +368,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                 // "/CBox".
                 PDFArray rectBBox = this.GraphicsContainerObject.Dictionary.GetValue("/BBox") as PDFArray;
 
-                double bbox_lx = rectBBox.GetNumber(0);
-                double bbox_ux = rectBBox.GetNumber(2);
+                double bbox_lx = rectBBox.doubleItem(0);
+                double bbox_ux = rectBBox.doubleItem(2);
 
                 return bbox_ux - bbox_lx;
             }
@@ -380,7 +380,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
                 PDFArray rectBBox = this.GraphicsContainerObject.Dictionary.GetValue("/CBox") as PDFArray;
 
-                double cBox_lx = rectBBox.GetNumber(0);
+                double cBox_lx = rectBBox.doubleItem(0);
                 // The width is measured from the crop box's current left edge. The right edge
                 // becomes lx + value.
                 rectBBox[2] = new PDFNumber(cBox_lx + value);
@@ -398,8 +398,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             {
                 PDFArray rectBBox = this.GraphicsContainerObject.Dictionary.GetValue("/BBox") as PDFArray;
 
-                double bbox_ly = rectBBox.GetNumber(1);
-                double bbox_uy = rectBBox.GetNumber(3);
+                double bbox_ly = rectBBox.doubleItem(1);
+                double bbox_uy = rectBBox.doubleItem(3);
 
                 return bbox_uy - bbox_ly;
             }
@@ -410,7 +410,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
                 PDFArray rectBBox = this.GraphicsContainerObject.Dictionary.GetValue("/CBox") as PDFArray;
 
-                double cBox_uy = rectBBox.GetNumber(3);
+                double cBox_uy = rectBBox.doubleItem(3);
                 // The height is measured down from the crop box's current top. The lower edge
                 // becomes uy - value.
                 rectBBox[1] = new PDFNumber(cBox_uy - value);
@@ -452,7 +452,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                 PDFArray rectCBox = this.GraphicsContainerObject.Dictionary.GetValue("/CBox") as PDFArray;
 
 
-                double cBox_lx = rectCBox.GetNumber(0);
+                double cBox_lx = rectCBox.doubleItem(0);
                 rectCBox[0] = new PDFNumber(cBox_lx + delta);
 
 
@@ -460,12 +460,12 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
                 clTop = value.Top;
 
-                double cBox_uy = rectCBox.GetNumber(3);
+                double cBox_uy = rectCBox.doubleItem(3);
                 rectCBox[3] = new PDFNumber(cBox_uy - delta);
 
-                cBox_lx = rectCBox.GetNumber(0);
+                cBox_lx = rectCBox.doubleItem(0);
                 rectCBox[2] = new PDFNumber(cBox_lx + value.Width);
-                cBox_uy = rectCBox.GetNumber(3);
+                cBox_uy = rectCBox.doubleItem(3);
                 rectCBox[1] = new PDFNumber(cBox_uy - value.Height);
 
                 SetBBox(rectCBox);

@@ -181,9 +181,9 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
         /// </summary>
         internal virtual void SaveObject(Stream outputStream, ref int currentOffset)
         {
-            this.pdf4net_symbol00((long)currentOffset);
+            this.objectID = (long)currentOffset;
             currentOffset++;
-            this.OffsetValue = (int)outputStream.Position;
+            this.inStreamOffset = (int)outputStream.Position;
             this.isObjectSaved = true;
             this.lastSaveObjectStream = outputStream;
         }
@@ -198,7 +198,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			System.Text.StringBuilder objString = new System.Text.StringBuilder(20);
             // A cross-reference line is exactly 20 bytes: offset 1234 gives "0000001234 00000 n "
             // followed by a newline.
-            objString.AppendFormat("{0:0000000000} 00000 n \n", this.OffsetValue);
+            objString.AppendFormat("{0:0000000000} 00000 n \n", this.inStreamOffset);
 
 			//Write string to stream
             this.writeStringToStream(outputStream, objString.ToString());

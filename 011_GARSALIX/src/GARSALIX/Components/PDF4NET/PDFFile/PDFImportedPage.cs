@@ -25,7 +25,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 	{
 		private const PixelFormat Format32bppCmyk = (PixelFormat)8207;
 
-		private PDFCanvas underCanvas;
+		private Graphics.PDFCanvas underCanvas;
 
 		internal override int LayerCount
 		{
@@ -42,7 +42,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		/// <summary>
 		/// Gets Canvas behind text, images and vector graphics.
 		/// </summary>
-		public PDFCanvas UnderCanvas => underCanvas;
+		public Graphics.PDFCanvas UnderCanvas => underCanvas;
 
 		/// <summary>
 		/// Gets the visible left of the page.
@@ -128,7 +128,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		{
 			if (createPageCanvas)
 			{
-				underCanvas = new PDFCanvas(this);
+				underCanvas = new Graphics.PDFCanvas(this);
 				((PDFBasicCanvas)underCanvas).RawStream.Dictionary.SetName("/PDF4NET:Type", "/UnderCanvas");
 				PDFArray pDFArray = ((PDFGraphicsContainer)this).GraphicsContainerObject.Dictionary.GetValue("/Contents", (PDFArray)null);
 				pDFArray.Insert(0, ((PDFBasicCanvas)underCanvas).RawStream);

@@ -5,6 +5,8 @@ using GARSALIX.Components.PDF4NET.Cos;
 
 namespace GARSALIX.Components.PDF4NET.Portfolios
 {
+    using PDFObject = GARSALIX.Components.PDF4NET.Cos.PDFObject;
+
     /// <summary>
     /// Represents the attriobutes of a file attached to a PDF portfolio.
     /// </summary>
@@ -86,7 +88,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                 }
                 else
                 {
-                    attributesDictionary.pdf4net_symbol05(attributeKey);
+                    attributesDictionary.RemoveObject(attributeKey);
                 }
             }
         }
@@ -151,14 +153,14 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
             this.portfolioDictionary = portfolioDictionary;
 
             // Load the sort dictionary if any
-            PDFDictionary sortDictionary = portfolioDictionary.pdf4net_symbol01("/Sort", (PDFDictionary)null);
+            PDFDictionary sortDictionary = portfolioDictionary.GetValue("/Sort", (PDFDictionary)null);
             if (sortDictionary != null)
             {
                 sortInformation = new PDFPortfolioSortInformation(sortDictionary);
             }
 
             // Load the schema dictionary if any
-            PDFDictionary schemaDictionary = portfolioDictionary.pdf4net_symbol01("/Schema", (PDFDictionary)null);
+            PDFDictionary schemaDictionary = portfolioDictionary.GetValue("/Schema", (PDFDictionary)null);
             if (schemaDictionary != null)
             {
                 schema = new PDFPortfolioSchema(schemaDictionary);
@@ -188,7 +190,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                 PDFPortfolioViewMode viewMode = PDFPortfolioViewMode.Details;
                 // View can be D or T or H, if null the viewmode remains the default D
                 //
-                string value = portfolioDictionary.pdf4net_symbol01("/View", "/D");
+                string value = portfolioDictionary.GetValue("/View", "/D");
                 switch (value)
                 {
                     case "/D":
@@ -254,7 +256,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                     }
                     else
                     {
-                        portfolioDictionary.pdf4net_symbol05("/Sort");
+                        portfolioDictionary.RemoveObject("/Sort");
                     }
                 }
             }
@@ -282,7 +284,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                     }
                     else
                     {
-                        portfolioDictionary.pdf4net_symbol05("/Schema");
+                        portfolioDictionary.RemoveObject("/Schema");
                     }
                 }
             }
@@ -352,7 +354,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                     {
                         fieldsCollection.Remove(fieldKey);
                     }
-                    schemaDictionary.pdf4net_symbol05(fieldKey);
+                    schemaDictionary.RemoveObject(fieldKey);
                 }
             }
         }
@@ -389,7 +391,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
             string[] keys = portfolioSchemaDictionary.Keys;
             foreach (string fieldKey in keys)
             {
-                PDFDictionary portfolioSchemaFieldDictionary = portfolioSchemaDictionary.pdf4net_symbol01(fieldKey, (PDFDictionary)null);
+                PDFDictionary portfolioSchemaFieldDictionary = portfolioSchemaDictionary.GetValue(fieldKey, (PDFDictionary)null);
                 if (portfolioSchemaFieldDictionary != null)
                 {
                     PDFPortfolioSchemaField schemaField = new PDFPortfolioSchemaField(portfolioSchemaFieldDictionary);
@@ -488,7 +490,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
             {
                 PDFPortfolioSchemaFieldType fieldType = PDFPortfolioSchemaFieldType.NoType;
                 // Get the field type
-                string type = fieldDictionary.pdf4net_symbol01("/Subtype", (string)null);
+                string type = fieldDictionary.GetValue("/Subtype", (string)null);
                 if (type != null)
                 {
                     // A /Subtype not in the table gives index -1, which is cast to the enum as is.
@@ -517,7 +519,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
         {
             get
             {
-                return fieldDictionary.pdf4net_symbol01("/N", (string)null);
+                return fieldDictionary.GetValue("/N", (string)null);
             }
             set
             {
@@ -538,7 +540,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
             get
             {
                 // A missing /O reads as 0, and a missing /V or /E below reads as true.
-                return fieldDictionary.pdf4net_symbol01("/O", 0);
+                return fieldDictionary.GetValue("/O", 0);
             }
             set
             {
@@ -553,7 +555,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
         {
             get
             {
-                return fieldDictionary.pdf4net_symbol01("/V", true);
+                return fieldDictionary.GetValue("/V", true);
             }
             set
             {
@@ -568,7 +570,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
         {
             get
             {
-                return fieldDictionary.pdf4net_symbol01("/E", true);
+                return fieldDictionary.GetValue("/E", true);
             }
             set
             {
@@ -625,7 +627,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                 bool[] result = null;
                 // /A may be stored as a single boolean instead of an array; it is wrapped into a
                 // one-element array so both forms read the same way.
-                PDFArray ab = sortInformationDictionary.pdf4net_symbol01("/A", (PDFArray)null);
+                PDFArray ab = sortInformationDictionary.GetValue("/A", (PDFArray)null);
                 if (ab == null)
                 {
                     PDFBoolean sortedField = sortInformationDictionary["/A"] as PDFBoolean;
@@ -668,7 +670,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                 }
                 else
                 {
-                    sortInformationDictionary.pdf4net_symbol05("/A");
+                    sortInformationDictionary.RemoveObject("/A");
                 }
             }
         }
@@ -685,7 +687,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
             {
                 string[] fields = null;
                 // /S may likewise be a single name, which is read as a one-element list.
-                PDFArray sf = sortInformationDictionary.pdf4net_symbol01("/S", (PDFArray)null);
+                PDFArray sf = sortInformationDictionary.GetValue("/S", (PDFArray)null);
                 if (sf == null)
                 {
                     PDFName sortedField = sortInformationDictionary["/S"] as PDFName;
@@ -700,15 +702,15 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                     fields = new string[sf.Length];
                     for (int i = 0; i < fields.Length; i++)
                     {
-                        string field = sf.ena(i);
+                        string @field = sf.nameItem(i);
                         // The leading '/' is stripped only when present, then the name is decoded
                         // into the plain form callers use.
-                        if (field.StartsWith("/"))
+                        if (@field.StartsWith("/"))
                         {
-                            field = field.Substring(1);
+                            @field = @field.Substring(1);
                         }
-                        field = pdf4net_symbol04.pdf4net_symbol02(field);
-                        fields[i] = field;
+                        @field = pdf4net_symbol04.pdf4net_symbol02(@field);
+                        fields[i] = @field;
                     }
 
                 }

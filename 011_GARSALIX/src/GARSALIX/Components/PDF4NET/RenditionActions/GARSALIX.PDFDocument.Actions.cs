@@ -21,7 +21,7 @@ namespace GARSALIX.Components.PDF4NET.RenditionActions
 			this.Operation = 0;
 			// The empty /Next array added by the base constructor is removed again, but the
 			// Actions collection still holds a reference to it.
-			this.Dictionary.Remove("/Next");
+			this.Dictionary.RemoveObject("/Next");
 		}
 
 		internal PDFRenditionAction(GARSALIX.Components.PDF4NET.Cos.PDFDictionary rawAction) : base(rawAction) 
@@ -60,7 +60,7 @@ namespace GARSALIX.Components.PDF4NET.RenditionActions
 				}
 				else
 				{
-					this.Dictionary.Remove("/R");
+					this.Dictionary.RemoveObject("/R");
 				}
 			}
 		}
@@ -77,11 +77,11 @@ namespace GARSALIX.Components.PDF4NET.RenditionActions
 			get
 			{
 				// A missing /OP reads as 0.
-				return this.Dictionary.GetInteger("/OP", 0);
+				return this.Dictionary.GetInt("/OP", 0);
 			}
 			set
 			{
-				this.Dictionary.SetInteger("/OP", value);
+				this.Dictionary.SetInt("/OP", value);
 			}
 		}
 

@@ -1,5 +1,4 @@
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.Document;
 using System;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -23,7 +22,7 @@ namespace GARSALIX.Components.PDF4NET.Security
 
 		public PDFDigitalSignature()
 		{
-			this.signatureObject = new PDFCosObject(new pdf4net_symbol04());
+			this.signatureObject = new PDFCosObject(new PDFSignatureDictionary());
 			// Padded with spaces so the real byte range can overwrite it in place without changing
 			// the file length.
 			this.signatureObject.Dictionary.SetStringAsData("/ByteRange", "[                                ]");
@@ -31,7 +30,7 @@ namespace GARSALIX.Components.PDF4NET.Security
 			this.signatureObject.Dictionary.SetName("/Filter", "/Adobe.PPKMS");
 			this.signatureObject.Dictionary.SetName("/SubFilter", "/adbe.pkcs7.sha1");
 			// This time is taken at construction, not when the signature is applied.
-			this.signatureObject.Dictionary.GetValue("/M", DateTime.Now);
+			this.signatureObject.Dictionary.SetDate("/M", DateTime.Now);
 			string text = pdf4net_symbol03.pdf4net_symbol01(new byte[this.contentsLength]);
 			this.signatureObject.Dictionary.SetStringAsData("/Contents", text);
 		}
@@ -40,7 +39,7 @@ namespace GARSALIX.Components.PDF4NET.Security
 		{
 			// Rewrap the dictionary so the offset properties below can cast it. Clearing Modified
 			// keeps loading from marking the signature as changed.
-			pdf4net_symbol04 dictionary = new pdf4net_symbol04(signatureObject.Dictionary);
+			PDFSignatureDictionary dictionary = new PDFSignatureDictionary(signatureObject.Dictionary);
 			this.signatureObject = signatureObject;
 			signatureObject.Dictionary = dictionary;
 			signatureObject.Dictionary.Modified = false;
@@ -67,7 +66,7 @@ namespace GARSALIX.Components.PDF4NET.Security
 		{
 			get
 			{
-				pdf4net_symbol04 dictionary = this.signatureObject.Dictionary as pdf4net_symbol04;
+				PDFSignatureDictionary dictionary = this.signatureObject.Dictionary as PDFSignatureDictionary;
 				return dictionary.ContentsStartOffset;
 			}
 		}
@@ -76,7 +75,7 @@ namespace GARSALIX.Components.PDF4NET.Security
 		{
 			get
 			{
-				pdf4net_symbol04 dictionary = this.signatureObject.Dictionary as pdf4net_symbol04;
+				PDFSignatureDictionary dictionary = this.signatureObject.Dictionary as PDFSignatureDictionary;
 				return dictionary.ContentsEndOffset;
 			}
 		}
@@ -85,7 +84,7 @@ namespace GARSALIX.Components.PDF4NET.Security
 		{
 			get
 			{
-				pdf4net_symbol04 dictionary = this.signatureObject.Dictionary as pdf4net_symbol04;
+				PDFSignatureDictionary dictionary = this.signatureObject.Dictionary as PDFSignatureDictionary;
 				return dictionary.ByteRangeOffset;
 			}
 		}

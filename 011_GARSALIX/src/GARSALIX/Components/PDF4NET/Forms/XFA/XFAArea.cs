@@ -34,10 +34,10 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             {
                 elements._Name = areaNode.Attributes["name"].Value;
             }
-            elements.X = pdf4net_symbol09.pdf4net_symbol00.xm(areaNode, "x");
-            elements.Y = pdf4net_symbol09.pdf4net_symbol00.xm(areaNode, "y");
-            elements.Width = pdf4net_symbol09.pdf4net_symbol00.xm(areaNode, "w");
-            elements.Height = pdf4net_symbol09.pdf4net_symbol00.xm(areaNode, "h");
+            elements.X = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(areaNode, "x");
+            elements.Y = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(areaNode, "y");
+            elements.Width = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(areaNode, "w");
+            elements.Height = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(areaNode, "h");
             // Child nodes are visited in document order, so the order of the collections follows
             // the template. Only subform, area, field and exclGroup nodes are read; all others are
             // skipped.

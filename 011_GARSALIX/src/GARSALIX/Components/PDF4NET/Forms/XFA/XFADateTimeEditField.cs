@@ -122,11 +122,11 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 		{
 			DateTime dt = DateTime.MinValue;
 			if ( valueType == XFAContentType.Date )
-				dt = pdf4net_symbol09.pdf4net_symbol00.pdf4net_symbol01(canonicalValue);
+				dt = global::pdf4net_symbol09.XFAHelper.ParseDate(canonicalValue);
 			if ( valueType == XFAContentType.Time )
-				dt = pdf4net_symbol09.pdf4net_symbol00.pdf4net_symbol02(canonicalValue);
+				dt = global::pdf4net_symbol09.XFAHelper.ParseTime(canonicalValue);
 			if ( valueType == XFAContentType.DateTime )
-				dt = pdf4net_symbol09.pdf4net_symbol00.xm(canonicalValue);
+				dt = global::pdf4net_symbol09.XFAHelper.ParseDateTime(canonicalValue);
 
 			// A parse result of MinValue counts as no value, so the value for 0001-01-01 cannot be
 			// stored through this path.

@@ -271,16 +271,16 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 field.Form = form;
                 field.Parent = parentContainer;
                 (parentContainer as XFAExtendedContainer).Fields.pdf4net_symbol00(field);
-                field._ID = pdf4net_symbol09.pdf4net_symbol00.eqc(node, "id");
-                field._Name = pdf4net_symbol09.pdf4net_symbol00.eqc(node, "name");
+                field._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
+                field._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
                 field.Node = node;
-                field.Locale = pdf4net_symbol09.pdf4net_symbol00.eqc(node, "locale");
+                field.Locale = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "locale");
                 // Underscores are changed to hyphens, so a locale like en_US becomes en-US.
                 field.Locale = field.Locale.Replace("_", "-");
-                field.X = pdf4net_symbol09.pdf4net_symbol00.xm(node, "x");
-                field.Y = pdf4net_symbol09.pdf4net_symbol00.xm(node, "y");
-                field.Width = pdf4net_symbol09.pdf4net_symbol00.xm(node, "w");
-                field.Height = pdf4net_symbol09.pdf4net_symbol00.xm(node, "h");
+                field.X = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "x");
+                field.Y = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "y");
+                field.Width = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "w");
+                field.Height = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "h");
 
                 // The name has to be built after Parent, Node and Name are set, because the build
                 // reads all three.
@@ -449,13 +449,13 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         private int GetRelativeIndex(IEnumerator elements, XFABasicContainer container)
         {
             XmlNode node = container.Node.ParentNode;
-            string name = pdf4net_symbol09.pdf4net_symbol00.eqc(node, "name");
+            string name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
             while (name.Length == 0)
             {
                 node = node.ParentNode;
                 if (node == null)
                     break;
-                name = pdf4net_symbol09.pdf4net_symbol00.eqc(node, "name");
+                name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
             }
             if (node == null)
                 node = container.Node.ParentNode;
@@ -479,7 +479,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             found = false;
             for (int i = 0; i < list.Count; i++)
             {
-                string nodeName = pdf4net_symbol09.pdf4net_symbol00.eqc(list[i], "name");
+                string nodeName = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(list[i], "name");
                 if (nodeName == name)
                     index++;
                 if (list[i] == node)

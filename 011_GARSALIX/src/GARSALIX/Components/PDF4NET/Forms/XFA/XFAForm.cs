@@ -268,8 +268,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             PDFCosObject cosObject = new PDFCosObject();
             cosObject.Stream = Filter.Encode(System.Text.Encoding.UTF8.GetBytes(data));
 
-            cosObject.Dictionary.SetItem("/Filter", "/FlateDecode");
-            cosObject.Dictionary.SetItem("/Type", "/EmbeddedFile");
+            cosObject.Dictionary.SetValue("/Filter", "/FlateDecode");
+            cosObject.Dictionary.SetValue("/Type", "/EmbeddedFile");
             cosObject.Dictionary.SetString("/Name", key);
 
             return cosObject;

@@ -1,4 +1,3 @@
-using GARSALIX.Components.PDF4NET.Exceptions;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 {

@@ -1,6 +1,5 @@
 using PDFTextAlign = GARSALIX.Components.PDF4NET.Graphics.Shapes.TextAlign;
 using PDFBarcodeSymbol = BarcodeSymbols.BarcodeSymbolElement;
-using GARSALIX.Components.PDF4NET.Exceptions;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 {

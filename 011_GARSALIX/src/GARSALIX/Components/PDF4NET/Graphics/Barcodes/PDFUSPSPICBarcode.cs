@@ -1,5 +1,4 @@
 using System;
-using GARSALIX.Components.PDF4NET.Exceptions;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 {

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
-using GARSALIX.Components.PDF4NET.Exceptions;
 using GARSALIX.Components.PDF4NET.Cos;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 {
+	using PDFObject = GARSALIX.Components.PDF4NET.Cos.PDFObject;
     /// <summary>
     /// Represents a PDF Color space
     /// </summary>
@@ -115,7 +115,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 if (array != null && array.Length > 0)
                 {
 
-                    string csType = array.GetValue(0);
+                    string csType = array.nameItem(0);
 
                     switch (csType)
                     {
@@ -124,7 +124,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 
                         case "/DeviceGray":
                             // Array forms of the device spaces are reduced to their name element.
-                            colorSpace = new PDFDeviceColorSpace(array.GetString(0) as PDFName);
+                            colorSpace = new PDFDeviceColorSpace(array.GetItem(0) as PDFName);
                             break;
 
                         case "/ICCBased":
@@ -187,7 +187,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 
             // An indirect reference to the parameter dictionary is replaced by the dictionary
             // itself, so the property accessors can read element 1 directly.
-            PDFCosObject cosObject = this.RawCalGrayColorSpace.GetCosObject(1);
+            PDFCosObject cosObject = this.RawCalGrayColorSpace.cosObjectItem(1);
             if (cosObject != null)
             {
                 this.RawCalGrayColorSpace[1] = cosObject.Dictionary;
@@ -231,8 +231,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             {
                 double[] whitePoint = null;
 
-                PDFDictionary dictionary = this.RawCalGrayColorSpace.GetDictionary(1);
-                PDFArray rawWhitePoint = dictionary.GetValue<PDFArray>(@"/WhitePoint", null);
+                PDFDictionary dictionary = this.RawCalGrayColorSpace.dictItem(1);
+                PDFArray rawWhitePoint = dictionary.GetValue(@"/WhitePoint", (PDFArray)null);
 
                 if (rawWhitePoint != null)
                 {
@@ -251,7 +251,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 if (value.Length != 3)
                     throw new ArgumentOutOfRangeException("WhitePoint", "WhitePoint array must have 3 elements.");
 
-                PDFDictionary dictionary = this.RawCalGrayColorSpace.GetDictionary(1);
+                PDFDictionary dictionary = this.RawCalGrayColorSpace.dictItem(1);
                 dictionary.SetValue(@"/WhitePoint", new PDFArray(value));
             }
         }
@@ -266,8 +266,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             {
                 double[] blackPoint = null;
 
-                PDFDictionary dictionary = this.RawCalGrayColorSpace.GetDictionary(1);
-                PDFArray rawBlackPoint = dictionary.GetValue<PDFArray>(@"/BlackPoint", null);
+                PDFDictionary dictionary = this.RawCalGrayColorSpace.dictItem(1);
+                PDFArray rawBlackPoint = dictionary.GetValue(@"/BlackPoint", (PDFArray)null);
 
                 if (rawBlackPoint != null)
                 {
@@ -283,14 +283,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                     throw new ArgumentOutOfRangeException("BlackPoint", value, "BlackPoint array must have 3 elements.");
                 }
 
-                PDFDictionary dictionary = this.RawCalGrayColorSpace.GetDictionary(1);
+                PDFDictionary dictionary = this.RawCalGrayColorSpace.dictItem(1);
                 if (value != null)
                 {
                     dictionary.SetValue(@"/BlackPoint", new PDFArray(value));
                 }
                 else
                 {
-                    dictionary.RemoveValue(@"/BlackPoint");
+                    dictionary.RemoveObject(@"/BlackPoint");
                 }
             }
         }
@@ -303,13 +303,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         {
             get
             {
-                PDFDictionary dictionary = this.RawCalGrayColorSpace.GetDictionary(1);
+                PDFDictionary dictionary = this.RawCalGrayColorSpace.dictItem(1);
                 // When /Gamma is missing the value 1.0 is returned, meaning linear.
                 return dictionary.GetValue(@"/Gamma", 1.0);
             }
             set
             {
-                PDFDictionary dictionary = this.RawCalGrayColorSpace.GetDictionary(1);
+                PDFDictionary dictionary = this.RawCalGrayColorSpace.dictItem(1);
                 dictionary.SetValue(@"/Gamma", value);
             }
         }
@@ -369,7 +369,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             : base(rawColorSpace)
         {
 
-            PDFCosObject cosObject = this.RawCalRgbColorSpace.GetCosObject(1);
+            PDFCosObject cosObject = this.RawCalRgbColorSpace.cosObjectItem(1);
             if (cosObject != null)
             {
                 this.RawCalRgbColorSpace[1] = cosObject.Dictionary;
@@ -413,8 +413,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             {
                 double[] whitePoint = null;
 
-                PDFDictionary dictionary = this.RawCalRgbColorSpace.GetDictionary(1);
-                PDFArray rawWhitePoint = dictionary.GetValue<PDFArray>(@"/WhitePoint", null);
+                PDFDictionary dictionary = this.RawCalRgbColorSpace.dictItem(1);
+                PDFArray rawWhitePoint = dictionary.GetValue(@"/WhitePoint", (PDFArray)null);
 
                 if (rawWhitePoint != null)
                 {
@@ -431,7 +431,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 if (value.Length != 3)
                     throw new ArgumentOutOfRangeException("WhitePoint", "WhitePoint array must have 3 elements.");
 
-                PDFDictionary dictionary = this.RawCalRgbColorSpace.GetDictionary(1);
+                PDFDictionary dictionary = this.RawCalRgbColorSpace.dictItem(1);
                 dictionary.SetValue(@"/WhitePoint", new PDFArray(value));
             }
         }
@@ -448,8 +448,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             {
                 double[] blackPoint = null;
 
-                PDFDictionary dictionary = this.RawCalRgbColorSpace.GetDictionary(1);
-                PDFArray rawBlackPoint = dictionary.GetValue<PDFArray>(@"/BlackPoint", null);
+                PDFDictionary dictionary = this.RawCalRgbColorSpace.dictItem(1);
+                PDFArray rawBlackPoint = dictionary.GetValue(@"/BlackPoint", (PDFArray)null);
 
                 if (rawBlackPoint != null)
                 {
@@ -465,14 +465,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                     throw new ArgumentOutOfRangeException("BlackPoint", value, "BlackPoint array must have 3 elements.");
                 }
 
-                PDFDictionary dictionary = this.RawCalRgbColorSpace.GetDictionary(1);
+                PDFDictionary dictionary = this.RawCalRgbColorSpace.dictItem(1);
                 if (value != null)
                 {
                     dictionary.SetValue(@"/BlackPoint", new PDFArray(value));
                 }
                 else
                 {
-                    dictionary.RemoveValue(@"/BlackPoint");
+                    dictionary.RemoveObject(@"/BlackPoint");
                 }
             }
         }
@@ -487,8 +487,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             {
                 double[] gamma = null;
 
-                PDFDictionary dictionary = this.RawCalRgbColorSpace.GetDictionary(1);
-                PDFArray rawGamma = dictionary.GetValue<PDFArray>(@"/Gamma", null);
+                PDFDictionary dictionary = this.RawCalRgbColorSpace.dictItem(1);
+                PDFArray rawGamma = dictionary.GetValue(@"/Gamma", (PDFArray)null);
 
                 if (rawGamma != null)
                 {
@@ -504,14 +504,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                     throw new ArgumentOutOfRangeException("Gamma", value, "Gamma array must have 3 elements.");
                 }
 
-                PDFDictionary dictionary = this.RawCalRgbColorSpace.GetDictionary(1);
+                PDFDictionary dictionary = this.RawCalRgbColorSpace.dictItem(1);
                 if (value != null)
                 {
                     dictionary.SetValue(@"/Gamma", new PDFArray(value));
                 }
                 else
                 {
-                    dictionary.RemoveValue(@"/Gamma");
+                    dictionary.RemoveObject(@"/Gamma");
                 }
             }
         }
@@ -526,8 +526,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             {
                 double[] gamma = null;
 
-                PDFDictionary dictionary = this.RawCalRgbColorSpace.GetDictionary(1);
-                PDFArray rawGamma = dictionary.GetValue<PDFArray>(@"/Matrix", null);
+                PDFDictionary dictionary = this.RawCalRgbColorSpace.dictItem(1);
+                PDFArray rawGamma = dictionary.GetValue(@"/Matrix", (PDFArray)null);
 
                 if (rawGamma != null)
                 {
@@ -545,14 +545,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                     throw new ArgumentOutOfRangeException("Matrix", value, "Matrix array must have 9 values.");
                 }
 
-                PDFDictionary dictionary = this.RawCalRgbColorSpace.GetDictionary(1);
+                PDFDictionary dictionary = this.RawCalRgbColorSpace.dictItem(1);
                 if (value != null)
                 {
                     dictionary.SetValue(@"/Matrix", new PDFArray(value));
                 }
                 else
                 {
-                    dictionary.RemoveValue(@"/Matrix");
+                    dictionary.RemoveObject(@"/Matrix");
                 }
             }
         }

@@ -81,7 +81,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 			get { return "/" + deviceType.ToString(); }
 		}
 
-		internal override PDFRgbColor RawValueToRgb(double[] components)
+		internal override PDFRgbColor ConvertToRGB(double[] components)
 		{
 			PDFColor result = null;
 			int n = components.Length;
@@ -98,7 +98,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 			// Too few components, or any other type, gives black rather than failing.
 			if (result == null)
 				result = new PDFRgbColor(0, 0, 0);
-			return result.GetRGB();
+			return result.GetRgb();
 		}
 	}
 }

@@ -5,6 +5,7 @@ using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Functions;
 namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 {
+	using PDFObject = GARSALIX.Components.PDF4NET.Cos.PDFObject;
 	/// <summary>
 	/// PDF DeviceN color space.
 	/// </summary>
@@ -24,19 +25,19 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         {
             // The raw array layout is [/DeviceN, names, alternate space, tint transform, optional
             // attributes].
-            PDFArray names = this.RawDeviceNColorSpace.GetPDFArray(1);
+            PDFArray names = this.RawDeviceNColorSpace.arrayItem(1);
             this.colorNameCollection = new PDFDeviceNColorNameCollection(names);
 
-            PDFObject pdfo3 = this.RawDeviceNColorSpace.GetPDFObject(2);
+            PDFObject pdfo3 = this.RawDeviceNColorSpace.GetItem(2);
 
             this.alternateColorSpace = PDFColorSpace.CreateColorSpace(pdfo3);
 
-            PDFCosObject pco = this.RawDeviceNColorSpace.GetPDFCosObject(3);
+            PDFCosObject pco = this.RawDeviceNColorSpace.cosObjectItem(3);
             // A tint transform given as a bare dictionary is wrapped in a cos object and stored
             // back, so later code can treat slot 3 as a cos object.
             if (pco == null)
             {
-                PDFDictionary d = this.RawDeviceNColorSpace.GetPDFDictionary(3);
+                PDFDictionary d = this.RawDeviceNColorSpace.dictItem(3);
                 if (d != null)
                 {
                     pco = new PDFCosObject(d);
@@ -52,10 +53,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             // more than four entries.
             if (this.RawDeviceNColorSpace.Length > 4)
             {
-                PDFCosObject pco2 = this.RawDeviceNColorSpace.GetPDFCosObject(4);
+                PDFCosObject pco2 = this.RawDeviceNColorSpace.cosObjectItem(4);
                 if (pco2 == null)
                 {
-                    PDFDictionary d2 = this.RawDeviceNColorSpace.GetPDFDictionary(4);
+                    PDFDictionary d2 = this.RawDeviceNColorSpace.dictItem(4);
                     if (d2 != null)
                     {
                         pco2 = new PDFCosObject(d2);
@@ -183,7 +184,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             }
         }
 
-        internal override PDFRgbColor GetRgb(double[] values)
+        internal override PDFRgbColor ConvertToRGB(double[] values)
         {
             // default return value if the color space is not understood
             PDFColor color = new PDFRgbColor(0,0,0);
@@ -193,7 +194,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             {
                 if ((this.tintTransform.OutputValueCount == 4) && (this.alternateColorSpace.Type == PDFColorSpaceType.DeviceCMYK))
                 {
-                    double[] doubles = this.tintTransform.Eval(values);
+                    double[] doubles = this.tintTransform.ProcessRequest(values);
                     color = new PDFCmykColor(doubles[0], doubles[1], doubles[2], doubles[3]);
                 }
                 else if (this.tintTransform.OutputValueCount == 3)
@@ -202,7 +203,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                         || (this.alternateColorSpace.Type == PDFColorSpaceType.CalRGB)
                         || (this.alternateColorSpace.Type == PDFColorSpaceType.ICCBased))
                     {
-                        double[] doubles = this.tintTransform.Eval(values);
+                        double[] doubles = this.tintTransform.ProcessRequest(values);
                         // Outputs in 0..1 are scaled to bytes with rounding, for example 0.5 gives
                         // 255*0.5+0.5 = 128.
                         color = new PDFRgbColor((byte)((255 * doubles[0]) + 0.5), (byte)((255 * doubles[1]) + 0.5), (byte)((255 * doubles[2]) + 0.5));

@@ -1,6 +1,5 @@
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.IO;
 namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 {
 	/// <summary>
@@ -54,7 +53,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 		/// <param name="colorantName">The name of the colorant to remove.</param>
 		public void RemoveColorant(string colorantName)
 		{
-            this.colorants.RemoveKey("/" + PDFEncoder.EncodeString(colorantName));
+            this.colorants.RemoveObject("/" + PDFEncoder.EncodeString(colorantName));
 		}
 
 		/// <summary>
@@ -67,7 +66,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 			PDFSeparationColorSpace separation = null;
             // A missing key or an entry that is not an array gives null, so the method then
             // returns null instead of throwing.
-            PDFArray cses = (PDFArray)colorants.GetPDFObject("/" + PDFEncoder.EncodeString(colorantName), (PDFArray)null);
+            PDFArray cses = (PDFArray)colorants.GetValue("/" + PDFEncoder.EncodeString(colorantName), (PDFArray)null);
 			if (cses != null)
 			{
 				// The "as" cast yields null when the stored array describes some other kind of

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using GARSALIX.Components.PDF4NET.Cos;
 namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 {
+	using PDFObject = GARSALIX.Components.PDF4NET.Cos.PDFObject;
     /// <summary>
     /// PDF ICCBased color space
     /// </summary>
@@ -14,11 +15,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         internal PDFICCColorSpace(PDFArray rawColorSpace)
             : base(rawColorSpace)
         {
-            PDFCosObject cos = this.RawICCBasedColorSpace.GetPDFCosObject(1);
+            PDFCosObject cos = this.RawICCBasedColorSpace.cosObjectItem(1);
 
             // An explicit /Alternate entry wins; /N is used as a fallback only when that entry is
             // absent or cannot be parsed.
-            PDFObject altcs = cos.Dictionary.GetPDFObject("/Alternate");
+            PDFObject altcs = cos.Dictionary.GetObject("/Alternate");
             if (altcs != null)
             {
                 this.alternateColorSpace = PDFColorSpace.CreateColorSpace(altcs);
@@ -27,7 +28,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             {
                 // /N of 1, 3 or 4 picks gray, RGB or CMYK; any other value leaves the alternate
                 // space null.
-                int n = cos.Dictionary.GetInteger("/N", 0);
+                int n = cos.Dictionary.GetInt("/N", 0);
                 switch (n)
                 {
                     case 1:
@@ -78,12 +79,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         {
             get
             {
-                PDFCosObject cos = this.RawICCBasedColorSpace.GetPDFCosObject(1);
+                PDFCosObject cos = this.RawICCBasedColorSpace.cosObjectItem(1);
                 return cos.Stream;
             }
             set
             {
-                PDFCosObject cos = this.RawICCBasedColorSpace.GetPDFCosObject(1);
+                PDFCosObject cos = this.RawICCBasedColorSpace.cosObjectItem(1);
                 cos.Stream = value;
             }
         }
@@ -99,10 +100,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             }
             set
             {
-                PDFCosObject cos = this.RawICCBasedColorSpace.GetPDFCosObject(1);
+                PDFCosObject cos = this.RawICCBasedColorSpace.cosObjectItem(1);
                 if (value == null)
                 {
-                    cos.Dictionary.RemoveKey("/Alternate");
+                    cos.Dictionary.RemoveObject("/Alternate");
                 }
                 this.alternateColorSpace = value;
                 if (this.alternateColorSpace != null)
@@ -119,8 +120,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         {
             get
             {
-                PDFCosObject cos = this.RawICCBasedColorSpace.GetPDFCosObject(1);
-                return cos.Dictionary.GetInteger("/N", 0);
+                PDFCosObject cos = this.RawICCBasedColorSpace.cosObjectItem(1);
+                return cos.Dictionary.GetInt("/N", 0);
             }
             set
             {
@@ -135,7 +136,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                     default:
                         throw new ArgumentOutOfRangeException("ColorComponents", "ColorComponents must be 1, 3 or 4.");
                 }
-                PDFCosObject cos = this.RawICCBasedColorSpace.GetPDFCosObject(1);
+                PDFCosObject cos = this.RawICCBasedColorSpace.cosObjectItem(1);
                 cos.Dictionary["/N"] = new PDFNumber(value);
             }
         }
@@ -148,8 +149,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             get
             {
                 double[] range = null;
-                PDFCosObject cos = this.RawICCBasedColorSpace.GetPDFCosObject(1);
-                PDFArray a = cos.Dictionary.GetPDFArray("/Range", null);
+                PDFCosObject cos = this.RawICCBasedColorSpace.cosObjectItem(1);
+                PDFArray a = cos.Dictionary.GetArray("/Range", null);
                 if (a != null)
                 {
                     range = a.ToDoubleArray();
@@ -158,7 +159,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             }
             set
             {
-                PDFCosObject cos = this.RawICCBasedColorSpace.GetPDFCosObject(1);
+                PDFCosObject cos = this.RawICCBasedColorSpace.cosObjectItem(1);
                 if (value != null)
                 {
                     // A null value removes /Range rather than storing an empty array.
@@ -166,12 +167,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 }
                 else
                 {
-                    cos.Dictionary.RemoveKey("/Range");
+                    cos.Dictionary.RemoveObject("/Range");
                 }
             }
         }
 
-        internal override PDFRgbColor GetRgb(double[] values)
+        internal override PDFRgbColor ConvertToRGB(double[] values)
         {
             PDFColor color = null;
             // The profile itself is not applied; values are read as if they belonged to the

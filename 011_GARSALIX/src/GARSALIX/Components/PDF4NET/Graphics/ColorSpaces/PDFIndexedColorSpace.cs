@@ -5,6 +5,7 @@ using GARSALIX.Components.PDF4NET.Cos;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 {
+	using PDFObject = GARSALIX.Components.PDF4NET.Cos.PDFObject;
     /// <summary>
     /// PDF Indexed color space
     /// </summary>
@@ -14,11 +15,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         public PDFIndexedColorSpace(PDFArray rawColorSpace)
             : base(rawColorSpace)
         {
-            PDFObject pdfo = this.RawIndexedColorSpace.GetPDFObject(1);
+            PDFObject pdfo = this.RawIndexedColorSpace.GetItem(1);
             this.baseColorSpace = PDFColorSpace.CreateColorSpace(pdfo);
             // A lookup table given inline as a string is turned into a stream object, so the
             // ColorTable property can always read slot 3 as a stream.
-            PDFString s = this.RawIndexedColorSpace.GetPDFObject(3) as PDFString;
+            PDFString s = this.RawIndexedColorSpace.GetItem(3) as PDFString;
             if (s != null)
             {
                 PDFCosObject cos = new PDFCosObject();
@@ -80,7 +81,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         {
             get
             {
-                return this.RawIndexedColorSpace.GetPDFNumberValue(2);
+                return this.RawIndexedColorSpace.intItem(2);
             }
             set
             {
@@ -100,7 +101,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         {
             get
             {
-                PDFCosObject cos = this.RawIndexedColorSpace.GetPDFCosObject(3);
+                PDFCosObject cos = this.RawIndexedColorSpace.cosObjectItem(3);
                 return cos.DecodedStream;
             }
             set
@@ -109,7 +110,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 {
                     throw new ArgumentNullException("ColorTable", "ColorTable cannot be null");
                 }
-                PDFCosObject cos = this.RawIndexedColorSpace.GetPDFCosObject(3);
+                PDFCosObject cos = this.RawIndexedColorSpace.cosObjectItem(3);
                 cos.Stream = value;
             }
         }
@@ -125,14 +126,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             for (int i = 0; i < table.Length; ++i)
             {
                 indexValue[0] = (byte)i;
-                PDFRgbColor color = this.GetRgb(indexValue);
+                PDFRgbColor color = this.ConvertToRGB(indexValue);
                 table[i] = Color.FromArgb((int)color.R, (int)color.G, (int)color.B);
             }
 
             return table;
         }
 
-        internal override PDFRgbColor GetRgb(double[] values)
+        internal override PDFRgbColor ConvertToRGB(double[] values)
         {
             PDFColor color = null;
             if (values.Length > 0)

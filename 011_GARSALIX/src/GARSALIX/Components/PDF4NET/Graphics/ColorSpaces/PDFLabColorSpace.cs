@@ -21,7 +21,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         internal PDFLabColorSpace(PDFArray rawColorSpace)
             : base(rawColorSpace)
         {
-            PDFCosObject cos = this.RawLabColorSpace.GetPDFCosObject(1);
+            PDFCosObject cos = this.RawLabColorSpace.cosObjectItem(1);
             if (cos != null)
             {
                 // A Lab dictionary stored as a cos object is replaced by its plain dictionary, so
@@ -61,8 +61,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             get
             {
                 double[] whitePoint = null;
-                PDFDictionary dict = this.RawLabColorSpace.GetPDFDictionary(1);
-                PDFArray a = dict.GetPDFArray("/WhitePoint", null);
+                PDFDictionary dict = this.RawLabColorSpace.dictItem(1);
+                PDFArray a = dict.GetArray("/WhitePoint", null);
                 if (a != null)
                 {
                     whitePoint = a.ToDoubleArray();
@@ -79,7 +79,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 {
                     throw new ArgumentOutOfRangeException("WhitePoint", "WhitePoint array must have 3 elements.");
                 }
-                PDFDictionary dict = this.RawLabColorSpace.GetPDFDictionary(1);
+                PDFDictionary dict = this.RawLabColorSpace.dictItem(1);
                 dict["/WhitePoint"] = new PDFArray(value);
             }
         }
@@ -93,8 +93,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             get
             {
                 double[] blackPoint = null;
-                PDFDictionary dict = this.RawLabColorSpace.GetPDFDictionary(1);
-                PDFArray a = dict.GetPDFArray("/BlackPoint", null);
+                PDFDictionary dict = this.RawLabColorSpace.dictItem(1);
+                PDFArray a = dict.GetArray("/BlackPoint", null);
                 if (a != null)
                 {
                     blackPoint = a.ToDoubleArray();
@@ -107,14 +107,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 {
                     throw new ArgumentOutOfRangeException("BlackPoint", value, "BlackPoint array must have 3 elements.");                    
                 }
-                PDFDictionary dict = this.RawLabColorSpace.GetPDFDictionary(1);
+                PDFDictionary dict = this.RawLabColorSpace.dictItem(1);
                 if (value != null)
                 {
                     dict["/BlackPoint"] = new PDFArray(value);
                 }
                 else
                 {
-                    dict.RemoveKey("/BlackPoint");
+                    dict.RemoveObject("/BlackPoint");
                 }
             }
         }
@@ -128,8 +128,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             get
             {
                 double[] range = null;
-                PDFDictionary dict = this.RawLabColorSpace.GetPDFDictionary(1);
-                PDFArray a = dict.GetPDFArray("/Range", null);
+                PDFDictionary dict = this.RawLabColorSpace.dictItem(1);
+                PDFArray a = dict.GetArray("/Range", null);
                 if (a != null)
                 {
                     range = a.ToDoubleArray();
@@ -142,19 +142,19 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 {
                     throw new ArgumentOutOfRangeException("Range", value, "range array must have 4 elements.");
                 }
-                PDFDictionary dict = this.RawLabColorSpace.GetPDFDictionary(1);
+                PDFDictionary dict = this.RawLabColorSpace.dictItem(1);
                 if (value != null)
                 {
                     dict["/Range"] = new PDFArray(value);
                 }
                 else
                 {
-                    dict.RemoveKey("/Range");
+                    dict.RemoveObject("/Range");
                 }
             }
         }
 
-        internal override PDFRgbColor GetRgb(double[] values)
+        internal override PDFRgbColor ConvertToRGB(double[] values)
         {
             PDFRgbColor color;
             // Only three-component values are converted; anything else gives black.

@@ -6,7 +6,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 	/// <summary>
 	/// Represents a nonspecified, predefined colorants.
 	/// </summary>
-	public partial class PDFPantoneColor : GARSALIX.Components.PDF4NET.Graphics.ColorSpaces.PDFSeparationColor
+	public partial class PDFPantoneColor : GARSALIX.Components.PDF4NET.Graphics.PDFSeparationColor
 	{
 		#region Class Properties for common tints
 

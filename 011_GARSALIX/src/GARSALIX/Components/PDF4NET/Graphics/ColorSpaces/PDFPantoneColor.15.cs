@@ -2,7 +2,6 @@ using System.Drawing;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
 using GARSALIX.Components.PDF4NET.Functions;
-using GARSALIX.Components.PDF4NET.IO;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 {

@@ -1,6 +1,5 @@
 using GARSALIX.Components.PDF4NET.Functions;
 using GARSALIX.Components.PDF4NET.Graphics;
-using GARSALIX.Components.PDF4NET.Graphics.Resources;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 {    

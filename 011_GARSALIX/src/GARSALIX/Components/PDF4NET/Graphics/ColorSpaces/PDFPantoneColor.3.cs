@@ -1,13 +1,12 @@
 using GARSALIX.Components.PDF4NET.Functions;
 using System.Drawing;
-using GARSALIX.Components.PDF4NET.IO;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 {
 	/// <summary>
 	/// Wraps functionalities that supports Pantone Colors
 	/// </summary>
-	public class PDFPantoneColor : PDFSeparationColor
+	public partial class PDFPantoneColor : PDFSeparationColor
 	{
 		/// <summary>
 		/// Pantone 1675 C color

@@ -1,5 +1,4 @@
 using System.Resources;
-using GARSALIX.Components.PDF4NET.Graphics.Color.Pantone;
 using GARSALIX.Components.PDF4NET.PDFFile;
 using GARSALIX.Components.PDF4NET.Functions;
 

@@ -9,7 +9,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
     /// name prints the separation, and any other device uses the transform output instead. The
     /// magenta entry is 0 in every colour listed here.
     /// </summary>
-    public class PDFPantoneColor : PDFSeparationColor
+    public partial class PDFPantoneColor : PDFSeparationColor
     {
         /// <summary>
         /// Each property name is the ink number with the space and the " C" suffix removed. Keep

@@ -6,6 +6,7 @@ using GARSALIX.Components.PDF4NET.Functions;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 {
+	using PDFObject = GARSALIX.Components.PDF4NET.Cos.PDFObject;
     /// <summary>
     /// PDF Separation color space
     /// </summary>
@@ -20,12 +21,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         
         public PDFSeparationColorSpace(PDFArray rawColorSpace) : base(rawColorSpace)
         {
-            PDFObject pdfo3 = this.RawSeparationColorSpace.GetPDFObject(2);
+            PDFObject pdfo3 = this.RawSeparationColorSpace.GetItem(2);
             this.alternateColorSpace = PDFColorSpace.CreateColorSpace(pdfo3);
-            PDFCosObject pco = this.RawSeparationColorSpace.GetPDFCosObject(3);
+            PDFCosObject pco = this.RawSeparationColorSpace.cosObjectItem(3);
             if (pco == null)
             {
-                PDFDictionary d = this.RawSeparationColorSpace.GetPDFDictionary(3);
+                PDFDictionary d = this.RawSeparationColorSpace.dictItem(3);
                 if (d != null)
                 {
                     pco = new PDFCosObject(d);
@@ -98,7 +99,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             get
             {
                 // Substring(1) strips the slash of the stored name before decoding.
-                string value = this.RawSeparationColorSpace.GetString(1).Substring(1);
+                string value = this.RawSeparationColorSpace.nameItem(1).Substring(1);
                 return PDFEncoder.DecodeString(value);
             }
             set
@@ -133,7 +134,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         }
 
 
-        internal override PDFRgbColor GetRgb(double[] values)
+        internal override PDFRgbColor ConvertToRGB(double[] values)
         {
             PDFColor color = new PDFRgbColor(0, 0, 0);
             // A cached tint skips evaluating the transform again; only values[0] is used for the
@@ -145,7 +146,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 bool b = false;
                 if (this.tintTransform.OutputValueCount == 4)
                 {
-                    double[] d = this.tintTransform.Eval(values);
+                    double[] d = this.tintTransform.ProcessRequest(values);
                     // An ICCBased alternate with four outputs is treated as CMYK.
                     if ((this.alternateColorSpace.Type == PDFColorSpaceType.DeviceCMYK)||
                         (this.alternateColorSpace.Type == PDFColorSpaceType.ICCBased))
@@ -156,7 +157,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 }
                 else if (this.tintTransform.OutputValueCount == 3)
                 {
-                    double[] doubles = this.tintTransform.Eval(values);
+                    double[] doubles = this.tintTransform.ProcessRequest(values);
                     if ((this.alternateColorSpace.Type == PDFColorSpaceType.DeviceRGB) ||
                         (this.alternateColorSpace.Type == PDFColorSpaceType.CalRGB) ||
                         (this.alternateColorSpace.Type == PDFColorSpaceType.ICCBased))
@@ -168,13 +169,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                     {
                         // Lab values are handed to the alternate space for conversion, which may
                         // clamp them in place.
-                        color = alternateColorSpace.GetRgb(doubles);
+                        color = alternateColorSpace.ConvertToRGB(doubles);
                         b = true;
                     }
                 }
                 else if (this.tintTransform.OutputValueCount == 1)
                 {
-                    double[] doubles = this.tintTransform.Eval(values);
+                    double[] doubles = this.tintTransform.ProcessRequest(values);
                     if (this.alternateColorSpace.Type == PDFColorSpaceType.DeviceGray)
                     {
                         color = new PDFGrayColor((doubles[0]));

@@ -533,7 +533,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		/// </summary>
 		/// <param name="s">String to be encoded.</param>
 		/// <returns>Encoded bytes array.</returns>
-        internal override byte[] EncodeString(string s)
+        internal override byte[] EncodeText(string s)
 		{
 			StringBuilder sb = new StringBuilder("<");
 			int i = 0, j = 0;
@@ -547,7 +547,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			return result;
 		}
 
-        internal override byte[] EncodeString(string s, double targetWidth)
+        internal override byte[] EncodeText(string s, double targetWidth)
         {
             byte[] result = null;
             int iSpaceCount = 0;

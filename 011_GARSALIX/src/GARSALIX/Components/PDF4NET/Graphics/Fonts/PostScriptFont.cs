@@ -228,9 +228,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             }
         }
 
-        internal override byte[] pdf4net_symbol03(string str)
+        internal override byte[] EncodeText(string str)
         {
-            str = "(" + this.pdf4net_symbol05(str) + ")";
+            str = "(" + this.PDFEscapeString(str) + ")";
             Encoding en1252 = Encoding.GetEncoding(1252);
             byte[] data1252 = en1252.GetBytes(str);
 

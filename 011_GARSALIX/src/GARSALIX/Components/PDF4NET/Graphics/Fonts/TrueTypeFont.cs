@@ -519,14 +519,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             return fontStream;
         }
 
-		internal override byte[] pdf4net_symbol03(string text)
+		internal override byte[] EncodeText(string text)
 		{
 			byte[] data = null;
 
 			if (IsWordSpacingSupported)
 			{
                 // enclose in parentheses
-                text = @"(" + pdf4net_symbol05(text) + @")";
+                text = @"(" + PDFEscapeString(text) + @")";
 
 				// Simple TrueType fonts take single-byte codes; characters outside code page 1252
 				// become the encoder's replacement byte.
@@ -599,13 +599,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             return data;
         }
 
-		internal override byte[] pdf4net_symbol04(string text, double textWidth)
+		internal override byte[] EncodeText(string text, double textWidth)
 		{
 			byte[] data = null;
 
 			if (IsWordSpacingSupported)
 			{
-				data = base.pdf4net_symbol04(text, textWidth);
+				data = base.EncodeText(text, textWidth);
 			}
 			else
 			{
@@ -729,7 +729,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             }
         }
 
-		internal override void pdf4net_symbol06(string message)
+		internal override void ParseText(string message)
 		{
             // scan the message
             List<int> glyphIndices = new List<int>();

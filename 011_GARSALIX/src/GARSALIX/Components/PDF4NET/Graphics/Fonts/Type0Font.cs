@@ -105,10 +105,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		/// Wraps the processed text in parentheses as a PDF string literal and encodes it with code
 		/// page 1252. The encoder replaces characters outside that page.
 		/// </summary>
-		internal override byte[] pdf4net_symbol03(string text)
+		internal override byte[] EncodeText(string text)
 		{
 			byte[] retval = null;
-			text = "(" + pdf4net_symbol05(text) + ")";
+			text = "(" + PDFEscapeString(text) + ")";
 			Encoding winAnsiEncoding = Encoding.GetEncoding(1252);
 			retval = winAnsiEncoding.GetBytes(text);
 			return retval;

@@ -92,10 +92,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             {
                 double[] domain = null;
                 // Returns null when no /Domain is set.
-                PDFArray domainArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Domain", null);
+                PDFArray domainArray = this.ShadingObject.Dictionary.GetValue("/Domain", (PDFArray)null);
                 if (domainArray != null)
                 {
-                    domain = domainArray.GetNumbers();
+                    domain = domainArray.ToDoubleArray();
                 }
                 return domain;
             }
@@ -130,7 +130,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
                 }
                 else
                 {
-                    this.ShadingObject.Dictionary.RemoveKey("/Domain");
+                    this.ShadingObject.Dictionary.RemoveObject("/Domain");
                 }
             }
         }
@@ -156,7 +156,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
                 ColorSpace = m_startColor.ColorSpace;
                 PDFType2Function func2 = this.Function as PDFType2Function;
                 // C0 holds the start colour's components inside the function dictionary.
-                func2.C0 = m_startColor.GetColorValue();
+                func2.C0 = m_startColor.GetColorValues();
             }
         }
         /// <summary>
@@ -177,7 +177,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
                 m_endColor = value;
                 ColorSpace = m_endColor.ColorSpace;
                 PDFType2Function func2 = this.Function as PDFType2Function;
-                func2.C1 = m_endColor.GetColorValue();
+                func2.C1 = m_endColor.GetColorValues();
             }
         }
 
@@ -189,7 +189,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             get
             {
                 bool extendStart = false;
-                PDFArray extendArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Extend", null);
+                PDFArray extendArray = this.ShadingObject.Dictionary.GetValue("/Extend", (PDFArray)null);
                 // If /Extend is missing or has fewer than two entries, the getter returns false.
                 if (extendArray != null && extendArray.Length >= 2)
                 {
@@ -205,13 +205,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             {
                 // A missing /Extend is created as [false false] so the other end keeps its
                 // default.
-                PDFArray extendArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Extend", null);
+                PDFArray extendArray = this.ShadingObject.Dictionary.GetValue("/Extend", (PDFArray)null);
                 if (extendArray == null)
                 {
                     extendArray = new PDFArray();
                     extendArray.Add(new PDFBoolean(false));
                     extendArray.Add(new PDFBoolean(false));
-                    this.ShadingObject.Dictionary.SetCollection("/Extend", extendArray);
+                    this.ShadingObject.Dictionary.SetArray("/Extend", extendArray);
                 }
                 // A one-entry array is padded so index 1 exists for ExtendEnd to read.
                 if (extendArray.Length == 1)
@@ -232,7 +232,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             get
             {
                 bool extendEnd = false;
-                PDFArray extendArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Extend", null);
+                PDFArray extendArray = this.ShadingObject.Dictionary.GetValue("/Extend", (PDFArray)null);
                 if (extendArray != null && extendArray.Length >= 2)
                 {
                     PDFBoolean boolValue = extendArray[1] as PDFBoolean;
@@ -245,13 +245,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             }
             set
             {
-                PDFArray extendArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Extend", null);
+                PDFArray extendArray = this.ShadingObject.Dictionary.GetValue("/Extend", (PDFArray)null);
                 if (extendArray == null)
                 {
                     extendArray = new PDFArray();
                     extendArray.Add(new PDFBoolean(false));
                     extendArray.Add(new PDFBoolean(false));
-                    this.ShadingObject.Dictionary.SetCollection("/Extend", extendArray);
+                    this.ShadingObject.Dictionary.SetArray("/Extend", extendArray);
                 }
                 // This is padded the same way as in ExtendStart so both indexes are valid.
                 if (extendArray.Length == 1)

@@ -49,10 +49,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             get
             {
                 double[] domain = null;
-                PDFArray domainArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Domain", null);
+                PDFArray domainArray = this.ShadingObject.Dictionary.GetValue("/Domain", (PDFArray)null);
                 if (domainArray != null)
                 {
-                    domain = domainArray.GetNumbers();
+                    domain = domainArray.ToDoubleArray();
                 }
                 return domain;
             }
@@ -104,7 +104,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
                 }
                 else
                 {
-                    this.ShadingObject.Dictionary.RemoveKey("/Domain");
+                    this.ShadingObject.Dictionary.RemoveObject("/Domain");
                 }
             }
         }
@@ -116,10 +116,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             get
             {
                 double[] matrix = null;
-                PDFArray matArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Matrix", null);
+                PDFArray matArray = this.ShadingObject.Dictionary.GetValue("/Matrix", (PDFArray)null);
                 if (matArray != null)
                 {
-                    matrix = matArray.GetNumbers();
+                    matrix = matArray.ToDoubleArray();
                 }
                 return matrix;
             }
@@ -137,7 +137,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
                 }
                 else
                 {
-                    this.ShadingObject.Dictionary.RemoveKey("/Matrix");
+                    this.ShadingObject.Dictionary.RemoveObject("/Matrix");
                 }
             }
         }

@@ -130,10 +130,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             get
             {
                 double[] domain = null;
-                PDFArray domainArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Domain", null);
+                PDFArray domainArray = this.ShadingObject.Dictionary.GetValue("/Domain", (PDFArray)null);
                 if (domainArray != null)
                 {
-                    domain = domainArray.GetNumbers();
+                    domain = domainArray.ToDoubleArray();
                 }
                 return domain;
             }
@@ -167,7 +167,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
                 }
                 else
                 {
-                    this.ShadingObject.Dictionary.RemoveKey("/Domain");
+                    this.ShadingObject.Dictionary.RemoveObject("/Domain");
                 }
             }
         }
@@ -191,7 +191,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
                 // and C1 in different ones.
                 ColorSpace = m_startColor.ColorSpace;
                 PDFType2Function func2 = this.Function as PDFType2Function;
-                func2.C0 = m_startColor.GetColorValue();
+                func2.C0 = m_startColor.GetColorValues();
             }
         }
         /// <summary>
@@ -212,7 +212,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
                 m_endColor = value;
                 ColorSpace = m_endColor.ColorSpace;
                 PDFType2Function func2 = this.Function as PDFType2Function;
-                func2.C1 = m_endColor.GetColorValue();
+                func2.C1 = m_endColor.GetColorValues();
             }
         }
 
@@ -224,7 +224,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             get
             {
                 bool extendStart = false;
-                PDFArray extendArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Extend", null);
+                PDFArray extendArray = this.ShadingObject.Dictionary.GetValue("/Extend", (PDFArray)null);
                 // A missing or short /Extend array reads as false.
                 if (extendArray != null && extendArray.Length >= 2)
                 {
@@ -239,13 +239,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             set
             {
                 // The array is created as [false false] so only the targeted end changes.
-                PDFArray extendArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Extend", null);
+                PDFArray extendArray = this.ShadingObject.Dictionary.GetValue("/Extend", (PDFArray)null);
                 if (extendArray == null)
                 {
                     extendArray = new PDFArray();
                     extendArray.Add(new PDFBoolean(false));
                     extendArray.Add(new PDFBoolean(false));
-                    this.ShadingObject.Dictionary.SetCollection("/Extend", extendArray);
+                    this.ShadingObject.Dictionary.SetArray("/Extend", extendArray);
                 }
                 // A one-entry array is padded to two so index 1 can be written and read.
                 if (extendArray.Length == 1)
@@ -266,7 +266,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             get
             {
                 bool extendEnd = false;
-                PDFArray extendArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Extend", null);
+                PDFArray extendArray = this.ShadingObject.Dictionary.GetValue("/Extend", (PDFArray)null);
                 if (extendArray != null && extendArray.Length >= 2)
                 {
                     PDFBoolean boolValue = extendArray[1] as PDFBoolean;
@@ -279,13 +279,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             }
             set
             {
-                PDFArray extendArray = this.ShadingObject.Dictionary.GetCollection<PDFArray>("/Extend", null);
+                PDFArray extendArray = this.ShadingObject.Dictionary.GetValue("/Extend", (PDFArray)null);
                 if (extendArray == null)
                 {
                     extendArray = new PDFArray();
                     extendArray.Add(new PDFBoolean(false));
                     extendArray.Add(new PDFBoolean(false));
-                    this.ShadingObject.Dictionary.SetCollection("/Extend", extendArray);
+                    this.ShadingObject.Dictionary.SetArray("/Extend", extendArray);
                 }
                 if (extendArray.Length == 1)
                 {

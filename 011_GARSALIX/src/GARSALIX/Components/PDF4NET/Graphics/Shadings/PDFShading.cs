@@ -37,7 +37,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
         {
             get
             {
-                return m_shadingObject.Dictionary.GetName("/Name", "");
+                return m_shadingObject.Dictionary.GetString("/Name", "");
             }
         }
         /// <summary>

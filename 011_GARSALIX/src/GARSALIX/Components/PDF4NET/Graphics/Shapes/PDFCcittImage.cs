@@ -12,25 +12,25 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		public PDFCcittImage(byte[] imageData)
 		{
 			this.ImageObject.Stream = imageData;
-			this.ImageObject.Dictionary.enl("/Filter", "/CCITTFaxDecode");
-			this.ImageObject.Dictionary.enk("/BitsPerComponent", 1);
-			this.ImageObject.Dictionary.enl("/ColorSpace", "/DeviceGray") ;
+			this.ImageObject.Dictionary.SetName("/Filter", "/CCITTFaxDecode");
+			this.ImageObject.Dictionary.SetInt("/BitsPerComponent", 1);
+			this.ImageObject.Dictionary.SetName("/ColorSpace", "/DeviceGray") ;
 			PDFDictionary pDFDictionary = new PDFDictionary() ;
 			// K of -1 selects pure two-dimensional Group 4 coding, the default until Compression
 			// is changed.
-			pDFDictionary.enk("/K", -1);
+			pDFDictionary.SetInt("/K", -1);
 			// Must exist before any property setter runs, since they fetch /DecodeParms with a
 			// null default and write into it.
-			this.ImageObject.Dictionary.enn("/DecodeParms", pDFDictionary) ;
+			this.ImageObject.Dictionary.SetDictionary("/DecodeParms", pDFDictionary) ;
 			Guid guid = Guid.NewGuid();
 			string text = guid.ToString("N").ToUpper();
-			this.ImageObject.Dictionary.enl("/Name", "/Image_" + text);
+			this.ImageObject.Dictionary.SetName("/Name", "/Image_" + text);
 		}
 		public override int Width
 		{
 			get
 			{
-				return this.ImageObject.Dictionary.pdf4net_symbol01("/Width", 0);
+				return this.ImageObject.Dictionary.GetValue("/Width", 0);
 			}
 			set
 			{
@@ -38,18 +38,18 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					throw new ArgumentOutOfRangeException("Width", "Width cannot be less than zero.");
 				}
-				this.ImageObject.Dictionary.enk("/Width", value);
+				this.ImageObject.Dictionary.SetInt("/Width", value);
 				// Columns must equal Width or the decoder splits the bit stream into wrong-length
 				// lines.
-				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null) ;
-				pDFDictionary.enk("/Columns", value);
+				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
+				pDFDictionary.SetInt("/Columns", value);
 			}
 		}
 		public override int Height
 		{
 			get
 			{
-				return this.ImageObject.Dictionary.pdf4net_symbol01("/Height", 0);
+				return this.ImageObject.Dictionary.GetValue("/Height", 0);
 			}
 			set
 			{
@@ -57,37 +57,37 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					throw new ArgumentOutOfRangeException("Height", "Height cannot be less than zero.");
 				}
-				this.ImageObject.Dictionary.enk("/Height", value);
-				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null) ;
+				this.ImageObject.Dictionary.SetInt("/Height", value);
+				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
 				// Rows mirrors Height so the decoder stops after the last scan line.
-				pDFDictionary.enk("/Rows", value);
+				pDFDictionary.SetInt("/Rows", value);
 			}
 		}
 		public PDFCcittFaxCompression Compression
 		{
 			get
 			{
-				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null) ;
-				return (PDFCcittFaxCompression)pDFDictionary.pdf4net_symbol01("/K", 0);
+				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
+				return (PDFCcittFaxCompression)pDFDictionary.GetValue("/K", 0);
 			}
 			set
 			{
-				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null) ;
-				pDFDictionary.enk("/K", (int)value);
+				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
+				pDFDictionary.SetInt("/K", (int)value);
 			}
 		}
 		public bool BlackIs1
 		{
 			get
 			{
-				PDFDictionary pDFDictionary =  this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null);
-				return pDFDictionary.pdf4net_symbol01("/BlackIs1", false);
+				PDFDictionary pDFDictionary =  this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null);
+				return pDFDictionary.GetValue("/BlackIs1", false);
 			}
 			set
 			{
-				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.pdf4net_symbol01("/DecodeParms", (PDFDictionary)null) ;
+				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
 				// When false, 0 bits decode as black, the CCITT default.
-				pDFDictionary.enm("/BlackIs1", value);
+				pDFDictionary.SetBoolean("/BlackIs1", value);
 			}
 		}
 	}

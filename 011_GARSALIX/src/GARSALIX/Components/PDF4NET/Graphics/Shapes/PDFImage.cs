@@ -4,7 +4,6 @@ using System.Text;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
-using GARSALIX.Components.PDF4NET.IO;
 using System.Security.Cryptography;
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency;

@@ -7,8 +7,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.IO;
-using GARSALIX.Components.PDF4NET.IO.Filters;
 using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Shapes 
@@ -62,16 +60,16 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		private void Initialize(byte[] imageData)
 		{
 			ImageObject.Stream = imageData;
-			ImageObject.Dictionary.enl("/Filter", "/DCTDecode");
+			ImageObject.Dictionary.SetName("/Filter", "/DCTDecode");
 
 			// Object name
 			Guid guid = Guid.NewGuid();
 			string name = guid.ToString("N").ToUpper();
-			ImageObject.Dictionary.enl("/Name", "/Image_" + name);
+			ImageObject.Dictionary.SetName("/Name", "/Image_" + name);
 
 			// Decode parameters  
-			var jpegHeader = new global::pdf4net_symbol051.pdf4net_symbol04(imageData, -1);
-			jpegHeader.env();
+			var jpegHeader = new JpegHeader(imageData, -1);
+			jpegHeader.Parse();
 			// if adobe marker present invert all color component values during rendering               
 			int p0 = 0;
 			int p1 = 1;
@@ -88,11 +86,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				decodeParameters.Add(new PDFNumber(p0));
 				decodeParameters.Add(new PDFNumber(p1));
 			}
-			ImageObject.Dictionary.enh("/Decode", decodeParameters);
+			ImageObject.Dictionary.SetArray("/Decode", decodeParameters);
 
 			Width = jpegHeader.Width;
 			Height = jpegHeader.Height;
-			ImageObject.Dictionary.enk("/BitsPerComponent", 8);
+			ImageObject.Dictionary.SetInt("/BitsPerComponent", 8);
 
 			// Color Space
 			switch (jpegHeader.ColorComponents)
@@ -118,14 +116,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
 		public override int Width
 		{
-			get { return ImageObject.Dictionary.pdf4net_symbol01("/Width", 0); }
-			set { if (value <= 0) throw new ArgumentOutOfRangeException("Width", "Width cannot be less than zero."); ImageObject.Dictionary.enk("/Width", value); }
+			get { return ImageObject.Dictionary.GetValue("/Width", 0); }
+			set { if (value <= 0) throw new ArgumentOutOfRangeException("Width", "Width cannot be less than zero."); ImageObject.Dictionary.SetInt("/Width", value); }
 		}
 
 		public override int Height
 		{
-			get { return ImageObject.Dictionary.pdf4net_symbol01("/Height", 0); }
-			set { if (value <= 0) throw new ArgumentOutOfRangeException("Height", "Height cannot be less than zero."); ImageObject.Dictionary.enk("/Height", value); }
+			get { return ImageObject.Dictionary.GetValue("/Height", 0); }
+			set { if (value <= 0) throw new ArgumentOutOfRangeException("Height", "Height cannot be less than zero."); ImageObject.Dictionary.SetInt("/Height", value); }
 		}
 
 
@@ -138,8 +136,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			set
 			{
 				colorSpace = value;
-				if (colorSpace != null) ImageObject.Dictionary.pdf4net_symbol01("/ColorSpace", colorSpace.RawColorSpace);
-				else ImageObject.Dictionary.pdf4net_symbol05("/ColorSpace");
+				if (colorSpace != null) ImageObject.Dictionary.SetValue("/ColorSpace", colorSpace.RawColorSpace);
+				else ImageObject.Dictionary.RemoveObject("/ColorSpace");
 			}
 		}
 

@@ -1,7 +1,6 @@
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
-using GARSALIX.Components.PDF4NET.Graphics.DataProvider;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 using System;
 using System.Drawing;
@@ -22,13 +21,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		private PDFColorSpace colorSpace;
 		public PDFRawImage(byte[] imageData)
 		{
-			base.ImageObject.Stream = EncodeHelpers.FlateEncodeBytes(imageData);
-			base.ImageObject.Dictionary.SetItem("/Filter", "/FlateDecode");
+			base.ImageObject.Stream = PDFFilter.Encode(imageData);
+			base.ImageObject.Dictionary.SetValue("/Filter", "/FlateDecode");
 			// A GUID without dashes, upper-cased, gives each image a resource name that will not
 			// collide with other images in the document.
 			Guid guid = Guid.NewGuid();
 			string str = guid.ToString("N").ToUpper();
-			base.ImageObject.Dictionary.SetItem("/Name", "/Image_" + str);
+			base.ImageObject.Dictionary.SetValue("/Name", "/Image_" + str);
 		}
 		public override int Width
 		{
@@ -43,7 +42,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					throw new ArgumentOutOfRangeException("Width", "Width cannot be less than zero.");
 				}
-				base.ImageObject.Dictionary.SetItem("/Width", value);
+				base.ImageObject.Dictionary.SetValue("/Width", value);
 			}
 		}
 		public override int Height
@@ -58,7 +57,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					throw new ArgumentOutOfRangeException("Height", "Height cannot be less than zero.");
 				}
-				base.ImageObject.Dictionary.SetItem("/Height", value);
+				base.ImageObject.Dictionary.SetValue("/Height", value);
 			}
 		}
 		public int BitsPerComponent
@@ -73,7 +72,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					throw new ArgumentOutOfRangeException("BitsPerComponent", "BitsPerComponent must be 1, 2, 4, 8 or 16.");
 				}
-				base.ImageObject.Dictionary.SetItem("/BitsPerComponent", value);
+				base.ImageObject.Dictionary.SetValue("/BitsPerComponent", value);
 			}
 		}
 		public PDFColorSpace ColorSpace
@@ -89,10 +88,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				this.colorSpace = value;
 				if (this.colorSpace != null)
 				{
-					base.ImageObject.Dictionary.SetItem("/ColorSpace", this.colorSpace.RawColorSpace);
+					base.ImageObject.Dictionary.SetValue("/ColorSpace", this.colorSpace.RawColorSpace);
 					return;
 				}
-				base.ImageObject.Dictionary.Remove("/ColorSpace");
+				base.ImageObject.Dictionary.RemoveObject("/ColorSpace");
 			}
 		}
 	}

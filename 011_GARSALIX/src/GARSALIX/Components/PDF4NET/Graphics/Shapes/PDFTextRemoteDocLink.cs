@@ -146,7 +146,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
             // If several horizontal flags are set, the later check wins here too, with Right
             // taking priority over Center and Left.
-            float width= global::pdf4net_symbol08.pdf4net_symbol00.xf(Font,Text);
+            float width= PDFFont.WidthOfString(Font, Text);
             
             if((TextAlign & TextAlign.Left)== TextAlign.Left)
                 xPos= 0;

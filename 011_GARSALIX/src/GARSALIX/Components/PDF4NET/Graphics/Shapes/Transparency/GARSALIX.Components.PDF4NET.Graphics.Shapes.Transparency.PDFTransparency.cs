@@ -1,7 +1,6 @@
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
-using GARSALIX.Components.PDF4NET.IO;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
