@@ -12,7 +12,7 @@ using System.Timers;
 using Vallator.Gui.OptionsDialog;
 using Vallator.Core;
 using Vallator.Core.Localisation;
-using ScanToPDF.ScanToPDFModule;
+using static ScanToPDF.ScanToPDFModule;
 
 namespace ScanToPDF.Plugin.AutoFileImport
 {

@@ -13,6 +13,7 @@ using DTKBarReader;
 using ScanToPDF;
 using Vallator.Core.Localisation;
 using Vallator.Gui;
+using Vallator.Parsers;
 
 namespace ScanToPDF.Plugin.BarcodeRecognition
 {

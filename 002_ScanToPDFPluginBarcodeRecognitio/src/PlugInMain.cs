@@ -4,8 +4,9 @@ using System.Diagnostics;
 using System.Reflection;
 using Vallator.Gui.OptionsDialog;
 using ScanToPDF.Core;
-using ScanToPDF.ScanToPDFModule;
+using static ScanToPDF.ScanToPDFModule;
 using Vallator.Core;
+using Vallator.Parsers;
 
 namespace ScanToPDF.Plugin.BarcodeRecognition
 {

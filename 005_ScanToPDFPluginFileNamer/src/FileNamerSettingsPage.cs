@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using Vallator.Core;
 using Vallator.Win32;
 using Vallator.Gui.OptionsDialog;
-using Vallator.ListViewHelper;
 using Vallator.Core.Localisation;
 
 namespace ScanToPDF.Plugin.FileNamer

@@ -5,8 +5,7 @@ using Vallator.Gui.OptionsDialog;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Vallator.Core.Localisation;
-using ScanToPDFImplementationClasses;
-using Vallator.Core.Variable;
+using Vallator.Parsers;
 
 namespace ScanToPDF.Plugin.FileNamer
 {

@@ -111,11 +111,6 @@ namespace Amib.Threading
             return Enqueue(callback, null);
         }
 
-        public IWorkItemResult QueueWorkItem(WorkItemCallback callback, object state)
-        {
-            return Enqueue(callback, state);
-        }
-
         public IWorkItemResult QueueWorkItem<T>(Action<T> action, T arg)
         {
             return Enqueue(s => { action((T)s); return null; }, arg);

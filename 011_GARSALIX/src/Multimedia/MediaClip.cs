@@ -11,7 +11,7 @@ namespace Multimedia
     internal class MediaClip
     {
         GARSALIX.Components.PDF4NET.Cos.PDFCosObject mediaClipObject; 
-        GARSALIX.Components.PDF4NET.FileSpecification fileSpecification;
+        GARSALIX.Components.PDF4NET.PDFFileSpecification fileSpecification;
 
         internal MediaClip()
         {
@@ -28,7 +28,7 @@ namespace Multimedia
             tempFileAccessDictionary.SetName("/TF", "TEMPACCESS");
             
             //Add data file access object to the media clip object.
-            mediaClipObject.Dictionary.AddNameObject("/P", tempFileAccessDictionary);
+            mediaClipObject.Dictionary.SetValue("/P", tempFileAccessDictionary);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Multimedia
         /// <summary>
         /// Gets or sets file specification fo the media file
         /// </summary>
-        internal GARSALIX.Components.PDF4NET.FileSpecification FileSpecification
+        internal GARSALIX.Components.PDF4NET.PDFFileSpecification FileSpecification
         {
             get
             {
@@ -90,7 +90,7 @@ namespace Multimedia
                 // value points /D at the new file's object by indirect reference.
                 if (fileSpecification != null)
                 {
-                    mediaClipObject.Dictionary.SetName("/D", fileSpecification.FileSpecificationObject);
+                    mediaClipObject.Dictionary.SetValue("/D", fileSpecification.FileSpecificationObject);
                 }
                 else
                 {

@@ -73,7 +73,7 @@ namespace PdfOutlines
                 }
                 if (dest != null)
                 {
-                    PDFCosObject targetPage = dest.pdf4net_symbol01(0) as PDFCosObject;
+                    PDFCosObject targetPage = dest.GetItem(0) as PDFCosObject;
                     if (targetPage != null)
                         for (int i = 0; i < pages.Length; i++)
                             if (targetPage.SourceObjectID == pages[i].GraphicsContainerObject.SourceObjectID)

@@ -9,7 +9,7 @@ namespace Renditions
     /// <remarks>
     /// A rendition is a choice of how to present media, from the set of renditions available.
     /// </remarks>
-    internal class Rendition : GARSALIX.Components.PDF4NET.Cos.PDFObject
+    internal class Rendition
     {
         GARSALIX.Components.PDF4NET.Cos.PDFCosObject renditionObject;
         Multimedia.MediaClip mediaClip;
@@ -85,7 +85,7 @@ namespace Renditions
                 // Null drops /C so the rendition keeps no reference to a clip it no longer holds.
                 if (mediaClip != null)
                 {
-                    renditionObject.Dictionary.SetName("/C", mediaClip.MediaClipObject);
+                    renditionObject.Dictionary.SetValue("/C", mediaClip.MediaClipObject);
                 }
                 else
                 {
@@ -123,14 +123,14 @@ namespace Renditions
                     if (mediaPlayerDictionary == null)
                     {
                         mediaPlayerDictionary = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
-                        renditionObject.Dictionary.AddNameObject("/P", mediaPlayerDictionary);
+                        renditionObject.Dictionary.SetValue("/P", mediaPlayerDictionary);
                     }
 
                     GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerRenditionDict = mediaPlayerDictionary.GetDictionary("/BE", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                     if (mediaPlayerRenditionDict == null)
                     {
                         mediaPlayerRenditionDict = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
-                        mediaPlayerDictionary.AddNameObject("/BE", mediaPlayerRenditionDict);
+                        mediaPlayerDictionary.SetValue("/BE", mediaPlayerRenditionDict);
                     }
                     mediaPlayerRenditionDict.SetBoolean("/C", value);
                 }
@@ -192,14 +192,14 @@ namespace Renditions
                     if (mediaPlayerDictionary == null)
                     {
                         mediaPlayerDictionary = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
-                        renditionObject.Dictionary.AddNameObject("/P", mediaPlayerDictionary);
+                        renditionObject.Dictionary.SetValue("/P", mediaPlayerDictionary);
                     }
 
                     GARSALIX.Components.PDF4NET.Cos.PDFDictionary mediaPlayerRenditionDict = mediaPlayerDictionary.GetDictionary("/BE", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
                     if (mediaPlayerRenditionDict == null)
                     {
                         mediaPlayerRenditionDict = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
-                        mediaPlayerDictionary.AddNameObject("/BE", mediaPlayerRenditionDict);
+                        mediaPlayerDictionary.SetValue("/BE", mediaPlayerRenditionDict);
                     }
 
                     GARSALIX.Components.PDF4NET.Cos.PDFDictionary documentationDic = mediaPlayerRenditionDict.GetDictionary("/D", null) as GARSALIX.Components.PDF4NET.Cos.PDFDictionary;
@@ -209,7 +209,7 @@ namespace Renditions
                         if (value != -1)
                         {
                             documentationDic = new GARSALIX.Components.PDF4NET.Cos.PDFDictionary();
-                            mediaPlayerRenditionDict.AddNameObject("/D", documentationDic);
+                            mediaPlayerRenditionDict.SetValue("/D", documentationDic);
                         }
                     }
                     else if (value == -1)
@@ -238,7 +238,7 @@ namespace Renditions
                                 // its own /S. Duration = 12.5 yields /D << /S /T /T << /S /S /V
                                 // 12.5 >> >>.
                                 durationDic.SetName("/S", "/S");
-                                documentationDic.AddNameObject("/T", durationDic);
+                                documentationDic.SetValue("/T", durationDic);
                             }
 
                             durationDic.SetDouble("/V", value);

@@ -740,8 +740,8 @@ namespace ScanToPDF
                         // Enables logging
                         Vallator.Core.GlobalHelper.DeleteFile("scantopdftwain.log");
                         string profolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-                        EZTwain.SetLogFolder(profolder);
-                        EZTwain.LogFile(1);
+                        Vallator.Twain.EZTwain.NativeMethods.SetLogFolder(profolder);
+                        Vallator.Twain.EZTwain.NativeMethods.LogFile(1);
                     }
                     break;
 
@@ -922,7 +922,7 @@ namespace ScanToPDF
                     #region EZTwain
                     try
                     {
-                        EZTwain.LogFile(0);
+                        Vallator.Twain.EZTwain.NativeMethods.LogFile(0);
                     }
                     catch
                     {
@@ -930,7 +930,7 @@ namespace ScanToPDF
 
                     try
                     {
-                        EZTwain.Shutdown();
+                        Vallator.Twain.EZTwain.NativeMethods.Shutdown();
                     }
                     catch
                     {

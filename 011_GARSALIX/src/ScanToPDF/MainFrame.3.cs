@@ -40,7 +40,7 @@ namespace ScanToPDF
 			{
 				// Failing to close the TWAIN source must not stop the batch from finishing, so any
 				// exception is ignored.
-				EZTwain.CloseSource();
+				Vallator.Twain.EZTwain.NativeMethods.CloseSource();
 			}
 			catch
 			{
@@ -88,7 +88,7 @@ namespace ScanToPDF
 				string folder = ScanFromFileFolderPath;
 				if (!string.IsNullOrEmpty(folder))
 				{
-					_ImportSourceDefinition.ImportFolder = folder;
+					_ImportSourceDefinition.Folder = folder;
 				}
 
 				// Plugins receive a clone. Their edits reach the stored definition only through
@@ -224,7 +224,7 @@ namespace ScanToPDF
 			// A maximum of zero or less means there is no limit.
 			int maxFile = -1;
 
-			maxFile = _ImportSourceDefinition.ImportFileMaxNumberOfFilesToImport;
+			maxFile = _ImportSourceDefinition.MaxNumberOfFilesToImport;
 
 			// A null or empty folder falls back to CurrentImportFolder.
 			if (string.IsNullOrEmpty(folder))
@@ -298,10 +298,10 @@ namespace ScanToPDF
 			if (sourceFolderInfo != null)
 			{
 				// The existence check waits at most INT_FolderExistTimeout.
-				if (sourceFolderInfo.FolderExists(INT_FolderExistTimeout))
+				if (IOHelper.FolderExists(sourceFolderInfo.FullName, INT_FolderExistTimeout))
 				{
 					SearchOption searchOption = _ImportSourceDefinition.ImportSubFolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
-					string multipleFilter = _ImportSourceDefinition.ImportFileFilter;
+					string multipleFilter = _ImportSourceDefinition.FileFilter;
 					if (string.IsNullOrEmpty(multipleFilter))
 					{
 						// An empty filter means every file.
@@ -353,7 +353,7 @@ namespace ScanToPDF
 			}
 			// Files from all patterns are sorted together, so import order follows the sort mode
 			// and not the filter order. An empty source folder uses no sort mode, ascending.
-			IComparer<FileInfo> comparer = (string.IsNullOrEmpty(sourceFolder)) ?  new FileComparer(FileCompareMode.None, true) : new FileComparer(_ImportSourceDefinition.ImportFileSortMode, _ImportSourceDefinition.ImportFileSortAscending);
+			IComparer<FileInfo> comparer = (string.IsNullOrEmpty(sourceFolder)) ?  new FileComparer(FileCompareMode.None, true) : new FileComparer(_ImportSourceDefinition.FileSortMode, _ImportSourceDefinition.AscendingSort);
 			allFoundFiles.Sort(comparer);
 			return allFoundFiles;
 		}
@@ -967,7 +967,7 @@ namespace ScanToPDF
 					WriteLine(string.Format("Created ActiveOutputDocument with {0} pages", CapturedPageCollection.Count));
 				}
 
-				DocumentSavedCollection = new ScanToPDFDocumentCollection(CapturedPageCollection.Count);
+				DocumentSavedCollection = new ScanToPDFDocumentCollection(scanToPDFCore);
 
 				// The state is Save before plugins are told, and it returns to Idle if they
 				// cancel.
@@ -1170,7 +1170,7 @@ namespace ScanToPDF
 			var ice = ImageCaptureEngine;
 
 			// this forces re-enumeration of TWAIN drivers if explicitly requested by user.
-			EZTwain.SelectImageSource(ScanToPDFUI.IWin32Window.Handle);
+			Vallator.Twain.EZTwain.NativeMethods.SelectImageSource(ScanToPDFUI.IWin32Window.Handle);
 		}
 		#endregion TWAIN helper functions
 		private void ForceGarbageCollection(string debugString, bool doEvents)

@@ -735,7 +735,7 @@ namespace ScanToPDF
 					if (TraceSwitch.TraceError)
 						WriteLine($"AddCapturedPageToUI exception {e.Message}");
 				}
-				if (!this.UserPreferences.CapturePreferences.DisplayOnlyThumbsWhileScanning)
+				if (!this.UserPreferences.CapturePreferences.UseRefreshEcoMode)
 				{
 					this.AssignViewerToPage(evArgs.Page);
 				}
@@ -768,7 +768,7 @@ namespace ScanToPDF
 					this.SetFocusToThumbnailListBoxItem(0, true);
 					this.capturedPagesthumbnailList.Select();
 				}
-				else if (!this.UserPreferences.CapturePreferences.DisplayOnlyThumbsWhileScanning)
+				else if (!this.UserPreferences.CapturePreferences.UseRefreshEcoMode)
 				{
 					int index = 0;
 					try

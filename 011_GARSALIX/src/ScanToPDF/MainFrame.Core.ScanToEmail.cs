@@ -166,7 +166,7 @@ namespace ScanToPDF
             {
                 // Any one of these sources is enough to skip the save prompt: unattended mode, the
                 // autosave switch, the saved save options, or scan-and-send.
-                return (Unattended || Convert.ToBoolean(StaticCommandLineArguments["autosave"]) || this.SaveOptionsDefinition.AutomaticSave ||
+                return (Unattended || Convert.ToBoolean(StaticCommandLineArguments["autosave"]) || UserPreferences.CapturePreferences.FixedSavedOptions.AutomaticSave ||
                         captureProperties.ScanAndSend);
             }
         }
@@ -287,7 +287,7 @@ namespace ScanToPDF
                 if (_ImageCaptureEngine == ImageCaptureEngine.EZTwain)
                 {
                     // Source selection stays enabled only when EZTwain reports itself available.
-                    menuSelSrc.Enabled = EZTwain.IsAvailable();
+                    menuSelSrc.Enabled = Vallator.Twain.EZTwain.NativeMethods.IsAvailable();
                 }
                 menuSelWIADevice.Checked = (_ImageCaptureEngine == ImageCaptureEngine.WIA);
 
@@ -361,7 +361,7 @@ namespace ScanToPDF
             {
                 // isEZTwainAvailable means only that the call did not throw, not that a Twain
                 // source exists.
-                twainAvailable = (EZTwain.IsAvailable());
+                twainAvailable = (Vallator.Twain.EZTwain.NativeMethods.IsAvailable());
                 isEZTwainAvailable = true;
             }
             catch

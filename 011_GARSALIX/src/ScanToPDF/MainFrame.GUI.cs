@@ -17,7 +17,6 @@ using Vallator.ToolKit;
 
 using Vallator.Core;
 using Vallator.Core.Localisation;
-using Vallator.Win32.WIAServices;
 
 namespace ScanToPDF
 {
@@ -784,7 +783,7 @@ namespace ScanToPDF
                 lastSaveFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData).ToString();
             }
             else if (!string.IsNullOrEmpty(LastSaveFolder) &&
-                    FolderHelper.FolderExists(LastSaveFolder, INT_FolderExistTimeout))
+                    IOHelper.FolderExists(LastSaveFolder, INT_FolderExistTimeout))
             {
                 lastSaveFolder = LastSaveFolder;
             }
@@ -847,7 +846,7 @@ namespace ScanToPDF
 			{
 				try
 				{
-					Process.Start(LastOutputFilePath, string.Empty);
+					ViewShellDocument(Handle, LastOutputFilePath);
 				}
 				catch(Exception e)
 				{
@@ -864,6 +863,14 @@ namespace ScanToPDF
 		{
 			Process document = new Process();
 			document.StartInfo.FileName = docPath;
+			// Outside Windows the shell is the desktop's opener, xdg-open (Mono's shell execute
+			// does not run it).
+			if(!EnvironmentHelper.IsWindows())
+			{
+				document.StartInfo.FileName = "xdg-open";
+				document.StartInfo.Arguments = "\"" + docPath + "\"";
+				document.StartInfo.UseShellExecute = false;
+			}
 			document.Start();
 		}
 
@@ -952,6 +959,13 @@ namespace ScanToPDF
 				// hands it to the default mail client.
 				process.StartInfo.UseShellExecute = true;
 				process.StartInfo.RedirectStandardOutput = false;
+				// Outside Windows the mail client is reached through the desktop's opener.
+				if(!EnvironmentHelper.IsWindows())
+				{
+					process.StartInfo.FileName = "xdg-open";
+					process.StartInfo.Arguments = "\"" + mailtoCommand + "\"";
+					process.StartInfo.UseShellExecute = false;
+				}
 				process.Start();
 				process.Dispose();
 				return true;

@@ -48,7 +48,7 @@ namespace ScanToPDF
             set { theMainFrameSingleton.scanToPDFCore.CommandLineArguments = value; }
         }
 
-        private static System.Diagnostics.TraceSwitch StaticTraceSwitch
+        public static System.Diagnostics.TraceSwitch StaticTraceSwitch
         {
             get { return ScanToPDFCore.StaticTraceSwitch; }
         }
@@ -136,7 +136,7 @@ namespace ScanToPDF
 
         /// <summary>
         /// A second launch of the program hands its command line to this window (WM_COPYDATA,
-        /// SingleProgramInstance.PassArguments): its switches replace the current ones.
+        /// SingleProgramInstance.PassArguments): the core takes its switches in place of the current ones.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
@@ -146,7 +146,7 @@ namespace ScanToPDF
                 string commandLine = System.Runtime.InteropServices.Marshal.PtrToStringUni(copyData.lpData);
                 if (!string.IsNullOrEmpty(commandLine))
                 {
-                    UpdateCommandLineArguments(commandLine);
+                    scanToPDFCore.UpdateCommandLineArguments(commandLine);
                 }
                 m.Result = (IntPtr)1;
                 return;
@@ -907,7 +907,7 @@ namespace ScanToPDF
                     // The core has finished the capture and tells the plug-ins; the window shows the
                     // page count and a page.
                     SetStatusBarToNumberOfPages();
-                    if (CapturedPageCollection.Count > 0 && !UserPreferences.CapturePreferences.DisplayOnlyThumbsWhileScanning)
+                    if (CapturedPageCollection.Count > 0 && !UserPreferences.CapturePreferences.UseRefreshEcoMode)
                     {
                         AssignViewerToPage(GetCurrentPage() ?? GetPageFromThumbnailsListItem(0));
                     }

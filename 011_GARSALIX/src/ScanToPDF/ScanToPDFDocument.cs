@@ -38,6 +38,16 @@ namespace ScanToPDF
 
         public ScanToPDFDocument() : this(null) { }
 
+        /// <summary>
+        /// The batch of the main window: its pages keep their files in temporaryFilesPath, colour
+        /// pages as JPEG of the given quality.
+        /// </summary>
+        public ScanToPDFDocument(string temporaryFilesPath, long jpegQuality) : this(null)
+        {
+            ScanToPDFPage.TemporaryFilesPath = temporaryFilesPath;
+            SetJpegQuality(jpegQuality);
+        }
+
         public ScanToPDFDocument(IScanToPDF scanToPDFInstance)
         {
             ScanToPDFInstance = scanToPDFInstance;
@@ -120,6 +130,50 @@ namespace ScanToPDF
             return clone;
         }
 
+        #region Tokens
+
+        public bool HasBarcode
+        {
+            get { return this.Any(page => page != null && page.HasBarcode); }
+        }
+
+        /// <summary>
+        /// The first barcode recognised on the pages of the document, or null.
+        /// </summary>
+        public IBarcodeToken GetFirstAvailableBarcodeToken()
+        {
+            ScanToPDFPage page = this.FirstOrDefault(p => p != null && p.HasBarcode);
+            return page == null ? null : page.GetFirstAvailableBarcodeToken();
+        }
+
+        public string GetFirstAvailableBarcode()
+        {
+            IBarcodeToken token = GetFirstAvailableBarcodeToken();
+            return token == null ? null : token.Text;
+        }
+
+        /// <summary>
+        /// The recognised text of the included pages, page after page.
+        /// </summary>
+        public string GetOCRPlainText()
+        {
+            return string.Join(Environment.NewLine, this.Where(p => p != null && p.IncludeInOutputDocument).Select(p => p.GetOCRPlainText()));
+        }
+
+        /// <summary>
+        /// After a document of the batch is saved, the documents left move up by one.
+        /// </summary>
+        public void DecrementDocumentNumberId()
+        {
+            foreach (ScanToPDFPage page in this)
+            {
+                if (page != null && page.DocumentNumberId > 0)
+                    page.DocumentNumberId--;
+            }
+        }
+
+        #endregion
+
         #region Variables
 
         public ScanToPDFVariableCollection MetaData { get; set; }
@@ -175,6 +229,14 @@ namespace ScanToPDF
         public OutputIOStatus OutputIOStatus { get; set; }
         public OutputFormat AllowedOutputFormats { get; set; }
         public OutputFormat OutputFormat { get; set; }
+
+        /// <summary>
+        /// The output path is a full path (with its folder), not a bare file name.
+        /// </summary>
+        public bool IsFullPath
+        {
+            get { return !string.IsNullOrEmpty(OutputFilePath) && Path.IsPathRooted(OutputFilePath); }
+        }
 
         public string OutputFileName
         {

@@ -91,6 +91,17 @@ namespace ScanToPDF
             ImportFilePageNo = relativePageNumber;
             ImportFrame = relativePageNumber;
             IsPDFImported = isPDFImported;
+            if (!isPDFImported)
+            {
+                using (FileStream stream = new FileStream(inputFilePath, FileMode.Open, FileAccess.Read))
+                using (Image image = Image.FromStream(stream))
+                {
+                    if (relativePageNumber > 0)
+                        image.SelectActiveFrame(FrameDimension.Page, relativePageNumber);
+                    _Bitmap = new Bitmap(image);
+                    _Bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+                }
+            }
         }
 
         private void Init()
@@ -302,8 +313,37 @@ namespace ScanToPDF
             StandardDeviation = ComputeStandardDeviation(Bitmap);
         }
 
+        private float pageBrightness = -1f;
+
+        /// <summary>
+        /// Mean brightness of the page (0 black to 1 white); -1 when the page has no image.
+        /// </summary>
+        public float PageBrightness
+        {
+            get
+            {
+                if (pageBrightness < 0f && Bitmap != null)
+                {
+                    double mean;
+                    StandardDeviation = ComputeStatistics(Bitmap, out mean);
+                    pageBrightness = (float)(mean / 255.0);
+                }
+                return pageBrightness;
+            }
+        }
+
         private static double ComputeStandardDeviation(Bitmap bitmap)
         {
+            double mean;
+            return ComputeStatistics(bitmap, out mean);
+        }
+
+        /// <summary>
+        /// Standard deviation (returned) and mean (out) of the grey levels (0-255) of the page.
+        /// </summary>
+        private static double ComputeStatistics(Bitmap bitmap, out double mean)
+        {
+            mean = 0;
             if (bitmap == null)
                 return 0;
             // A grid of at most 200x200 samples is enough to tell a blank page.
@@ -326,7 +366,7 @@ namespace ScanToPDF
             }
             if (n == 0)
                 return 0;
-            double mean = sum / n;
+            mean = sum / n;
             return Math.Sqrt(Math.Max(0, sumOfSquares / n - mean * mean));
         }
 
@@ -452,6 +492,12 @@ namespace ScanToPDF
         #region Output document
 
         public bool IncludeInOutputDocument { get; set; }
+        /// <summary>
+        /// Place of the page in the output document it will belong to (set by batch separation).
+        /// </summary>
+        public DocumentPagePositions DocumentPagePosition { get; set; }
+        public int DocumentNumberId { get; set; }
+        public int DocumentIncludedPageCount { get; set; }
         public bool RemoveFromOutputDocument { get; set; }
         public bool ManualDocumentBreak { get; set; }
         public bool Invalid { get; set; }
@@ -489,6 +535,27 @@ namespace ScanToPDF
             get { Bitmap b = Bitmap; return b == null || b.VerticalResolution <= 0 ? 0 : b.Height / (double)b.VerticalResolution; }
         }
 
+        /// <summary>
+        /// A rectangle of the page image, from pixels to inches.
+        /// </summary>
+        public RectangleF InchesFromPixelCoordinates(RectangleF pixels)
+        {
+            PointF location = InchesFromPixelCoordinates(pixels.Location);
+            PointF size = InchesFromPixelCoordinates(new PointF(pixels.Width, pixels.Height));
+            return new RectangleF(location.X, location.Y, size.X, size.Y);
+        }
+
+        /// <summary>
+        /// A point of the page image, from pixels to inches.
+        /// </summary>
+        public PointF InchesFromPixelCoordinates(PointF pixels)
+        {
+            Bitmap b = Bitmap;
+            float dpiX = (b == null || b.HorizontalResolution <= 0) ? 96f : b.HorizontalResolution;
+            float dpiY = (b == null || b.VerticalResolution <= 0) ? 96f : b.VerticalResolution;
+            return new PointF(pixels.X / dpiX, pixels.Y / dpiY);
+        }
+
         public double PageWidthInPoints { get { return InchesWide * 72.0; } }
         public double PageHeightInPoints { get { return InchesHigh * 72.0; } }
         public double PageWidthInCm { get { return InchesWide * 2.54; } }
@@ -510,6 +577,52 @@ namespace ScanToPDF
         public List<IOCRToken> OCRTokenList { get; private set; }
         public bool EmbedTokens { get; set; }
         public bool HasTokens { get { return OCRTokenList.Count > 0; } }
+
+        public bool BarcodeRecognitionHasBeenPerformed { get; set; }
+        public bool HasBarcode { get { return BarcodeList.Count > 0; } }
+
+        public void AddBarcodeTokens(IEnumerable<IBarcodeToken> tokens)
+        {
+            if (tokens != null)
+                BarcodeList.AddRange(tokens);
+        }
+
+        /// <summary>
+        /// The first barcode recognised on the page, or null.
+        /// </summary>
+        public IBarcodeToken GetFirstAvailableBarcodeToken()
+        {
+            return HasBarcode ? BarcodeList[0] : null;
+        }
+
+        /// <summary>
+        /// The text of the first barcode recognised on the page, or null.
+        /// </summary>
+        public string GetFirstAvailableBarcode()
+        {
+            IBarcodeToken token = GetFirstAvailableBarcodeToken();
+            return token == null ? null : token.Text;
+        }
+
+        /// <summary>
+        /// The recognised text of the page, line by line.
+        /// </summary>
+        public string GetOCRPlainText()
+        {
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            foreach (IOCRToken token in OCRTokenList)
+            {
+                if (token.IsEndOfLineMarker)
+                    text.AppendLine();
+                else
+                {
+                    if (text.Length > 0 && !char.IsWhiteSpace(text[text.Length - 1]))
+                        text.Append(' ');
+                    text.Append(token.Text);
+                }
+            }
+            return text.ToString();
+        }
 
         public void AddOCRTokens(IEnumerable<IOCRToken> tokens)
         {

@@ -2522,6 +2522,7 @@ namespace pdf4net_symbol011
                 (sub != 2 || rev != 3) &&
                 (sub != 2 || rev != 2) &&
                 (sub != 5 || rev != 5) &&
+                (sub != 5 || rev != 6) &&
                 (sub != 4 || rev != 4)
                 )
             {
@@ -2539,7 +2540,7 @@ namespace pdf4net_symbol011
 
             byte[] o = cosObj.Dictionary.GetValue("/O", (byte[])null);
 
-            if ((sub == 4 && rev == 4) || (sub == 5 && rev == 5))
+            if ((sub == 4 && rev == 4) || (sub == 5 && rev >= 5))
             {
                 //Aes: encryption
                 string stmF = cosObj.Dictionary.GetValue("/StmF", "");

@@ -307,11 +307,11 @@ namespace pdf4net_symbol09
             if ((node.ChildNodes.Count == 1 && node.ChildNodes[0] is XmlText) ||
                 (node.ChildNodes.Count == 0 && (href.Length > 0 || nil != "")))
             {
-                List<pdf4net_symbol06> path = new List<pdf4net_symbol06>();
+                List<GARSALIX.Components.PDF4NET.Forms.XFA.XFADataTree.Node> path = new List<GARSALIX.Components.PDF4NET.Forms.XFA.XFADataTree.Node>();
                 // go up until the root data node
                 while (node.Name != "xfa:data")
                 {
-                    pdf4net_symbol06 dataNode = new pdf4net_symbol06();
+                    GARSALIX.Components.PDF4NET.Forms.XFA.XFADataTree.Node dataNode = new GARSALIX.Components.PDF4NET.Forms.XFA.XFADataTree.Node();
                     dataNode.Name = node.LocalName;
                     dataNode.IsField = path.Count == 0; // the first node is the field
                     if (dataNode.IsField)

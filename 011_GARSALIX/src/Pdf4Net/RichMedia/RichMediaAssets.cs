@@ -37,7 +37,7 @@ namespace Pdf4Net.RichMedia
 
                 if (pdfCosObject != null)
                 {
-                    this.fileAsset = new GARSALIX.Components.PDF4NET.pdf4net_symbol01(pdfCosObject);
+                    this.fileAsset = new GARSALIX.Components.PDF4NET.PDFFileSpecification(pdfCosObject);
                 }
             }
         }
@@ -48,7 +48,7 @@ namespace Pdf4Net.RichMedia
             set { this.assetsObject = value; }
         }
 
-        internal GARSALIX.Components.PDF4NET.pdf4net_symbol01 FileAsset
+        internal GARSALIX.Components.PDF4NET.PDFFileSpecification FileAsset
         {
             get { return this.fileAsset; }
             set
@@ -100,6 +100,6 @@ namespace Pdf4Net.RichMedia
 
         private PDFCosObject assetsObject;
 
-        private GARSALIX.Components.PDF4NET.pdf4net_symbol01 fileAsset;
+        private GARSALIX.Components.PDF4NET.PDFFileSpecification fileAsset;
     }
 }

@@ -50,7 +50,7 @@ namespace Pdf4Net.RichMedia
 
             if (pdfCosObject2 != null)
             {
-                this.asset = new GARSALIX.Components.PDF4NET.pdf4net_symbol01(pdfCosObject2);
+                this.asset = new GARSALIX.Components.PDF4NET.PDFFileSpecification(pdfCosObject2);
             }
         }
 
@@ -78,7 +78,7 @@ namespace Pdf4Net.RichMedia
             }
         }
 
-        internal GARSALIX.Components.PDF4NET.pdf4net_symbol01 Asset
+        internal GARSALIX.Components.PDF4NET.PDFFileSpecification Asset
         {
             get { return this.asset; }
             set
@@ -100,6 +100,6 @@ namespace Pdf4Net.RichMedia
 
         private RichMediaParameters parameters;
 
-        private GARSALIX.Components.PDF4NET.pdf4net_symbol01 asset;
+        private GARSALIX.Components.PDF4NET.PDFFileSpecification asset;
     }
 }

@@ -129,6 +129,11 @@ namespace ScanToPDF.Core
         public bool LaunchMailClient { get; set; }
 
         /// <summary>
+        /// When true the capture device shows its own dialog.
+        /// </summary>
+        public bool ShowDeviceUI { get; set; }
+
+        /// <summary>
         /// This variable contains the selected device model.
         /// </summary>
         public CaptureDeviceDescriptor CaptureDeviceDescriptor { get; set; }
@@ -354,6 +359,9 @@ namespace ScanToPDF.Core
             }
             catch { }
             this.LaunchMailClient = Boolean.Parse(subElement.Attributes["launchMailClient"].InnerText);
+            bool showDeviceUI;
+            if (subElement.Attributes["showDeviceUI"] != null && Boolean.TryParse(subElement.Attributes["showDeviceUI"].InnerText, out showDeviceUI))
+                this.ShowDeviceUI = showDeviceUI;
         }
         /// <summary>
         /// Attribute set must stay in step with ImportSaveOptionsFromXmlElement, since some of
@@ -389,6 +397,10 @@ namespace ScanToPDF.Core
 
             attr = doc.CreateAttribute("launchMailClient");
             attr.InnerText = this.LaunchMailClient.ToString();
+            pdfOptionsElement.Attributes.Append(attr);
+
+            attr = doc.CreateAttribute("showDeviceUI");
+            attr.InnerText = this.ShowDeviceUI.ToString();
             pdfOptionsElement.Attributes.Append(attr);
 
             return pdfOptionsElement;

@@ -14,6 +14,8 @@ using ScanToPDF.Plugin;
 
 namespace ScanToPDF.Core
 {
+    using SaveCancellationReason = ScanToPDF.Plugin.SaveCancellationReason;
+
     /// <summary>
     /// The piece of ScanToPDFCore that holds its state: construction from the program mode and the
     /// command line, the plug-in events, the settings, licence, localiser and documents, the
@@ -206,13 +208,10 @@ namespace ScanToPDF.Core
         {
             if (IsScanToEmail)
                 return;
+            // Relative paths of the list are resolved against the program folder by the plug-in
+            // itself (ScanToPDFPlugIn.AbsolutePath).
             if (CommandLineArguments["noplugins"] == null)
-            {
-                List<string> paths = new List<string>();
-                foreach (string path in AppSettings.PlugInPaths)
-                    paths.Add(ExpandPathRelativeToApplicationFolder(path));
-                PlugInCollection.LoadPlugIns(paths, true);
-            }
+                PlugInCollection.LoadPlugIns(AppSettings.PlugInPaths, true);
             foreach (FileInfo file in GetInvisiblePluginsFileInfos())
                 PlugInCollection.LoadPlugin(file.FullName, true);
             foreach (FileInfo file in GetSystematicPluginsFileInfos())
@@ -227,16 +226,24 @@ namespace ScanToPDF.Core
         public Task TelemetryUploadTask { get; private set; }
 
         /// <summary>
-        /// Ends the program: unloads the plug-ins, saves the settings and closes the window.
+        /// Ends the program: the user interface is asked to close (End, ForcedEnd or Restart);
+        /// with User the window is already closed by the user and only the plug-ins are told.
         /// </summary>
         public void ExitApplication(TerminationMode terminationMode = TerminationMode.Normal)
         {
             if (terminationMode == TerminationMode.Restart && ScanToPDFUI != null)
                 ScanToPDFUI.IsRestarting = true;
             CurrentApplicationState = ApplicationState.Idle;
-            if (ScanToPDFUI != null && ScanToPDFUI.HasUI)
+            if (terminationMode == TerminationMode.User)
+            {
+                TriggerPlugInEvent("plugInApplicationTermination", plugInApplicationTermination, null,
+                    new ScanToPDFCancelBaseEventArgs(this), EventTriggerId.None);
+            }
+            else if (ScanToPDFUI != null && ScanToPDFUI.HasUI)
+            {
                 BroadcastUICommand(terminationMode == TerminationMode.Forced ? UICommand.ForcedEnd :
                                    terminationMode == TerminationMode.Restart ? UICommand.Restart : UICommand.End);
+            }
         }
 
         private bool disposed;
@@ -265,12 +272,12 @@ namespace ScanToPDF.Core
         public CoreSettings CoreSettings { get; set; }
         public ScanToPDFLicence ScanToPDFLicence { get; set; }
         public ScanToPDFPlugInCollection PlugInCollection { get; set; }
-        public ActivationEventArgs ActivationEventArgs { get; private set; }
+        public ActivationEventArgs ActivationEventArgs { get; set; }
         public LanguageEventArgs LanguageEventArgs { get; private set; }
         public ScanToPDFDocument CapturedPageCollection { get; set; }
-        public ScanToPDFDocument ActiveOutputDocument { get; private set; }
+        public ScanToPDFDocument ActiveOutputDocument { get; set; }
         public List<ScanToPDFDocument> SeparatedOutputDocuments { get; private set; }
-        public ScanToPDFDocumentCollection DocumentSavedCollection { get; private set; }
+        public ScanToPDFDocumentCollection DocumentSavedCollection { get; set; }
         public ScanToPDFVariableCollection VariableList { get; private set; }
         public IScanToPDFVariableCollection GlobalVars { get; private set; }
         public DocumentProfileList DocumentProfiles { get; private set; }
@@ -388,6 +395,21 @@ namespace ScanToPDF.Core
 
         #region Host services for the plug-ins
 
+        /// <summary>
+        /// The command line of this process as it was typed (without the program path), for a
+        /// second launch to hand over to the first.
+        /// </summary>
+        public static bool GetCommandLineArguments(ref string commandLine)
+        {
+            string line = Environment.CommandLine;
+            string[] args = Environment.GetCommandLineArgs();
+            if (string.IsNullOrEmpty(line) || args.Length == 0)
+                return false;
+            int start = line.StartsWith("\"") ? line.IndexOf('"', 1) + 1 : args[0].Length;
+            commandLine = start > 0 && start <= line.Length ? line.Substring(start).Trim() : string.Empty;
+            return true;
+        }
+
         public List<Vallator.Parsers.FunctionDefinition> PluginFunctions { get; } = new List<Vallator.Parsers.FunctionDefinition>();
         public IDictionary<string, VariableDefinition> VariableDefinitions { get; } = new Dictionary<string, VariableDefinition>(StringComparer.CurrentCultureIgnoreCase);
         public IDictionary<string, List<string>> DynamicVariablesDictionary { get; } = new Dictionary<string, List<string>>(StringComparer.CurrentCultureIgnoreCase);
@@ -487,6 +509,32 @@ namespace ScanToPDF.Core
 
         #endregion
 
+        #region Resources of other assemblies
+
+        /// <summary>
+        /// The image list of an assembly's embedded images
+        /// "&lt;nameSpace&gt;.Resources.&lt;folder&gt;&lt;W&gt;x&lt;H&gt;.&lt;enum name&gt;-&lt;W&gt;x&lt;H&gt;.png", one per name of
+        /// the enum, in the enum's order (a plug-in's toolbar images).
+        /// </summary>
+        public System.Windows.Forms.ImageList GetImageList(Assembly assembly, string nameSpace, string folder, Type resourceEnumType, System.Drawing.Size size)
+        {
+            if (string.IsNullOrEmpty(nameSpace))
+                nameSpace = Namespace;
+            System.Windows.Forms.ImageList imageList = new System.Windows.Forms.ImageList();
+            imageList.ColorDepth = System.Windows.Forms.ColorDepth.Depth32Bit;
+            imageList.ImageSize = size;
+            string path = $"{nameSpace}.Resources.{folder}{size.Width}x{size.Height}." + "{0}" + $"-{size.Width}x{size.Height}.png";
+            foreach (string name in Enum.GetNames(resourceEnumType))
+            {
+                System.Drawing.Bitmap bitmap = Vallator.Core.ResourceHelper.LoadBitmap(assembly, string.Format(path, name));
+                if (bitmap != null)
+                    imageList.Images.Add(bitmap);
+            }
+            return imageList;
+        }
+
+        #endregion
+
         #region Legacy host services (IInternalScanToPDFInstance)
 
         /// <summary>
@@ -547,33 +595,87 @@ namespace ScanToPDF.Core
 
         /// <summary>
         /// Saves the given pages as one output document (the pages the user selected, or one page
-        /// of the viewer); a cancelled save is reported to the plug-ins.
+        /// of the viewer).
         /// </summary>
-        private async Task<bool> SaveManuallySelectedPages(ScanToPDFDocument document, bool retainImagesAfterSave)
+        private Task<bool> SaveManuallySelectedPages(ScanToPDFDocument document, bool retainImagesAfterSave)
         {
-            UserManuallySelectedPages = true;
+            return SaveBatch(document, true, retainImagesAfterSave, false);
+        }
+
+        /// <summary>
+        /// The save of a batch: the plug-ins see its start, split it into output documents (one
+        /// when none does), each document is produced and distributed (DocumentSaved), the saved
+        /// pages then leave the batch unless they are retained, and the plug-ins see its end. A
+        /// cancelled save is reported to them. sendOnly writes temporary files that are mailed.
+        /// </summary>
+        private async Task<bool> SaveBatch(ScanToPDFDocument pages, bool userManuallySelectedPages, bool retainImagesAfterSave, bool sendOnly)
+        {
+            if (pages == null || pages.Count == 0)
+                return false;
+            UserManuallySelectedPages = userManuallySelectedPages;
             RetainImagesAfterSave = retainImagesAfterSave;
-            ActiveOutputDocument = document;
-            DocumentSavedCollection = new ScanToPDFDocumentCollection(this);
+            _outputProperties.SendOnly = sendOnly;
             CurrentApplicationState = ApplicationState.Save;
+            DocumentSavedCollection = new ScanToPDFDocumentCollection(this);
+            bool saved = false;
             try
             {
-                bool saved = await DecideOnDocumentProfileThenWaitAndProduceOutput(this, new DocumentJobEventArgs(this, document));
-                if (saved)
-                    DocumentSavedCollection.Add(document);
-                return saved;
+                StartOfSaveBatchEventArgs startArgs = new StartOfSaveBatchEventArgs(this, pages);
+                TriggerPlugInEvent("plugInStartOfSaveBatch", plugInStartOfSaveBatch, null, startArgs, EventTriggerId.StartOfSaveBatch);
+                if (startArgs.Cancel)
+                    throw new SaveCancellationException(SaveCancellationReason.SupervisionBatchCancelled);
+                SeparateOutputDocuments(new DocumentBatchEventArgs(this, pages));
+                foreach (ScanToPDFDocument document in SeparatedOutputDocuments)
+                {
+                    if (document.IncludedPageCount == 0)
+                        continue;
+                    ActiveOutputDocument = document;
+                    DocumentJobEventArgs jobArgs = new DocumentJobEventArgs(this, document);
+                    if (await DecideOnDocumentProfileThenWaitAndProduceOutput(this, jobArgs))
+                    {
+                        DocumentSavedCollection.Add(jobArgs.Document);
+                        DocumentSaved(this, jobArgs);
+                        saved = true;
+                    }
+                }
+                if (saved && !retainImagesAfterSave)
+                {
+                    ScanToPDFDocument savedPages = DocumentSavedCollection.Pages;
+                    if (ScanToPDFUI != null && ScanToPDFUI.MainView != null)
+                        ScanToPDFUI.MainView.RemoveThumbnailsCorrespondingToPages(savedPages);
+                    CapturedPageCollection.RemovePages(savedPages, true);
+                }
+                string savedPageNumberingText = saved ? Localiser.ResourceString("StatusBar.ScannedPages",
+                    DocumentSavedCollection.StartOfSaveCapturedPageCount, DocumentSavedCollection.TotalIncludedPageCount, DocumentSavedCollection.Count) : null;
+                TriggerPlugInEvent("plugInEndOfSaveBatch", plugInEndOfSaveBatch, null,
+                    new EndOfSaveBatchEventArgs(this, ActiveOutputDocument, saved, savedPageNumberingText), EventTriggerId.EndOfSaveBatch);
             }
             catch (SaveCancellationException e)
             {
                 TriggerPlugInEvent("plugInSaveCancelled", plugInSaveCancelled, null,
                     new SaveCancelledEventArgs(this, e.SaveCancellationReason), EventTriggerId.SaveCancelled);
-                return false;
             }
             finally
             {
+                _outputProperties.SendOnly = false;
+                _CaptureProperties.Set(false);
                 UserManuallySelectedPages = false;
+                ActiveOutputDocument = null;
                 CurrentApplicationState = ApplicationState.Idle;
+                BroadcastUICommand(UICommand.Refresh);
             }
+            return saved;
+        }
+
+        /// <summary>
+        /// The pages selected in the batch view, as a document.
+        /// </summary>
+        private ScanToPDFDocument GetSelectedPageCollection()
+        {
+            ScanToPDFDocument document = CreateEmptyActiveDocument();
+            if (ScanToPDFUI != null && ScanToPDFUI.HasSelectedPages)
+                document.AddRange(ScanToPDFUI.GetSelectedPages());
+            return document;
         }
 
         #endregion
@@ -659,6 +761,10 @@ namespace ScanToPDF.Core
                 case ScanToPDFCommand.SelectWiaSource: SelectWiaSource(); break;
                 case ScanToPDFCommand.Exit: ExitApplication(TerminationMode.Normal); break;
                 case ScanToPDFCommand.ForceExit: ExitApplication(TerminationMode.Forced); break;
+                case ScanToPDFCommand.Save: _ = SaveBatch(CapturedPageCollection, false, false, false); break;
+                case ScanToPDFCommand.SendOnly: _ = SaveBatch(CapturedPageCollection, false, false, true); break;
+                case ScanToPDFCommand.SaveSelectedImages: _ = SaveBatch(GetSelectedPageCollection(), true, false, false); break;
+                case ScanToPDFCommand.SaveSelectedImagesAndRetain: _ = SaveBatch(GetSelectedPageCollection(), true, true, false); break;
                 default:
                     if (TraceSwitch.TraceWarning)
                         WriteLine("Command not run by the core: " + command);

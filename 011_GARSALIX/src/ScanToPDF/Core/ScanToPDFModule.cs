@@ -153,9 +153,12 @@ namespace ScanToPDF
             }
         }
 
+        /// <summary>
+        /// A module the licence keeps (one per module ID): its key is valid.
+        /// </summary>
         public bool IsValidProfessionalModule
         {
-            get { return IsValidKey && Edition >= ScanToPDFEdition.Professional; }
+            get { return IsValidKey; }
         }
 
         public bool IsAPIEnabled

@@ -202,6 +202,50 @@ namespace ScanToPDF.Core
         /// <summary>
         /// Returns null when no plugin has the Id derived from the path's file name.
         /// </summary>
+        /// <summary>
+        /// The plug-ins (API plug-ins aside) whose licence module the licence does not hold.
+        /// </summary>
+        public List<ScanToPDFPlugIn> UnlicencedPlugInsCollection
+        {
+            get
+            {
+                List<ScanToPDFPlugIn> unlicensed = new List<ScanToPDFPlugIn>();
+                ScanToPDFLicence licence = _InternalScanToPDFInstance.ScanToPDFLicence;
+                if (licence != null)
+                {
+                    List<System.Reflection.Assembly> assemblies = new List<System.Reflection.Assembly>();
+                    foreach (ModuleEventArgs module in licence.GetUnlicensedModules())
+                    {
+                        assemblies.Add(module.Assembly);
+                    }
+                    foreach (ScanToPDFPlugIn aPlugIn in this.Values)
+                    {
+                        if (!aPlugIn.IsAPI && aPlugIn.Assembly != null && assemblies.Contains(aPlugIn.Assembly))
+                        {
+                            unlicensed.Add(aPlugIn);
+                        }
+                    }
+                }
+                return unlicensed;
+            }
+        }
+
+        /// <summary>
+        /// A loaded module asks for the programming interface (ScanToPDFAPI) licence.
+        /// </summary>
+        public bool IsAPIEnabled
+        {
+            get { return _InternalScanToPDFInstance.ScanToPDFLicence != null && _InternalScanToPDFInstance.ScanToPDFLicence.IsAPIEnabled; }
+        }
+
+        /// <summary>
+        /// A plug-in asked for the document profile selector module.
+        /// </summary>
+        public bool IsDocumentProfileSelectorEnabled
+        {
+            get { return _InternalScanToPDFInstance.DocumentProfiles != null && _InternalScanToPDFInstance.DocumentProfiles.IsSelectorAvailable; }
+        }
+
         public ScanToPDFPlugIn GetPlugInByPath(string plugInPath)
         {
             string pluginID = ScanToPDFPlugIn.GetIdFromPath(plugInPath);

@@ -11,6 +11,18 @@ namespace ScanToPDF.Core
 		public ILanguage language = Language.CurrentLanguage;
 		public ScanToPDFCommand captureActionDefault = ScanToPDFCommand.ScannerCapture;
 		public bool disableMultipleCaptureCommandButtons = false;
+		// Window state of the main window (kept by the window itself): bounds, splitter and the
+		// viewer's zoom. 146 is the window's own splitter distance.
+		public System.Drawing.Rectangle windowPosition = System.Drawing.Rectangle.Empty;
+		public int splitterPosition = 146;
+		public Vallator.Gui.PictureViewer.ImageRendering imageRendering = Vallator.Gui.PictureViewer.ImageRendering.WholeImage;
+
+		/// <summary>
+		/// The default capture imports files rather than scanning.
+		/// </summary>
+		public bool scanActionDefaultIsImport {
+			get { return captureActionDefault == ScanToPDFCommand.ImportFromFolder || captureActionDefault == ScanToPDFCommand.ImportSingleFile; }
+		}
 		
 		#region IXmlConvertable
 		public void ImportFromXmlElement(XmlDocument doc, XmlElement element)
@@ -35,6 +47,24 @@ namespace ScanToPDF.Core
 			}catch{
 				//Do nothing
 			}
+			XmlAttribute windowPositionAttribute = element.Attributes["windowPosition"];
+			if(windowPositionAttribute != null){
+				string[] parts = windowPositionAttribute.InnerText.Split(',');
+				int x, y, w, h;
+				if(parts.Length == 4 && int.TryParse(parts[0], out x) && int.TryParse(parts[1], out y) && int.TryParse(parts[2], out w) && int.TryParse(parts[3], out h)){
+					windowPosition = new System.Drawing.Rectangle(x, y, w, h);
+				}
+			}
+			int _splitterPosition;
+			XmlAttribute splitterPositionAttribute = element.Attributes["splitterPosition"];
+			if(splitterPositionAttribute != null && int.TryParse(splitterPositionAttribute.InnerText, out _splitterPosition)){
+				splitterPosition = _splitterPosition;
+			}
+			Vallator.Gui.PictureViewer.ImageRendering _imageRendering;
+			XmlAttribute imageRenderingAttribute = element.Attributes["imageRendering"];
+			if(imageRenderingAttribute != null && Enum.TryParse(imageRenderingAttribute.InnerText, out _imageRendering)){
+				imageRendering = _imageRendering;
+			}
 		}
 		
 		public XmlElement[] ExportToXmlElements(XmlDocument doc, XmlElement parentElement) {
@@ -48,6 +78,15 @@ namespace ScanToPDF.Core
 			XmlAttribute captureActionDefaultAttribute = doc.CreateAttribute("captureActionDefault");
 			captureActionDefaultAttribute.InnerText = this.captureActionDefault.ToString();
 			userElement.Attributes.Append(captureActionDefaultAttribute);
+			XmlAttribute windowPositionAttribute = doc.CreateAttribute("windowPosition");
+			windowPositionAttribute.InnerText = string.Format("{0},{1},{2},{3}", windowPosition.X, windowPosition.Y, windowPosition.Width, windowPosition.Height);
+			userElement.Attributes.Append(windowPositionAttribute);
+			XmlAttribute splitterPositionAttribute = doc.CreateAttribute("splitterPosition");
+			splitterPositionAttribute.InnerText = splitterPosition.ToString();
+			userElement.Attributes.Append(splitterPositionAttribute);
+			XmlAttribute imageRenderingAttribute = doc.CreateAttribute("imageRendering");
+			imageRenderingAttribute.InnerText = imageRendering.ToString();
+			userElement.Attributes.Append(imageRenderingAttribute);
 			return new XmlElement[]{userElement};
 		}
 		#endregion IXmlConvertable ===================================================

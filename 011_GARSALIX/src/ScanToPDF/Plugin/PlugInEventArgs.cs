@@ -212,14 +212,14 @@ namespace ScanToPDF.Plugin
     /// </summary>
     public class ThumbnailListItemPaintEventArgs : ScanToPDFBaseEventArgs
     {
-        public object ThumbnailListBoxItem { get; private set; }
-        public System.Windows.Forms.DrawItemEventArgs DrawItemEventArgs { get; private set; }
+        public Vallator.Gui.ThumbnailListBox.ThumbnailListBoxItem ListThumbnailItem { get; private set; }
+        public System.Windows.Forms.DrawItemEventArgs ItemDrawEventArgs { get; private set; }
 
-        public ThumbnailListItemPaintEventArgs(IScanToPDF scanToPDFInstance, object thumbnailListBoxItem, System.Windows.Forms.DrawItemEventArgs drawItemEventArgs)
+        public ThumbnailListItemPaintEventArgs(IScanToPDF scanToPDFInstance, Vallator.Gui.ThumbnailListBox.ThumbnailListBoxItem listThumbnailItem, System.Windows.Forms.DrawItemEventArgs itemDrawEventArgs)
             : base(scanToPDFInstance)
         {
-            ThumbnailListBoxItem = thumbnailListBoxItem;
-            DrawItemEventArgs = drawItemEventArgs;
+            ListThumbnailItem = listThumbnailItem;
+            ItemDrawEventArgs = itemDrawEventArgs;
         }
     }
 
@@ -249,6 +249,16 @@ namespace ScanToPDF.Plugin
         public object ToolStrip { get; set; }
         public object ClientAreaPanel { get; set; }
         public UICommand UICommand { get; set; }
+        /// <summary>
+        /// A plug-in provides the import folder (the options show OverrideImportFolderParameterComment).
+        /// </summary>
+        public bool OverrideImportFolderParameter { get; set; }
+        public string OverrideImportFolderParameterComment { get; set; }
+        /// <summary>
+        /// A plug-in decides the save options (the options show OverrideSaveOptionsComment).
+        /// </summary>
+        public bool OverrideSaveOptions { get; set; }
+        public string OverrideSaveOptionsComment { get; set; }
         public object[] UICommandParameters { get; set; }
         public object UICommandResult { get; set; }
         public bool AllowActivationKeyEditing { get; set; }
@@ -367,12 +377,15 @@ namespace ScanToPDF.Plugin
 
     public class EndOfSaveBatchEventArgs : StatusDocumentJobEventArgs
     {
-        public bool Saved { get; private set; }
+        /// <summary>
+        /// The batch was saved to its end.
+        /// </summary>
+        public bool Complete { get; private set; }
 
-        public EndOfSaveBatchEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFDocument document, bool saved, string statusBarMessage)
+        public EndOfSaveBatchEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFDocument document, bool complete, string statusBarMessage)
             : base(scanToPDFInstance, document, statusBarMessage)
         {
-            Saved = saved;
+            Complete = complete;
         }
     }
 
@@ -383,14 +396,16 @@ namespace ScanToPDF.Plugin
     {
         public bool UserManuallySelectedPages { get; private set; }
         public bool RetainImagesAfterSave { get; private set; }
-        public bool LoopSave { get; set; }
+        public bool DoLoopSave { get; set; }
+        public SaveMode SaveMode { get; set; }
 
         public DecideOnLoopSaveEventArgs(IScanToPDF scanToPDFInstance, bool userManuallySelectedPages, bool retainImagesAfterSave)
             : base(scanToPDFInstance)
         {
             UserManuallySelectedPages = userManuallySelectedPages;
             RetainImagesAfterSave = retainImagesAfterSave;
-            LoopSave = false;
+            DoLoopSave = false;
+            SaveMode = SaveMode.PDFFilePerBatch;
         }
     }
 

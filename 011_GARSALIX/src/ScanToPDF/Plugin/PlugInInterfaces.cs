@@ -82,6 +82,7 @@ namespace ScanToPDF.Plugin
     {
         object GetResource(ResourceTypes resourceType, string resourceKey);
         List<Image> GetImageList(string folder, Type resourceEnumType, Size size);
+        System.Windows.Forms.ImageList GetImageList(System.Reflection.Assembly assembly, string nameSpace, string folder, Type resourceEnumType, Size size);
     }
 
     /// <summary>

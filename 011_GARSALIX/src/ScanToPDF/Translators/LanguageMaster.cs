@@ -113,7 +113,7 @@ namespace ScanToPDF
 
         /// <summary>
         /// The string of the key, formatted with the arguments; "\n" written in the text becomes a
-        /// new line. The key itself when no resource holds it.
+        /// new line. Null when no resource holds it (as ResourceManager.GetString).
         /// </summary>
         public string ResourceString(string key, params object[] args)
         {
@@ -121,7 +121,7 @@ namespace ScanToPDF
             for (int i = extraResourceManagers.Count - 1; text == null && i >= 0; i--)
                 text = Lookup(extraResourceManagers[i], key);
             if (text == null)
-                return key;
+                return null;
             text = text.Replace("\\n", "\n");
             if (args != null && args.Length > 0)
                 text = string.Format(text, args);

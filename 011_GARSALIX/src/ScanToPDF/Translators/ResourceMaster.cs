@@ -16,7 +16,7 @@ namespace ScanToPDF.Translators
 		{
 			string resourcePath = defResourceStrings;
 			// The new manager replaces the old one for all later lookups.
-			if (language != Language.EnUsDefault) resourcePath += "." + language.ToString();
+			if (language != Language.English) resourcePath += "." + language.ToString();
 			stringResources = new ResourceManager(resourcePath, Assembly.GetExecutingAssembly());
 		}
 		

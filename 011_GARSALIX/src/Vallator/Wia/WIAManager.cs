@@ -118,7 +118,7 @@ namespace Vallator.Wia
 		/// <summary>
 		/// The device with this id, null when WIA does not list it.
 		/// </summary>
-		public static WiaDevice GetDevice(string deviceId)
+		public static Vallator.Capture.CaptureDevice GetDevice(string deviceId)
 		{
 			WIA.DeviceInfo info = FindDeviceInfo(deviceId);
 			if (info == null) return null;
@@ -179,7 +179,7 @@ namespace Vallator.Wia
 				return false;
 			}
 			if (wiaDevice == null) return false;
-			WiaDevice device = GetDevice(wiaDevice.DeviceID);
+			WiaDevice device = GetDevice(wiaDevice.DeviceID) as WiaDevice;
 			if (device == null) return false;
 			lock (connectedDevices) connectedDevices[device.DeviceId] = wiaDevice;
 			SelectedDevice = device;

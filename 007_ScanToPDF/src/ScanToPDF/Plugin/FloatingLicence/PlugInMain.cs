@@ -10,7 +10,6 @@ using System.ServiceModel;
 
 using LicenseServer;
 using Vallator.Core;
-using Vallator.Core.Properties;
 using Vallator.Gui.OptionsDialog;
 
 namespace ScanToPDF.Plugin.FloatingLicence {

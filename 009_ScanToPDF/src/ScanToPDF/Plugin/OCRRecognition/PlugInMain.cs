@@ -13,6 +13,7 @@ using Amib.Threading;
 using Vallator.Win32;
 using Vallator.Gui;
 using Vallator.Gui.OptionsDialog;
+using Vallator.Parsers;
 
 using ScanToPDF;
 using ScanToPDF.Plugin.OCREngines;

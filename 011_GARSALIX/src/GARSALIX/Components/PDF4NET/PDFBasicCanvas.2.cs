@@ -399,17 +399,25 @@ namespace GARSALIX.Components.PDF4NET {
 
         /// <summary>
         /// Baseline of a text line relative to its anchor (PDF space, up is positive) for the
-        /// vertical part of align: Top puts the ascent under the anchor, Middle centres ascent and
-        /// descent on it, Bottom puts the baseline on it.
+        /// vertical part of align: Top puts the ascent under the anchor, Middle centres the
+        /// ascent on it, Bottom puts the baseline on it. The value 128 puts the descent line on
+        /// the anchor and 256 centres ascent plus descent on it (the BottomDescent and
+        /// MiddleDescent alignments of the callers).
         /// </summary>
         private static double BaselineOffset(PDFFontBase font, TextAlign align) {
             double ascent = font.AbsoluteHeight;
             double descent = font.Metrics != null ? Math.Abs(font.Metrics.Descent) * font.Size / 1000 : 0;
+            if (((int)align & 128) == 128) {
+                return descent;
+            }
+            if (((int)align & 256) == 256) {
+                return -(ascent - descent) / 2;
+            }
             if ((align & TextAlign.Bottom) == TextAlign.Bottom) {
                 return 0;
             }
             if ((align & TextAlign.Middle) == TextAlign.Middle) {
-                return -(ascent - descent) / 2;
+                return -ascent / 2;
             }
             return -ascent;
         }
@@ -484,6 +492,8 @@ namespace GARSALIX.Components.PDF4NET {
         /// gives its resource name.
         /// </summary>
         private string RegisterFont(PDFFontBase font) {
+            // RetrieveCachedFont looks into the /Font dictionary, so it must exist first.
+            GetResourceCategory("/Font");
             PDFCosObject fontObject = this.graphicsContainer.RetrieveCachedFont(GetResources(), font.FontDictionaryObject);
             string name = fontObject.Dictionary.GetString("/ResName", "");
             if (name.Length == 0) {
@@ -510,14 +520,22 @@ namespace GARSALIX.Components.PDF4NET {
             return resources;
         }
 
-        private void AddResource(string category, string name, PDFCosObject resource) {
+        /// <summary>
+        /// The category dictionary (/Font, /XObject ...) of the container's resources, created
+        /// when missing.
+        /// </summary>
+        private PDFDictionary GetResourceCategory(string category) {
             PDFDictionary resources = GetResources();
             PDFDictionary entries = resources.GetDictionary(category, null);
             if (entries == null) {
                 entries = new PDFDictionary();
                 resources.SetDictionary(category, entries);
             }
-            entries.SetCosObject(name, resource);
+            return entries;
+        }
+
+        private void AddResource(string category, string name, PDFCosObject resource) {
+            GetResourceCategory(category).SetCosObject(name, resource);
         }
 
         private void WriteContent(string content) {

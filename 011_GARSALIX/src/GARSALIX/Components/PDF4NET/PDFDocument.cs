@@ -1122,7 +1122,7 @@ namespace GARSALIX.Components.PDF4NET {
             PDFCosObject root = File.Parser.DocumentCatalog;
             PDFDictionary names = root.Dictionary.GetValue("/Names", (PDFDictionary)null);
             if (names != null) {
-            	Cos.pdf4net_symbol06 embeddedFiles = names.GetObject("/EmbeddedFiles") as Cos.pdf4net_symbol06;
+            	Cos.PDFReference embeddedFiles = names.GetObject("/EmbeddedFiles") as Cos.PDFReference;
 				if (embeddedFiles == null) {
                     attachments = new PDFDocumentAttachmentCollection(this);
 				}
@@ -1136,7 +1136,7 @@ namespace GARSALIX.Components.PDF4NET {
             PDFCosObject root = File.Parser.DocumentCatalog;
             PDFDictionary names = root.Dictionary.GetValue("/Names", (PDFDictionary)null);
 			if (names != null) {
-            	Cos.pdf4net_symbol06 javaScript = names.GetObject("/JavaScript") as Cos.pdf4net_symbol06;
+            	Cos.PDFReference javaScript = names.GetObject("/JavaScript") as Cos.PDFReference;
 				if (javaScript == null) {
                     javaScripts = new PDFJavaScriptCollection(root);
 				}

@@ -6,7 +6,6 @@ namespace GARSALIX.Components.PDF4NET {
     using GARSALIX.Components.PDF4NET.Graphics;
     using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 	using GARSALIX.Components.PDF4NET.Cos;
-	using GARSALIX.Components.PDF4NET.Filters;
 	using GARSALIX.Components.PDF4NET.Forms;
 	using System.Collections;
     using System.Collections.Generic;
@@ -651,7 +650,7 @@ using System.Reflection;
                             annotObj.Dictionary.RemoveObject("/AP");
                         }
 
-                        PDFCosObject newAnnotObj = new PDFCosObject(annotObj.Dictionary.Clone() as PDFDictionary);
+                        PDFCosObject newAnnotObj = new PDFCosObject(annotObj.Dictionary.CopyObject() as PDFDictionary);
                         if (apDic != null)
                         {
                             annotObj.Dictionary["/AP"] = apDic;

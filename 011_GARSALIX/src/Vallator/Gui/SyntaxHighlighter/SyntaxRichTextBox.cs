@@ -15,15 +15,11 @@ namespace Vallator.Gui.SyntaxHighlighter
 	{
 		public List<string> Keywords { get; private set; }
 		public List<string> Methods { get; private set; }
-		public Color KeywordColor { get; set; }
-		public Color MethodColor { get; set; }
 
 		public SyntaxSettings()
 		{
 			Keywords = new List<string>();
 			Methods = new List<string>();
-			KeywordColor = Color.Blue;
-			MethodColor = Color.DarkMagenta;
 		}
 	}
 
@@ -33,6 +29,8 @@ namespace Vallator.Gui.SyntaxHighlighter
 	/// </summary>
 	public class SyntaxRichTextBox : RichTextBox
 	{
+		private static readonly Color KeywordColor = Color.Blue;
+		private static readonly Color MethodColor = Color.DarkMagenta;
 		private Regex keywordRegex;
 		private Regex methodRegex;
 		private bool processing = false;
@@ -83,8 +81,8 @@ namespace Vallator.Gui.SyntaxHighlighter
 			{
 				this.SelectAll();
 				this.SelectionColor = this.ForeColor;
-				Colour(keywordRegex, Settings.KeywordColor);
-				Colour(methodRegex, Settings.MethodColor);
+				Colour(keywordRegex, KeywordColor);
+				Colour(methodRegex, MethodColor);
 			}
 			finally
 			{

@@ -545,16 +545,17 @@ namespace Vallator.ToolKit.PDF {
         /// enumeration. Useful for implementing pluggable PDFEngine translators.
         /// </summary>
 
-        public static GARSALIX.Components.PDF4NET.Graphics.PDFTextAlign TranslatePDFTextAlign(ScanToPDF.Plugin.PDFTextAlign pdfTextAlign) {
-            return (GARSALIX.Components.PDF4NET.Graphics.PDFTextAlign)pdfTextAlign;
+        public static GARSALIX.Components.PDF4NET.Graphics.Shapes.TextAlign TranslatePDFTextAlign(ScanToPDF.Plugin.PDFTextAlign pdfTextAlign) {
+            return (GARSALIX.Components.PDF4NET.Graphics.Shapes.TextAlign)pdfTextAlign;
         }
 
         /// <summary>
         /// Translates PDF font face presets to the respective scanner plugin wrapper enumeration.
         /// Useful for implementing pluggable PDFEngine translators.
         /// </summary>
-        public static GARSALIX.Components.PDF4NET.Graphics.Fonts.PDFFontFace TranslateFontFace(ScanToPDF.Plugin.PDFFontFace pdfFontFace) {
-            return (GARSALIX.Components.PDF4NET.Graphics.Fonts.PDFFontFace)pdfFontFace;
+        public static GARSALIX.Components.PDF4NET.Graphics.FontFace TranslateFontFace(ScanToPDF.Plugin.PDFFontFace pdfFontFace) {
+            // The library lists its faces in another order: translated by name.
+            return (GARSALIX.Components.PDF4NET.Graphics.FontFace)Enum.Parse(typeof(GARSALIX.Components.PDF4NET.Graphics.FontFace), pdfFontFace.ToString());
         }
 
         private static System.Drawing.RectangleF GetCoordinatesFromPDFRectangle(System.Drawing.SizeF pdfPageSize, PDFRectangle pdfRectangle) {
@@ -1807,7 +1808,7 @@ namespace Vallator.ToolKit.PDF {
             PDFFontBase fontSmall = GetFontBase("Helvetica", (float)(pdfPage.Width / 40), embedFonts);
             PDFBrush brush = new PDFBrush(new PDFRgbColor(sColor));
             float angle = 0.0f;
-            pdfPage.Canvas.DrawText(ProductionURLStamp, fontSmall, null, brush, pdfPage.Width - 50, pdfPage.Height, angle, PDF4NET.Graphics.PDFTextAlign.BottomRight);
+            pdfPage.Canvas.DrawText(ProductionURLStamp, fontSmall, null, brush, pdfPage.Width - 50, pdfPage.Height, angle, PDF4NET.Graphics.Shapes.TextAlign.BottomRight);
             
             // DrawAreaWebLink adds no link when PDF/A is requested, because link annotations are
             // skipped in that mode.
@@ -1819,13 +1820,13 @@ namespace Vallator.ToolKit.PDF {
                 // pdfPage.Canvas.SetTransparency Not supported by PDFA
                 pdfPage.Canvas.SetTransparency(50.0d);
             }
-            pdfPage.Canvas.DrawText(ProductionStamp, fontBase, null, brush, pdfPage.Width / 2, pdfPage.Height / 2, 45f, PDF4NET.Graphics.PDFTextAlign.MiddleCenter);
+            pdfPage.Canvas.DrawText(ProductionStamp, fontBase, null, brush, pdfPage.Width / 2, pdfPage.Height / 2, 45f, PDF4NET.Graphics.Shapes.TextAlign.MiddleCenter);
             if (!embedFonts) {
                 pdfPage.Canvas.SetTransparency(0.0d);
             }
 
             angle = 270f;
-            pdfPage.Canvas.DrawText(ProductionURLStamp, fontSmall, null, brush, pdfPage.Width, pdfPage.Height - 50, angle, PDF4NET.Graphics.PDFTextAlign.TopRight);
+            pdfPage.Canvas.DrawText(ProductionURLStamp, fontSmall, null, brush, pdfPage.Width, pdfPage.Height - 50, angle, PDF4NET.Graphics.Shapes.TextAlign.TopRight);
 
             DrawAreaWebLink(pdfPage, ProductionURLLink, pdfPage.Width - fontBase.Size, 0, fontBase.Size, pdfPage.Height);
         }
@@ -1851,22 +1852,22 @@ namespace Vallator.ToolKit.PDF {
                     // created from it.
                     font.Dispose(); // font is cloned by TrueType font creator
                 } else {
-                    fontBase = new PDFFont(PDF4NET.Graphics.Fonts.PDFFontFace.Helvetica, (double)fSize);
+                    fontBase = new PDFFont(PDF4NET.Graphics.FontFace.Helvetica, (double)fSize);
                 }
             }
             else {
-                PDF4NET.Graphics.Fonts.PDFFontFace pdfFontFace;
+                PDF4NET.Graphics.FontFace pdfFontFace;
                 // Names that do not match a standard face fall back to Helvetica. Times New Roman
                 // and Courier New are mapped to the nearest standard faces.
-                if (!Enum.TryParse<PDF4NET.Graphics.Fonts.PDFFontFace>(name, out pdfFontFace)) {
+                if (!Enum.TryParse<PDF4NET.Graphics.FontFace>(name, out pdfFontFace)) {
                     if (name == "Times New Roman") {
-                        pdfFontFace = PDF4NET.Graphics.Fonts.PDFFontFace.TimesRoman;
+                        pdfFontFace = PDF4NET.Graphics.FontFace.TimesRoman;
                     } else if (name == "Courier New") {
-                        pdfFontFace= PDF4NET.Graphics.Fonts.PDFFontFace.Courier;
+                        pdfFontFace= PDF4NET.Graphics.FontFace.Courier;
                     } else if (name == "Arial" || name == "Arial*") {
-                        pdfFontFace = PDF4NET.Graphics.Fonts.PDFFontFace.Helvetica;
+                        pdfFontFace = PDF4NET.Graphics.FontFace.Helvetica;
                     } else {
-                        pdfFontFace= PDF4NET.Graphics.Fonts.PDFFontFace.Helvetica;
+                        pdfFontFace= PDF4NET.Graphics.FontFace.Helvetica;
                     }
                 }
                 fontBase = new PDFFont(pdfFontFace, (double)fSize);
@@ -1886,7 +1887,7 @@ namespace Vallator.ToolKit.PDF {
             }
             DrawAreaWebLink(pdfPage, urlLink, 0, 0, 10, 1);
             float angle = 0.0f;
-            pdfPage.Canvas.DrawText(urlLink, fontBase, null, brush, pdfPage.Width - 10, pdfPage.Height, angle, PDF4NET.Graphics.PDFTextAlign.BottomRight);
+            pdfPage.Canvas.DrawText(urlLink, fontBase, null, brush, pdfPage.Width - 10, pdfPage.Height, angle, PDF4NET.Graphics.Shapes.TextAlign.BottomRight);
         }
 
         private void DrawAreaWebLink(PDF4NET.PDFPage page, string url, double left, double top, double width, double height) {
@@ -1989,7 +1990,7 @@ namespace Vallator.ToolKit.PDF {
                     // token rectangle, to match the canvas rotation set up in PlaceSearchableText.
                     if (page.RotationAngleSinceCapture == 180f) {
                         page.PDFPage.Canvas.DrawTextBox(ocrToken.Text, fontBase, null, null, ocrToken.Coordinates.X + ocrToken.Coordinates.Width, ocrToken.Coordinates.Y + ocrToken.Coordinates.Height,
-                                                                                ocrToken.Coordinates.Width, ocrToken.Coordinates.Height, ocrToken.Angle, PDF4NET.Graphics.PDFTextAlign.MiddleCenter);
+                                                                                ocrToken.Coordinates.Width, ocrToken.Coordinates.Height, ocrToken.Angle, PDF4NET.Graphics.Shapes.TextAlign.MiddleCenter);
                     } else {
                         // positioning is setting the origin for box drawing using watermark drawing function
 
@@ -2019,7 +2020,7 @@ namespace Vallator.ToolKit.PDF {
                                                                                         y,
                                                                                         cx,
                                                                                         cy,
-                                                                                        ocrToken.Angle, PDF4NET.Graphics.PDFTextAlign.MiddleCenter);
+                                                                                        ocrToken.Angle, PDF4NET.Graphics.Shapes.TextAlign.MiddleCenter);
                     }
                 }
                 return true;

@@ -742,9 +742,9 @@ namespace Vallator.ToolKit.PDF
             return outputStream;
         }
 
-        private PDFFontFace FontFace
+        private FontFace FontFace
         {
-            get { return PDFFontFace.Helvetica; }
+            get { return GARSALIX.Components.PDF4NET.Graphics.FontFace.Helvetica; }
         }
 
         /// <summary>
@@ -1118,7 +1118,7 @@ namespace Vallator.ToolKit.PDF
             float angleRot = 0;
 
             // The extra 50 units is because the text has its bottom left at this coordinate. Setting it for the baseline of the lower line of text
-            pdfPage.Canvas.DrawText(ProductionURLStamp, fontRight, null, colorBrush, pdfPage.Width-50, pdfPage.Height, angleRot, PDFTextAlign.BottomRight);
+            pdfPage.Canvas.DrawText(ProductionURLStamp, fontRight, null, colorBrush, pdfPage.Width-50, pdfPage.Height, angleRot, TextAlign.BottomRight);
 
             DrawAreaWebLink(pdfPage, ProductionURLLink, 0, pdfPage.Height - fontText.Size, pdfPage.Width, fontText.Size);
 
@@ -1129,7 +1129,7 @@ namespace Vallator.ToolKit.PDF
                 pdfPage.Canvas.SetTransparency(50);
             }
 
-            pdfPage.Canvas.DrawText(ProductionStamp, fontText, null, colorBrush, pdfPage.Width / 2, pdfPage.Height / 2, 45, PDFTextAlign.MiddleCenter);            
+            pdfPage.Canvas.DrawText(ProductionStamp, fontText, null, colorBrush, pdfPage.Width / 2, pdfPage.Height / 2, 45, TextAlign.MiddleCenter);            
 
             if (!isPDFA)
             {
@@ -1139,11 +1139,11 @@ namespace Vallator.ToolKit.PDF
             angleRot = 270;
 
             // The extra 50 units is because the text has its bottom left at this coordinate. Setting it for the baseline of the lower line of text
-            pdfPage.Canvas.DrawText(ProductionURLStamp, fontRight, null, colorBrush, pdfPage.Width, pdfPage.Height - 50, angleRot, PDFTextAlign.TopRight);            
+            pdfPage.Canvas.DrawText(ProductionURLStamp, fontRight, null, colorBrush, pdfPage.Width, pdfPage.Height - 50, angleRot, TextAlign.TopRight);            
             DrawAreaWebLink(pdfPage, ProductionURLLink, pdfPage.Width - fontText.Size, 0, fontText.Size, pdfPage.Height);
         }
 
-        private void WriteHorizontalStamp(PDFPage pdfPage, PDFFont fontText, PDFBrush colorBrush, PDFTextAlign Alignment, string msgStamp)
+        private void WriteHorizontalStamp(PDFPage pdfPage, PDFFont fontText, PDFBrush colorBrush, TextAlign Alignment, string msgStamp)
         {
             try
             {
@@ -1178,7 +1178,7 @@ namespace Vallator.ToolKit.PDF
             float rotation = 0;
 
             // The extra 10 units is because the text has its bottom left at this coordinate and there are 10 pixel margins
-            pdfPage.Canvas.DrawText(urlLink, font, null, brush, pdfPage.Width-10, pdfPage.Height, rotation, PDFTextAlign.BottomRight);
+            pdfPage.Canvas.DrawText(urlLink, font, null, brush, pdfPage.Width-10, pdfPage.Height, rotation, TextAlign.BottomRight);
         }
 
 
@@ -1324,11 +1324,11 @@ namespace Vallator.ToolKit.PDF
                     {
                         // At 180 degrees the box is moved by its own width and height, which makes
                         // up for the box being drawn from its opposite corner in the turned frame.
-                        page.PDFPage.Canvas.DrawTextBox(ocrToken.Text, font, null, null, ocrToken.Coordinates.X + ocrToken.Coordinates.Width, ocrToken.Coordinates.Y + ocrToken.Coordinates.Height, ocrToken.Coordinates.Width, ocrToken.Coordinates.Height, ocrToken.Angle, PDFTextAlign.MiddleCenter);
+                        page.PDFPage.Canvas.DrawTextBox(ocrToken.Text, font, null, null, ocrToken.Coordinates.X + ocrToken.Coordinates.Width, ocrToken.Coordinates.Y + ocrToken.Coordinates.Height, ocrToken.Coordinates.Width, ocrToken.Coordinates.Height, ocrToken.Angle, TextAlign.MiddleCenter);
                     }
                     else
                     {
-                        page.PDFPage.Canvas.DrawTextBox(ocrToken.Text, font, null, null, ocrToken.Coordinates.X, ocrToken.Coordinates.Y, ocrToken.Coordinates.Width, ocrToken.Coordinates.Height, ocrToken.Angle, PDFTextAlign.MiddleCenter);
+                        page.PDFPage.Canvas.DrawTextBox(ocrToken.Text, font, null, null, ocrToken.Coordinates.X, ocrToken.Coordinates.Y, ocrToken.Coordinates.Width, ocrToken.Coordinates.Height, ocrToken.Angle, TextAlign.MiddleCenter);
                     }
                 }
 

@@ -71,7 +71,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
 
                 // Throws if /JS is not a stream; actions loaded or created by this class always
                 // have one.
-                return TextStringDecoder.Decode(cos.DecodedStream);
+                return GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol02(cos.DecodedStream);
             }
             set
             {

@@ -1,5 +1,4 @@
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.PDF3D;
 
 namespace GARSALIX.Components.PDF4NET.Annotations
 {

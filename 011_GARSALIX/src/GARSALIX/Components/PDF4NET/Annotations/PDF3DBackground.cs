@@ -20,9 +20,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             // because each setter writes a different key.
             this.Color = new PDFRgbColor(255, 255, 255);
             this.ApplyToEntireAnnotation = false;
-            this.EntityObject.Dictionary[PDFName.Type] = new PDFName("/3DBG");
-            this.EntityObject.Dictionary[PDFName.Subtype] = new PDFName("/SC");
-            this.EntityObject.Dictionary[PDFName.CS] = new PDFName("/DeviceRGB");
+            this.EntityObject.Dictionary.SetValue("/Type", new PDFName("/3DBG"));
+            this.EntityObject.Dictionary.SetValue("/Subtype", new PDFName("/SC"));
+            this.EntityObject.Dictionary.SetValue("/CS", new PDFName("/DeviceRGB"));
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 PDFRgbColor color = null;
 
-                PDFArray colorArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.C);
+                PDFArray colorArray = this.EntityObject.Dictionary.GetValue("/C", (PDFArray)null);
                 // Only a three-element array counts as a color. Any other length reads back as
                 // null.
                 if ((colorArray != null) && (colorArray.Length == 3))
@@ -59,9 +59,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     // Each component is rounded to the nearest byte. For example, 0.5 * 255 + 0.5
                     // = 128.0, which gives 128. A stored value above 1 overflows the unchecked
                     // byte cast.
-                    byte r = (byte)((colorArray.GetDouble(0) * 255) + 0.5);
-                    byte g = (byte)((colorArray.GetDouble(1) * 255) + 0.5);
-                    byte b = (byte)((colorArray.GetDouble(2) * 255) + 0.5);
+                    byte r = (byte)((colorArray.doubleItem(0) * 255) + 0.5);
+                    byte g = (byte)((colorArray.doubleItem(1) * 255) + 0.5);
+                    byte b = (byte)((colorArray.doubleItem(2) * 255) + 0.5);
 
                     color = new PDFRgbColor(r, g, b);
                 }
@@ -78,11 +78,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     colorArray.Add(new PDFNumber(value.G / 255d));
                     colorArray.Add(new PDFNumber(value.B / 255d));
 
-                    this.EntityObject.Dictionary[PDFName.C] = colorArray;
+                    this.EntityObject.Dictionary.SetValue("/C", colorArray);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveObject(PDFName.C);
+                    this.EntityObject.Dictionary.RemoveObject("/C");
                 }
             }
         }
@@ -95,11 +95,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             get
             {
                 // When the entry is missing, this reads as false.
-                return this.EntityObject.Dictionary.GetValue<bool>(PDFName.EA, false);
+                return this.EntityObject.Dictionary.GetValue("/EA", false);
             }
             set
             {
-                this.EntityObject.Dictionary[PDFName.EA] = value;
+                this.EntityObject.Dictionary.SetValue("/EA", value);
             }
         }
     }

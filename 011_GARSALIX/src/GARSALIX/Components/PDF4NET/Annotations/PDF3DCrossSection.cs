@@ -41,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 double[] center = null;
 
-                PDFArray centerArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.C);
+                PDFArray centerArray = this.EntityObject.Dictionary.GetValue("/C", (PDFArray)null);
                 if (centerArray != null)
                 {
                     center = centerArray.ToDoubleArray();
@@ -61,11 +61,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     }
 
                     PDFArray centerArray = new PDFArray(value);
-                    this.EntityObject.Dictionary[PDFName.C] = centerArray;
+                    this.EntityObject.Dictionary.SetValue("/C", centerArray);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveObject(PDFName.C);
+                    this.EntityObject.Dictionary.RemoveObject("/C");
                 }
             }
         }
@@ -81,13 +81,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
                 // A null element means that axis is left free. It is round-tripped as a PDF null
                 // instead of a number.
-                PDFArray orientationArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.O);
+                PDFArray orientationArray = this.EntityObject.Dictionary.GetValue("/O", (PDFArray)null);
                 if (orientationArray != null)
                 {
                     orientation = new Object[orientationArray.Length];
                     for (int i = 0; i < orientation.Length; i++)
                     {
-                        PDFNull nullElement = orientationArray.GetValue<PDFNull>(i);
+                        PDFNull nullElement = orientationArray.GetItem(i) as PDFNull;
                         if (nullElement != null)
                         {
                             orientation[i] = null;
@@ -95,7 +95,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                         else
                         {
                             // Every element that is not null is read as a number.
-                            orientation[i] = orientationArray.GetDouble(i);
+                            orientation[i] = orientationArray.doubleItem(i);
                         }
                     }
                 }
@@ -126,11 +126,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                         }
                     }
 
-                    this.EntityObject.Dictionary[PDFName.O] = orientationArray;
+                    this.EntityObject.Dictionary.SetValue("/O", orientationArray);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveObject(PDFName.O);
+                    this.EntityObject.Dictionary.RemoveObject("/O");
                 }
             }
         }
@@ -144,7 +144,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // The stored value is a fraction from 0 to 1, and the property reports it as 0 to
                 // 100. A missing entry reads as 50.
-                return this.EntityObject.Dictionary.GetValue<double>(PDFName.PO, 0.5d) * 100d;
+                return this.EntityObject.Dictionary.GetValue("/PO", (double)0.5d) * 100d;
             }
             set
             {
@@ -159,7 +159,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     value = 100;
                 }
 
-                this.EntityObject.Dictionary[PDFName.PO] = value / 100d;
+                this.EntityObject.Dictionary.SetValue("/PO", value / 100d);
             }
         }
 
@@ -172,14 +172,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 PDFRgbColor color = null;
 
-                PDFArray colorArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.PC);
+                PDFArray colorArray = this.EntityObject.Dictionary.GetValue("/PC", (PDFArray)null);
                 // This array has a color space name in front of the three components, so it has
                 // four elements. Index 0 is skipped.
                 if ((colorArray != null) && (colorArray.Length == 4))
                 {
-                    byte r = (byte)((colorArray.GetDouble(1) * 255) + 0.5);
-                    byte g = (byte)((colorArray.GetDouble(2) * 255) + 0.5);
-                    byte b = (byte)((colorArray.GetDouble(3) * 255) + 0.5);
+                    byte r = (byte)((colorArray.doubleItem(1) * 255) + 0.5);
+                    byte g = (byte)((colorArray.doubleItem(2) * 255) + 0.5);
+                    byte b = (byte)((colorArray.doubleItem(3) * 255) + 0.5);
 
                     color = new PDFRgbColor(r, g, b);
                 }
@@ -197,11 +197,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     colorArray.Add(new PDFNumber(value.G / 255d));
                     colorArray.Add(new PDFNumber(value.B / 255d));
 
-                    this.EntityObject.Dictionary[PDFName.PC] = colorArray;
+                    this.EntityObject.Dictionary.SetValue("/PC", colorArray);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveObject(PDFName.PC);
+                    this.EntityObject.Dictionary.RemoveObject("/PC");
                 }
             }
         }
@@ -213,11 +213,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             get
             {
-                return this.EntityObject.Dictionary.GetValue<bool>(PDFName.IV, false);
+                return this.EntityObject.Dictionary.GetValue("/IV", false);
             }
             set
             {
-                this.EntityObject.Dictionary[PDFName.IV] = value;
+                this.EntityObject.Dictionary.SetValue("/IV", value);
             }
         }
 
@@ -230,14 +230,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 PDFRgbColor color = null;
 
-                PDFArray colorArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.IC);
+                PDFArray colorArray = this.EntityObject.Dictionary.GetValue("/IC", (PDFArray)null);
                 // Same layout as the plane color: a color space name followed by three RGB
                 // fractions.
                 if ((colorArray != null) && (colorArray.Length == 4))
                 {
-                    byte r = (byte)((colorArray.GetDouble(1) * 255) + 0.5);
-                    byte g = (byte)((colorArray.GetDouble(2) * 255) + 0.5);
-                    byte b = (byte)((colorArray.GetDouble(3) * 255) + 0.5);
+                    byte r = (byte)((colorArray.doubleItem(1) * 255) + 0.5);
+                    byte g = (byte)((colorArray.doubleItem(2) * 255) + 0.5);
+                    byte b = (byte)((colorArray.doubleItem(3) * 255) + 0.5);
 
                     color = new PDFRgbColor(r, g, b);
                 }
@@ -254,11 +254,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     colorArray.Add(new PDFNumber(value.G / 255d));
                     colorArray.Add(new PDFNumber(value.B / 255d));
 
-                    this.EntityObject.Dictionary[PDFName.IC] = colorArray;
+                    this.EntityObject.Dictionary.SetValue("/IC", colorArray);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveObject(PDFName.IC);
+                    this.EntityObject.Dictionary.RemoveObject("/IC");
                 }
             }
         }

@@ -16,7 +16,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             this.parentDictionary = parentDictionary;
 
-            PDFArray crossSectionsArray = parentDictionary.GetValue<PDFArray>(PDFName.SA);
+            PDFArray crossSectionsArray = parentDictionary.GetValue("/SA", (PDFArray)null);
             if (crossSectionsArray != null)
             {
                 for (int i = 0; i < crossSectionsArray.Length; i++)
@@ -24,11 +24,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     // Elements that are inline dictionaries are wrapped in a PDFCosObject and
                     // written back into the array. That way both the array and the wrapper refer
                     // to the same object.
-                    PDFCosObject crossSectionObject = crossSectionsArray.GetValue<PDFCosObject>(i);
+                    PDFCosObject crossSectionObject = crossSectionsArray.cosObjectItem(i);
                     
                     if (crossSectionObject == null)
                     {
-                        PDFDictionary crossSectionDictionary = crossSectionsArray.GetValue<PDFDictionary>(i);
+                        PDFDictionary crossSectionDictionary = crossSectionsArray.dictItem(i);
                         if (crossSectionDictionary != null)
                         {
                             crossSectionObject = new PDFCosObject(crossSectionDictionary);
@@ -49,11 +49,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
         protected override void InsertItem(int index, PDF3DCrossSection newItem)
         {
-            PDFArray crossSectionsArray = this.parentDictionary.GetValue<PDFArray>(PDFName.SA);
+            PDFArray crossSectionsArray = this.parentDictionary.GetValue("/SA", (PDFArray)null);
             if (crossSectionsArray == null)
             {
                 crossSectionsArray = new PDFArray();
-                this.parentDictionary[PDFName.SA] = crossSectionsArray;
+                this.parentDictionary.SetValue("/SA", crossSectionsArray);
             }
 
             // An entity already in the array is silently ignored, so duplicates are never added.
@@ -68,11 +68,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
         protected override void SetItem(int index, PDF3DCrossSection newItem)
         {
-            PDFArray crossSectionsArray = this.parentDictionary.GetValue<PDFArray>(PDFName.SA);
+            PDFArray crossSectionsArray = this.parentDictionary.GetValue("/SA", (PDFArray)null);
             if (crossSectionsArray == null)
             {
                 crossSectionsArray = new PDFArray();
-                this.parentDictionary[PDFName.SA] = crossSectionsArray;
+                this.parentDictionary.SetValue("/SA", crossSectionsArray);
             }
 
             // The array slot is overwritten by index. This assumes the array is at least as long
@@ -90,14 +90,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
             base.RemoveItem(index);
 
-            PDFArray crossSectionsArray = this.parentDictionary.GetValue<PDFArray>(PDFName.SA);
+            PDFArray crossSectionsArray = this.parentDictionary.GetValue("/SA", (PDFArray)null);
             if (crossSectionsArray != null)
             {
                 crossSectionsArray.Remove(removedItem.EntityObject);
                 // An empty array is removed rather than left behind as an empty SA entry.
                 if (crossSectionsArray.Length == 0)
                 {
-                    this.parentDictionary.RemoveObject(PDFName.SA);
+                    this.parentDictionary.RemoveObject("/SA");
                 }
             }
         }
@@ -107,7 +107,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             base.ClearItems();
 
             // The whole SA entry is dropped, including any elements the constructor skipped.
-            this.parentDictionary.RemoveObject(PDFName.SA);
+            this.parentDictionary.RemoveObject("/SA");
         }
     }
 }

@@ -57,7 +57,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // A missing Subtype reads as Artwork. The leading slash is stripped and the rest
                 // is matched to the enum ignoring case. An unknown name throws ArgumentException.
-                string styleValue = this.lightingSchemeDictionary.GetValue<string>(PDFName.Subtype, "/Artwork");
+                string styleValue = this.lightingSchemeDictionary.GetValue("/Subtype", "/Artwork");
 
                 return (PDF3DLightingStyle)Enum.Parse(typeof(PDF3DLightingStyle), styleValue.Substring(1), true);
             }
@@ -65,7 +65,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // Writes the enum member name with a leading slash. The enum names must match the
                 // PDF style names for this to round-trip.
-                this.lightingSchemeDictionary[PDFName.Subtype] = new PDFName("/" + value.ToString());
+                this.lightingSchemeDictionary.SetValue("/Subtype", new PDFName("/" + value.ToString()));
             }
         }
     }

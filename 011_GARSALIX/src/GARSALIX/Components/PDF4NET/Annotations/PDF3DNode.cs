@@ -29,7 +29,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             get
             {
-                return this.EntityObject.Dictionary.GetValue<string>(PDFName.N);
+                return this.EntityObject.Dictionary.GetValue("/N", (string)null);
             }
             set
             {
@@ -39,7 +39,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     throw new ArgumentNullException("Name", "Name cannot be null or empty.");
                 }
 
-                this.EntityObject.Dictionary[PDFName.N] = value;
+                this.EntityObject.Dictionary.SetValue("/N", value);
             }
         }
 
@@ -52,7 +52,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // Stored as a fraction from 0 to 1. A missing entry reads as fully opaque, which
                 // is 100.
-                return this.EntityObject.Dictionary.GetValue<double>(PDFName.O, 1d) * 100d;
+                return this.EntityObject.Dictionary.GetValue("/O", (double)1d) * 100d;
             }
             set
             {
@@ -66,7 +66,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     value = 100;
                 }
 
-                this.EntityObject.Dictionary[PDFName.O] = value / 100d;
+                this.EntityObject.Dictionary.SetValue("/O", value / 100d);
             }
         }
 
@@ -78,11 +78,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             get
             {
                 // A missing entry reads as visible.
-                return this.EntityObject.Dictionary.GetValue<bool>(PDFName.V, true);
+                return this.EntityObject.Dictionary.GetValue("/V", true);
             }
             set
             {
-                this.EntityObject.Dictionary[PDFName.V] = value;
+                this.EntityObject.Dictionary.SetValue("/V", value);
             }
         }
 
@@ -95,7 +95,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 double[] matrix = null;
 
-                PDFArray matrixArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.M);
+                PDFArray matrixArray = this.EntityObject.Dictionary.GetValue("/M", (PDFArray)null);
                 if (matrixArray != null)
                 {
                     matrix = matrixArray.ToDoubleArray();
@@ -114,11 +114,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     }
 
                     PDFArray matrixArray = new PDFArray(value);
-                    this.EntityObject.Dictionary[PDFName.M] = matrixArray;
+                    this.EntityObject.Dictionary.SetValue("/M", matrixArray);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveObject(PDFName.M);
+                    this.EntityObject.Dictionary.RemoveObject("/M");
                 }
             }
         }

@@ -16,18 +16,18 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             this.parentDictionary = parentDictionary;
 
-            PDFArray nodesArray = parentDictionary.GetValue<PDFArray>(PDFName.NA);
+            PDFArray nodesArray = parentDictionary.GetValue("/NA", (PDFArray)null);
             if (nodesArray != null)
             {
                 for (int i = 0; i < nodesArray.Length; i++)
                 {
                     // Inline node dictionaries are wrapped and written back, so edits go to the
                     // shared object.
-                    PDFCosObject nodeObject = nodesArray.GetValue<PDFCosObject>(i);
+                    PDFCosObject nodeObject = nodesArray.cosObjectItem(i);
 
                     if (nodeObject == null)
                     {
-                        PDFDictionary nodeDictionary = nodesArray.GetValue<PDFDictionary>(i);
+                        PDFDictionary nodeDictionary = nodesArray.dictItem(i);
                         if (nodeDictionary != null)
                         {
                             nodeObject = new PDFCosObject(nodeDictionary);
@@ -48,11 +48,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
         protected override void InsertItem(int index, PDF3DNode newItem)
         {
-            PDFArray nodesArray = this.parentDictionary.GetValue<PDFArray>(PDFName.NA);
+            PDFArray nodesArray = this.parentDictionary.GetValue("/NA", (PDFArray)null);
             if (nodesArray == null)
             {
                 nodesArray = new PDFArray();
-                this.parentDictionary[PDFName.NA] = nodesArray;
+                this.parentDictionary.SetValue("/NA", nodesArray);
             }
 
             // Nodes already present are ignored. The list and the array both receive the item at
@@ -67,11 +67,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
         protected override void SetItem(int index, PDF3DNode newItem)
         {
-            PDFArray nodesArray = this.parentDictionary.GetValue<PDFArray>(PDFName.NA);
+            PDFArray nodesArray = this.parentDictionary.GetValue("/NA", (PDFArray)null);
             if (nodesArray == null)
             {
                 nodesArray = new PDFArray();
-                this.parentDictionary[PDFName.NA] = nodesArray;
+                this.parentDictionary.SetValue("/NA", nodesArray);
             }
 
             base.SetItem(index, newItem);
@@ -88,14 +88,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
             base.RemoveItem(index);
 
-            PDFArray nodesArray = this.parentDictionary.GetValue<PDFArray>(PDFName.NA);
+            PDFArray nodesArray = this.parentDictionary.GetValue("/NA", (PDFArray)null);
             if (nodesArray != null)
             {
                 nodesArray.Remove(removedItem.EntityObject);
                 // The NA entry is dropped once it is empty.
                 if (nodesArray.Length == 0)
                 {
-                    this.parentDictionary.RemoveObject(PDFName.NA);
+                    this.parentDictionary.RemoveObject("/NA");
                 }
             }
         }
@@ -105,7 +105,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             base.ClearItems();
 
             // The whole NA entry is removed.
-            this.parentDictionary.RemoveObject(PDFName.NA);
+            this.parentDictionary.RemoveObject("/NA");
         }
     }
 }

@@ -47,8 +47,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // A missing Subtype reads as orthographic. Any value other than O reads as
                 // perspective.
-                string projectionType = this.EntityObject.Dictionary.GetValue<string>(PDFName.Subtype, PDFName.O);
-                if (projectionType == PDFName.O)
+                string projectionType = this.EntityObject.Dictionary.GetValue("/Subtype", "/O");
+                if (projectionType == "/O")
                 {
                     return PDF3DProjectionType.Orthographic;
                 }
@@ -59,9 +59,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // The name is written as a string value, not as a PDFName object as other setters
                 // do.
-                string projectionType = value == PDF3DProjectionType.Orthographic ? PDFName.O : PDFName.P;
+                string projectionType = value == PDF3DProjectionType.Orthographic ? "/O" : "/P";
 
-                this.EntityObject.Dictionary[PDFName.Subtype] = projectionType;
+                this.EntityObject.Dictionary.SetValue("/Subtype", projectionType);
            }
         }
 
@@ -73,8 +73,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             get
             {
                 // A missing clip style reads as automatic. Any other value reads as explicit.
-                string clipStyle = this.EntityObject.Dictionary.GetValue<string>(PDFName.CS, PDFName.ANF);
-                if (clipStyle != PDFName.ANF)
+                string clipStyle = this.EntityObject.Dictionary.GetValue("/CS", "/ANF");
+                if (clipStyle != "/ANF")
                 {
                     return PDF3DProjectionClipStyle.ExplicitNearFar;
                 }
@@ -83,9 +83,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             }
             set
             {
-                string clipStyle = value == PDF3DProjectionClipStyle.AutomaticNearFar ? PDFName.ANF : PDFName.XNF;
+                string clipStyle = value == PDF3DProjectionClipStyle.AutomaticNearFar ? "/ANF" : "/XNF";
 
-                this.EntityObject.Dictionary[PDFName.CS] = clipStyle;
+                this.EntityObject.Dictionary.SetValue("/CS", clipStyle);
             }
         }
 
@@ -97,11 +97,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             get
             {
                 // Both distances read as 0 when missing. No range is enforced.
-                return this.EntityObject.Dictionary.GetValue<double>(PDFName.F, 0);
+                return this.EntityObject.Dictionary.GetValue("/F", (double)0);
             }
             set
             {
-                this.EntityObject.Dictionary[PDFName.F] = value;
+                this.EntityObject.Dictionary.SetValue("/F", value);
             }
         }
 
@@ -112,11 +112,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             get
             {
-                return this.EntityObject.Dictionary.GetValue<double>(PDFName.N, 0);
+                return this.EntityObject.Dictionary.GetValue("/N", (double)0);
             }
             set
             {
-                this.EntityObject.Dictionary[PDFName.N] = value;
+                this.EntityObject.Dictionary.SetValue("/N", value);
             }
         }
 
@@ -130,7 +130,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             get
             {
-                return this.EntityObject.Dictionary.GetValue<double>(PDFName.FOV, 0);
+                return this.EntityObject.Dictionary.GetValue("/FOV", (double)0);
             }
             set
             {
@@ -145,7 +145,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     value = 0;
                 }
 
-                this.EntityObject.Dictionary[PDFName.FOV] = value;
+                this.EntityObject.Dictionary.SetValue("/FOV", value);
             }
         }
 
@@ -160,10 +160,10 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 if (this.Type == PDF3DProjectionType.Orthographic)
                 {
-                    return this.EntityObject.Dictionary.GetValue<double>(PDFName.OS, 0);
+                    return this.EntityObject.Dictionary.GetValue("/OS", (double)0);
                 }
 
-                return this.EntityObject.Dictionary.GetValue<double>(PDFName.PS, 0);
+                return this.EntityObject.Dictionary.GetValue("/PS", (double)0);
             }
             set
             {
@@ -175,11 +175,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
                 if (this.Type == PDF3DProjectionType.Orthographic)
                 {
-                    this.EntityObject.Dictionary[PDFName.OS] = value;
+                    this.EntityObject.Dictionary.SetValue("/OS", value);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary[PDFName.PS] = value;
+                    this.EntityObject.Dictionary.SetValue("/PS", value);
                 }
             }
         }
@@ -194,19 +194,19 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 PDF3DProjectionOrthoScaleMode orthoScaleMode = PDF3DProjectionOrthoScaleMode.Absolute;
 
                 // A missing or unrecognised entry reads as Absolute.
-                string orthoScaleModeValue = this.EntityObject.Dictionary.GetValue<string>(PDFName.OB, "");
+                string orthoScaleModeValue = this.EntityObject.Dictionary.GetValue("/OB", "");
                 switch (orthoScaleModeValue)
                 {
-                    case PDFName.W:
+                    case "/W":
                         orthoScaleMode = PDF3DProjectionOrthoScaleMode.Width;
                         break;
-                    case PDFName.H:
+                    case "/H":
                         orthoScaleMode = PDF3DProjectionOrthoScaleMode.Height;
                         break;
-                    case PDFName.Min:
+                    case "/Min":
                         orthoScaleMode = PDF3DProjectionOrthoScaleMode.Min;
                         break;
-                    case PDFName.Max:
+                    case "/Max":
                         orthoScaleMode = PDF3DProjectionOrthoScaleMode.Max;
                         break;
                 }
@@ -216,25 +216,25 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             set
             {
                 // Absolute, and any value not listed, is written as the Absolute name.
-                string orthoScaleModeValue = PDFName.Absolute;
+                string orthoScaleModeValue = "/Absolute";
 
                 switch (value)
                 {
                     case PDF3DProjectionOrthoScaleMode.Width:
-                        orthoScaleModeValue = PDFName.W;
+                        orthoScaleModeValue = "/W";
                         break;
                     case PDF3DProjectionOrthoScaleMode.Height:
-                        orthoScaleModeValue = PDFName.H;
+                        orthoScaleModeValue = "/H";
                         break;
                     case PDF3DProjectionOrthoScaleMode.Min:
-                        orthoScaleModeValue = PDFName.Min;
+                        orthoScaleModeValue = "/Min";
                         break;
                     case PDF3DProjectionOrthoScaleMode.Max:
-                        orthoScaleModeValue = PDFName.Max;
+                        orthoScaleModeValue = "/Max";
                         break;
                 }
 
-                this.EntityObject.Dictionary[PDFName.OB] = new PDFName(orthoScaleModeValue);
+                this.EntityObject.Dictionary.SetValue("/OB", new PDFName(orthoScaleModeValue));
             }
         }
     }

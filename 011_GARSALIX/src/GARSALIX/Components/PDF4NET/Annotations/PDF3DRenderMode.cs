@@ -23,7 +23,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             this.Opacity = 50;
             this.CreaseValue = 45;
 
-            this.EntityObject.Dictionary[PDFName.Type] = new PDFName("/3DRenderMode");
+            this.EntityObject.Dictionary.SetValue("/Type", new PDFName("/3DRenderMode"));
         }
 
         public PDF3DRenderMode(PDF3DRenderStyle style) : this()
@@ -44,14 +44,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 PDFRgbColor color = null;
 
-                PDFArray colorArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.AC);
+                PDFArray colorArray = this.EntityObject.Dictionary.GetValue("/AC", (PDFArray)null);
                 // Four elements: a color space name followed by three RGB fractions. Index 0 is
                 // skipped.
                 if ((colorArray != null) && (colorArray.Length == 4))
                 {
-                    byte r = (byte)((colorArray.GetDouble(1) * 255) + 0.5);
-                    byte g = (byte)((colorArray.GetDouble(2) * 255) + 0.5);
-                    byte b = (byte)((colorArray.GetDouble(3) * 255) + 0.5);
+                    byte r = (byte)((colorArray.doubleItem(1) * 255) + 0.5);
+                    byte g = (byte)((colorArray.doubleItem(2) * 255) + 0.5);
+                    byte b = (byte)((colorArray.doubleItem(3) * 255) + 0.5);
 
                     color = new PDFRgbColor(r, g, b);
                 }
@@ -69,11 +69,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     colorArray.Add(new PDFNumber(value.G / 255d));
                     colorArray.Add(new PDFNumber(value.B / 255d));
 
-                    this.EntityObject.Dictionary[PDFName.AC] = colorArray;
+                    this.EntityObject.Dictionary.SetValue("/AC", colorArray);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveObject(PDFName.AC);
+                    this.EntityObject.Dictionary.RemoveObject("/AC");
                 }
             }
         }
@@ -87,13 +87,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 PDFRgbColor color = null;
 
-                PDFArray colorArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.FC);
+                PDFArray colorArray = this.EntityObject.Dictionary.GetValue("/FC", (PDFArray)null);
                 // Same layout as the auxiliary color. Any other length reads as null.
                 if ((colorArray != null) && (colorArray.Length == 4))
                 {
-                    byte r = (byte)((colorArray.GetDouble(1) * 255) + 0.5);
-                    byte g = (byte)((colorArray.GetDouble(2) * 255) + 0.5);
-                    byte b = (byte)((colorArray.GetDouble(3) * 255) + 0.5);
+                    byte r = (byte)((colorArray.doubleItem(1) * 255) + 0.5);
+                    byte g = (byte)((colorArray.doubleItem(2) * 255) + 0.5);
+                    byte b = (byte)((colorArray.doubleItem(3) * 255) + 0.5);
 
                     color = new PDFRgbColor(r, g, b);
                 }
@@ -110,11 +110,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     colorArray.Add(new PDFNumber(value.G / 255d));
                     colorArray.Add(new PDFNumber(value.B / 255d));
 
-                    this.EntityObject.Dictionary[PDFName.FC] = colorArray;
+                    this.EntityObject.Dictionary.SetValue("/FC", colorArray);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveObject(PDFName.FC);
+                    this.EntityObject.Dictionary.RemoveObject("/FC");
                 }
             }
         }
@@ -128,7 +128,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // A missing Subtype falls back to the Solid name. The leading slash is stripped
                 // and the rest is parsed ignoring case. An unknown name throws ArgumentException.
-                string styleValue = this.EntityObject.Dictionary.GetValue<string>(PDFName.Subtype, PDFName.Solid);
+                string styleValue = this.EntityObject.Dictionary.GetValue("/Subtype", "/Solid");
 
                 return (PDF3DRenderStyle)Enum.Parse(typeof(PDF3DRenderStyle), styleValue.Substring(1), true);
             }
@@ -136,7 +136,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // The enum member name becomes the PDF name, so the enum names must match the PDF
                 // style names.
-                this.EntityObject.Dictionary[PDFName.Subtype] = new PDFName("/" + value.ToString());
+                this.EntityObject.Dictionary.SetValue("/Subtype", new PDFName("/" + value.ToString()));
             }
         }
 
@@ -148,7 +148,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             get
             {
                 // Stored as 0 to 1 and reported as 0 to 100. Missing reads as 50.
-                return this.EntityObject.Dictionary.GetValue<double>(PDFName.O, 0.5) * 100;
+                return this.EntityObject.Dictionary.GetValue("/O", (double)0.5) * 100;
             }
             set
             {
@@ -162,7 +162,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     value = 100;
                 }
 
-                this.EntityObject.Dictionary[PDFName.O] = value / 100;
+                this.EntityObject.Dictionary.SetValue("/O", value / 100);
             }
         }
 
@@ -174,7 +174,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             get
             {
                 // A missing entry reads as 45 degrees.
-                return this.EntityObject.Dictionary.GetValue<double>(PDFName.CV, 45);
+                return this.EntityObject.Dictionary.GetValue("/CV", (double)45);
             }
             set
             {
@@ -188,7 +188,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     value = 360;
                 }
 
-                this.EntityObject.Dictionary[PDFName.CV] = value;
+                this.EntityObject.Dictionary.SetValue("/CV", value);
             }
         }
     }

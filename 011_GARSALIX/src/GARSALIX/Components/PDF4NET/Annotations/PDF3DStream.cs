@@ -16,13 +16,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
         public PDF3DStream()
         {
-            this.EntityObject.Dictionary[PDFName.Type] = new PDFName("/3D");
-            this.EntityObject.Dictionary[PDFName.Subtype] = new PDFName("/U3D");
+            this.EntityObject.Dictionary.SetValue("/Type", new PDFName("/3D"));
+            this.EntityObject.Dictionary.SetValue("/Subtype", new PDFName("/U3D"));
 
             // The views array is created and stored before the collection wraps it, so additions
             // to the collection land in this dictionary.
             PDFArray viewsArray = new PDFArray();
-            this.EntityObject.Dictionary[PDFName.VA] = viewsArray;
+            this.EntityObject.Dictionary.SetValue("/VA", viewsArray);
 
             this.views = new PDF3DViewCollection(viewsArray);
         }
@@ -30,24 +30,24 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         internal PDF3DStream(PDFCosObject entityObject) : base(entityObject)
         {
             // A missing views array is created and stored, so Views is never null.
-            PDFArray viewsArray = this.EntityObject.Dictionary.GetValue<PDFArray>(PDFName.VA);
+            PDFArray viewsArray = this.EntityObject.Dictionary.GetValue("/VA", (PDFArray)null);
             if (viewsArray == null)
             {
                 viewsArray = new PDFArray();
-                this.EntityObject.Dictionary[PDFName.VA] = viewsArray;
+                this.EntityObject.Dictionary.SetValue("/VA", viewsArray);
             }
             this.views = new PDF3DViewCollection(viewsArray);
 
             // An inline animation dictionary is wrapped and written back, so the wrapper and the
             // dictionary share one object.
-            PDFCosObject animationObject = this.EntityObject.Dictionary.GetValue<PDFCosObject>(PDFName.AN);
+            PDFCosObject animationObject = this.EntityObject.Dictionary.GetValue("/AN", (PDFCosObject)null);
             if (animationObject == null)
             {
-                PDFDictionary animationDictionary = this.EntityObject.Dictionary.GetValue<PDFDictionary>(PDFName.AN);
+                PDFDictionary animationDictionary = this.EntityObject.Dictionary.GetValue("/AN", (PDFDictionary)null);
                 if (animationDictionary != null)
                 {
                     animationObject = new PDFCosObject(animationDictionary);
-                    this.EntityObject.Dictionary[PDFName.AN] = animationObject;
+                    this.EntityObject.Dictionary.SetValue("/AN", animationObject);
                 }
             }
             if (animationObject != null)
@@ -74,9 +74,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
                 // The content is Flate-compressed and the filter is recorded. The getter returns
                 // decoded bytes, so callers always see uncompressed data.
-                byte[] encodedBytes = BouncyCastleHelper.Compress(value);
+                byte[] encodedBytes = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(value);
                 this.EntityObject.Stream = encodedBytes;
-                this.EntityObject.Dictionary[PDFName.Filter] = new PDFName("/FlateDecode");
+                this.EntityObject.Dictionary.SetValue("/Filter", new PDFName("/FlateDecode"));
             }
         }
 
@@ -97,12 +97,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 {
                     // Only the JS entry of the action is stored. The getter returns the cached
                     // object, not one read back from the dictionary.
-                    PDFCosObject actionCosObject = this.onInstantiate.JavaScriptObject.Dictionary.GetValue<PDFCosObject>(PDFName.JS);
-                    this.EntityObject.Dictionary[PDFName.OnInstantiate] = actionCosObject;
+                    PDFCosObject actionCosObject = this.onInstantiate.JavaScriptObject.Dictionary.GetValue("/JS", (PDFCosObject)null);
+                    this.EntityObject.Dictionary.SetValue("/OnInstantiate", actionCosObject);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveObject(PDFName.OnInstantiate);
+                    this.EntityObject.Dictionary.RemoveObject("/OnInstantiate");
                 }
             }
         }
@@ -126,11 +126,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             get
             {
                 // Index into Views. It is not checked against the collection size.
-                return this.EntityObject.Dictionary.GetValue<int>(PDFName.DV);
+                return this.EntityObject.Dictionary.GetValue("/DV", 0);
             }
             set
             {
-                this.EntityObject.Dictionary[PDFName.DV] = value;
+                this.EntityObject.Dictionary.SetValue("/DV", value);
             }
         }
 
@@ -151,11 +151,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 {
                     // The animation's own object is stored by reference, so later edits to it are
                     // reflected here.
-                    this.EntityObject.Dictionary[PDFName.AN] = this.animation.EntityObject;
+                    this.EntityObject.Dictionary.SetValue("/AN", this.animation.EntityObject);
                 }
                 else
                 {
-                    this.EntityObject.Dictionary.RemoveObject(PDFName.AN);
+                    this.EntityObject.Dictionary.RemoveObject("/AN");
                 }
             }
         }

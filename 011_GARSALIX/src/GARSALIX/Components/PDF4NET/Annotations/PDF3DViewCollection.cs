@@ -17,13 +17,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             this.raw3DViews = raw3DViews;
             for (int i = 0; i < raw3DViews.Length; i++)
             {
-                PDFCosObject emView = raw3DViews.GetValue(i) as PDFCosObject;
+                PDFCosObject emView = raw3DViews.GetItem(i) as PDFCosObject;
 
                 // Inline view dictionaries are wrapped and written back, so the view and the array
                 // share one object.
                 if (emView == null)
                 {
-                    PDFDictionary scDict = raw3DViews.GetValue(i) as PDFDictionary;
+                    PDFDictionary scDict = raw3DViews.GetItem(i) as PDFDictionary;
                     if (scDict != null)
                     {
                         emView = new PDFCosObject(scDict);

@@ -189,6 +189,22 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		}
 
 		/// <summary>
+		/// Transforms the points of the annotation (line ends, quad points) with the rotation of the page
+		/// they are placed on; annotations with such points override it.
+		/// </summary>
+		internal virtual void TransformLine(double[] linePoints, double[] baseRectangle, PDFRotationMode rotation, int height)
+		{
+		}
+
+		/// <summary>
+		/// Rebuilds the geometry of the appearance after the rectangle changed; annotations drawn from
+		/// their own points override it.
+		/// </summary>
+		internal virtual void RebuildAnnotationAppearance(double lineWidth, double rectHeight)
+		{
+		}
+
+		/// <summary>
 		/// Called when the annotation rectangle is moved by (deltaX, deltaY).
 		/// </summary>
 		internal virtual void OnMove(double deltaX, double deltaY)
@@ -218,6 +234,34 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				}
 				return new PDFRectangle(0, 0, rect.Width, rect.Height);
 			}
+		}
+
+		/// <summary>
+		/// The /Matrix of the appearance stream that turns its bounding box (0 0 width height of the
+		/// logical rectangle) to the rotation of the annotation.
+		/// </summary>
+		internal PDFArray GetMatrixArray()
+		{
+			PDFRectangle lr = LogicalRectangle;
+			double w = lr.Width;
+			double h = lr.Height;
+			double[] matrix;
+			switch (Rotation)
+			{
+				case PDFRotationMode.Rotate90Degrees:
+					matrix = new double[] { 0, 1, -1, 0, h, 0 };
+					break;
+				case PDFRotationMode.Rotate180Degrees:
+					matrix = new double[] { -1, 0, 0, -1, w, h };
+					break;
+				case PDFRotationMode.Rotate270Degrees:
+					matrix = new double[] { 0, -1, 1, 0, 0, w };
+					break;
+				default:
+					matrix = new double[] { 1, 0, 0, 1, 0, 0 };
+					break;
+			}
+			return new PDFArray(matrix);
 		}
 
 		/// <summary>
@@ -256,8 +300,23 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				case "/Stamp":
 					annotation = new PDFRubberStampAnnotation(rawAnnotation);
 					break;
-				case "/Movie":
+				case "/Circle":
+					annotation = new PDFEllipseAnnotation(rawAnnotation);
+					break;
+				case "/Ink":
+					annotation = new PDFInkAnnotation(rawAnnotation);
+					break;
+				case "/FileAttachment":
+					annotation = new PDFFileAttachmentAnnotation(rawAnnotation);
+					break;
+				case "/Screen":
 					annotation = new PDFMovieAnnotation(rawAnnotation);
+					break;
+				case "/RichMedia":
+					annotation = new PDFFlashAnnotation(rawAnnotation);
+					break;
+				case "/3D":
+					annotation = new PDF3DAnnotation(rawAnnotation);
 					break;
 				default:
 					// Kinds without a class of their own are kept as they are, so they are saved unchanged.

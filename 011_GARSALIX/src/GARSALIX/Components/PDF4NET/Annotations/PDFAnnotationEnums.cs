@@ -276,7 +276,10 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
         ShadedIllustration,
     }
+}
 
+namespace GARSALIX.Components.PDF4NET.Annotations.RichMedia
+{
     /// <summary>
     /// Rich media (Flash) annotation: when the content is activated.
     /// </summary>

@@ -15,7 +15,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         {
             // Creation date and author are stamped only for new annotations; the loading
             // constructor keeps whatever the file holds.
-            RawAnnotation.SetString("/CreationDate", PDFDateHelper.ToPDFDate(DateTime.Now));
+            RawAnnotation.SetString("/CreationDate", Cos.PDFEncoding.ConvertDateToPdfString(DateTime.Now));
             Author = Environment.UserName;
             Subject = this.GetType().Name;
         }

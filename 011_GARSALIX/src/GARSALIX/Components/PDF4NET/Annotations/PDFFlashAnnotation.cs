@@ -13,8 +13,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations
     /// </summary>
     public class PDFFlashAnnotation : PDFAnnotation
     {
-        RichMediaSettingsInternals.RichMediaSettingsWrapper configuration;
-        global::RichMediaContentInternals.RichMediaContentWrapper assets;
+        Pdf4Net.RichMedia.RichMediaSettings configuration;
+        Pdf4Net.RichMedia.RichMediaContent assets;
         PDFFormXObject poster;
 
         #region Constructors
@@ -27,10 +27,10 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
             // Content and settings objects are attached at once so that later property setters can
             // assume they exist.
-            assets = new global::RichMediaContentInternals.RichMediaContentWrapper();
+            assets = new Pdf4Net.RichMedia.RichMediaContent();
             RawAnnotation["/RichMediaContent"] = assets.RichMediaContentObject;
 
-            configuration = new RichMediaSettingsInternals.RichMediaSettingsWrapper();
+            configuration = new Pdf4Net.RichMedia.RichMediaSettings();
             RawAnnotation["/RichMediaSettings"] = configuration.RichMediaSettingsObject;
         }
 
@@ -57,7 +57,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             // Either wrapper can remain null for loaded annotations, so getters and setters below
             // check for null.
             if (richMediaSettings != null)
-                configuration = new RichMediaSettingsInternals.RichMediaSettingsWrapper(richMediaSettings);
+                configuration = new Pdf4Net.RichMedia.RichMediaSettings(richMediaSettings);
 
 
             PDFCosObject richMediaContent = RawAnnotation["/RichMediaContent"] as PDFCosObject;
@@ -69,7 +69,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             }
 
             if (richMediaContent != null)
-                assets = new global::RichMediaContentInternals.RichMediaContentWrapper(richMediaContent);
+                assets = new Pdf4Net.RichMedia.RichMediaContent(richMediaContent);
 
             PDFDictionary mkDictionary = rawAnnotation.Dictionary.GetValue("/MK", (PDFDictionary)null);
             if (mkDictionary != null)
@@ -156,20 +156,20 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 // data.
                 if (assets == null)
                 {
-                    assets = new global::RichMediaContentInternals.RichMediaContentWrapper();
+                    assets = new Pdf4Net.RichMedia.RichMediaContent();
                     RawAnnotation["/RichMediaContent"] = assets.RichMediaContentObject;
                 }
 
                 if (assets.Assets == null)
-                    assets.Assets = new RichMediaAssetsInternals.RichMediaAssetsWrapper();
+                    assets.Assets = new Pdf4Net.RichMedia.RichMediaAssets();
                 if (assets.Assets.FileAsset == null)
-                    assets.Assets.FileAsset = new RichMediaFileAssetWrapper();
+                    assets.Assets.FileAsset = new PDFFileSpecification();
                 if (assets.Assets.FileAsset.EmbeddedFile == null)
-                    assets.Assets.FileAsset.EmbeddedFile = new RichMediaEmbeddedFileWrapper();
+                    assets.Assets.FileAsset.EmbeddedFile = new PDFEmbeddedFile();
                 if (assets.Configuration == null)
-                    assets.Configuration = new global::RichMediaConfigurationInternals.RichMediaConfigurationWrapper();
+                    assets.Configuration = new Pdf4Net.RichMedia.RichMediaConfiguration();
                 if (assets.Configuration.Instance == null)
-                    assets.Configuration.Instance = new global::RichMediaConfigurationInternals.RichMediaInstanceWrapper();
+                    assets.Configuration.Instance = new Pdf4Net.RichMedia.RichMediaInstance();
 
                 assets.Assets.FileAsset.EmbeddedFile.FileData = value;
                 assets.Configuration.Instance.Asset = assets.Assets.FileAsset;
@@ -194,7 +194,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 {
                     if (configuration == null)
                     {
-                        configuration = new RichMediaSettingsInternals.RichMediaSettingsWrapper();
+                        configuration = new Pdf4Net.RichMedia.RichMediaSettings();
                         RawAnnotation["/RichMediaSettings"] = configuration.RichMediaSettingsObject;
                     }
 
@@ -219,7 +219,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 {
                     if (configuration == null)
                     {
-                        configuration = new RichMediaSettingsInternals.RichMediaSettingsWrapper();
+                        configuration = new Pdf4Net.RichMedia.RichMediaSettings();
                         RawAnnotation["/RichMediaSettings"] = configuration.RichMediaSettingsObject;
                     }
 
@@ -307,7 +307,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // A custom appearance is not redrawn; only its /Matrix is recomputed to fit the
                 // current rectangle.
-                PDFArray box = ComputeAppearanceMatrix();
+                PDFArray box = GetMatrixArray();
 
                 appearance.GraphicsContainerObject.Dictionary["/Matrix"] = box;
             }

@@ -1,4 +1,6 @@
 namespace GARSALIX.Components.PDF4NET.Annotations {
+    using PDFRectangle = GARSALIX.Components.PDF4NET.PDFRectangle;
+
     using GARSALIX.Components.PDF4NET;
     using GARSALIX.Components.PDF4NET.Cos;
     using GARSALIX.Components.PDF4NET.Graphics;
@@ -28,7 +30,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             base.RawAnnotation.SetString("/DA", "/Courier 12 Tf 0 0 0 rg");
             this.BorderColor = new PDFRgbColor(0, 0, 0);
             this.BorderWidth = 1.0;
-            this.Font = new PDFFont(PDFFontFace.Courier, 12.0);
+            this.Font = new PDFFont(FontFace.Courier, 12.0);
             base.annotationType = PDFAnnotationType.FreeText;
             this.Author = Environment.UserName;
         }
@@ -39,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         /// </summary>
         internal PDFFreeTextAnnotation(PDFCosObject rawAnnotation) : base(rawAnnotation) {
             base.annotationType = PDFAnnotationType.FreeText;
-            this.pdf4net_symbol04();
+            this.fnUpdateFromRaw();
         }
 
         public string Author {
@@ -157,7 +159,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 PDFDictionary appearanceCharacteristics = base.RawAnnotation.GetValue("/MK", (PDFDictionary)null);
                 if (appearanceCharacteristics != null) {
                     PDFArray borderColor = appearanceCharacteristics.GetValue("/BC", (PDFArray)null);
-                    color = PDFDeviceColor.pdf4net_symbol00(borderColor);
+                    color = PDFDeviceColor.Create(borderColor);
                 }
                 return color;
             }
@@ -168,7 +170,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                         dictionary = new PDFDictionary();
                         base.RawAnnotation.SetDictionary("/MK", dictionary);
                     }
-                    double[] numArray = value.pdf4net_symbol02();
+                    double[] numArray = value.GetColorValues();
                     PDFArray array = new PDFArray(numArray);
                     dictionary.SetArray("/BC", array);
                 } else {
@@ -290,7 +292,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             base.fnUpdateFromRaw();
             string font = "";
             double size = 0.0;
-            string s = global::pdf4net_symbol05.pdf4net_symbol08.pdf4net_symbol00(base.RawAnnotation);
+            string s = Actions.PDFAction.GetDictionaryEntry(base.RawAnnotation, "/DA");
             if (s != "") {
                 string[] strArray = s.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 // The last "Tf" wins. The font name and size are the two tokens before it, e.g.
@@ -305,9 +307,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 }
             }
             if (font != "") {
-                PDFCosObject fontObject = global::pdf4net_symbol05.pdf4net_symbol08.pdf4net_symbol00(base.AnnotationObject, font);
+                PDFCosObject fontObject = PDFCosObject.ResolveReference(base.AnnotationObject, font);
                 if (fontObject != null) {
-                    this.textFont = PDFFontBase.eqp(fontObject);
+                    this.textFont = PDFFontBase.Create(fontObject);
                     // If the font object cannot be turned into a font, textFont is left as it was.
                     if (this.textFont != null) {
                         this.textFont.Size = size;
@@ -339,7 +341,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             }
             string str2 = "";
             if (color != null) {
-                double[] numArray = color.pdf4net_symbol02();
+                double[] numArray = color.GetColorValues();
                 // The number of colour components picks the operator: 1 gives g, 3 gives rg and 4
                 // gives k. Any other count writes no colour.
                 switch (numArray.Length) {
@@ -370,8 +372,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 if (rectangle.Height > 0.0) {
                     base.Appearance.Height = rectangle.Height;
                 }
-                base.appearance.Canvas.erp();
-                PDFArray array = this.eli();
+                base.appearance.Canvas.Clear();
+                PDFArray array = this.GetMatrixArray();
                 base.appearance.GraphicsContainerObject.Dictionary.SetArray("/Matrix", array);
                 PDFBrush brush;
                 if (this.Color != null) {
@@ -396,12 +398,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     }
                     PDFDictionary dictionary2 = new PDFDictionary();
                     dictionary.SetDictionary("/Font", dictionary2);
-                    dictionary2.eni(this.Font.FontName, this.Font.FontDictionaryObject);
+                    dictionary2.SetCosObject(this.Font.FontName, this.Font.FontDictionaryObject);
                     string str = this.FormatDefaultAppearance(this.Font, this.TextColor);
                     base.RawAnnotation.SetString("/DA", str);
                     // A substitute font may be returned when the original cannot show the text.
                     // That substitute is given the contents so it can prepare those glyphs.
-                    PDFFontBase fontToUse = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(this.Font, this.Contents, new Dictionary<string, object>());
+                    PDFFontBase fontToUse = Forms.PDFHelper.GetPreferredFontForString(this.Font, this.Contents, new Dictionary<string, object>());
                     if (!object.ReferenceEquals(fontToUse, this.Font)) {
                         fontToUse.ParseText(this.Contents);
                     }
@@ -412,7 +414,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     }
                     PDFDictionary dictionary3 = new PDFDictionary();
                     resources.SetDictionary("/Font", dictionary3);
-                    dictionary3.eni(fontToUse.FontName, fontToUse.FontDictionaryObject);
+                    dictionary3.SetCosObject(fontToUse.FontName, fontToUse.FontDictionaryObject);
                     PDFArray procSet = new PDFArray();
                     procSet.Add(new PDFName("/PDF"));
                     procSet.Add(new PDFName("/Text"));
@@ -434,7 +436,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     List<string> lines = null;
                     double startY = 0.0;
                     double lineSpacing = 1.2000000476837158;
-                    lines = pdf4net_symbol09.pdf4net_symbol021.pdf4net_symbol00(this.Contents, fontToUse, rectangle.Width, new PDFTextFormatOptions());
+                    lines = Forms.TextHelper.SplitText(this.Contents, fontToUse, rectangle.Width, new PDFTextFormatOptions());
                     // The first baseline sits 2 units below the top plus one line height, e.g.
                     // height 100 and size 12 gives 100 minus 2 minus 14.4, which is 83.6. It falls
                     // back to 1 when the box is too short.

@@ -13,7 +13,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             base.RawAnnotation.SetName("/Subtype", "/Highlight");
             this.Color = new PDFRgbColor((byte)0xff, (byte)0xff, (byte)0);
             this.annotationType = PDFAnnotationType.Highlight;
-            this.pdf4net_symbol02();
+            this.UpdateAppearance();
         }
 
         public PDFHighlightAnnotation(string author, string contents)

@@ -23,7 +23,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             // The change handler is attached only here, so /InkList is rewritten on edits only for
             // annotations created with this constructor.
             this.points.CollectionChanged += new EventHandler(this.OnPointsCollectionChanged);
-            this.pdf4net_symbol02();
+            this.UpdateAppearance();
         }
 
         internal PDFInkAnnotation(PDFCosObject rawAnnotation)
@@ -38,7 +38,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 for (int i = 0; i < inkList.Length; i++) {
                     // Each /InkList entry is assumed to be an array of numbers, one stroke per
                     // entry.
-                    double[] numArray = (inkList.pdf4net_symbol01(i) as PDFArray).ToDoubleArray();
+                    double[] numArray = inkList.arrayItem(i).ToDoubleArray();
                     this.points.Add(numArray);
                 }
             }
@@ -64,7 +64,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     } else {
                         base.RawAnnotation.RemoveObject("/BS");
                     }
-                    this.pdf4net_symbol02();
+                    this.UpdateAppearance();
                 }
             }
         }

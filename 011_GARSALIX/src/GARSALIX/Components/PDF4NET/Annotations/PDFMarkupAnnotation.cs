@@ -20,7 +20,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			// New markup annotations are stamped with the local creation time and the current
 			// Windows user name.
-			RawAnnotation.SetString(PDFCosName.CreationDate, PDFDataConvertor.EncodeDateTime(DateTime.Now));
+			RawAnnotation.SetString(PDFCosName.CreationDate, PDFEncoding.ConvertDateToPdfString(DateTime.Now));
 			this.Author = System.Environment.UserName;
 			// The default subject is the runtime type name, e.g. "PDFTextAnnotation" for a text
 			// note.

@@ -16,7 +16,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 	/// </remarks>
 	public class PDFMovieAnnotation : PDFAnnotation
 	{
-		PDFMovieActivationRendition movieActivationRendition =null;
+		RenditionActions.PDFRenditionAction movieActivationRendition =null;
 		PDFFormXObject poster = null;
 		
 		/// <summary>
@@ -30,12 +30,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		
 			// The whole rendition chain is built up front so the property accessors below can walk
 			// it without null checks.
-			this.movieActivationRendition = new PDFMovieActivationRendition();
+			this.movieActivationRendition = new RenditionActions.PDFRenditionAction();
 			this.movieActivationRendition.Annotation = this;
-			this.movieActivationRendition.Rendition = new PDFMediaRendition();
-			this.movieActivationRendition.Rendition.MediaClip = new PDFMediaClipMovieData();
+			this.movieActivationRendition.Rendition = new global::Renditions.Rendition();
+			this.movieActivationRendition.Rendition.MediaClip = new global::Multimedia.MediaClip();
 			this.movieActivationRendition.Rendition.MediaClip.FileSpecification = new PDFFileSpecification();
-			this.movieActivationRendition.Rendition.MediaClip.FileSpecification.EmbeddedFile = new PDFEmbeddedFileDictionary();
+			this.movieActivationRendition.Rendition.MediaClip.FileSpecification.EmbeddedFile = new PDFEmbeddedFile();
 			// /A holds the rendition's dictionary, so later changes to the rendition appear in the
 			// saved action.
 			this.RawAnnotation[PDFCosName.A] = new PDFCosObject(this.movieActivationRendition.Dictionary);
@@ -69,7 +69,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			PDFDictionary actionDict = (PDFDictionary)rawAnnotation.Dictionary.GetObject(PDFCosName.A);
 			if (actionDict != null)
 			{
-				this.movieActivationRendition = new PDFMovieActivationRendition(actionDict);
+				this.movieActivationRendition = new RenditionActions.PDFRenditionAction(actionDict);
 				this.movieActivationRendition.Annotation = this;
 			}
 			
@@ -382,7 +382,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			else
 			{
 				// For an existing appearance only the form matrix is refreshed.
-				PDFArray matix = this.MatrixArray;
+				PDFArray matix = this.GetMatrixArray();
 				this.appearance.GraphicsContainerObject.Dictionary[PDFCosName.Matrix] = matix;
 			}
 		}

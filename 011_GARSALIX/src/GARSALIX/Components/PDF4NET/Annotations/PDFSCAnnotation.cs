@@ -40,7 +40,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             get
             {
                 Cos.PDFArray ic = RawAnnotation.GetValue("/IC", (Cos.PDFArray)null);
-                return Graphics.PDFDeviceColor.FromArray(ic);
+                return Graphics.PDFDeviceColor.Create(ic);
             }
             set
             {
@@ -49,7 +49,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 {
                     if (value != null)
                     {
-                        double[] components = value.GetComponents();
+                        double[] components = value.GetColorValues();
                         RawAnnotation.SetArray("/IC", new Cos.PDFArray(components));
                     }
                     else

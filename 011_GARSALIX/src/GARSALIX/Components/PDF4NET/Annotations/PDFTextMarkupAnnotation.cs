@@ -59,7 +59,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 } else {
                     base.RawAnnotation.SetArray("/QuadPoints", new PDFArray(value));
                 }
-                this.pdf4net_symbol02();
+                this.UpdateAppearance();
             }
         }
 

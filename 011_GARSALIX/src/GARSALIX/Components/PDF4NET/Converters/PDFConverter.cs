@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using pdf4net_symbol061;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 
 namespace GARSALIX.Components.PDF4NET.Converters
@@ -66,7 +65,7 @@ namespace GARSALIX.Components.PDF4NET.Converters
 
             // The reader wraps sourceTiffStream. The same stream is passed again to ConvertImage
             // for entries whose Compression is -2.
-            pdf4net_symbol061.pdf4net_symbol001 hTIFF = new pdf4net_symbol061.pdf4net_symbol001(sourceTiffStream);
+            Imaging.Tiff.TiffReader hTIFF = new Imaging.Tiff.TiffReader(sourceTiffStream);
             // Go through each image in the TIFF file.
             for (int i = 0; i < hTIFF.IFDEntries.Count; i++)
             {
@@ -75,7 +74,7 @@ namespace GARSALIX.Components.PDF4NET.Converters
                 // entries are decoded here into strip data, one byte array per strip.
                 if (hTIFF.IFDEntries[i].Compression != -2)
                 {
-                    byte[][] ImageData = hTIFF.pdf4net_symbol00(hTIFF.IFDEntries[i]);
+                    byte[][] ImageData = hTIFF.ReadStrips(hTIFF.IFDEntries[i]);
                     ConvertImage(page, hTIFF.IFDEntries[i], ImageData);
                 }
                 else
@@ -85,7 +84,7 @@ namespace GARSALIX.Components.PDF4NET.Converters
                 // i matches the order in which AddPage created the pages.
                 doc.SavePage(i);
             }
-            hTIFF.ese();
+            hTIFF.CloseStream();
             // EndSave comes before Flush so the document's closing output is in the stream when it
             // is flushed.
             doc.EndSave();
@@ -98,7 +97,7 @@ namespace GARSALIX.Components.PDF4NET.Converters
         /// strips of 400, 400 and 100 rows. On a 792-high page these are drawn 352, 352 and 88
         /// high, at tops 0, 352 and 704.
         /// </summary>
-        private static void ConvertImage(PDFPage page, pdf4net_symbol061.pdf4net_symbol01 ifd, byte[][] imageData)
+        private static void ConvertImage(PDFPage page, Imaging.Tiff.TiffImageFileDirectory ifd, byte[][] imageData)
         {
             double top = 0;
             // Add image data to the page

@@ -463,7 +463,11 @@ namespace GARSALIX.Components.PDF4NET.Cos
 				{
 					// The stream is encoded for this object's number, generation 0. /Length is set
 					// from the encoded size before the dictionary is written.
-					encodedStream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(securityManager, (int)m_objectID, 0, streamData);
+					// With /EncryptMetadata false (revision 4 and up) the metadata stream stays plain.
+					PDFSecurityManager streamSecurity = securityManager;
+					if (securityManager != null && !securityManager.EncryptMetadata && securityManager.Revision >= 4 && m_dictionary.GetValue("/Type", "") == "/Metadata")
+						streamSecurity = null;
+					encodedStream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(streamSecurity, (int)m_objectID, 0, streamData);
 					m_dictionary.SetInt("/Length", encodedStream.Length);
 				}
 				// The offset is recorded just before the "N 0 obj" header because the

@@ -20,7 +20,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		public PDFCheckBoxField(string name) 
 			: base(name)
 		{
-			this.CheckAnnotationName(name);
+			this.ValidateFieldName(name);
 			Type = PDFFieldType.CheckBox;
 			FieldObject.Dictionary.SetName("/FT", "/Btn");
 			FieldObject.Dictionary.SetString("/T", name);
@@ -32,18 +32,18 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			FieldObject.Dictionary.SetName("/V", "/Off" );
 			double[] values = new double[4] { 0, 0, 0, 0 };
 			PDFArray rectangle = new PDFArray(values);
-			FieldObject.Dictionary.SetDirectAttribute("/Rect", rectangle);
+			FieldObject.Dictionary.SetValue("/Rect", rectangle);
 			// A flags value of 4 is the print flag, so the widget prints.
 			FieldObject.Dictionary.SetInt("/F", 4);
 			PDFDictionary same = new PDFDictionary();
-			same.SetDirectAttribute("/Yes", (PDFObject)new PDFNull());
+			same.SetValue("/Yes", new PDFNull());
 			PDFDictionary normalAppearance = new PDFDictionary();
-			normalAppearance.SetDirectAttribute("/N", same);
-			FieldObject.Dictionary.SetDirectAttribute("/AP", normalAppearance);
+			normalAppearance.SetValue("/N", same);
+			FieldObject.Dictionary.SetValue("/AP", normalAppearance);
 			
 			TopParentObject = XFAFieldHelper.GetTopParent(FieldObject);
 			//Create common properties of CheckBox widget
-			AddCommonProperties();
+			EnumWidgets();
 			//Set default properties
 			Widgets[0].Font = new PDFFont(FontFace.ZapfDingbats, 0);
 			Widgets[0].TextColor = new PDFRgbColor(0,0,0);
@@ -64,7 +64,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				TopParentObject = XFAFieldHelper.GetTopParent(this.FieldObject);
 			}
 			//Create common properties of CheckBox widget
-			AddCommonProperties();
+			EnumWidgets();
 		}
 
 		/// <summary>
@@ -91,7 +91,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					widget.Checked = value;
 				}
 				// Appearances are refreshed only after every widget has taken the new state.
-				this.UpdateFieldAppreance();
+				this.CreateAppearance();
 			}
 		}
 		

@@ -664,7 +664,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 		    // The graphics state is reset before redrawing, so that state from an earlier build
 		    // does not carry into the new stream.
-		    appearance.Canvas.CanvasGraphicsState.Reset();
+		    appearance.Canvas.Clear();
 			PDFArray matrix = GetMatrixArray();
 			((PDFGraphicsContainer)appearance).GraphicsContainerObject.Dictionary["/Matrix"] = matrix;
 

@@ -43,7 +43,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					Appearance.Height = r.Height;
 			}
 			// The canvas is reset on every call, so the stream is always built again from scratch.
-			appearance.Canvas.InitFormXObject();
+			appearance.Canvas.Clear();
 
 			PDFArray matrix = GetMatrixArray();
 			appearance.GraphicsContainerObject.Dictionary.SetValue("/Matrix", matrix);

@@ -875,31 +875,64 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		}
 
 		/// <summary>
-		/// The /Matrix of the appearance stream that turns its bounding box (0 0 width height of the
-		/// logical rectangle) to the widget rotation (/MK /R).
+		/// Draws the normal appearance of the widget into a content stream of its page (flattening):
+		/// the appearance is listed in the page /XObject resources and painted with its bounding box,
+		/// turned by its /Matrix, fitted to the widget rectangle.
 		/// </summary>
-		internal PDFArray GetMatrixArray()
+		internal void Flat(System.IO.Stream contents)
 		{
-			PDFRectangle lr = LogicalRectangle;
-			double w = lr.Width;
-			double h = lr.Height;
-			double[] matrix;
-			switch (Rotation)
+			PDFAnnotationAppearance ap = Appearance;
+			if (ap == null || Page == null)
 			{
-				case PDFRotationMode.Rotate90Degrees:
-					matrix = new double[] { 0, 1, -1, 0, h, 0 };
-					break;
-				case PDFRotationMode.Rotate180Degrees:
-					matrix = new double[] { -1, 0, 0, -1, w, h };
-					break;
-				case PDFRotationMode.Rotate270Degrees:
-					matrix = new double[] { 0, -1, 1, 0, 0, w };
-					break;
-				default:
-					matrix = new double[] { 1, 0, 0, 1, 0, 0 };
-					break;
+				return;
 			}
-			return new PDFArray(matrix);
+
+			PDFDictionary resources = Page.Dictionary.GetDictionary("/Resources", null);
+			if (resources == null)
+			{
+				resources = new PDFDictionary();
+				Page.Dictionary.SetValue("/Resources", resources);
+			}
+			PDFDictionary xobjects = resources.GetDictionary("/XObject", null);
+			if (xobjects == null)
+			{
+				xobjects = new PDFDictionary();
+				resources.SetValue("/XObject", xobjects);
+			}
+			int index = xobjects.Count + 1;
+			while (xobjects["/FlatField" + index] != null)
+			{
+				index++;
+			}
+			string name = "/FlatField" + index;
+			xobjects.SetCosObject(name, ap.GraphicsContainerObject);
+
+			PDFDictionary form = ap.GraphicsContainerObject.Dictionary;
+			PDFArray bboxArray = form.GetArray("/BBox", null);
+			double[] bbox = bboxArray != null ? bboxArray.ToDoubleArray() : new double[] { 0, 0, ap.Width, ap.Height };
+			PDFArray matrixArray = form.GetArray("/Matrix", null);
+			double[] m = matrixArray != null ? matrixArray.ToDoubleArray() : new double[] { 1, 0, 0, 1, 0, 0 };
+
+			// The bounding box corners as the matrix places them, and the box around them.
+			double x0 = double.MaxValue, y0 = double.MaxValue, x1 = double.MinValue, y1 = double.MinValue;
+			double[] xs = { bbox[0], bbox[2] };
+			double[] ys = { bbox[1], bbox[3] };
+			foreach (double x in xs)
+			{
+				foreach (double y in ys)
+				{
+					double tx = m[0] * x + m[2] * y + m[4];
+					double ty = m[1] * x + m[3] * y + m[5];
+					x0 = Math.Min(x0, tx); y0 = Math.Min(y0, ty);
+					x1 = Math.Max(x1, tx); y1 = Math.Max(y1, ty);
+				}
+			}
+			PDFRectangle rect = PDFRectangle;
+			double sx = (x1 - x0) != 0 ? rect.Width / (x1 - x0) : 1;
+			double sy = (y1 - y0) != 0 ? rect.Height / (y1 - y0) : 1;
+			string operators = string.Format(CultureInfo.InvariantCulture, "q {0:0.######} 0 0 {1:0.######} {2:0.######} {3:0.######} cm {4} Do Q\n",
+				sx, sy, rect.LLX - x0 * sx, rect.LLY - y0 * sy, name);
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(contents, operators);
 		}
 
 		/// <summary>

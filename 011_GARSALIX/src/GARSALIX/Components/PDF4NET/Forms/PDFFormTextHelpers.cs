@@ -59,7 +59,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         /// <paramref name="width"/> with <paramref name="font"/> (words are kept whole unless the options
         /// break long words).
         /// </summary>
-        internal static string[] SplitText(string text, PDFFontBase font, double width, PDFTextFormatOptions options)
+        internal static List<string> SplitText(string text, PDFFontBase font, double width, PDFTextFormatOptions options)
         {
             List<string> lines = new List<string>();
             string[] paragraphs = text.Replace("\r\n", "\n").Replace('\r', '\n').Split('\n');
@@ -82,7 +82,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                     rest = rest.Substring(length).TrimStart(' ');
                 }
             }
-            return lines.ToArray();
+            return lines;
         }
     }
 }

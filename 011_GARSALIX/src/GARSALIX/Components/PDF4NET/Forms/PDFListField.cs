@@ -214,15 +214,15 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					PDFListItem item = null;
 					// An /Opt entry is either an array of two strings or a single string; when one
 					// half is missing, the other is used for both.
-					PDFArray pair = options.Get(i) as PDFArray;
+					PDFArray pair = options.GetItem(i) as PDFArray;
 					if (pair != null)
 					{
 						string opt1 = null;
 						string opt2 = null;
-						PDFString pdfstring = pair.Get(0) as PDFString; 
+						PDFString pdfstring = pair.GetItem(0) as PDFString; 
 						if (pdfstring != null)
 							opt1 = ((PDFString)pdfstring).Value;
-						PDFString pdfstring2 = pair.Get(1) as PDFString;
+						PDFString pdfstring2 = pair.GetItem(1) as PDFString;
 						if (pdfstring2 != null)
 							opt2 = ((PDFString)pdfstring2).Value;
 						if (opt1 == null)
@@ -236,7 +236,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					}
 					else
 					{
-						PDFString opt = options.Get(i) as PDFString;
+						PDFString opt = options.GetItem(i) as PDFString;
 						if (opt != null)
 						{
 							item = new PDFListItem(opt.Value, opt.Value);

@@ -414,29 +414,29 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			apStream.Canvas.Clear();
 
 			// matrix
-			PDFArray matrix = pdf4net_symbol03();
+			PDFArray matrix = GetMatrixArray();
 			apStream.GraphicsContainerObject.Dictionary.SetArray("/Matrix", matrix);
 
 			// border and background
-			pdf4net_symbol07(apStream);
+			DrawBackground(apStream);
 
 			// The flag selects the pressed variant of the border bounding box for the down
 			// appearance.
-			PDFRectangle bboxRect = pdf4net_symbol08(apStream, key == "/D");
+			PDFRectangle bboxRect = DrawBorder(apStream, key == "/D");
 
 			global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(apStream.Canvas.RawStream.InternalStream, bboxRect.LLX, bboxRect.LLY, bboxRect.Width, bboxRect.Height, 0);
 			global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol02(apStream.Canvas.RawStream.InternalStream);
 
 			// text: "BT (text) Tj ET\n"
 			string text = Caption;
-			PDFFont font = Font;
+			PDFFontBase font = Font;
 			// With no font or caption, only border and background are drawn; the icon is skipped
 			// too, because it is placed relative to the text.
 			if (font == null || String.IsNullOrEmpty(text))
 				return;
 			// get a unique document Font for this document
 			Dictionary<string, object> documentObjects = Field.Form != null ? Field.Form.Document.SharedObjectsCache : null;
-			PDFFontBase pdfFont = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(font, text, documentObjects);
+			PDFFontBase pdfFont = PDFHelper.GetPreferredFontForString(font, text, documentObjects);
 			// Reference comparison: only a font substituted from the shared cache gets the
 			// caption's glyphs registered.
 			if ((object)pdfFont != (object)Font)
@@ -452,7 +452,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// caption font.
 			PDFDictionary fonts = new PDFDictionary();
 			resources.SetDictionary("/Font", fonts);
-			fonts.eni(pdfFont.ResourceName, pdfFont.FontDictionaryObject);
+			fonts.SetCosObject(pdfFont.ResourceName, pdfFont.FontDictionaryObject);
 
 			PDFArray procSets = new PDFArray();
 			procSets.Add(new PDFName("/PDF"));
@@ -472,15 +472,15 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// /DR /Font is likewise replaced on every redraw, keeping only this font.
 			PDFDictionary defaultFonts = new PDFDictionary();
 			defaultResources.SetDictionary("/Font", defaultFonts);
-			defaultFonts.eni(font.FontName, font.FontDictionaryObject);
+			defaultFonts.SetCosObject(font.FontName, font.FontDictionaryObject);
 
 			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, "BT\n");
-			string f = pdf4net_symbol06(pdfFont, TextColor);
+			string f = GetDefaultAppearanceString(pdfFont, TextColor);
 			// A size of 0 (auto size) would emit "0 Tf"; 10 is forced and the Tf operator rebuilt.
 			if (pdfFont.Size == 0) // avoid a zero font size
 			{
 				pdfFont.Size = 10;
-				f = pdf4net_symbol06(pdfFont, TextColor);
+				f = GetDefaultAppearanceString(pdfFont, TextColor);
 			}
 			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, f + "\n");
 
@@ -600,7 +600,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         /// <param name="xfaField"></param>
         void pdf4net_symbol01(XFAImageEditField xfaField)
         {
-            byte[] imageBytes = xfaField.pdf4net_symbol00();
+            byte[] imageBytes = xfaField.GetData();
             if (imageBytes == null)
                 return;
 

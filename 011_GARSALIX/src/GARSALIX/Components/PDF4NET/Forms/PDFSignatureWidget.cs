@@ -99,24 +99,24 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			if (line1 != "")
 			{
 				
-				xObjectText.Canvas.DrawText(line1, fontReal, brush, 1, position);
+				xObjectText.Canvas.DrawText(line1, fontReal, null, brush, 1, position);
 				// Lines are spaced 10 points apart to match the 10-point font; with three lines
 				// filled the final position is 31, which becomes the text height.
 				position = position + 10;
 			}
 			if (line2 != "")
 			{
-				xObjectText.Canvas.DrawText(line2, fontReal, brush, 1, position);
+				xObjectText.Canvas.DrawText(line2, fontReal, null, brush, 1, position);
 				position = position + 10;
 			}
 			if (line3 != "")
 			{
-				xObjectText.Canvas.DrawText(line3, fontReal, brush, 1, position);
+				xObjectText.Canvas.DrawText(line3, fontReal, null, brush, 1, position);
 				position = position + 10;
 			}
 			if (line4 != "")
 			{
-				xObjectText.Canvas.DrawText(line4, fontReal, brush, 1, position);
+				xObjectText.Canvas.DrawText(line4, fontReal, null, brush, 1, position);
 				position = position + 10;
 			}
 

@@ -63,7 +63,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 			// Any previous content is cleared so that rebuilding does not stack drawings on top of
 			// each other.
-			appearance.Canvas.RemoveContent();
+			appearance.Canvas.Clear();
 
 			PDFArray arrMatrix = this.GetMatrixArray();
 			appearance.GraphicsContainerObject.Dictionary.SetValue("/Matrix", arrMatrix);

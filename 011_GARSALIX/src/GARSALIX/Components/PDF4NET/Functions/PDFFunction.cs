@@ -13,6 +13,11 @@ namespace GARSALIX.Components.PDF4NET.Functions
     /// </remarks>
     public abstract class PDFFunction
     {
+        /// <summary>
+        /// The function object (a dictionary, or a stream for sampled and PostScript functions).
+        /// </summary>
+        private PDFCosObject rawFunction;
+
         #region construction and destruction
 
         /// <summary>

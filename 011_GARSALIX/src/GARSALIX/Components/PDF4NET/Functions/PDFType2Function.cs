@@ -125,7 +125,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			}
 		}
 
-		internal override double[] pdf4net_symbol00(double[] k)
+		internal override double[] ProcessRequest(double[] k)
 		{
 			int n = this.Range.Length / 2;
 			double[] c0 = this.C0;

@@ -103,5 +103,38 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				this.RawFunction.Dictionary.SetArray("/Encode", new GARSALIX.Components.PDF4NET.Cos.PDFArray(value));
 			}
 		}
+
+		/// <summary>
+		/// Evaluates the stitching function: the input, clipped to the domain, picks the subdomain
+		/// that the bounds cut out, is mapped by its pair of encode values and handed to the function
+		/// of that subdomain.
+		/// </summary>
+		internal override double[] ProcessRequest(double[] input)
+		{
+			double[] domain = this.Domain;
+			double[] bounds = this.Bounds;
+			double[] encode = this.Encode;
+			if (bounds == null)
+			{
+				bounds = new double[0];
+			}
+
+			double x = input[0];
+			if (x < domain[0]) x = domain[0];
+			if (x > domain[1]) x = domain[1];
+
+			int k = 0;
+			while (k < bounds.Length && x >= bounds[k])
+			{
+				k++;
+			}
+			double low = k == 0 ? domain[0] : bounds[k - 1];
+			double high = k == bounds.Length ? domain[1] : bounds[k];
+			double e0 = encode[2 * k];
+			double e1 = encode[2 * k + 1];
+			double t = (high == low) ? e0 : e0 + (x - low) * (e1 - e0) / (high - low);
+
+			return this.Functions[k].ProcessRequest(new double[] { t });
+		}
 	}
 }

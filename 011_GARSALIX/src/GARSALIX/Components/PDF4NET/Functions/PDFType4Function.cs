@@ -98,7 +98,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			}
 		}
 
-		internal override double[] pdf4net_symbol00(double[] k)
+		internal override double[] ProcessRequest(double[] k)
 		{
 			int m = Domain.Length / 2;
 			int n = Range.Length / 2;

@@ -184,7 +184,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <param name="width">Width of the pattern after transformation.</param>
         /// <param name="height">Height of the pattern after transformation.</param>
         /// <returns>Transformed co-ordinates.</returns>
-        internal override double[] pdf4net_symbol04(double x, double y, double width, double height)
+        internal override double[] ComputeCoordinates(double x, double y, double width, double height)
         {
             double moveX = 0;
             double moveY = 0;

@@ -92,7 +92,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             {
                 // The result of the check is kept in the static field and applies to all later
                 // files, not just the current one.
-                isValidSerialNumber = Licensing.PDF4NETValidator.ValidateSerialNum(value,
+                isValidSerialNumber = global::pdf4net_symbol021.LicenseHelper.ValidateSerialNumber(value,
                     "GARSALIX.Components.PDF4NET.GARSALIX.Components.PDF4NET.License.GARSALIX.Components.PDF4NET.lic",
                     "GARSALIX.Components.PDF4NET.GARSALIX.Components.PDF4NET.License.GARSALIX.Components.PDF4NET.plsk");
             }

@@ -132,7 +132,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 				((PDFBasicCanvas)underCanvas).RawStream.Dictionary.SetName("/PDF4NET:Type", "/UnderCanvas");
 				PDFArray pDFArray = ((PDFGraphicsContainer)this).GraphicsContainerObject.Dictionary.GetValue("/Contents", (PDFArray)null);
 				pDFArray.Insert(0, ((PDFBasicCanvas)underCanvas).RawStream);
-				underCanvas.BoundingRectangle = ((CropBox != null) ? CropBox.fas() : MediaBox.fas());
+				underCanvas.BoundingRectangle = ((CropBox != null) ? CropBox.ToArray() : MediaBox.ToArray());
 			}
 			PDFDictionary pDFDictionary = rawPage.Dictionary.GetValue("/AA", (PDFDictionary)null);
 			if (pDFDictionary != null)
@@ -140,12 +140,12 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 				PDFDictionary pDFDictionary2 = pDFDictionary.GetValue("/O", (PDFDictionary)null);
 				if (pDFDictionary2 != null)
 				{
-					openAction = PDFAction.pdf4net_symbol00(pDFDictionary2);
+					openAction = PDFAction.GetAction(pDFDictionary2);
 				}
 				PDFDictionary pDFDictionary3 = pDFDictionary.GetValue("/PC", (PDFDictionary)null);
 				if (pDFDictionary3 != null)
 				{
-					closeAction = PDFAction.pdf4net_symbol00(pDFDictionary3);
+					closeAction = PDFAction.GetAction(pDFDictionary3);
 				}
 			}
 			if (rawPage.Dictionary["/ParentResources"] != null && rawPage.Dictionary["/Resources"] == null)
@@ -155,17 +155,17 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			rawPage.Dictionary["/ParentResources"] = null;
 		}
 
-		internal override PDFArray pdf4net_symbol06()
+		internal override PDFArray GetRenderableLayers()
 		{
 			PDFArray pDFArray = new PDFArray();
 			if (Canvas != null)
 			{
-				PDFArray pDFArray2 = UnderCanvas.Layers.pdf4net_symbol01();
+				PDFArray pDFArray2 = UnderCanvas.Layers.GetArrayOfOCGroups();
 				for (int num = 0; num < pDFArray2.Length; num++)
 				{
 					pDFArray.Add(pDFArray2[num]);
 				}
-				PDFArray pDFArray3 = Canvas.Layers.pdf4net_symbol01();
+				PDFArray pDFArray3 = Canvas.Layers.GetArrayOfOCGroups();
 				for (int i = 0; i < pDFArray3.Length; i++)
 				{
 					pDFArray.Add(pDFArray3[i]);
@@ -174,17 +174,17 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			return pDFArray;
 		}
 
-		internal override PDFArray pdf4net_symbol07()
+		internal override PDFArray GetBookmarksLayers()
 		{
 			PDFArray pDFArray = new PDFArray();
 			if (Canvas != null)
 			{
-				PDFArray pDFArray2 = UnderCanvas.Layers.pdf4net_symbol02();
+				PDFArray pDFArray2 = UnderCanvas.Layers.GetGroupsHierarchy();
 				for (int num = 0; num < pDFArray2.Length; num++)
 				{
 					pDFArray.Add(pDFArray2[num]);
 				}
-				PDFArray pDFArray3 = Canvas.Layers.pdf4net_symbol02();
+				PDFArray pDFArray3 = Canvas.Layers.GetGroupsHierarchy();
 				for (int i = 0; i < pDFArray3.Length; i++)
 				{
 					pDFArray.Add(pDFArray3[i]);
@@ -193,17 +193,17 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			return pDFArray;
 		}
 
-		internal override PDFArray pdf4net_symbol08()
+		internal override PDFArray GetTransitionsLayers()
 		{
 			PDFArray pDFArray = new PDFArray();
 			if (Canvas != null)
 			{
-				PDFArray pDFArray2 = UnderCanvas.Layers.pdf4net_symbol03();
+				PDFArray pDFArray2 = UnderCanvas.Layers.GetInitialArrayOfOpenLayers();
 				for (int num = 0; num < pDFArray2.Length; num++)
 				{
 					pDFArray.Add(pDFArray2[num]);
 				}
-				PDFArray pDFArray3 = Canvas.Layers.pdf4net_symbol03();
+				PDFArray pDFArray3 = Canvas.Layers.GetInitialArrayOfOpenLayers();
 				for (int i = 0; i < pDFArray3.Length; i++)
 				{
 					pDFArray.Add(pDFArray3[i]);
@@ -212,17 +212,17 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			return pDFArray;
 		}
 
-		internal override PDFArray pdf4net_symbol09()
+		internal override PDFArray GetThumbnailsLayers()
 		{
 			PDFArray pDFArray = new PDFArray();
 			if (Canvas != null)
 			{
-				PDFArray pDFArray2 = UnderCanvas.Layers.pdf4net_symbol04();
+				PDFArray pDFArray2 = UnderCanvas.Layers.GetInitialArrayOfCloseLayers();
 				for (int num = 0; num < pDFArray2.Length; num++)
 				{
 					pDFArray.Add(pDFArray2[num]);
 				}
-				PDFArray pDFArray3 = Canvas.Layers.pdf4net_symbol04();
+				PDFArray pDFArray3 = Canvas.Layers.GetInitialArrayOfCloseLayers();
 				for (int i = 0; i < pDFArray3.Length; i++)
 				{
 					pDFArray.Add(pDFArray3[i]);
@@ -242,6 +242,35 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 				CollectImages(pDFDictionary, list);
 			}
 			return list.ToArray();
+		}
+
+		/// <summary> Extracts the objects drawn on the page: the images (as ExtractImages gives them) with the
+		/// angle by which the page content turns each of them.</summary>
+		/// <returns>The page objects, in the order of the page's image resources.</returns>
+		public IEnumerable<GARSALIX.Components.PDF4NET.PageObjects.PDFPageObject> ExtractPageObjects()
+		{
+			Dictionary<string, double> angles = new Dictionary<string, double>();
+			PDFDictionary resources = Dictionary.GetValue("/Resources", (PDFDictionary)null);
+			byte[] content = ContentStream;
+			if (content != null)
+			{
+				PDF.NET.Contents.Analysis.ImagePlacementCollector collector = new PDF.NET.Contents.Analysis.ImagePlacementCollector(content, resources);
+				angles = collector.Collect();
+				collector.Dispose();
+			}
+			Bitmap[] images = ExtractImages();
+			for (int i = 0; i < images.Length; i++)
+			{
+				double angle = 0.0;
+				string name = images[i].Tag as string;
+				if (name != null && angles.ContainsKey(name))
+				{
+					// The matrix angle is counterclockwise in page space; the page shows it turned
+					// the other way, as Rotate90 turns a bitmap clockwise.
+					angle = -Math.Round(angles[name]);
+				}
+				yield return new GARSALIX.Components.PDF4NET.PageObjects.PDFImagePageObject(images[i], angle);
+			}
 		}
 
 		/// <summary> Replaces an image available on the page.</summary>
@@ -410,7 +439,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			Matrix matrix = null;
 			double num = 0.0;
 			Matrix matrix2 = new Matrix();
-			double[] array = ((CropBox != null) ? CropBox.fas() : MediaBox.fas());
+			double[] array = ((CropBox != null) ? CropBox.ToArray() : MediaBox.ToArray());
 			global::pdf4net_symbol06.PageGeometry.BuildPageTransform(array[0], array[1], array[2], array[3], (int)Rotation, matrix2);
 			int num2 = 0;
 			global::pdf4net_symbol05.pdf4net_symbol00 match = null;
@@ -507,7 +536,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 				int matchPosition = matches[i].MatchPosition;
 				for (int j = matches[i].MatchedTextRun; j < textRuns.Count; j++)
 				{
-					PDFTextRun pDFTextRun = textRuns[j].pdf4net_symbol00(matchPosition, num);
+					PDFTextRun pDFTextRun = textRuns[j].BreakAt(matchPosition, num);
 					if (pDFTextRun != null)
 					{
 						matches[i].TextRuns.Add(pDFTextRun);
@@ -576,8 +605,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 					}
 					continue;
 				}
-				global::pdf4net_symbol03.pdf4net_symbol06 pDFObject = new global::pdf4net_symbol03.pdf4net_symbol06(pDFCosObject);
-				Bitmap bitmap = pDFObject.pdf4net_symbol00();
+				PDF4NETLibrary.Images.PDF4NETBitmapImage pDFObject = new PDF4NETLibrary.Images.PDF4NETBitmapImage(pDFCosObject);
+				Bitmap bitmap = pDFObject.GetBitmap();
 				bool flag = false;
 				if (Document != null)
 				{
@@ -636,7 +665,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 					string[] keys = pDFDictionary.Keys;
 					foreach (string pDFString in keys)
 					{
-						PDFColorSpace item = PDFColorSpace.eqn(pDFDictionary[pDFString]);
+						PDFColorSpace item = PDFColorSpace.CreateColorSpace(pDFDictionary[pDFString]);
 						list.Add(item);
 					}
 				}

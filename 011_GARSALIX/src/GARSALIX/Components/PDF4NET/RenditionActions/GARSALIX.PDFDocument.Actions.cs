@@ -1,12 +1,11 @@
 using System;
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.Multimedia;
 
 namespace GARSALIX.Components.PDF4NET.RenditionActions
 {
 	internal class PDFRenditionAction : GARSALIX.Components.PDF4NET.Actions.PDFAction
 	{		
-		protected PDFRendition rendition;
+		protected global::Renditions.Rendition rendition;
 
 		/// <summary>
 		/// This chains to the dictionary constructor, which finds no /R and leaves the rendition
@@ -17,7 +16,7 @@ namespace GARSALIX.Components.PDF4NET.RenditionActions
 			// Default configuration
 			this.Dictionary.SetName("/Type", "/Action");
 			this.Dictionary.SetName("/S", "/Rendition");
-			this.Rendition = new PDFRendition();
+			this.Rendition = new global::Renditions.Rendition();
 			this.Operation = 0;
 			// The empty /Next array added by the base constructor is removed again, but the
 			// Actions collection still holds a reference to it.
@@ -40,11 +39,11 @@ namespace GARSALIX.Components.PDF4NET.RenditionActions
 			}
 			if(r != null)
 			{
-				this.rendition = new PDFRendition(r);
+				this.rendition = new global::Renditions.Rendition(r);
 			}
 		}
 
-		internal PDFRendition Rendition
+		internal global::Renditions.Rendition Rendition
 		{
 			get
 			{

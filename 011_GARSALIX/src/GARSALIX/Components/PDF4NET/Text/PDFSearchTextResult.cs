@@ -13,7 +13,7 @@ namespace GARSALIX.Components.PDF4NET.Text
         /// Reads TextRuns from the argument right away, so a null argument throws
         /// NullReferenceException here.
         /// </summary>
-        internal PDFSearchTextResult(pdf4net_symbol00 searchResult)
+        internal PDFSearchTextResult(global::pdf4net_symbol05.pdf4net_symbol00 searchResult)
         {
             this.textRuns = new PDFTextRunCollection(searchResult.TextRuns);
         }

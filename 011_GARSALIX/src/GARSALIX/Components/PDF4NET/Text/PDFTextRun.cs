@@ -224,7 +224,7 @@ namespace GARSALIX.Components.PDF4NET.Text
 			int i;
 			for (i = 0; i < _glyphs.Count; i++) 
 			{
-				PDFRectangle rect = new PDFRectangle (_glyphs[i].PDFBounds.ToRectangle ());
+				PDFRectangle rect = new PDFRectangle (_glyphs[i].PDFBounds.ToArray ());
 				double rw = rect.Width;
 				double rh = rect.Height;
 				double rx = rect.LLX;

@@ -46,7 +46,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 XmlNode node = areaNode.ChildNodes[i];
                 if (node.Name == "subform")
                 {
-                    XFASubform.pdf4net_symbol01(node, form, elements);
+                    XFASubform.Load(node, form, elements);
                     continue;
                 }
                 if (node.Name != "area")

@@ -85,7 +85,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         {
         }
 
-        internal virtual void AddDataNodes(pdf4net_symbol08.pdf4net_symbol06 dataNode)
+        internal virtual void AddDataNodes(XFADataTree.Node dataNode)
         {
         }
     };

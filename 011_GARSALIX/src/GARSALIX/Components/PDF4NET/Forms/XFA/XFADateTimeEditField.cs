@@ -16,9 +16,9 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 		{
 			get {
 				// With no value, the getter returns DateTime.MinValue instead of throwing.
-				if (InternalValue == null)
+				if (GetInternalValue() == null)
 					return DateTime.MinValue;
-				return (DateTime)InternalValue;
+				return (DateTime)GetInternalValue();
 			}
 			set {
 				SetInternalValue(value);

@@ -52,7 +52,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             {
                 this.subforms[i].Clear();
             }
-            this.subforms.pdf4net_symbol00();
+            this.subforms.Clear();
             this.subforms = null;
 
             for (int i = 0; i < this.areas.Count; i++)
@@ -66,7 +66,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             {
                 this.fields[i].Clear();
             }
-            this.fields.pdf4net_symbol00();
+            this.fields.Clear();
             this.fields = null;
 
             base.Clear();
@@ -122,12 +122,12 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         /// An unnamed container adds no data node, so its children attach to the caller's node, the
         /// same way SaveToDataset flattens them.
         /// </summary>
-        internal override void AddDataNodes(pdf4net_symbol06 dataNode)
+        internal override void AddDataNodes(XFADataTree.Node dataNode)
         {
-            pdf4net_symbol06 subform = dataNode;
+            XFADataTree.Node subform = dataNode;
             if (this.name.Length > 0)
             {
-                subform = new pdf4net_symbol06();
+                subform = new XFADataTree.Node();
                 subform.Name = this.name;
                 subform.Parent = dataNode;
                 dataNode.Nodes.Add(subform);

@@ -265,12 +265,12 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         internal static XFAField FromXmlNode(XmlNode node, XFAForm form, XFAElement parentContainer)
         {
             // Node types without a field class produce null, and such nodes are skipped.
-            XFAField field = pdf4net_symbol03.pdf4net_symbol01.pdf4net_symbol00(node);
+            XFAField field = XFAFieldParser.NodeToField(node);
             if (field != null)
             {
                 field.Form = form;
                 field.Parent = parentContainer;
-                (parentContainer as XFAExtendedContainer).Fields.pdf4net_symbol00(field);
+                (parentContainer as XFAExtendedContainer).Fields.Add(field);
                 field._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
                 field._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
                 field.Node = node;
@@ -285,7 +285,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 // The name has to be built after Parent, Node and Name are set, because the build
                 // reads all three.
                 string fullName = field.BuildAcroFieldName();
-                form.pdf4net_symbol00(fullName, field);
+                form.UpdateFieldsReferences(fullName, field);
 
                 if (field is XFABarcodeField)
                 {
@@ -370,7 +370,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     }
                     else
                     {
-                        partialName = String.Format("#subform[{0}]", subforms.eqh(subform));
+                        partialName = String.Format("#subform[{0}]", subforms.IndexOf(subform));
                     }
                     acroFormFullName = partialName + "." + acroFormFullName;
                 }
@@ -396,7 +396,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     }
                     else
                     {
-                        partialName = String.Format("#pageSet[{0}]", pageSets.eqb(pageSet));
+                        partialName = String.Format("#pageSet[{0}]", pageSets.IndexOf(pageSet));
                     }
                     acroFormFullName = partialName + "." + acroFormFullName;
                 }
@@ -413,7 +413,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     }
                     else
                     {
-                        partialName = String.Format("#pageArea[{0}]", parent.PageAreas.eqa(pageArea));
+                        partialName = String.Format("#pageArea[{0}]", parent.PageAreas.IndexOf(pageArea));
                     }
                     acroFormFullName = partialName + "." + acroFormFullName;
                 }
@@ -430,7 +430,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     }
                     else
                     {
-                        acroFormFullName = String.Format("#field[{0}]", parent.Fields.epm(field));
+                        acroFormFullName = String.Format("#field[{0}]", parent.Fields.IndexOf(field));
                     }
                 }
 
@@ -531,13 +531,13 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 xtw.WriteElementString(this.name, this.GetCanonicalValue());
         }
         #region XFA template definition
-        internal override void AddDataNodes(pdf4net_symbol08.pdf4net_symbol06 dataNode)
+        internal override void AddDataNodes(XFADataTree.Node dataNode)
         {
             if (this.name.Length > 0)
             {
                 if (this.bindRef == "")
                 {
-                    pdf4net_symbol08.pdf4net_symbol06 field = new pdf4net_symbol08.pdf4net_symbol06();
+                    XFADataTree.Node field = new XFADataTree.Node();
                     field.Name = this.name;
                     field.CanonicalValue = this.GetCanonicalValue();
                     field.IsField = true;
@@ -559,7 +559,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     string[] items = bindRef.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
                     // The binding path is resolved from the data node just below the top, which is
                     // the child of the node whose parent is null.
-                    pdf4net_symbol08.pdf4net_symbol06 rootNode = dataNode.Parent.Parent == null ? dataNode : dataNode.Parent;
+                    XFADataTree.Node rootNode = dataNode.Parent.Parent == null ? dataNode : dataNode.Parent;
                     while (rootNode.Parent.Parent != null)
                     {
                         rootNode = rootNode.Parent;
@@ -585,7 +585,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     }
                     for (int i2 = i; i2 < items.Length; i2++)
                     {
-                        pdf4net_symbol08.pdf4net_symbol06 parent = new pdf4net_symbol08.pdf4net_symbol06();
+                        XFADataTree.Node parent = new XFADataTree.Node();
                         // A part like "item[2]" creates a node named "item". Matching against
                         // existing nodes, however, uses the full text including the brackets.
                         int index = items[i2].IndexOf("[");
@@ -650,7 +650,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             // The legacy form is not touched while an update is in progress or before FromXmlNode
             // has finished, so values set during loading do not write back.
             if (this.updateInProgress == false && form != null && canSynchronize)
-                form.pdf4net_symbol00(this);
+                form.Synchronize(this);
         }
 
         protected virtual void CreateValueNode()

@@ -468,8 +468,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     // Only direct field children become radio buttons, and they are named after
                     // the group.
                     GARSALIX.Components.PDF4NET.Forms.XFA.XFACheckButtonField cbf = checkButtonNodeToField(childNode, buttonGroup.Name);
-                    GARSALIX.Components.PDF4NET.Forms.XFA.XFARadioButtonField rbf = cbf.pdf4net_symbol00 ();
-                    buttonGroup.Items.pdf4net_symbol00 (rbf);
+                    GARSALIX.Components.PDF4NET.Forms.XFA.XFARadioButtonField rbf = cbf.ToRadioButtonField ();
+                    buttonGroup.Items.Add (rbf);
                 }
             }
             return buttonGroup;

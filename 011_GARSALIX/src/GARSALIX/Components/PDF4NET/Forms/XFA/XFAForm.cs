@@ -125,7 +125,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             PDFArray val;
             string templateXML = "";
 
-            val = _acroForm.FormObject.Dictionary.GetArray("/XFA");
+            val = _acroForm.FormObject.Dictionary.GetArray("/XFA", null);
             if (val != null)
             {
                 for (int i = 0; i < val.Length; i++)
@@ -160,7 +160,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                         XmlNode packetNode = node.ChildNodes[j];
                         if (packetNode.Name == "subform")
                         {
-                            XFASubform subformNode = XFASubform.Create(packetNode, this, this);
+                            XFASubform subformNode = XFASubform.Load(packetNode, this, this);
                         }
                     }
                 }
@@ -169,7 +169,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     datasetsRoot = node.FirstChild;
                     if (datasetsRoot != null)
                     {
-                        data = XFAUtils.Create(datasetsRoot.ChildNodes);
+                        data = global::pdf4net_symbol09.XFAHelper.ParseDataNodes(datasetsRoot.ChildNodes);
                     }
                 }
             }
@@ -189,7 +189,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             int i;
             for (i = 0; i < Subforms.Count; i++)
             {
-                Subforms[i].CreateFormData(datasetRoot);
+                Subforms[i].AddDataNodes(datasetRoot);
             }
             for (i = 0; i < datasetRoot.Nodes.Count; i++)
             {
@@ -266,7 +266,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         private PDFCosObject CreateCosObjectFromXMlString(string key, string data)
         {
             PDFCosObject cosObject = new PDFCosObject();
-            cosObject.Stream = Filter.Encode(System.Text.Encoding.UTF8.GetBytes(data));
+            cosObject.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(System.Text.Encoding.UTF8.GetBytes(data));
 
             cosObject.Dictionary.SetValue("/Filter", "/FlateDecode");
             cosObject.Dictionary.SetValue("/Type", "/EmbeddedFile");
@@ -411,15 +411,15 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                         {
                             if (xfaField.ValueType == XFAContentType.Date)
                             {
-                                xfaField.Value = XFAUtils.ToDate(_acroField.Value.ToString());
+                                xfaField.Value = global::pdf4net_symbol09.XFAHelper.ParseDate(_acroField.Value.ToString());
                             }
                             if (xfaField.ValueType == XFAContentType.Time)
                             {
-                                xfaField.Value = XFAUtils.ToTime(_acroField.Value.ToString());
+                                xfaField.Value = global::pdf4net_symbol09.XFAHelper.ParseTime(_acroField.Value.ToString());
                             }
                             if (xfaField.ValueType == XFAContentType.DateTime)
                             {
-                                xfaField.Value = XFAUtils.ToDateTime(_acroField.Value.ToString());
+                                xfaField.Value = global::pdf4net_symbol09.XFAHelper.ParseDateTime(_acroField.Value.ToString());
                             }
                         }
                         catch
@@ -770,8 +770,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 parentIndex = pageIndex < 0? 0: pageIndex;
                 if (parentIndex < AcroForm.Document.Pages.Count)
                 {
-                    System.Drawing.RectangleF fieldBounds = field.GetBounds();
-                    acroField = AcroForm.Document.Pages[parentIndex].Fields.GetFieldAt(new DisplayRectangle(fieldBounds));
+                    System.Drawing.RectangleF fieldBounds = field.GetAbsoluteBounds();
+                    acroField = AcroForm.Document.Pages[parentIndex].Fields.GetField(new DisplayRectangle(fieldBounds));
                     if (acroField != null)
                     {
                         field.AcroFieldName = acroField.Name;
@@ -839,7 +839,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             XmlElement parent = doc.CreateElement("xfa:data");
             parent.AppendChild(data);
 
-            ArrayList arr = XFAUtils.Create(parent.ChildNodes);
+            ArrayList arr = global::pdf4net_symbol09.XFAHelper.ParseDataNodes(parent.ChildNodes);
             ApplyData(arr, true);
 
             ApplyData(Subforms[0], data, true);
@@ -858,7 +858,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 if (packets[i].Name == "xfa:datasets")
                 {
                     XmlNode data = packets[i].FirstChild;
-                    ArrayList arr = XFAUtils.Create(data.ChildNodes);
+                    ArrayList arr = global::pdf4net_symbol09.XFAHelper.ParseDataNodes(data.ChildNodes);
                     ApplyData(arr, true);
 
                     ApplyData(Subforms[0], root, true);

@@ -34,19 +34,19 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 XmlNode childNode = node.ChildNodes[i];
                 if (childNode.Name == "subform")
                 {
-                    XFASubform.pdf4net_symbol01(childNode, form, pageArea);
+                    XFASubform.Load(childNode, form, pageArea);
                 }
                 if (childNode.Name == "area")
                 {
-                    XFAArea.pdf4net_symbol00(childNode, form, pageArea);
+                    XFAArea.FromXmlNode(childNode, form, pageArea);
                 }
                 if (childNode.Name == "field")
                 {
-                    XFAField field = XFAField.pdf4net_symbol01(childNode, form, pageArea);
+                    XFAField field = XFAField.FromXmlNode(childNode, form, pageArea);
                 }
                 if (childNode.Name == "exclGroup")
                 {
-                    XFAField.pdf4net_symbol01(childNode, form, pageArea);
+                    XFAField.FromXmlNode(childNode, form, pageArea);
                 }
                 if (childNode.Name == "contentArea")
                 {

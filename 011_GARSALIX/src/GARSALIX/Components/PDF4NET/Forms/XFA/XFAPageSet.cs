@@ -136,13 +136,13 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             }
         }
 
-        internal override void pdf4net_symbol00(pdf4net_symbol08.pdf4net_symbol06 b)
+        internal override void AddDataNodes(XFADataTree.Node b)
         {
             // Only a named page set adds its own node under b. Otherwise its children are added
             // directly to b.
             if (this.name.Length > 0)
             {
-                pdf4net_symbol08.pdf4net_symbol06 field = new pdf4net_symbol08.pdf4net_symbol06();
+                XFADataTree.Node field = new XFADataTree.Node();
                 field.Name = this.name;
                 field.Parent = b;
                 b.Nodes.Add(field);
@@ -151,11 +151,11 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 
             for (int i = 0; i < this.PageSets.Count; i++)
             {
-                this.PageSets[i].pdf4net_symbol00(b);
+                this.PageSets[i].AddDataNodes(b);
             }
             for (int i = 0; i < this.PageAreas.Count; i++)
             {
-                this.PageAreas[i].pdf4net_symbol00(b);
+                this.PageAreas[i].AddDataNodes(b);
             }
         }
     }

@@ -76,14 +76,14 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				((XFAForm)parent).Subforms.Add(subform);
 
 			//Attributes
-			subform._ID = Util.GetAttributeValue(node, "id");
-			subform._Name = Util.GetAttributeValue(node, "name");
-			subform._Visibility = Util.GetVisibility(node);
-			subform.X = Util.GetMeasurementAttributeValue(node, "x");
-			subform.Y = Util.GetMeasurementAttributeValue(node, "y");
-			subform.Width = Util.GetMeasurementAttributeValue(node, "w");
-			subform.Height = Util.GetMeasurementAttributeValue(node, "h");
-			subform.Locale = Util.GetAttributeValue(node, "locale");
+			subform._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
+			subform._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+			subform._Visibility = global::pdf4net_symbol09.XFAHelper.ParseVisibility(node);
+			subform.X = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "x");
+			subform.Y = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "y");
+			subform.Width = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "w");
+			subform.Height = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "h");
+			subform.Locale = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "locale");
 			// Locale codes written with underscores, such as en_US, are converted to the
 			// hyphenated form en-US.
 			subform.Locale = subform.Locale.Replace("_", "-");
@@ -100,7 +100,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				//break
 				if (child.Name == "break")
 				{
-					string startNew = Util.GetAttributeValue(child, "startNew");
+					string startNew = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(child, "startNew");
 					// Only the exact attribute value "1" requests a new page; any other value,
 					// including absence, clears the flag.
 					subform.IsNewPage = startNew == "1";
@@ -108,7 +108,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				//bind
 				if (child.Name == "bind")
 				{
-					subform.Bind = Util.GetAttributeValue(child, "match");
+					subform.Bind = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(child, "match");
 				}
 				//pageSet
 				if (child.Name == "pageSet")
@@ -141,18 +141,18 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				//area
 				if (child.Name == "area")
 				{
-					XFAArea.Load(child, form, subform);
+					XFAArea.FromXmlNode(child, form, subform);
 				}
 				//field
 				if (child.Name == "field")
 				{
-                    XFAField field = XFAField.Load(child, form, subform);
+                    XFAField field = XFAField.FromXmlNode(child, form, subform);
 				}
 				//exclGroup
 				if (child.Name == "exclGroup")
 				{
 					// Exclusion groups go through the same field loader as ordinary fields.
-					XFAField.Load(child, form, subform);
+					XFAField.FromXmlNode(child, form, subform);
 				}
 			}
 
@@ -203,13 +203,13 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				xtw.WriteEndElement();
 		}
 
-		internal override void UpdateSubmitDataGroup(SubmitDataGroup dataGroup)
+		internal override void AddDataNodes(XFADataTree.Node dataGroup)
 		{
 			// Mirrors SaveToDataset: only named, bound subforms create their own data group, and
 			// otherwise children attach to the caller's group.
 			if (name.Length > 0 && this.bind != "none")
 			{
-				SubmitDataGroup subformDataGroup = new SubmitDataGroup();
+				XFADataTree.Node subformDataGroup = new XFADataTree.Node();
 				subformDataGroup.Name = name;
 				subformDataGroup.Parent = dataGroup;
 				dataGroup.Nodes.Add(subformDataGroup);//Add the new group to the parent
@@ -222,22 +222,22 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 			//Subforms
 			for (int i = 0; i < this.Subforms.Count; i++)
 			{
-				Subforms[i].UpdateSubmitDataGroup(dataGroup);
+				Subforms[i].AddDataNodes(dataGroup);
 			}
 			//PageSets
 			for (int i = 0; i < this.PageSets.Count; i++)
 			{
-				PageSets[i].UpdateSubmitDataGroup(dataGroup);
+				PageSets[i].AddDataNodes(dataGroup);
 			}
 			//Areas
 			for (int i = 0; i < this.Areas.Count; i++)
 			{
-				Areas[i].UpdateSubmitDataGroup(dataGroup);
+				Areas[i].AddDataNodes(dataGroup);
 			}
 			//Fields
 			for (int i = 0; i < this.Fields.Count; i++)
 			{
-				Fields[i].UpdateSubmitDataGroup(dataGroup);
+				Fields[i].AddDataNodes(dataGroup);
 			}
 		}
 

@@ -1,4 +1,3 @@
-using global::pdf4net_symbol01;
 using System;
 using System.Drawing;
 

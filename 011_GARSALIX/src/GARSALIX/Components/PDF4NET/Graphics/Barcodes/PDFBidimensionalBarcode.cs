@@ -1,4 +1,3 @@
-using global::pdf4net_symbol01;
 using System.Text;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes

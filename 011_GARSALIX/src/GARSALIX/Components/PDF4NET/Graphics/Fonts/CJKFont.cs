@@ -167,7 +167,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			fontDescriptorCosObject.Dictionary.SetName("/Type", "/FontDescriptor");
 			fontDescriptorCosObject.Dictionary.SetName("/FontName", Cjkfonts.FontNames[fontCode]);
 			fontDescriptorCosObject.Dictionary.SetInt("/Flags", Cjkfonts.Flags[index]);
-			fontDescriptorCosObject.Dictionary.SetArray("/FontBBox", Cjkfonts.FontBBoxes[index]);
+			fontDescriptorCosObject.Dictionary.SetStringAsData("/FontBBox", Cjkfonts.FontBBoxes[index]);
             fontDescriptorCosObject.Dictionary.SetDouble("/ItalicAngle", Cjkfonts.Metrics[index][0]);
             fontDescriptorCosObject.Dictionary.SetDouble("/Ascent", Cjkfonts.Metrics[index][1]);
             fontDescriptorCosObject.Dictionary.SetDouble("/Descent", Cjkfonts.Metrics[index][2]);
@@ -184,7 +184,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             PDFDictionary pdfCidSystemInfoDictionary = new PDFDictionary();
             pdfCidSystemInfoDictionary.SetString("/Registry", Cjkfonts.CidSystemInfo[index][0]);
             pdfCidSystemInfoDictionary.SetString("/Ordering", Cjkfonts.CidSystemInfo[index][1]);
-            pdfCidSystemInfoDictionary.SetArray("/Supplement", Cjkfonts.CidSystemInfo[index][2]);
+            pdfCidSystemInfoDictionary.SetStringAsData("/Supplement", Cjkfonts.CidSystemInfo[index][2]);
 
 			// Create DecendanceFont...
             PDFCosObject decendanceFontCosObject = new PDFCosObject();
@@ -193,7 +193,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			decendanceFontCosObject.Dictionary.SetName("/BaseFont", Cjkfonts.FontNames[fontCode]);
 			decendanceFontCosObject.Dictionary.SetValue("/CIDSystemInfo", pdfCidSystemInfoDictionary);
             decendanceFontCosObject.Dictionary.SetValue("/FontDescriptor", fontDescriptorCosObject);
-            decendanceFontCosObject.Dictionary.SetArray("/W", Cjkfonts.Widths[index]);
+            decendanceFontCosObject.Dictionary.SetStringAsData("/W", Cjkfonts.Widths[index]);
             decendanceFontCosObject.Dictionary.SetDouble("/DW", 1000);
 
 			// Create font...
@@ -222,8 +222,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
             PDFDictionary pdfFontDescriptorDict = pdfDictionary1.GetDictionary("/FontDescriptor", null);
 
-            string strFontName = StringUtility.ProcessControlCharacters(pdfFontDescriptorDict.GetString("/FontName", "/").Substring(1));
-            string fontBBox = pdfFontDescriptorDict.GetArray("/FontBBox", "[0 0 0 0]");
+            string strFontName = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol02(pdfFontDescriptorDict.GetString("/FontName", "/").Substring(1));
+            string fontBBox = pdfFontDescriptorDict.GetString("/FontBBox", "[0 0 0 0]");
             double ascent = pdfFontDescriptorDict.GetDouble("/Ascent", 0);
             double descent = pdfFontDescriptorDict.GetDouble("/Descent", 0);
             double leading = pdfFontDescriptorDict.GetDouble("/Leading", 0);

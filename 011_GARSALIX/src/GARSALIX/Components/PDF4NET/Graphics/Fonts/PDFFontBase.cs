@@ -450,7 +450,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 				case "/Type0":
 					// A match at index 0 is treated like no match, since only results above 0
 					// select CJKFont.
-					if (Array.IndexOf<string>(CJKFont.CJKFonts, baseFont) > 0)
+					if (Array.IndexOf<string>(Cjkfonts.FontNames, baseFont) > 0)
 					{
 						font = new CJKFont(fontDictionaryObject);
 					}
