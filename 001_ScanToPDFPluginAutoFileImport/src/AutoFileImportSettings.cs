@@ -33,6 +33,11 @@ namespace ScanToPDF.Plugin.AutoFileImport
     public bool Enabled { get; set; }
 
     /// <summary>
+    /// Running unattended, a settings file that cannot be read gives way to the defaults.
+    /// </summary>
+    public bool CanBeDefaultedInUnattendedMode { get { return true; } }
+
+    /// <summary>
     /// Gets or sets the import source definition.
     /// </summary>
     /// <value>

@@ -578,15 +578,15 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             // This is set before any control is filled, so ShouldFlush reports true even if
             // loading throws part way through.
             DataLoaded = true;
-            importFolderTextBox                 .Text = editedSettings.ImportSourceDefinition.ImportFolder;
+            importFolderTextBox                 .Text = editedSettings.ImportSourceDefinition.Folder;
             // Reloading the list with the stored sort mode selects it. FlushData casts
             // SelectedValue directly, so the combo must hold a selection before OnApply runs.
-            plugInMain.ScanToPDFInstance.LoadListControl<FileCompareMode>(sortFileModeComboBox, fileCompareModeKeyValueDictionary, editedSettings.ImportSourceDefinition.ImportFileSortMode);
-            fileSortAscendingCheckBox         .Checked = editedSettings.ImportSourceDefinition.ImportFileSortAscending;
+            plugInMain.ScanToPDFInstance.LoadListControl<FileCompareMode>(sortFileModeComboBox, fileCompareModeKeyValueDictionary, editedSettings.ImportSourceDefinition.FileSortMode);
+            fileSortAscendingCheckBox         .Checked = editedSettings.ImportSourceDefinition.AscendingSort;
             // Range is 0..10000. A stored value outside it throws and aborts the rest of LoadData,
             // as described for the file-access value.
-            maxNumberOfFilesNnumericUpDown      .Value = editedSettings.ImportSourceDefinition.ImportFileMaxNumberOfFilesToImport;
-            fileFilterTextBox                    .Text = editedSettings.ImportSourceDefinition.ImportFileFilter;
+            maxNumberOfFilesNnumericUpDown      .Value = editedSettings.ImportSourceDefinition.MaxNumberOfFilesToImport;
+            fileFilterTextBox                    .Text = editedSettings.ImportSourceDefinition.FileFilter;
             subFoldersCheckBox                .Checked = editedSettings.ImportSourceDefinition.ImportSubFolders;
 
             backupFolderTextBox                  .Text = editedSettings.UnresolvedBackupFolder;
@@ -619,11 +619,11 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             // This flag is set whenever a flush happens, whether or not any value differs.
             // ShouldSave therefore means "flushed", not "edited".
             DataChanged = true;
-            editedSettings.ImportSourceDefinition.ImportFolder                  = importFolderTextBox.Text;
-            editedSettings.ImportSourceDefinition.ImportFileSortMode            = (FileCompareMode)sortFileModeComboBox.SelectedValue;
-            editedSettings.ImportSourceDefinition.ImportFileSortAscending       = fileSortAscendingCheckBox.Checked;
-            editedSettings.ImportSourceDefinition.ImportFileMaxNumberOfFilesToImport   = (int)maxNumberOfFilesNnumericUpDown.Value;
-            editedSettings.ImportSourceDefinition.ImportFileFilter              = fileFilterTextBox.Text;
+            editedSettings.ImportSourceDefinition.Folder                  = importFolderTextBox.Text;
+            editedSettings.ImportSourceDefinition.FileSortMode            = (FileCompareMode)sortFileModeComboBox.SelectedValue;
+            editedSettings.ImportSourceDefinition.AscendingSort       = fileSortAscendingCheckBox.Checked;
+            editedSettings.ImportSourceDefinition.MaxNumberOfFilesToImport   = (int)maxNumberOfFilesNnumericUpDown.Value;
+            editedSettings.ImportSourceDefinition.FileFilter              = fileFilterTextBox.Text;
             editedSettings.ImportSourceDefinition.ImportSubFolders              = subFoldersCheckBox.Checked;
 
             editedSettings.UnresolvedBackupFolder        = backupFolderTextBox.Text;

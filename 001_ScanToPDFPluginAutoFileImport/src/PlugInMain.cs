@@ -131,7 +131,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
 
             plugInLoadEventArgs.ScanToPDFInstance.plugInBuildMainUI += new EventHandler<UIEventArgs>(BuildMainUI);
             plugInLoadEventArgs.ScanToPDFInstance.plugInNegotiateUIState += new EventHandler<UIEventArgs>(NegotiateUIState);
-            plugInLoadEventArgs.ScanToPDFInstance.plugInAfterStartup += new EventHandler<ScanToPDFCancelBaseEventArgs>(AfterStartup);
+            plugInLoadEventArgs.ScanToPDFInstance.plugInApplicationStartup += new EventHandler<ScanToPDFCancelBaseEventArgs>(AfterStartup);
             plugInLoadEventArgs.ScanToPDFInstance.plugInFileImport += new EventHandler<ImportFileEventArgs>(FileImport);
             plugInLoadEventArgs.ScanToPDFInstance.plugInDocumentSaved += new EventHandler<DocumentJobEventArgs>(DocumentSaved);
             plugInLoadEventArgs.ScanToPDFInstance.plugInEndOfProcessIdleCallback += new EventHandler<ScanToPDFCancelBaseEventArgs>(EndOfProcessIdleCallback);
@@ -157,7 +157,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
 
             plugInUnloadEventArgs.ScanToPDFInstance.plugInBuildMainUI -= new EventHandler<UIEventArgs>(BuildMainUI);
             plugInUnloadEventArgs.ScanToPDFInstance.plugInNegotiateUIState -= new EventHandler<UIEventArgs>(NegotiateUIState);
-            plugInUnloadEventArgs.ScanToPDFInstance.plugInAfterStartup -= new EventHandler<ScanToPDFCancelBaseEventArgs>(AfterStartup);
+            plugInUnloadEventArgs.ScanToPDFInstance.plugInApplicationStartup -= new EventHandler<ScanToPDFCancelBaseEventArgs>(AfterStartup);
             plugInUnloadEventArgs.ScanToPDFInstance.plugInFileImport -= new EventHandler<ImportFileEventArgs>(FileImport);
             plugInUnloadEventArgs.ScanToPDFInstance.plugInDocumentSaved -= new EventHandler<DocumentJobEventArgs>(DocumentSaved);
             plugInUnloadEventArgs.ScanToPDFInstance.plugInEndOfProcessIdleCallback -= new EventHandler<ScanToPDFCancelBaseEventArgs>(EndOfProcessIdleCallback);
@@ -251,7 +251,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
                         string folder = (string)argObj;
                         if (folder != string.Empty)
                         {
-                            ((ImportSourceDefinition)e.Value).ImportFolder = folder;
+                            ((ImportSourceDefinition)e.Value).Folder = folder;
                         }
                     }
                 }
@@ -575,14 +575,14 @@ namespace ScanToPDF.Plugin.AutoFileImport
             FileSystemWatcher fw = null;
             // Make sure folder exists
             if (
-                (!string.IsNullOrEmpty(PlugInSettings.ImportSourceDefinition.ImportFolder))
+                (!string.IsNullOrEmpty(PlugInSettings.ImportSourceDefinition.Folder))
                 &&
-                Directory.Exists(PlugInSettings.ImportSourceDefinition.ImportFolder)
+                Directory.Exists(PlugInSettings.ImportSourceDefinition.Folder)
                 )
             {
                 //Create the new FileSystemWatcher and configure it
-                fw = new FileSystemWatcher(PlugInSettings.ImportSourceDefinition.ImportFolder,
-                    PlugInSettings.ImportSourceDefinition.ImportFileFilter);
+                fw = new FileSystemWatcher(PlugInSettings.ImportSourceDefinition.Folder,
+                    PlugInSettings.ImportSourceDefinition.FileFilter);
 
                 // Watching name, write and access changes
                 fw.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite | NotifyFilters.LastAccess;
@@ -607,7 +607,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
                     ScanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(
                        ScanToPDFInstance.Localiser.ResourceString(
                        "AutoFileImport.ProcessingNewFile.Msg",
-                       DateTime.Now, PlugInSettings.ImportSourceDefinition.ImportFolder));
+                       DateTime.Now, PlugInSettings.ImportSourceDefinition.Folder));
                     // trigger import with watch dirs: we need to do this in all cases
                     // if file filter is incorrect the file is not grabbed anyway!
                     TriggerImageCapture(0);
@@ -732,7 +732,7 @@ namespace ScanToPDF.Plugin.AutoFileImport
             {
                 ScanToPDFInstance.ScanToPDFUI.SetStatusBarMessage(ScanToPDFInstance.Localiser.ResourceString(
                         "AutoFileImport.CheckingImagesInFolder.Msg",
-                        DateTime.Now, PlugInSettings.ImportSourceDefinition.ImportFolder));
+                        DateTime.Now, PlugInSettings.ImportSourceDefinition.Folder));
                 if (ScanToPDFInstance.WaitUntilApplicationIsIdleOrTimeOut(timeOut))
                 {
                     ScanToPDFInstance.ScanToPDFUI.QueueButtonClick("tbScanFromFolder");

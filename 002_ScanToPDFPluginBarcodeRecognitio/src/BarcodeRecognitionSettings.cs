@@ -68,6 +68,11 @@ namespace ScanToPDF.Plugin.BarcodeRecognition {
 
         public bool Enabled { get; set; }
 
+        /// <summary>
+        /// Running unattended, a settings file that cannot be read gives way to the defaults.
+        /// </summary>
+        public bool CanBeDefaultedInUnattendedMode { get { return true; } }
+
         #endregion
 
         #region IBarcodeRecognitionParameters

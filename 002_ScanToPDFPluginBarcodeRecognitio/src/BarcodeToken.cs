@@ -26,6 +26,15 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
         /// </summary>
         public bool AbsoluteCoordinates { get { return false; } }
         public BarcodeType Type { get; private set; }
+        /// <summary>
+        /// A barcode token holds no named values of its own: the capture pattern's named groups
+        /// are added to the page's variables (PlugInMain.PerformBCRecognition), so every name
+        /// reads as null here and the lookup goes on to the page and the plug-ins.
+        /// </summary>
+        public object Read(string varName)
+        {
+            return null;
+        }
         public BarcodeDirection Direction { get; private set; }
         public PointF TopLeftPoint { get; private set; }
         public PointF BottomLeftPoint { get; private set; }

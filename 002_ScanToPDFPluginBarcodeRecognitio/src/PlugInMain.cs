@@ -225,13 +225,12 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
                         {
                             Trace.WriteLineIf(base.ScanToPDFInstance.TraceSwitch.TraceVerbose, String.Format("[BarcodeRecognition] Evaluating action script for {0}", token.Text));
                             String script = base.PlugInSettings.ActionScript;
-                            ExpressionParser eParser = e.ScanToPDFInstance.GetExpressionParser(script);
+                            Vallator.Parsers.ExpressionParser eParser = e.ScanToPDFInstance.GetExpressionParser(script);
                             if (eParser != null)
                             {
                                 // The action script is evaluated once for each barcode, and its
-                                // result is discarded.
-                                eParser.IgnoreFormatChars = true;
-                                eParser.TryParse();
+                                // result is discarded. Parsing it as a script ignores format chars.
+                                eParser.TryParseScript();
                             }
                         }
                     }

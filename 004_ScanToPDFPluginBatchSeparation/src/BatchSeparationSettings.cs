@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using System.IO;
-using ScanToPDF.Localisation;
 using System.Diagnostics;
 using Vallator.Win32;
 using System.Windows.Forms;
@@ -9,7 +8,6 @@ using Vallator.Core;
 using System.Drawing;
 using ScanToPDF;
 using ScanToPDF.Plugin.BatchSeparation;
-using Vallator.WindowsForms;
 using System.Text.RegularExpressions;
 using Vallator.Core.Localisation;
 
@@ -76,6 +74,11 @@ namespace ScanToPDF.Plugin.BatchSeparation
         private PlugInMain PlugInMain { get; set; }
 
         public bool Enabled { get; set; }
+
+        /// <summary>
+        /// Running unattended, a settings file that cannot be read gives way to the defaults.
+        /// </summary>
+        public bool CanBeDefaultedInUnattendedMode { get { return true; } }
 
         public SaveMode SaveMode { get; set; }
 
@@ -297,7 +300,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 
         public void SetDefaults()
         {
-            SaveMode = SaveMode.Multipage;
+            SaveMode = SaveMode.PDFFilePerBatch;
             FixedPages = true;
 
             ConcatenationCount = 0;

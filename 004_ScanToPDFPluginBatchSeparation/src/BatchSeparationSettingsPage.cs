@@ -9,7 +9,7 @@ using Vallator.Gui.Intellisense;
 
 namespace ScanToPDF.Plugin.BatchSeparation
 {
-	public class BatchSeparationSettingsPage : Vallator.Gui.OptionsDialog.PropertyPage, ScanToPDF.IScanToPDFPropertyPage, Vallator.Core.Localisation.ILocalisable
+	public class BatchSeparationSettingsPage : Vallator.Gui.OptionsDialog.PropertyPage, ScanToPDF.Plugin.IScanToPDFPropertyPage, Vallator.Core.Localisation.ILocalisable
 	{
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Panel batchControlPanel;
@@ -802,8 +802,8 @@ namespace ScanToPDF.Plugin.BatchSeparation
 			saveModeKeyValueDictionary = new Dictionary<SaveMode,string>();
 			// Captions start empty and are filled by LoadLanguageDependentResources. The keys must
 			// exist now because that method assigns by indexer.
-			saveModeKeyValueDictionary.Add(SaveMode.OnePDFFilePerBatch, string.Empty);
-			saveModeKeyValueDictionary.Add(SaveMode.MultiplePDFFilePerBatch, string.Empty);
+			saveModeKeyValueDictionary.Add(SaveMode.PDFFilePerBatch, string.Empty);
+			saveModeKeyValueDictionary.Add(SaveMode.MultiplePDFFilesPerBatch, string.Empty);
 			
 			// associate SeparatorType enums with their display strings
 			this.separatorTypeValueDictionary = new Dictionary<SeparatorType,string>();
@@ -898,7 +898,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 			}
 		}
 		
-		bool ScanToPDF.IScanToPDFPropertyPage.IsDisposed
+		bool ScanToPDF.Plugin.IScanToPDFPropertyPage.IsDisposed
 		{
 			get
 			{
@@ -968,10 +968,10 @@ namespace ScanToPDF.Plugin.BatchSeparation
 				this.labelMinBrightnessThresholdForBlankPage.Text  = localiser.ResourceString("BatchSeparation.MinBrightnessThresholdForBlankPage.Text");
 				this.labelMaxBrightnessThresholdForBlankPage.Text  = localiser.ResourceString("BatchSeparation.MaxBrightnessThresholdForBlackPage.Text");
 
-				this.saveModeKeyValueDictionary[SaveMode.OnePDFFilePerBatch] = localiser.ResourceString("SaveMode.OnePDFFilePerBatch.DisplayString");
-				this.saveModeKeyValueDictionary[SaveMode.MultiplePDFFilePerBatch] = localiser.ResourceString("SaveMode.MultiplePDFFilePerBatch.DisplayString");
+				this.saveModeKeyValueDictionary[SaveMode.PDFFilePerBatch] = localiser.ResourceString("SaveMode.OnePDFFilePerBatch.DisplayString");
+				this.saveModeKeyValueDictionary[SaveMode.MultiplePDFFilesPerBatch] = localiser.ResourceString("SaveMode.MultiplePDFFilePerBatch.DisplayString");
 				// we will see if there is already a saveMode selected so that we can retain the value after language change...
-				SaveMode selectedMode = SaveMode.OnePDFFilePerBatch;
+				SaveMode selectedMode = SaveMode.PDFFilePerBatch;
 				// Rebinding the combo box with new captions would otherwise reset it. The current
 				// value is kept, and it falls back to OnePDFFilePerBatch before anything has been
 				// bound.
@@ -1366,7 +1366,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 			
 			// Splitting options only apply when a batch is saved as several PDFs. In one-file mode
 			// the whole panel is disabled, whichever radio button is checked.
-			this.batchControlPanel.Enabled = (saveMode == SaveMode.MultiplePDFFilePerBatch);
+			this.batchControlPanel.Enabled = (saveMode == SaveMode.MultiplePDFFilesPerBatch);
 			this.visualisationGroupBox.Enabled = this.batchSeparationVisualisationCheckBox.Checked;
 		}
 		

@@ -122,7 +122,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 
         private void StartOfSaveBatch(object sender, StartOfSaveBatchEventArgs e)
         {
-            ExpressionParser xp = ScanToPDFInstance.GetExpressionParser(PlugInSettings.Expression);
+            Vallator.Parsers.ExpressionParser xp = ScanToPDFInstance.GetExpressionParser(PlugInSettings.Expression);
             VariablesFoundInExpression = xp.VariableNameList;
 
             // The collection is created only once and lives across StartOfSaveBatch calls until
@@ -233,7 +233,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
                     bool newDocument = false;
                     bool pageHasValue = false;
 
-                    ExpressionParser xp = null;
+                    Vallator.Parsers.ExpressionParser xp = null;
                     if (useExpression)
                     {
                         List<IScanToPDFValueCollection> expressionSourceValues = new List<IScanToPDFValueCollection>() { page };
@@ -258,7 +258,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
                         xp.UsePageContextOnly = true;
 
                         string result;
-                        if (xp.TryParse(out result))
+                        if (xp.TryParseExpression(out result))
                         {
                             // A change in the expression result marks a boundary. The first page
                             // with a parsable result also counts as a change, because
@@ -618,7 +618,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
         /// </summary>
         private void DisplayHdrFtrString(bool pageContextual, ThumbnailListItemPaintEventArgs e, ScanToPDFDocument contextualDocument, string expression, Rectangle rect, Color color, StringAlignment align)
         {
-            ExpressionParser expParser = null;
+            Vallator.Parsers.ExpressionParser expParser = null;
             if (pageContextual)
             {
                 expParser = e.ScanToPDFInstance.GetExpressionParser(expression, new List<IScanToPDFValueCollection>() { e.ListThumbnailItem.Page.Variables });
@@ -634,7 +634,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
                 expParser.DefaultNullValuesToEmpty = true;
 
                 string overrideStatus;
-                bool result = expParser.TryParse(out overrideStatus);
+                bool result = expParser.TryParseExpression(out overrideStatus);
                 if (result && !string.IsNullOrEmpty(overrideStatus))
                 {
                     // A literal backslash followed by n in the expression result is turned into a

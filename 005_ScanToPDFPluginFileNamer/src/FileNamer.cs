@@ -137,9 +137,9 @@ namespace ScanToPDF.Plugin.FileNamer
 
                     // A new parser is made for every attempt so it reads the just-written counter
                     // and version values.
-                    ExpressionParser parser = Parent.PlugInMain.ScanToPDFInstance.GetExpressionParser(fileFormat);
+                    Vallator.Parsers.ExpressionParser parser = Parent.PlugInMain.ScanToPDFInstance.GetExpressionParser(fileFormat);
                     parser.ContextualDocument = document;
-                    parserSuccessful = parser.TryParse(out filenamePreFix);
+                    parserSuccessful = parser.TryParseExpression(out filenamePreFix);
                     if (parserSuccessful)
                     {
                         bool needToAddFolder = false;

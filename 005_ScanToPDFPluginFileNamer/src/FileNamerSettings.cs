@@ -22,6 +22,11 @@ namespace ScanToPDF.Plugin.FileNamer
 
         public bool Enabled { get; set; }
 
+        /// <summary>
+        /// Running unattended, a settings file that cannot be read gives way to the defaults.
+        /// </summary>
+        public bool CanBeDefaultedInUnattendedMode { get { return true; } }
+
         internal FileNamer FileNamer { get; private set; }
 
         internal bool UseAltFileNamer { get; set; }

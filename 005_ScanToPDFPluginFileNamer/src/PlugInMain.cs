@@ -167,7 +167,7 @@ namespace ScanToPDF.Plugin.FileNamer
 					// CancelSave stops the save outright and tells the host the plug-in handled
 					// it. Other settings fall through with the invalid path kept.
 					e.Cancel = true;
-					e.DialogResult = DialogResult.Cancel;
+					e.DialogResult = false;
 					e.JobDoneByPlugIn = true;
 				}
 			}

@@ -55,12 +55,12 @@ namespace PdfForms
               
        private static void MoveEntry(string key, PDFCosObject source,PDFCosObject target)
         {
-            PDFObject value = source.Dictionary.enf(key);
+            PDFObject value = source.Dictionary.GetObject(key);
 
             if (value != null)
             {
-                source.Dictionary.pdf4net_symbol05(key);
-                target.Dictionary.pdf4net_symbol01(key, value);
+                source.Dictionary.RemoveObject(key);
+                target.Dictionary.SetValue(key, value);
             }
         }
 
@@ -80,8 +80,8 @@ namespace PdfForms
             {
                 if (key != "/" + "Parent" && key != "/" + "Kids" && key != "/P")
                 {
-                    PDFObject value = source.Dictionary.enf(key);
-                    dictionary.pdf4net_symbol01(key, value.CloneObject(clonedObjects));
+                    PDFObject value = source.Dictionary.GetObject(key);
+                    dictionary.SetValue(key, value.CloneObject(clonedObjects));
                 }
             }
 
@@ -129,7 +129,7 @@ namespace PdfForms
                         PDFDictionary dictNResourcesFont = dictNResources.GetValue("/Font", (PDFDictionary)null);
                         if (dictNResourcesFont != null)
                         {
-                            font = dictNResourcesFont.pdf4net_symbol01(fontName, (PDFCosObject)null);
+                            font = dictNResourcesFont.GetValue(fontName, (PDFCosObject)null);
                         }
                     }
                 }
@@ -152,7 +152,7 @@ namespace PdfForms
                             PDFDictionary dictResourcesFont = dictR.GetValue("/Font", (PDFDictionary)null);
                             if (dictResourcesFont != null)
                             {
-                                font = dictResourcesFont.pdf4net_symbol01(candidateNames[index], (PDFCosObject)null);
+                                font = dictResourcesFont.GetValue(candidateNames[index], (PDFCosObject)null);
                             }
                         }
 
@@ -205,7 +205,7 @@ namespace PdfForms
             if (source == null)
                 return null;
 
-            PDFCosObject clone = new PDFCosObject(source.Dictionary.pdf4net_symbol04() as PDFDictionary);
+            PDFCosObject clone = new PDFCosObject(source.Dictionary.CopyObject() as PDFDictionary);
            
             clone.Dictionary.RemoveObject("/Parent");
 
@@ -234,7 +234,7 @@ namespace PdfForms
                     if (key != "/Kids" && key != "/Parent")
                     {
                         if (clone.Dictionary[key] == null)
-                            clone.Dictionary[key] = parent.Dictionary[key].pdf4net_symbol04();
+                            clone.Dictionary[key] = parent.Dictionary[key].CopyObject();
                         else
                             if (key == "/AA" || parent.Dictionary["/AA"] != null)
                             {
@@ -245,7 +245,7 @@ namespace PdfForms
                                 PDFDictionary parentActions = parent.Dictionary.GetValue("/AA", (PDFDictionary)null);
                                 string[] actionKeys = parentActions.Keys;
                                 foreach (string actionKey in actionKeys)
-                                    actions[actionKey] = parentActions[actionKey].pdf4net_symbol04();
+                                    actions[actionKey] = parentActions[actionKey].CopyObject();
 
                                 if (actions.Count > 0)
                                     clone.Dictionary["/AA"] = actions;
@@ -294,7 +294,7 @@ namespace PdfForms
                     else
                     {
                         PDFField pdfField = CreateField(field, false);
-                        collection.pdf4net_symbol02(pdfField);
+                        collection.InternalAdd(pdfField);
                     }
                 }
             }

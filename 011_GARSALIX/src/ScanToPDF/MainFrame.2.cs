@@ -119,7 +119,9 @@ namespace ScanToPDF
         public MainFrame(string[] Args)
             : this(new ScanToPDFCore(ScanToPDFMode.Default, Args), null)
         {
-            // Built on its own (key activation launcher), the frame is the UI of its own core.
+            // Built on its own (key activation launcher), the frame is the UI and the resource
+            // supplier of its own core, as Program sets them up.
+            scanToPDFCore.ResourceSuppliers.Add(this);
             scanToPDFCore.AttachUI(this, false);
         }
 
@@ -356,7 +358,7 @@ namespace ScanToPDF
 
             menuSelectDevice.Enabled = ((!TwainDisabled) || (!WiaDisabled));
 
-            var cmdLine = ScanToPDFStaticCore.AppSettings.CommandLine;
+            var cmdLine = scanToPDFCore.AppSettings.CommandLine;
 
             // Arguments stored in the application settings are merged into the command line and
             // can start an auto-scan; twainui is applied only when no such stored arguments exist.
@@ -477,13 +479,13 @@ namespace ScanToPDF
                     if (StaticCommandLineArguments["noplugins"] == null)
                     {
                         PlugInCollection.LoadPlugIns(
-                            ScanToPDFStaticCore.AppSettings.PlugInPaths,
+                            scanToPDFCore.AppSettings.PlugInPaths,
                             true);
                     }
                     #endregion
 
                     #region load invisible plugins
-                    var invisiblePlugins = ScanToPDFStaticCore.GetInvisiblePluginsFileInfos();
+                    var invisiblePlugins = scanToPDFCore.GetInvisiblePluginsFileInfos();
                     if (invisiblePlugins != null && invisiblePlugins.Count > 0)
                     {
                         foreach (var invisiblePluginFileInfo in invisiblePlugins)
@@ -499,7 +501,7 @@ namespace ScanToPDF
                     #endregion
 
                     #region load systematic plugins
-                    var systematicPlugins = ScanToPDFStaticCore.GetSystematicPluginsFileInfos();
+                    var systematicPlugins = scanToPDFCore.GetSystematicPluginsFileInfos();
                     if (systematicPlugins != null && systematicPlugins.Count > 0)
                     {
                         foreach (var systematicPluginFileInfo in systematicPlugins)
@@ -608,7 +610,7 @@ namespace ScanToPDF
                     splashForm.CloseIt();
                 }
 
-                IamOnFirstRun = ScanToPDFStaticCore.FirstTimeRun;
+                IamOnFirstRun = scanToPDFCore.FirstTimeRun;
                 if (!IamOnFirstRun)
                 {
                     #region invalid license warning

@@ -611,7 +611,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 					}
 					
 					if(this.eh!=null)
-						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.eh,new DocumentJobEventArgs(scanToPDFCore,this.CapturedPageCollection),EventTriggerId.DragDropImages);
+						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.eh,new DocumentBatchEventArgs(scanToPDFCore,this.CapturedPageCollection),EventTriggerId.DragDropImages);
 				}
 			}
 			catch{}
@@ -880,7 +880,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 					
 					
 					if(this.eh!=null)
-						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.eh,new DocumentJobEventArgs(scanToPDFCore,this.CapturedPageCollection),EventTriggerId.DeletePage);
+						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.eh,new DocumentBatchEventArgs(scanToPDFCore,this.CapturedPageCollection),EventTriggerId.DeletePage);
 				}
 			
 		

@@ -566,7 +566,7 @@ namespace ScanToPDF
 
 		private void DealWithGetNextPageToDisplayEvent(ScanToPDFDocument document, EventTriggerId eventTriggerId)
 		{
-			GetNextPageToDisplayEvent args = new GetNextPageToDisplayEvent(scanToPDFCore, document, UserManuallySelectedPages);
+			GetNextPageToDisplayEvent args = new GetNextPageToDisplayEventArgs(scanToPDFCore, document, UserManuallySelectedPages);
 			this.TriggerPlugInEvent("plugInGetNextPageToDisplay",
 				this.onGetNextPageToDisplayHandler, args, eventTriggerId);
 			if (args.PageToSelect != null)
@@ -782,7 +782,7 @@ namespace ScanToPDF
 			}
 
 			this.CurrentApplicationState = ApplicationState.Idle;
-			StatusDocumentJobEventArgs evArgs = new StatusDocumentJobEventArgs(scanToPDFCore, this.CapturedPageCollection, null);
+			StatusDocumentJobEventArgs evArgs = new DocumentBatchEventArgs(scanToPDFCore, this.CapturedPageCollection);
 			this.TriggerPlugInEvent("plugInCaptureComplete",
 				this.onCaptureCompleteHandler, evArgs, EventTriggerId.CaptureComplete);
 			if (!evArgs.Cancel)
@@ -848,7 +848,7 @@ namespace ScanToPDF
 		private void BatchSeparation(object sender, ScanToPDFBaseEventArgs e)
 		{
 			this.ActiveOutputDocument = this.CreateEmptyActiveDocument();
-			DocumentJobEventArgs evArgs = new DocumentJobEventArgs(scanToPDFCore, ActiveOutputDocument);
+			DocumentJobEventArgs evArgs = new DocumentBatchEventArgs(scanToPDFCore, ActiveOutputDocument);
 			this.TriggerPlugInEvent("plugInBatchSeparation",
 				this.onBatchSeparationHandler, evArgs, EventTriggerId.BatchSeparation);
 			if (evArgs.Cancel)

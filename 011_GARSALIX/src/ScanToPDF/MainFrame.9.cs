@@ -455,7 +455,7 @@ namespace ScanToPDF
             // The visible production stamp is applied only when the license is invalid.
             evArgs.StampIt = this.InvalidLicense;
 
-            evArgs.Creator = string.Format("{0} {1} ({2})", Resourcer.ProductName, ScanToPDFStaticCore.ProductVersion, Resourcer.GetResource(ResourceMaster.ProductUrlKey) as string);
+            evArgs.Creator = string.Format("{0} {1} ({2})", Resourcer.ProductName, ScanToPDFCore.ProductVersion, Resourcer.GetResource(ResourceMaster.ProductUrlKey) as string);
             evArgs.PDFStampingEvent = this.PlugInPDFStampingInitiated;
             evArgs.PDFBookmarkingEvent = this.PlugInPDFBookmarkingInitiated;
             evArgs.PDFProgressEvent = PDFBuildProgress;

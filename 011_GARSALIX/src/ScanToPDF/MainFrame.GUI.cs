@@ -1192,7 +1192,7 @@ namespace ScanToPDF
 			{
 				string startupMsg = string.Format("{0} v{1} Debug Log - {2} - {3}\nOS {4}\nFramework {5}\n{6} {7}\n({8} {9}) Current folder: {10}",
 					Application.ProductName,
-					ScanToPDFStaticCore.ProductVersion,
+					ScanToPDFCore.ProductVersion,
 					DateTime.Now,
 					StaticTraceSwitch.Level,
 					Environment.OSVersion,

@@ -651,7 +651,7 @@ namespace ScanToPDF {
             // An empty or missing redirection setting falls through to the plug-ins folder. A
             // setting whose variables cannot be expanded is traced as an error and also falls
             // back, so callers always get a folder path.
-            String unevaluatedPluginsDataFolder = ScanToPDFStaticCore.AppSettings.UnevaluatedRedirectionPluginsDataFolder;
+            String unevaluatedPluginsDataFolder = scanToPDFCore.AppSettings.UnevaluatedRedirectionPluginsDataFolder;
             if (!String.IsNullOrEmpty(unevaluatedPluginsDataFolder)) {
               string pluginsDataFolder;
               bool conversionOK = ExpandVariableExpression(unevaluatedPluginsDataFolder, out pluginsDataFolder);

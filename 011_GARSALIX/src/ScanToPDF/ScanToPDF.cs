@@ -88,6 +88,14 @@ namespace ScanToPDF
         /// <summary>
         /// Sends off each page as it arrives and at the end of a batch sends off a hodge podge of remaining bits
         /// </summary>
-		MultiplePDFFilesPerBatch = 1
+		MultiplePDFFilesPerBatch = 1,
+        /// <summary>
+        /// No save mode chosen (a plug-in then leaves the batch as it is).
+        /// </summary>
+        None = -1,
+        /// <summary>
+        /// Each page is exported to its own file, the save looping over the batch.
+        /// </summary>
+        PageByPageExportToMultipleFiles = 2
     }
 }

@@ -303,7 +303,7 @@ namespace ScanToPDF
             get
             {
                 return extensions.Where(e => (AllowedOutputFormats & e.Key) != 0)
-                                 .Select(e => string.Format("{0} ({1})|{1}", e.Key, string.Join(";", e.Value.Select(x => "*" + x))))
+                                 .Select(e => string.Format("{0} ({1})|{1}", e.Value[0].Substring(1).ToUpperInvariant(), string.Join(";", e.Value.Select(x => "*" + x))))
                                  .ToList();
             }
         }

@@ -34,10 +34,31 @@ namespace ScanToPDF
             ImageCodecInfo codec = GetEncoder(ImageFormat.Tiff);
             using (EncoderParameters parameters = new EncoderParameters(1))
             {
-                long compression = Image.IsAlphaPixelFormat(bitmap.PixelFormat) || bitmap.PixelFormat != PixelFormat.Format1bppIndexed
-                    ? (long)EncoderValue.CompressionLZW : (long)EncoderValue.CompressionCCITT4;
+                long compression = bitmap.PixelFormat == PixelFormat.Format1bppIndexed
+                    ? (long)EncoderValue.CompressionCCITT4 : (long)EncoderValue.CompressionLZW;
                 parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Compression, compression);
                 bitmap.Save(stream, codec, parameters);
+            }
+        }
+
+        /// <summary>
+        /// Writes the bitmap as a TIFF file; false when it cannot be written.
+        /// </summary>
+        public static bool SaveToTiffFormat(Bitmap bitmap, string filePath)
+        {
+            try
+            {
+                using (FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
+                {
+                    SaveToTiffFormat(bitmap, stream);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                if (ScanToPDFCore.StaticTraceSwitch.TraceError)
+                    ScanToPDFCore.StaticWriteLine(string.Format("SaveToTiffFormat {0}: {1}", filePath, ex.Message));
+                return false;
             }
         }
 
@@ -184,11 +205,13 @@ namespace ScanToPDF
         }
 
         /// <summary>
-        /// Format of the page file: lossless, TIFF for black and white pages, PNG for the others.
+        /// Format of the page file: PNG, lossless for every pixel format (TIFF cannot hold
+        /// indexed images everywhere; where the output format cannot be written, the producer
+        /// draws this file).
         /// </summary>
         public ImageFormat FavouredTemporaryImageFormat
         {
-            get { return IsMonochrome ? ImageFormat.Tiff : ImageFormat.Png; }
+            get { return ImageFormat.Png; }
         }
 
         /// <summary>

@@ -852,11 +852,11 @@ namespace pdf4net_symbol011
                 buffer = ReadObjectBytes(data);
             }
 
-            PDFType type = PDFLexer.GetObjectType(buffer);
+            PDFType type = PDFLexer.GetTokenType(buffer);
             if (type == PDFType.ObjectStart)
             {
                 byte[] objBuffer = PDFLexer.ExtractObjectContent(buffer);
-                type = PDFLexer.GetObjectType(objBuffer);
+                type = PDFLexer.GetTokenType(objBuffer);
                 if (type == PDFType.Dictionary)
                 {
                     int offset = 0;

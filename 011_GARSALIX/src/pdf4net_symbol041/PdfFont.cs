@@ -544,7 +544,7 @@ namespace pdf4net_symbol041
             {
                 byte[] item = (byte[])items[i];
                 // Numeric items in the array are position adjustments and produce no glyphs.
-                if (GARSALIX.Components.PDF4NET.Cos.CosParserHelper.GetObjectType(item) != GARSALIX.Components.PDF4NET.Cos.PDFTokenType.Number)
+                if (GARSALIX.Components.PDF4NET.Cos.CosParserHelper.GetTokenType(item) != GARSALIX.Components.PDF4NET.Cos.PDFTokenType.Number)
                 {
                     // A ToUnicode map, when present, takes precedence over every encoding-based
                     // branch below.

@@ -538,7 +538,7 @@ namespace pdf4net_symbol08
 			for( int i = 0; i < items.Count; i++ )
 			{
 				tStr = (byte[])items[ i ];
-				if( GARSALIX.Components.PDF4NET.Cos.CosParserHelper.GetObjectType( tStr ) == GARSALIX.Components.PDF4NET.Cos.PDFTokenType.Number )
+				if( GARSALIX.Components.PDF4NET.Cos.CosParserHelper.GetTokenType( tStr ) == GARSALIX.Components.PDF4NET.Cos.PDFTokenType.Number )
 				{
 					// In an array operand a number shifts the following glyphs left by that many
 					// thousandths of an em; it creates no box of its own.

@@ -82,16 +82,16 @@ namespace PDF4NETLibrary.Images
             
             bool isImageMask = imageObject.Dictionary.GetValue("/ImageMask", false);
             int bitsPerComponent = imageObject.Dictionary.GetValue("/BitsPerComponent", (isImageMask ? 1 : 8));
-            PDFColorSpace colorSpace = PDFColorSpace.eqn(imageObject.Dictionary["/ColorSpace"]);
+            PDFColorSpace colorSpace = PDFColorSpace.CreateColorSpace(imageObject.Dictionary["/ColorSpace"]);
             string filter = imageObject.Dictionary.GetValue("/Filter", "");
             byte[] filterBytes = System.Text.Encoding.ASCII.GetBytes(filter);
 
-            GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol09 filterType = pdf4net_symbol001.eom(filterBytes);
+            GARSALIX.Components.PDF4NET.Cos.PDFTokenType filterType = GARSALIX.Components.PDF4NET.Cos.CosParserHelper.GetTokenType(filterBytes);
 
             ArrayList filters = null;
-            if (filterType == GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol09.Array)
+            if (filterType == GARSALIX.Components.PDF4NET.Cos.PDFTokenType.Array)
             {
-                filters = pdf4net_symbol001.eoj(filterBytes);
+                filters = GARSALIX.Components.PDF4NET.Cos.CosParserHelper.UnpackArray(filterBytes);
             }
             else
             {
@@ -307,7 +307,7 @@ namespace PDF4NETLibrary.Images
 
                 if (filter == "/CCITTFaxDecode" || filter == "/CCF")
                 {
-                    pdf4net_symbol061 ccittDecoder = new pdf4net_symbol061();
+                    Pdf4Net.Graphics.CcittImage ccittDecoder = new Pdf4Net.Graphics.CcittImage();
                     ccittDecoder.ImageWidth = paramWidth;
                     ccittDecoder.ImageHeight = paramHeight;
 
@@ -329,17 +329,17 @@ namespace PDF4NETLibrary.Images
 
                         if (k < 0)
                         {
-                            ccittDecoder.Compression = global::pdf4net_symbol07.pdf4net_symbol09.CCITTG4;
+                            ccittDecoder.Compression = Pdf4Net.Graphics.CompressionType.CCITTG4;
                         }
 
                         if (k == 0)
                         {
-                            ccittDecoder.Compression = global::pdf4net_symbol07.pdf4net_symbol09.CCITTG31;
+                            ccittDecoder.Compression = Pdf4Net.Graphics.CompressionType.CCITTG31D;
                         }
 
                         if (k > 0)
                         {
-                            ccittDecoder.Compression = global::pdf4net_symbol07.pdf4net_symbol09.CCITTG32;
+                            ccittDecoder.Compression = Pdf4Net.Graphics.CompressionType.CCITTG32;
                         }
 
                         int l = d.GetValue("/Columns", -1);
@@ -354,10 +354,10 @@ namespace PDF4NETLibrary.Images
                     bool isReverse = (((decode.GetItem(0) as PDFNumber).Value == 1));
                     if (imageObject.Dictionary["/ColorSpace"] != null)
                     {
-                        PDFIndexedColorSpace colorSpaceIndexed = PDFColorSpace.eqn(imageObject.Dictionary["/ColorSpace"]) as PDFIndexedColorSpace;
+                        PDFIndexedColorSpace colorSpaceIndexed = PDFColorSpace.CreateColorSpace(imageObject.Dictionary["/ColorSpace"]) as PDFIndexedColorSpace;
                         if (colorSpaceIndexed != null)
                         {
-                            Color[] palettes = colorSpaceIndexed.eqo();
+                            Color[] palettes = colorSpaceIndexed.GetTable();
                             if (palettes[0].R == 255 && palettes[0].G == 255 && palettes[0].B == 255)
                             {
                                 isReverse = !isReverse;
@@ -366,7 +366,7 @@ namespace PDF4NETLibrary.Images
                     }
 
                     imageStream = new System.IO.MemoryStream();
-                    bitmap = ccittDecoder.pdf4net_symbol00(imageStream, isReverse);
+                    bitmap = ccittDecoder.MakeTiff(imageStream, isReverse);
                     break;
                 }
 
@@ -605,7 +605,7 @@ namespace PDF4NETLibrary.Images
                         }
                         if (colorSpace == "/Indexed")
                         {
-                            PDFColorSpace cs = PDFColorSpace.eqn(a.GetItem(1));
+                            PDFColorSpace cs = PDFColorSpace.CreateColorSpace(a.GetItem(1));
                             int highVal = (int)(a.GetItem(2) as PDFNumber).Value;
                             byte[] colTable = null;
 
@@ -640,18 +640,18 @@ namespace PDF4NETLibrary.Images
                         }
                         if (colorSpace == "/CalRGB")
                         {
-                            PDFColorSpace csCal = PDFColorSpace.eqn(a);
+                            PDFColorSpace csCal = PDFColorSpace.CreateColorSpace(a);
                             imgData = ConvertCalRgbTo32Bit(data, width, height, bitsPerComponent, csCal as PDFCalRgbColorSpace);
                         }
                         if (colorSpace == "/DeviceN")
                         {
-                            PDFColorSpace csDeviceN = PDFColorSpace.eqn(a);
+                            PDFColorSpace csDeviceN = PDFColorSpace.CreateColorSpace(a);
                             imgData = ConvertDeviceNTo32Bit(data, width, height, bitsPerComponent, csDeviceN as PDFDeviceNColorSpace);
                                                  
                         }
                         if (colorSpace == "/Separation")
                         {
-                            PDFColorSpace csSep = PDFColorSpace.eqn(a);
+                            PDFColorSpace csSep = PDFColorSpace.CreateColorSpace(a);
                             imgData = ConvertSeparationTo32Bit(data, width, height, bitsPerComponent, csSep, invert);
                         }
 
@@ -738,7 +738,7 @@ namespace PDF4NETLibrary.Images
                         byte k_raw = data[i * scanLineSize + (j) * bytesPerPixel + 3];
 
                         PDFCmykColor cmyk = new PDFCmykColor(c_raw / 255f, m_raw / 255f, yv_raw / 255f, k_raw / 255f);
-                        PDFRgbColor rgb = cmyk.pdf4net_symbol04();
+                        PDFRgbColor rgb = cmyk.GetRgb();
 
                         converted[i * newStride + (4 * j)] = rgb.B;
                         converted[i * newStride + (4 * j) + 1] = rgb.G;
@@ -895,7 +895,7 @@ namespace PDF4NETLibrary.Images
                             byte yellow = colorTable[4 * l + 2];
                             byte black = colorTable[4 * l + 3];
                             PDFCmykColor cmyk = new PDFCmykColor(cyan / 255f, magenta / 255f, yellow / 255f, black / 255f);
-                            PDFRgbColor rgb = cmyk.pdf4net_symbol04();
+                            PDFRgbColor rgb = cmyk.GetRgb();
                             newcol[3 * l] = rgb.R;
                             newcol[3 * l + 1] = rgb.G;
                             newcol[3 * l + 2] = rgb.B;
@@ -907,7 +907,7 @@ namespace PDF4NETLibrary.Images
                         for (int l = 0; l < highValue + 1; l++)
                         {
                             byte[] src = new byte[] { colorTable[l] };
-                            PDFRgbColor rgb = baseColorSpace.pdf4net_symbol03(src);
+                            PDFRgbColor rgb = baseColorSpace.ConvertToRGB(src);
                             newcol[3 * l] = rgb.R;
                             newcol[3 * l + 1] = rgb.G;
                             newcol[3 * l + 2] = rgb.B;
@@ -924,7 +924,7 @@ namespace PDF4NETLibrary.Images
 
                             Array.Copy(colorTable, l * 3, src, 0, src.Length);
 
-                            PDFRgbColor rgb = cal.pdf4net_symbol03(src);
+                            PDFRgbColor rgb = cal.ConvertToRGB(src);
                             newcol[3 * l] = rgb.R;
                             newcol[3 * l + 1] = rgb.G;
                             newcol[3 * l + 2] = rgb.B;
@@ -974,7 +974,7 @@ namespace PDF4NETLibrary.Images
                                 byte yellow = colorTable[pos + 2];
                                 byte black = colorTable[pos + 3];
                                 PDFCmykColor cmyk = new PDFCmykColor(cyan / 255f, magenta / 255f, yellow / 255f, black / 255f);
-                                PDFRgbColor rgb = cmyk.pdf4net_symbol04();
+                                PDFRgbColor rgb = cmyk.GetRgb();
                                 converted[l * newStride + (4 * m)] = rgb.B;
                                 converted[l * newStride + (4 * m) + 1] = rgb.G;
                                 converted[l * newStride + (4 * m) + 2] = rgb.R;
@@ -995,7 +995,7 @@ namespace PDF4NETLibrary.Images
 
                                 Array.Copy(colorTable, pos, src, 0, deviceN.ColorantNames.Count);
 
-                                PDFRgbColor rgb = deviceN.pdf4net_symbol03(src);
+                                PDFRgbColor rgb = deviceN.ConvertToRGB(src);
 
                                 converted[l * newStride + (4 * m)] = rgb.B;
                                 converted[l * newStride + (4 * m) + 1] = rgb.G;
@@ -1010,7 +1010,7 @@ namespace PDF4NETLibrary.Images
 
                                 Array.Copy(colorTable, pos, src, 0, icc.ColorComponents);
 
-                                PDFRgbColor rgb = icc.pdf4net_symbol03(src);
+                                PDFRgbColor rgb = icc.ConvertToRGB(src);
                                 converted[l * newStride + (4 * m)] = rgb.B;
                                 converted[l * newStride + (4 * m) + 1] = rgb.G;
                                 converted[l * newStride + (4 * m) + 2] = rgb.R;
@@ -1022,7 +1022,7 @@ namespace PDF4NETLibrary.Images
                                 int pos = cv * 3;
                                 byte[] src = new byte[3];
                                 Array.Copy(colorTable, pos, src, 0, src.Length);
-                                PDFRgbColor rgb = cal.pdf4net_symbol03(src);
+                                PDFRgbColor rgb = cal.ConvertToRGB(src);
                                 converted[l * newStride + (4 * m)] = rgb.B;
                                 converted[l * newStride + (4 * m) + 1] = rgb.G;
                                 converted[l * newStride + (4 * m) + 2] = rgb.R;
@@ -1071,7 +1071,7 @@ namespace PDF4NETLibrary.Images
                                     byte yellow = colorTable[pos + 2];
                                     byte black = colorTable[pos + 3];
                                     PDFCmykColor cmyk = new PDFCmykColor(cyan / 255f, magenta / 255f, yellow / 255f, black / 255f);
-                                    PDFRgbColor rgb = cmyk.pdf4net_symbol04();
+                                    PDFRgbColor rgb = cmyk.GetRgb();
                                     converted[l * newStride + 4 * (m + o)] = rgb.B;
                                     converted[l * newStride + 4 * (m + o) + 1] = rgb.G;
                                     converted[l * newStride + 4 * (m + o) + 2] = rgb.R;
@@ -1118,7 +1118,7 @@ namespace PDF4NETLibrary.Images
                                     byte yellow = colorTable[pos + 2];
                                     byte black = colorTable[pos + 3];
                                     PDFCmykColor cmyk = new PDFCmykColor(cyan / 255f, magenta / 255f, yellow / 255f, black / 255f);
-                                    PDFRgbColor rgb = cmyk.pdf4net_symbol04();
+                                    PDFRgbColor rgb = cmyk.GetRgb();
                                     converted[l * newStride + 4 * (m + o)] = rgb.B;
                                     converted[l * newStride + 4 * (m + o) + 1] = rgb.G;
                                     converted[l * newStride + 4 * (m + o) + 2] = rgb.R;
@@ -1165,7 +1165,7 @@ namespace PDF4NETLibrary.Images
                                     byte yellow = colorTable[pos + 2];
                                     byte black = colorTable[pos + 3];
                                     PDFCmykColor cmyk = new PDFCmykColor(cyan / 255f, magenta / 255f, yellow / 255f, black / 255f);
-                                    PDFRgbColor rgb = cmyk.pdf4net_symbol04();
+                                    PDFRgbColor rgb = cmyk.GetRgb();
                                     converted[l * newStride + 4 * (m + o)] = rgb.B;
                                     converted[l * newStride + 4 * (m + o) + 1] = rgb.G;
                                     converted[l * newStride + 4 * (m + o) + 2] = rgb.R;
@@ -1212,7 +1212,7 @@ namespace PDF4NETLibrary.Images
 
                         Array.Copy(data, pos, raw, 0, raw.Length);
 
-                        PDFRgbColor color = calColorSpace.pdf4net_symbol03(raw);
+                        PDFRgbColor color = calColorSpace.ConvertToRGB(raw);
 
                         converted[i * newStride + (4 * j)] = color.B;
                         converted[i * newStride + (4 * j) + 1] = color.G;
@@ -1243,7 +1243,7 @@ namespace PDF4NETLibrary.Images
                     {
                         Array.Copy(data, i * scanLineSize + ((j) * ncolorants), sample, 0, sample.Length);
 
-                        PDFRgbColor rgb = deviceNColorSpace.pdf4net_symbol03(sample);
+                        PDFRgbColor rgb = deviceNColorSpace.ConvertToRGB(sample);
 
                         converted[i * newStride + (4 * j)] = rgb.B;
                         converted[i * newStride + (4 * j) + 1] = rgb.G;
@@ -1272,7 +1272,7 @@ namespace PDF4NETLibrary.Images
                     for (int j = 0; j < width; j++)
                     {
                         sample[0] = data[i * width + j];
-                        PDFRgbColor rgb = separationColorSpace.pdf4net_symbol03(sample);
+                        PDFRgbColor rgb = separationColorSpace.ConvertToRGB(sample);
                         converted[i * newStride + (4 * j)] = (invert == true) ? (byte)(255 - rgb.B) : rgb.B;
                         converted[i * newStride + (4 * j) + 1] = (invert == true) ? (byte)(255 - rgb.G) : rgb.G;
                         converted[i * newStride + (4 * j) + 2] = (invert == true) ? (byte)(255 - rgb.R) : rgb.R;
@@ -1499,8 +1499,8 @@ namespace PDF4NETLibrary.Images
 
         private void ApplyColorKeyMask(byte[] data, GARSALIX.Components.PDF4NET.Graphics.PDFColor lowColor, GARSALIX.Components.PDF4NET.Graphics.PDFColor highColor)
         {
-            PDFRgbColor c1 = lowColor.pdf4net_symbol04();
-            PDFRgbColor c2 = highColor.pdf4net_symbol04();
+            PDFRgbColor c1 = lowColor.GetRgb();
+            PDFRgbColor c2 = highColor.GetRgb();
             byte c1r = c1.R;
             byte c1g = c1.G;
             byte c1b = c1.B;
@@ -1663,7 +1663,7 @@ namespace PDF4NETLibrary.Images
 
                         Color col = cp.Entries[index];
 
-                        PDFRgbColor pdfcol = sep.pdf4net_symbol02(new double[] { (col.R + col.G + col.B) / 765f });
+                        PDFRgbColor pdfcol = sep.ConvertToRGB(new double[] { (col.R + col.G + col.B) / 765f });
                         col = Color.FromArgb((int)pdfcol.R, (int)pdfcol.G, (int)pdfcol.B);
                         newPalette[index] = col;
                     }
@@ -1686,7 +1686,7 @@ namespace PDF4NETLibrary.Images
                         int pos = i * stride + j * 3;
                         //Separation colorspace conversion
                         double[] temp = new double[] { (data[pos] + data[pos + 1] + data[pos + 2]) / 765f };
-                        PDFRgbColor col = sep.pdf4net_symbol02(temp);
+                        PDFRgbColor col = sep.ConvertToRGB(temp);
                         data[pos] = col.B;
                         data[pos + 1] = col.G;
                         data[pos + 2] = col.R;
@@ -1711,7 +1711,7 @@ namespace PDF4NETLibrary.Images
                         int index = data[pos];
                         Color color = palette.Entries[index];
                         double[] sample = new double[] { lScale * color.R, aScale * color.G + lab.Range[0], bScale * color.B + lab.Range[2] };
-                        PDFRgbColor rgb = lab.pdf4net_symbol02(sample);
+                        PDFRgbColor rgb = lab.ConvertToRGB(sample);
                         color = Color.FromArgb((int)rgb.R, (int)rgb.G, (int)rgb.B);
                         newPalette[index] = color;
                     }
@@ -1737,7 +1737,7 @@ namespace PDF4NETLibrary.Images
                     {
                         int pos = i * stride + j * 3;
                         double[] temp = new double[] { lScale * data[pos + 2], aScale * data[pos + 1] + lab.Range[0], bScale * data[pos + 0] + lab.Range[2] };
-                        PDFRgbColor col = lab.pdf4net_symbol02(temp);
+                        PDFRgbColor col = lab.ConvertToRGB(temp);
                         data[pos] = col.B;
                         data[pos + 1] = col.G;
                         data[pos + 2] = col.R;

@@ -38,7 +38,7 @@ namespace ScanToPDF.Core
             }
             // When a plug-in cleared every format, PDF is restored so the document always has at
             // least one allowed format.
-            if (e.Document.AllowedOutputFormats == OutputFormat.None)
+            if (e.Document.AllowedOutputFormats == OutputFormat.Unknown)
             {
                 e.Document.AllowedOutputFormats = OutputFormat.PDF;
             }

@@ -180,45 +180,30 @@ namespace ScanToPDF.Core
             if (!string.IsNullOrEmpty(tmp) && tmp != true.ToString())
                 ScanToPDFPage.TemporaryFilesPath = tmp;
             CapturedPageCollection = new ScanToPDFDocument(this);
+            currentImportSourceDefinition = new ImportSourceDefinition(CoreSettings.CapturePreferences.ImportSourceDefinition);
+            // Until a device is selected, captures use the device saved in the preferences (its
+            // engine and id; the engine's default device when none is saved).
+            CaptureDeviceDescriptor savedDevice = CoreSettings.CapturePreferences.CaptureDeviceDescriptor;
+            SelectedDevice = new CaptureDevice(this, savedDevice.Engine, savedDevice.DeviceId, savedDevice.DisplayName);
             ScanToPDFDocument.SetJpegQuality(CoreSettings.CapturePreferences.JpegQuality);
             _IsTwainAvailable = !TwainDisabledBySwitch;
             _IsWiaAvailable = !WiaDisabledBySwitch;
         }
 
         /// <summary>
-        /// Attaches the user interface the core drives, then loads the plug-ins and their
-        /// activations; with loadPlugIns false only the user interface is attached.
+        /// Attaches the user interface the core drives; mainUI tells that it is the program's
+        /// main window, which runs the start sequence itself (plug-ins, languages, activations:
+        /// MainFrame's OnStarted). True when the user interface is attached.
         /// </summary>
-        public bool AttachUI(IScanToPDFUI ui, bool loadPlugIns)
+        public bool AttachUI(IScanToPDFUI ui, bool mainUI)
         {
             ScanToPDFUI = ui;
-            if (loadPlugIns)
-                LoadPlugIns();
-            CurrentApplicationState = ApplicationState.Idle;
-            return ActivationEventArgs == null || !ActivationEventArgs.Cancel;
+            // Queued commands run later on the thread that attached the user interface.
+            uiSynchronizationContext = SynchronizationContext.Current;
+            return ScanToPDFUI != null;
         }
 
-        /// <summary>
-        /// Loads the plug-ins in the order the program sets: the paths listed in AppConfig.xml
-        /// (not with /noplugins), the invisible stpe-*.dll beside the program and in Plugins, and the
-        /// systematic ones of SysPlugins; none for ScanToEmail. Then activates them and loads the
-        /// licence activations they ask for.
-        /// </summary>
-        public void LoadPlugIns()
-        {
-            if (IsScanToEmail)
-                return;
-            // Relative paths of the list are resolved against the program folder by the plug-in
-            // itself (ScanToPDFPlugIn.AbsolutePath).
-            if (CommandLineArguments["noplugins"] == null)
-                PlugInCollection.LoadPlugIns(AppSettings.PlugInPaths, true);
-            foreach (FileInfo file in GetInvisiblePluginsFileInfos())
-                PlugInCollection.LoadPlugin(file.FullName, true);
-            foreach (FileInfo file in GetSystematicPluginsFileInfos())
-                PlugInCollection.LoadPlugin(file.FullName, true);
-            PlugInCollection.LoadPlugInInterfaces(new PlugInLoadEventArgs(this));
-            LoadModuleActivations();
-        }
+        private SynchronizationContext uiSynchronizationContext;
 
         /// <summary>
         /// The task that uploads the usage statistics; waited for at the end of the program.
@@ -343,12 +328,26 @@ namespace ScanToPDF.Core
 
         #region Capture state
 
+        /// <summary>
+        /// Makes the device the one captures use, with its engine's manager (TWAIN or WIA).
+        /// False when the manager does not know the device.
+        /// </summary>
         public bool SetCaptureDevice(CaptureDevice captureDevice)
         {
+            if (captureDevice == null)
+                return false;
             SelectedDevice = captureDevice;
-            TriggerPlugInEvent("plugInCaptureDevice", plugInCaptureDevice, null,
-                new CaptureDeviceEventArgs(this, CaptureDeviceEventAction.DeviceAdded, captureDevice), EventTriggerId.None);
-            return captureDevice != null;
+            if (captureDevice.Engine == ImageCaptureEngine.WIA)
+            {
+                Vallator.Wia.WiaDevice wiaDevice = captureDevice as Vallator.Wia.WiaDevice ??
+                    Vallator.Wia.WIAManager.GetDevice(captureDevice.DeviceId) as Vallator.Wia.WiaDevice;
+                WIA.Device device;
+                return wiaDevice != null && Vallator.Wia.WIAManager.SelectDevice(wiaDevice, out device);
+            }
+            Vallator.Twain.TwainDevice twainDevice = captureDevice as Vallator.Twain.TwainDevice ??
+                Vallator.Capture.TWAINManager.GetDevice(captureDevice.DeviceId);
+            Vallator.Capture.TWAINManager.SelectedDevice = twainDevice;
+            return twainDevice != null;
         }
 
         private void IncrementCaptureBatchCounter() { CaptureBatchCounter++; }
@@ -505,6 +504,42 @@ namespace ScanToPDF.Core
                     return false;
             }
             return true;
+        }
+
+        #endregion
+
+        #region Window services for the plug-ins (forwarded to the user interface)
+
+        public void LoadListControl(System.Windows.Forms.ListControl ctrl, object[] dataNames, object defaultValue)
+        {
+            if (ScanToPDFUI != null)
+                ScanToPDFUI.LoadListControl(ctrl, dataNames, defaultValue);
+        }
+
+        public void LoadListControl<TObject>(System.Windows.Forms.ListControl ctrl, IDictionary<TObject, string> keyValueDictionary, object defaultValue)
+        {
+            if (ScanToPDFUI != null)
+                ScanToPDFUI.LoadListControl(ctrl, keyValueDictionary, defaultValue);
+        }
+
+        public void InitialiseHelpTopics(object containerObject)
+        {
+            if (ScanToPDFUI != null)
+                ScanToPDFUI.InitialiseHelpTopics(containerObject);
+        }
+
+        public void RefreshUI()
+        {
+            if (ScanToPDFUI != null)
+                ScanToPDFUI.RefreshUI();
+        }
+
+        /// <summary>
+        /// The page shown in the window; null without one.
+        /// </summary>
+        public ScanToPDFPage GetCurrentPage()
+        {
+            return ScanToPDFUI != null ? ScanToPDFUI.GetCurrentPage() : null;
         }
 
         #endregion
@@ -716,8 +751,8 @@ namespace ScanToPDF.Core
         }
 
         /// <summary>
-        /// Queues a command; the queue runs on the user interface thread, one command after the
-        /// other.
+        /// Queues a command: it runs after the current step, on the user interface thread (its
+        /// message loop), the queued commands one after the other.
         /// </summary>
         public void QueueCommand(ScanToPDFCommand command)
         {
@@ -725,10 +760,10 @@ namespace ScanToPDF.Core
                 return;
             lock (commandQueue)
                 commandQueue.Enqueue(command);
-            if (ScanToPDFUI != null && ScanToPDFUI.HasUI)
-                ScanToPDFUI.ExecuteUIAction(RunQueuedCommands);
+            if (uiSynchronizationContext != null)
+                uiSynchronizationContext.Post(state => RunQueuedCommands(), null);
             else
-                RunQueuedCommands();
+                Task.Run((Action)RunQueuedCommands);
         }
 
         private void RunQueuedCommands()

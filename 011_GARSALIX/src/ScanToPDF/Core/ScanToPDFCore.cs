@@ -9,7 +9,6 @@ using System.Drawing.Imaging;
 using System.Xml;
 using System.Threading;
 
-using System.Windows.Interop;
 
 using Vallator;
 using System.Management;
@@ -291,6 +290,7 @@ namespace ScanToPDF.Core
             try
             {
                 Vallator.Twain.EZTwain.NativeMethods.Initialize(StaticApplicationFolder, !TWAINBlindness);
+                Vallator.Capture.TWAINManager.Initialise(this);
                 twainAvailable = Vallator.Capture.TWAINManager.IsAvailable;
                 isEZTwainAvailable = true;
             }

@@ -143,8 +143,9 @@ namespace ScanToPDF
         }
 
         /// <summary>
-        /// A typed key becomes a module of the licence; a key the module refuses is reported with
-        /// its message and not kept. An accepted key is saved in the licence file.
+        /// A typed key becomes a module of the licence if it is valid for this serial number; an
+        /// invalid key is refused with the invalid-licence message and not kept. An accepted key is
+        /// saved in the licence file.
         /// </summary>
         private void activateButton_Click(object sender, EventArgs e)
         {
@@ -153,17 +154,14 @@ namespace ScanToPDF
             {
                 return;
             }
-            try
+            var module = new ScanToPDFModule(licence, licence.SerialNo, nameTextBox.Text.Trim(), key, licence.TodaysDateSymb);
+            if (!module.IsValidKey)
             {
-                var module = new ScanToPDFModule(licence, licence.SerialNo, nameTextBox.Text.Trim(), key, licence.TodaysDateSymb);
-                licence.Add(key, module);
-                licence.Consolidate();
-            }
-            catch (Exception ex)
-            {
-                mainFrame.MessageBoxError(this, ex.Message);
+                mainFrame.MessageBoxError(this, mainFrame.Localiser.ResourceString("Licence.Invalid.Warning.Text"));
                 return;
             }
+            licence.Add(key, module);
+            licence.Consolidate();
 
             string msg;
             var core = mainFrame.ScanToPDFCore;

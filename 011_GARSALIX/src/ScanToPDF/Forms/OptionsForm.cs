@@ -21,7 +21,7 @@ namespace ScanToPDF
         private readonly CoreSettings userPreferences;
         private readonly CoreSettings editedPreferences;
         private readonly EventHandler<ParametersManagementEventArgs> parametersManagement;
-        private readonly List<PropertyPage> plugInPages = new List<PropertyPage>();
+        private readonly List<PropertyPage> activatedPages = new List<PropertyPage>();
 
         private TabControl tabControl;
         private Button okButton;
@@ -76,7 +76,6 @@ namespace ScanToPDF
                         var tabPage = new TabPage(page.DisplayName);
                         tabPage.Controls.Add(page);
                         tabControl.TabPages.Add(tabPage);
-                        plugInPages.Add(page);
                     }
                 }
             }
@@ -115,13 +114,18 @@ namespace ScanToPDF
             var tabPage = tabControl.SelectedTab;
             if (tabPage != null && tabPage.Controls.Count > 0 && tabPage.Controls[0] is PropertyPage)
             {
-                ((PropertyPage)tabPage.Controls[0]).OnSetActive();
+                var page = (PropertyPage)tabPage.Controls[0];
+                page.OnSetActive();
+                if (!activatedPages.Contains(page))
+                {
+                    activatedPages.Add(page);
+                }
             }
         }
 
         /// <summary>
         /// Copies the edited preferences back (through their XML form), lets each plug-in page
-        /// apply its settings, and signals the change.
+        /// that was shown apply its settings, and signals the change.
         /// </summary>
         private void okButton_Click(object sender, EventArgs e)
         {
@@ -136,7 +140,7 @@ namespace ScanToPDF
                 File.Delete(tempFile);
             }
 
-            foreach (var page in plugInPages)
+            foreach (var page in activatedPages)
             {
                 page.OnApply();
             }

@@ -126,6 +126,16 @@ namespace ScanToPDF.Plugin
         #region Application
 
         IScanToPDFUI ScanToPDFUI { get; }
+        ScanToPDF.Core.ScanToPDFPlugInCollection PlugInCollection { get; }
+        Dictionary<string, FunctionDefinition> FunctionDefinitions { get; }
+        /// <summary>
+        /// Window services, forwarded to the user interface.
+        /// </summary>
+        void LoadListControl(System.Windows.Forms.ListControl ctrl, object[] dataNames, object defaultValue);
+        void LoadListControl<TObject>(System.Windows.Forms.ListControl ctrl, IDictionary<TObject, string> keyValueDictionary, object defaultValue);
+        void InitialiseHelpTopics(object containerObject);
+        void RefreshUI();
+        ScanToPDFPage GetCurrentPage();
         ILocaliser Localiser { get; }
         IResourcer Resourcer { get; }
         string VallatorProductName { get; }
@@ -380,7 +390,6 @@ namespace ScanToPDF.Plugin
     public enum OutputFormat
     {
         Unknown = 0,
-        None = 0,
         PDF = 1,
         Tif = 2,
         Jpeg = 4,

@@ -16,7 +16,7 @@ namespace ScanToPDF.Plugin
         /// <summary>
         /// Each page returned here is added to the Options UI; an empty array adds no pages.
         /// </summary>
-        IPropertyPage[] PropertyPages
+        Vallator.Gui.OptionsDialog.PropertyPage[] PropertyPages
         {
             get;
         }

@@ -60,7 +60,7 @@ namespace ScanToPDF.Plugin
         void InitialiseHelpTopics(object parentObject, object childObject);
         void InitialiseHelpTopics(object parentObject, object childObject, Stream resourceStream);
         void WriteLogMessage(string msg);
-        void MessageBox(MessageBoxType messageBoxType, string message, string caption);
+        void MessageBox(MessageBoxType messageBoxType, string message, string caption = null);
         void SetStatusBarMessage(string message);
         void MessageBoxError(string message);
         void MessageBoxWarning(string message);
@@ -68,9 +68,20 @@ namespace ScanToPDF.Plugin
         void MessageBoxInfo(string message, string caption);
         System.Windows.Forms.ImageList ToolBarImages { get; }
         System.Windows.Forms.IWin32Window IWin32Window { get; }
+        System.Windows.Forms.Form MainWindow { get; }
         void RefreshClientUI();
         bool OnRestartWarningOKDecision();
         UIEventArgs UIEventArgs { get; }
+        /// <summary>
+        /// Window services the plug-ins reach through the host: fill a list control, refresh the
+        /// window or the thumbnails, the page shown, a command run later as a button click.
+        /// </summary>
+        void LoadListControl(System.Windows.Forms.ListControl ctrl, object[] dataNames, object defaultValue);
+        void LoadListControl<TObject>(System.Windows.Forms.ListControl ctrl, IDictionary<TObject, string> keyValueDictionary, object defaultValue);
+        void RefreshUI();
+        void RefreshThumbnailList(int drawBatchVisualisationMargin);
+        ScanToPDFPage GetCurrentPage();
+        void QueueButtonClick(string buttonName);
         /// <summary>
         /// The int result stands for the button chosen; defaultToYes sets which button is
         /// preselected.

@@ -199,9 +199,9 @@ namespace ScanToPDF.Plugin
     /// </summary>
     public class BuildContextMenuEventArgs : ImageEventArgs
     {
-        public object ContextMenu { get; set; }
+        public System.Windows.Forms.ContextMenuStrip ContextMenu { get; set; }
 
-        public BuildContextMenuEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFPage page, object contextMenu) : base(scanToPDFInstance, page)
+        public BuildContextMenuEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFPage page, System.Windows.Forms.ContextMenuStrip contextMenu) : base(scanToPDFInstance, page)
         {
             ContextMenu = contextMenu;
         }
@@ -245,9 +245,9 @@ namespace ScanToPDF.Plugin
     /// </summary>
     public class UIEventArgs : ScanToPDFJobBaseEventArgs
     {
-        public object MenuStrip { get; set; }
-        public object ToolStrip { get; set; }
-        public object ClientAreaPanel { get; set; }
+        public System.Windows.Forms.MenuStrip MenuStrip { get; set; }
+        public System.Windows.Forms.ToolStrip ToolStrip { get; set; }
+        public Vallator.Gui.ClientAreaPanel ClientAreaPanel { get; set; }
         public UICommand UICommand { get; set; }
         /// <summary>
         /// A plug-in provides the import folder (the options show OverrideImportFolderParameterComment).
@@ -302,13 +302,13 @@ namespace ScanToPDF.Plugin
 
     /// <summary>
     /// A step that waits for the plug-ins: a plug-in still at work clears FollowThrough and runs
-    /// FollowThroughFunction itself once done, reporting through ProgressEventHandler.
+    /// FollowThroughFunctionEventHandler itself once done, reporting through ProgressEventHandler.
     /// </summary>
     public class WaitEventArgs : ScanToPDFCancelBaseEventArgs
     {
         public bool FollowThrough { get; set; }
         public EventHandler<PDFProgressEventArgs> ProgressEventHandler { get; private set; }
-        public EventHandler<ScanToPDFBaseEventArgs> FollowThroughFunction { get; private set; }
+        public EventHandler<ScanToPDFBaseEventArgs> FollowThroughFunctionEventHandler { get; private set; }
 
         public WaitEventArgs(IScanToPDF scanToPDFInstance, EventTriggerId eventTriggerId,
             EventHandler<PDFProgressEventArgs> progressEventHandler, EventHandler<ScanToPDFBaseEventArgs> followThroughFunction)
@@ -317,7 +317,7 @@ namespace ScanToPDF.Plugin
             EventTriggerId = eventTriggerId;
             FollowThrough = true;
             ProgressEventHandler = progressEventHandler;
-            FollowThroughFunction = followThroughFunction;
+            FollowThroughFunctionEventHandler = followThroughFunction;
         }
     }
 

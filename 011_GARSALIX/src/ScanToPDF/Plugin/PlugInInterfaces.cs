@@ -21,14 +21,11 @@ namespace ScanToPDF
     /// <summary>
     /// A writable set of variables, keyed by name.
     /// </summary>
-    public interface IScanToPDFVariableCollection
+    public interface IScanToPDFVariableCollection : IScanToPDFValueCollection
     {
-        int Count { get; }
-        List<string> VariableNameList { get; }
         bool ContainsKey(string varName);
         void Write(ScanToPDFVariable var);
         void Write(string varName, object varValue);
-        object Read(string varName);
         string ReadStringValue(string varName, bool defaultToEmpty);
         ScanToPDFVariable GetVariable(string varName);
         Dictionary<string, ScanToPDFVariable>.Enumerator GetEnumerator();

@@ -63,8 +63,8 @@ namespace ScanToPDF.Plugin
     /// </summary>
     public interface IPlugInSettings
     {
-        bool Enabled { get; set; }
-        bool CanBeDefaultedInUnattendedMode { get; set; }
+        bool Enabled { get; }
+        bool CanBeDefaultedInUnattendedMode { get; }
         IPlugInSettings Create();
         bool LoadFromXMLFile(string xmlFilePath);
         bool SaveToXMLFile(string xmlFilePath);
@@ -85,10 +85,14 @@ namespace ScanToPDF.Plugin
 namespace ScanToPDF.Core.Kernel32
 {
     /// <summary>
-    /// kernel32 calls used by the licence (volume serial number of the system drive).
+    /// kernel32 calls: the volume serial number of the system drive (licence) and the loading of
+    /// the 64-bit scanner library (EZTwain).
     /// </summary>
     internal static class NativeMethods
     {
+        [DllImport("kernel32.dll", CharSet = CharSet.Ansi, SetLastError = true)]
+        internal static extern IntPtr LoadLibrary(string fileName);
+
         [DllImport("kernel32.dll", CharSet = CharSet.Ansi)]
         internal static extern bool GetVolumeInformationA(string rootPathName, string volumeNameBuffer, int volumeNameSize,
             ref int volumeSerialNumber, ref int maximumComponentLength, ref int fileSystemFlags, string fileSystemNameBuffer, int fileSystemNameSize);

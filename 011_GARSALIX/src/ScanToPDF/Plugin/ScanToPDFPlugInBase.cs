@@ -38,6 +38,14 @@ namespace ScanToPDF.Plugin
         public string Comment { get; set; }
         public Assembly PluginAssembly { get; private set; }
         protected ScanToPDFModule.ScanToPDFModuleID modId { get; set; }
+        /// <summary>
+        /// The plug-in's licence module is licensed.
+        /// </summary>
+        public bool IsLicenced {
+            get {
+                return ScanToPDFInstance != null && ScanToPDFInstance.IsModuleLicensed(modId);
+            }
+        }
         public bool Locked {
             get {
                 // Convert.ToBoolean returns false for a null value, so a missing "locked" argument
@@ -112,7 +120,7 @@ namespace ScanToPDF.Plugin
             }
         }
 
-        public ScanToPDFPlugInBase(Assembly pluginAssembly, string internalName, string displayName, ScanToPDFModule.ScanToPDFModuleID modId, bool canBeDocumentProfileDependent,  bool canBeDisabled) {
+        public ScanToPDFPlugInBase(Assembly pluginAssembly, string internalName, string displayName, ScanToPDFModule.ScanToPDFModuleID modId, bool canBeDocumentProfileDependent,  bool canBeDisabled = false) {
             PluginAssembly = pluginAssembly;
             IsDocumentProfileDependent = false;
             InternalName = internalName;

@@ -33,7 +33,7 @@ namespace ScanToPDF.Plugin
         }
 
         public ScanToPDFPlugInWithSettingsBase(Assembly pluginAssembly, string internalName, string displayName, ScanToPDFModule.ScanToPDFModuleID modId,
-                                               bool canBeDocumentProfileDependent, bool canBeDisabled)
+                                               bool canBeDocumentProfileDependent, bool canBeDisabled = false)
             : base (pluginAssembly, internalName, displayName, modId, canBeDocumentProfileDependent, canBeDisabled) {
             // Both start as default, which is null for reference types; a subclass must assign the
             // settings before any load or flush.

@@ -29,7 +29,7 @@ namespace ScanToPDF.Plugin
         /// </summary>
         public Exception Exception { get; set; }
 
-        public DocumentOperationEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFDocument document, int attemptCount, Exception exception)
+        public DocumentOperationEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFDocument document, int attemptCount, Exception exception = null)
             : base(scanToPDFInstance, document)
         {
             AttemptCount = attemptCount;

@@ -39,6 +39,34 @@ namespace Vallator.Parsers
 			get; set;
 		}
 
+		/// <summary>
+		/// Variables are looked up in the local value collections only (the page's values and those
+		/// passed with them), not in the document, the captured pages or the global variables.
+		/// </summary>
+		public bool UsePageContextOnly
+		{
+			get; set;
+		}
+
+		/// <summary>
+		/// The variables the expression read, by name, with the values they have now.
+		/// </summary>
+		public Dictionary<string, ScanToPDFVariable> VariableList
+		{
+			get
+			{
+				var variables = new Dictionary<string, ScanToPDFVariable>(StringComparer.CurrentCultureIgnoreCase);
+				foreach (string variableName in VariableNameList)
+				{
+					if (!variables.ContainsKey(variableName))
+					{
+						variables.Add(variableName, new ScanToPDFVariable(variableName, VariableEvaluator(variableName)));
+					}
+				}
+				return variables;
+			}
+		}
+
 		#endregion Global and Local Variable Properties and Constructors
 
 		#region Constructors
@@ -292,7 +320,7 @@ namespace Vallator.Parsers
 					}
 				}
 			}
-			if(value == null)
+			if(value == null && !UsePageContextOnly)
 			{
 				// With a page in context, the page is asked first and then its document.
 				if (ContextualPage != null)
@@ -327,11 +355,11 @@ namespace Vallator.Parsers
 			}
 			// Checked after the other lookups, so a variable named DocumentProfileName in any
 			// source overrides the profile.
-			if (value == null && string.Compare(variableName, "DocumentProfileName", true) == 0)
+			if (value == null && !UsePageContextOnly && string.Compare(variableName, "DocumentProfileName", true) == 0)
 			{
 				value = scanToPDFCore.DocumentProfile;
 			}
-			if (value == null)
+			if (value == null && !UsePageContextOnly)
 			{
 				value = scanToPDFCore.GlobalVars.Read(variableName);
 				if (Tracer.TraceSwitch.TraceVerbose && value != null) Tracer.WriteLine(string.Format("->Assignment: Read {0} from GlobalVars result={1}", variableName, value));

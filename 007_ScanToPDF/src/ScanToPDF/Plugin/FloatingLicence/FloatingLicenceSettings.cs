@@ -34,6 +34,15 @@ namespace ScanToPDF.Plugin.FloatingLicence
     }
 
     /// <summary>
+    /// Running unattended, a settings file that cannot be read gives way to the defaults.
+    /// </summary>
+    public bool CanBeDefaultedInUnattendedMode {
+      get {
+        return true;
+      }
+    }
+
+    /// <summary>
     /// Set default values
     /// </summary>
     public void SetDefaults() {

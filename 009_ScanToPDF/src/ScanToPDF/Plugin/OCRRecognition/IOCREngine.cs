@@ -25,7 +25,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 	/// <summary>
 	/// Turns a rectangle in the OCR'd image's pixels into the page's coordinates (inches).
 	/// </summary>
-	public delegate RectangleF ConvertCoordinatesDelegate(Rectangle pixelRectangle);
+	public delegate RectangleF ConvertCoordinatesDelegate(RectangleF pixelRectangle);
 
 	/// <summary>
 	/// An OCR engine, picked by the plug-in from the engine files in its folder. Initialise and

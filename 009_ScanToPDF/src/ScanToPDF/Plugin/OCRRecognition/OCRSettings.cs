@@ -32,6 +32,11 @@ namespace ScanToPDF.Plugin.OCRRecognition
         #region Properties
         PlugInMain PlugInMain { get; set; }
         public bool Enabled { get; set; }
+
+        /// <summary>
+        /// Running unattended, a settings file that cannot be read gives way to the defaults.
+        /// </summary>
+        public bool CanBeDefaultedInUnattendedMode { get { return true; } }
         public bool VisibleOnUI { get; set; }
         public bool Silent { get; set; }
 		public int MaxTimeToOCROnePage { get; set; }

@@ -66,7 +66,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 		/// </summary>
 		public float FontSize
 		{
-			get { return Font.Size * 100f; }
+			get { return (float)(Font.Size * 100); }
 		}
 		
 		public PDFFont Font
@@ -74,7 +74,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 			get
 			{
 				// Starts from the token's height as the font size.
-				var pdfFont = new PDFFont(PDFFontFace.Helvetica, Coordinates.Height + 0.01f);
+				var pdfFont = new PDFFont(GARSALIX.Components.PDF4NET.Graphics.FontFace.Helvetica, Coordinates.Height + 0.01f);
 				int n = 0;
 				// Grows the size in 0.01 steps until the measured text reaches the box width, at
 				// most 100 times, so the size ends at most 1.0 above the starting height plus

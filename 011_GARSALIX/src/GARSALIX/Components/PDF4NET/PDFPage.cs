@@ -727,10 +727,10 @@ using System.Reflection;
                             }
                         }
 
-                        PDFCosObject fCosObj = PDFFieldFactory.GetPDFField(this.annotationsCol[i].AnnotationObject);
+                        PDFCosObject fCosObj = global::PdfForms.FieldHelper.CloneField(this.annotationsCol[i].AnnotationObject);
                         if (fCosObj != null)
                         {
-                            PDFField field = PDFFieldFactory.GetPDFField(fCosObj, true);
+                            PDFField field = global::PdfForms.FieldHelper.CreateField(fCosObj, true);
 
                             if (xfaForms) {
                                 field.FieldObject.Dictionary["/XFld"] = new PDFBoolean(true);

@@ -171,30 +171,22 @@ namespace Pdf4Net.Compression.Ccitt
             int stride = (width + 7) / 8;
             byte[] result = new byte[stride * height];
             int[] reference = new int[] { width, width };
-            int[] current = new int[width + 2];
+            int referenceCount = 0;
+            int[] current = new int[2 * width + 4];
             bool group4 = compression == Pdf4Net.Graphics.CompressionType.CCITTG4;
             bool twoDimensional = compression == Pdf4Net.Graphics.CompressionType.CCITTG32;
             for (int row = 0; row < height; row++)
             {
                 if (AtEnd)
                     break;
-                if (encodedByteAlign && (!group4 || row > 0))
-                {
-                    if (!group4 && endOfLine)
-                    {
-                        // With EOLs the fill comes before the EOL, so that the EOL ends a byte.
-                        while (!AtEnd && ((bitPosition + 12) & 7) != 0 && Peek(1) == 0) bitPosition++;
-                    }
-                    else
-                    {
-                        AlignToByte();
-                    }
-                }
+                // With EOLs the fill bits come before the EOL and SkipEol passes over them.
+                if (encodedByteAlign && row > 0 && (group4 || !endOfLine))
+                    AlignToByte();
                 bool oneDimensional = !group4;
                 if (!group4)
                 {
-                    if (SkipEol() && endOfBlock && Peek(12) == 1)
-                        break; // RTC: a second EOL right after the first ends the data
+                    if (SkipEol() && endOfBlock && (Peek(12) == 1 || (twoDimensional && Peek(13) == 0x1001)))
+                        break; // RTC: the next EOL right after this one ends the data
                     if (twoDimensional)
                         oneDimensional = Bit() == 1;
                 }
@@ -202,18 +194,16 @@ namespace Pdf4Net.Compression.Ccitt
                 {
                     break; // EOFB
                 }
-                int count;
-                if (oneDimensional)
-                    count = DecodeOneDimensional(current);
-                else
-                    count = DecodeTwoDimensional(reference, current);
-                if (count < 0)
-                    break;
+                int count = oneDimensional
+                    ? DecodeOneDimensional(current)
+                    : DecodeTwoDimensional(reference, referenceCount, current);
                 WriteRow(result, row * stride, current, count);
-                reference = new int[count + 2];
+                if (reference.Length < count + 2)
+                    reference = new int[count + 2];
                 Array.Copy(current, reference, count);
                 reference[count] = width;
                 reference[count + 1] = width;
+                referenceCount = count;
             }
             if (!blackIs1)
             {
@@ -239,34 +229,26 @@ namespace Pdf4Net.Compression.Ccitt
             return count;
         }
 
-        /// <summary>Reads one row coded against the reference row (T.4 2-D / T.6); returns the number of changing elements.</summary>
-        private int DecodeTwoDimensional(int[] reference, int[] changes)
+        /// <summary>
+        /// Reads one row coded against the reference row (T.4 2-D, T.6); returns the number of
+        /// changing elements. b1 is the first changing element of the reference row right of a0
+        /// whose colour is the opposite of a0's (even indexes turn black, odd ones white), b2 the
+        /// next one.
+        /// </summary>
+        private int DecodeTwoDimensional(int[] reference, int referenceCount, int[] changes)
         {
             int a0 = -1;
             bool white = true;
             int count = 0;
-            int referenceIndex = 0;
             while (a0 < width)
             {
-                // b1: the first changing element of the reference row right of a0 with the colour
-                // opposite to a0's colour; b2 the one after it.
-                int start = a0 < 0 ? 0 : a0;
-                while (reference[referenceIndex] <= start && reference[referenceIndex] < width)
-                    referenceIndex += 2;
-                if (referenceIndex > 0 && reference[referenceIndex - 1] > start)
-                    referenceIndex--;
-                while ((referenceIndex & 1) != (white ? 0 : 1))
-                    referenceIndex++;
-                if (referenceIndex > 0 && reference[referenceIndex - 1] > start && ((referenceIndex - 1) & 1) == (white ? 0 : 1))
-                    referenceIndex--;
-                int b1 = referenceIndex < reference.Length ? reference[referenceIndex] : width;
-                if (b1 <= start && !(a0 < 0 && b1 == 0))
-                {
-                    while (referenceIndex < reference.Length && (reference[referenceIndex] <= start))
-                        referenceIndex += 2;
-                    b1 = referenceIndex < reference.Length ? reference[referenceIndex] : width;
-                }
-                int b2 = referenceIndex + 1 < reference.Length ? reference[referenceIndex + 1] : width;
+                int i = 0;
+                while (i < referenceCount && reference[i] <= a0)
+                    i++;
+                if ((i & 1) != (white ? 0 : 1))
+                    i++;
+                int b1 = i < referenceCount ? reference[i] : width;
+                int b2 = i + 1 < referenceCount ? reference[i + 1] : width;
 
                 int mode = ReadMode();
                 if (mode == 'P')
@@ -287,21 +269,7 @@ namespace Pdf4Net.Compression.Ccitt
                     changes[count++] = a1;
                     a0 = a1;
                     white = !white;
-                    if (a0 < width && count > 0)
-                    {
-                        // The reference search continues from the last changing element used.
-                        if (referenceIndex > 0) referenceIndex--;
-                    }
-                    continue;
                 }
-                if (a0 >= width)
-                    break;
-            }
-            if (count == 0 || changes[count - 1] < width)
-            {
-                // A row that ends on an odd colour still ends at the edge.
-                if (count == 0 || changes[count - 1] != width)
-                    changes[count++] = width;
             }
             return count;
         }

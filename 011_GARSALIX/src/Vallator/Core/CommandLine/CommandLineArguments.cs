@@ -8,7 +8,7 @@ namespace Vallator.Core.CommandLine
 	/// <summary>
 	/// The switches and paths of a command line.
 	/// A switch starts with '/' or '-' and may carry a value after '=' or ':'
-	/// (/autoscan, -tmp=c:\temp, /assign:"a=1;b=2"); a switch without a value reads "true".
+	/// (/autoscan, -tmp=c:\temp, /assign:"a=1;b=2"); a switch without a value reads true.ToString() ("True").
 	/// Switch names are not case sensitive. Any other argument, or one that names an existing
 	/// file or folder, is a path argument.
 	/// </summary>
@@ -32,7 +32,7 @@ namespace Vallator.Core.CommandLine
 		}
 
 		/// <summary>
-		/// The value of a switch, "true" for a switch given without value, null when it was not given.
+		/// The value of a switch, true.ToString() for a switch given without value, null when it was not given.
 		/// </summary>
 		public string this[string switchName]
 		{
@@ -93,7 +93,7 @@ namespace Vallator.Core.CommandLine
 				string name = sep > -1 ? body.Substring(0, sep) : body;
 				if (name.Length > 0 && name.IndexOfAny(new char[] { '/', '\\' }) < 0)
 				{
-					string value = sep > -1 ? Unquote(body.Substring(sep + 1)) : "true";
+					string value = sep > -1 ? Unquote(body.Substring(sep + 1)) : true.ToString();
 					switches[name] = value;
 					return;
 				}

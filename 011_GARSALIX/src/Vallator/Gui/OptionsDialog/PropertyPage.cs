@@ -29,6 +29,12 @@ namespace Vallator.Gui.OptionsDialog
 		public Image Image { get; set; }
 
 		/// <summary>
+		/// The user may remove (hide) the page.
+		/// </summary>
+		[Browsable(false)]
+		public bool Removable { get; set; }
+
+		/// <summary>
 		/// Called once, before the page is first shown; the page fills its controls.
 		/// </summary>
 		public virtual void OnInit()

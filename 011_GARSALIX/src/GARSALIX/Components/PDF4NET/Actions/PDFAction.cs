@@ -156,23 +156,6 @@ namespace GARSALIX.Components.PDF4NET.Actions
             return action; 
         }
 
-        /// <summary>
-        /// Reads the text of an entry that fields inherit (such as /DA): from the dictionary, else
-        /// from the nearest /Parent that has it; "" when none has.
-        /// </summary>
-        internal static string GetDictionaryEntry(PDFDictionary dictionary, string key)
-        {
-            while (dictionary != null)
-            {
-                if (dictionary[key] != null)
-                {
-                    return dictionary.GetString(key, "");
-                }
-                dictionary = dictionary.GetDictionary("/Parent", null);
-            }
-            return "";
-        }
-
         #endregion        
     }
 }

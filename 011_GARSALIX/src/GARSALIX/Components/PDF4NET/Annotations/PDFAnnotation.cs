@@ -197,14 +197,6 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		}
 
 		/// <summary>
-		/// Rebuilds the geometry of the appearance after the rectangle changed; annotations drawn from
-		/// their own points override it.
-		/// </summary>
-		internal virtual void RebuildAnnotationAppearance(double lineWidth, double rectHeight)
-		{
-		}
-
-		/// <summary>
 		/// Called when the annotation rectangle is moved by (deltaX, deltaY).
 		/// </summary>
 		internal virtual void OnMove(double deltaX, double deltaY)

@@ -292,7 +292,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             base.fnUpdateFromRaw();
             string font = "";
             double size = 0.0;
-            string s = Actions.PDFAction.GetDictionaryEntry(base.RawAnnotation, "/DA");
+            string s = global::PdfForms.FieldHelper.GetDefaultAppearance(base.RawAnnotation);
             if (s != "") {
                 string[] strArray = s.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 // The last "Tf" wins. The font name and size are the two tokens before it, e.g.
@@ -307,7 +307,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                 }
             }
             if (font != "") {
-                PDFCosObject fontObject = PDFCosObject.ResolveReference(base.AnnotationObject, font);
+                PDFCosObject fontObject = global::PdfForms.FieldHelper.ExtractFont(base.AnnotationObject, font);
                 if (fontObject != null) {
                     this.textFont = PDFFontBase.Create(fontObject);
                     // If the font object cannot be turned into a font, textFont is left as it was.

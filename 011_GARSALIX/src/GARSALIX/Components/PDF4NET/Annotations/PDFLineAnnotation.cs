@@ -1465,7 +1465,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		/// <summary>
 		/// Rebuilds this annotation's appearance.
 		/// </summary>
-		internal override void RebuildAnnotationAppearance(double lineWidth, double rectHeight)
+		internal override void RectangleModified(double lineWidth, double rectHeight)
 		{
 			// The end points are rebuilt from /Rect in the current direction. The direction is
 			// read from the old /L before it is overwritten, so the line keeps its orientation

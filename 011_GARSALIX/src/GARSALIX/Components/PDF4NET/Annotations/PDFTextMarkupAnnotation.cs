@@ -70,7 +70,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             this.QuadPoints = numArray;
         }
 
-        internal override void RebuildAnnotationAppearance(double borderWidth, double margin) {
+        internal override void RectangleModified(double borderWidth, double margin) {
         }
     }
 }

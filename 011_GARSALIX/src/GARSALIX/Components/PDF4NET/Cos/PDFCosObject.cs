@@ -210,25 +210,6 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		#endregion Public Properties
 
 
-		/// <summary>
-		/// Finds a resource of the default resources: the object named resourceName in the /DR
-		/// /Font dictionary of the annotation, else of its /Parent chain; null when there is none.
-		/// </summary>
-		internal static PDFCosObject ResolveReference(PDFCosObject annotationObject, string resourceName)
-		{
-			PDFCosObject current = annotationObject;
-			while (current != null)
-			{
-				PDFDictionary resources = current.Dictionary.GetValue("/DR", (PDFDictionary)null);
-				PDFDictionary fonts = resources != null ? resources.GetValue("/Font", (PDFDictionary)null) : null;
-				PDFCosObject font = fonts != null ? fonts.GetValue(resourceName, (PDFCosObject)null) : null;
-				if (font != null)
-					return font;
-				current = current.Dictionary.GetValue("/Parent", (PDFCosObject)null);
-			}
-			return null;
-		}
-
 		#region Internal/private Methods
 		/// <summary>Assigns an object ID to this object when requested and walks its children.</summary>
 		internal long EstimateLength(pdf4net_symbol031 context, long nextObjectID, bool assignIDs)

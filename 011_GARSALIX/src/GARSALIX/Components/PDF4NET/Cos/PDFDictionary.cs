@@ -761,11 +761,12 @@ namespace GARSALIX.Components.PDF4NET.Cos
         internal void SetValue(string key, byte[] value) { SetStringAsBytes(key, value); }
 
         /// <summary>
-        /// A value that starts with "/" is stored as a name, any other as a string.
+        /// A value that reads as a name ("/" and then no white space or delimiter, as "/FlateDecode")
+        /// is stored as a name, any other (as a file path "/tmp/a.pdf") as a string.
         /// </summary>
         internal void SetValue(string key, string value)
         {
-            if (value != null && value.Length > 1 && value.StartsWith("/"))
+            if (value != null && value.Length > 1 && value.StartsWith("/") && value.IndexOfAny(" \t\r\n/()<>[]{}%".ToCharArray(), 1) < 0)
                 SetName(key, value);
             else
                 SetString(key, value);

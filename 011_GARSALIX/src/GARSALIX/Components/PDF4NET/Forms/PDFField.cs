@@ -443,7 +443,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                     index = widgets[0].Page.Annotations.IndexOf(widgets[0]);
                 }
 
-                PDFCosObject annotObject = XFAFieldHelper.GetAnnotationObject(fieldObject);
+                PDFCosObject annotObject = global::PdfForms.FieldHelper.ExtractWidget(fieldObject);
                 if (annotObject != null)
                 {
                     widgets[0].AnnotationObject = annotObject;

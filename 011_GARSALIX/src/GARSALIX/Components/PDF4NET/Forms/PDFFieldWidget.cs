@@ -311,7 +311,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				PDFDeviceColor textColor = null;
 
-				string da = PDFAction.GetDictionaryEntry(RawAnnotation, "/DA");
+				string da = global::PdfForms.FieldHelper.GetDefaultAppearance(RawAnnotation);
 
 				if (da != "")
 				{
@@ -635,7 +635,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			string fontName = "";
 			double fontSize = 0;
 
-			string da = PDFAction.GetDictionaryEntry(RawAnnotation, "/DA");
+			string da = global::PdfForms.FieldHelper.GetDefaultAppearance(RawAnnotation);
 
 			if (da != "")
 			{
@@ -661,7 +661,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 			if (fontName != "")
 			{
-				PDFCosObject fontReference = PDFCosObject.ResolveReference(AnnotationObject, fontName);
+				PDFCosObject fontReference = global::PdfForms.FieldHelper.ExtractFont(AnnotationObject, fontName);
 				if (fontReference != null)
 				{
 					font = PDFFontBase.Create(fontReference);

@@ -271,7 +271,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 			if (fieldsArray != null)
 			{
-				fieldsArray.ParseFields(this.fields);
+				global::PdfForms.FieldHelper.LoadFields(fieldsArray, this.fields);
 			}
 
 			// This assumes the root /Pages has a flat /Kids array of page objects: a widget's page

@@ -109,7 +109,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 
 			byte[] psText = Stream;
 			int j = 0;
-			while(j < psText.Length && Cos.pdf4net_symbol001.pdf4net_symbol00(psText[j])) j++;
+			while(j < psText.Length && Cos.CosParserHelper.IsWhiteSpace(psText[j])) j++;
 			// Skips leading separators and the opening brace of the outer procedure. The closing
 			// brace is later read as an ordinary token that matches no operator, so it is ignored.
 			if (j < psText.Length)
@@ -443,14 +443,14 @@ namespace GARSALIX.Components.PDF4NET.Functions
 
 		private string GetNextToken(byte[] psText, ref int j)
 		{
-			while (j < psText.Length && Cos.pdf4net_symbol001.pdf4net_symbol00(psText[j])) j++;
+			while (j < psText.Length && Cos.CosParserHelper.IsWhiteSpace(psText[j])) j++;
 			if (j >= psText.Length)
 			{
 				return "";
 			}
 
 			int s = j;
-			while (j < psText.Length && !Cos.pdf4net_symbol001.pdf4net_symbol00(psText[j])) j++;
+			while (j < psText.Length && !Cos.CosParserHelper.IsWhiteSpace(psText[j])) j++;
 			string token = Encoding.ASCII.GetString(psText, s, j - s);
 			return token;
 		}

@@ -10,7 +10,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 	/// Accumulates path operators into a memory stream; the bounds rectangle is created empty and
 	/// nothing here updates it.
 	/// </summary>
-	public class PDFPath : PDFGraphic
+	public class PDFPath
 	{
 		private MemoryStream path;
 		private DisplayRectangle bounds;
@@ -107,59 +107,6 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			{
 				return this.bounds;
 			}
-		}
-
-		/// <summary>
-		/// The path operators in PDF units: the recorded coordinates go through the owner canvas
-		/// logical unit and axis directions as the other shapes' coordinates do.
-		/// </summary>
-		public override string ToString()
-		{
-			string[] tokens = System.Text.Encoding.ASCII.GetString(this.path.ToArray()).Split(new char[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-			System.Text.StringBuilder sb = new System.Text.StringBuilder(tokens.Length * 8);
-			System.Collections.Generic.List<double> operands = new System.Collections.Generic.List<double>();
-			for (int i = 0; i < tokens.Length; i++)
-			{
-				double value;
-				if (double.TryParse(tokens[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
-				{
-					operands.Add(value);
-					continue;
-				}
-				for (int j = 0; j < operands.Count; j++)
-				{
-					// Operands come as x y pairs; re is x y width height, converted the same way.
-					bool isX = j % 2 == 0;
-					double converted = operands[j];
-					if (ownerCanvas != null)
-					{
-						converted = isX ?
-							ownerCanvas.LogicalUnit.ToPDFUnitX((float)operands[j]) * ownerCanvas.XAxisDirection :
-							ownerCanvas.LogicalUnit.ToPDFUnitY((float)operands[j]) * ownerCanvas.YAxisDirection;
-					}
-					sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.####} ", converted);
-				}
-				sb.Append(tokens[i]);
-				sb.Append("\n");
-				operands.Clear();
-			}
-			return sb.ToString();
-		}
-
-		/// <summary>
-		/// Writes the pen and brush state, the path and the paint operator: f with a brush only,
-		/// S with a pen only, B with both. Without pen and brush nothing is written.
-		/// </summary>
-		internal override void outputObject(Stream outputStream, ref int objectNumber)
-		{
-			if (Pen == null && Brush == null)
-			{
-				return;
-			}
-			int l = 0;
-			base.outputObject(outputStream, ref l);
-			string paint = Pen == null ? "f" : (Brush == null ? "S" : "B");
-			writeStringToStream(outputStream, this.ToString() + paint + "\n");
 		}
 	}
 }
