@@ -12,19 +12,19 @@ namespace Vallator.Core
 	public static class ResourceHelper
 	{
 		/// <summary>
-		/// The stream of an embedded resource; with a type, the name is taken within the type's namespace.
+		/// The stream of an embedded resource (with a type, the name is taken within the type's namespace);
+		/// null when the assembly holds no such resource. The Load methods return null then too.
 		/// </summary>
 		public static Stream GetManifestResourceStream(Assembly assembly, Type type, string resourceName)
 		{
-			Stream stream = type != null ? assembly.GetManifestResourceStream(type, resourceName) : assembly.GetManifestResourceStream(resourceName);
-			if (stream == null) throw new ArgumentException(string.Format("Resource {0} not found in {1}", resourceName, assembly.GetName().Name));
-			return stream;
+			return type != null ? assembly.GetManifestResourceStream(type, resourceName) : assembly.GetManifestResourceStream(resourceName);
 		}
 
 		public static Bitmap LoadBitmap(Assembly assembly, string resourceName)
 		{
 			using (Stream stream = GetManifestResourceStream(assembly, null, resourceName))
 			{
+				if (stream == null) return null;
 				// A copy, so that the bitmap does not keep the stream
 				return new Bitmap(Image.FromStream(stream));
 			}
@@ -39,6 +39,7 @@ namespace Vallator.Core
 		{
 			using (Stream stream = GetManifestResourceStream(assembly, null, resourceName))
 			{
+				if (stream == null) return null;
 				return new Icon(stream);
 			}
 		}
@@ -47,13 +48,14 @@ namespace Vallator.Core
 		{
 			using (Stream stream = GetManifestResourceStream(assembly, null, resourceName))
 			{
+				if (stream == null) return null;
 				return new Cursor(stream);
 			}
 		}
 
 		/// <summary>
 		/// An image list cut from a strip of images of the given size; the pixel at transparentPixel gives
-		/// the transparent colour.
+		/// the transparent colour. Without the resource the list has no images.
 		/// </summary>
 		public static ImageList LoadBitmapStrip(Type type, string resourceName, Size imageSize, Point transparentPixel, ColorDepth colorDepth)
 		{
@@ -61,8 +63,11 @@ namespace Vallator.Core
 			var imageList = new ImageList();
 			imageList.ImageSize = imageSize;
 			imageList.ColorDepth = colorDepth;
-			imageList.TransparentColor = strip.GetPixel(transparentPixel.X, transparentPixel.Y);
-			imageList.Images.AddStrip(strip);
+			if (strip != null)
+			{
+				imageList.TransparentColor = strip.GetPixel(transparentPixel.X, transparentPixel.Y);
+				imageList.Images.AddStrip(strip);
+			}
 			return imageList;
 		}
 	}

@@ -36,7 +36,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			// This first assignment creates /L, and for a diagonal it also creates a /Rect that
 			// takes the stroke width into account.
 			LineDirection = PDFLineDirection.TopLeftToBottomRight;
-			Refresh();
+			OnAnnotationModified();
 		}
 
 		/// <summary>
@@ -65,7 +65,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			// When a parsed annotation has no /BS, border stays null, and bounding boxes then
 			// assume a width of 1.
-			PDFDictionary bsDictionary = RawAnnotation.GetDictionary("/BS");
+			PDFDictionary bsDictionary = RawAnnotation.GetDictionary("/BS", null);
 			if (bsDictionary != null)
 			{
 				border = new PDFAnnotationBorder(bsDictionary);
@@ -169,8 +169,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			get
 			{
-				PDFArray dictionary = RawAnnotation.GetArrayItem("/IC");
-				return PDFDeviceColor.GetDeviceColor(dictionary);
+				PDFArray dictionary = RawAnnotation.GetArray("/IC", null);
+				return PDFDeviceColor.Create(dictionary);
 			}
 			set
 			{
@@ -184,10 +184,10 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					}
 					else
 					{
-						double[] rgbColor = value.ToRGB();
+						double[] rgbColor = value.GetRgb().GetColorValues();
 						RawAnnotation.SetValue("/IC", new PDFArray(rgbColor));
 					}
-					Refresh();
+					OnAnnotationModified();
 				}
 			}
 		}
@@ -216,7 +216,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					{
 						RawAnnotation.RemoveObject("/BS");
 					}
-					Refresh();
+					OnAnnotationModified();
 				}
 			}
 		}
@@ -271,7 +271,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						double[] points2 = GetBoundingBox();
 						RawAnnotation.SetValue("/Rect", new PDFArray(points2));
 					}
-					Refresh();
+					OnAnnotationModified();
 				}
 			}
 		}
@@ -284,7 +284,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			get
 			{
 				PDFLineEndingStyle ret = PDFLineEndingStyle.None;
-				PDFArray lineEndings = RawAnnotation.GetArrayItem("/LE");
+				PDFArray lineEndings = RawAnnotation.GetArray("/LE", null);
 				if (lineEndings != null)
 				{
 					// The first /LE entry is the start of the line. The name keeps its leading
@@ -308,7 +308,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				if (value != this.BeginLineStyle)
 				{
 
-					PDFArray lineEndings = RawAnnotation.GetArrayItem("/LE");
+					PDFArray lineEndings = RawAnnotation.GetArray("/LE", null);
 					// /LE always holds both ends. When it is created here the other end is None,
 					// so setting one end never leaves a one-element array.
 					if (lineEndings == null)
@@ -322,7 +322,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					// The enum name is written as the PDF name, so the enum member names must
 					// match the PDF line ending names.
 					lineEndings[0] = new PDFName("/" + value.ToString());
-					Refresh();
+					OnAnnotationModified();
 				}
 			}
 		}
@@ -335,7 +335,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			get
 			{
 				PDFLineEndingStyle ret = PDFLineEndingStyle.None;
-				PDFArray lineEndings = RawAnnotation.GetArrayItem("/LE");
+				PDFArray lineEndings = RawAnnotation.GetArray("/LE", null);
 				if (lineEndings != null)
 				{
 					// The second /LE entry is the end of the line. The same parsing and None
@@ -357,7 +357,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				if (value != this.EndLineStyle)
 				{
 
-					PDFArray lineEndings = RawAnnotation.GetArrayItem("/LE");
+					PDFArray lineEndings = RawAnnotation.GetArray("/LE", null);
 					if (lineEndings == null)
 					{
 						lineEndings = new PDFArray();
@@ -368,7 +368,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
 					// Only the end entry is replaced. The start style is kept.
 					lineEndings[1] = new PDFName("/" + value.ToString());
-					Refresh();
+					OnAnnotationModified();
 				}
 			}
 		}
@@ -384,7 +384,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			{
 				PDFLineDirection retVal = PDFLineDirection.BottomLeftToTopRight;
 
-				PDFArray array = RawAnnotation.GetArrayItem("/L");
+				PDFArray array = RawAnnotation.GetArray("/L", null);
 				if (array != null)
 				{
 					double[] values = array.ToDoubleArray();
@@ -425,7 +425,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			}
 			set
 			{
-				PDFArray lineArray = RawAnnotation.GetArrayItem("/L");
+				PDFArray lineArray = RawAnnotation.GetArray("/L", null);
 				if (lineArray != null)
 				{
 					double[] val = lineArray.ToDoubleArray();
@@ -454,7 +454,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						RawAnnotation.SetValue("/Rect", new PDFArray(points2));
 					}
 				}
-				Refresh();
+				OnAnnotationModified();
 			}
 		}
 		#endregion
@@ -473,7 +473,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			// When /L is missing it is seeded from linePoints, so the transform then runs on those
 			// same points.
-			PDFArray larray = RawAnnotation.GetArrayItem("/L");
+			PDFArray larray = RawAnnotation.GetArray("/L", null);
 			if (larray == null)
 			{
 				larray = new PDFArray(linePoints);
@@ -1481,7 +1481,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				RawAnnotation.SetValue("/Rect", new PDFArray(points2));
 			}
 
-			Refresh();
+			OnAnnotationModified();
 		}
 
 		#endregion
