@@ -33,7 +33,7 @@ namespace ScanToPDF.Plugin.FileNamer
 
         internal FileNamer FileNamerAlt { get; private set; }
 
-        private AppendChoice tmpAppendChoice = AppendChoice.TIF | AppendChoice.PDF;
+        private AppendChoice tmpAppendChoice = AppendChoice.InsertAtEnd;
 
         private bool tmpShowAppendChoiceDialog = true;
 

@@ -382,8 +382,7 @@ namespace ScanToPDF
             // Set up the items in the scanned files list control
             InitializeScannedFilesList();
 
-            // Assign the user preferences to the interface items...
-            SetDisplayPreferences();
+            // The user preferences are assigned to the interface items in OnLoad.
 
             // Clear the status bar
             ScanToPDFUI.SetStatusBarMessage(string.Empty);
@@ -426,6 +425,10 @@ namespace ScanToPDF
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            // Assign the user preferences to the interface items... after the load has scaled the
+            // form to the font, so that the saved bounds (taken from the scaled form) are not
+            // scaled once more at every start.
+            SetDisplayPreferences();
             this.OnStarted(false);
         }
 

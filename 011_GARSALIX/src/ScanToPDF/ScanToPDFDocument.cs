@@ -184,13 +184,17 @@ namespace ScanToPDF
         }
 
         /// <summary>
-        /// Value of a variable of the document: its metadata first, then, when searchPages is set,
+        /// Value of a variable of the document: its metadata first (PageCount: its page count), then, when searchPages is set,
         /// the variables and barcodes of its pages (included pages only unless includedOnly is
         /// false; from the last page when lastPageFirst), looking at no more than maxPages pages.
         /// </summary>
         public object GetVariableValue(string varName, bool searchPages = false, bool includedOnly = true, bool lastPageFirst = false, int maxPages = int.MaxValue)
         {
             object value = MetaData != null ? MetaData.Read(varName) : null;
+            // PageCount is the document's own: the parser asks the document for it (as the
+            // legacy parser reads Count).
+            if (value == null && string.Compare(varName, VariableDefinition.STR_PageCount, true) == 0)
+                value = this.Count;
             if (value == null && searchPages)
             {
                 IEnumerable<ScanToPDFPage> pages = lastPageFirst ? Enumerable.Reverse(this) : this;
@@ -296,14 +300,15 @@ namespace ScanToPDF
         }
 
         /// <summary>
-        /// Save-dialog filters of the allowed formats, such as "PDF (*.pdf)|*.pdf".
+        /// Resource keys of the save-dialog filters of the allowed formats, such as
+        /// "OutputFormat.Filter.PDF" (the caller localises each, as ScanToPDFCore.4.cs does for PDF).
         /// </summary>
         public List<string> OutputFormatFilters
         {
             get
             {
                 return extensions.Where(e => (AllowedOutputFormats & e.Key) != 0)
-                                 .Select(e => string.Format("{0} ({1})|{1}", e.Value[0].Substring(1).ToUpperInvariant(), string.Join(";", e.Value.Select(x => "*" + x))))
+                                 .Select(e => "OutputFormat.Filter." + e.Key.ToString())
                                  .ToList();
             }
         }

@@ -200,9 +200,6 @@ namespace ScanToPDF.Core
         }
 
         /// <summary>
-        /// Returns null when no plugin has the Id derived from the path's file name.
-        /// </summary>
-        /// <summary>
         /// The plug-ins (API plug-ins aside) whose licence module the licence does not hold.
         /// </summary>
         public List<ScanToPDFPlugIn> UnlicencedPlugInsCollection
@@ -246,6 +243,9 @@ namespace ScanToPDF.Core
             get { return _InternalScanToPDFInstance.DocumentProfiles != null && _InternalScanToPDFInstance.DocumentProfiles.IsSelectorAvailable; }
         }
 
+        /// <summary>
+        /// Returns null when no plugin has the Id derived from the path's file name.
+        /// </summary>
         public ScanToPDFPlugIn GetPlugInByPath(string plugInPath)
         {
             string pluginID = ScanToPDFPlugIn.GetIdFromPath(plugInPath);

@@ -23,6 +23,7 @@ namespace ScanToPDF.UI
         private readonly TabControl tabControl;
         private MainFrame mainFrame;
         private bool aeroPeekEnabled;
+        private bool closingMainFrame;
 
         public TabbedMainFrame(ScanToPDFCore scanToPDFCore)
         {
@@ -146,17 +147,26 @@ namespace ScanToPDF.UI
         /// </summary>
         private void TabbedMainFrame_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (mainFrame != null && !mainFrame.IsDisposed)
+            var mf = mainFrame;
+            if (mf != null && !mf.IsDisposed)
             {
-                mainFrame.Close();
-                e.Cancel = !mainFrame.IsDisposed;
+                closingMainFrame = true;
+                mf.Close();
+                closingMainFrame = false;
+                e.Cancel = !mf.IsDisposed;
             }
         }
 
+        /// <summary>
+        /// The main window closed on its own (Exit): the frame closes too.
+        /// </summary>
         private void MainFrame_FormClosed(object sender, FormClosedEventArgs e)
         {
             mainFrame = null;
-            Close();
+            if (!closingMainFrame)
+            {
+                Close();
+            }
         }
     }
 }

@@ -45,6 +45,20 @@ namespace ScanToPDF
         public bool IsBoxed { get; set; }
         public bool IsEndOfLineMarker { get { return Text == "\n"; } }
 
+        /// <summary>
+        /// The standard face named by FontName (Helvetica for any other name) at FontSize.
+        /// </summary>
+        public GARSALIX.Components.PDF4NET.Graphics.Fonts.PDFFont Font
+        {
+            get
+            {
+                GARSALIX.Components.PDF4NET.Graphics.FontFace face;
+                if (!Enum.TryParse(FontName, out face))
+                    face = GARSALIX.Components.PDF4NET.Graphics.FontFace.Helvetica;
+                return new GARSALIX.Components.PDF4NET.Graphics.Fonts.PDFFont(face, FontSize);
+            }
+        }
+
         public TextToken(string text, RectangleF coordinates, float angle, bool absoluteCoordinates, string fontName, float fontSize)
         {
             Text = text;
@@ -122,6 +136,7 @@ namespace ScanToPDF.Plugin
         bool IsBoxed { get; }
         string FontName { get; }
         float FontSize { get; }
+        GARSALIX.Components.PDF4NET.Graphics.Fonts.PDFFont Font { get; }
     }
 
     /// <summary>

@@ -14,6 +14,7 @@ using Vallator.Win32;
 using Vallator.Gui;
 using Vallator.Gui.OptionsDialog;
 using Vallator.Parsers;
+using Vallator.ToolKit.PDF;
 
 using ScanToPDF;
 using ScanToPDF.Plugin.OCREngines;
@@ -436,7 +437,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 				// synchronous Invoke so the bar is gone before the caller continues.
 				if(maxJobs <= 0) 
 				{
-					pdfProgressEventArgs = new PDFProgressEventArgs(ScanToPDFInstance, PDFProgressEventArgs.ActionType.Hide);
+					pdfProgressEventArgs = new PDFProgressEventArgs(ScanToPDFInstance, PDFProgressEventArgs.ActionType.End);
 					pdfProgressEventArgs.Message = string.Empty;
 					ctrlToInvoke.Invoke(delegatedFunctionToInvoke, new object[2] {this, pdfProgressEventArgs});
 					return;
@@ -447,7 +448,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 				{
 					pdfProgressEventArgs = new PDFProgressEventArgs(
 						ScanToPDFInstance,
-						PDFProgressEventArgs.ActionType.Set,
+						PDFProgressEventArgs.ActionType.Start,
 						statusBarMessage,
 						0, maxJobs, 0, 1);
 					ctrlToInvoke.BeginInvoke(delegatedFunctionToInvoke, new object[2] {this, pdfProgressEventArgs});
@@ -456,7 +457,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 				{
 					pdfProgressEventArgs = new PDFProgressEventArgs(
 						ScanToPDFInstance,
-						PDFProgressEventArgs.ActionType.SetValue,
+						PDFProgressEventArgs.ActionType.Progress,
 						statusBarMessage,
 						0, maxJobs, 
 						1, curJob);

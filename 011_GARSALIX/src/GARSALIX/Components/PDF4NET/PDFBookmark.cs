@@ -4,7 +4,6 @@ using System.Drawing;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Actions;
 using GARSALIX.Components.PDF4NET.Cos;
-using GARSALIX.Components.PDF4NET.Exceptions;
 using GARSALIX.Components.PDF4NET.Graphics;
 
 namespace GARSALIX.Components.PDF4NET

@@ -5,7 +5,6 @@ using System.IO;
 using System.Xml;
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
-using GARSALIX.Components.PDF4NET.IO;
 
 namespace GARSALIX.Components.PDF4NET
 {

@@ -1,6 +1,8 @@
 using System;
 using System.IO; 
 using System.Text;
+using AFM = global::pdf4net_symbol051.pdf4net_symbol01;
+using Token = global::@class.StringTokenizer;
 
 namespace GARSALIX.Components.PDF4NET.Graphics
 {
@@ -54,62 +56,62 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 				if (line==null)
 					break;
 				Token token = new Token(line);
-				string currentToken = token.GetNextToken();
+				string currentToken = token.nextToken();
 				switch(currentToken)
 				{
 					case "FontName":
-						afm.FontName = token.GetNextToken();
+						afm.FontName = token.nextToken();
 						break;
 					case "FullName":
-						afm.FullName = token.GetNextToken();
+						afm.FullName = token.nextToken();
 						break;
 					case "FamilyName":
-						afm.FamilyName = token.GetNextToken();
+						afm.FamilyName = token.nextToken();
 						break;
 					case "Weight":
-						afm.Weight = token.GetNextToken();
+						afm.Weight = token.nextToken();
 						break;
 					case "FontBBox":
-						afm.FontBBox.LLX = float.Parse(token.GetNextToken());
-						afm.FontBBox.LLY = float.Parse(token.GetNextToken());
-						afm.FontBBox.URX = float.Parse(token.GetNextToken());
-						afm.FontBBox.URY = float.Parse(token.GetNextToken());
+						afm.FontBBox[0] = float.Parse(token.nextToken());
+						afm.FontBBox[1] = float.Parse(token.nextToken());
+						afm.FontBBox[2] = float.Parse(token.nextToken());
+						afm.FontBBox[3] = float.Parse(token.nextToken());
 						break;
 					case "EncodingScheme":
-						afm.EncodingScheme = token.GetNextToken();
+						afm.EncodingScheme = token.nextToken();
 						break;
 					case "CharacterSet":
-						afm.CharacterSet = token.GetNextToken();
+						afm.CharacterSet = token.nextToken();
 						break;
 					case "CapHeight":
-						afm.CapHeight = float.Parse(token.GetNextToken());
+						afm.CapHeight = float.Parse(token.nextToken());
 						break;
 					case "XHeight":
-						afm.XHeight = float.Parse(token.GetNextToken());
+						afm.XHeight = float.Parse(token.nextToken());
 						break;
 					case "Ascender":
-						afm.Ascender = float.Parse(token.GetNextToken());
+						afm.Ascender = float.Parse(token.nextToken());
 						break;
 					case "Descender":
-						afm.Descender = float.Parse(token.GetNextToken());
+						afm.Descender = float.Parse(token.nextToken());
 						break;
 					case "StdHW":
-						afm.StdHW = float.Parse(token.GetNextToken());
+						afm.StdHW = float.Parse(token.nextToken());
 						break;
 					case "StdVW":
-						afm.StdVW = float.Parse(token.GetNextToken());
+						afm.StdVW = float.Parse(token.nextToken());
 						break;
 					case "UnderlinePosition":
-						afm.UnderlinePosition = float.Parse(token.GetNextToken());
+						afm.UnderlinePosition = float.Parse(token.nextToken());
 						break;
 					case "UnderlineThickness":
-						afm.UnderlineThickness = float.Parse(token.GetNextToken());
+						afm.UnderlineThickness = float.Parse(token.nextToken());
 						break;
 					case "ItalicAngle":
-						afm.ItalicAngle = float.Parse(token.GetNextToken());
+						afm.ItalicAngle = float.Parse(token.nextToken());
 						break;
 					case "IsFixedPitch":
-						afm.IsFixedPitch = bool.Parse(token.GetNextToken());
+						afm.IsFixedPitch = bool.Parse(token.nextToken());
 						break;
 					case "StartCharMetrics":
 						exit = true;
@@ -144,7 +146,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 					break;
 				}
 			
-				CharMetric metric = new CharMetric();
+				// The metric holder keeps the width by character code.
+				int metricIndex;
+				float metricWidth;
+				string metricName;
 
 				// A metric line looks like "C 32 ; WX 278 ; N space ; ...". Each ';' section is
 				// split again, its key is skipped, and its value is taken. Only the first three
@@ -153,44 +158,47 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 				Token sectionContentToken;
 				
 				// get the first section
-				sectionContentToken = new Token((string)sectionToken.GetNextToken());
-				sectionContentToken.GetNextToken();
-				metric.Index = Int32.Parse(sectionContentToken.GetNextToken());
+				sectionContentToken = new Token((string)sectionToken.nextToken());
+				sectionContentToken.nextToken();
+				metricIndex = Int32.Parse(sectionContentToken.nextToken());
 
 				// get the second section
-				sectionContentToken = new Token((string)sectionToken.GetNextToken());
-				sectionContentToken.GetNextToken();
-				metric.Width = float.Parse(sectionContentToken.GetNextToken());
+				sectionContentToken = new Token((string)sectionToken.nextToken());
+				sectionContentToken.nextToken();
+				metricWidth = float.Parse(sectionContentToken.nextToken());
 				
 				// get the last section
-				sectionContentToken = new Token((string)sectionToken.GetNextToken());
-				sectionContentToken.GetNextToken();
-				metric.N = sectionContentToken.GetNextToken();
+				sectionContentToken = new Token((string)sectionToken.nextToken());
+				sectionContentToken.nextToken();
+				metricName = sectionContentToken.nextToken();
 
 				// Glyphs with code -1 have no encoding slot. They are still added to CharMetrics
 				// but do not count toward the space width or the index and width ranges.
-				if (metric.Index != -1)
+				if (metricIndex != -1)
 				{
-					if (metric.Index == 32)
-						spaceWidth = metric.Width;
+					if (metricIndex == 32)
+						spaceWidth = metricWidth;
 					
-					if (metric.Index < minIndex)
-						minIndex = metric.Index;
-					if (metric.Index > maxIndex)
-						maxIndex = metric.Index;
-					if (metric.Width > maxWidth)
-						maxWidth = metric.Width;
+					if (metricIndex < minIndex)
+						minIndex = metricIndex;
+					if (metricIndex > maxIndex)
+						maxIndex = metricIndex;
+					if (metricWidth > maxWidth)
+						maxWidth = metricWidth;
 				}
 
-				afm.CharMetrics.Add(metric);			
+				if (metricIndex != -1)
+				{
+					afm.CharMetrics[metricIndex] = metricWidth;
+				}			
 
 			}while(true);
 
 			// These values are stored before the EndCharMetrics check, but they are lost if that
 			// check throws.
-			afm.SpaceWidth = spaceWidth;
-			afm.MinIndex = minIndex;
-			afm.MaxIndex = maxIndex;
+			// The space width is the width stored under code 32.
+			afm.FirstChar = minIndex;
+			afm.LastChar = maxIndex;
 			afm.MaxWidth = maxWidth;
 
 			if (!exit2)

@@ -1,4 +1,3 @@
-using GARSALIX.Components.PDF4NET.IO;
 
 namespace GARSALIX.Components.PDF4NET.Graphics
 {

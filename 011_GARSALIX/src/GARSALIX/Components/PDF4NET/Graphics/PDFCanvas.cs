@@ -7,7 +7,6 @@ using System.Security.Cryptography;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET;
-using GARSALIX.Components.PDF4NET.IO;
 
 namespace GARSALIX.Components.PDF4NET.Graphics
 {

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using GARSALIX.Components.PDF4NET.IO;
 
 namespace GARSALIX.Components.PDF4NET.Graphics
 {

@@ -67,7 +67,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             {
                 // The text is handed to the parser as ASCII bytes. Any non-ASCII character becomes
                 // '?' before parsing.
-                float[] rawBBox = Cos.pdf4net_symbol001.eok(System.Text.Encoding.ASCII.GetBytes(bBox));
+                float[] rawBBox = Cos.CosParserHelper.UnpackFloatArray(System.Text.Encoding.ASCII.GetBytes(bBox));
                 // Only the first four parsed values are used, in order, as the rectangle's
                 // arguments. Any extra values are ignored.
                 m_boundingBox = new PDFRectangle(rawBBox[0], rawBBox[1], rawBBox[2], rawBBox[3]);

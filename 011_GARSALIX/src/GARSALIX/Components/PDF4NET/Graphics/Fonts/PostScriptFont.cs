@@ -28,7 +28,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 metrics;
             if (metricsFile.ToLower().EndsWith(".afm"))
             {
-                metrics = global::pdf4net_symbol05.pdf4net_symbol051.pdf4net_symbol00(metricsFile);
+                metrics = GARSALIX.Components.PDF4NET.Graphics.AFMParser.LoadAFM(metricsFile);
             }
             else if (metricsFile.ToLower().EndsWith(".pfm"))
             {
