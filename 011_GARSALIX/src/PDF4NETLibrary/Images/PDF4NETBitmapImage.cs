@@ -242,16 +242,16 @@ namespace PDF4NETLibrary.Images
                         }
                     }
 
-                    pdf4net_symbol031 jbig2Dec = new pdf4net_symbol031();
-                    jbig2Dec.pdf4net_symbol00(globals, data);
+                    Pdf4Net.Compression.Jbig2.Decoder jbig2Dec = new Pdf4Net.Compression.Jbig2.Decoder();
+                    jbig2Dec.Decode(globals, data);
 
-                    bitmap = jbig2Dec.esp(isReverseI);
+                    bitmap = jbig2Dec.ToBitmap(isReverseI);
                 }
 
                 if (filter == "/JPXDecode")
                 {
-                    pdf4net_symbol051 jpx = new pdf4net_symbol051();
-                    bitmap = jpx.pdf4net_symbol00(data);
+                    Pdf4Net.Compression.Jpx.Decoder jpx = new Pdf4Net.Compression.Jpx.Decoder();
+                    bitmap = jpx.Decode(data);
 
                     if (c1 != null && c2 != null)
                     {

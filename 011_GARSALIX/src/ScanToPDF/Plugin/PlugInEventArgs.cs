@@ -333,7 +333,9 @@ namespace ScanToPDF.Plugin
         public string DefaultSaveFolder { get; set; }
         public string OutputFilePath { get; set; }
         /// <summary>
-        /// Answer of the dialog: true OK, false cancelled, no value when none was shown.
+        /// Whether the save goes on with the path: true (the default) until a plug-in or the save
+        /// dialog says false. The core asks the dialog (DecideOnOutputFilePath) and keeps a preset
+        /// or temporary path only while it is true (ScanToPDFCore.3.cs:81, 96).
         /// </summary>
         public bool? DialogResult { get; set; }
 
@@ -341,6 +343,7 @@ namespace ScanToPDF.Plugin
             : base(scanToPDFInstance, document)
         {
             DefaultSaveFolder = defaultFolder;
+            DialogResult = true;
         }
     }
 

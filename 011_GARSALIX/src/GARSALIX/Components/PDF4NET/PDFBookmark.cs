@@ -49,7 +49,7 @@ namespace GARSALIX.Components.PDF4NET
  PDFCosObject actionReference = rawBookmark.Dictionary.GetValue("/A", (PDFCosObject)null);
  actionDictionary = actionReference.Dictionary;
  }
- action = PDFAction.pdf4net_symbol00(actionDictionary);
+ action = PDFAction.GetAction(actionDictionary);
  }
 
  if (rawBookmark.Dictionary.GetObject("/Dest") != null)

@@ -879,7 +879,7 @@ namespace GARSALIX.Components.PDF4NET {
 				throw new InvalidOperationException("Partial save must be initiated by BeginSave method.");
 			}
 			PrepareLayers(pageNumber);
-			Pages[pageNumber].eza();
+			Pages[pageNumber].PrepareAnnotations();
 			CompressPage(pageNumber, false);
 			if (partialSaveContext.SaveFormat == PDFDocumentSaveFormat.PDFA1b) {
 				ValidatePDFA();
@@ -918,7 +918,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			for (int i = 0; i < Pages.Count; i++) {
 				if (!Pages[i].IsPartialSaved) {
-					Pages[i].eza();
+					Pages[i].PrepareAnnotations();
 					CompressPage(i, false);
 					Pages[i].IsPartialSaved = true;
 				}
@@ -1091,7 +1091,7 @@ namespace GARSALIX.Components.PDF4NET {
 
         private void LoadForm(PDFCosObject catalog) {
 			form = new PDFForm(this, catalog);
-            form.eph();
+            form.ParseForm();
 		}
 		
 		private void RevelviRenkDestinations() {
@@ -1232,29 +1232,29 @@ namespace GARSALIX.Components.PDF4NET {
 		private void LoadActions() {
             PDFDictionary openAction = File.Parser.DocumentCatalog.Dictionary.GetValue("/OpenAction", (PDFDictionary)null);
 			if (openAction != null) {
-				documentOpenAction = PDFAction.pdf4net_symbol00(openAction);
+				documentOpenAction = PDFAction.GetAction(openAction);
 			}
             PDFDictionary aa = File.Parser.DocumentCatalog.Dictionary.GetValue("/AA", (PDFDictionary)null);
             if (aa != null) {
                 PDFDictionary willClose = aa.GetValue("/WC", (PDFDictionary)null);
                 if (willClose != null) {
-					beforeCloseAction = PDFAction.pdf4net_symbol00(willClose) as PDFJavaScriptAction;
+					beforeCloseAction = PDFAction.GetAction(willClose) as PDFJavaScriptAction;
 				}
                 PDFDictionary willSave = aa.GetValue("/WS", (PDFDictionary)null);
                 if (willSave != null) {
-					beforeSaveAction = PDFAction.pdf4net_symbol00(willSave) as PDFJavaScriptAction;
+					beforeSaveAction = PDFAction.GetAction(willSave) as PDFJavaScriptAction;
 				}
                 PDFDictionary didSave = aa.GetValue("/DS", (PDFDictionary)null);
                 if (didSave != null) {
-					afterSaveAction = PDFAction.pdf4net_symbol00(didSave) as PDFJavaScriptAction;
+					afterSaveAction = PDFAction.GetAction(didSave) as PDFJavaScriptAction;
 				}
                 PDFDictionary willPrint = aa.GetValue("/WP", (PDFDictionary)null);
                 if (willPrint != null) {
-					beforePrintAction = PDFAction.pdf4net_symbol00(willPrint) as PDFJavaScriptAction;
+					beforePrintAction = PDFAction.GetAction(willPrint) as PDFJavaScriptAction;
 				}
                 PDFDictionary didPrint = aa.GetValue("/DP", (PDFDictionary)null);
                 if (didPrint != null) {
-					afterPrintAction = PDFAction.pdf4net_symbol00(didPrint) as PDFJavaScriptAction;
+					afterPrintAction = PDFAction.GetAction(didPrint) as PDFJavaScriptAction;
 				}
             }
 		}
@@ -1427,7 +1427,7 @@ namespace GARSALIX.Components.PDF4NET {
 
 		private void SaveXFAForm() {
 			if (Form.FormObject.Dictionary["/XFA"] != null) {
-                PDFArray xfaObject = form.XFAForm.epy();
+                PDFArray xfaObject = form.XFAForm.CreateXFAPackages();
 				Form.FormObject.Dictionary["/XFA"] = xfaObject;
 				if (form.XFAForm.ForceRendering == true) {
 					Dictionary.SetBoolean("/NeedsRendering", true);
@@ -1437,7 +1437,7 @@ namespace GARSALIX.Components.PDF4NET {
 
 		private void PreparePages() {
 			for (int i = 0; i < Pages.Count; i++) {
-				Pages[i].eza();
+				Pages[i].PrepareAnnotations();
 			}
 		}
 

@@ -242,7 +242,21 @@ using System.Reflection;
 			}
 
 			for (int i = 0; i < this.annotationsCol.Count; i++) {
-				this.annotationsCol[i].Flat();
+				this.annotationsCol[i].Flatten();
+			}
+		}
+
+		/// <summary>
+		/// Puts into /Annots each annotation's object as it is to be written (annotations that draw
+		/// content of their own into it first do so now). Called before the page is compressed and saved.
+		/// </summary>
+		internal void PrepareAnnotations() {
+			PDFArray annots = this.Dictionary.GetArray("/Annots", null);
+			if (annots == null) {
+				return;
+			}
+			for (int i = 0; i < this.annotationsCol.Count; i++) {
+				annots[i] = this.annotationsCol[i].pdf4net_symbol00();
 			}
 		}
 
@@ -280,7 +294,7 @@ using System.Reflection;
 				// Fields are released by index while the collection is kept. Release is assumed
 				// not to shrink fieldsCol.
 				for (int i = 0; i < this.fieldsCol.Count; i++) {
-					this.fieldsCol.Release(this.fieldsCol[i]);
+					this.fieldsCol[i].Dispose();
 				}
 				this.fieldsCol = null;
 			}
@@ -668,7 +682,7 @@ using System.Reflection;
                         string subtype = annotObj.Dictionary.GetString("/Subtype", "");
                         if (subtype == "/Widget")
                         {
-                            annot = this.fieldsCol.Insert(annotObj);
+                            annot = this.fieldsCol.GetWidget(annotObj);
                         }
                     }
 

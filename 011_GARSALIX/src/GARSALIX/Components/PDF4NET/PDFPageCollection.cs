@@ -138,13 +138,13 @@ namespace GARSALIX.Components.PDF4NET
                     // The existing field is looked up before the page's field is handed to the
                     // form, so f holds any field that already had this name.
                     PDFField f = parent.Form.Fields[newItem.Fields[i].Name];
-                    parent.Form.Fields.pdf4net_symbol00(newItem.Fields[i]);
+                    parent.Form.Fields.Add(newItem.Fields[i]);
                     if (f != null)
                     {
                         // Removing and then inserting at i keeps the page's field order and the
                         // loop index in step.
-                        newItem.Fields.pdf4net_symbol01(newItem.Fields[i]);
-                        newItem.Fields.pdf4net_symbol00(i, f);
+                        newItem.Fields.InternalRemove(newItem.Fields[i]);
+                        newItem.Fields.InternalInsertItem(i, f);
                     }
                 }
 

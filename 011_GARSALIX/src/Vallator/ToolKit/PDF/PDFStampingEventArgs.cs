@@ -47,7 +47,7 @@ namespace Vallator.ToolKit.PDF
 		public string FilePath = string.Empty;
 		public string PageImageFileName = string.Empty;
 		public GARSALIX.Components.PDF4NET.PDFPage PdfPage = null;
-		public GARSALIX.Components.PDF4NET.Graphics.PDFFont PdfFont = null;
+		public GARSALIX.Components.PDF4NET.Graphics.Fonts.PDFFont PdfFont = null;
 		public GARSALIX.Components.PDF4NET.Graphics.PDFBrush PdfColorBrush = null;
 		/// <summary>
 		/// The stamps the handlers ask to be drawn on the page.
