@@ -21,7 +21,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// <summary/>
 		public PDFField Field
 		{
-			get {return field;}
+			get {return this.field;}
 		}
 		
 		/// <summary/>

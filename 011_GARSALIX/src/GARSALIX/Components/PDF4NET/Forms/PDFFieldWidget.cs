@@ -30,8 +30,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 		public PDFField Field
 		{
-			get { return field; }
-			internal set { field = value; }
+			get { return this.field; }
+			internal set { this.field = value; }
 		}
 
 		public PDFAction Focus
