@@ -879,7 +879,7 @@ namespace GARSALIX.Components.PDF4NET {
 				throw new InvalidOperationException("Partial save must be initiated by BeginSave method.");
 			}
 			PrepareLayers(pageNumber);
-			Pages[pageNumber].PrepareAnnotations();
+			Pages[pageNumber].EmbedFontSubsets();
 			CompressPage(pageNumber, false);
 			if (partialSaveContext.SaveFormat == PDFDocumentSaveFormat.PDFA1b) {
 				ValidatePDFA();
@@ -918,7 +918,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			for (int i = 0; i < Pages.Count; i++) {
 				if (!Pages[i].IsPartialSaved) {
-					Pages[i].PrepareAnnotations();
+					Pages[i].EmbedFontSubsets();
 					CompressPage(i, false);
 					Pages[i].IsPartialSaved = true;
 				}
@@ -1437,7 +1437,7 @@ namespace GARSALIX.Components.PDF4NET {
 
 		private void PreparePages() {
 			for (int i = 0; i < Pages.Count; i++) {
-				Pages[i].PrepareAnnotations();
+				Pages[i].EmbedFontSubsets();
 			}
 		}
 

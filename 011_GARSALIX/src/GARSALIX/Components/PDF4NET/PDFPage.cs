@@ -247,16 +247,13 @@ using System.Reflection;
 		}
 
 		/// <summary>
-		/// Puts into /Annots each annotation's object as it is to be written (annotations that draw
-		/// content of their own into it first do so now). Called before the page is compressed and saved.
+		/// Embeds the programs (subsets) of the TrueType fonts the page uses into their font
+		/// descriptors, forms included. Called when the page is complete, before it is compressed and saved.
 		/// </summary>
-		internal void PrepareAnnotations() {
-			PDFArray annots = this.Dictionary.GetArray("/Annots", null);
-			if (annots == null) {
-				return;
-			}
-			for (int i = 0; i < this.annotationsCol.Count; i++) {
-				annots[i] = this.annotationsCol[i].pdf4net_symbol00();
+		internal void EmbedFontSubsets() {
+			PDFDictionary resources = this.Dictionary.GetDictionary("/Resources", null);
+			if (resources != null) {
+				global::pdf4net_symbol06.PageGeometry.EmbedFontSubsets(resources);
 			}
 		}
 
