@@ -316,7 +316,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						// Fields.
 						if (pIdx >= 0)
 						{
-							document.Pages[pIdx].Fields.Add(f);
+							document.Pages[pIdx].Fields.InternalAdd(f);
 							f.Widgets[j].Page = document.Pages[pIdx];
 						}
 					}
