@@ -26,6 +26,9 @@ namespace ScanToPDF.Tests
                 // The start sequence (MainFrame.OnStarted) makes the shared data folder; without it
                 // every usage-statistics write shows Error.XMLFileAccess in a message box.
                 Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
+                // Automatic save after a capture is on by default (FixedSaveOptions.SetDefaults) and
+                // would open the save dialog: this test is about the import alone.
+                core.CoreSettings.CapturePreferences.FixedSavedOptions.AutomaticSave = false;
                 var mf = new MainFrame(core, null);
                 core.ResourceSuppliers.Add(mf);
                 Assert.True(core.AttachUI(mf, true));
