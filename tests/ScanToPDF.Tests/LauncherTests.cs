@@ -2,6 +2,9 @@ using System.IO;
 using System.Reflection;
 using Xunit;
 
+// Windows Forms and the program's statics are shared per process: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ScanToPDF.Tests
 {
     public class LauncherTests

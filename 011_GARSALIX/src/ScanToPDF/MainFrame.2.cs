@@ -358,7 +358,7 @@ namespace ScanToPDF
 
             menuSelectDevice.Enabled = ((!TwainDisabled) || (!WiaDisabled));
 
-            var cmdLine = scanToPDFCore.AppSettings.CommandLine;
+            var cmdLine = ScanToPDFStaticCore.AppSettings.CommandLine;
 
             // Arguments stored in the application settings are merged into the command line and
             // can start an auto-scan; twainui is applied only when no such stored arguments exist.
@@ -482,7 +482,7 @@ namespace ScanToPDF
                     if (StaticCommandLineArguments["noplugins"] == null)
                     {
                         PlugInCollection.LoadPlugIns(
-                            scanToPDFCore.AppSettings.PlugInPaths,
+                            ScanToPDFStaticCore.AppSettings.PlugInPaths,
                             true);
                     }
                     #endregion
