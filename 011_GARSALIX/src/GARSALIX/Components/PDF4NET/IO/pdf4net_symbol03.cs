@@ -56,12 +56,7 @@ namespace GARSALIX.Components.PDF4NET
         /// <summary>The bytes as a hexadecimal string token, for example "&lt;0A1B&gt;".</summary>
         internal static string pdf4net_symbol01(byte[] data)
         {
-            StringBuilder hex = new StringBuilder(data.Length * 2 + 2);
-            hex.Append('<');
-            foreach (byte b in data)
-                hex.Append(b.ToString("X2", CultureInfo.InvariantCulture));
-            hex.Append('>');
-            return hex.ToString();
+            return Cos.PDFEncoding.BytesToHexString(data);
         }
 
         /// <summary>The bytes as hexadecimal text without brackets, for example "0A1B".</summary>
