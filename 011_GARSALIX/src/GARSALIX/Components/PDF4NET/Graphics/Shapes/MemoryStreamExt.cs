@@ -98,14 +98,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				rx - kx, height, 0, height - ry + ky, 0, height - ry,
 				0, ry,
 				0, ry - ky, rx - kx, 0, rx, 0 };
-			double[] q = new double[p.Length];
-			for (int i = 0; i < p.Length; i += 2)
-			{
-				double px, py;
-				Rotate(p[i], p[i + 1], angle, out px, out py);
-				q[i] = left + px;
-				q[i + 1] = top + py;
-			}
+			double[] q = Place(p, left, top, angle);
 			PDFMoveTo(stream, q[0], q[1]);
 			PDFLineTo(stream, q[2], q[3]);
 			PDFBezierCurveTo(stream, q[4], q[5], q[6], q[7], q[8], q[9]);
@@ -131,6 +124,20 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				rx - kx, height, 0, ry + ky, 0, ry,
 				0, ry - ky, rx - kx, 0, rx, 0,
 				rx + kx, 0, width, ry - ky, width, ry };
+			double[] q = Place(p, left, top, angle);
+			PDFMoveTo(stream, q[0], q[1]);
+			for (int i = 2; i < q.Length; i += 6)
+			{
+				PDFBezierCurveTo(stream, q[i], q[i + 1], q[i + 2], q[i + 3], q[i + 4], q[i + 5]);
+			}
+			PDFCloseSubPath(stream);
+		}
+
+		/// <summary>
+		/// The (x, y) pairs of p turned by angle around the origin, then moved to (left, top).
+		/// </summary>
+		private static double[] Place(double[] p, double left, double top, double angle)
+		{
 			double[] q = new double[p.Length];
 			for (int i = 0; i < p.Length; i += 2)
 			{
@@ -139,12 +146,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				q[i] = left + px;
 				q[i + 1] = top + py;
 			}
-			PDFMoveTo(stream, q[0], q[1]);
-			for (int i = 2; i < q.Length; i += 6)
-			{
-				PDFBezierCurveTo(stream, q[i], q[i + 1], q[i + 2], q[i + 3], q[i + 4], q[i + 5]);
-			}
-			PDFCloseSubPath(stream);
+			return q;
 		}
 
 		private static void Rotate(double x, double y, double angle, out double rx, out double ry)
