@@ -29,6 +29,34 @@ namespace ScanToPDF.Plugin.BatchSeparation
         }
 
         /// <summary>
+        /// Called when the ScanToPDF loads a module: the settings are created and the handlers
+        /// that Unload removes are subscribed (the base subscribes parameters and language).
+        /// </summary>
+        public override void Load(object sender, PlugInLoadEventArgs plugInLoadEventArgs)
+        {
+            base.Load(sender, plugInLoadEventArgs);
+            PlugInSettings = new BatchSeparationSettings(this);
+            LoadPlugInSettings();
+            ReloadDocumentProfile();
+            menuCalibrateImage = new ToolStripMenuItem();
+            menuCalibrateImage.Click += CalibrateImage;
+            IScanToPDF host = plugInLoadEventArgs.ScanToPDFInstance;
+            host.plugInDocumentProfileChanged += DocumentProfileChanged;
+            host.plugInGetVariableValue += GetVariableValue;
+            host.plugInDocumentVisualisation += ActOnBatchVisualisation;
+            host.plugInDocumentSaved += DocumentSaved;
+            host.plugInStartOfSaveBatch += StartOfSaveBatch;
+            host.plugInEndOfSaveBatch += EndOfSaveBatch;
+            host.plugInBatchSeparation += BatchSeparation;
+            host.plugInDecideOnLoopSave += DecideOnLoopSave;
+            host.plugInGetNextPageToDisplay += GetNextPageToDisplay;
+            host.plugInBuildThumbnailMenu += BuildThumbnailMenu;
+            RegisterVisualisationEvents();
+            foreach (string name in new[] { STR_DocumentNumber, STR_DocumentPageNumber, STR_DocumentIncludedPageCount })
+                host.VariableDefinitions[name] = new VariableDefinition(name);
+        }
+
+        /// <summary>
         /// Called when the ScanToPDF unloads a module
         /// </summary>
         public override void Unload(object sender, PlugInUnloadEventArgs plugInUnloadEventArgs)
@@ -94,7 +122,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
             e.SaveMode = PlugInSettings.SaveMode;
             // Loop saving is used only for the page-by-page multi-file mode, and never when the
             // user has selected pages manually.
-            e.DoLoopSave = PlugInSettings.SaveMode == SaveMode.PageByPageExportToMultipleFiles
+            e.DoLoopSave = PlugInSettings.SaveMode == SaveMode.MultiplePDFFilesPerBatch
                 && !e.UserManuallySelectedPages;
         }
 

@@ -92,10 +92,6 @@ namespace ScanToPDF
         /// <summary>
         /// No save mode chosen (a plug-in then leaves the batch as it is).
         /// </summary>
-        None = -1,
-        /// <summary>
-        /// Each page is exported to its own file, the save looping over the batch.
-        /// </summary>
-        PageByPageExportToMultipleFiles = 2
+        None = -1
     }
 }

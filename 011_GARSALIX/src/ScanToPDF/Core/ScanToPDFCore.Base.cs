@@ -145,7 +145,8 @@ namespace ScanToPDF.Core
         private int pageCaptureCounter;
         private List<Task> pageCaptureTasks = new List<Task>();
         private CancellationTokenSource pageCaptureCancellationTokenSource = new CancellationTokenSource();
-        private TaskScheduler pageCaptureTaskScheduler = TaskScheduler.Default;
+        // Page tasks run one at a time in the order they were queued, so pages join the batch in capture order.
+        private TaskScheduler pageCaptureTaskScheduler = new ConcurrentExclusiveSchedulerPair().ExclusiveScheduler;
         private int profileChangeLocks;
         private readonly Queue<ScanToPDFCommand> commandQueue = new Queue<ScanToPDFCommand>();
 
@@ -384,6 +385,10 @@ namespace ScanToPDF.Core
             CaptureImportSourceEventArgs evArgs = new CaptureImportSourceEventArgs(this);
             evArgs.ImportSource = new ImportSourceDefinition(CoreSettings.CapturePreferences.ImportSourceDefinition);
             TriggerPlugInEvent("plugInGetImportSource", plugInGetImportSource, null, evArgs, eventTriggerId);
+            // A plug-in may also answer the _ImportSourceDefinition variable, as for MainFrame.ImportSourceDefinition.
+            GetVariableValueEventArgs gvv = new GetVariableValueEventArgs(this, MainFrame.STR_ImportSourceDefinition) { Value = evArgs.ImportSource.Clone() };
+            if (TriggerPlugInEvent("plugInGetVariableValue", plugInGetVariableValue, null, gvv, EventTriggerId.GetVariableValue) && gvv.HasValue && gvv.Value is ImportSourceDefinition)
+                evArgs.ImportSource.Set((ImportSourceDefinition)gvv.Value);
             currentImportSourceDefinition = evArgs.ImportSource;
             string folder = ScanFromFolderArg;
             if (!evArgs.OverrideImportSource && !string.IsNullOrEmpty(folder) && folder != true.ToString())

@@ -389,10 +389,12 @@ namespace ScanToPDF.Core
         /// <returns></returns>
         public object GetVariableValueFromDocument(ScanToPDFDocument document, string varName)
         {
-            if (document != null)
-                return document.GetVariableValue(varName, true, true, false, int.MaxValue);
-            else
-                return null;
+            object val = document != null ? document.GetVariableValue(varName, true, true, false, int.MaxValue) : null;
+            // Then the plug-ins, asked for the document as for a page (MainFrame.GetVariableValueFromDocument).
+            GetVariableValueEventArgs ev = new GetVariableValueEventArgs(this, document, varName);
+            if (val == null && this.TriggerPlugInEvent<GetVariableValueEventArgs>("plugInGetVariableValue", plugInGetVariableValue, null, ev, ScanToPDF.Plugin.EventTriggerId.GetVariableValue, null) && ev.HasValue)
+                val = ev.Value;
+            return val;
         }
 
         /// <summary>

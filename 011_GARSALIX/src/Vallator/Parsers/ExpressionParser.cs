@@ -335,7 +335,7 @@ namespace Vallator.Parsers
 				{
 					// The two calls differ only in the last flag, so the first form is tried
 					// before the looser second form.
-					value = ContextualDocument.GetVariableValue(variableName, true, true);
+					value = scanToPDFCore.GetVariableValueFromDocument(ContextualDocument, variableName);
 					if (Tracer.TraceSwitch.TraceVerbose) Tracer.WriteLine(string.Format("->Assignment: Read {0} from ContextualDocument result={1}", variableName, value));
 					if (value == null)
 					{
