@@ -825,8 +825,9 @@ namespace ScanToPDF.Core
 			{
 				_access.WaitOne();
 
-				// If File.Open throws, the mutex stays held because Dispose is never reached.
-				IOStream = File.Open(path, mode, access, sharing);
+				// If File.Open throws, Dispose is never reached: the mutex is released here.
+				try { IOStream = File.Open(path, mode, access, sharing); }
+				catch { _access.ReleaseMutex(); throw; }
 			}
 
 			public void Dispose()

@@ -353,11 +353,12 @@ namespace ScanToPDF.Plugin
     public class DocumentDialogEventArgs : DocumentJobEventArgs
     {
         /// <summary>
-        /// Answer of the dialog: true OK, false cancelled, no value when none was shown.
+        /// Answer of the dialog: true OK (the default, also when none was shown), false cancelled.
+        /// MainFrame's save steps go on only while it is true (MainFrame.8.cs, MainFrame.9.cs).
         /// </summary>
         public bool? DialogResult { get; set; }
 
-        public DocumentDialogEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFDocument document) : base(scanToPDFInstance, document) { }
+        public DocumentDialogEventArgs(IScanToPDF scanToPDFInstance, ScanToPDFDocument document) : base(scanToPDFInstance, document) { DialogResult = true; }
     }
 
     /// <summary>

@@ -1001,10 +1001,9 @@ namespace Vallator.ToolKit.PDF
         {
             if ((page != null) && (null != page.PDFPage))
             {
-                // The page is set from the captured size in centimetres, which the page takes as
-                // its own unit.
-                page.PDFPage.Width = page.PageWidthInCm;
-                page.PDFPage.Height = page.PageHeightInCm;
+                // The page is set from the captured size in points, the page's own unit.
+                page.PDFPage.Width = page.PageWidthInPoints;
+                page.PDFPage.Height = page.PageHeightInPoints;
 
                 if (scanToPDFInstance.TraceSwitch.TraceInfo)
                 {
