@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using ScanToPDF.Core;
 using ScanToPDF.Plugin;
@@ -34,8 +35,9 @@ namespace ScanToPDF.Tests
             }
         }
 
-        // Core + MainFrame with three imported images; Save is clicked (count times) after setUp.
-        void ImportAndSave(string outputPath, Action<ScanToPDFCore, MainFrame> setUp, int count = 1)
+        // Core + MainFrame; three images are imported, then setUp runs and Save is clicked (count
+        // times over).
+        void ImportAndSave(string outputPath, Action<ScanToPDFCore, MainFrame> setUp, int count = 1, Action<MainFrame> after = null)
         {
             using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir, "/pdfpath=" + outputPath }))
             {
@@ -47,7 +49,6 @@ namespace ScanToPDF.Tests
                 core.CoreSettings.CapturePreferences.FixedSavedOptions.AutomaticSave = false;
                 mf.MailUI = false;
                 Assert.True(core.AttachUI(mf, true));
-                setUp?.Invoke(core, mf);
                 for (int n = 0; n < count; n++)
                 {
                     var files = new string[3];
@@ -64,9 +65,11 @@ namespace ScanToPDF.Tests
                     Assert.True(core.WaitUntilApplicationIsIdleOrTimeOut(30));
                     Application.DoEvents();
                     Assert.Equal(3, core.CapturedPageCollection.Count);
+                    if (n == 0) setUp?.Invoke(core, mf);
                     mf.QueueButtonClick("tbSaveButton");
                     Application.DoEvents();
                 }
+                after?.Invoke(mf);
                 mf.Dispose();
             }
         }
@@ -118,6 +121,59 @@ namespace ScanToPDF.Tests
                     e.JobDoneByPlugIn = true;
                 }, 2);
             Assert.Contains("Pages:           6", Run("pdfinfo", "\"" + pdf + "\""));
+        }
+
+        // The password option of the PDF preferences encrypts the saved file.
+        [Fact]
+        public void SaveWithPasswordEncryptsThePdf()
+        {
+            string pdf = Path.Combine(dir, "locked.pdf");
+            ImportAndSave(pdf, (core, mf) =>
+            {
+                core.CoreSettings.PDFPreferences.UseSecurity = true;
+                core.CoreSettings.PDFPreferences.UserPassword = "user";
+                core.CoreSettings.PDFPreferences.MasterPassword = "master";
+            });
+            Assert.Contains("Encrypted:       yes", Run("pdfinfo", "-opw master \"" + pdf + "\""));
+        }
+
+        // A page whose token holds text (as the OCR plug-in leaves it) gets an invisible text layer.
+        [Fact]
+        public void SaveWritesTheTextLayerOfATokenOnThePage()
+        {
+            string pdf = Path.Combine(dir, "ocr.pdf");
+            ImportAndSave(pdf, (core, mf) => core.CapturedPageCollection[1].AddOCRTokens(new IOCRToken[] {
+                new TextToken("recognised", new RectangleF(0.1f, 0.2f, 0.8f, 0.3f), 0, false, "Helvetica", 10) }));
+            Assert.Contains("recognised", Run("pdftotext", "-f 2 -l 2 \"" + pdf + "\" -"));
+        }
+
+        // File menu "View last saved file" and "Open save folder" hand the saved file and its
+        // folder to the desktop's opener (the stand-in xdg-open of the program's folder records them).
+        [Fact]
+        public void ViewLastFileAndOpenFolderReachTheOpener()
+        {
+            string pdf = Path.Combine(dir, "view.pdf"), log = Path.Combine(dir, "open.log");
+            string programDir = typeof(SaveTests).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyMetadataAttribute), false)
+                .Cast<System.Reflection.AssemblyMetadataAttribute>().First(a => a.Key == "ProgramDir").Value;
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(Path.GetFullPath(programDir), "stubs") + ":" + path);
+            Environment.SetEnvironmentVariable("SCANTOPDF_OPEN_LOG", log);
+            try
+            {
+                ImportAndSave(pdf, null, 1, mf =>
+                {
+                    foreach (string item in new[] { "menuViewLastSavedFile", "menuOpenSaveFolder" })
+                        ((ToolStripMenuItem)typeof(MainFrame).GetField(item, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mf)).PerformClick();
+                });
+                for (int i = 0; i < 50 && (!File.Exists(log) || File.ReadAllLines(log).Length < 2); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.Equal(new[] { "open " + pdf, "open " + dir }, File.ReadAllLines(log));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.SetEnvironmentVariable("SCANTOPDF_OPEN_LOG", null);
+            }
         }
     }
 }

@@ -488,7 +488,8 @@ namespace ScanToPDF.Core
         {
             if (!string.IsNullOrEmpty(folderPath))
             {
-                Process.Start("explorer.exe", "\"" + folderPath.Replace("\"", string.Empty) + "\"");
+                // Outside Windows the desktop's opener, xdg-open, shows the folder.
+                Process.Start(EnvironmentHelper.IsWindows() ? "explorer.exe" : "xdg-open", "\"" + folderPath.Replace("\"", string.Empty) + "\"");
             }
         }
     }
