@@ -39,7 +39,7 @@ namespace ScanToPDF.Tests
         // times over).
         void ImportAndSave(string outputPath, Action<ScanToPDFCore, MainFrame> setUp, int count = 1, Action<MainFrame> after = null)
         {
-            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir, "/pdfpath=" + outputPath }))
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, outputPath == null ? new[] { "/noplugins", "/tmp=" + dir } : new[] { "/noplugins", "/tmp=" + dir, "/pdfpath=" + outputPath }))
             {
                 Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
                 var mf = new MainFrame(core, null);
@@ -174,6 +174,53 @@ namespace ScanToPDF.Tests
                 Environment.SetEnvironmentVariable("PATH", path);
                 Environment.SetEnvironmentVariable("SCANTOPDF_OPEN_LOG", null);
             }
+        }
+
+        // Document profiles: the XML files of the DocumentType folder are the profiles (Default is
+        // left out beside others); choosing one tells the plug-ins and makes it the current one.
+        [Fact]
+        public void DocumentProfilesComeFromTheDocumentTypeFolder()
+        {
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir }))
+            {
+                var mf = new MainFrame(core, null);
+                string folder = mf.DocumentProfileSettingsFolder;
+                bool made = !Directory.Exists(folder);
+                Directory.CreateDirectory(folder);
+                string[] files = new[] { "Default", "Invoices", "Letters" }.Select(n => Path.Combine(folder, n + ".xml")).ToArray();
+                foreach (string file in files) File.WriteAllText(file, "<ScanToPDF/>");
+                try
+                {
+                    Assert.Equal(new[] { "Invoices", "Letters" }, mf.DocumentProfileList.Select(p => p.Name).OrderBy(n => n));
+                    string told = null;
+                    core.plugInDocumentProfileChanged += (s, e) => told = e.DocumentProfile;
+                    mf.DocumentProfile = "Letters";
+                    Assert.Equal("Letters", told);
+                    Assert.Equal("Letters", mf.DocumentProfile);
+                }
+                finally
+                {
+                    foreach (string file in files) File.Delete(file);
+                    if (made) Directory.Delete(folder);
+                    mf.Dispose();
+                }
+            }
+        }
+
+        // Variables and expressions in file names: a plug-in step names the file with the host's
+        // expression parser, as FileNamer does, and the save takes that name without a dialog.
+        [Fact]
+        public void SaveTakesAFileNameMadeFromAnExpression()
+        {
+            ImportAndSave(null, (core, mf) => core.plugInGetOutputPath += (s, e) =>
+            {
+                Vallator.Parsers.ExpressionParser parser = core.GetExpressionParser("Scan_{capturedpages.Count:000}_{SubString(\"abcdef\",1,3)}_{Date():yyyy}.pdf");
+                parser.ContextualDocument = e.Document;
+                Assert.True(parser.TryParseExpression(out string name));
+                e.Document.OutputFilePath = Path.Combine(dir, name);
+                e.JobDoneByPlugIn = true;
+            });
+            Assert.True(File.Exists(Path.Combine(dir, "Scan_003_bcd_" + DateTime.Now.Year + ".pdf")));
         }
     }
 }
