@@ -344,12 +344,12 @@ namespace Vallator.Parsers
 				}
 				else if (scanToPDFCore.ActiveOutputDocument == null)
 				{
-					value = scanToPDFCore.CapturedPageCollection.GetVariableValue(variableName, true, true);
+					value = scanToPDFCore.GetVariableValueFromDocument(scanToPDFCore.CapturedPageCollection, variableName);
 					if (Tracer.TraceSwitch.TraceVerbose) Tracer.WriteLine(string.Format("->Assignment: Read {0} from CapturedPageCollection result={1}", variableName, value));
 				}
 				else
 				{
-					value = scanToPDFCore.ActiveOutputDocument.GetVariableValue(variableName, true, true);
+					value = scanToPDFCore.GetVariableValueFromDocument(scanToPDFCore.ActiveOutputDocument, variableName);
 					if (Tracer.TraceSwitch.TraceVerbose) Tracer.WriteLine(string.Format("->Assignment: Read {0} from ActiveOutputDocument result={1}", variableName, value));
 				}
 			}

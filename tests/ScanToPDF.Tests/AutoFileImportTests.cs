@@ -1,0 +1,155 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using ScanToPDF.Core;
+using ScanToPDF.Plugin;
+using Xunit;
+
+namespace ScanToPDF.Tests
+{
+    /// <summary>
+    /// Issue 13: the Auto File Import plug-in (001), loaded from the program's Plugins folder as
+    /// MainFrame.OnStarted loads it, with its toolbar buttons built by the start step that raises
+    /// plugInBuildMainUI (MainFrame.BuildMainUIObjects).
+    /// </summary>
+    public class AutoFileImportTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "AutoFileImportTests_" + Path.GetRandomFileName());
+        string Watch => Path.Combine(dir, "watch");
+        string Backup => Path.Combine(dir, "backup");
+        string Pdf => Path.Combine(dir, "out.pdf");
+
+        public AutoFileImportTests() { Directory.CreateDirectory(Path.Combine(dir, "watch")); }
+
+        public void Dispose() { Directory.Delete(dir, true); }
+
+        // The plug-in's settings (Plugins/AutoFileImport/Default.xml).
+        static string Settings(string mode, string folder, string backup, bool delete)
+        {
+            return "<AutoFileImportSettings><File BackupFolder=\"" + backup + "\" AutoCreateFolder=\"True\" DeleteFilesFromSourceFolder=\"" + delete
+                + "\" CopyMode=\"Overwrite\" OperatingMode=\"" + mode + "\" TimerInterval=\"1\" AutoStartOnStartup=\"False\" FileAccessElapsed=\"1\" SkipFileIfNoAccessFor=\"0\">"
+                + "<Folder>" + folder + "</Folder><FileCompareMode>Name</FileCompareMode><Ascending>True</Ascending><Filter>*.png</Filter><SubFolders>False</SubFolders><Max>0</Max></File></AutoFileImportSettings>";
+        }
+
+        internal static bool WaitFor(Func<bool> done, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(50); }
+            return done();
+        }
+
+        void Png(string path) { using (var bmp = new Bitmap(60, 80)) bmp.Save(path, ImageFormat.Png); }
+
+        // Core and MainFrame as Program.cs makes them, the plug-in loaded, its strings read and the
+        // main UI built; returns the messages shown to the user.
+        string[] Run(string settingsXml, Action<ScanToPDFCore, MainFrame, ToolStrip> job)
+        {
+            using (var closer = new MessageBoxCloser())
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir, "/pdfpath=" + Pdf }))
+            {
+                Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
+                core.CoreSettings.CapturePreferences.FixedSavedOptions.AutomaticSave = false;
+                string settings = Path.Combine(core.PluginsDataFolder, "AutoFileImport", "Default.xml");
+                Directory.CreateDirectory(Path.GetDirectoryName(settings));
+                File.WriteAllText(settings, settingsXml);
+                var mf = new MainFrame(core, null);
+                core.ResourceSuppliers.Add(mf);
+                Assert.True(core.AttachUI(mf, true));
+                var plugIns = new ScanToPDFPlugInCollection(core);
+                try
+                {
+                    plugIns.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.AutoFileImport.dll"), true);
+                    Assert.True(plugIns.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
+                    core.LanguageChangeNotification(core, new LanguageChangeEventArgs(core, core.Localiser.Language));
+                    typeof(MainFrame).GetMethod("BuildMainUIObjects", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mf, null);
+                    core.CurrentApplicationState = ApplicationState.Idle; // as MainFrame.OnStarted leaves it
+                    job(core, mf, (ToolStrip)mf.Controls.Find("toolBar", true)[0]);
+                }
+                finally
+                {
+                    plugIns.UnloadPlugIns();
+                    mf.Dispose();
+                    File.Delete(settings);
+                }
+                return closer.Messages.Where(m => !m.StartsWith("The mail program")).ToArray();
+            }
+        }
+
+        // Watch mode: Start on the toolbar watches the folder; two files dropped in it are imported
+        // (once fully written), and the toolbar Save moves them to the backup folder.
+        [Fact]
+        public void WatchedFolderImportsDroppedFilesAndSaveMovesThem()
+        {
+            string[] messages = Run(Settings("Watch", Watch, Backup, true), (core, mf, toolBar) =>
+            {
+                ToolStripItem start = toolBar.Items["tbStartButton"];
+                Assert.Equal("Start", start.Text);
+                start.PerformClick();
+                Assert.True(WaitFor(() => core.CurrentApplicationState == ApplicationState.Idle));
+                Assert.False(toolBar.Items["tbScanButton"].Enabled);
+                Png(Path.Combine(Watch, "a.png"));
+                Png(Path.Combine(Watch, "b.png"));
+                Assert.True(WaitFor(() => core.CapturedPageCollection.Select(p => Path.GetFileName(p.ImportFilePath)).Distinct().Count() == 2
+                    && core.CurrentApplicationState == ApplicationState.Idle));
+                mf.QueueButtonClick("tbSaveButton");
+                Assert.True(WaitFor(() => File.Exists(Pdf) && File.Exists(Path.Combine(Backup, "b.png"))));
+                Assert.Empty(Directory.GetFiles(Watch));
+                Assert.True(File.Exists(Path.Combine(Backup, "a.png")));
+                toolBar.Items["tbEndButton"].PerformClick();
+            });
+            Assert.Contains(messages, m => m.EndsWith("Watching the import folder"));
+        }
+
+        // An import folder that does not exist: nothing is watched or imported, and the core tells
+        // (in its trace) that the folder does not exist.
+        [Fact]
+        public void MissingImportFolderGivesTheCodesMessage()
+        {
+            string missing = Path.Combine(dir, "missing");
+            var trace = new StringWriter();
+            var listener = new TextWriterTraceListener(trace);
+            TraceLevel level = ScanToPDFCore.StaticTraceSwitch.Level;
+            Trace.Listeners.Add(listener);
+            ScanToPDFCore.StaticTraceSwitch.Level = TraceLevel.Error;
+            try
+            {
+                string[] messages = Run(Settings("Watch", missing, "", false), (core, mf, toolBar) =>
+                {
+                    toolBar.Items["tbStartButton"].PerformClick();
+                    Assert.True(WaitFor(() => core.CurrentApplicationState == ApplicationState.Idle));
+                    Assert.Equal(0, core.CapturedPageCollection.Count);
+                });
+                Assert.Empty(messages);
+            }
+            finally
+            {
+                ScanToPDFCore.StaticTraceSwitch.Level = level;
+                Trace.Listeners.Remove(listener);
+            }
+            Assert.Contains(missing + " does not exist or cannot be accessed - Nothing to import", trace.ToString());
+        }
+
+        // Manual mode: the menu's Import from folder takes the plug-in's folder (its
+        // _ImportSourceDefinition), and its ImportFolder variable names that folder.
+        [Fact]
+        public void ImportFromFolderUsesThePlugInsFolderAndItsVariable()
+        {
+            Png(Path.Combine(Watch, "a.png"));
+            Run(Settings("None", Watch, "", false), (core, mf, toolBar) =>
+            {
+                Assert.False(toolBar.Items["tbStartButton"].Available);
+                mf.QueueButtonClick("tbScanFromFolder");
+                Assert.True(WaitFor(() => core.CapturedPageCollection.Count == 1 && core.CurrentApplicationState == ApplicationState.Idle));
+                string folder;
+                Assert.True(core.ExpandVariableExpression("{ImportFolder}", out folder));
+                Assert.Equal(Watch, folder);
+            });
+        }
+    }
+}
