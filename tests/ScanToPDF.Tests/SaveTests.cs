@@ -137,6 +137,17 @@ namespace ScanToPDF.Tests
             Assert.Contains("Encrypted:       yes", Run("pdfinfo", "-opw master \"" + pdf + "\""));
         }
 
+        // The PDF/A option: the file gets the RGB output intent and declares PDF/A-1b.
+        [Fact]
+        public void SaveAsPdfADeclaresItsConformance()
+        {
+            string pdf = Path.Combine(dir, "archive.pdf");
+            ImportAndSave(pdf, (core, mf) => core.CoreSettings.PDFPreferences.PDFDocumentSaveFormat = PDFDocumentSaveFormat.PDFA1b);
+            string meta = Run("pdfinfo", "-meta \"" + pdf + "\"");
+            Assert.Contains("<pdfaid:part>1</pdfaid:part>", meta);
+            Assert.Contains("/GTS_PDFA1", File.ReadAllText(pdf, System.Text.Encoding.GetEncoding(28591)));
+        }
+
         // A page whose token holds text (as the OCR plug-in leaves it) gets an invisible text layer.
         [Fact]
         public void SaveWritesTheTextLayerOfATokenOnThePage()
