@@ -31,13 +31,34 @@ namespace ScanToPDF
 
         public static void SaveToTiffFormat(Bitmap bitmap, Stream stream)
         {
+            // GDI+ writes the active frame of a multi-page image; libgdiplus (Mono) would write them all (and fails): a copy of that frame goes out.
+            if (Array.IndexOf(bitmap.FrameDimensionsList, FrameDimension.Page.Guid) >= 0 && bitmap.GetFrameCount(FrameDimension.Page) > 1)
+                bitmap = bitmap.Clone(new Rectangle(Point.Empty, bitmap.Size), bitmap.PixelFormat);
             ImageCodecInfo codec = GetEncoder(ImageFormat.Tiff);
             using (EncoderParameters parameters = new EncoderParameters(1))
             {
                 long compression = bitmap.PixelFormat == PixelFormat.Format1bppIndexed
                     ? (long)EncoderValue.CompressionCCITT4 : (long)EncoderValue.CompressionLZW;
                 parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Compression, compression);
-                bitmap.Save(stream, codec, parameters);
+                long start = stream.Position;
+                try
+                {
+                    bitmap.Save(stream, codec, parameters);
+                }
+                catch (NotImplementedException) when (bitmap.PixelFormat == PixelFormat.Format1bppIndexed)
+                {
+                    // libgdiplus (Mono) writes no 1-bit TIFF: the same black and white pixels go out as 24-bit.
+                    stream.SetLength(start);
+                    using (Bitmap rgb = new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format24bppRgb))
+                    {
+                        if (bitmap.HorizontalResolution > 0 && bitmap.VerticalResolution > 0)
+                            rgb.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
+                        using (Graphics g = Graphics.FromImage(rgb))
+                            g.DrawImage(bitmap, 0, 0, bitmap.Width, bitmap.Height);
+                        parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Compression, (long)EncoderValue.CompressionLZW);
+                        rgb.Save(stream, codec, parameters);
+                    }
+                }
             }
         }
 

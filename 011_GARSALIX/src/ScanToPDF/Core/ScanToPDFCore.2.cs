@@ -750,6 +750,13 @@ namespace ScanToPDF.Core
             {
                 this.WriteLine($"Grabbing task(s) to wait for at {triggerId}");
             }
+            // Plug-ins on the window's wait event (OCR) hold the step: they clear FollowThrough and
+            // call the follow-through on the window once their work is done.
+            TaskCompletionSource<bool> waitDone = new TaskCompletionSource<bool>();
+            WaitEventArgs waitEvArgs = new WaitEventArgs(this, triggerId, null, (s, e) => waitDone.TrySetResult(true));
+            TriggerPlugInEvent("plugInWaitUntilIdleEvent", this.plugInWaitUntilIdleEvent, ScanToPDFUI?.MainWindow, waitEvArgs, triggerId, null);
+            if (!waitEvArgs.FollowThrough)
+                await waitDone.Task;
             ScanToPDF.Plugin.GetTasksToWaitForEventArgs getTasksEvArgs = new ScanToPDF.Plugin.GetTasksToWaitForEventArgs(this);
             bool bHasTasks = TriggerPlugInEvent("plugInGetTasksToWaitFor", this.plugInGetTasksToWaitFor, null, getTasksEvArgs, triggerId, null);
             if (bHasTasks && (getTasksEvArgs.Tasks != null) && (getTasksEvArgs.Tasks.Count > 0))

@@ -75,7 +75,6 @@ namespace ScanToPDF.Plugin
         PDFBuildProgress,
         PDFBuildProgressError,
         PDFDigitalSignature,
-        PDFSaveCompleted,
         PDFStamping,
         PageAnalysis,
         ParametersChange,
@@ -86,7 +85,6 @@ namespace ScanToPDF.Plugin
         ParametersInit,
         ParametersLoad,
         ParametersRename,
-        PluginExecutionCompleted,
         PreProcessBitmap,
         PreProcessBitmapData,
         PreviewOutputPath,
@@ -106,7 +104,11 @@ namespace ScanToPDF.Plugin
         WaitBeforeMetadataDialog,
         WaitBeforeOutputPath,
         WaitForCapturedPages,
-        eTriggerAfterBatchScan
+        // The names plug-in 009 gives the wait steps: after the batch scan ("finish early") and just
+        // before the output document is built ("finish late").
+        eTriggerAfterBatchScan = WaitForCapturedPages,
+        PDFSaveCompleted = WaitForCapturedPages,
+        PluginExecutionCompleted = WaitBeforeBuildOutputDocument
     }
 
     /// <summary>
