@@ -1170,7 +1170,8 @@ namespace ScanToPDF
 			var ice = ImageCaptureEngine;
 
 			// this forces re-enumeration of TWAIN drivers if explicitly requested by user.
-			Vallator.Twain.EZTwain.NativeMethods.SelectImageSource(ScanToPDFUI.IWin32Window.Handle);
+			if (Vallator.Capture.TWAINManager.SelectDeviceWithUI(ScanToPDFUI.IWin32Window.Handle))
+				scanToPDFCore.SetCaptureSource(Vallator.Capture.TWAINManager.SelectedDevice);
 		}
 		#endregion TWAIN helper functions
 		private void ForceGarbageCollection(string debugString, bool doEvents)
@@ -1202,7 +1203,7 @@ namespace ScanToPDF
 		/// </summary>
 		private void SelectWiaSource()
 		{
-			if (wiaCtrl.SelectDeviceWithUI())
+			if (scanToPDFCore.SelectWiaSource())
 			{
 				ImageCaptureEngine = ImageCaptureEngine.WIA;
 			}

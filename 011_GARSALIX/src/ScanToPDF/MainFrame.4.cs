@@ -745,6 +745,8 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 		/// </summary>
 		public string BrowseForFolder(string caption,string tmpFolder)
 		{
+			// The core asks from its import thread: the dialog belongs to the window's thread.
+			if(InvokeRequired) return (string)Invoke((Func<string>)(()=>BrowseForFolder(caption,tmpFolder)));
 			string result=string.Empty;
 		
 			// Silent runs never show the dialog, and the result is always an empty string.

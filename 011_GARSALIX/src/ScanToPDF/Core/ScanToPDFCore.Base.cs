@@ -188,7 +188,8 @@ namespace ScanToPDF.Core
             SelectedDevice = new CaptureDevice(this, savedDevice.Engine, savedDevice.DeviceId, savedDevice.DisplayName);
             ScanToPDFDocument.SetJpegQuality(CoreSettings.CapturePreferences.JpegQuality);
             _IsTwainAvailable = !TwainDisabledBySwitch;
-            _IsWiaAvailable = !WiaDisabledBySwitch;
+            // WIA's device manager is started here, among the constructor's helpers (CreateWIAControl).
+            _IsWiaAvailable = !WiaDisabledBySwitch && CreateWIAControl();
         }
 
         /// <summary>
