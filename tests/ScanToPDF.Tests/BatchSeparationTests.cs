@@ -1,0 +1,157 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ScanToPDF.Core;
+using ScanToPDF.Plugin;
+using Xunit;
+
+namespace ScanToPDF.Tests
+{
+    /// <summary>
+    /// Issue 16: the Batch Separation plug-in (004), loaded from the program's Plugins folder as
+    /// MainFrame.OnStarted loads it (with the File Namer naming the documents), splits a six-page
+    /// batch (pages 3 and 5 blank) at its separators when the toolbar Save runs.
+    /// </summary>
+    public class BatchSeparationTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "BatchSeparationTests_" + Path.GetRandomFileName());
+
+        public BatchSeparationTests() { Directory.CreateDirectory(dir); }
+
+        public void Dispose() { Directory.Delete(dir, true); }
+
+        // The plug-in's settings (Plugins/BatchSeparation/Default.xml): one PDF per document, the
+        // separator starting a document, brackets on the thumbnails.
+        static string Settings(int separatorType, bool keepSeparators, string expression = "")
+        {
+            return "<DocumentDef><Batch savemode=\"MultiplePDFFilesPerBatch\" fixedpages=\"False\" concatenationcount=\"0\" separatormarksstartofdocument=\"True\""
+                + " includesparatorpage=\"" + keepSeparators + "\" includeblankpage=\"True\" SeparatorType=\"" + separatorType + "\" expression=\"" + expression + "\" />"
+                + "<BatchVisualisation visualisation=\"True\" bracketcolor=\"FF2E8B57\" documentexpression=\"Doc {DocumentNumber}: {DocumentIncludedPageCount} page(s)\" docexpcolor=\"FF2E8B57\""
+                + " documentftrexpression=\"\" docexpftrcolor=\"FF2E8B57\" pageexpression=\"\" pageexpcolor=\"FF4169E1\" /></DocumentDef>";
+        }
+
+        // The File Namer's rules: Doc_001.pdf, Doc_002.pdf... in the test folder, no dialog.
+        string NamerSettings()
+        {
+            string rules = " onlysubfolders=\"True\" autocreatefolder=\"True\" showfilesavedialog=\"False\" appendchoice=\"InsertAtEnd\" showappendchoicedialog=\"False\"";
+            return "<DocumentDef><Destination onerrorproceedwith=\"CancelSave\" format=\"" + dir + "/Doc_{%increment%:000}.pdf\"" + rules + " postformatenabled=\"False\" postformat=\"\" />"
+                + "<DestinationError onerrorproceedwith=\"CancelSave\" format=\"\"" + rules + " /><Counter value=\"0\" reset=\"False\" min=\"0\" max=\"9999999999\" /></DocumentDef>";
+        }
+
+        // Core and MainFrame as Program.cs makes them, the plug-ins loaded and their strings read,
+        // six pages imported (3 and 5 blank); then the job.
+        void Run(string settingsXml, Action<ScanToPDFCore, MainFrame, IScanToPDFPlugIn> job)
+        {
+            using (var closer = new MessageBoxCloser())
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir }))
+            {
+                Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
+                core.CoreSettings.CapturePreferences.FixedSavedOptions.AutomaticSave = false;
+                string settings = Path.Combine(core.PluginsDataFolder, "BatchSeparation", "Default.xml");
+                string namer = Path.Combine(core.PluginsDataFolder, "FileNamer", "Default.xml");
+                Directory.CreateDirectory(Path.GetDirectoryName(settings));
+                Directory.CreateDirectory(Path.GetDirectoryName(namer));
+                File.WriteAllText(settings, settingsXml);
+                File.WriteAllText(namer, NamerSettings());
+                var mf = new MainFrame(core, null);
+                core.ResourceSuppliers.Add(mf);
+                Assert.True(core.AttachUI(mf, true));
+                var plugIns = new ScanToPDFPlugInCollection(core);
+                try
+                {
+                    plugIns.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.BatchSeparation.dll"), true);
+                    plugIns.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.FileNamer.dll"), true);
+                    Assert.True(plugIns.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
+                    core.LanguageChangeNotification(core, new LanguageChangeEventArgs(core, core.Localiser.Language));
+                    core.CurrentApplicationState = ApplicationState.Idle; // as MainFrame.OnStarted leaves it
+                    var pages = new string[6];
+                    for (int i = 0; i < 6; i++)
+                    {
+                        pages[i] = Path.Combine(dir, "p" + (i + 1) + ".png");
+                        using (var bmp = new Bitmap(100, 140))
+                        {
+                            using (Graphics g = Graphics.FromImage(bmp))
+                            {
+                                g.Clear(Color.White);
+                                if (i != 2 && i != 4) g.FillRectangle(Brushes.Black, 10, 10, 80, 60);
+                            }
+                            bmp.Save(pages[i], ImageFormat.Png);
+                        }
+                    }
+                    core.ImportFileList(-1, pages);
+                    Assert.True(AutoFileImportTests.WaitFor(() => core.CapturedPageCollection.Count == 6 && core.CurrentApplicationState == ApplicationState.Idle));
+                    job(core, mf, plugIns[ScanToPDFPlugIn.GetIdFromPath("ScanToPDF.Plugin.BatchSeparation.dll")].ActivatedInstance);
+                }
+                finally
+                {
+                    plugIns.UnloadPlugIns();
+                    mf.Dispose();
+                    File.Delete(settings);
+                    File.Delete(namer);
+                }
+            }
+        }
+
+        // Toolbar Save; the page counts of the PDFs written, in name order.
+        int[] SaveAndCountPages(ScanToPDFCore core, MainFrame mf, int documents)
+        {
+            mf.QueueButtonClick("tbSaveButton");
+            Assert.True(AutoFileImportTests.WaitFor(() => Directory.GetFiles(dir, "Doc_*.pdf").Length == documents && core.CapturedPageCollection.Count == 0));
+            return Directory.GetFiles(dir, "Doc_*.pdf").OrderBy(f => f).Select(f =>
+            {
+                using (var pdf = UglyToad.PdfPig.PdfDocument.Open(f)) return pdf.NumberOfPages;
+            }).ToArray();
+        }
+
+        // Blank pages separate: the brackets on the thumbnails show three documents, and the save
+        // writes three PDFs, with or without the separator pages as set.
+        [Theory]
+        [InlineData(false, new[] { 2, 1, 1 })]
+        [InlineData(true, new[] { 2, 2, 2 })]
+        public void SixPageBatchWithBlankPagesAt3And5SavesAsItsSettingsSay(bool keepSeparators, int[] pageCounts)
+        {
+            Run(Settings(8, keepSeparators), (core, mf, plugIn) =>
+            {
+                var pages = core.CapturedPageCollection.ToList();
+                Assert.Equal(new[] { 1, 1, 2, 2, 3, 3 }, pages.Select(p => p.DocumentNumberId).ToArray());
+                Assert.Equal(new[] { DocumentPagePositions.FirstPage, DocumentPagePositions.LastPage }, pages.Skip(2).Take(2).Select(p => p.DocumentPagePosition).ToArray());
+                Assert.Equal(keepSeparators, pages[4].IncludeInOutputDocument);
+                Assert.Equal(pageCounts, SaveAndCountPages(core, mf, 3));
+            });
+        }
+
+        // A change in the expression's value separates: the pages' Code values A A B B B C give
+        // documents of 2, 3 and 1 pages.
+        [Fact]
+        public void ChangingExpressionValueSeparates()
+        {
+            Run(Settings(16, true, "{Code}"), (core, mf, plugIn) =>
+            {
+                string[] codes = { "A", "A", "B", "B", "B", "C" };
+                for (int i = 0; i < 6; i++) core.CapturedPageCollection[i].Variables.Write("Code", codes[i]);
+                Assert.Equal(new[] { 2, 3, 1 }, SaveAndCountPages(core, mf, 3));
+            });
+        }
+
+        // The settings page, as the options dialog shows it: keeping the separator pages is stored,
+        // and the thumbnails' documents then count them (DocumentIncludedPageCount).
+        [Fact]
+        public void SettingsPageKeepsTheSeparatorPages()
+        {
+            Run(Settings(8, false), (core, mf, plugIn) =>
+            {
+                Assert.Equal(1, core.CapturedPageCollection[3].DocumentIncludedPageCount);
+                Vallator.Gui.OptionsDialog.PropertyPage page = ((IScanToPDFPlugInSettings)plugIn).PropertyPages[0];
+                page.OnInit();
+                ((CheckBox)page.Controls.Find("includeSeparatorPageCheckBox", true)[0]).Checked = true;
+                page.OnApply();
+                Assert.Contains("includesparatorpage=\"True\"", File.ReadAllText(Path.Combine(core.PluginsDataFolder, "BatchSeparation", "Default.xml")));
+                Assert.Equal(2, core.CapturedPageCollection[3].DocumentIncludedPageCount);
+                page.Dispose();
+            });
+        }
+    }
+}
