@@ -307,6 +307,9 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 	                                                                                    ,pictureViewer.ZoomMenuItem};
 	                                                                                    
 
+			// The items are shared by every menu built here: each leaves the last one first (Mono
+			// draws an item still held by a closed menu blank).
+			foreach(ToolStripItem item in arrTIContextMenuItems)if(item.Owner!=null)item.Owner.Items.Remove(item);
 			contextMenu.Items.AddRange(arrTIContextMenuItems);
 
 	                                                                                    
@@ -331,13 +334,15 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 			if(dr==DialogResult.Yes)
 			{
 				// Deleting shifts later items down one place. The index is therefore advanced only
-				// past unselected items, so every selected item is visited once.
+				// past unselected items, so every selected item is visited once. The selection is
+				// taken first: a removal may clear the list's selection (Mono does).
+				List<ScanToPDFPage> selectedPages=GetSelectedPages();
 				int position=0;
 				//	delete page
 				do
 				{
 					
-					if(capturedPagesthumbnailList.GetSelected(position))
+					if(selectedPages.Contains(GetPageFromThumbnailsListItem(position)))
 					{
 						
 						// A plug-in that cancels one deletion stops the whole pass. Pages before

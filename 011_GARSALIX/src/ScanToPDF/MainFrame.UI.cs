@@ -322,6 +322,7 @@ namespace ScanToPDF
         {
             LoadMenuText(localiser);
             LoadToolBarText(localiser);
+            pictureViewer.LoadLanguageDependentResources(localiser);
         }
 
         public void LoadUIElementText(ILocaliser iLocaliser, UIElement uiObject)
@@ -457,9 +458,10 @@ namespace ScanToPDF
 
         public int MessageBoxQuestion(MessageBoxType messageBoxType, string question, string caption, MessageBoxButtonType messageBoxButtons, bool defaultToYes)
         {
+            // The callers read a positive result as Yes (or OK): No and Cancel come back negative.
             if (Silent)
             {
-                return (int)(defaultToYes ? DialogResult.Yes : DialogResult.No);
+                return defaultToYes ? (int)DialogResult.Yes : -(int)DialogResult.No;
             }
             var icon = MessageBoxIcon.Question;
             switch (messageBoxType)
@@ -479,7 +481,8 @@ namespace ScanToPDF
             }
             var buttons = (MessageBoxButtons)Enum.Parse(typeof(MessageBoxButtons), messageBoxButtons.ToString());
             var defaultButton = defaultToYes ? MessageBoxDefaultButton.Button1 : MessageBoxDefaultButton.Button2;
-            return ExecuteUIFunction(() => (int)System.Windows.Forms.MessageBox.Show(this, question, caption, buttons, icon, defaultButton));
+            var result = ExecuteUIFunction(() => System.Windows.Forms.MessageBox.Show(this, question, caption, buttons, icon, defaultButton));
+            return (result == DialogResult.Yes || result == DialogResult.OK) ? (int)result : -(int)result;
         }
 
         public string OpenFileDialogBrowseForFile(string caption, string filter, string initialDirectory)
@@ -616,6 +619,8 @@ namespace ScanToPDF
         {
             if (index > -1 && index < capturedPagesthumbnailList.Items.Count)
             {
+                // The current page is the only one selected.
+                capturedPagesthumbnailList.ClearSelected();
                 SetFocusToThumbnailListBoxItem(index, true);
                 AssignViewerToPage(GetPageFromThumbnailsListItem(index));
             }
@@ -794,6 +799,8 @@ namespace ScanToPDF
         private void MainFrame_Shown(object sender, EventArgs e)
         {
             RefreshClientUI();
+            // The viewer toolbar is placed again once the load has scaled the form to its font.
+            MainFrame_Resize(this, EventArgs.Empty);
         }
 
         /// <summary>
