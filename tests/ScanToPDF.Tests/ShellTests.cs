@@ -1,0 +1,210 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using ScanToPDF.Core;
+using ScanToPDF.Plugin;
+using Xunit;
+
+namespace ScanToPDF.Tests
+{
+    // Issue 12: e-mail, options, licence screen, command line hand-off, exit and restart, each
+    // through core + MainFrame as Program.cs joins them. /globalsettings keeps the preferences file
+    // in the test's folder instead of the shared CommonApplicationData one.
+    public class ShellTests : IDisposable
+    {
+        private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ShellTests_" + Path.GetRandomFileName())).FullName;
+
+        private static string ProgramDir => typeof(ShellTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProgramDir").Value;
+
+        private string Settings => Path.Combine(dir, "OptionsConfig.xml");
+
+        private string Png(string name)
+        {
+            string path = Path.Combine(dir, name);
+            using (var bmp = new Bitmap(40, 20)) bmp.Save(path, ImageFormat.Png);
+            return path;
+        }
+
+        private MainFrame Start(ScanToPDFCore core)
+        {
+            Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
+            var mf = new MainFrame(core, null);
+            core.ResourceSuppliers.Add(mf);
+            Assert.True(core.AttachUI(mf, true));
+            // The MainFrame constructor loads the shared preferences file when there is one: set
+            // after it. Automatic save would open the save dialog after a capture.
+            core.CoreSettings.CapturePreferences.FixedSavedOptions.AutomaticSave = false;
+            return mf;
+        }
+
+        private static void Settle(ScanToPDFCore core)
+        {
+            Assert.True(core.WaitUntilApplicationIsIdleOrTimeOut(30));
+            Application.DoEvents();
+        }
+
+        private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        /// <summary>
+        /// Runs onShown on each form that opens (modal ones included) while the action runs, from
+        /// the message loop, so that a dialog it opens is seen in turn; it must close the form.
+        /// </summary>
+        private static void WithDialogs(Action action, Action<Form> onShown)
+        {
+            var seen = new System.Collections.Generic.HashSet<Form>(Application.OpenForms.Cast<Form>());
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var form in Application.OpenForms.Cast<Form>().ToArray())
+                        if (form.Visible && seen.Add(form))
+                            form.BeginInvoke(onShown, form);
+                };
+                timer.Start();
+                action();
+            }
+        }
+
+        // E-mail: the toolbar toggle turns on launching the mail client; Send only saves the batch
+        // to a temporary PDF and hands it to the mail client (the mailto: path, /mailto).
+        [Fact]
+        public void SendOnlyHandsTheSavedPdfToTheMailClient()
+        {
+            string mail = Directory.CreateDirectory(Path.Combine(dir, "mail")).FullName;
+            Environment.SetEnvironmentVariable("SCANTOPDF_MAIL_FOLDER", mail);
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(ProgramDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/mailto", "/tmp=" + dir, "/globalsettings=" + Settings }))
+            {
+                var mf = Start(core);
+                core.CoreSettings.CapturePreferences.LaunchMailClient = false;
+                mf.QueueButtonClick("tbShowMailUI");
+                Assert.True(core.CoreSettings.CapturePreferences.LaunchMailClient);
+
+                core.ImportFileList(-1, new[] { Png("a.png") });
+                Settle(core);
+                mf.QueueButtonClick("tbSendOnlyButton");
+                Settle(core);
+
+                string message = File.ReadAllText(Directory.GetFiles(mail).Single());
+                Assert.Matches(@"Attachment: /\S+\.pdf\n", message);
+                mf.Dispose();
+            }
+        }
+
+        // Options: OK in the options dialog saves the edited preferences to OptionsConfig.xml, and
+        // the next start loads them.
+        [Fact]
+        public void OptionsAreSavedToOptionsConfigAndLoadedAtTheNextStart()
+        {
+            var args = new[] { "/noplugins", "/tmp=" + dir, "/globalsettings=" + Settings };
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, args))
+            {
+                var mf = Start(core);
+                WithDialogs(() => Field<ToolStripMenuItem>(mf, "menuOptions").PerformClick(), form =>
+                {
+                    var options = Assert.IsType<OptionsForm>(form);
+                    var grid = options.Controls.OfType<TabControl>().Single().TabPages[0].Controls.OfType<PropertyGrid>().Single();
+                    ((CapturePreferences)grid.SelectedObject).JpegQuality = 77;
+                    Field<Button>(options, "okButton").PerformClick();
+                });
+                Assert.Equal(77, core.CoreSettings.CapturePreferences.JpegQuality);
+                mf.Dispose();
+            }
+            Assert.Contains("jpegQuality=\"77\"", File.ReadAllText(Settings));
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, args))
+                Assert.Equal(77, core.CoreSettings.CapturePreferences.JpegQuality);
+        }
+
+        // Licence: the key activation launcher makes MainFrame(true) and calls MaintainLicences,
+        // which opens the licence screen; an activation key typed there that is not valid for this
+        // serial number is refused with the invalid-licence message and not kept.
+        [Fact]
+        public void LicenceScreenRefusesAnInvalidKey()
+        {
+            var mf = new MainFrame(true);
+            var core = (ScanToPDFCore)MainFrame.GetScanToPDFInstance();
+            var licence = core.ScanToPDFLicence;
+            var edition = licence.Edition;
+            string refusal = null;
+            WithDialogs(mf.MaintainLicences, form =>
+            {
+                if (form is AboutForm about)
+                {
+                    Field<TextBox>(about, "nameTextBox").Text = "Test";
+                    Field<TextBox>(about, "keyTextBox").Text = "ABCD-EFGH-IJKL-MNOP";
+                    Field<Button>(about, "activateButton").PerformClick();
+                    about.Close();
+                }
+                else
+                {
+                    refusal = Field<string>(form, "msgbox_text");
+                    form.Close();
+                }
+            });
+            Assert.Equal(mf.Localiser.ResourceString("Licence.Invalid.Warning.Text"), refusal);
+            Assert.False(licence.ContainsKey("ABCD-EFGH-IJKL-MNOP"));
+            Assert.Equal(edition, licence.Edition);
+            core.Dispose();
+            mf.Dispose();
+        }
+
+        // Command line: a second launch hands its command line to the running window
+        // (WM_COPYDATA, as SingleProgramInstance.PassArguments sends it); the window takes it in
+        // place of its own and imports the file named in it.
+        [Fact]
+        public void SecondLaunchCommandLineIsTakenByTheRunningWindow()
+        {
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir, "/globalsettings=" + Settings }))
+            {
+                var mf = Start(core);
+                string file = Png("b.png");
+                string commandLine = "/noplugins /tmp=" + dir + " /globalsettings=" + Settings + " " + file;
+                IntPtr text = Marshal.StringToHGlobalUni(commandLine);
+                IntPtr data = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Win32Interop.User32.COPYDATASTRUCT)));
+                Marshal.StructureToPtr(new Win32Interop.User32.COPYDATASTRUCT { cbData = commandLine.Length * 2 + 2, lpData = text }, data, false);
+                var message = Message.Create(mf.Handle, (int)Win32Interop.User32.WindowsMessages.COPYDATA, IntPtr.Zero, data);
+                var args = new object[] { message };
+                typeof(MainFrame).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mf, args);
+                Marshal.FreeHGlobal(data);
+                Marshal.FreeHGlobal(text);
+                Settle(core);
+
+                Assert.Equal((IntPtr)1, ((Message)args[0]).Result);
+                Assert.Equal(new[] { file }, core.CommandLineArguments.PathArguments);
+                Assert.Equal(file, core.CapturedPageCollection.Single().ImportFilePath);
+                mf.Dispose();
+            }
+        }
+
+        // Exit and restart: a restart asked of the core marks the window as restarting (Program
+        // then starts the program again) and closes it.
+        [Fact]
+        public void RestartClosesTheWindowMarkedForRestart()
+        {
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir, "/globalsettings=" + Settings }))
+            {
+                var mf = Start(core);
+                WithDialogs(mf.Show, form => { if (!(form is MainFrame)) form.Close(); });
+                Application.DoEvents();
+                Assert.True(mf.Visible);
+
+                core.ExitApplication(TerminationMode.Restart);
+                Application.DoEvents();
+
+                Assert.True(mf.IsRestarting);
+                Assert.True(mf.IsDisposed || !mf.Visible);
+                mf.Dispose();
+            }
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+}
