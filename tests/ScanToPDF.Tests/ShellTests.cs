@@ -12,7 +12,7 @@ using Xunit;
 
 namespace ScanToPDF.Tests
 {
-    // Issue 12: e-mail, options, licence screen, command line hand-off, exit and restart, each
+    // Issue 12: e-mail, options, licence screen, help, command line hand-off, exit and restart, each
     // through core + MainFrame as Program.cs joins them. /globalsettings keeps the preferences file
     // in the test's folder instead of the shared CommonApplicationData one.
     public class ShellTests : IDisposable
@@ -96,15 +96,19 @@ namespace ScanToPDF.Tests
             }
         }
 
-        // Options: OK in the options dialog saves the edited preferences to OptionsConfig.xml, and
-        // the next start loads them.
+        // Options: the device-UI toggle and OK in the options dialog save the preferences to
+        // OptionsConfig.xml, and the next start loads them.
         [Fact]
         public void OptionsAreSavedToOptionsConfigAndLoadedAtTheNextStart()
         {
             var args = new[] { "/noplugins", "/tmp=" + dir, "/globalsettings=" + Settings };
+            bool deviceUI;
             using (var core = new ScanToPDFCore(ScanToPDFMode.Default, args))
             {
                 var mf = Start(core);
+                deviceUI = core.CoreSettings.CapturePreferences.ShowDeviceUI;
+                mf.QueueButtonClick("tbShowDeviceUI");
+                Assert.Equal(!deviceUI, core.CoreSettings.CapturePreferences.ShowDeviceUI);
                 WithDialogs(() => Field<ToolStripMenuItem>(mf, "menuOptions").PerformClick(), form =>
                 {
                     var options = Assert.IsType<OptionsForm>(form);
@@ -117,7 +121,26 @@ namespace ScanToPDF.Tests
             }
             Assert.Contains("jpegQuality=\"77\"", File.ReadAllText(Settings));
             using (var core = new ScanToPDFCore(ScanToPDFMode.Default, args))
+            {
                 Assert.Equal(77, core.CoreSettings.CapturePreferences.JpegQuality);
+                Assert.Equal(!deviceUI, core.CoreSettings.CapturePreferences.ShowDeviceUI);
+            }
+        }
+
+        // Help: the main window's controls take their topics from the help topic table shipped in
+        // the program; F1 on one opens that page of the help file.
+        [Fact]
+        public void HelpTopicTableGivesTheMainWindowItsTopics()
+        {
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir, "/globalsettings=" + Settings }))
+            {
+                var mf = Start(core);
+                var help = Field<HelpProvider>(mf, "helpProvider");
+                Assert.EndsWith("ScanToPDF.chm", help.HelpNamespace);
+                Assert.Equal("toolbar.htm", help.GetHelpKeyword(Field<ToolStrip>(mf, "toolBar")));
+                Assert.Equal(HelpNavigator.Topic, help.GetHelpNavigator(Field<ToolStrip>(mf, "toolBar")));
+                mf.Dispose();
+            }
         }
 
         // Licence: the key activation launcher makes MainFrame(true) and calls MaintainLicences,
