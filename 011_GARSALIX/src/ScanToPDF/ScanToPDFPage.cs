@@ -602,8 +602,6 @@ namespace ScanToPDF
 
         public double PageWidthInPoints { get { return InchesWide * 72.0; } }
         public double PageHeightInPoints { get { return InchesHigh * 72.0; } }
-        public double PageWidthInCm { get { return InchesWide * 2.54; } }
-        public double PageHeightInCm { get { return InchesHigh * 2.54; } }
 
         /// <summary>
         /// Centre of the page in points.
