@@ -106,6 +106,23 @@ namespace ScanToPDF.Tests
             Assert.Contains(messages, m => m.EndsWith("Watching the import folder"));
         }
 
+        // Timer mode: after Start, the next tick (the timer restarts when the program is idle again)
+        // imports the two files dropped meanwhile, once.
+        [Fact]
+        public void TimerImportsTheFolderOnItsNextTick()
+        {
+            Run(Settings("Timer", Watch, "", false), (core, mf, toolBar) =>
+            {
+                toolBar.Items["tbStartButton"].PerformClick();
+                Assert.True(WaitFor(() => core.CurrentApplicationState == ApplicationState.Idle));
+                Png(Path.Combine(Watch, "a.png"));
+                Png(Path.Combine(Watch, "b.png"));
+                Assert.True(WaitFor(() => core.CapturedPageCollection.Count == 2 && core.CurrentApplicationState == ApplicationState.Idle));
+                toolBar.Items["tbEndButton"].PerformClick();
+                Assert.Equal(new[] { "a.png", "b.png" }, core.CapturedPageCollection.Select(p => Path.GetFileName(p.ImportFilePath)).ToArray());
+            });
+        }
+
         // An import folder that does not exist: nothing is watched or imported, and the core tells
         // (in its trace) that the folder does not exist.
         [Fact]

@@ -700,6 +700,8 @@ namespace ScanToPDF.Core
                     _CaptureStartEvArgs.CaptureSourceInterruption = false;
                     ButtonClickEventArgs idleCallbackEvArgs = new ButtonClickEventArgs(this, "idle");
                     TriggerPlugInEvent("plugInButtonClick", plugInButtonClick, null, idleCallbackEvArgs, EventTriggerId.CaptureComplete);
+                    // Plug-ins waiting for the end of the job (the AutoFileImport timer) hear it, as in MainFrame.CaptureCompleted.
+                    TriggerPlugInEvent("plugInEndOfProcessIdleCallback", plugInEndOfProcessIdleCallback, null, new ScanToPDFCancelBaseEventArgs(this), EventTriggerId.CaptureComplete);
                     // Outside a service, the process ends when the idle plug-in cancels, or when
                     // an unattended auto run with automatic save reaches this branch because it
                     // had nothing it could save.

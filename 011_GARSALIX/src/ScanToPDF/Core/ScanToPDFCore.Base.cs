@@ -690,6 +690,7 @@ namespace ScanToPDF.Core
                     DocumentSavedCollection.StartOfSaveCapturedPageCount, DocumentSavedCollection.TotalIncludedPageCount, DocumentSavedCollection.Count) : null;
                 TriggerPlugInEvent("plugInEndOfSaveBatch", plugInEndOfSaveBatch, null,
                     new EndOfSaveBatchEventArgs(this, ActiveOutputDocument, saved, savedPageNumberingText), EventTriggerId.EndOfSaveBatch);
+                TriggerPlugInEvent("plugInEndOfProcessIdleCallback", plugInEndOfProcessIdleCallback, null, new ScanToPDFCancelBaseEventArgs(this), EventTriggerId.EndOfSaveBatch);
             }
             catch (SaveCancellationException e)
             {
