@@ -599,8 +599,9 @@ namespace ScanToPDF
 
                     toolBar.Visible = true;
                     // The backing field is set so no UI refresh happens before the startup plugin
-                    // event fires; the property is assigned properly further down.
-                    this._CurrentApplicationState = ApplicationState.Idle;
+                    // event fires (the core, which the property reads, too); the property is assigned
+                    // properly further down.
+                    this._CurrentApplicationState = scanToPDFCore.CurrentApplicationState = ApplicationState.Idle;
                     TriggerPlugInEvent(
                     "plugInApplicationStartup",
                         de,
