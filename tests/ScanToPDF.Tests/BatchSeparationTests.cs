@@ -42,8 +42,8 @@ namespace ScanToPDF.Tests
         }
 
         // Core and MainFrame as Program.cs makes them, the plug-ins loaded and their strings read,
-        // six pages imported (3 and 5 blank); then the job.
-        void Run(string settingsXml, Action<ScanToPDFCore, MainFrame, IScanToPDFPlugIn> job)
+        // six pages imported (3 and 5 blank, or with a Code 39 read by plug-in 002); then the job.
+        void Run(string settingsXml, Action<ScanToPDFCore, MainFrame, IScanToPDFPlugIn> job, bool barcodes = false)
         {
             using (var closer = new MessageBoxCloser())
             using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir }))
@@ -62,6 +62,12 @@ namespace ScanToPDF.Tests
                 var plugIns = new ScanToPDFPlugInCollection(core);
                 try
                 {
+                    if (barcodes)
+                    {
+                        // The program's resolver takes the reader from Plugins/DTK beside the program (here the test host).
+                        System.Reflection.Assembly.LoadFile(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "DTK", "x64", "DTK.BarReader.dll"));
+                        plugIns.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.BarcodeRecognition.dll"), true);
+                    }
                     plugIns.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.BatchSeparation.dll"), true);
                     plugIns.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.FileNamer.dll"), true);
                     Assert.True(plugIns.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
@@ -71,12 +77,15 @@ namespace ScanToPDF.Tests
                     for (int i = 0; i < 6; i++)
                     {
                         pages[i] = Path.Combine(dir, "p" + (i + 1) + ".png");
-                        using (var bmp = new Bitmap(100, 140))
+                        using (var bmp = new Bitmap(300, 420))
                         {
                             using (Graphics g = Graphics.FromImage(bmp))
                             {
                                 g.Clear(Color.White);
-                                if (i != 2 && i != 4) g.FillRectangle(Brushes.Black, 10, 10, 80, 60);
+                                if (i != 2 && i != 4) g.FillRectangle(Brushes.Black, 30, 30, 240, 180);
+                                else if (barcodes)
+                                    using (Bitmap code = new ZXing.BarcodeWriter { Format = ZXing.BarcodeFormat.CODE_39, Options = new ZXing.Common.EncodingOptions { Width = 280, Height = 80, Margin = 10 } }.Write("SEP-" + i))
+                                        g.DrawImageUnscaled(code, 10, 150);
                             }
                             bmp.Save(pages[i], ImageFormat.Png);
                         }
@@ -121,6 +130,17 @@ namespace ScanToPDF.Tests
                 Assert.Equal(keepSeparators, pages[4].IncludeInOutputDocument);
                 Assert.Equal(pageCounts, SaveAndCountPages(core, mf, 3));
             });
+        }
+
+        // Barcoded pages (read by plug-in 002) separate, and are dropped as set.
+        [Fact]
+        public void BarcodedPagesSeparate()
+        {
+            Run(Settings(2, false), (core, mf, plugIn) =>
+            {
+                Assert.Equal("SEP-2", core.CapturedPageCollection[2].BarcodeList.Single().Text);
+                Assert.Equal(new[] { 2, 1, 1 }, SaveAndCountPages(core, mf, 3));
+            }, true);
         }
 
         // A change in the expression's value separates: the pages' Code values A A B B B C give
