@@ -37,7 +37,7 @@ namespace ScanToPDF.Tests
 
         // Core + MainFrame; three images are imported, then setUp runs and Save is clicked (count
         // times over).
-        void ImportAndSave(string outputPath, Action<ScanToPDFCore, MainFrame> setUp, int count = 1, Action<MainFrame> after = null)
+        void ImportAndSave(string outputPath, Action<ScanToPDFCore, MainFrame> setUp, int count = 1, Action<MainFrame> after = null, bool coreSave = false)
         {
             using (var core = new ScanToPDFCore(ScanToPDFMode.Default, outputPath == null ? new[] { "/noplugins", "/tmp=" + dir } : new[] { "/noplugins", "/tmp=" + dir, "/pdfpath=" + outputPath }))
             {
@@ -66,7 +66,7 @@ namespace ScanToPDF.Tests
                     Application.DoEvents();
                     Assert.Equal(3, core.CapturedPageCollection.Count);
                     if (n == 0) setUp?.Invoke(core, mf);
-                    mf.QueueButtonClick("tbSaveButton");
+                    if (coreSave) core.QueueCommand(ScanToPDFCommand.Save); else mf.QueueButtonClick("tbSaveButton");
                     Application.DoEvents();
                 }
                 after?.Invoke(mf);
@@ -232,6 +232,31 @@ namespace ScanToPDF.Tests
                 e.JobDoneByPlugIn = true;
             });
             Assert.True(File.Exists(Path.Combine(dir, "Scan_003_bcd_" + DateTime.Now.Year + ".pdf")));
+        }
+
+        // The core's save (automatic save, queued Save): a plug-in that separates the batch fills
+        // an empty document with the first document and has the rest saved as the next one.
+        [Fact]
+        public void CoreSaveWritesOneFilePerSeparatedDocument()
+        {
+            int n = 0;
+            ImportAndSave(null, (core, mf) =>
+            {
+                core.plugInBatchSeparation += (s, e) =>
+                {
+                    e.Document.AddRange(core.CapturedPageCollection.Cast<ScanToPDFPage>().Take(2).ToList());
+                    e.JobDoneByPlugIn = true;
+                };
+                core.plugInDecideOnLoopSave += (s, e) => e.DoLoopSave = true;
+                core.plugInGetOutputPath += (s, e) =>
+                {
+                    e.Document.OutputFilePath = Path.Combine(dir, "doc" + ++n + ".pdf");
+                    e.JobDoneByPlugIn = true;
+                };
+            }, 1, mf => { for (int i = 0; i < 50 && !File.Exists(Path.Combine(dir, "doc2.pdf")); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); } }, true);
+            Assert.Contains("Pages:           2", Run("pdfinfo", "\"" + Path.Combine(dir, "doc1.pdf") + "\""));
+            Assert.Contains("Pages:           1", Run("pdfinfo", "\"" + Path.Combine(dir, "doc2.pdf") + "\""));
+            Assert.False(File.Exists(Path.Combine(dir, "doc3.pdf")));
         }
     }
 }

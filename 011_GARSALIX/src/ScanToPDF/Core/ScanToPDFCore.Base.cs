@@ -665,27 +665,43 @@ namespace ScanToPDF.Core
                 TriggerPlugInEvent("plugInStartOfSaveBatch", plugInStartOfSaveBatch, null, startArgs, EventTriggerId.StartOfSaveBatch);
                 if (startArgs.Cancel)
                     throw new SaveCancellationException(SaveCancellationReason.SupervisionBatchCancelled);
-                SeparateOutputDocuments(new DocumentBatchEventArgs(this, pages));
-                foreach (ScanToPDFDocument document in SeparatedOutputDocuments)
+                bool loopSave;
+                do
                 {
-                    if (document.IncludedPageCount == 0)
-                        continue;
-                    ActiveOutputDocument = document;
-                    DocumentJobEventArgs jobArgs = new DocumentJobEventArgs(this, document);
-                    if (await DecideOnDocumentProfileThenWaitAndProduceOutput(this, jobArgs))
+                    // As MainFrame's BatchSeparation: the plug-ins fill an empty document (a
+                    // separating plug-in takes the batch's first document), else it takes the pages.
+                    DocumentBatchEventArgs batchArgs = new DocumentBatchEventArgs(this, CreateEmptyActiveDocument());
+                    SeparateOutputDocuments(batchArgs);
+                    if (!batchArgs.JobDoneByPlugIn && !batchArgs.DocumentHasPages)
+                        batchArgs.Document.AddRange(pages);
+                    int savedBefore = DocumentSavedCollection.Count;
+                    foreach (ScanToPDFDocument document in SeparatedOutputDocuments)
                     {
-                        DocumentSavedCollection.Add(jobArgs.Document);
-                        DocumentSaved(this, jobArgs);
-                        saved = true;
+                        if (document.IncludedPageCount == 0)
+                            continue;
+                        ActiveOutputDocument = document;
+                        DocumentJobEventArgs jobArgs = new DocumentJobEventArgs(this, document);
+                        if (await DecideOnDocumentProfileThenWaitAndProduceOutput(this, jobArgs))
+                        {
+                            DocumentSavedCollection.Add(jobArgs.Document);
+                            DocumentSaved(this, jobArgs);
+                            saved = true;
+                        }
                     }
-                }
-                if (saved && !retainImagesAfterSave)
-                {
-                    ScanToPDFDocument savedPages = DocumentSavedCollection.Pages;
-                    if (ScanToPDFUI != null && ScanToPDFUI.MainView != null)
-                        ScanToPDFUI.MainView.RemoveThumbnailsCorrespondingToPages(savedPages);
-                    CapturedPageCollection.RemovePages(savedPages, true);
-                }
+                    if (saved && !retainImagesAfterSave)
+                    {
+                        ScanToPDFDocument savedPages = DocumentSavedCollection.Pages;
+                        if (ScanToPDFUI != null && ScanToPDFUI.MainView != null)
+                            ScanToPDFUI.MainView.RemoveThumbnailsCorrespondingToPages(savedPages);
+                        CapturedPageCollection.RemovePages(savedPages, true);
+                    }
+                    // As MainFrame's DocumentSaved: a plug-in may have the rest of the batch saved
+                    // as further documents.
+                    DecideOnLoopSaveEventArgs loopArgs = new DecideOnLoopSaveEventArgs(this, userManuallySelectedPages, retainImagesAfterSave);
+                    TriggerPlugInEvent("plugInDecideOnLoopSave", plugInDecideOnLoopSave, null, loopArgs, EventTriggerId.DecideOnLoopSave);
+                    loopSave = !loopArgs.Cancel && loopArgs.DoLoopSave && !retainImagesAfterSave && pages == CapturedPageCollection
+                        && DocumentSavedCollection.Count > savedBefore && pages.Count > 0;
+                } while (loopSave);
                 string savedPageNumberingText = saved ? Localiser.ResourceString("StatusBar.ScannedPages",
                     DocumentSavedCollection.StartOfSaveCapturedPageCount, DocumentSavedCollection.TotalIncludedPageCount, DocumentSavedCollection.Count) : null;
                 TriggerPlugInEvent("plugInEndOfSaveBatch", plugInEndOfSaveBatch, null,
