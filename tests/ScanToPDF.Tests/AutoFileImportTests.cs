@@ -24,6 +24,7 @@ namespace ScanToPDF.Tests
         string Watch => Path.Combine(dir, "watch");
         string Backup => Path.Combine(dir, "backup");
         string Pdf => Path.Combine(dir, "out.pdf");
+        IScanToPDFPlugIn PlugIn;
 
         public AutoFileImportTests() { Directory.CreateDirectory(Path.Combine(dir, "watch")); }
 
@@ -66,6 +67,7 @@ namespace ScanToPDF.Tests
                 {
                     plugIns.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.AutoFileImport.dll"), true);
                     Assert.True(plugIns.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
+                    PlugIn = plugIns.Values.Single().ActivatedInstance;
                     core.LanguageChangeNotification(core, new LanguageChangeEventArgs(core, core.Localiser.Language));
                     typeof(MainFrame).GetMethod("BuildMainUIObjects", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mf, null);
                     core.CurrentApplicationState = ApplicationState.Idle; // as MainFrame.OnStarted leaves it
@@ -150,6 +152,27 @@ namespace ScanToPDF.Tests
                 Trace.Listeners.Remove(listener);
             }
             Assert.Contains(missing + " does not exist or cannot be accessed - Nothing to import", trace.ToString());
+        }
+
+        // The settings page, as the options dialog shows it: the stored folder is shown, and the
+        // mode and folder chosen there are stored.
+        [Fact]
+        public void SettingsPageStoresModeAndFolder()
+        {
+            Run(Settings("None", Watch, "", false), (core, mf, toolBar) =>
+            {
+                var page = ((IScanToPDFPlugInSettings)PlugIn).PropertyPages[0];
+                page.OnInit();
+                var folder = (TextBox)page.Controls.Find("importFolderTextBox", true)[0];
+                Assert.Equal(Watch, folder.Text);
+                folder.Text = Backup;
+                ((ComboBox)page.Controls.Find("operatingModeComboBox", true)[0]).SelectedIndex = 1;
+                page.OnApply();
+                string xml = File.ReadAllText(Path.Combine(core.PluginsDataFolder, "AutoFileImport", "Default.xml"));
+                Assert.Contains("OperatingMode=\"Watch\"", xml);
+                Assert.Contains("<Folder>" + Backup + "</Folder>", xml);
+                page.Dispose();
+            });
         }
 
         // Manual mode: the menu's Import from folder takes the plug-in's folder (its
