@@ -47,6 +47,8 @@ namespace ScanToPDF.Tests
             {
                 Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
                 core.CoreSettings.CapturePreferences.FixedSavedOptions.AutomaticSave = false;
+                // Only the plug-in's sub-folder rule, not the program's own, is in play here.
+                core.CoreSettings.CapturePreferences.SaveOptionsDefinition.OnlySubFolders = false;
                 string settings = Path.Combine(core.PluginsDataFolder, "FileNamer", "Default.xml");
                 Directory.CreateDirectory(Path.GetDirectoryName(settings));
                 File.WriteAllText(settings, settingsXml);
