@@ -182,7 +182,8 @@ namespace ScanToPDF.Plugin.BatchSeparation
         {
             Trace.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, "[BatchSeparation] GetImagesToSave");
 
-            if (PlugInSettings.SaveMode == SaveMode.None)
+            // One PDF per batch: the batch is saved whole, not separated.
+            if (PlugInSettings.SaveMode == SaveMode.PDFFilePerBatch)
                 return;
 
             if (e.ScanToPDFInstance.CapturedPageCollection == null)

@@ -54,7 +54,7 @@ namespace ScanToPDF.Tests
                 string namer = Path.Combine(core.PluginsDataFolder, "FileNamer", "Default.xml");
                 Directory.CreateDirectory(Path.GetDirectoryName(settings));
                 Directory.CreateDirectory(Path.GetDirectoryName(namer));
-                File.WriteAllText(settings, settingsXml);
+                if (settingsXml != null) File.WriteAllText(settings, settingsXml);
                 File.WriteAllText(namer, NamerSettings());
                 var mf = new MainFrame(core, null);
                 core.ResourceSuppliers.Add(mf);
@@ -130,6 +130,13 @@ namespace ScanToPDF.Tests
                 Assert.Equal(keepSeparators, pages[4].IncludeInOutputDocument);
                 Assert.Equal(pageCounts, SaveAndCountPages(core, mf, 3));
             });
+        }
+
+        // At its defaults (one PDF per batch) the plug-in leaves the batch whole: one PDF of six pages.
+        [Fact]
+        public void DefaultsSaveTheBatchAsOnePdf()
+        {
+            Run(null, (core, mf, plugIn) => Assert.Equal(new[] { 6 }, SaveAndCountPages(core, mf, 1)));
         }
 
         // Barcoded pages (read by plug-in 002) separate, and are dropped as set.

@@ -88,10 +88,6 @@ namespace ScanToPDF
         /// <summary>
         /// Sends off each page as it arrives and at the end of a batch sends off a hodge podge of remaining bits
         /// </summary>
-		MultiplePDFFilesPerBatch = 1,
-        /// <summary>
-        /// No save mode chosen (a plug-in then leaves the batch as it is).
-        /// </summary>
-        None = -1
+		MultiplePDFFilesPerBatch = 1
     }
 }
