@@ -104,11 +104,12 @@ namespace ScanToPDF.Tests
             }
         }
 
-        // Toolbar Save; the page counts of the PDFs written, in name order.
+        // Toolbar Save (without MainFrame: the core's Save, as the automatic save queues it); the page counts of the PDFs written, in name order.
         int[] SaveAndCountPages(ScanToPDFCore core, MainFrame mf, int documents)
         {
-            mf.QueueButtonClick("tbSaveButton");
-            Assert.True(AutoFileImportTests.WaitFor(() => Directory.GetFiles(dir, "Doc_*.pdf").Length == documents && core.CapturedPageCollection.Count == 0));
+            if (mf != null) mf.QueueButtonClick("tbSaveButton"); else core.QueueCommand(ScanToPDFCommand.Save);
+            Assert.True(AutoFileImportTests.WaitFor(() => Directory.GetFiles(dir, "Doc_*.pdf").Length == documents && core.CapturedPageCollection.Count == 0),
+                string.Join(" ", Directory.GetFiles(dir, "Doc_*.pdf").Select(Path.GetFileName)) + ", pages left: " + core.CapturedPageCollection.Count);
             return Directory.GetFiles(dir, "Doc_*.pdf").OrderBy(f => f).Select(f =>
             {
                 using (var pdf = UglyToad.PdfPig.PdfDocument.Open(f)) return pdf.NumberOfPages;
@@ -130,6 +131,13 @@ namespace ScanToPDF.Tests
                 Assert.Equal(keepSeparators, pages[4].IncludeInOutputDocument);
                 Assert.Equal(pageCounts, SaveAndCountPages(core, mf, 3));
             });
+        }
+
+        // The core's Save (the one the automatic save after a capture queues) splits the same way.
+        [Fact]
+        public void CoreSaveSeparatesToo()
+        {
+            Run(Settings(8, false), (core, mf, plugIn) => Assert.Equal(new[] { 2, 1, 1 }, SaveAndCountPages(core, null, 3)));
         }
 
         // At its defaults (one PDF per batch) the plug-in leaves the batch whole: one PDF of six pages.
