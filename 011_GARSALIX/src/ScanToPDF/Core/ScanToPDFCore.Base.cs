@@ -647,7 +647,8 @@ namespace ScanToPDF.Core
         /// The save of a batch: the plug-ins see its start, split it into output documents (one
         /// when none does), each document is produced and distributed (DocumentSaved), the saved
         /// pages then leave the batch unless they are retained, and the plug-ins see its end. A
-        /// cancelled save is reported to them. sendOnly writes temporary files that are mailed.
+        /// cancelled save is reported to them. sendOnly writes temporary files that are mailed, as
+        /// does every save of the e-mail program and of a scan-and-send (MainFrame.DoOnlySend).
         /// </summary>
         private async Task<bool> SaveBatch(ScanToPDFDocument pages, bool userManuallySelectedPages, bool retainImagesAfterSave, bool sendOnly)
         {
@@ -655,7 +656,7 @@ namespace ScanToPDF.Core
                 return false;
             UserManuallySelectedPages = userManuallySelectedPages;
             RetainImagesAfterSave = retainImagesAfterSave;
-            _outputProperties.SendOnly = sendOnly;
+            _outputProperties.SendOnly = sendOnly || IsScanToEmail || _CaptureProperties.ScanAndSend;
             CurrentApplicationState = ApplicationState.Save;
             DocumentSavedCollection = new ScanToPDFDocumentCollection(this);
             bool saved = false;
