@@ -1,5 +1,6 @@
 // Stand-in for Simple MAPI mail (outside code: MAPI32.dll's MAPISendMail and the mail client it opens), which the
-// program calls as MAPI.SendMail(attachmentPath, toAddress) in MainFrame.GUI.cs (SendEmailUsingMapi). Instead of
+// program calls as MAPI.SendMail(attachmentPath, toAddress) in MainFrame.GUI.cs (SendEmailUsingMapi), on Windows only
+// (its IsWindows() check: elsewhere it reports "The mail program could not be started." without calling). Instead of
 // opening a mail client's new message, it records the message it is handed -- To, Subject, Attachment and body --
 // as one file in the folder named by the environment variable SCANTOPDF_MAIL_FOLDER (the same record as the
 // mailto: stand-in xdg-open.c writes). Returns the MAPI codes: 0 (SUCCESS_SUCCESS), 2 (MAPI_E_FAILURE: no mail
