@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using Vallator.Core.Trace;
 
 namespace ScanToPDF.Plugin
@@ -15,13 +16,28 @@ namespace ScanToPDF.Plugin
             }
         }
 
+        public string Comment
+        {
+            get
+            {
+                return "Several PDF files per batch";
+            }
+        }
+
+        // What the older host kept as MultiplePDFFilePerBatchFacilityEnabled and
+        // SaveModeSettingInPreferencesFormEnabled: the host now asks for them at each save
+        // (DecideOnLoopSave).
+        private bool MultiplePDFFilePerBatchFacilityEnabled;
+        private bool SaveModeSettingInPreferencesFormEnabled;
+
         public PlugInMain()
         {
         }
 
-        public void Load(IScanToPDFMain mainForm)
+        public void Load(object sender, PlugInLoadEventArgs plugInLoadEventArgs)
         {
-            TraceHelper.TraceSwitch.Level = mainForm.TraceLevel;
+            IScanToPDF mainForm = plugInLoadEventArgs.ScanToPDFInstance;
+            TraceHelper.TraceSwitch.Level = mainForm.TraceSwitch.Level;
             TraceHelper.WriteLineIf(System.Diagnostics.TraceLevel.Info,
                 "[BatchMode] Load");
 
@@ -52,21 +68,34 @@ namespace ScanToPDF.Plugin
 
             if (pluginEnabled)
             {
-                ArrayList plugInList = new ArrayList(mainForm.PlugInNames);
+                ArrayList plugInList = new ArrayList(mainForm.PlugInCollection.Values.Select(p => (p.ActivatedInstance as IInternalNamed)?.InternalName).ToArray());
                 // The name match is exact and case-sensitive. When FileNamer is loaded, the
                 // save-mode setting is left as it was.
                 if(!plugInList.Contains("FileNamer")) 
                 {
-                    mainForm.SaveModeSettingInPreferencesFormEnabled = true;
+                    SaveModeSettingInPreferencesFormEnabled = true;
                 }
-                mainForm.MultiplePDFFilePerBatchFacilityEnabled = true;
+                MultiplePDFFilePerBatchFacilityEnabled = true;
+                mainForm.plugInDecideOnLoopSave += DecideOnLoopSave;
             }
         }
 
-        public void Unload()
+        // The pages left in the batch after a save go to a further PDF file; the save mode is
+        // this plug-in's unless FileNamer is loaded.
+        private void DecideOnLoopSave(object sender, DecideOnLoopSaveEventArgs e)
+        {
+            e.DoLoopSave = MultiplePDFFilePerBatchFacilityEnabled;
+            if (SaveModeSettingInPreferencesFormEnabled)
+            {
+                e.SaveMode = SaveMode.MultiplePDFFilesPerBatch;
+            }
+        }
+
+        public void Unload(object sender, PlugInUnloadEventArgs plugInUnloadEventArgs)
         {
             TraceHelper.WriteLineIf(System.Diagnostics.TraceLevel.Info,
                 "[BatchMode] Unload");
+            plugInUnloadEventArgs.ScanToPDFInstance.plugInDecideOnLoopSave -= DecideOnLoopSave;
         }
 
         public bool IsLicenced

@@ -11,6 +11,9 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
 		object Value{ get; set; }
 		CharacterCasing CharacterCasing{ set; }
 		bool Focus();
+		// Raised by each control as the Control events of the same names.
+		event System.ComponentModel.CancelEventHandler Validating;
+		event KeyPressEventHandler KeyPress;
 
 		int Top{get;set;}
 		int Height{get;set;}

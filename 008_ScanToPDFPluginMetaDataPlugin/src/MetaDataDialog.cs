@@ -260,19 +260,19 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
                 string key = de.Key.ToString().ToLower();
                 if (key == "docinfo_author")
                 {
-                    this.plugInMain.mainForm.UserPreferences.PDFPreferences.author = (string)de.Value;
+                    this.plugInMain.mainForm.CoreSettings.PDFPreferences.author = (string)de.Value;
                 }
                 else if (key == "docinfo_title")
                 {
-                    this.plugInMain.mainForm.UserPreferences.PDFPreferences.title = (string)de.Value;
+                    this.plugInMain.mainForm.CoreSettings.PDFPreferences.title = (string)de.Value;
                 }
                 else if (key == "docinfo_subject")
                 {
-                    this.plugInMain.mainForm.UserPreferences.PDFPreferences.subject = (string)de.Value;
+                    this.plugInMain.mainForm.CoreSettings.PDFPreferences.subject = (string)de.Value;
                 }
                 else if (key == "docinfo_keywords")
                 {
-                    this.plugInMain.mainForm.UserPreferences.PDFPreferences.subject = (string)de.Value;
+                    this.plugInMain.mainForm.CoreSettings.PDFPreferences.subject = (string)de.Value;
                 }
                 else
                 {
@@ -603,14 +603,14 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
             //Initialise the current value
             string valueText = String.Empty;
             // If the default value cannot be expanded, the field starts empty.
-            if (!this.plugInMain.mainForm.ExpandFormatString(fld.defaultValueFormat, ref valueText))
+            if (!this.plugInMain.mainForm.ExpandVariableExpression(fld.defaultValueFormat, out valueText))
             {
                 valueText = String.Empty;
             }
 
             //Initialise the list
             string valueListText = String.Empty;
-            if(this.plugInMain.mainForm.ExpandFormatString(fld.defaultValueListFormat, ref valueListText))
+            if(this.plugInMain.mainForm.ExpandVariableExpression(fld.defaultValueListFormat, out valueListText))
             {
                 // The list is split on commas only, and spaces around entries are kept.
                 String[] valueList = valueListText.Split(",".ToCharArray());
@@ -720,8 +720,9 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
         private void MetaDataDialogClosing(object sender, CancelEventArgs e)
         {
             // Positions and values are only processed when the dialog is closed through OK. Cancel
-            // and the close box leave the metadata unchanged.
-            if (this.OKpressed)
+            // and the close box leave the metadata unchanged. OK's DialogResult tells it, as on
+            // Mono the form closes before OK's Click (which sets OKpressed) runs.
+            if (this.DialogResult == DialogResult.OK)
             {
                 if (this.ShouldFlushWindowPositions)
                     this.FlushWindowPositions();
@@ -739,7 +740,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
                     // Only the first unfilled mandatory field is reported and focused. Setting
                     // Cancel keeps the dialog open.
                     IDynaControl fld = (IDynaControl)this.mandatoryUnfilledFields[0];
-                    this.plugInMain.mainForm.MessageBoxError(string.Format(this.plugInMain.GetResourceString("MandatoryField.Error"), fld.DynaField.name));
+                    this.plugInMain.mainForm.ScanToPDFUI.MessageBoxError(string.Format(this.plugInMain.GetResourceString("MandatoryField.Error"), fld.DynaField.name));
                     fld.Focus();
                     e.Cancel = true;
                     return;

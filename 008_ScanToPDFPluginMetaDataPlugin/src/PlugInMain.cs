@@ -17,12 +17,16 @@ namespace ScanToPDF.Plugin.MetaDataPlugin {
 		public string Name {
 			get { return "MetaData"; }
 		}
+
+		public string Comment {
+			get { return "Asks for the document's metadata when saving"; }
+		}
 		#endregion
 
 		#region Internal properties
 
-		internal IScanToPDFMain mainForm = null;
-		internal ScanToPDF.Language plugInLanguage = ScanToPDF.Language.CurrentLanguage;
+		internal IScanToPDF mainForm = null;
+		internal Vallator.Core.Localisation.ILanguage plugInLanguage = ScanToPDF.Language.CurrentLanguage;
 		internal string plugInDocumentType = string.Empty;
 
 		internal static string PlugInFolder {
@@ -30,6 +34,8 @@ namespace ScanToPDF.Plugin.MetaDataPlugin {
 				string folderPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
 				if (folderPath.StartsWith("file:\\")) {
 					folderPath = folderPath.Substring(6);
+				} else if (folderPath.StartsWith("file:")) { // Mono: "file:/folder"
+					folderPath = folderPath.Substring(5);
 				}
 
 				return folderPath;
@@ -43,52 +49,53 @@ namespace ScanToPDF.Plugin.MetaDataPlugin {
 
 		public PlugInMain() {}
 
-		public void Load(IScanToPDFMain mainForm) {
+		public void Load(object sender, PlugInLoadEventArgs plugInLoadEventArgs) {
+			IScanToPDF mainForm = plugInLoadEventArgs.ScanToPDFInstance;
 
 			// The host's trace level is applied before the first trace line so the loading message
 			// obeys it.
-			Vallator.Core.Trace.TraceHelper.TraceSwitch.Level = mainForm.TraceLevel;
+			Vallator.Core.Trace.TraceHelper.TraceSwitch.Level = mainForm.TraceSwitch.Level;
 
 			Vallator.Core.Trace.TraceHelper.WriteLineIf(TraceLevel.Info, "[MetaData] Loading...");
 
 			this.mainForm = mainForm;
-		mainForm.plugInLoadLanguageDependentStuff += new PlugInLoadLanguageDependentStuffEvent(
+		mainForm.plugInLoadLanguageDependentResources += new EventHandler<Vallator.Core.Localisation.LanguageEventArgs>(
 			LoadLanguageDependentStuff);
-		mainForm.plugInDocumentTypeChanged += new PlugInDocumentTypeChangedEvent(
+		mainForm.plugInDocumentProfileChanged += new EventHandler<DocumentProfileEventArgs>(
 			DocumentTypeChanged);
-		mainForm.plugInShowMetaDataDialog += new PlugInShowMetaDataDialogEvent(
+		mainForm.plugInShowMetaDataDialog += new EventHandler<DocumentDialogEventArgs>(
 			ShowMetaDataDialog);
-		mainForm.plugInButtonClick += new PlugInButtonClickEvent(
+		mainForm.plugInButtonClick += new EventHandler<ButtonClickEventArgs>(
 			ButtonClick);
-		mainForm.plugInEndOfSaveBatch += new PlugInEndOfSaveBatchEvent(
+		mainForm.plugInEndOfSaveBatch += new EventHandler<EndOfSaveBatchEventArgs>(
 			EndOfSaveBatch);
-		mainForm.plugInSaveCancelled += new PlugInSaveCancelledEvent(
+		mainForm.plugInSaveCancelled += new EventHandler<SaveCancelledEventArgs>(
 			SaveCancelled);
 
 			// Takes the current document type now, since DocumentTypeChanged only updates it on
 			// later changes.
-			plugInDocumentType = mainForm.DocumentType;
+			plugInDocumentType = mainForm.DocumentProfile;
 
 			LoadSettings();
 		}
 
-		public void Unload() {
+		public void Unload(object sender, PlugInUnloadEventArgs plugInUnloadEventArgs) {
 
 			Vallator.Core.Trace.TraceHelper.WriteLineIf(TraceLevel.Info, "[MetaData] Unloading...");
 
 		// A new delegate on the same target and method compares equal, so these removals detach
 		// the handlers added in Load.
-		mainForm.plugInLoadLanguageDependentStuff -= new PlugInLoadLanguageDependentStuffEvent(
+		mainForm.plugInLoadLanguageDependentResources -= new EventHandler<Vallator.Core.Localisation.LanguageEventArgs>(
 			LoadLanguageDependentStuff);
-		mainForm.plugInDocumentTypeChanged -= new PlugInDocumentTypeChangedEvent(
+		mainForm.plugInDocumentProfileChanged -= new EventHandler<DocumentProfileEventArgs>(
 			DocumentTypeChanged);
-		mainForm.plugInShowMetaDataDialog -= new PlugInShowMetaDataDialogEvent(
+		mainForm.plugInShowMetaDataDialog -= new EventHandler<DocumentDialogEventArgs>(
 			ShowMetaDataDialog);
-		mainForm.plugInButtonClick -= new PlugInButtonClickEvent(
+		mainForm.plugInButtonClick -= new EventHandler<ButtonClickEventArgs>(
 			ButtonClick);
-		mainForm.plugInEndOfSaveBatch -= new PlugInEndOfSaveBatchEvent(
+		mainForm.plugInEndOfSaveBatch -= new EventHandler<EndOfSaveBatchEventArgs>(
 			EndOfSaveBatch);
-		mainForm.plugInSaveCancelled -= new PlugInSaveCancelledEvent(
+		mainForm.plugInSaveCancelled -= new EventHandler<SaveCancelledEventArgs>(
 			SaveCancelled);
 		}
 
@@ -107,12 +114,18 @@ namespace ScanToPDF.Plugin.MetaDataPlugin {
 			return result;
 		}
 
-		private void LoadLanguageDependentStuff(ScanToPDF.Language language) {
-			plugInLanguage = language;
+		private void LoadLanguageDependentStuff(object sender, Vallator.Core.Localisation.LanguageEventArgs e) {
+			plugInLanguage = e.Localiser.Language;
 		}
 
-		private void DocumentTypeChanged(string documentType) {
-			plugInDocumentType = documentType;
+		private void DocumentTypeChanged(object sender, DocumentProfileEventArgs e) {
+			plugInDocumentType = e.DocumentProfile;
+		}
+
+		// The host asks at each save; the dialog's answer goes back in e.DialogResult.
+		private void ShowMetaDataDialog(object sender, DocumentDialogEventArgs e) {
+			Hashtable metaData = new Hashtable();
+			e.DialogResult = ShowMetaDataDialog(mainForm.ScanToPDFUI.IWin32Window, ref metaData) == DialogResult.OK;
 		}
 
 		public DialogResult ShowMetaDataDialog(IWin32Window owner, ref Hashtable metaData) {
@@ -151,7 +164,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin {
                 try {
                     // Each failing variable is skipped, so one bad entry does not stop the rest
                     // from being shared.
-                    mainForm.WriteGlobalVar(varName, metaData[varName]);
+                    mainForm.GlobalVars.Write(varName, metaData[varName]);
                 } catch {
                 }
             }
@@ -159,23 +172,19 @@ namespace ScanToPDF.Plugin.MetaDataPlugin {
 			return result;
 		}
 
-		private bool ButtonClick(string buttonName) {
+		private void ButtonClick(object sender, ButtonClickEventArgs e) {
 
-			if (buttonName == "tbScanButton") {
+			if (e.ButtonName == "tbScanButton") {
 				dialogAlreadyShown = false;
 			}
-
-			return false;
 		}
 
-		private void EndOfSaveBatch(bool filePath, Hashtable metaData) {
+		private void EndOfSaveBatch(object sender, EndOfSaveBatchEventArgs e) {
 			dialogAlreadyShown = false;
 		}
 		
-		private bool SaveCancelled(SaveCancellationReason reason) {
+		private void SaveCancelled(object sender, SaveCancelledEventArgs e) {
 			dialogAlreadyShown = false;
-
-			return true;
 		}
 
 		private string relativeXmlFilesFolder = string.Empty;
@@ -252,7 +261,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin {
 		#endregion
 		#region Utilities
 
-		private static string LoadString(Type resourceAssemblyType, ScanToPDF.Language language, string stringNameSpace, string key) {
+		private static string LoadString(Type resourceAssemblyType, Vallator.Core.Localisation.ILanguage language, string stringNameSpace, string key) {
 
 			string result = string.Empty;
 			ResourceManager manager = null;
