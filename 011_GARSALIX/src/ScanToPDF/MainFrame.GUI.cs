@@ -101,6 +101,8 @@ namespace ScanToPDF
 		{
 			if(clientAreaPanel != null)
 			{
+				// As wide as the list below it (its anchoring does not follow a column laid out after it was made).
+				clientAreaPanel.Width = mainSplitContainer.Panel1.Width;
 				clientAreaPanel.RecalulateSize();
 				// The thumbnail list fills what remains below the panel. For example, a Panel1
 				// height of 600 with a measured panel height of 80 gives a list 520 high starting
