@@ -96,6 +96,28 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // Scan and send: the automatic save after the capture writes a temporary PDF and mails it,
+        // without asking for a file name (as Send only).
+        [Fact]
+        public void ScanAndSendMailsATemporaryPdfWithoutAskingForAName()
+        {
+            string mail = Directory.CreateDirectory(Path.Combine(dir, "mail")).FullName;
+            Environment.SetEnvironmentVariable("SCANTOPDF_MAIL_FOLDER", mail);
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(ProgramDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/mailto", "/tmp=" + dir, "/globalsettings=" + Settings }))
+            {
+                var mf = Start(core);
+                core.ImportFileList(-1, new[] { Png("c.png") });
+                Settle(core);
+                core.CaptureProperties.Set(true);
+                WithDialogs(() => { core.QueueCommand(ScanToPDFCommand.Save); Application.DoEvents(); Settle(core); }, form => form.Close());
+
+                Assert.Matches(@"Attachment: /\S+/Scan\.pdf\n", File.ReadAllText(Directory.GetFiles(mail).Single()));
+                Assert.Empty(core.CapturedPageCollection);
+                mf.Dispose();
+            }
+        }
+
         // Options: the device-UI toggle and OK in the options dialog save the preferences to
         // OptionsConfig.xml, and the next start loads them.
         [Fact]
