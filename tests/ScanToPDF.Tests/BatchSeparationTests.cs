@@ -133,6 +133,27 @@ namespace ScanToPDF.Tests
             });
         }
 
+        // While the thumbnails are drawn, the plug-in's document and page variables name the page's
+        // place (what the bracket headers show): pages 3 and 4 are page 1 and 2 of document 2.
+        [Fact]
+        public void DocumentVariablesNameThePaintedPage()
+        {
+            Run(Settings(8, true), (core, mf, plugIn) =>
+            {
+                var seen = new System.Collections.Generic.List<string>();
+                core.plugInThumbnailListItemPaint += (s, e) =>
+                {
+                    string text;
+                    core.ExpandVariableExpression("{DocumentNumber}.{DocumentPageNumber}/{DocumentIncludedPageCount}", out text);
+                    seen.Add(text);
+                };
+                Control list = mf.Controls.Find("capturedPagesthumbnailList", true)[0];
+                list.Size = new Size(150, 1200);
+                using (var bmp = new Bitmap(150, 1200)) list.DrawToBitmap(bmp, new Rectangle(0, 0, 150, 1200));
+                Assert.Equal(new[] { "1.1/2", "1.2/2", "2.1/2", "2.2/2", "3.1/2", "3.2/2" }, seen.Distinct().ToArray());
+            });
+        }
+
         // The core's Save (the one the automatic save after a capture queues) splits the same way.
         [Fact]
         public void CoreSaveSeparatesToo()
