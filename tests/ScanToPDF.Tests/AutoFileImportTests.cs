@@ -31,10 +31,10 @@ namespace ScanToPDF.Tests
         public void Dispose() { Directory.Delete(dir, true); }
 
         // The plug-in's settings (Plugins/AutoFileImport/Default.xml).
-        static string Settings(string mode, string folder, string backup, bool delete)
+        static string Settings(string mode, string folder, string backup, bool delete, int accessElapsed = 1, int skipAfter = 0)
         {
             return "<AutoFileImportSettings><File BackupFolder=\"" + backup + "\" AutoCreateFolder=\"True\" DeleteFilesFromSourceFolder=\"" + delete
-                + "\" CopyMode=\"Overwrite\" OperatingMode=\"" + mode + "\" TimerInterval=\"1\" AutoStartOnStartup=\"False\" FileAccessElapsed=\"1\" SkipFileIfNoAccessFor=\"0\">"
+                + "\" CopyMode=\"Overwrite\" OperatingMode=\"" + mode + "\" TimerInterval=\"1\" AutoStartOnStartup=\"False\" FileAccessElapsed=\"" + accessElapsed + "\" SkipFileIfNoAccessFor=\"" + skipAfter + "\">"
                 + "<Folder>" + folder + "</Folder><FileCompareMode>Name</FileCompareMode><Ascending>True</Ascending><Filter>*.png</Filter><SubFolders>False</SubFolders><Max>0</Max></File></AutoFileImportSettings>";
         }
 
@@ -152,6 +152,19 @@ namespace ScanToPDF.Tests
                 Trace.Listeners.Remove(listener);
             }
             Assert.Contains(missing + " does not exist or cannot be accessed - Nothing to import", trace.ToString());
+        }
+
+        // A file accessed too recently is waited for, and skipped when that takes longer than set.
+        [Fact]
+        public void FileStillInUseIsSkippedAfterTheSetTime()
+        {
+            Png(Path.Combine(Watch, "a.png"));
+            Run(Settings("None", Watch, "", false, 3, 1), (core, mf, toolBar) =>
+            {
+                mf.QueueButtonClick("tbScanFromFolder");
+                Assert.True(WaitFor(() => core.CurrentApplicationState == ApplicationState.Idle));
+                Assert.Equal(0, core.CapturedPageCollection.Count);
+            });
         }
 
         // The settings page, as the options dialog shows it: the stored folder is shown, and the
