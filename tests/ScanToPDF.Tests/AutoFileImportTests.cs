@@ -31,10 +31,10 @@ namespace ScanToPDF.Tests
         public void Dispose() { Directory.Delete(dir, true); }
 
         // The plug-in's settings (Plugins/AutoFileImport/Default.xml).
-        static string Settings(string mode, string folder, string backup, bool delete, int accessElapsed = 1, int skipAfter = 0)
+        static string Settings(string mode, string folder, string backup, bool delete, int accessElapsed = 1, int skipAfter = 0, bool autoStart = false)
         {
             return "<AutoFileImportSettings><File BackupFolder=\"" + backup + "\" AutoCreateFolder=\"True\" DeleteFilesFromSourceFolder=\"" + delete
-                + "\" CopyMode=\"Overwrite\" OperatingMode=\"" + mode + "\" TimerInterval=\"1\" AutoStartOnStartup=\"False\" FileAccessElapsed=\"" + accessElapsed + "\" SkipFileIfNoAccessFor=\"" + skipAfter + "\">"
+                + "\" CopyMode=\"Overwrite\" OperatingMode=\"" + mode + "\" TimerInterval=\"1\" AutoStartOnStartup=\"" + autoStart + "\" FileAccessElapsed=\"" + accessElapsed + "\" SkipFileIfNoAccessFor=\"" + skipAfter + "\">"
                 + "<Folder>" + folder + "</Folder><FileCompareMode>Name</FileCompareMode><Ascending>True</Ascending><Filter>*.png</Filter><SubFolders>False</SubFolders><Max>0</Max></File></AutoFileImportSettings>";
         }
 
@@ -122,6 +122,21 @@ namespace ScanToPDF.Tests
                 Assert.True(WaitFor(() => core.CapturedPageCollection.Count == 2 && core.CurrentApplicationState == ApplicationState.Idle));
                 toolBar.Items["tbEndButton"].PerformClick();
                 Assert.Equal(new[] { "a.png", "b.png" }, core.CapturedPageCollection.Select(p => Path.GetFileName(p.ImportFilePath)).ToArray());
+            });
+        }
+
+        // Start at program start: the start sequence's startup event starts the timer import.
+        [Fact]
+        public void AutoStartImportsWithoutStart()
+        {
+            Png(Path.Combine(Watch, "a.png"));
+            Run(Settings("Timer", Watch, "", false, 0, 0, true), (core, mf, toolBar) =>
+            {
+                var startup = (Delegate)typeof(ScanToPDFCore).GetField("plugInApplicationStartup", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(core);
+                mf.TriggerPlugInEvent("plugInApplicationStartup", startup, new ScanToPDFCancelBaseEventArgs(core), EventTriggerId.AfterStartup);
+                Assert.True(WaitFor(() => core.CapturedPageCollection.Count == 1 && core.CurrentApplicationState == ApplicationState.Idle));
+                Assert.False(toolBar.Items["tbStartButton"].Enabled);
+                toolBar.Items["tbEndButton"].PerformClick();
             });
         }
 
