@@ -55,6 +55,8 @@ namespace ScanToPDF.Tests
             {
                 Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
                 var mf = new MainFrame(core, null);
+                // Saved options (read by MainFrame) may turn on the mail client after a save.
+                mf.MailUI = false;
                 // The plug-in hands its end of work back through the window's message queue.
                 Assert.NotEqual(IntPtr.Zero, mf.Handle);
                 core.ResourceSuppliers.Add(mf);
