@@ -123,7 +123,8 @@ namespace ScanToPDF.Tests
             }
         }
 
-        // A two-page TIF named by /importfile (no file dialog in a silent run) gives two pages.
+        // A two-page TIF named by /importfile (no file dialog in a silent run) gives two pages, each
+        // with the file's resolution.
         [Fact]
         public void ImportedMultiPageTifGivesOnePagePerFrame()
         {
@@ -136,7 +137,9 @@ namespace ScanToPDF.Tests
                 Settle(core);
 
                 Assert.Equal(new[] { new Size(4, 2), new Size(3, 5) }, Sizes(core));
+                // Each page keeps the file's resolution (100 dpi), which sizes it in the saved PDF.
                 Assert.All(core.CapturedPageCollection.Cast<ScanToPDFPage>(), p => Assert.Equal(tif, p.ImportFilePath));
+                Assert.All(core.CapturedPageCollection.Cast<ScanToPDFPage>(), p => Assert.Equal(100f, p.Bitmap.HorizontalResolution));
                 mf.Dispose();
             }
         }

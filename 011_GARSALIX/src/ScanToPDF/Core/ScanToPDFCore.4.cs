@@ -549,6 +549,8 @@ namespace ScanToPDF.Core
                 MemoryStream memStream = new MemoryStream();
                 ScanToPDFPage.SaveToTiffFormat(bm, memStream);
                 bitmap = new Bitmap(memStream);
+                // libgdiplus (Mono) writes no resolution into the TIFF: the frame's is kept, as GDI+ does.
+                bitmap.SetResolution(bm.HorizontalResolution, bm.VerticalResolution);
             }
             catch (ExternalException ex)
             {
