@@ -15,7 +15,7 @@ namespace ScanToPDF.Tests
     // Issue 9: each capture job through core + MainFrame as Program.cs joins them: scanning from the
     // folder scanner of the stand-ins (stubs/eztwain, stubs/wia) after choosing it in the menu,
     // single-file and folder imports, files dropped on the thumbnail list, files on the command
-    // line at the first start, and the message of an import folder without images.
+    // line at the first start, scan and send, and the message of an import folder without images.
     // /globalsettings keeps the preferences file in the test's folder.
     public class CaptureTests : IDisposable
     {
@@ -238,6 +238,39 @@ namespace ScanToPDF.Tests
                 Settle(core);
 
                 Assert.Equal(new[] { a, b }, core.CapturedPageCollection.Cast<ScanToPDFPage>().Select(p => p.ImportFilePath));
+                mf.Dispose();
+            }
+        }
+
+        // Scan and send: the scan is saved at once (to a temporary PDF, /mailto) and handed to the
+        // mail client (the stand-in records the message in $SCANTOPDF_MAIL_FOLDER).
+        [Fact]
+        public void ScanAndSendMailsTheScannedBatch()
+        {
+            Png("scanner", "1.png", 40, 20);
+            Png("scanner", "2.png", 30, 50);
+            Environment.SetEnvironmentVariable("SCANTOPDF_SCANNER_FOLDER", Path.Combine(dir, "scanner"));
+            string mail = Directory.CreateDirectory(Path.Combine(dir, "mail")).FullName;
+            Environment.SetEnvironmentVariable("SCANTOPDF_MAIL_FOLDER", mail);
+            string programDir = typeof(CaptureTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProgramDir").Value;
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(programDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            using (var core = Core("/mailto"))
+            {
+                var mf = Start(core);
+                int savedPages = 0;
+                core.plugInFormatOutputPath += (sender, e) => savedPages = e.Document.Count;
+                mf.QueueButtonClick("tbScanAndSend");
+                Settle(core);
+                // The automatic save is queued to the window's message loop; the mail client runs apart.
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                while (Directory.GetFiles(mail).Length == 0 && clock.Elapsed.TotalSeconds < 10)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+
+                Assert.Equal(2, savedPages);
+                Assert.Matches(@"Attachment: /\S+\.pdf\n", File.ReadAllText(Directory.GetFiles(mail).Single()));
                 mf.Dispose();
             }
         }
