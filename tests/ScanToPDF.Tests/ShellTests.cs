@@ -52,7 +52,7 @@ namespace ScanToPDF.Tests
 
         /// <summary>
         /// Runs onShown on each form that opens (modal ones included) while the action runs, from
-        /// the message loop, so that a dialog it opens is seen in turn; it must close the form.
+        /// the message loop, so that a dialog it opens is seen in turn; the form is closed after it.
         /// </summary>
         private static void WithDialogs(Action action, Action<Form> onShown)
         {
@@ -63,7 +63,11 @@ namespace ScanToPDF.Tests
                 {
                     foreach (var form in Application.OpenForms.Cast<Form>().ToArray())
                         if (form.Visible && seen.Add(form))
-                            form.BeginInvoke(onShown, form);
+                            form.BeginInvoke((Action)(() =>
+                            {
+                                try { onShown(form); }
+                                finally { if (!form.IsDisposed && form.Visible && !(form is MainFrame)) form.Close(); }
+                            }));
                 };
                 timer.Start();
                 action();
@@ -222,6 +226,21 @@ namespace ScanToPDF.Tests
                 Assert.Equal((IntPtr)1, ((Message)args[0]).Result);
                 Assert.Equal(new[] { file }, core.CommandLineArguments.PathArguments);
                 Assert.Equal(file, core.CapturedPageCollection.Single().ImportFilePath);
+                mf.Dispose();
+            }
+        }
+
+        // Command line at start: /locked makes the options read-only (their OK is disabled).
+        [Fact]
+        public void LockedSwitchMakesTheOptionsReadOnly()
+        {
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/locked", "/tmp=" + dir, "/globalsettings=" + Settings }))
+            {
+                var mf = Start(core);
+                bool? okEnabled = null;
+                WithDialogs(() => Field<ToolStripMenuItem>(mf, "menuOptions").PerformClick(),
+                    form => okEnabled = Field<Button>(form, "okButton").Enabled);
+                Assert.False(okEnabled);
                 mf.Dispose();
             }
         }
