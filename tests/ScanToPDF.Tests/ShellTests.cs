@@ -82,6 +82,9 @@ namespace ScanToPDF.Tests
             string mail = Directory.CreateDirectory(Path.Combine(dir, "mail")).FullName;
             Environment.SetEnvironmentVariable("SCANTOPDF_MAIL_FOLDER", mail);
             Environment.SetEnvironmentVariable("PATH", Path.Combine(ProgramDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            // The temporary file that is mailed goes to the local application data folder, which a
+            // user's account has.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
             using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/mailto", "/tmp=" + dir, "/globalsettings=" + Settings }))
             {
                 var mf = Start(core);
@@ -91,8 +94,7 @@ namespace ScanToPDF.Tests
 
                 core.ImportFileList(-1, new[] { Png("a.png") });
                 Settle(core);
-                mf.QueueButtonClick("tbSendOnlyButton");
-                Settle(core);
+                WithDialogs(() => { mf.QueueButtonClick("tbSendOnlyButton"); Settle(core); }, form => { });
 
                 string message = File.ReadAllText(Directory.GetFiles(mail).Single());
                 Assert.Matches(@"Attachment: /\S+\.pdf\n", message);
@@ -108,13 +110,16 @@ namespace ScanToPDF.Tests
             string mail = Directory.CreateDirectory(Path.Combine(dir, "mail")).FullName;
             Environment.SetEnvironmentVariable("SCANTOPDF_MAIL_FOLDER", mail);
             Environment.SetEnvironmentVariable("PATH", Path.Combine(ProgramDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            // The temporary file that is mailed goes to the local application data folder, which a
+            // user's account has.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
             using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/mailto", "/tmp=" + dir, "/globalsettings=" + Settings }))
             {
                 var mf = Start(core);
                 core.ImportFileList(-1, new[] { Png("c.png") });
                 Settle(core);
                 core.CaptureProperties.Set(true);
-                WithDialogs(() => { core.QueueCommand(ScanToPDFCommand.Save); Application.DoEvents(); Settle(core); }, form => form.Close());
+                WithDialogs(() => { core.QueueCommand(ScanToPDFCommand.Save); Application.DoEvents(); Settle(core); }, form => { });
 
                 Assert.Matches(@"Attachment: /\S+/Scan\.pdf\n", File.ReadAllText(Directory.GetFiles(mail).Single()));
                 Assert.Empty(core.CapturedPageCollection);
