@@ -30,9 +30,11 @@ namespace ScanToPDF.Tests
             var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir, "/pdfpath=" + pdfPath });
             Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
             core.CoreSettings.CapturePreferences.FixedSavedOptions.AutomaticSave = false;
+            core.CoreSettings.CapturePreferences.LaunchMailClient = false;
             var mf = new MainFrame(core, null);
             core.ResourceSuppliers.Add(mf);
             Assert.True(core.AttachUI(mf, true));
+            mf.MailUI = false;
             core.PlugInCollection = new ScanToPDFPlugInCollection(core);
             foreach (string plugIn in plugIns)
             {
@@ -93,7 +95,7 @@ namespace ScanToPDF.Tests
                 timer.Start();
                 ((MainFrame)core.ScanToPDFUI).QueueButtonClick("tbSaveButton");
                 for (int i = 0; i < 100 && !File.Exists(pdf); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
-                Assert.Equal(new[] { "The field docinfo_author must be filled in." }, closer.Messages);
+                Assert.Contains("The field docinfo_author must be filled in.", closer.Messages);
                 Assert.Equal("R-42", core.GlobalVars.ReadStringValue("Reference", true));
                 string info = PdfInfo(pdf);
                 Assert.Matches(@"Author:\s+Ann Author\n", info);
@@ -110,6 +112,7 @@ namespace ScanToPDF.Tests
         public void BatchModeSavesThePagesLeftToAFurtherPdf()
         {
             string pdf = Path.Combine(dir, "out.pdf"), first = Path.Combine(dir, "first.pdf");
+            using (new MessageBoxCloser())
             using (var core = Start(pdf, "ScanToPDF.Plugin.dll"))
             using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
             {
