@@ -186,7 +186,7 @@ namespace ScanToPDF.Tests
             Import(-1, 40, 50);
             Assert.False(core.AbandonBatchCommand());
             Assert.Empty(core.CapturedPageCollection);
-            Assert.Equal(0, list.Items.Count);
+            Assert.Empty(list.Items);
             Assert.Null(viewer.Image);
         }
 
