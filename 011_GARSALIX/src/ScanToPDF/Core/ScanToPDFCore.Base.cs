@@ -707,7 +707,12 @@ namespace ScanToPDF.Core
                     DocumentSavedCollection.StartOfSaveCapturedPageCount, DocumentSavedCollection.TotalIncludedPageCount, DocumentSavedCollection.Count) : null;
                 TriggerPlugInEvent("plugInEndOfSaveBatch", plugInEndOfSaveBatch, null,
                     new EndOfSaveBatchEventArgs(this, ActiveOutputDocument, saved, savedPageNumberingText), EventTriggerId.EndOfSaveBatch);
-                TriggerPlugInEvent("plugInEndOfProcessIdleCallback", plugInEndOfProcessIdleCallback, null, new ScanToPDFCancelBaseEventArgs(this), EventTriggerId.EndOfSaveBatch);
+                ScanToPDFCancelBaseEventArgs idleArgs = new ScanToPDFCancelBaseEventArgs(this);
+                TriggerPlugInEvent("plugInEndOfProcessIdleCallback", plugInEndOfProcessIdleCallback, null, idleArgs, EventTriggerId.EndOfSaveBatch);
+                // As MainFrame's DocumentSaved: a plug-in's cancel or the terminateaftersave
+                // argument ends the program once the batch is saved.
+                if (saved && (idleArgs.Cancel || Convert.ToBoolean(CommandLineArguments["terminateaftersave"])))
+                    QueueCommand(ScanToPDFCommand.Exit);
             }
             catch (SaveCancellationException e)
             {
