@@ -42,6 +42,17 @@ namespace ScanToPDF.Tests
             return mf;
         }
 
+        /// <summary>
+        /// The one message the mail client recorded: the client runs as its own process, so its
+        /// record may come a moment after the send.
+        /// </summary>
+        private static string MailRecord(string mail)
+        {
+            for (int i = 0; i < 100 && Directory.GetFiles(mail).Length == 0; i++)
+                System.Threading.Thread.Sleep(100);
+            return Directory.GetFiles(mail).Single();
+        }
+
         private static void Settle(ScanToPDFCore core)
         {
             Assert.True(core.WaitUntilApplicationIsIdleOrTimeOut(30));
@@ -96,7 +107,7 @@ namespace ScanToPDF.Tests
                 Settle(core);
                 WithDialogs(() => { mf.QueueButtonClick("tbSendOnlyButton"); Settle(core); }, form => { });
 
-                string message = File.ReadAllText(Directory.GetFiles(mail).Single());
+                string message = File.ReadAllText(MailRecord(mail));
                 Assert.Matches(@"Attachment: /\S+\.pdf\n", message);
                 mf.Dispose();
             }
@@ -121,7 +132,7 @@ namespace ScanToPDF.Tests
                 core.CaptureProperties.Set(true);
                 WithDialogs(() => { core.QueueCommand(ScanToPDFCommand.Save); Application.DoEvents(); Settle(core); }, form => { });
 
-                Assert.Matches(@"Attachment: /\S+/Scan\.pdf\n", File.ReadAllText(Directory.GetFiles(mail).Single()));
+                Assert.Matches(@"Attachment: /\S+/Scan\.pdf\n", File.ReadAllText(MailRecord(mail)));
                 Assert.Empty(core.CapturedPageCollection);
                 mf.Dispose();
             }
