@@ -179,6 +179,8 @@ namespace ScanToPDF.Tests
                 var mf = Start(core);
                 var help = Field<HelpProvider>(mf, "helpProvider");
                 Assert.EndsWith("ScanToPDF.chm", help.HelpNamespace);
+                // The help file it names is in the program's folder (the tests run from another one).
+                Assert.True(File.Exists(Path.Combine(ProgramDir, Path.GetFileName(help.HelpNamespace))));
                 Assert.Equal("toolbar.htm", help.GetHelpKeyword(Field<ToolStrip>(mf, "toolBar")));
                 Assert.Equal(HelpNavigator.Topic, help.GetHelpNavigator(Field<ToolStrip>(mf, "toolBar")));
                 mf.Dispose();
