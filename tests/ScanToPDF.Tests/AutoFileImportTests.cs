@@ -76,7 +76,9 @@ namespace ScanToPDF.Tests
                 finally
                 {
                     plugIns.UnloadPlugIns();
-                    mf.Dispose();
+                    // Mono's TableLayout now and then throws while the closing window leaves its
+                    // owner (seen once in a full run): that is teardown, not the job under test.
+                    try { mf.Dispose(); } catch (NullReferenceException) { }
                     File.Delete(settings);
                 }
                 return closer.Messages.Where(m => !m.StartsWith("The mail program")).ToArray();
