@@ -19,8 +19,6 @@ namespace ScanToPDF.Tests
     /// </summary>
     public class BarcodeRecognitionTests : IDisposable
     {
-        static string ProgramDir => typeof(BarcodeRecognitionTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProgramDir").Value;
-
         readonly string dir = Path.Combine(Path.GetTempPath(), "BarcodeTests_" + Path.GetRandomFileName());
 
         public BarcodeRecognitionTests() { Directory.CreateDirectory(dir); }
@@ -36,8 +34,8 @@ namespace ScanToPDF.Tests
             core.ResourceSuppliers.Add(mf);
             Assert.True(core.AttachUI(mf, true));
             // The program's resolver takes the reader from Plugins/DTK beside the program (here the test host).
-            Assembly.LoadFile(Path.Combine(ProgramDir, "Plugins", "DTK", "x64", "DTK.BarReader.dll"));
-            core.PlugInCollection.LoadPlugin(Path.Combine(ProgramDir, "Plugins", "ScanToPDF.Plugin.BarcodeRecognition.dll"), true);
+            Assembly.LoadFile(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "DTK", "x64", "DTK.BarReader.dll"));
+            core.PlugInCollection.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.BarcodeRecognition.dll"), true);
             Assert.True(core.PlugInCollection.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
             // The start sequence then loads the plug-ins' strings.
             typeof(ScanToPDFCore).GetMethod("LoadPluginsLanguageResources", BindingFlags.NonPublic | BindingFlags.Instance)

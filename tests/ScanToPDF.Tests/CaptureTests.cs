@@ -252,7 +252,7 @@ namespace ScanToPDF.Tests
             Environment.SetEnvironmentVariable("SCANTOPDF_SCANNER_FOLDER", Path.Combine(dir, "scanner"));
             string mail = Directory.CreateDirectory(Path.Combine(dir, "mail")).FullName;
             Environment.SetEnvironmentVariable("SCANTOPDF_MAIL_FOLDER", mail);
-            string programDir = typeof(CaptureTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProgramDir").Value;
+            string programDir = FloatingLicenceTests.ProgramDir;
             Environment.SetEnvironmentVariable("PATH", Path.Combine(programDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
             using (var core = Core("/mailto"))
             {

@@ -19,8 +19,6 @@ namespace ScanToPDF.Tests
     /// </summary>
     public class OcrRecognitionTests : IDisposable
     {
-        static string ProgramDir => typeof(OcrRecognitionTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProgramDir").Value;
-
         readonly string dir = Path.Combine(Path.GetTempPath(), "OcrTests_" + Path.GetRandomFileName());
 
         public OcrRecognitionTests() { Directory.CreateDirectory(dir); }
@@ -61,7 +59,7 @@ namespace ScanToPDF.Tests
                 Assert.NotEqual(IntPtr.Zero, mf.Handle);
                 core.ResourceSuppliers.Add(mf);
                 Assert.True(core.AttachUI(mf, true));
-                core.PlugInCollection.LoadPlugin(Path.Combine(ProgramDir, "Plugins", "ScanToPDF.Plugin.OCRRecognition.dll"), true);
+                core.PlugInCollection.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.OCRRecognition.dll"), true);
                 Assert.True(core.PlugInCollection.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
 
                 // GetOCRText() as a file-naming plug-in evaluates it for the document being saved.
@@ -110,7 +108,7 @@ namespace ScanToPDF.Tests
                 var mf = new MainFrame(core, null);
                 core.ResourceSuppliers.Add(mf);
                 Assert.True(core.AttachUI(mf, true));
-                core.PlugInCollection.LoadPlugin(Path.Combine(ProgramDir, "Plugins", "ScanToPDF.Plugin.OCRRecognition.dll"), true);
+                core.PlugInCollection.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.OCRRecognition.dll"), true);
                 Assert.True(core.PlugInCollection.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
                 // The start sequence then loads the plug-ins' strings.
                 typeof(ScanToPDFCore).GetMethod("LoadPluginsLanguageResources", BindingFlags.NonPublic | BindingFlags.Instance)

@@ -19,8 +19,6 @@ namespace ScanToPDF.Tests
     {
         private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ShellTests_" + Path.GetRandomFileName())).FullName;
 
-        private static string ProgramDir => typeof(ShellTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProgramDir").Value;
-
         private string Settings => Path.Combine(dir, "OptionsConfig.xml");
 
         private string Png(string name)
@@ -92,7 +90,7 @@ namespace ScanToPDF.Tests
         {
             string mail = Directory.CreateDirectory(Path.Combine(dir, "mail")).FullName;
             Environment.SetEnvironmentVariable("SCANTOPDF_MAIL_FOLDER", mail);
-            Environment.SetEnvironmentVariable("PATH", Path.Combine(ProgramDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(FloatingLicenceTests.ProgramDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
             // The temporary file that is mailed goes to the local application data folder, which a
             // user's account has.
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
@@ -120,7 +118,7 @@ namespace ScanToPDF.Tests
         {
             string mail = Directory.CreateDirectory(Path.Combine(dir, "mail")).FullName;
             Environment.SetEnvironmentVariable("SCANTOPDF_MAIL_FOLDER", mail);
-            Environment.SetEnvironmentVariable("PATH", Path.Combine(ProgramDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(FloatingLicenceTests.ProgramDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
             // The temporary file that is mailed goes to the local application data folder, which a
             // user's account has.
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
@@ -180,7 +178,7 @@ namespace ScanToPDF.Tests
                 var help = Field<HelpProvider>(mf, "helpProvider");
                 Assert.EndsWith("ScanToPDF.chm", help.HelpNamespace);
                 // The help file it names is in the program's folder (the tests run from another one).
-                Assert.True(File.Exists(Path.Combine(ProgramDir, Path.GetFileName(help.HelpNamespace))));
+                Assert.True(File.Exists(Path.Combine(FloatingLicenceTests.ProgramDir, Path.GetFileName(help.HelpNamespace))));
                 Assert.Equal("toolbar.htm", help.GetHelpKeyword(Field<ToolStrip>(mf, "toolBar")));
                 Assert.Equal(HelpNavigator.Topic, help.GetHelpNavigator(Field<ToolStrip>(mf, "toolBar")));
                 mf.Dispose();
