@@ -165,7 +165,9 @@ namespace WIA
                 throw new COMException("There are no documents in the document feeder.", unchecked((int)0x80210003));
             var format = new ImageFormat(new Guid(FormatID));
             using (var stream = new MemoryStream(File.ReadAllBytes(Path)))
-            using (var image = Image.FromStream(stream))
+            using (Image file = Image.FromStream(stream),
+                // libgdiplus writes no indexed (palette, bitonal) image as TIFF: such a page goes over in full colour.
+                image = (file.PixelFormat & PixelFormat.Indexed) != 0 ? new Bitmap(file) : file)
             using (var output = new MemoryStream())
             {
                 // The first page of the file is the page of this item.

@@ -100,7 +100,8 @@ namespace ScanToPDF.Tests
         }
 
         // WIA: File > Select scanner > WIA device makes the WIA device the capture device; WIA
-        // scans with the device's dialog, which brings the first page.
+        // scans with the device's dialog, which brings the first page. Its image has no resolution
+        // (Mono's TIFF round trip), so the page is sized at 96 dpi: 40 pixels make 30 points.
         [Fact]
         public void WiaDeviceChosenInTheMenuIsTheOneScanned()
         {
@@ -119,6 +120,7 @@ namespace ScanToPDF.Tests
                 Settle(core);
 
                 Assert.Equal(new[] { new Size(40, 20) }, Sizes(core));
+                Assert.Equal(30, ((ScanToPDFPage)core.CapturedPageCollection[0]).PageWidthInPoints);
                 mf.Dispose();
             }
         }

@@ -571,12 +571,12 @@ namespace ScanToPDF
 
         private double InchesWide
         {
-            get { Bitmap b = Bitmap; return b == null || b.HorizontalResolution <= 0 ? 0 : b.Width / (double)b.HorizontalResolution; }
+            get { Bitmap b = Bitmap; return b == null ? 0 : b.Width / (double)(b.HorizontalResolution <= 0 ? 96f : b.HorizontalResolution); }
         }
 
         private double InchesHigh
         {
-            get { Bitmap b = Bitmap; return b == null || b.VerticalResolution <= 0 ? 0 : b.Height / (double)b.VerticalResolution; }
+            get { Bitmap b = Bitmap; return b == null ? 0 : b.Height / (double)(b.VerticalResolution <= 0 ? 96f : b.VerticalResolution); }
         }
 
         /// <summary>
