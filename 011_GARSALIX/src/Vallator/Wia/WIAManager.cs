@@ -255,7 +255,9 @@ namespace Vallator.Wia
 			using (var stream = new MemoryStream(data))
 			using (var decoded = Image.FromStream(stream))
 			{
-				return new Bitmap(decoded);
+				var bitmap = new Bitmap(decoded);
+				if (decoded.HorizontalResolution > 0) bitmap.SetResolution(decoded.HorizontalResolution, decoded.VerticalResolution);
+				return bitmap;
 			}
 		}
 
