@@ -8,6 +8,9 @@ using GARSALIX.Components.PDF4NET.Cos;
 
 namespace CMaps
 {
+	using pdf4net_symbol021 = global::pdf4net_symbol07.pdf4net_symbol021;
+	using pdf4net_symbol051 = global::pdf4net_symbol07.pdf4net_symbol051;
+
 	/// <summary>
 	/// Parsed CMap: a list of codespace ranges, each owning the entries whose start code falls in
 	/// it. Until a codespacerange block is parsed, one two-byte range 00 00..FF FF covers every
@@ -67,7 +70,7 @@ namespace CMaps
 			ArrayList ranges = new ArrayList();
 			ArrayList operands = new ArrayList();
 			int idx = 0;
-			byte[] token = pdf4net_symbol001.pdf4net_symbol05(b, idx, out idx);
+			byte[] token = CosParserHelper.ExtractNextObject(b, idx, out idx);
 			while (token != null)
 			{
 				// Only tokens starting with 'b' or 'e' can be block keywords; any other token
@@ -88,7 +91,7 @@ namespace CMaps
 					// The begin keyword itself is skipped so it never lands in the operand list.
 					if (beginCodespace || beginCidRange || beginBfRange || beginCidChar || beginBfChar)
 					{
-						token = pdf4net_symbol001.pdf4net_symbol05(b, idx, out idx);
+						token = CosParserHelper.ExtractNextObject(b, idx, out idx);
 						continue;
 					}
 				}
@@ -164,7 +167,7 @@ namespace CMaps
 					}
 				}
 				operands.Add(token);
-				token = pdf4net_symbol001.pdf4net_symbol05(b, idx, out idx);
+				token = CosParserHelper.ExtractNextObject(b, idx, out idx);
 			}
 			return cMap;
 		}
@@ -205,29 +208,30 @@ namespace CMaps
 							cids.Add(value);
 							multiplier = 256;
 							value = 0;
-							charIndex.Add(cids.Count);
 						}
 					}
+					charIndex.Add(cids.Count);
 				}
 			}
 			else if (destination[0] == 91)
 			{
-				ArrayList items = pdf4net_symbol001.eoj(destination);
+				ArrayList items = CosParserHelper.UnpackArray(destination);
 				for (int j = 0; j < items.Count; j++)
 				{
 					byte[] item = (byte[])items[j];
 					int value = 0;
 					int multiplier = 1;
 					int position = 1;
-					// Array items are read back to front, so Insert(0, ...) keeps the values in
-					// forward order across each item.
+					int first = cids.Count;
+					// Array items are read back to front, so inserting at the item's first place
+					// keeps the values in forward order across each item.
 					for (int k = item.Length - 1; k >= 1; k--)
 					{
 						value += (int)item[k] * multiplier;
 						multiplier *= 256;
 						if (position % 2 == 0)
 						{
-							cids.Insert(0, value);
+							cids.Insert(first, value);
 							value = 0;
 							multiplier = 1;
 						}

@@ -35,7 +35,7 @@ namespace pdf4net_symbol041
         private double descent = 0;
         private double[] fontBBox = null;
         private string[] ansiDisplayCharset = null;
-        private global::pdf4net_symbol031.pdf4net_symbol00 unicodeDisplayCharset = null;
+        private global::CMaps.CMap unicodeDisplayCharset = null;
 
         private int firstChar = 0;
         private int lastChar = 0;
@@ -154,7 +154,7 @@ namespace pdf4net_symbol041
             set { ansiDisplayCharset = value; }
         }
 
-        internal global::pdf4net_symbol031.pdf4net_symbol00 UnicodeDisplayCharset
+        internal global::CMaps.CMap UnicodeDisplayCharset
         {
             get { return unicodeDisplayCharset; }
             set { this.unicodeDisplayCharset = value; }
@@ -474,8 +474,8 @@ namespace pdf4net_symbol041
                 // set earlier stay in place.
                 try
                 {
-                    font.UnicodeDisplayCharset = global::pdf4net_symbol031.pdf4net_symbol00.byf(toUnicodeBytes);
-                    font.AnsiDisplayCharset = font.UnicodeDisplayCharset.fad();
+                    font.UnicodeDisplayCharset = global::CMaps.CMap.Parse(toUnicodeBytes);
+                    font.AnsiDisplayCharset = font.UnicodeDisplayCharset.GetGlyphNames();
                     font.Mappings = font.AnsiDisplayCharset;
                 }
                 catch
@@ -550,7 +550,7 @@ namespace pdf4net_symbol041
                     // branch below.
                     if (this.unicodeDisplayCharset != null)
                     {
-                        List<PDFGlyph> mapped = this.unicodeDisplayCharset.byf(item, this.fontEncoding, this.encoding);
+                        List<PDFGlyph> mapped = this.unicodeDisplayCharset.DecodeGlyphs(item, this.fontEncoding, this.encoding);
                         for (int k = 0; k < mapped.Count; k++)
                         {
                             glyphs.Add(mapped[k]);

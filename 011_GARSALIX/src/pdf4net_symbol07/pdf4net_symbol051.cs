@@ -17,6 +17,7 @@ namespace pdf4net_symbol07
         UniCNSUCS2HEncoding,
         UniGBUCS2HEncoding,
         UniJISUCS2HEncoding,
-        UniKSUCS2HEncoding
+        UniKSUCS2HEncoding,
+        None
     }
 }
