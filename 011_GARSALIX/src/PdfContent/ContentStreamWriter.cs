@@ -6,6 +6,10 @@ using System.Text;
 using GARSALIX.Components.PDF4NET.PDFFile;
 using System.Drawing;
 using System.Globalization;
+using PDFXAxisDirection = GARSALIX.Components.PDF4NET.XAxisDirection;
+using PDFYAxisDirection = GARSALIX.Components.PDF4NET.YAxisDirection;
+using PDFLineCap = GARSALIX.Components.PDF4NET.Graphics.LineCap;
+using PDFLineJoin = GARSALIX.Components.PDF4NET.Graphics.LineJoin;
 
 namespace PdfContent
 {
@@ -315,7 +319,7 @@ namespace PdfContent
             // followed by a newline. The colour space must already be selected with
             // SetStrokeColorSpace.
             string text = string.Format(CultureInfo.InvariantCulture,
-                "{0}\n", color.pdf4net_symbol00());
+                "{0}\n", color.GetStrokingColorOperator());
             byte[] data = System.Text.Encoding.ASCII.GetBytes(text);
             stream.Write(data, 0, data.Length);
         }
@@ -324,7 +328,7 @@ namespace PdfContent
         {
             // Fill counterpart of SetStrokeColor. It pairs with SetFillColorSpace.
             string text = string.Format(CultureInfo.InvariantCulture,
-                "{0}\n", color.pdf4net_symbol01());
+                "{0}\n", color.GetNonStrokingColorOperator());
             byte[] data = System.Text.Encoding.ASCII.GetBytes(text);
             stream.Write(data, 0, data.Length);
         }

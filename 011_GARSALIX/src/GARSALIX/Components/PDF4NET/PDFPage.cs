@@ -812,16 +812,18 @@ using System.Reflection;
                 if (clipBox == null)
                     clipBox = this.MediaBox;
 
-                PDFContentWriter.SaveGraphicsState(cosObj.InternalStream);
+                PdfContent.ContentStreamWriter.SaveGraphicsState(cosObj.InternalStream);
                 // Drawing is clipped to the crop box, or to the media box when there is no crop
                 // box, inside its own q/Q pair.
-                PDFContentWriter.DrawBoundingRectangle(cosObj.InternalStream, clipBox.LLX, clipBox.LLY, clipBox.URX, clipBox.URY, 0);
+                PdfContent.ContentStreamWriter.Rectangle(cosObj.InternalStream, clipBox.LLX, clipBox.LLY, clipBox.URX - clipBox.LLX, clipBox.URY - clipBox.LLY, 0);
+                PdfContent.ContentStreamWriter.Clip(cosObj.InternalStream);
+                PdfContent.ContentStreamWriter.WriteRotationTransform(cosObj.InternalStream, clipBox.LLX, clipBox.LLY, clipBox.URX, clipBox.URY, 0);
                 // Scale maps the background's own size onto its target location. For example, a
                 // 300-wide background placed 600 wide gives dScaleX = 2.
                 double dScaleX = background.Location.Width / background.Width;
                 double dScaleY = background.Location.Height / background.Height;
-                PDFContentWriter.DrawXObject(cosObj.InternalStream, this.background.Name, background.Location.Left, background.Location.Top, background.Location.Width, background.Location.Height, background.Orientation, dScaleX, dScaleY, 1, 1);
-                PDFContentWriter.RestoreGraphicsState(cosObj.InternalStream);
+                PdfContent.ContentStreamWriter.DrawXObject(cosObj.InternalStream, this.background.Name, background.Location.Left, background.Location.Top, background.Location.Width, background.Location.Height, background.Orientation, dScaleX, dScaleY, 1, 1);
+                PdfContent.ContentStreamWriter.RestoreGraphicsState(cosObj.InternalStream);
             
                 #endregion
             }
