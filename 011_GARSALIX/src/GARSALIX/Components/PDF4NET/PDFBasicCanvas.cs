@@ -26,7 +26,7 @@ namespace GARSALIX.Components.PDF4NET {
     /// objects plus the fonts, images, patterns, graphic states and color spaces they use, and
     /// later writes both the content stream and the resource entries.
     /// </summary>
-    public partial class PDFBasicCanvas : PDFObject {
+    public class PDFBasicCanvas : PDFObject {
         protected bool isFieldWidget;
         protected byte[] rawContent;
         private pdf4net_symbol09.pdf4net_symbol07 markedContents;

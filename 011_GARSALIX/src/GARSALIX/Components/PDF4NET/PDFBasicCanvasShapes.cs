@@ -8,8 +8,8 @@ using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 namespace GARSALIX.Components.PDF4NET {
     /// <summary>
     /// The 5.x canvas members that the form widgets and annotation appearances call (written by P3
-    /// with the helpers of PDFBasicCanvas.2.cs). Apart from PDFBasicCanvas.2.cs because they need
-    /// PDFFormXObject and PDFPath.
+    /// with the helpers of PDFBasicCanvasContainer.cs). Apart from PDFBasicCanvasContainer.cs
+    /// because they need PDFFormXObject and PDFPath.
     /// </summary>
     public partial class PDFBasicCanvas {
         #region Form XObjects, polygons, ellipses, arcs, clipping (called by form widgets and annotation appearances)
