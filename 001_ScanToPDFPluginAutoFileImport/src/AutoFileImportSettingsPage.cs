@@ -188,7 +188,6 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             this.IntervalUpDown.Name = "IntervalUpDown";
             this.IntervalUpDown.Size = new System.Drawing.Size(61, 20);
             this.IntervalUpDown.TabIndex = 7;
-            this.IntervalUpDown.TextAlign = HorizontalAlignment.Right;
             this.IntervalUpDown.Value = new decimal(new int[] { 30, 0, 0, 0 });
             // 
             // labelInterval
@@ -274,7 +273,6 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             this.maxNumberOfFilesNnumericUpDown.Name = "maxNumberOfFilesNnumericUpDown";
             this.maxNumberOfFilesNnumericUpDown.Size = new System.Drawing.Size(85, 20);
             this.maxNumberOfFilesNnumericUpDown.TabIndex = 16;
-            this.maxNumberOfFilesNnumericUpDown.TextAlign = HorizontalAlignment.Right;
             this.maxNumberOfFilesNnumericUpDown.Value = new decimal(new int[] { 999, 0, 0, 0 });
             // 
             // fileSortAscendingCheckBox
@@ -345,7 +343,6 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             this.fileAccessElapsedNumericUpDown.Name = "fileAccessElapsedNumericUpDown";
             this.fileAccessElapsedNumericUpDown.Size = new System.Drawing.Size(61, 20);
             this.fileAccessElapsedNumericUpDown.TabIndex = 7;
-            this.fileAccessElapsedNumericUpDown.TextAlign = HorizontalAlignment.Right;
             this.fileAccessElapsedNumericUpDown.Value = new decimal(new int[] { 2, 0, 0, 0 });
             // 
             // fileAccessElapsedLabel
@@ -371,7 +368,6 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             this.skipIfCannotAccessNumericUpDown.Name = "skipIfCannotAccessNumericUpDown";
             this.skipIfCannotAccessNumericUpDown.Size = new System.Drawing.Size(61, 20);
             this.skipIfCannotAccessNumericUpDown.TabIndex = 7;
-            this.skipIfCannotAccessNumericUpDown.TextAlign = HorizontalAlignment.Right;
             // 
             // AutoFileImportSettingsPage
             // 

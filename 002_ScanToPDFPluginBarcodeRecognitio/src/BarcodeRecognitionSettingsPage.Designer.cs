@@ -144,7 +144,6 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
 			this.timeoutNumericUpDown.Name = "timeoutNumericUpDown";
 			this.timeoutNumericUpDown.Size = new System.Drawing.Size(59, 20);
 			this.timeoutNumericUpDown.TabIndex = 8;
-			this.timeoutNumericUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			// 
 			// labelTimeOut
 			// 
@@ -216,7 +215,6 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
 			this.noRequestedNumericUpDown.Name = "noRequestedNumericUpDown";
 			this.noRequestedNumericUpDown.Size = new System.Drawing.Size(60, 20);
 			this.noRequestedNumericUpDown.TabIndex = 4;
-			this.noRequestedNumericUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			// 
 			// regexCaptureTabPage
 			// 
@@ -379,7 +377,6 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
 			this.granularityNumericUpDown.Name = "granularityNumericUpDown";
 			this.granularityNumericUpDown.Size = new System.Drawing.Size(59, 20);
 			this.granularityNumericUpDown.TabIndex = 15;
-			this.granularityNumericUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			// 
 			// labelGranularity
 			// 

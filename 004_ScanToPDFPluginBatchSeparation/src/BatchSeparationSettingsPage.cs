@@ -267,7 +267,6 @@ namespace ScanToPDF.Plugin.BatchSeparation
             this.minBrightnessThresholdForBlankPageNumericUpDown.Name = "minBrightnessThresholdForBlankPageNumericUpDown";
             this.minBrightnessThresholdForBlankPageNumericUpDown.Size = new System.Drawing.Size(52, 20);
             this.minBrightnessThresholdForBlankPageNumericUpDown.TabIndex = 52;
-            this.minBrightnessThresholdForBlankPageNumericUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // labelMinBrightnessThresholdForBlankPage
             // 
@@ -309,7 +308,6 @@ namespace ScanToPDF.Plugin.BatchSeparation
             this.maxBrightnessThresholdForBlackPageNumericUpDown.Name = "maxBrightnessThresholdForBlackPageNumericUpDown";
             this.maxBrightnessThresholdForBlackPageNumericUpDown.Size = new System.Drawing.Size(52, 20);
             this.maxBrightnessThresholdForBlackPageNumericUpDown.TabIndex = 48;
-            this.maxBrightnessThresholdForBlackPageNumericUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // labelMaxBrightnessThresholdForBlankPage
             // 

@@ -488,7 +488,6 @@ namespace ScanToPDF.Plugin.FileNamer
 			this.automaticResetMaxNumericUpDown.Name = "automaticResetMaxNumericUpDown";
 			this.automaticResetMaxNumericUpDown.Size = new System.Drawing.Size(129, 20);
 			this.automaticResetMaxNumericUpDown.TabIndex = 14;
-			this.automaticResetMaxNumericUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			// 
 			// counterMaxLabel
 			// 
@@ -554,7 +553,6 @@ namespace ScanToPDF.Plugin.FileNamer
 			this.automaticResetMinNumericUpDown.Name = "automaticResetMinNumericUpDown";
 			this.automaticResetMinNumericUpDown.Size = new System.Drawing.Size(129, 20);
 			this.automaticResetMinNumericUpDown.TabIndex = 7;
-			this.automaticResetMinNumericUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			// 
 			// counterNumericUpDown
 			// 
@@ -567,7 +565,6 @@ namespace ScanToPDF.Plugin.FileNamer
 			this.counterNumericUpDown.Name = "counterNumericUpDown";
 			this.counterNumericUpDown.Size = new System.Drawing.Size(38, 20);
 			this.counterNumericUpDown.TabIndex = 7;
-			this.counterNumericUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			// 
 			// counterMinLabel
 			// 

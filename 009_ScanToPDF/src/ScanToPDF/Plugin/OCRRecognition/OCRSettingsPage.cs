@@ -406,7 +406,6 @@ namespace ScanToPDF.Plugin.OCRRecognition {
 			this.maxTimeToOCROnePageNumericUpDown.Name = "maxTimeToOCROnePageNumericUpDown";
 			this.maxTimeToOCROnePageNumericUpDown.Size = new System.Drawing.Size(56, 20);
 			this.maxTimeToOCROnePageNumericUpDown.TabIndex = 5;
-			this.maxTimeToOCROnePageNumericUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.maxTimeToOCROnePageNumericUpDown.Value = new decimal(new int[] {
 																					10,
 																					0,
