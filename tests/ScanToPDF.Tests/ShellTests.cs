@@ -167,6 +167,69 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // Options: the grid shows the preferences' public fields and their nested settings, and OK
+        // takes what is changed there; a computed value stays read-only.
+        [Fact]
+        public void OptionsGridChangesFieldsAndNestedSettings()
+        {
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir, "/globalsettings=" + Settings }))
+            {
+                var mf = Start(core);
+                WithDialogs(() => Field<ToolStripMenuItem>(mf, "menuOptions").PerformClick(), form =>
+                {
+                    var grids = Field<TabControl>(form, "tabControl").TabPages.Cast<TabPage>().Select(p => p.Controls[0]).OfType<PropertyGrid>().ToArray();
+                    System.Collections.Generic.IEnumerable<GridItem> All(GridItem i) => new[] { i }.Concat(i.GridItems.Cast<GridItem>().SelectMany(All));
+                    GridItem Item(int page, string label)
+                    {
+                        var root = grids[page].SelectedGridItem;
+                        while (root.Parent != null) root = root.Parent;
+                        return All(root).First(i => i.Label == label);
+                    }
+                    void Set(GridItem item, object owner, string text) => item.PropertyDescriptor.SetValue(owner, item.PropertyDescriptor.Converter.ConvertFromString(text));
+                    Set(Item(1, "UserPassword"), grids[1].SelectedObject, "secret");
+                    Set(Item(1, "PDFDocumentSaveFormat"), grids[1].SelectedObject, "PDFA1b");
+                    Assert.True(Item(1, "UsePDFAFormat").PropertyDescriptor.IsReadOnly);
+                    var automaticSave = Item(0, "AutomaticSave");
+                    Set(automaticSave, automaticSave.Parent.Value, "True");
+                    Field<Button>(form, "okButton").PerformClick();
+                });
+                Assert.Equal("secret", core.CoreSettings.PDFPreferences.UserPassword);
+                Assert.Equal(PDFDocumentSaveFormat.PDFA1b, core.CoreSettings.PDFPreferences.PDFDocumentSaveFormat);
+                Assert.True(core.CoreSettings.CapturePreferences.FixedSavedOptions.AutomaticSave);
+                mf.Dispose();
+            }
+        }
+
+        // /globalsettings=FILE: the window's start reads FILE, not the shared preferences file.
+        [Fact]
+        public void GlobalSettingsFileIsReadAtTheStart()
+        {
+            var args = new[] { "/noplugins", "/tmp=" + dir, "/globalsettings=" + Settings };
+            string shared, kept;
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, args))
+            {
+                // The shared file is written over (what the machine had there is put back after).
+                shared = core.AllUsersPreferencesFilePath;
+                kept = File.Exists(shared) ? File.ReadAllText(shared) : null;
+                Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
+                core.CoreSettings.SaveToXMLFile(shared);
+                core.CoreSettings.PDFPreferences.keywords = "Global";
+                core.CoreSettings.SaveToXMLFile(Settings);
+            }
+            try
+            {
+                using (var core = new ScanToPDFCore(ScanToPDFMode.Default, args))
+                {
+                    Start(core).Dispose();
+                    Assert.Equal("Global", core.CoreSettings.PDFPreferences.keywords);
+                }
+            }
+            finally
+            {
+                if (kept == null) File.Delete(shared); else File.WriteAllText(shared, kept);
+            }
+        }
+
         // Help: the main window's controls take their topics from the help topic table shipped in
         // the program; F1 on one opens that page of the help file.
         [Fact]

@@ -182,19 +182,9 @@ namespace ScanToPDF
 
             plugInParametersManagement += new EventHandler<ParametersManagementEventArgs>(ParametersManagementHandler);
 
-            var preferencesFile = scanToPDFCore.UserPreferencesFilePath;
-
-            // Preference lookup order: the current user's file, then the all-users file, then an
-            // empty path, which LoadUserPreferencesFromFile treats as nothing to load.
-            if (!File.Exists(preferencesFile))
-            {
-                preferencesFile = scanToPDFCore.AllUsersPreferencesFilePath;
-            }
-
-            if (!File.Exists(preferencesFile))
-            {
-                preferencesFile = string.Empty;
-            }
+            // The file the core read its preferences from (/globalsettings=FILE, else the current
+            // user's file, then the all-users file); an empty path is nothing to load.
+            var preferencesFile = scanToPDFCore.LocateUserPreferencesFilePath();
 
             if (TraceSwitch.TraceInfo)
             {

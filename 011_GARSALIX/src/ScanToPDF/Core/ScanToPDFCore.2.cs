@@ -105,7 +105,7 @@ namespace ScanToPDF.Core
         /// the all-users file and returns empty if neither exists. When saving, the per-user path
         /// is returned even if the file does not exist yet, so it can be created.
         /// </summary>
-        private string LocateUserPreferencesFilePath(bool save = false)
+        internal string LocateUserPreferencesFilePath(bool save = false)
         {
             string path = string.Empty;
             if (this.IsService && EnvironmentHelper.IsServiceSystemAccount())
