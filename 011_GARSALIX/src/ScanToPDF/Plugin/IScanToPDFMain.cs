@@ -20,7 +20,7 @@ namespace ScanToPDF.Plugin
         string ApplicationFolder { get; }
         string DocumentType { get; set; }
         Vallator.Core.CommandLine.CommandLineArguments CommandLineArguments { get; }
-        ScanToPDF.Core.CoreSettings UserPreferences { get; set; }
+        ScanToPDF.Core.UserPreferences UserPreferences { get; set; }
         Vallator.Twain.TwainCtrl TwainCtrl { get; }
         Vallator.Images.ImageArrayList.ImageArrayList ImageArrayList { get; }
         Vallator.Gui.ThumbnailListBox.ThumbnailListBox ScannedFilesListBox { get; }

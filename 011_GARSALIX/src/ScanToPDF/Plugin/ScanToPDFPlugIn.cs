@@ -46,7 +46,7 @@ namespace ScanToPDF.Plugin
     /// Through doScan the handler decides whether scanning goes ahead, and it may replace the
     /// preferences by ref.
     /// </summary>
-    public delegate bool PlugInStartOfBatchEvent(TwainCtrl twainCtrl, ref ScanToPDF.Core.CoreSettings userPreferences, out bool doScan);
+    public delegate bool PlugInStartOfBatchEvent(TwainCtrl twainCtrl, ref UserPreferences userPreferences, out bool doScan);
     public delegate bool PlugInStartOfSaveBatchEvent();
     public delegate void PlugInWaitUntilIdleEvent(object objectToInform, DelegatePlugInWorkProgress delegatedFunction);
 

@@ -27,7 +27,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			// The order of these steps matters. Border is set first so that GetBoundingBox uses
 			// width 1. The rectangle is set before LineDirection because, with no /L yet, the
 			// direction setter derives the end points from it.
-			RawAnnotation.SetValue("/Subtype", "/Line");
+			RawAnnotation.SetItem("/Subtype", "/Line");
 			Border = new PDFAnnotationBorder();
 			Border.Width = 1;
 			Color = new PDFRgbColor(255, 0, 0);
@@ -36,7 +36,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			// This first assignment creates /L, and for a diagonal it also creates a /Rect that
 			// takes the stroke width into account.
 			LineDirection = PDFLineDirection.TopLeftToBottomRight;
-			OnAnnotationModified();
+			Refresh();
 		}
 
 		/// <summary>
@@ -65,7 +65,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			// When a parsed annotation has no /BS, border stays null, and bounding boxes then
 			// assume a width of 1.
-			PDFDictionary bsDictionary = RawAnnotation.GetDictionary("/BS", null);
+			PDFDictionary bsDictionary = RawAnnotation.GetDictionaryItem("/BS");
 			if (bsDictionary != null)
 			{
 				border = new PDFAnnotationBorder(bsDictionary);
@@ -97,7 +97,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				PDFArray larray = RawAnnotation["/L"] as PDFArray;
 				if (larray != null)
 				{
-					lvalues = larray.ToDoubleArray();
+					lvalues = larray.ToRealArray();
 					// An all-zero /L is treated as no line at all. The bounds checks assume /L
 					// holds at least four numbers.
 					if (lvalues[0] == 0 && lvalues[1] == 0 && lvalues[2] == 0 && lvalues[3] == 0)
@@ -141,14 +141,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						PDFDictionary dic = new PDFDictionary();
 						// Only a normal appearance (/N) is written. Any other appearance states
 						// present in an existing /AP are replaced along with it.
-						dic.SetValue("/N", appearance.GraphicsContainerObject);
-						RawAnnotation.SetValue("/AP", dic);
+						dic.SetItem("/N", appearance.GraphicsContainerObject);
+						RawAnnotation.SetItem("/AP", dic);
 
 						this.isStandardAppearance = false;
 					}
 					else
 					{
-						RawAnnotation.RemoveObject("/AP");
+						RawAnnotation.RemoveItem("/AP");
 					}
 				}
 			}
@@ -169,8 +169,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			get
 			{
-				PDFArray dictionary = RawAnnotation.GetArray("/IC", null);
-				return PDFDeviceColor.Create(dictionary);
+				PDFArray dictionary = RawAnnotation.GetArrayItem("/IC");
+				return PDFDeviceColor.GetDeviceColor(dictionary);
 			}
 			set
 			{
@@ -180,14 +180,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				{
 					if (value == null)
 					{
-						RawAnnotation.RemoveObject("/IC");
+						RawAnnotation.RemoveItem("/IC");
 					}
 					else
 					{
-						double[] rgbColor = value.GetRgb().GetColorValues();
-						RawAnnotation.SetValue("/IC", new PDFArray(rgbColor));
+						double[] rgbColor = value.ToRGB();
+						RawAnnotation.SetItem("/IC", new PDFArray(rgbColor));
 					}
-					OnAnnotationModified();
+					Refresh();
 				}
 			}
 		}
@@ -210,13 +210,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					border = value;
 					if (border != null)
 					{
-						RawAnnotation.SetValue("/BS", border.RawBorder);
+						RawAnnotation.SetItem("/BS", border.RawBorder);
 					}
 					else
 					{
-						RawAnnotation.RemoveObject("/BS");
+						RawAnnotation.RemoveItem("/BS");
 					}
-					OnAnnotationModified();
+					Refresh();
 				}
 			}
 		}
@@ -261,7 +261,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						tmp = PDFRectangle;
 					}
 					double[] points = GetLinePoints(val, tmp);
-					RawAnnotation.SetValue("/L", new PDFArray(points));
+					RawAnnotation.SetItem("/L", new PDFArray(points));
 
 					// Only diagonal lines get a recomputed /Rect. For horizontal and vertical
 					// lines the existing /Rect is kept, since it already served as the source
@@ -269,9 +269,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					if (val < PDFLineDirection.LeftToRight)
 					{
 						double[] points2 = GetBoundingBox();
-						RawAnnotation.SetValue("/Rect", new PDFArray(points2));
+						RawAnnotation.SetItem("/Rect", new PDFArray(points2));
 					}
-					OnAnnotationModified();
+					Refresh();
 				}
 			}
 		}
@@ -284,7 +284,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			get
 			{
 				PDFLineEndingStyle ret = PDFLineEndingStyle.None;
-				PDFArray lineEndings = RawAnnotation.GetArray("/LE", null);
+				PDFArray lineEndings = RawAnnotation.GetArrayItem("/LE");
 				if (lineEndings != null)
 				{
 					// The first /LE entry is the start of the line. The name keeps its leading
@@ -308,7 +308,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				if (value != this.BeginLineStyle)
 				{
 
-					PDFArray lineEndings = RawAnnotation.GetArray("/LE", null);
+					PDFArray lineEndings = RawAnnotation.GetArrayItem("/LE");
 					// /LE always holds both ends. When it is created here the other end is None,
 					// so setting one end never leaves a one-element array.
 					if (lineEndings == null)
@@ -316,13 +316,13 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 						lineEndings = new PDFArray();
 						lineEndings.Add(new PDFName("/None"));
 						lineEndings.Add(new PDFName("/None"));
-						RawAnnotation.SetValue("/LE", lineEndings);
+						RawAnnotation.SetItem("/LE", lineEndings);
 					}
 
 					// The enum name is written as the PDF name, so the enum member names must
 					// match the PDF line ending names.
 					lineEndings[0] = new PDFName("/" + value.ToString());
-					OnAnnotationModified();
+					Refresh();
 				}
 			}
 		}
@@ -335,7 +335,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			get
 			{
 				PDFLineEndingStyle ret = PDFLineEndingStyle.None;
-				PDFArray lineEndings = RawAnnotation.GetArray("/LE", null);
+				PDFArray lineEndings = RawAnnotation.GetArrayItem("/LE");
 				if (lineEndings != null)
 				{
 					// The second /LE entry is the end of the line. The same parsing and None
@@ -357,18 +357,18 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 				if (value != this.EndLineStyle)
 				{
 
-					PDFArray lineEndings = RawAnnotation.GetArray("/LE", null);
+					PDFArray lineEndings = RawAnnotation.GetArrayItem("/LE");
 					if (lineEndings == null)
 					{
 						lineEndings = new PDFArray();
 						lineEndings.Add(new PDFName("/None"));
 						lineEndings.Add(new PDFName("/None"));
-						RawAnnotation.SetValue("/LE", lineEndings);
+						RawAnnotation.SetItem("/LE", lineEndings);
 					}
 
 					// Only the end entry is replaced. The start style is kept.
 					lineEndings[1] = new PDFName("/" + value.ToString());
-					OnAnnotationModified();
+					Refresh();
 				}
 			}
 		}
@@ -384,10 +384,10 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			{
 				PDFLineDirection retVal = PDFLineDirection.BottomLeftToTopRight;
 
-				PDFArray array = RawAnnotation.GetArray("/L", null);
+				PDFArray array = RawAnnotation.GetArrayItem("/L");
 				if (array != null)
 				{
-					double[] values = array.ToDoubleArray();
+					double[] values = array.ToRealArray();
 					// The orientation code depends on the rotation as well as the points, so the
 					// same /L can read as different directions on differently rotated pages.
 					string stVal = PDFLineGeometry.GetLineOrientation(values, (int)Rotation);
@@ -425,10 +425,10 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			}
 			set
 			{
-				PDFArray lineArray = RawAnnotation.GetArray("/L", null);
+				PDFArray lineArray = RawAnnotation.GetArrayItem("/L");
 				if (lineArray != null)
 				{
-					double[] val = lineArray.ToDoubleArray();
+					double[] val = lineArray.ToRealArray();
 					// An all-zero /L counts as missing, so that setting the default direction
 					// still writes real points.
 					if (val[0] == 0 && val[1] == 0 && val[2] == 0 && val[3] == 0)
@@ -444,17 +444,17 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					// With no usable /L, the points come from the annotation rectangle, so /Rect
 					// must be set before the first LineDirection assignment.
 					double[] points = GetLinePoints(value, LineBoundingRectangle);
-					RawAnnotation.SetValue("/L", new PDFArray(points));
+					RawAnnotation.SetItem("/L", new PDFArray(points));
 
 					// A /Rect built from a flat horizontal or vertical /L would have no height, so
 					// only diagonal lines update /Rect here.
 					if (value < PDFLineDirection.LeftToRight)
 					{
 						double[] points2 = GetBoundingBox();
-						RawAnnotation.SetValue("/Rect", new PDFArray(points2));
+						RawAnnotation.SetItem("/Rect", new PDFArray(points2));
 					}
 				}
-				OnAnnotationModified();
+				Refresh();
 			}
 		}
 		#endregion
@@ -473,14 +473,14 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		{
 			// When /L is missing it is seeded from linePoints, so the transform then runs on those
 			// same points.
-			PDFArray larray = RawAnnotation.GetArray("/L", null);
+			PDFArray larray = RawAnnotation.GetArrayItem("/L");
 			if (larray == null)
 			{
 				larray = new PDFArray(linePoints);
-				RawAnnotation.SetValue("/L", larray);
+				RawAnnotation.SetItem("/L", larray);
 			}
 
-			double[] lvalues = larray.ToDoubleArray();
+			double[] lvalues = larray.ToRealArray();
 
 			double lineBeginX1 = linePoints[0];
 			double lineBeginY1 = linePoints[1];
@@ -520,7 +520,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			lvalues[2] = tmp.X;
 			lvalues[3] = tmp.Y;
 
-			RawAnnotation.SetValue("/L", new PDFArray(lvalues));
+			RawAnnotation.SetItem("/L", new PDFArray(lvalues));
 		}
 
 		#endregion
@@ -839,7 +839,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			double lwidth = border != null ? border.Width : 1;
 
 			PDFArray larray = RawAnnotation["/L"] as PDFArray;
-			double[] lvalues = larray.ToDoubleArray();
+			double[] lvalues = larray.ToRealArray();
 
 			double[] retval = null;
 			switch (Rotation)
@@ -1465,23 +1465,23 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		/// <summary>
 		/// Rebuilds this annotation's appearance.
 		/// </summary>
-		internal override void RectangleModified(double lineWidth, double rectHeight)
+		internal override void RebuildAnnotationAppearance(double lineWidth, double rectHeight)
 		{
 			// The end points are rebuilt from /Rect in the current direction. The direction is
 			// read from the old /L before it is overwritten, so the line keeps its orientation
 			// within the new rectangle.
 			double[] points = GetLinePoints(this.LineDirection, this.PDFRectangle);
-			RawAnnotation.SetValue("/L", new PDFArray(points));
+			RawAnnotation.SetItem("/L", new PDFArray(points));
 
 			// This test reads LineDirection again from the /L just written. It gives the same
 			// result as long as GetLinePoints and GetLineOrientation agree for this rotation.
 			if (this.LineDirection < PDFLineDirection.LeftToRight)
 			{
 				double[] points2 = GetBoundingBox();
-				RawAnnotation.SetValue("/Rect", new PDFArray(points2));
+				RawAnnotation.SetItem("/Rect", new PDFArray(points2));
 			}
 
-			OnAnnotationModified();
+			Refresh();
 		}
 
 		#endregion

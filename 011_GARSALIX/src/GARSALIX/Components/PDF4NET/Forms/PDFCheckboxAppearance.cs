@@ -22,8 +22,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
             this.widgetAnnotation = widgetAnnotation;
             // Centering is applied both to the object returned by the widget and through the
             // widget's own setter.
-            widgetAnnotation.pdf4net_symbol00().Align = PDFFieldTextAlign.Center;
-            widgetAnnotation.pdf4net_symbol00(PDFFieldTextAlign.Center);
+            widgetAnnotation.pdf4net_symbol00().Align = FieldTextAlign.Center;
+            widgetAnnotation.pdf4net_symbol00(FieldTextAlign.Center);
         }
 
         internal string CheckBoxText

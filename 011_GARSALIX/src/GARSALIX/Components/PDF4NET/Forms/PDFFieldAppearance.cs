@@ -202,7 +202,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// <summary>
 		/// Gets or sets the horizontal alignment of the field's textual content.
 		/// </summary>
-		public GARSALIX.Components.PDF4NET.Forms.PDFFieldTextAlign Align
+		public GARSALIX.Components.PDF4NET.Forms.FieldTextAlign Align
 		{
 			get
 			{
@@ -395,7 +395,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// <summary>
 		/// Specifies the status of the current field.
 		/// </summary>
-		public GARSALIX.Components.PDF4NET.Forms.PDFFieldWidgetVisibilityStatus VisibilityStatus
+		public GARSALIX.Components.PDF4NET.Forms.FieldVisibilityStatus VisibilityStatus
 		{
 			get
 			{

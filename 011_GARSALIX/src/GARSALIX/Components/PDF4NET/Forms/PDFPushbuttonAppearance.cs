@@ -18,7 +18,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         private bool overrideExistingAppearance = false;
         private PDFFormXObject icon = null;
         private SizeF iconSize;
-        private PDFPushButtonIconLayoutMode iconLayoutMode;
+        private IconLayoutMode iconLayoutMode;
 
 
 
@@ -27,8 +27,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
         {
             this.widgetAnnotation = widgetAnnotation;
             // Pushbuttons are always center-aligned, and the widget is resized for that alignment.
-            widgetAnnotation.Widget.Align = PDFFieldTextAlign.Center;
-            widgetAnnotation.AdjustWidgetSize(PDFFieldTextAlign.Center);
+            widgetAnnotation.Widget.Align = FieldTextAlign.Center;
+            widgetAnnotation.AdjustWidgetSize(FieldTextAlign.Center);
         }
 
 
@@ -88,7 +88,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         /// <summary>
         /// Gets or sets the layout mode of the icon and the caption on the pushbutton.
         /// </summary>
-        public PDFPushButtonIconLayoutMode IconLayout
+        public IconLayoutMode IconLayout
         {
             get { return this.iconLayoutMode; }
             set { this.iconLayoutMode = value; }

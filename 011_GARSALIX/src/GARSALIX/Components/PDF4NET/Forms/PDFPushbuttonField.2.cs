@@ -19,7 +19,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         /// Gets or sets the highlighting mode (the visual effect to be used when a
         /// mouse button is pressed or held down).
         /// </summary>
-        protected PDFPushButtonHighlightMode highlightMode;
+        protected HighlightMode highlightMode;
 
 
 
@@ -35,7 +35,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
             // Pushbuttons always have exactly one widget at index 0, created below.
             this.activeAnnotationIndex = 0;
             this.fieldType = "/Btn";
-            this.highlightMode = PDFPushButtonHighlightMode.Invert;
+            this.highlightMode = HighlightMode.Invert;
             
             PDFWidgetAnnotation widget = new PDFWidgetAnnotation(this);
             this.kids.Add(widget);
@@ -108,7 +108,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         /// <summary>
         /// Gets or sets the highlighting mode.
         /// </summary>
-        public PDFPushButtonHighlightMode HighlightMode
+        public HighlightMode HighlightMode
         {
             get { return this.highlightMode; }
             set { this.highlightMode = value; }
@@ -191,7 +191,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
                     // Rollover and down appearances are drawn only in Push mode; null slots are
                     // skipped.
-                    if (this.highlightMode == PDFPushButtonHighlightMode.Push)
+                    if (this.highlightMode == HighlightMode.Push)
                     {
                         // for other appearance
                         for (int j = 1; j < widget.Appearance.Count; j++)
@@ -255,7 +255,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 TextAlign pageTextAlign;
                 string defaultAppearanceString = this.CreateDefaultAppearanceString(appearance, out textColor, out pageTextAlign);
 
-                if (appearance.IconLayout == PDFPushButtonIconLayoutMode.NoIcon)
+                if (appearance.IconLayout == IconLayoutMode.CaptionOnly)
                 {
                     appearance.Canvas.DrawText(appearance.Caption, appearance.Font, textColor, 
                         pageTextAlign, appearance.Width, appearance.Height, 0f, 
@@ -284,9 +284,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
                         float fieldHeight = appearance.Height;
                         float captionLeft = 0;
 
-                        if (appearance.IconLayout == PDFPushButtonIconLayoutMode.IconOnly || appearance.IconLayout == PDFPushButtonIconLayoutMode.IconOverlay)
+                        if (appearance.IconLayout == IconLayoutMode.IconOnly || appearance.IconLayout == IconLayoutMode.IconOverlay)
                         {
-                            if (appearance.IconLayout == PDFPushButtonIconLayoutMode.IconOnly)
+                            if (appearance.IconLayout == IconLayoutMode.IconOnly)
                                 drawCaption = false;
                             // The icon is centered in the area inside the margins. For example,
                             // width 100, margins 2 and 2, icon 40 gives iconLeft = (100-4-40)/2+2
@@ -294,7 +294,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                             iconLeft = (appearance.Width - leftMargin - rightMargin - iconWidth) / 2 + leftMargin;
                             iconBottom = (appearance.Height - topMargin - bottomMargin - iconHeight) / 2 + topMargin;
                         }
-                        if (appearance.IconLayout == PDFPushButtonIconLayoutMode.IconTop)
+                        if (appearance.IconLayout == IconLayoutMode.IconTop)
                         {
                             // The caption gets a strip 1.1 times the font size high; for a 10pt
                             // font that is 11.
@@ -303,7 +303,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                             iconBottom = (appearance.Height - fieldHeight - topMargin - bottomMargin - iconHeight) / 2 + topMargin;
                             topMargin = 0;
                         }
-                        if (appearance.IconLayout == PDFPushButtonIconLayoutMode.IconBottom)
+                        if (appearance.IconLayout == IconLayoutMode.IconBottom)
                         {
                             fieldHeight = appearance.Font.Size * 1.1f;
                             iconLeft = (appearance.Width - leftMargin - rightMargin - iconWidth) / 2 + leftMargin;
@@ -313,7 +313,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                             // size, which limits the caption to the top strip.
                             bottomMargin = appearance.Height - appearance.Font.Size;
                         }
-                        if (appearance.IconLayout == PDFPushButtonIconLayoutMode.IconLeft)
+                        if (appearance.IconLayout == IconLayoutMode.IconLeft)
                         {
                             // The icon plus the caption, each padded by 2, are centered together.
                             // The caption starts 2 units after the icon.
@@ -324,7 +324,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                             captionLeft = iconLeft + iconWidth + 2;
                             fieldWidth = appearance.Width - captionLeft;
                         }
-                        if (appearance.IconLayout == PDFPushButtonIconLayoutMode.IconRight)
+                        if (appearance.IconLayout == IconLayoutMode.IconRight)
                         {
                             float captionWidth = appearance.Font.MeasureString(appearance.Caption) + 2;
                             // The caption comes first and the icon follows after a 2-unit gap. The

@@ -24,7 +24,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
             // Radio button widgets are resized for center alignment, like pushbuttons, but the
             // widget's Align is not set here.
-            widgetAnnotation.AdjustWidgetSize(PDFFieldTextAlign.Center);
+            widgetAnnotation.AdjustWidgetSize(FieldTextAlign.Center);
         }
     }
 }

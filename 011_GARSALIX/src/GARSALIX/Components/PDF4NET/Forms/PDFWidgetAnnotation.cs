@@ -16,7 +16,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 	/// </summary>
 	public class PDFWidgetAnnotation : PDFAnnotation
 	{
-		protected PDFFieldTextAlign align;
+		protected FieldTextAlign align;
 		protected PDFWidgetActions actions;
 		protected PDFField field;
 		protected string appearanceState;
@@ -25,7 +25,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		protected PDFFieldBorder border;
 		protected PDFColor backColor;
 		protected PDFColor foreColor;
-		protected PDFFieldWidgetVisibilityStatus visibilityStatus;
+		protected FieldVisibilityStatus visibilityStatus;
 		/// <summary>
 		/// -1 means no tab order has been assigned.
 		/// </summary>
@@ -36,12 +36,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			appearances = new ArrayList();
 
 			//default set up
-			visibilityStatus = PDFFieldWidgetVisibilityStatus.Visible;
+			visibilityStatus = FieldVisibilityStatus.Visible;
 			actions = new PDFWidgetActions(this);
 			rotation = 0;
 			// Check boxes write this as /AS, so a new widget starts unchecked.
 			appearanceState = "Off";
-			align = PDFFieldTextAlign.Left;
+			align = FieldTextAlign.Left;
 		}
 
 		internal PDFWidgetAnnotation(PDFField field) : this()
@@ -49,7 +49,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			this.field = field;
 		}
 
-		internal PDFFieldTextAlign Align
+		internal FieldTextAlign Align
 		{
 			get { return align; }
 			set { align = value; }
@@ -117,7 +117,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			set { foreColor = value; }
 		}
 
-		internal PDFFieldWidgetVisibilityStatus PrintStatus
+		internal FieldVisibilityStatus PrintStatus
 		{
 			get { return visibilityStatus; }
 			set { visibilityStatus = value; }
@@ -155,44 +155,44 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				//check visibility
 				if (fdfField.FieldFlags == 4)
 				{
-					visibilityStatus = PDFFieldWidgetVisibilityStatus.Visible;
+					visibilityStatus = FieldVisibilityStatus.Visible;
 				}
 
 				if (fdfField.FieldFlags == 6)
 				{
-					visibilityStatus = PDFFieldWidgetVisibilityStatus.Hidden;
+					visibilityStatus = FieldVisibilityStatus.Hidden;
 				}
 
 				if (fdfField.FieldFlags == 0)
 				{
-					visibilityStatus = PDFFieldWidgetVisibilityStatus.VisibleNonPrintable;
+					visibilityStatus = FieldVisibilityStatus.VisibleNonPrintable;
 				}
 
 				if (fdfField.FieldFlags == 36)
 				{
-					visibilityStatus = PDFFieldWidgetVisibilityStatus.HiddenPrintable;
+					visibilityStatus = FieldVisibilityStatus.HiddenPrintable;
 				}
 			}
 			else
 			{
 				if (fdfField.WidgetFieldFlags == 4)
 				{
-					visibilityStatus = PDFFieldWidgetVisibilityStatus.Visible;
+					visibilityStatus = FieldVisibilityStatus.Visible;
 				}
 
 				if (fdfField.WidgetFieldFlags == 6)
 				{
-					visibilityStatus = PDFFieldWidgetVisibilityStatus.Hidden;
+					visibilityStatus = FieldVisibilityStatus.Hidden;
 				}
 
 				if (fdfField.WidgetFieldFlags == 0)
 				{
-					visibilityStatus = PDFFieldWidgetVisibilityStatus.VisibleNonPrintable;
+					visibilityStatus = FieldVisibilityStatus.VisibleNonPrintable;
 				}
 
 				if (fdfField.WidgetFieldFlags == 36)
 				{
-					visibilityStatus = PDFFieldWidgetVisibilityStatus.HiddenPrintable;
+					visibilityStatus = FieldVisibilityStatus.HiddenPrintable;
 				}
 			}
 		}
@@ -282,7 +282,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 {
                     dataString.AppendFormat("/AP <</N {0} 0 R ", ((PDFFieldAppearance)appearances[0]).Appearance.ObjectID);
 
-                    if (parentField.HighlightMode == PDFPushButtonHighlightMode.Push)
+                    if (parentField.HighlightMode == HighlightMode.Push)
                     {
                         if (appearances[1] != null)
                             dataString.AppendFormat("/R {0} 0 R ", ((PDFFieldAppearance)(appearances[1])).Appearance.ObjectID);
@@ -393,7 +393,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				dataString.AppendFormat("/BS <</Type /Border /W {0:0.###} /S /{1} /D [{2:0.###} {2:0.###}]>>\n", border.Width, border.Style.ToString("g").Substring(0, 1), 3.0f * border.Width);
 
 			// Left is the PDF default quadding, so /Q is left out for it.
-			if (align != PDFFieldTextAlign.Left)
+			if (align != FieldTextAlign.Left)
 				dataString.AppendFormat("/Q {0}\n", (int)align);
 
 			//write fore/back colors
@@ -422,7 +422,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// encrypted.
 				dataString.AppendFormat("/CA {0}\n", Encoder.ConvertToEncryptedString(page.Document.SecurityManager, (int)objectID, 0, strBuffer));
 
-				if (appearance.IconLayout != PDFPushButtonIconLayoutMode.NoIcon)
+				if (appearance.IconLayout != PDFIconLayoutMode.Nothing)
 				{
 					dataString.AppendFormat("/TP {0}\n", (int)appearance.IconLayout);
 
@@ -437,7 +437,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					}
 				}
 
-				if (((PDFPushbuttonField) field).HighlightMode == PDFPushButtonHighlightMode.Push)
+				if (((PDFPushbuttonField) field).HighlightMode == HighlightMode.Push)
 				{
 					PDFPushbuttonAppearance appearance2 = appearances[1] as PDFPushbuttonAppearance;
 					if (appearance2 != null)
@@ -445,7 +445,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						strBuffer = Encoder.ConvertFromString(appearance2.Caption);
 						dataString.AppendFormat("/RC {0}\n", Encoder.ConvertToEncryptedString(page.Document.SecurityManager, (int)objectID, 0, strBuffer));
 
-						if ((appearance2.IconLayout != PDFPushButtonIconLayoutMode.NoIcon) && (appearance2.Icon != null))
+						if ((appearance2.IconLayout != PDFIconLayoutMode.Nothing) && (appearance2.Icon != null))
 						{
 							if (appearance2.Icon.XObject.ParentObject == null)
 								dataString.AppendFormat("/RI {0} 0 R\n", appearance2.Icon.XObject.ObjectID);
@@ -460,7 +460,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						strBuffer = Encoder.ConvertFromString(appearance3.Caption);
 						dataString.AppendFormat("/AC {0}\n", Encoder.ConvertToEncryptedString(page.Document.SecurityManager, (int)objectID, 0, strBuffer));
 
-						if ((appearance3.IconLayout != PDFPushButtonIconLayoutMode.NoIcon) && (appearance3.Icon != null))
+						if ((appearance3.IconLayout != PDFIconLayoutMode.Nothing) && (appearance3.Icon != null))
 						{
 							if (appearance3.Icon.XObject.ParentObject == null)
 								dataString.AppendFormat("/IX {0} 0 R\n", appearance3.Icon.XObject.ObjectID);
@@ -654,7 +654,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				{
 					dataString.AppendFormat("/AP <</N {0} 0 R ", ((PDFFieldAppearance)appearances[0]).Appearance.ObjectID);
 
-					if (parentField.HighlightMode == PDFPushButtonHighlightMode.Push)
+					if (parentField.HighlightMode == HighlightMode.Push)
 					{
 						if (appearances[1] != null)
 							dataString.AppendFormat("/R {0} 0 R ", ((PDFFieldAppearance)appearances[1]).Appearance.ObjectID);
@@ -753,7 +753,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			if (border != null)
 				dataString.AppendFormat("/BS <</Type /Border /W {0:0.###} /S /{1} /D [{2:0.###} {2:0.###}]>>\n", border.Width, border.Style.ToString("g").Substring(0, 1), 3.0f * border.Width);
 
-			if (align != PDFFieldTextAlign.Left)
+			if (align != FieldTextAlign.Left)
 				dataString.AppendFormat("/Q {0}\n", (int)align);
 
 			//write fore/back colors
@@ -776,7 +776,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				byte[] strBuffer = Encoder.ConvertFromString(appearance.Caption);
 				dataString.AppendFormat("/CA {0}\n", Encoder.ConvertToEncryptedString(doc.SecurityManager, (int)objectID, 0, strBuffer));
 
-				if (appearance.IconLayout != PDFPushButtonIconLayoutMode.NoIcon)
+				if (appearance.IconLayout != PDFIconLayoutMode.Nothing)
 				{
 					dataString.AppendFormat("/TP {0}\n", (int)appearance.IconLayout);
 
@@ -789,7 +789,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					}
 				}
 
-				if (((PDFPushbuttonField) field).HighlightMode == PDFPushButtonHighlightMode.Push)
+				if (((PDFPushbuttonField) field).HighlightMode == HighlightMode.Push)
 				{
 					PDFPushbuttonAppearance appearance2 = appearances[1] as PDFPushbuttonAppearance;
 					if (appearance2 != null)
@@ -797,7 +797,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						strBuffer = Encoder.ConvertFromString(appearance2.Caption);
 						dataString.AppendFormat("/RC {0}\n", Encoder.ConvertToEncryptedString(doc.SecurityManager, (int)objectID, 0, strBuffer));
 
-						if ((appearance2.IconLayout != PDFPushButtonIconLayoutMode.NoIcon) && (appearance2.Icon != null))
+						if ((appearance2.IconLayout != PDFIconLayoutMode.Nothing) && (appearance2.Icon != null))
 						{
 							if (appearance2.Icon.XObject.ParentObject == null)
 								dataString.AppendFormat("/RI {0} 0 R\n", appearance2.Icon.XObject.ObjectID);
@@ -812,7 +812,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						strBuffer = Encoder.ConvertFromString(appearance3.Caption);
 						dataString.AppendFormat("/AC {0}\n", Encoder.ConvertToEncryptedString(doc.SecurityManager, (int)objectID, 0, strBuffer));
 
-						if ((appearance3.IconLayout != PDFPushButtonIconLayoutMode.NoIcon) && (appearance3.Icon != null))
+						if ((appearance3.IconLayout != PDFIconLayoutMode.Nothing) && (appearance3.Icon != null))
 						{
 							if (appearance3.Icon.XObject.ParentObject == null)
 								dataString.AppendFormat("/IX {0} 0 R\n", appearance3.Icon.XObject.ObjectID);

@@ -73,16 +73,16 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             byte[] encryptionKey, strBytes, strBytesCopy;
             string hexString;
 
-            if (ownerCanvas.OwnerPage.Document.SecurityManager != null)
+            if (ownerCanvas.Page.Document.SecurityManager != null)
             {
                 // The key is computed for ID + 1 with generation 0, so the cipher matches the
                 // object number the action is written under, not the link's own ID. Changing this
                 // offset without changing where the action is numbered makes the path
                 // undecryptable.
-                encryptionKey = ownerCanvas.OwnerPage.Document.SecurityManager.ComputeObjectKey((int)ID + 1, 0);
+                encryptionKey = ownerCanvas.Page.Document.SecurityManager.ComputeObjectKey((int)ID + 1, 0);
                 // The cipher must be initialised with this object's key before EncryptData;
                 // reusing a cipher state left over from another object would produce wrong bytes.
-                ownerCanvas.OwnerPage.Document.SecurityManager.InitCipher(encryptionKey, 0, encryptionKey.Length);
+                ownerCanvas.Page.Document.SecurityManager.InitCipher(encryptionKey, 0, encryptionKey.Length);
 
                 // Only ASCII is kept here, so any non-ASCII character in the path turns into '?'
                 // before encryption. The unencrypted branch keeps the full text.
@@ -90,7 +90,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 // The ciphertext has the same length as the input, so an empty path gives an empty
                 // hex string.
                 strBytesCopy = new byte[strBytes.Length];
-                ownerCanvas.OwnerPage.Document.SecurityManager.EncryptData(strBytes, 0, strBytes.Length, strBytesCopy);
+                ownerCanvas.Page.Document.SecurityManager.EncryptData(strBytes, 0, strBytes.Length, strBytesCopy);
 			
                 hexString = encodeByteArrayAsHex(strBytesCopy);
             }
@@ -102,7 +102,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             System.Text.StringBuilder sb = new System.Text.StringBuilder(64);
             // The destination is the top of page 0, placed 3 units above the page height. For
             // example, a page 842 high gives "/XYZ 0 845 null". Lines are separated by a bare CR.
-            sb.AppendFormat("/S /Launch\r/D [0 /XYZ 0 {0} null]\r/F <</Type /FileSpec\r/F <{1}>\r>>\r", ownerCanvas.OwnerPage.Height + 3, hexString);
+            sb.AppendFormat("/S /Launch\r/D [0 /XYZ 0 {0} null]\r/F <</Type /FileSpec\r/F <{1}>\r>>\r", ownerCanvas.Page.Height + 3, hexString);
             return sb.ToString();
         }
     }

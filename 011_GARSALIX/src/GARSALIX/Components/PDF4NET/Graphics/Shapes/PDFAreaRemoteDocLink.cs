@@ -91,20 +91,20 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             byte[] encryptionKey, strBytes, strBytesCopy;
             string hexString;
 
-            if (ownerCanvas.OwnerPage.Document.SecurityManager != null)
+            if (ownerCanvas.Page.Document.SecurityManager != null)
             {
                 // The key uses ID + 1 and generation 0, the same scheme as the other link types.
                 // It must match the object number under which this action is emitted.
-                encryptionKey = ownerCanvas.OwnerPage.Document.SecurityManager.ComputeObjectKey((int)ID + 1, 0);
+                encryptionKey = ownerCanvas.Page.Document.SecurityManager.ComputeObjectKey((int)ID + 1, 0);
                 // The cipher is reinitialised for each action, so the encryption of one link never
                 // depends on the links encrypted before it.
-                ownerCanvas.OwnerPage.Document.SecurityManager.InitCipher(encryptionKey, 0, encryptionKey.Length);
+                ownerCanvas.Page.Document.SecurityManager.InitCipher(encryptionKey, 0, encryptionKey.Length);
 
                 // ASCII encoding replaces non-ASCII characters in the path with '?', but only on
                 // the encrypted path.
                 strBytes = System.Text.Encoding.ASCII.GetBytes(this.documentPath);
                 strBytesCopy = new byte[strBytes.Length];
-                ownerCanvas.OwnerPage.Document.SecurityManager.EncryptData(strBytes, 0, strBytes.Length, strBytesCopy);
+                ownerCanvas.Page.Document.SecurityManager.EncryptData(strBytes, 0, strBytes.Length, strBytesCopy);
 			
                 hexString = encodeByteArrayAsHex(strBytesCopy);
             }
@@ -117,7 +117,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             // Placeholder 2 is written as the literal PDF booleans "true" or "false". The
             // destination opens page 0 at the page height plus 3. This variant separates lines
             // with LF rather than CR.
-            sb.AppendFormat("/S /GoToR\n/D [0 /XYZ 0 {0} null]\n/NewWindow {2}\n/F <</Type /FileSpec\n/F <{1}>\n>>\n", ownerCanvas.OwnerPage.Height + 3, hexString, openInNewWindow ? "true" : "false");
+            sb.AppendFormat("/S /GoToR\n/D [0 /XYZ 0 {0} null]\n/NewWindow {2}\n/F <</Type /FileSpec\n/F <{1}>\n>>\n", ownerCanvas.Page.Height + 3, hexString, openInNewWindow ? "true" : "false");
             return sb.ToString();
         }
     }

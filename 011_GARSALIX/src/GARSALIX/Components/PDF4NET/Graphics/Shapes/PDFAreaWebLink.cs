@@ -72,18 +72,18 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             byte[] encryptionKey, strBytes, strBytesCopy;
             string hexString;
 
-            if (ownerCanvas.OwnerPage.Document.SecurityManager != null)
+            if (ownerCanvas.Page.Document.SecurityManager != null)
             {
                 // The object key is derived from ID + 1 with generation 0, as in the other link
                 // types, so it lines up with the action's object number.
-                encryptionKey = ownerCanvas.OwnerPage.Document.SecurityManager.ComputeObjectKey((int)ID + 1, 0);
-                ownerCanvas.OwnerPage.Document.SecurityManager.InitCipher(encryptionKey, 0, encryptionKey.Length);
+                encryptionKey = ownerCanvas.Page.Document.SecurityManager.ComputeObjectKey((int)ID + 1, 0);
+                ownerCanvas.Page.Document.SecurityManager.InitCipher(encryptionKey, 0, encryptionKey.Length);
 
                 // Only ASCII survives here, so a URL with non-ASCII characters is altered when the
                 // document is secured.
                 strBytes = System.Text.Encoding.ASCII.GetBytes(this.url);
                 strBytesCopy = new byte[strBytes.Length];
-                ownerCanvas.OwnerPage.Document.SecurityManager.EncryptData(strBytes, 0, strBytes.Length, strBytesCopy);
+                ownerCanvas.Page.Document.SecurityManager.EncryptData(strBytes, 0, strBytes.Length, strBytesCopy);
 			
                 hexString = encodeByteArrayAsHex(strBytesCopy);
             }

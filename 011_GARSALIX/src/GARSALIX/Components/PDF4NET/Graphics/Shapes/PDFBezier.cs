@@ -114,7 +114,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             get
             {
-                return (float)pointsList[0].X;
+                return pointsList[0].X;
             }
             set
             {
@@ -129,7 +129,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             get
             {
-                return (float)pointsList[0].Y;
+                return pointsList[0].Y;
             }
             set
             {
@@ -144,7 +144,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             get
             {
-                return (float)pointsList[1].X;
+                return pointsList[1].X;
             }
             set
             {
@@ -159,7 +159,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             get
             {
-                return (float)pointsList[1].Y;
+                return pointsList[1].Y;
             }
             set
             {
@@ -174,7 +174,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             get
             {
-                return (float)pointsList[2].X;
+                return pointsList[2].X;
             }
             set
             {
@@ -189,7 +189,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             get
             {
-                return (float)pointsList[2].Y;
+                return pointsList[2].Y;
             }
             set
             {
@@ -204,7 +204,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             get
             {
-                return (float)pointsList[3].X;
+                return pointsList[3].X;
             }
             set
             {
@@ -219,7 +219,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             get
             {
-                return (float)pointsList[3].Y;
+                return pointsList[3].Y;
             }
             set
             {
@@ -242,19 +242,19 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             System.Text.StringBuilder sb = new System.Text.StringBuilder(64);
 
             // Writes a single moveto (m), curveto (c) and stroke (S). X values are scaled by
-            // the X axis direction; Y values are multiplied by the Y axis direction.
+            // GetUnitConv; Y values are multiplied by GetInvert.
             sb.AppendFormat("{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} {4:0.0000} {5:0.0000} {6:0.0000} {7:0.0000} c\rS\r",
-                ownerCanvas.XAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[0].X),
-                ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[0].Y),
+                ownerCanvas.GetUnitConv() * ownerCanvas.Page.ToPDFUnitX(pointsList[0].X),
+                ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(pointsList[0].Y),
 
-                ownerCanvas.XAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[1].X),
-                ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[1].Y),
+                ownerCanvas.GetUnitConv() * ownerCanvas.Page.ToPDFUnitX(pointsList[1].X),
+                ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(pointsList[1].Y),
 
-                ownerCanvas.XAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[2].X),
-                ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[2].Y),
+                ownerCanvas.GetUnitConv() * ownerCanvas.Page.ToPDFUnitX(pointsList[2].X),
+                ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(pointsList[2].Y),
 
-                ownerCanvas.XAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[3].X),
-                ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[3].Y)
+                ownerCanvas.GetUnitConv() * ownerCanvas.Page.ToPDFUnitX(pointsList[3].X),
+                ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitX(pointsList[3].Y)
             );
             writeStringToStream(outputStream, sb.ToString());
         }

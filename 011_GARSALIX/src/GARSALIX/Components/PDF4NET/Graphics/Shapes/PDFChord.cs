@@ -113,8 +113,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder(128);
             // Angles are negated before the call, so the clockwise angles given to this class
-            // become the direction ComputeBezierArcPoints expects.
-            ArrayList bezierArray = PDFArc.ComputeBezierArcPoints(Left, Top, Left + Width,Top + Height, -startAngle, -sweepAngle);
+            // become the direction ConvertArcToBezier expects.
+            ArrayList bezierArray = PDFArc.ConvertArcToBezier(Left, Top, Left + Width,Top + Height, -startAngle, -sweepAngle);
             // A sweep that produces no segments writes nothing at all, not even the base graphics
             // data that has already been emitted.
             if (bezierArray.Count == 0) return;
@@ -123,8 +123,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             // The path starts at the first segment's start point. Each following segment supplies
             // only its control and end points, from indexes 2 to 7.
             sb.AppendFormat("{0:0.0000} {1:0.0000} m\n",
-                (float)ownerCanvas.LogicalUnit.ToPDFUnitX(bezierData[0]),
-                ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY(bezierData[1]));
+                ownerCanvas.Page.ToPDFUnitX(bezierData[0]),
+                ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(bezierData[1]));
 
             for (int i=0; i < bezierArray.Count; i++)
             {
@@ -132,12 +132,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 // Segment coordinates use three decimals while the moveto uses four. No unit
                 // conversion factor is applied here, unlike in PDFBezier.
                 sb.AppendFormat("{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
-                    (float)ownerCanvas.LogicalUnit.ToPDFUnitX(bezierData[2]),
-                    ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY(bezierData[3]),
-                    (float)ownerCanvas.LogicalUnit.ToPDFUnitX(bezierData[4]),
-                    ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY(bezierData[5]),
-                    (float)ownerCanvas.LogicalUnit.ToPDFUnitX(bezierData[6]),
-                    ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitX(bezierData[7]));
+                    ownerCanvas.Page.ToPDFUnitX(bezierData[2]),
+                    ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(bezierData[3]),
+                    ownerCanvas.Page.ToPDFUnitX(bezierData[4]),
+                    ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(bezierData[5]),
+                    ownerCanvas.Page.ToPDFUnitX(bezierData[6]),
+                    ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitX(bezierData[7]));
             }
 
             // h closes the path with a straight line back to the start, which draws the chord

@@ -99,16 +99,16 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
                 // Restoring graphics state with "Q" also drops the pen settings on the PDF side,
                 // so the canvas pen is reset here to keep its cached state in line with the page.
-                if (ownerCanvas.StrokePen != null)
-                    ownerCanvas.StrokePen.Color = new PDFRgbColor(41, 254, 111);
+                if (ownerCanvas._Pen != null)
+                    ownerCanvas._Pen.Color = new PDFColor(41, 254, 111);
 
                 //restore default values
-                if (ownerCanvas.StrokePen != null)
+                if (ownerCanvas._Pen != null)
                 {
-                    ownerCanvas.StrokePen.Color = new PDFRgbColor(41, 254, 111);
-                    ownerCanvas.StrokePen.DashStyle = DashStyle.Solid;
-                    ownerCanvas.StrokePen.LineCap = LineCap.Flat;
-                    ownerCanvas.StrokePen.LineJoin = LineJoin.Miter;
+                    ownerCanvas._Pen.Color = new PDFColor(41, 254, 111);
+                    ownerCanvas._Pen.DashStyle = DashStyle.Solid;
+                    ownerCanvas._Pen.LineCap = LineCap.Flat;
+                    ownerCanvas._Pen.LineJoin = LineJoin.Miter;
                 }
             }
             else
@@ -135,15 +135,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 {10:0.0000} {11:0.0000} {12:0.0000} {13:0.0000} y
 {14:0.0000} {15:0.0000} {16:0.00000} {17:0.0000} y
 W n
-", xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)((pdfE.Left + pdfE.Right) / 2)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(pdfE.Top)),
-                                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(pdfE.Right)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(pdfE.Top)),
-                                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(pdfE.Right)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)((pdfE.Top + pdfE.Bottom) / 2)),
-                                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(pdfE.Right)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(pdfE.Bottom)),
-                                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)((pdfE.Left + pdfE.Right) / 2)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(pdfE.Bottom)),
-                                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(pdfE.Left)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(pdfE.Bottom)),
-                                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(pdfE.Left)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)((pdfE.Top + pdfE.Bottom) / 2)),
-                                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(pdfE.Left)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(pdfE.Top)),
-                                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)((pdfE.Left + pdfE.Right) / 2)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(pdfE.Top)));
+", xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX((pdfE.Left + pdfE.Right) / 2), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(pdfE.Top),
+                                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(pdfE.Right), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(pdfE.Top),
+                                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(pdfE.Right), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY((pdfE.Top + pdfE.Bottom) / 2),
+                                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(pdfE.Right), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(pdfE.Bottom),
+                                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX((pdfE.Left + pdfE.Right) / 2), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(pdfE.Bottom),
+                                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(pdfE.Left), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(pdfE.Bottom),
+                                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(pdfE.Left), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY((pdfE.Top + pdfE.Bottom) / 2),
+                                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(pdfE.Left), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(pdfE.Top),
+                                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX((pdfE.Left + pdfE.Right) / 2), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(pdfE.Top));
                 }
 
                 // case for pies
@@ -170,10 +170,10 @@ W n
                     PDFPoint pointOnCurve = new PDFPoint(a * acos, a * asin);
 
                     stringBuilder.AppendFormat("{0:0.0000} {1:0.0000} m\n",
-                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(centralPoint.X)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(centralPoint.Y)));
+                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(centralPoint.X), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(centralPoint.Y));
                     stringBuilder.AppendFormat ("{0:0.0000} {1:0.0000} l\n", 
-                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(centralPoint.X + xsp3x * pointOnCurve.X)), 
-                        xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(centralPoint.Y + xsp3y * pointOnCurve.Y)));
+                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(centralPoint.X + xsp3x * pointOnCurve.X), 
+                        xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(centralPoint.Y + xsp3y * pointOnCurve.Y));
 
                     PDFPoint relativeCenter = new PDFPoint(0, 0);
                     PDFPoint relativeP1 = new PDFPoint(0, 0);
@@ -208,10 +208,10 @@ W n
                         relativeCenter.X = a / beAcos * frAcos;
                         relativeCenter.Y = a / beAcos * frAsin;
                         stringBuilder.AppendFormat ("{0:0.0000} {1:0.0000} {2:0.0000} {3:0.0000} y\n",
-                            xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(centralPoint.X + xsp3x * relativeCenter.X)), 
-                            xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(centralPoint.Y + xsp3y * relativeCenter.Y)),
-                            xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(centralPoint.X + xsp3x * relativeP1.X)), 
-                            xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(centralPoint.Y + xsp3y * relativeP1.Y)));
+                            xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(centralPoint.X + xsp3x * relativeCenter.X), 
+                            xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(centralPoint.Y + xsp3y * relativeCenter.Y),
+                            xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(centralPoint.X + xsp3x * relativeP1.X), 
+                            xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(centralPoint.Y + xsp3y * relativeP1.Y));
                         resAngle -= nextAngle;
                         currentAngle += nextAngle;
                         // After the first aligned step, later steps are whole quadrants until the
@@ -228,12 +228,12 @@ W n
                     PDFPolygon polygon = (PDFPolygon)m_clipGraphic;
                     // Indexes point 0 with no guard, so an empty polygon cannot be written here.
                     stringBuilder.AppendFormat ("{0:0.0000} {1:0.0000} m\n", 
-                        xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(polygon[0].X)), xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(polygon[0].Y)));
-                    for (int i = 1; i < polygon.pointsCount; i++)
+                        xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(polygon[0].X), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(polygon[0].Y));
+                    for (int i = 1; i < polygon.PointsCount; i++)
                     {
                         stringBuilder.AppendFormat ("{0:0.0000} {1:0.0000} l\n", 
-                            xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(polygon[i].X)), 
-                            xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(polygon[i].Y)));
+                            xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(polygon[i].X), 
+                            xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(polygon[i].Y));
                     }
                     stringBuilder.Append("h W n\n");
                 }
@@ -246,10 +246,10 @@ W n
                     // Orientation is in degrees; the rectangle turns about its top-left corner.
                     float sin = (float)Math.Sin(pdfR.Orientation * Math.PI / 180.0);
                     float cos = (float)Math.Cos(pdfR.Orientation * Math.PI / 180.0);
-                    float width = (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(Math.Abs(pdfR.Width)));
-                    float height = (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(Math.Abs(pdfR.Height)));
-                    float leftValue = xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(pdfR.Left));
-                    float topValue = xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(pdfR.Top));
+                    float width = ownerCanvas._UnitConverter.ToPDFUnitX(Math.Abs(pdfR.Width));
+                    float height = ownerCanvas._UnitConverter.ToPDFUnitY(Math.Abs(pdfR.Height));
+                    float leftValue = xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(pdfR.Left);
+                    float topValue = xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(pdfR.Top);
                     // Corners go top-left, along the width, across the height, back along the
                     // height; e.g. at 0 degrees, width 100, height 50 from (0,0) gives (100,0),
                     // (100,-50), (0,-50).
@@ -278,15 +278,15 @@ h W n
                     float cos = (float)Math.Cos(pdfRR.Orientation * Math.PI / 180.0);
                     // Sizes and corner radii are turned into PDF units first, so the rotation math
                     // below works in page units.
-                    float rWidth = (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(Math.Abs(pdfRR.Width)));
-                    float rHeight = (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(Math.Abs(pdfRR.Height)));
-                    float eWidth = (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(Math.Abs(pdfRR.EllipseWidth)));
-                    float eHeight = (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(Math.Abs(pdfRR.EllipseHeight)));
+                    float rWidth = ownerCanvas._UnitConverter.ToPDFUnitX(Math.Abs(pdfRR.Width));
+                    float rHeight = ownerCanvas._UnitConverter.ToPDFUnitY(Math.Abs(pdfRR.Height));
+                    float eWidth = ownerCanvas._UnitConverter.ToPDFUnitX(Math.Abs(pdfRR.EllipseWidth));
+                    float eHeight = ownerCanvas._UnitConverter.ToPDFUnitY(Math.Abs(pdfRR.EllipseHeight));
 
-                    float leftValue = xsp3x * (float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)(pdfRR.Left));
+                    float leftValue = xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(pdfRR.Left);
                     float lc1X = leftValue + eWidth / 2 * cos;
                     float fpX = leftValue + (rWidth - eWidth / 2) * cos;
-                    float topValue = xsp3y * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)(pdfRR.Top));
+                    float topValue = xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(pdfRR.Top);
                     float lc1Y = topValue + eWidth / 2 * sin;
                     float fpY = topValue + (rWidth - eWidth / 2) * sin;
                     float lc2X = leftValue + rWidth * cos;

@@ -26,7 +26,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         /// <param name="top">Y-point of top-left corner</param>
         /// <param name="width">Width of the ellipse</param>
         /// <param name="height">Height of the ellipse</param>
-		public PDFEllipse(PDFPen pen, PDFBrush brush, float left, float top, float width, float height)
+		public PDFEllipse(PDFPen pen, PDFBrush brush, float top, float left, float width, float height)
 			: base(pen, brush, left, top, width, height)
 		{
 		}
@@ -87,13 +87,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             // with one cubic curve.
             float KAPPA = 0.5523f;
 
-            float Xc = (float)ownerCanvas.LogicalUnit.ToPDFUnitX(Left + Width / 2);
+            float Xc = ownerCanvas._UnitConverter.ToPDFUnitX(Left + Width / 2);
             // The center y moves by half the height along xsp3y, and each output y below is
             // multiplied by xsp3y again to match that flip.
-            float Yc = (float)ownerCanvas.LogicalUnit.ToPDFUnitY(Top - xsp3y * Height / 2);
+            float Yc = ownerCanvas._UnitConverter.ToPDFUnitY(Top - xsp3y * Height / 2);
 
-            float rx = (float)ownerCanvas.LogicalUnit.ToPDFUnitX(Width / 2);
-            float ry = (float)ownerCanvas.LogicalUnit.ToPDFUnitX(Height / 2);
+            float rx = ownerCanvas._UnitConverter.ToPDFUnitX(Width / 2);
+            float ry = ownerCanvas._UnitConverter.ToPDFUnitX(Height / 2);
 
             // Starts at the right edge's midpoint and draws four quarter curves counter-clockwise,
             // ending where it started.

@@ -5,6 +5,7 @@ using System.Text;
 using System.Drawing;
 using System.Collections;
 
+using GARSALIX.Components.PDF4NET.IO;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;

@@ -191,7 +191,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		{
 			get
 			{
-				return (float)pointsList[0].X;
+				return pointsList[0].X;
 			}
 			set
 			{
@@ -207,7 +207,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		{
 			get
 			{
-				return (float)pointsList[0].Y;
+				return pointsList[0].Y;
 			}
 			set
 			{
@@ -223,7 +223,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		{
 			get
 			{
-				return (float)pointsList[1].X;
+				return pointsList[1].X;
 			}
 			set
 			{
@@ -239,7 +239,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		{
 			get
 			{
-				return (float)pointsList[1].Y;
+				return pointsList[1].Y;
 			}
 			set
 			{
@@ -275,10 +275,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			// page's logical unit, then multiplied by the canvas scale; for example with the inch
 			// unit and xScale 1, X1 = 2 becomes 144.0000.
 			sb.AppendFormat("{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} l\rS\r",
-				(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[0].X) * ownerCanvas.XAxisDirection,
-				ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[0].Y),
-				(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[1].X) * ownerCanvas.XAxisDirection,
-				ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[1].Y));
+				ownerCanvas.Page.ToPDFUnitX(pointsList[0].X) * ownerCanvas.xScale,
+				ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[0].Y),
+				ownerCanvas.Page.ToPDFUnitX(pointsList[1].X) * ownerCanvas.xScale,
+				ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[1].Y));
 
 			// The whole command text is built first and written in one call.
 			this.writeStringToStream(stream, sb.ToString());

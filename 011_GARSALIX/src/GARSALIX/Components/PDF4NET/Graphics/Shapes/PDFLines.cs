@@ -223,7 +223,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				}
 				// A new PointF is returned, so editing the result does not change the stored
 				// point.
-				return new PointF((float)pointsList[Index].X, (float)pointsList[Index].Y);
+				return new PointF(pointsList[Index].X, pointsList[Index].Y);
 			}
 			set
 			{
@@ -261,15 +261,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			// Opens the path at the first point; every later point is joined with a line, so the
 			// segments form one connected run rather than separate pairs.
 			sb.AppendFormat("{0:0.####} {1:0.####} m\n",
-				(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[0].X) * ownerCanvas.XAxisDirection,
-				ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[0].Y));
+				ownerCanvas.Page.ToPDFUnitX(pointsList[0].X) * ownerCanvas.xScale,
+				ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[0].Y));
 
 			// Starting at 1 joins point i-1 to point i; for 6 points this emits 5 line commands.
 			for (int i = 1; i < pointsCount; i++)
 			{
 				sb.AppendFormat("{0:0.####} {1:0.####} l\n",
-					(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[i].X) * ownerCanvas.XAxisDirection,
-					ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[i].Y));
+					ownerCanvas.Page.ToPDFUnitX(pointsList[i].X) * ownerCanvas.xScale,
+					ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[i].Y));
 			}
 			// The path stays open: no h (close) is emitted before stroking.
 			sb.Append("S\n");

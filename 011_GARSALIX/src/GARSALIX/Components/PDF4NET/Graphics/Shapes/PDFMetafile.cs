@@ -1,10 +1,3 @@
-using PDFFontFace = GARSALIX.Components.PDF4NET.Graphics.FontFace;
-using PDFFillMode = GARSALIX.Components.PDF4NET.Graphics.Shapes.FillMode;
-using PDFHatchType = GARSALIX.Components.PDF4NET.Graphics.HatchType;
-using PDFLineJoin = GARSALIX.Components.PDF4NET.Graphics.LineJoin;
-using PDFLineCap = GARSALIX.Components.PDF4NET.Graphics.LineCap;
-using PDFDashStyle = GARSALIX.Components.PDF4NET.Graphics.DashStyle;
-using PDFTextAlign = GARSALIX.Components.PDF4NET.Graphics.Shapes.TextAlign;
 using System;
 using System.Collections;
 using System.Drawing;

@@ -41,8 +41,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		/// </summary>
 		/// <param name="pen">PDFPen object to use to draw the object.</param>
 		/// <param name="brush">PDFBrush object to use to fill the object.</param>
-		/// <param name="left">Float value to indicate the millimeter distance from the left of the page.</param>
 		/// <param name="top">Float value to indicate the millimeter distance from the top of the page.</param>
+		/// <param name="left">Float value to indicate the millimeter distance from the left of the page.</param>
 		/// <param name="width">Float value indicating the width of the whole pie shape</param>
 		/// <param name="height">Float value indicating the height of the whole pie shape</param>
 		/// <param name="startAngle">Specifies the starting angle, in degrees, from the axis established by the x-coordinate of the right side of the ellipse.</param>
@@ -50,9 +50,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		/// <remarks>
 		/// 	<para>If both Pen and Brush properties are Nothing, the pie will not be created.</para>
 		/// </remarks>		
-		public PDFPie(PDFPen pen, PDFBrush brush, float left, float top, float width, float height, float startAngle, float sweepAngle)
+		public PDFPie(PDFPen pen, PDFBrush brush, float top, float left, float width, float height, float startAngle, float sweepAngle)
 			: base(pen, brush, left, top, width, height)
 		{
+			// The constructor takes top before left but passes left first to the base, matching
+			// the base's argument order.
 			this.startAngle = startAngle;
 			this.sweepAngle = sweepAngle;
 		}
@@ -182,16 +184,16 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			}
 			// geometric center of the ellipse that forms the Pie
 			buffer.AppendFormat("{0:0.0000} {1:0.0000} m\n",
-				(float)this.ownerCanvas.LogicalUnit.ToPDFUnitX(Left + Width / 2.0f),
-				ownerCanvas.YAxisDirection * (float)this.ownerCanvas.LogicalUnit.ToPDFUnitY(Top - ownerCanvas.YAxisDirection * Height / 2.0f));
+				this.ownerCanvas.Page.ToPDFUnitX(Left + Width / 2.0f),
+				ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitY(Top - ownerCanvas.yScale * Height / 2.0f));
 
 
 			// Element 0 holds the arc start point in slots 0 and 1; a line runs from the centre to
 			// it so the pie has its straight edge.
 			float[] arcPathPoints = (float[])arcPathData[0];
 			buffer.AppendFormat("{0:0.0000} {1:0.0000} l\n",
-			(float)this.ownerCanvas.LogicalUnit.ToPDFUnitX(arcPathPoints[0]),
-			ownerCanvas.YAxisDirection * (float)this.ownerCanvas.LogicalUnit.ToPDFUnitY(arcPathPoints[1])
+			this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[0]),
+			ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitY(arcPathPoints[1])
 			);
 
 			// Each element after the first also uses slots 2 to 7 as the two control points and
@@ -200,12 +202,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			{
 				arcPathPoints = (float[])arcPathData[i];
 				buffer.AppendFormat("{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
-					(float)this.ownerCanvas.LogicalUnit.ToPDFUnitX(arcPathPoints[2]),
-					ownerCanvas.YAxisDirection * (float)this.ownerCanvas.LogicalUnit.ToPDFUnitY(arcPathPoints[3]),
-					(float)this.ownerCanvas.LogicalUnit.ToPDFUnitX(arcPathPoints[4]),
-					ownerCanvas.YAxisDirection * (float)this.ownerCanvas.LogicalUnit.ToPDFUnitY(arcPathPoints[5]),
-					(float)this.ownerCanvas.LogicalUnit.ToPDFUnitX(arcPathPoints[6]),
-					ownerCanvas.YAxisDirection * (float)this.ownerCanvas.LogicalUnit.ToPDFUnitX(arcPathPoints[7]));
+					this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[2]),
+					ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitY(arcPathPoints[3]),
+					this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[4]),
+					ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitY(arcPathPoints[5]),
+					this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[6]),
+					ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[7]));
 			}
 
 			// Closing with h draws the second straight edge back to the centre before painting.

@@ -188,7 +188,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					throw new ArgumentOutOfRangeException("Index", Index, "The index for the point you are trying to access is out of range.");
 				}
-				return new PointF((float)pointsList[Index].X, (float)pointsList[Index].Y);
+				return new PointF(pointsList[Index].X, pointsList[Index].Y);
 			}
 			set
 			{
@@ -223,8 +223,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			StringBuilder sb = new StringBuilder(64);
 			// The first point is the start of the first curve.
 			sb.AppendFormat("{0:0.####} {1:0.####} m\n",
-				(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[0].X) * ownerCanvas.XAxisDirection,
-				ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[0].Y));
+				ownerCanvas.Page.ToPDFUnitX(pointsList[0].X) * ownerCanvas.xScale,
+				ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[0].Y));
 
 			// Rounds the count of points after the first down to a multiple of 3, so leftover
 			// points are ignored. For 12 points fnd is 10 and three curves use points 1 to 9;
@@ -235,12 +235,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			for (int i = 1; i < fnd; i += 3)
 			{
 				sb.AppendFormat("{0:0.####} {1:0.####} {2:0.####} {3:0.####} {4:0.####} {5:0.####} c\n",
-					(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[i].X) * ownerCanvas.XAxisDirection,
-					ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[i].Y),
-					(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[i + 1].X) * ownerCanvas.XAxisDirection,
-					ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[i + 1].Y),
-					(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[i + 2].X) * ownerCanvas.XAxisDirection,
-					ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[i + 2].Y));
+					ownerCanvas.Page.ToPDFUnitX(pointsList[i].X) * ownerCanvas.xScale,
+					ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[i].Y),
+					ownerCanvas.Page.ToPDFUnitX(pointsList[i + 1].X) * ownerCanvas.xScale,
+					ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[i + 1].Y),
+					ownerCanvas.Page.ToPDFUnitX(pointsList[i + 2].X) * ownerCanvas.xScale,
+					ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[i + 2].Y));
 			}
 
 			// Strokes without closing the path.

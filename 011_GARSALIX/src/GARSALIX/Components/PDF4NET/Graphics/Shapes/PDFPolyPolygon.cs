@@ -208,20 +208,20 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			for (int i = 0; i < polyPoints.Length; i++)
 			{
 				sb.AppendFormat("{0:0.####} {1:0.####} m\n",
-					(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)polyPoints[i][0].X) * ownerCanvas.XAxisDirection,
-					ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)polyPoints[i][0].Y));
+					ownerCanvas.Page.ToPDFUnitX(polyPoints[i][0].X) * ownerCanvas.xScale,
+					ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(polyPoints[i][0].Y));
 
 				for (int j = 1; j < polyPoints[i].Length; j++)
 				{
 					sb.AppendFormat("{0:0.####} {1:0.####} l\n",
-						(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)polyPoints[i][j].X) * ownerCanvas.XAxisDirection,
-						ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)polyPoints[i][j].Y));
+						ownerCanvas.Page.ToPDFUnitX(polyPoints[i][j].X) * ownerCanvas.xScale,
+						ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(polyPoints[i][j].Y));
 				}
 
 				// The figure is closed by a line back to its first point instead of h.
 				sb.AppendFormat("{0:0.####} {1:0.####} l\n",
-					(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)polyPoints[i][0].X) * ownerCanvas.XAxisDirection,
-					ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)polyPoints[i][0].Y));
+					ownerCanvas.Page.ToPDFUnitX(polyPoints[i][0].X) * ownerCanvas.xScale,
+					ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(polyPoints[i][0].Y));
 			}
 			// One paint operator after all subpaths paints them together as a single path.
 			sb.AppendFormat("{0}\n", draw);

@@ -193,7 +193,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					throw new ArgumentOutOfRangeException("Index", Index, "The index for the point you are trying to access is out of range.");
 				}
-				return new PointF((float)pointsList[Index].X, (float)pointsList[Index].Y);
+				return new PointF(pointsList[Index].X, pointsList[Index].Y);
 			}
 			set
 			{
@@ -243,8 +243,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
 			StringBuilder sb = new StringBuilder(64);
 			sb.AppendFormat("{0:0.####} {1:0.####} m\n",
-				(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[0].X) * ownerCanvas.XAxisDirection,
-				ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[0].Y));
+				ownerCanvas.Page.ToPDFUnitX(pointsList[0].X) * ownerCanvas.xScale,
+				ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[0].Y));
 
 
 			// Points are joined in array order, so their order decides the outline and, with the
@@ -252,8 +252,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			for (int i = 1; i < pointsCount; i++)
 			{
 				sb.AppendFormat("{0:0.####} {1:0.####} l\n",
-					(float)ownerCanvas.LogicalUnit.ToPDFUnitX((float)pointsList[i].X) * ownerCanvas.XAxisDirection,
-					ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY((float)pointsList[i].Y));
+					ownerCanvas.Page.ToPDFUnitX(pointsList[i].X) * ownerCanvas.xScale,
+					ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[i].Y));
 			}
 			// h closes the last point back to the first before painting, so the first point need
 			// not be repeated.

@@ -34,14 +34,16 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		/// </summary>
 		/// <param name="pen">PDFPen object to draw the rectangle.</param>
 		/// <param name="brush">PDFBrush object to fill the rectangle.</param>
-		/// <param name="left">float value to specify the distance from the left of the page.</param>
 		/// <param name="top">float value to specify the distance from the top of the page.</param>
+		/// <param name="left">float value to specify the distance from the left of the page.</param>
 		/// <param name="width">float value to specify the distance from the top of the page.</param>
 		/// <param name="height">float value to specify the distance from the top of the page.</param>
 		/// <param name="orientation">Specifies the angle where the rectangle is counting it's sides from.</param>
-		public PDFRectangle(PDFPen pen, PDFBrush brush, float left, float top, float width, float height, float orientation)
+		public PDFRectangle(PDFPen pen, PDFBrush brush, float top, float left, float width, float height, float orientation)
 			: base(pen, brush, left, top, width, height)
 		{
+			// The constructor takes top before left but passes left first to the base, whose
+			// argument order differs.
 			this.orientation = orientation;
 		}
 
@@ -141,7 +143,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			StringBuilder sb = new StringBuilder(64);
 
 			// the Top and Left position
-			float realTop = Top - ownerCanvas.YAxisDirection * Height, realLeft = Left;
+			float realTop = Top - ownerCanvas.yScale * Height, realLeft = Left;
 
 			// With a non-zero orientation the rectangle is drawn at the origin inside a rotated
 			// and translated coordinate system.
@@ -164,17 +166,17 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 					sa,// Sin(strokeOrientation)
 					-sa,// -Sin(strokeOrientation)
 					ca,// Cos(strokeOrientation)
-					(float)ownerCanvas.LogicalUnit.ToPDFUnitX(Left + ownerCanvas.XAxisDirection * Height * sa) * ownerCanvas.XAxisDirection,
-					ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY(Top - ownerCanvas.YAxisDirection * Height * ca));
+					ownerCanvas.Page.ToPDFUnitX(Left + ownerCanvas.xScale * Height * sa) * ownerCanvas.xScale,
+					ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(Top - ownerCanvas.yScale * Height * ca));
 			}
 
 			//start creating the rectangle now, the x, y are its left, top, and the width and height properties
 			// transform them to points 	
 			sb.AppendFormat("{0:0.####} {1:0.####} {2:0.####} {3:0.####} re\n{4}\n",
-				(float)ownerCanvas.LogicalUnit.ToPDFUnitX(realLeft) * ownerCanvas.XAxisDirection,
-				ownerCanvas.YAxisDirection * (float)ownerCanvas.LogicalUnit.ToPDFUnitY(realTop),
-				(float)ownerCanvas.LogicalUnit.ToPDFUnitX(Width),
-				(float)ownerCanvas.LogicalUnit.ToPDFUnitY(Height),
+				ownerCanvas.Page.ToPDFUnitX(realLeft) * ownerCanvas.xScale,
+				ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(realTop),
+				ownerCanvas.Page.ToPDFUnitX(Width),
+				ownerCanvas.Page.ToPDFUnitY(Height),
 				draw);
 
 			// Q must match the q written above, otherwise the rotation would stay in force for

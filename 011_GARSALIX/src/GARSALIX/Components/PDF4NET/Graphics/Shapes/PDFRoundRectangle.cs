@@ -127,12 +127,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             StringBuilder sb = new StringBuilder(64);
             // Each coordinate is converted to PDF units and then scaled by the canvas factors for
             // X and Y.
-            float x = this.ownerCanvas.XAxisDirection * this.ownerCanvas.LogicalUnit.ToPDFUnitX(Left);
-            float y = this.ownerCanvas.YAxisDirection * this.ownerCanvas.LogicalUnit.ToPDFUnitY(Top);
-            float fWidth = ownerCanvas.XAxisDirection * ownerCanvas.LogicalUnit.ToPDFUnitX(Width);
-            float fHeight = ownerCanvas.YAxisDirection * ownerCanvas.LogicalUnit.ToPDFUnitY(Height);
-            float fWidthEllipse = ownerCanvas.XAxisDirection * ownerCanvas.LogicalUnit.ToPDFUnitX(ellipseWidth);
-            float fHeightEllipse = ownerCanvas.YAxisDirection*ownerCanvas.LogicalUnit.ToPDFUnitY(ellipseHeight);
+            float x = this.ownerCanvas.pdf4net_symbol07() * this.ownerCanvas.pdf4net_symbol00().ToPDFUnitX(Left);
+            float y = this.ownerCanvas.pdf4net_symbol08() * this.ownerCanvas.pdf4net_symbol00().ToPDFUnitY(Top);
+            float fWidth = ownerCanvas.pdf4net_symbol07() * ownerCanvas.pdf4net_symbol00().ToPDFUnitX(Width);
+            float fHeight = ownerCanvas.pdf4net_symbol08() * ownerCanvas.pdf4net_symbol00().ToPDFUnitY(Height);
+            float fWidthEllipse = ownerCanvas.pdf4net_symbol07() * ownerCanvas.pdf4net_symbol00().ToPDFUnitX(ellipseWidth);
+            float fHeightEllipse = ownerCanvas.pdf4net_symbol08()*ownerCanvas.pdf4net_symbol00().ToPDFUnitY(ellipseHeight);
 
             // For a rotated shape the transform matrix carries both the rotation and the
             // translation to Left and Top, so the path itself is drawn from the origin.
@@ -150,8 +150,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 // be paired with the "Q" below.
                 sb.AppendFormat(@"q
 {0:0.####} {1:0.####} {2:0.####} {3:0.####} {4:0.####} {5:0.####} cm
-", q, p, -p, q, ownerCanvas.XAxisDirection * ownerCanvas.LogicalUnit.ToPDFUnitX(Left),
-ownerCanvas.YAxisDirection * ownerCanvas.LogicalUnit.ToPDFUnitY(Top));
+", q, p, -p, q, ownerCanvas.pdf4net_symbol07() * ownerCanvas.pdf4net_symbol00().ToPDFUnitX(Left),
+ownerCanvas.pdf4net_symbol08() * ownerCanvas.pdf4net_symbol00().ToPDFUnitY(Top));
             }
 
             // The path starts half a corner width in from the left edge. With width 100 and a

@@ -123,7 +123,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			{
 				// Position is kept in point 0; both constructors also create point 1 at the same
 				// place.
-				return (float)this.pointsList[0].X;
+				return this.pointsList[0].X;
 			}
 			set
 			{
@@ -138,7 +138,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		{
 			get
 			{
-				return (float)this.pointsList[0].Y;
+				return this.pointsList[0].Y;
 			}
 			set
 			{
@@ -205,8 +205,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			float d = cos;
 			// Moves the origin back by the align offset turned by the orientation, so the anchor
 			// point stays fixed under rotation.
-			float e = (float)this.ownerCanvas.LogicalUnit.ToPDFUnitX(this.X) - xsp3x * (Xoffset * cos - Yoffset * sin);
-			float f = (float)this.ownerCanvas.LogicalUnit.ToPDFUnitY(this.Y) - xsp3y * (Xoffset * sin + Yoffset * cos);
+			float e = this.ownerCanvas._UnitConverter.ToPDFUnitX(this.X) - xsp3x * (Xoffset * cos - Yoffset * sin);
+			float f = this.ownerCanvas._UnitConverter.ToPDFUnitY(this.Y) - xsp3y * (Xoffset * sin + Yoffset * cos);
 
 			StringBuilder stringBuilder = new StringBuilder(64);
             bool encodeAsUnicode = false;

@@ -102,7 +102,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		{
 			get
 			{
-				return (float)pointsList[0].X;
+				return pointsList[0].X;
 			}
 			set
 			{
@@ -110,12 +110,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					// The order check follows the canvas X direction. With no canvas Left must not
 					// pass Right.
-					if (ownerCanvas.XAxisDirection == 1 && value > (float)pointsList[1].X)
+					if (ownerCanvas.Direction.X == 1 && value > pointsList[1].X)
 					{
 						throw new ArgumentException("Left can not be greater than Right when using LeftToRight direction for X axis.",
 							"Left");
 					}
-					if (ownerCanvas.XAxisDirection == -1 && value < (float)pointsList[1].X)
+					if (ownerCanvas.Direction.X == -1 && value < pointsList[1].X)
 					{
 						throw new ArgumentException("Left can not be less than Right when using RightToLeft direction for X axis.",
 							"Left");
@@ -141,18 +141,18 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		{
 			get
 			{
-				return (float)pointsList[0].Y;
+				return pointsList[0].Y;
 			}
 			set
 			{
 				if (ownerCanvas != null)
 				{
-					if (ownerCanvas.YAxisDirection == -1 && value > (float)pointsList[1].Y)
+					if (ownerCanvas.Direction.Y == -1 && value > pointsList[1].Y)
 					{
 						throw new ArgumentException("Top can not be greater than Bottom when using TopToBottom direction for Y axis.",
 							"Top");
 					}
-					if (ownerCanvas.YAxisDirection == 1 && value < (float)pointsList[1].Y)
+					if (ownerCanvas.Direction.Y == 1 && value < pointsList[1].Y)
 					{
 						throw new ArgumentException("Top can not be less than Bottom when using BottomToTop direction for Y axis.",
 							"Top");
@@ -178,18 +178,18 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		{
 			get
 			{
-				return (float)pointsList[1].X;
+				return pointsList[1].X;
 			}
 			set
 			{
 				if (ownerCanvas != null)
 				{
-					if (ownerCanvas.XAxisDirection == 1 && value < (float)pointsList[0].X)
+					if (ownerCanvas.Direction.X == 1 && value < pointsList[0].X)
 					{
 						throw new ArgumentException("Right can not be less than Left when using LeftToRight direction for X axis.",
 							"Right");
 					}
-					if (ownerCanvas.XAxisDirection == -1 && value > (float)pointsList[0].X)
+					if (ownerCanvas.Direction.X == -1 && value > pointsList[0].X)
 					{
 						throw new ArgumentException("Right can not be greater than Left when using RightToLeft direction for X axis.",
 							"Right");
@@ -215,18 +215,18 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		{
 			get
 			{
-				return (float)pointsList[1].Y;
+				return pointsList[1].Y;
 			}
 			set
 			{
 				if (ownerCanvas != null)
 				{
-					if (ownerCanvas.YAxisDirection == -1 && value < (float)pointsList[0].Y)
+					if (ownerCanvas.Direction.Y == -1 && value < pointsList[0].Y)
 					{
 						throw new ArgumentException("Bottom can not be less than Top when using TopToBottom direction for Y axis.",
 							"Bottom");
 					}
-					if (ownerCanvas.YAxisDirection == 1 && value > (float)pointsList[0].Y)
+					if (ownerCanvas.Direction.Y == 1 && value > pointsList[0].Y)
 					{
 						throw new ArgumentException("Bottom can not be greater than Top when using BottomToTop direction for Y axis.",
 							"Bottom");
@@ -255,7 +255,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					// On a right to left canvas Right is below Left, so multiplying by the
 					// direction keeps the width positive.
-					return ownerCanvas.XAxisDirection * (Right - Left);
+					return ownerCanvas.Direction.X * (Right - Left);
 				}
 				else
 				{
@@ -271,7 +271,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
 				if (ownerCanvas != null)
 				{
-					Right = Left + ownerCanvas.XAxisDirection * value;
+					Right = Left + ownerCanvas.Direction.X * value;
 				}
 				else
 				{
@@ -291,7 +291,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					// The Y direction has the opposite sign to Height, so the product is negated
 					// to give a positive height on either orientation.
-					return -ownerCanvas.YAxisDirection * (Bottom - Top);
+					return -ownerCanvas.Direction.Y * (Bottom - Top);
 				}
 				else
 				{
@@ -309,7 +309,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				{
 					// Bottom is placed against the Y direction so that Height stays positive when
 					// read back.
-					Bottom = Top - ownerCanvas.YAxisDirection * value;
+					Bottom = Top - ownerCanvas.Direction.Y * value;
 				}
 				else
 				{
@@ -389,7 +389,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		/// </summary>
 		public float LineSpacing
 		{
-			get { return (float)this.textFormatOptions.LineSpacing; }
+			get { return this.textFormatOptions.LineSpacing; }
 			set { this.textFormatOptions.LineSpacing = value; }
 		}
 
@@ -398,7 +398,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 		/// </summary>
 		public float Orientation
 		{
-			get { return (float)this.textFormatOptions.Orientation; }
+			get { return this.textFormatOptions.Orientation; }
 			set { this.textFormatOptions.Orientation = value; }
 		}
 
@@ -684,7 +684,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                     break;     // exit loop if line break
                 }
 
-                float charWidth = usedFont.GetCharWidth(textToFit[j]) * usedFont.Size / 1000;
+                float charWidth = usedFont.GetCharWidth((int)textToFit[j]) * usedFont.Size / 1000;
 
                 if (fCurWidth + charWidth > availableWidth)
                 {
@@ -766,12 +766,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 if (ownerCanvas != null)
                 {
                     lineWidth = firstLine ?
-                        ownerCanvas.LogicalUnit.ToPDFUnitX(Width - (float)this.textFormatOptions.FirstLineIndent) :
-                        ownerCanvas.LogicalUnit.ToPDFUnitX(Width);
+                        ownerCanvas.PointConverter.ToPDFUnitX(Width - this.textFormatOptions.FirstLineIndent) :
+                        ownerCanvas.PointConverter.ToPDFUnitX(Width);
                 }
                 else
                 {
-                    lineWidth = firstLine ? Width - (float)this.textFormatOptions.FirstLineIndent : Width;
+                    lineWidth = firstLine ? Width - this.textFormatOptions.FirstLineIndent : Width;
                 }
 
 
@@ -810,10 +810,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             return fittedLines;
         }
 
-        internal override void outputObject(Stream UnicodeCMap, ref int length1)
+        internal override void SaveTextToStream(Stream UnicodeCMap, ref int length1)
         {
             int streamStart = -1;
-            base.outputObject(UnicodeCMap, ref streamStart);
+            base.SaveTextToStream(UnicodeCMap, ref streamStart);
 
             // Width and Height become negative on a reversed canvas direction; they are made
             // positive before layout because all the following arithmetic assumes positive sizes.
@@ -835,9 +835,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             PDFBrush clipBrush = null;
 
 
-            this.Font.getFontReference();
+            this.Font.Pair.GetTypeFaceName();
 
-            float lineHeight = ownerCanvas.LogicalUnit.ToPDFUnitY(this.LineSpacing) + Font.GetLineHeight();
+            float lineHeight = ownerCanvas.PointConverter.ToPDFUnitY(this.LineSpacing) + Font.GetLineHeight();
             float baseLine = lineHeight - Font.DescentInPoints;
             float margin = 0;
             float adv_nociting = 0;
@@ -852,8 +852,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             /* If the text needs to be clipped, begin context */
             if (textFormatOptions.ClipText == GARSALIX.Components.PDF4NET.Graphics.Shapes.ClipText.ClipGlyphs)
             {
-                clipPen = new PDFPen(ownerCanvas.StrokePen);
-                clipBrush = new PDFBrush(ownerCanvas.FillBrush);
+                clipPen = new PDFPen(ownerCanvas.Pen);
+                clipBrush = new PDFBrush(ownerCanvas.Brush);
                 // The clip path opens a saved graphics state with q, and the matching Q is written
                 // after the last line. The pen and brush are copied first so the canvas selection
                 // can be restored after Q drops the state.
@@ -871,11 +871,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 // Middle and bottom alignment shift the first line by the space the fitted lines
                 // leave free. For example, a 100 point box with 3 lines of 20 points gives a
                 // margin of 20 for middle and 40 for bottom.
-                margin = (ownerCanvas.LogicalUnit.ToPDFUnitY(Height) - height) / 2;
+                margin = (ownerCanvas.PointConverter.ToPDFUnitY(Height) - height) / 2;
             }
             if ((Align & TextAlign.Bottom) == TextAlign.Bottom)
             {
-                margin = ownerCanvas.LogicalUnit.ToPDFUnitX(Height) - height;
+                margin = ownerCanvas.PointConverter.ToPDFUnitX(Height) - height;
             }
 
             /* Compute the rotation matrix */
@@ -942,7 +942,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
                     // Word clipping stops once the accumulated line heights pass the box height,
                     // so a partly visible last line is dropped instead of cut.
-                    if (clipHeight > ownerCanvas.LogicalUnit.ToPDFUnitY(Height))
+                    if (clipHeight > ownerCanvas.PointConverter.ToPDFUnitY(Height))
                     {
                         break;
                     }
@@ -960,7 +960,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 /* Indented text */
                 if (i == 0 || ((FittedLine)fittedLines[i - 1]).crBreak)
                 {
-                    adv_nociting = ownerCanvas.LogicalUnit.ToPDFUnitX((float)textFormatOptions.FirstLineIndent);
+                    adv_nociting = ownerCanvas.PointConverter.ToPDFUnitX(textFormatOptions.FirstLineIndent);
                 }
                 else
                 {
@@ -975,11 +975,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                     TrueTypeFont f = (TrueTypeFont) font;
                     // A Unicode TrueType font needs the line and the space symbol hex encoded, so
                     // the space search used for justification compares encoded forms.
-                    font_type_0 = f.isUnicodeTrueTypeFont();
+                    font_type_0 = f.IsUnicode();
                     if (font_type_0)
                     {
-                        strNoCiting = f.mapStringUnicodeToIndexes(strNoCiting);
-                        strNoCitingSymb = f.mapStringUnicodeToIndexes(strNoCitingSymb);
+                        strNoCiting = f.EncodeStringUnicode(strNoCiting);
+                        strNoCitingSymb = f.EncodeStringUnicode(strNoCitingSymb);
                     }
                 }
 
@@ -990,11 +990,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 }
                 if ((Align & TextAlign.Center) == TextAlign.Center)
                 {
-                    Rx = Font.MeasureString(currentLine.text) / 2 - ownerCanvas.LogicalUnit.ToPDFUnitX(Width) / 2;
+                    Rx = Font.MeasureString(currentLine.text) / 2 - ownerCanvas.PointConverter.ToPDFUnitX(Width) / 2;
                 }
                 if ((Align & TextAlign.Right) == TextAlign.Right)
                 {
-                    Rx = Font.MeasureString(currentLine.text) - ownerCanvas.LogicalUnit.ToPDFUnitX(Width);
+                    Rx = Font.MeasureString(currentLine.text) - ownerCanvas.PointConverter.ToPDFUnitX(Width);
                 }
 
                 /* Justified text */
@@ -1014,7 +1014,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                                 // encoded spaces, so the gap is inserted as a TJ kerning number in
                                 // thousandths of the font size. For example, 20 spare points over
                                 // 4 spaces at size 10 gives 5 points a space, written as -500.
-                                word_spacing = ((ownerCanvas.LogicalUnit.ToPDFUnitX(Width - adv_nociting) - sigma) /
+                                word_spacing = ((ownerCanvas.PointConverter.ToPDFUnitX(Width - adv_nociting) - sigma) /
                                                       spaceNumber) * 1000 / font.Size;
                                 string justify = ">-" + word_spacing.ToString("0.0000") + "<";
 
@@ -1061,7 +1061,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                                     // In a simple font the gap is spread with the Tw operator in
                                     // text space points. A line ended by a carriage return sets it
                                     // to zero so the last line of a paragraph is not stretched.
-                                    word_spacing = (ownerCanvas.LogicalUnit.ToPDFUnitX(Width - adv_nociting) - sigma) /
+                                    word_spacing = (ownerCanvas.PointConverter.ToPDFUnitX(Width - adv_nociting) - sigma) /
                                                    spaceNumber;
                                 }
                                 clipArea.AppendFormat("{0:0.000} Tw\r", word_spacing);
@@ -1070,16 +1070,16 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                     }
                 }
 
-                float Xrot = ownerCanvas.LogicalUnit.ToPDFUnitX(Left) - ownerCanvas.XAxisDirection *
+                float Xrot = ownerCanvas.PointConverter.ToPDFUnitX(Left) - ownerCanvas.Direction.X *
                              (Rx * cos - margin * sin);
-                float Yrot = ownerCanvas.LogicalUnit.ToPDFUnitY(Top) - ownerCanvas.YAxisDirection *
+                float Yrot = ownerCanvas.PointConverter.ToPDFUnitY(Top) - ownerCanvas.Direction.Y *
                              (Rx * sin + margin * cos) + Ry;
 
                 /* Text(String)*/
                 clipArea.AppendFormat(
                     "BT\n{0}\n/{1} {2} Tf\n",
                     oldRenderingMode,
-                    this.Font.getFontReference(),
+                    this.Font.Pair.GetTypeFaceName(),
                     this.Font.Size);
                 // The text matrix is the rotation a b c d with the translation flipped back by the
                 // canvas direction, so a 90 degree orientation gives 0 1 -1 0 and each line starts
@@ -1091,8 +1091,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                     b,
                     c,
                     d,
-                    ownerCanvas.XAxisDirection * Xrot,
-                    ownerCanvas.YAxisDirection * Yrot,
+                    ownerCanvas.Direction.X * Xrot,
+                    ownerCanvas.Direction.Y * Yrot,
                     strNoCiting);
 
 
@@ -1114,7 +1114,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 }
                 else
                 {
-                    V_line_width = ownerCanvas.LogicalUnit.ToPDFUnitX(Width);
+                    V_line_width = ownerCanvas.PointConverter.ToPDFUnitX(Width);
                 }
 
                 if (Font.Underline || Font.Strikethrough || Font.Overline)
@@ -1134,7 +1134,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
                     Pen = new PDFPen(Brush.Color, border_width);
 
-                    this.SetPenAndBrush(UnicodeCMap);
+                    this.setLinesProperties(UnicodeCMap);
 
                     float rel_coord_y1 = 0;
                     float rel_coord_y2 = 0;
@@ -1147,36 +1147,36 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                     if (Font.Underline)
                     {
                         float pos = Font.Size * 0.14f;
-                        rel_coord_y1 = Xrot + ownerCanvas.XAxisDirection * pos * sin;
-                        rel_coord_y2 = Yrot - ownerCanvas.YAxisDirection * pos * cos;
-                        scale_xrot = rel_coord_y1 + ownerCanvas.XAxisDirection * V_line_width * cos;
-                        scale_YRot = rel_coord_y2 + ownerCanvas.YAxisDirection * V_line_width * sin;
+                        rel_coord_y1 = Xrot + ownerCanvas.Direction.X * pos * sin;
+                        rel_coord_y2 = Yrot - ownerCanvas.Direction.Y * pos * cos;
+                        scale_xrot = rel_coord_y1 + ownerCanvas.Direction.X * V_line_width * cos;
+                        scale_YRot = rel_coord_y2 + ownerCanvas.Direction.Y * V_line_width * sin;
                     }
 
                     if (Font.Strikethrough)
                     {
                         float pos = Font.DescentInPoints / 3;
-                        rel_coord_y1 = Xrot - ownerCanvas.XAxisDirection * pos * sin;
-                        rel_coord_y2 = Yrot + ownerCanvas.YAxisDirection * pos * cos;
-                        scale_xrot = rel_coord_y1 + ownerCanvas.XAxisDirection * V_line_width * cos;
-                        scale_YRot = rel_coord_y2 + ownerCanvas.YAxisDirection * V_line_width * sin;
+                        rel_coord_y1 = Xrot - ownerCanvas.Direction.X * pos * sin;
+                        rel_coord_y2 = Yrot + ownerCanvas.Direction.Y * pos * cos;
+                        scale_xrot = rel_coord_y1 + ownerCanvas.Direction.X * V_line_width * cos;
+                        scale_YRot = rel_coord_y2 + ownerCanvas.Direction.Y * V_line_width * sin;
                     }
 
                     if (Font.Overline)
                     {
                         float pos = Font.DescentInPoints + 0.7f;
-                        rel_coord_y1 = Xrot - ownerCanvas.XAxisDirection * pos * sin;
-                        rel_coord_y2 = Yrot + ownerCanvas.YAxisDirection * pos * cos;
-                        scale_xrot = rel_coord_y1 + ownerCanvas.XAxisDirection * V_line_width * cos;
-                        scale_YRot = rel_coord_y2 + ownerCanvas.YAxisDirection * V_line_width * sin;
+                        rel_coord_y1 = Xrot - ownerCanvas.Direction.X * pos * sin;
+                        rel_coord_y2 = Yrot + ownerCanvas.Direction.Y * pos * cos;
+                        scale_xrot = rel_coord_y1 + ownerCanvas.Direction.X * V_line_width * cos;
+                        scale_YRot = rel_coord_y2 + ownerCanvas.Direction.Y * V_line_width * sin;
                     }
 
                     line_coords.AppendFormat(
                         "{0:0.####} {1:0.####} m\n{2:0.####} {3:0.####} l\nS\n",
-                        ownerCanvas.XAxisDirection * rel_coord_y1,
-                        ownerCanvas.YAxisDirection * rel_coord_y2,
-                        ownerCanvas.XAxisDirection * scale_xrot,
-                        ownerCanvas.YAxisDirection * scale_YRot);
+                        ownerCanvas.Direction.X * rel_coord_y1,
+                        ownerCanvas.Direction.Y * rel_coord_y2,
+                        ownerCanvas.Direction.X * scale_xrot,
+                        ownerCanvas.Direction.Y * scale_YRot);
                     writeStringToStream(
                         UnicodeCMap,
                         line_coords.ToString());
@@ -1189,8 +1189,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 writeStringToStream(
                     UnicodeCMap,
                     "Q\r");
-                ownerCanvas.StrokePen = clipPen;
-                ownerCanvas.FillBrush = clipBrush;
+                ownerCanvas.SelectPen(clipPen);
+                ownerCanvas.SelectBrush(clipBrush);
             }
 
 
@@ -1220,29 +1220,29 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             // ascent of the first line is not clipped.
             if ((Align & TextAlign.Top) == TextAlign.Top)
             {
-                x1 = ownerCanvas.XAxisDirection *
-                    ownerCanvas.LogicalUnit.ToPDFUnitX(Left) - topAdjust * sin;
-                y1 = ownerCanvas.YAxisDirection *
-                    ownerCanvas.LogicalUnit.ToPDFUnitY(Top) + topAdjust * cos;
-                x2 = x1 + (ownerCanvas.LogicalUnit.ToPDFUnitY(Height) + topAdjust) * sin;
-                y2 = y1 - (ownerCanvas.LogicalUnit.ToPDFUnitY(Height) + topAdjust) * cos;
-                x3 = x2 + ownerCanvas.LogicalUnit.ToPDFUnitX(Width) * cos;
-                y3 = y2 + ownerCanvas.LogicalUnit.ToPDFUnitX(Width) * sin;
-                x4 = x1 + ownerCanvas.LogicalUnit.ToPDFUnitX(Width) * cos;
-                y4 = y1 + ownerCanvas.LogicalUnit.ToPDFUnitX(Width) * sin;
+                x1 = ownerCanvas.Direction.X *
+                    ownerCanvas.PointConverter.ToPDFUnitX(Left) - topAdjust * sin;
+                y1 = ownerCanvas.Direction.Y *
+                    ownerCanvas.PointConverter.ToPDFUnitY(Top) + topAdjust * cos;
+                x2 = x1 + (ownerCanvas.PointConverter.ToPDFUnitY(Height) + topAdjust) * sin;
+                y2 = y1 - (ownerCanvas.PointConverter.ToPDFUnitY(Height) + topAdjust) * cos;
+                x3 = x2 + ownerCanvas.PointConverter.ToPDFUnitX(Width) * cos;
+                y3 = y2 + ownerCanvas.PointConverter.ToPDFUnitX(Width) * sin;
+                x4 = x1 + ownerCanvas.PointConverter.ToPDFUnitX(Width) * cos;
+                y4 = y1 + ownerCanvas.PointConverter.ToPDFUnitX(Width) * sin;
             }
             else
             {
-                x1 = ownerCanvas.XAxisDirection *
-                    ownerCanvas.LogicalUnit.ToPDFUnitX(Left);
-                y1 = ownerCanvas.YAxisDirection *
-                    ownerCanvas.LogicalUnit.ToPDFUnitY(Top);
-                x2 = x1 + ownerCanvas.LogicalUnit.ToPDFUnitY(Height) * sin;
-                y2 = y1 - ownerCanvas.LogicalUnit.ToPDFUnitY(Height) * cos;
-                x3 = x2 + ownerCanvas.LogicalUnit.ToPDFUnitX(Width) * cos;
-                y3 = y2 + ownerCanvas.LogicalUnit.ToPDFUnitX(Width) * sin;
-                x4 = x1 + ownerCanvas.LogicalUnit.ToPDFUnitX(Width) * cos;
-                y4 = y1 + ownerCanvas.LogicalUnit.ToPDFUnitX(Width) * sin;
+                x1 = ownerCanvas.Direction.X *
+                    ownerCanvas.PointConverter.ToPDFUnitX(Left);
+                y1 = ownerCanvas.Direction.Y *
+                    ownerCanvas.PointConverter.ToPDFUnitY(Top);
+                x2 = x1 + ownerCanvas.PointConverter.ToPDFUnitY(Height) * sin;
+                y2 = y1 - ownerCanvas.PointConverter.ToPDFUnitY(Height) * cos;
+                x3 = x2 + ownerCanvas.PointConverter.ToPDFUnitX(Width) * cos;
+                y3 = y2 + ownerCanvas.PointConverter.ToPDFUnitX(Width) * sin;
+                x4 = x1 + ownerCanvas.PointConverter.ToPDFUnitX(Width) * cos;
+                y4 = y1 + ownerCanvas.PointConverter.ToPDFUnitX(Width) * sin;
             }
 
             StringBuilder clipArea = new StringBuilder(64);

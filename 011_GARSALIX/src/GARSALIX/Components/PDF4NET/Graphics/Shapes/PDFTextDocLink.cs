@@ -138,7 +138,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             float xPos = 0;
             float yPos = 0;
 
-            float height = PDFFont.FontHeight(Font);
+            float height = global::pdf4net_symbol08.pdf4net_symbol00.pdf4net_symbol01(Font);
 
             // When several vertical flags are set, the later check wins, so Bottom overrides
             // Middle and Middle overrides Top.
@@ -148,7 +148,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
             // The width is the measured width of Text in Font. The position and size below are
             // computed from it.
-            float width = PDFFont.WidthOfString(Font, Text);
+            float width = global::pdf4net_symbol08.pdf4net_symbol00.xf(Font, Text);
 
             if ((TextAlign & TextAlign.Left) == TextAlign.Left)
                 xPos = 0;
@@ -160,11 +160,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             // The offsets are in PDF units and are divided by the size of one unit to bring them
             // back to canvas units. With a centred width of 50 and a unit factor of 1, Left
             // becomes X minus 25.
-            this.Left = X - xPos / ownerCanvas.LogicalUnit.ToPDFUnitX(1);
-            this.Top = Y - yPos / ownerCanvas.LogicalUnit.ToPDFUnitY(1);
+            this.Left = X - xPos / ownerCanvas.pdf4net_symbol00().ToPDFUnitX(1);
+            this.Top = Y - yPos / ownerCanvas.pdf4net_symbol00().ToPDFUnitY(1);
 
-            this.Width = width / ownerCanvas.LogicalUnit.ToPDFUnitX(1);
-            this.Height = height / ownerCanvas.LogicalUnit.ToPDFUnitY(1);
+            this.Width = width / ownerCanvas.pdf4net_symbol00().ToPDFUnitX(1);
+            this.Height = height / ownerCanvas.pdf4net_symbol00().ToPDFUnitY(1);
         }
 	}    
 }

@@ -136,7 +136,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             float xPos=0;
             float yPos = 0;
 
-            float height= PDFFont.FontHeight(Font);
+            float height= global::pdf4net_symbol08.pdf4net_symbol00.pdf4net_symbol01(Font);
             
             // When several vertical flags are set, the later check wins, so Bottom overrides
             // Middle and Middle overrides Top.
@@ -146,7 +146,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
             // If several horizontal flags are set, the later check wins here too, with Right
             // taking priority over Center and Left.
-            float width= PDFFont.WidthOfString(Font, Text);
+            float width= global::pdf4net_symbol08.pdf4net_symbol00.xf(Font,Text);
             
             if((TextAlign & TextAlign.Left)== TextAlign.Left)
                 xPos= 0;
@@ -158,11 +158,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             // The offsets are divided by the size of one unit to convert PDF units back to canvas
             // units. With a height of 12 and middle alignment, Top becomes Y minus 6 at a factor
             // of 1.
-            this.Left = X - xPos/ownerCanvas.LogicalUnit.ToPDFUnitX(1);
-            this.Top = Y - yPos/ownerCanvas.LogicalUnit.ToPDFUnitY(1);
+            this.Left = X - xPos/ownerCanvas.pdf4net_symbol00().ToPDFUnitX(1);
+            this.Top = Y - yPos/ownerCanvas.pdf4net_symbol00().ToPDFUnitY(1);
 
-            this.Width = width/ownerCanvas.LogicalUnit.ToPDFUnitX(1);
-            this.Height = height/ownerCanvas.LogicalUnit.ToPDFUnitY(1);
+            this.Width = width/ownerCanvas.pdf4net_symbol00().ToPDFUnitX(1);
+            this.Height = height/ownerCanvas.pdf4net_symbol00().ToPDFUnitY(1);
         }
 	}    
 }

@@ -87,7 +87,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         {
             // X and Y are read from pointsList[0], not from the text, so both setters must keep
             // the two values in step.
-            get { return (float)pointsList[0].X; }
+            get { return pointsList[0].X; }
             set 
             {
                 // The value is written to both the text and the first point, keeping the drawn
@@ -102,7 +102,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         /// </summary>
         public float Y
         {
-            get { return (float)pointsList[0].Y; }
+            get { return pointsList[0].Y; }
             set 
             { 
                 text.Y= value;
@@ -148,7 +148,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             float xPos=0;
             float yPos = 0;
 
-            float height = PDFFont.FontHeight(Font);
+            float height = global::pdf4net_symbol08.pdf4net_symbol00.pdf4net_symbol01(Font);
             
             // When several vertical flags are set, the later check wins, so Bottom overrides
             // Middle and Middle overrides Top.
@@ -156,7 +156,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             if((TextAlign & TextAlign.Middle)== TextAlign.Middle) yPos = height/2;
             if((TextAlign & TextAlign.Bottom)== TextAlign.Bottom) yPos = height;
 
-            float width = PDFFont.WidthOfString(Font, Text);
+            float width = global::pdf4net_symbol08.pdf4net_symbol00.xf(Font,Text);
             
             if((TextAlign & TextAlign.Left)== TextAlign.Left)
                 xPos= 0;
@@ -168,11 +168,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             // The offsets are divided by the size of one unit to convert PDF units back to canvas
             // units. With a width of 40 and centre alignment, Left becomes X minus 20 at a factor
             // of 1.
-            this.Left = X - xPos/ownerCanvas.LogicalUnit.ToPDFUnitX(1);
-            this.Top = Y - yPos/ownerCanvas.LogicalUnit.ToPDFUnitY(1);
+            this.Left = X - xPos/ownerCanvas.pdf4net_symbol00().ToPDFUnitX(1);
+            this.Top = Y - yPos/ownerCanvas.pdf4net_symbol00().ToPDFUnitY(1);
 
-            this.Width = width/ownerCanvas.LogicalUnit.ToPDFUnitX(1);
-            this.Height = height/ownerCanvas.LogicalUnit.ToPDFUnitY(1);
+            this.Width = width/ownerCanvas.pdf4net_symbol00().ToPDFUnitX(1);
+            this.Height = height/ownerCanvas.pdf4net_symbol00().ToPDFUnitY(1);
         }
 	}    
 }
