@@ -20,14 +20,14 @@ internal class PdfEmptyDictionary : PDFImportedObject
     /// </summary>
     /// <param name="outputStream">Stream to write to</param>
     /// <param name="objID">Number of virtual objects created</param>
-    internal override void Write(Stream outputStream, ref int objID)
+    internal override void SaveObject(Stream outputStream, ref int objID)
     {
         // Returns early when this object is already in this stream, so it is written only once per
         // output.
         if (isObjectSaved && lastSaveObjectStream == outputStream)
             return;
 
-        base.Write(outputStream, ref objID);
+        base.SaveObject(outputStream, ref objID);
 
         StringBuilder sb = new StringBuilder();
         // Only the object number goes out; Name is never written into the dictionary.

@@ -48,7 +48,7 @@ internal class PdfFunction : PDFImportedObject
    /// </summary>
    /// <param name="outputStream">Stream to write to</param>
    /// <param name="objID">Number of virtual objects created</param>
-   internal override void Write(Stream outputStream, ref int objID)
+   internal override void SaveObject(Stream outputStream, ref int objID)
    {
       // Returns early when this object was already written to this same stream, so an object
       // shared by several parents is emitted only once per output.
@@ -62,15 +62,15 @@ internal class PdfFunction : PDFImportedObject
          for (int i = 0; i < functions.Count; i++)
          {
             PdfFunction pdfPDISectionResources = (PdfFunction)functions[i];
-            pdfPDISectionResources.SetDocument(document);
-            pdfPDISectionResources.Write(outputStream, ref objID);
+            pdfPDISectionResources.Document = document;
+            pdfPDISectionResources.SaveObject(outputStream, ref objID);
          }
       }
 
 
       // The base call runs before objectID is read for the header and for the child references, so
       // the numbering step must stay ahead of the dictionary text.
-      base.Write(outputStream, ref objID);
+      base.SaveObject(outputStream, ref objID);
 
       StringBuilder sb = new StringBuilder();
       sb.AppendFormat("{0} 0 obj\n<<\n/FunctionType {1}\n/Domain {2}\n",
@@ -112,26 +112,25 @@ internal class PdfFunction : PDFImportedObject
       {
          // The object number and generation 0 are passed so the encryption is tied to this object;
          // the written length is data.Length, not streamData.Length.
-         byte[] data = PdfStringWriter.EncryptStream(document.SecurityManager, objectID, 0, streamData);
+         byte[] data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(document.SecurityManager, (int)objectID, 0, streamData);
          outputStream.Write(data, 0, data.Length);
       }
       writeStringToStream(outputStream, "\nendstream\nendobj\n");
    }
 
    /// <summary>
-   /// Clears the saved flag on the child functions and then on this object, so a later Write to the
-   /// same stream emits all of them again.
+   /// Writes the cross-reference entries of the child functions and then of this object.
    /// </summary>
-   internal override void ResetSavedState(Stream outputStream)
+   internal override void SaveReferenceTable(Stream outputStream)
    {
       if (functions != null)
       {
          for (int i = 0; i < functions.Count; i++)
          {
             PdfFunction pdfPDISectionResources = (PdfFunction)functions[i];
-            pdfPDISectionResources.ResetSavedState(outputStream);
+            pdfPDISectionResources.SaveReferenceTable(outputStream);
          }
       }
-      base.ResetSavedState(outputStream);
+      base.SaveReferenceTable(outputStream);
    }
 }

@@ -35,7 +35,7 @@ internal class PdfMovieActivation : PDFImportedObject
 	/// </summary>
 	/// <param name="outputStream">Stream to write to</param>
 	/// <param name="objID">Number of virtual objects created</param>
-	internal override void Write(Stream outputStream, ref int objID)
+	internal override void SaveObject(Stream outputStream, ref int objID)
 	{
 		// Skips this object if it is already in the same output stream, so a shared activation
 		// entry is written only once.
@@ -43,7 +43,7 @@ internal class PdfMovieActivation : PDFImportedObject
 			return;
 
 		// The base call must run before objectID is used in the header below.
-		base.Write(outputStream, ref objID);
+		base.SaveObject(outputStream, ref objID);
 
 		StringBuilder sb = new StringBuilder();
 		sb.AppendFormat("{0} 0 obj\n<<\n", objectID);

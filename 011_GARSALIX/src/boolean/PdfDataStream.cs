@@ -74,11 +74,11 @@ namespace boolean
 		/// original data, e.g. 4096 bytes of data compressed to 1200 give "/Length 1200 /DL 4096".
 		/// Document must be set first, because its SecurityManager is read here.
 		/// </summary>
-		internal override void Save(Stream outputStream, ref int objID)
+		internal override void SavePDFObject(Stream outputStream, ref int objID)
 		{
-			base.Save(outputStream, ref objID);
+			base.SavePDFObject(outputStream, ref objID);
 			StringBuilder sb = new StringBuilder();
-			byte[] streamData = global::@break.PdfStringWriter.CompressAndEncrypt(this.data, this.document.SecurityManager, (int)this.objectID);
+			byte[] streamData = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(this.document.SecurityManager, (int)this.objectID, 0, GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(this.data));
 			sb.AppendFormat("{0} 0 obj\n<<\n", this.objectID);
 			if(this.subtype != "")
 				sb.AppendFormat("/Subtype /{0}\n", this.subtype);

@@ -107,11 +107,11 @@ namespace @break
 		/// Returns early when this object was already written to the same stream, so a shared group
 		/// is emitted only once per output.
 		/// </summary>
-		internal override void Save(Stream outputStream, ref int objID)
+		internal override void SaveObject(Stream outputStream, ref int objID)
 		{
 			if(this.isObjectSaved && this.lastSaveObjectStream == outputStream)
 				return;
-			base.Save(outputStream, ref objID);
+			base.SaveObject(outputStream, ref objID);
 
 			StringBuilder sb = new StringBuilder();
 			sb.AppendFormat("{0} 0 obj\n<<\n/Type /Group\n", this.objectID);

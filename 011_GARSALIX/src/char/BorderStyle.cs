@@ -45,12 +45,12 @@ namespace @char
 			set { this.dashPattern = value; }
 		}
 
-		internal override void Save(Stream outputStream, ref int objID)
+		internal override void SaveObject(Stream outputStream, ref int objID)
 		{
 			// Like Annotation.Save, it writes once per stream; it has no children, so the base
 			// Save can assign the number right away.
 			if (this.isObjectSaved && this.lastSaveObjectStream == outputStream) return; 
-			base.Save(outputStream, ref objID);      
+			base.SaveObject(outputStream, ref objID);      
 			StringBuilder sb = new StringBuilder();
 			sb.AppendFormat("{0} 0 obj\n<</Type /Border\n", this.objectID);
 			// A width of -1 leaves /W out; otherwise it is written with three decimals, 2 becoming

@@ -42,21 +42,21 @@ namespace @char
 		/// same, so /Length still matches. The per-object key is derived from this object's number
 		/// with generation 0.
 		/// </summary>
-		internal override void Save(Stream outputStream, ref int objID)
+		internal override void SavePDFObject(Stream outputStream, ref int objID)
 		{
 			int dummyID = -1;
-			base.Save(outputStream, ref objID);
+			base.SavePDFObject(outputStream, ref objID);
 			StringBuilder sb = new StringBuilder(256);
 			System.IO.MemoryStream msData = new System.IO.MemoryStream();
-			this.Schemas.Save(msData, ref dummyID);
-			sb.AppendFormat("{0} 0 obj\n<<\n/Type /Metadata\n/Subtype /XML\n/Length {1}>>\nstream\n", this.ObjectNumber, msData.Length);
+			this.Schemas.SavePDFObject(msData, ref dummyID);
+			sb.AppendFormat("{0} 0 obj\n<<\n/Type /Metadata\n/Subtype /XML\n/Length {1}>>\nstream\n", this.ObjectID, msData.Length);
 			this.writeStringToStream(outputStream, sb.ToString());
 			byte[] metadataBuffer = msData.ToArray();
 			if(this.parent.SecurityManager != null)
 			{
-				byte[] buffer = this.parent.SecurityManager.ComputeObjectKey((int)this.ObjectNumber, 0);
-				this.parent.SecurityManager.SetObjectKey(buffer, 0, buffer.Length);
-				this.parent.SecurityManager.Encrypt(metadataBuffer, 0, metadataBuffer.Length, metadataBuffer);
+				byte[] buffer = this.parent.SecurityManager.ComputeObjectKey((int)this.ObjectID, 0);
+				this.parent.SecurityManager.InitCipher(buffer, 0, buffer.Length);
+				this.parent.SecurityManager.EncryptData(metadataBuffer, 0, metadataBuffer.Length, metadataBuffer);
 			}
 			outputStream.Write(metadataBuffer, 0, metadataBuffer.Length);
 			this.writeStringToStream(outputStream, "\nendstream\nendobj\n");

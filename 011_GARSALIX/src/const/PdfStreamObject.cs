@@ -85,14 +85,14 @@ namespace @const
     /// </summary>
     /// <param name="outputStream">Output stream the output is written to.</param>
     /// <param name="objID">Object's ID number.</param>
-    override internal void Save(Stream outputStream, ref int objID)
+    override internal void SaveObject(Stream outputStream, ref int objID)
     {
       // Returns early only when this object was already saved to this same stream, so it is
       // written once per output; saving to a different stream writes it again.
       if (this.isObjectSaved == true && this.lastSaveObjectStream == outputStream)
         return;
       // This runs before the header is built, because the header reads objectID.
-      base.Save(outputStream, ref objID);
+      base.SaveObject(outputStream, ref objID);
 
       StringBuilder strBuilder = new StringBuilder();
       strBuilder.AppendFormat("{0} 0 obj\n<<\n", this.objectID);
@@ -119,7 +119,7 @@ namespace @const
       if (content != null)
       {
         // Generation 0 here matches the "0 obj" written in the header.
-        byte[] objectsBytes = global::@break.PdfStringWriter.EncryptBuffer(document.SecurityManager, objectID, 0, content);
+        byte[] objectsBytes = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(document.SecurityManager, (int)objectID, 0, content);
         outputStream.Write(objectsBytes, 0, objectsBytes.Length);
       }
 

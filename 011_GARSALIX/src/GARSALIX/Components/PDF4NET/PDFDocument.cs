@@ -29,6 +29,11 @@ namespace GARSALIX.Components.PDF4NET {
 		private Cos.pdf4net_symbol031 partialSaveContext;
 
 		/// <summary>
+		/// Internal usage only: ID of the save in progress, which the objects of PDF4NET.cs compare.
+		/// </summary>
+		private int saveSessionID;
+
+		/// <summary>
 		/// Internal usage only.
 		/// </summary>
 		private bool isNewDocument;
@@ -289,6 +294,13 @@ namespace GARSALIX.Components.PDF4NET {
 		/// </summary>
 		internal bool IsValidSerialNumber {
 			get { return isValidSerialNumber; }
+		}
+
+		/// <summary>
+		/// Internal usage only.
+		/// </summary>
+		internal int SaveSessionID {
+			get { return saveSessionID; }
 		}
 
 		#endregion
@@ -845,6 +857,7 @@ namespace GARSALIX.Components.PDF4NET {
 			SaveMetadata(saveOptions);
 			Random random = new Random();
 			int randomNumber = random.Next(int.MaxValue);
+			saveSessionID = randomNumber;
 			partialSaveContext = new Cos.pdf4net_symbol031(randomNumber, stream, false);
 			partialSaveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
 			documentFile.Parser.pdf4net_symbol01(partialSaveContext, securityManager, documentId);
@@ -864,6 +877,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			Random random = new Random();
 			int randomNumber = random.Next(int.MaxValue);
+			saveSessionID = randomNumber;
 			partialSaveContext = new Cos.pdf4net_symbol031(randomNumber, stream, false);
 			partialSaveContext.SaveFormat = saveFormat;
 			partialSaveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
@@ -1341,6 +1355,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 
             int randomNumber = pdf4net_symbol04.pdf4net_symbol00();
+            saveSessionID = randomNumber;
             Cos.pdf4net_symbol031 saveContext = new GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031(randomNumber, c, documentFile.Parser.SaveOptions.IncrementalUpdate);
             saveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
             if (saveOptions.SaveFormat == PDFDocumentSaveFormat.PDFA1b) {

@@ -126,7 +126,7 @@ namespace GARSALIX.Components.PDF4NET
 			// Used with the "F" specifier to produce ISO 8601 text. The "Z" is literal and the
 			// time is local, so for example "2020-01-02T03:04:05Z".
 			dateFormat.FullDateTimePattern = "yyyy-MM-ddTHH:mm:ssZ";
-			DateTime creationTime = _document.DocumentInformation.pdf4net_symbol00();
+			DateTime creationTime = _document.DocumentInformation.CreationDate;
 			string createDate = creationTime.ToString("F", dateFormat);
 			DateTime currentTime = DateTime.Now;
 			// MetadataDate is set one second after the current time.
@@ -153,7 +153,7 @@ namespace GARSALIX.Components.PDF4NET
 			writeStringToStream(stream, result.ToString());
 		}
         
-		internal override void pdf4net_symbol02(Stream stream,ref int objectNumber)
+		internal override void SavePDFObject(Stream stream,ref int objectNumber)
 		{
 			// write metadata header
 			long objPos = stream.Position;
@@ -163,7 +163,7 @@ namespace GARSALIX.Components.PDF4NET
 			this.pdf4net_symbol00(stream);
 			int i;
 			for(i=0;i<_schemas.Count;i++)
-				((PDFMetadataSchema)_schemas[i]).pdf4net_symbol02(stream,ref objectNumber);
+				((PDFMetadataSchema)_schemas[i]).WriteRdf(stream);
 			writeStringToStream(stream, "</rdf:RDF>\r<?xpacket end='r'?>\r");
 			
 			// rewrite length in header
