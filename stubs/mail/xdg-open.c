@@ -6,7 +6,8 @@
  * Note: Mono 6.8 here does not run the opener for a shell start (checked: it finds xdg-open on PATH and still fails
  * with "Cannot find the specified file"); it is reached where a program starts xdg-open itself.
  *  - mailto:TO?subject=..&body=..&Attach=PATH : the message is recorded as one file
- *    (To, Subject, Attachment, then the body; %XX escapes decoded) in the folder named by SCANTOPDF_MAIL_FOLDER.
+ *    (To, Subject, Attachment, the attachment's size as the client finds the file -- "none" when it is not
+ *    there --, then the body; %XX escapes decoded) in the folder named by SCANTOPDF_MAIL_FOLDER.
  *  - anything else (a file or folder path, a URL): one line "open <argument>" is appended to the file named by
  *    SCANTOPDF_OPEN_LOG.
  * Exit status 0 when recorded, 1 when the variable is not set or the record cannot be written.
@@ -17,6 +18,7 @@
 #include <strings.h>
 #include <time.h>
 #include <unistd.h>
+#include <sys/stat.h>
 #include <ctype.h>
 
 static void decode(char *s)
@@ -37,8 +39,9 @@ static int record_mail(const char *uri)
     const char *folder = getenv("SCANTOPDF_MAIL_FOLDER");
     char *copy = strdup(uri + 7), *query, *param, *save = NULL;
     char *to = copy, *subject = "", *body = "", *attach = "";
-    char path[4096];
+    char path[4096], size[32] = "none";
     static int n = 0;
+    struct stat st;
     FILE *fp;
     if (folder == NULL || *folder == 0) { fprintf(stderr, "xdg-open stand-in: SCANTOPDF_MAIL_FOLDER is not set\n"); return 1; }
     query = strchr(copy, '?');
@@ -55,11 +58,12 @@ static int record_mail(const char *uri)
         }
     }
     decode(to);
+    if (*attach && stat(attach, &st) == 0) snprintf(size, sizeof size, "%lld bytes", (long long)st.st_size);
     do snprintf(path, sizeof path, "%s/message-%ld-%d-%d.txt", folder, (long)time(NULL), (int)getpid(), n++);
     while (access(path, F_OK) == 0);
     fp = fopen(path, "w");
     if (fp == NULL) { perror(path); return 1; }
-    fprintf(fp, "To: %s\nSubject: %s\nAttachment: %s\n\n%s\n", to, subject, attach, body);
+    fprintf(fp, "To: %s\nSubject: %s\nAttachment: %s\nAttachment size: %s\n\n%s\n", to, subject, attach, size, body);
     fclose(fp);
     free(copy);
     return 0;

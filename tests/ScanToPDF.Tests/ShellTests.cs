@@ -51,6 +51,17 @@ namespace ScanToPDF.Tests
             return Directory.GetFiles(mail).Single();
         }
 
+        /// <summary>
+        /// The attachment the mail client recorded, with the size it found: the file is still
+        /// there for the client (the mailto: client reads it after it has been started).
+        /// </summary>
+        private static void AttachmentStaysForTheClient(string message)
+        {
+            var m = System.Text.RegularExpressions.Regex.Match(message, @"Attachment: (/\S+\.pdf)\nAttachment size: (\d+) bytes\n");
+            Assert.True(m.Success, message);
+            Assert.Equal(new FileInfo(m.Groups[1].Value).Length.ToString(), m.Groups[2].Value);
+        }
+
         private static void Settle(ScanToPDFCore core)
         {
             Assert.True(core.WaitUntilApplicationIsIdleOrTimeOut(30));
@@ -105,8 +116,7 @@ namespace ScanToPDF.Tests
                 Settle(core);
                 WithDialogs(() => { mf.QueueButtonClick("tbSendOnlyButton"); Settle(core); }, form => { });
 
-                string message = File.ReadAllText(MailRecord(mail));
-                Assert.Matches(@"Attachment: /\S+\.pdf\n", message);
+                AttachmentStaysForTheClient(File.ReadAllText(MailRecord(mail)));
                 mf.Dispose();
             }
         }
@@ -130,7 +140,9 @@ namespace ScanToPDF.Tests
                 core.CaptureProperties.Set(true);
                 WithDialogs(() => { core.QueueCommand(ScanToPDFCommand.Save); Application.DoEvents(); Settle(core); }, form => { });
 
-                Assert.Matches(@"Attachment: /\S+/Scan\.pdf\n", File.ReadAllText(MailRecord(mail)));
+                string message = File.ReadAllText(MailRecord(mail));
+                Assert.Matches(@"Attachment: /\S+/Scan\.pdf\n", message);
+                AttachmentStaysForTheClient(message);
                 Assert.Empty(core.CapturedPageCollection);
                 mf.Dispose();
             }

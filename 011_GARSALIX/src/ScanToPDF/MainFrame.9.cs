@@ -57,7 +57,7 @@ namespace ScanToPDF
                 {
                     // Send-only mode writes to a fixed name in the local application data folder.
                     // The temporary flag makes MakeOutputFile overwrite an existing file without
-                    // asking and makes DocumentSaved delete it after mailing.
+                    // asking and makes DocumentSaved delete it after mailing through MAPI.
                     this.ActiveOutputDocument.OutputFilePath = Path.Combine(defaultSaveFolder, Localiser.ResourceString("Standard.DocumentName") + this.ActiveOutputDocument.StringExtension);
                     this.ActiveOutputDocument.OutputFilePathIsTemporary = true;
                 }
@@ -609,8 +609,9 @@ namespace ScanToPDF
                 }
 
                 // The temporary file is removed only after the mail client has been launched with
-                // it.
-                if (this.ActiveOutputDocument.OutputFilePathIsTemporary)
+                // it, and only for MAPI, which sends before it returns: the mailto: client reads it
+                // later (it is written afresh at the next send).
+                if (this.ActiveOutputDocument.OutputFilePathIsTemporary && StaticCommandLineArguments["mailto"] == null)
                 {
                     this.ActiveOutputDocument.DeleteOutputFile();
                 }

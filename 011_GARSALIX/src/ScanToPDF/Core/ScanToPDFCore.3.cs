@@ -611,8 +611,9 @@ namespace ScanToPDF.Core
                         }
                     }
                 }
-                // A temporary output is deleted only after all distribution steps have run.
-                if (e.Document.OutputFilePathIsTemporary)
+                // A temporary output is deleted only after all distribution steps have run, and
+                // not on the mailto: path, whose mail client reads it after it has been started.
+                if (e.Document.OutputFilePathIsTemporary && CommandLineArguments["mailto"] == null)
                 {
                     e.Document.DeleteOutputFile();
                 }
