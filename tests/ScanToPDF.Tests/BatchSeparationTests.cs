@@ -33,17 +33,17 @@ namespace ScanToPDF.Tests
                 + " documentftrexpression=\"\" docexpftrcolor=\"FF2E8B57\" pageexpression=\"\" pageexpcolor=\"FF4169E1\" /></DocumentDef>";
         }
 
-        // The File Namer's rules: Doc_001.pdf, Doc_002.pdf... in the test folder, no dialog.
-        string NamerSettings()
+        // The File Namer's rules: Doc_001.pdf, Doc_002.pdf... (or the name given) in the test folder, no dialog.
+        string NamerSettings(string name)
         {
             string rules = " onlysubfolders=\"True\" autocreatefolder=\"True\" showfilesavedialog=\"False\" appendchoice=\"InsertAtEnd\" showappendchoicedialog=\"False\"";
-            return "<DocumentDef><Destination onerrorproceedwith=\"CancelSave\" format=\"" + dir + "/Doc_{%increment%:000}.pdf\"" + rules + " postformatenabled=\"False\" postformat=\"\" />"
+            return "<DocumentDef><Destination onerrorproceedwith=\"CancelSave\" format=\"" + dir + "/" + name + ".pdf\"" + rules + " postformatenabled=\"False\" postformat=\"\" />"
                 + "<DestinationError onerrorproceedwith=\"CancelSave\" format=\"\"" + rules + " /><Counter value=\"0\" reset=\"False\" min=\"0\" max=\"9999999999\" /></DocumentDef>";
         }
 
         // Core and MainFrame as Program.cs makes them, the plug-ins loaded and their strings read,
         // six pages imported (3 and 5 blank, or with a Code 39 read by plug-in 002); then the job.
-        void Run(string settingsXml, Action<ScanToPDFCore, MainFrame, IScanToPDFPlugIn> job, bool barcodes = false)
+        void Run(string settingsXml, Action<ScanToPDFCore, MainFrame, IScanToPDFPlugIn> job, bool barcodes = false, string name = "Doc_{%increment%:000}")
         {
             using (var closer = new MessageBoxCloser())
             using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir }))
@@ -55,7 +55,7 @@ namespace ScanToPDF.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(settings));
                 Directory.CreateDirectory(Path.GetDirectoryName(namer));
                 if (settingsXml != null) File.WriteAllText(settings, settingsXml);
-                File.WriteAllText(namer, NamerSettings());
+                File.WriteAllText(namer, NamerSettings(name));
                 var mf = new MainFrame(core, null);
                 core.ResourceSuppliers.Add(mf);
                 Assert.True(core.AttachUI(mf, true));
@@ -177,6 +177,18 @@ namespace ScanToPDF.Tests
                 Assert.Equal("SEP-2", core.CapturedPageCollection[2].BarcodeList.Single().Text);
                 Assert.Equal(new[] { 2, 1, 1 }, SaveAndCountPages(core, mf, 3));
             }, true);
+        }
+
+        // GetBarcode() in the File Namer's expression gives the document's first barcode's text.
+        [Fact]
+        public void GetBarcodeNamesTheFile()
+        {
+            Run(null, (core, mf, plugIn) =>
+            {
+                mf.QueueButtonClick("tbSaveButton");
+                Assert.True(AutoFileImportTests.WaitFor(() => core.CapturedPageCollection.Count == 0));
+                Assert.Equal(new[] { "BC_SEP-2.pdf" }, Directory.GetFiles(dir, "*.pdf").Select(Path.GetFileName));
+            }, true, "BC_{GetBarcode()}");
         }
 
         // A change in the expression's value separates: the pages' Code values A A B B B C give

@@ -295,8 +295,9 @@ namespace Vallator.Parsers {
                             if(!DefaultNullValuesToEmpty && tokeniseResult == null) {
                                 inCompleteResultSet = true;
                             }
-                            // add value to result array
-                            evaluatedDrawVariableValues[expressionIndex] = tokeniseResult;
+                            // add value to result array; a token (such as GetBarcode()'s barcode of a
+                            // document) is written as its text, not as its type name
+                            evaluatedDrawVariableValues[expressionIndex] = tokeniseResult is ScanToPDF.Plugin.IToken ? ((ScanToPDF.Plugin.IToken)tokeniseResult).Text : tokeniseResult;
                         }
                     }
                     // Finally sort out formatting if there is any
