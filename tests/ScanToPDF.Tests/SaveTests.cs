@@ -37,9 +37,9 @@ namespace ScanToPDF.Tests
 
         // Core + MainFrame; three images are imported, then setUp runs and Save is clicked (count
         // times over).
-        void ImportAndSave(string outputPath, Action<ScanToPDFCore, MainFrame> setUp, int count = 1, Action<MainFrame> after = null, bool coreSave = false)
+        void ImportAndSave(string outputPath, Action<ScanToPDFCore, MainFrame> setUp, int count = 1, Action<MainFrame> after = null, bool coreSave = false, string assign = "")
         {
-            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, outputPath == null ? new[] { "/noplugins", "/tmp=" + dir } : new[] { "/noplugins", "/tmp=" + dir, "/pdfpath=" + outputPath }))
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, outputPath == null ? new[] { "/noplugins", "/tmp=" + dir } : new[] { "/noplugins", "/tmp=" + dir, "/pdfpath=" + outputPath, "/assign=" + assign }))
             {
                 Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
                 var mf = new MainFrame(core, null);
@@ -90,6 +90,20 @@ namespace ScanToPDF.Tests
             string text = Run("pdftotext", "\"" + pdf + "\" -");
             Assert.Contains("www.product-site.example", text);
             Assert.Contains("PDF4NET", text);
+        }
+
+        // /assign at the start: its variable reaches the author expression of the options, and
+        // docinfo_title the PDF's title, through the core's save (/autosave) and MainFrame's.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AssignedVariablesReachTheDocumentInformation(bool coreSave)
+        {
+            string pdf = Path.Combine(dir, "out.pdf");
+            ImportAndSave(pdf, (core, mf) => core.CoreSettings.PDFPreferences.Author = "{CUST}", 1, null, coreSave, "CUST='ACME';docinfo_title='Report Q3'");
+            string info = Run("pdfinfo", "\"" + pdf + "\"");
+            Assert.Matches(@"Title:\s+Report Q3\n", info);
+            Assert.Matches(@"Author:\s+ACME\n", info);
         }
 
         // A plug-in that widens the output formats to TIF: a .tif path is built by the TIF

@@ -313,8 +313,7 @@ namespace ScanToPDF
                 tempPath = null;
             }
 
-            // Must be created before GlobalVars, which wraps this document's metadata and is
-            // written by the "assign" switch further down.
+            // Must be created before GlobalVars, which wraps this document's metadata.
             CapturedPageCollection = new ScanToPDFDocument(
                     tempPath, UserPreferences.CapturePreferences.JpegQuality);
 
@@ -391,8 +390,7 @@ namespace ScanToPDF
             pictureViewer.ToolStrip.Enabled = false;
             capturedPagesthumbnailList.InternalScanToPDFInstance = scanToPDFCore;
 
-            // Must run after GlobalVars exists, because assignments write into the document
-            // metadata.
+            // The assignments go to the core's global variables (see DealWithSwitch).
             DealWithSwitch("assign");
 
             // Set up the context menu for the scanned pages list box
@@ -762,7 +760,8 @@ namespace ScanToPDF
                     if (assignExpression != null && assignExpression != string.Empty)
                     {
                         // Several assignments are separated by ';'; an entry that yields no
-                        // variable or no name is skipped.
+                        // variable or no name is skipped. They go to the core's global variables,
+                        // which the expression parser reads (docinfo_ names: the PDF's information).
                         var assignExpressions = assignExpression.Split(";".ToCharArray());
                         foreach (var expr in assignExpressions)
                         {
@@ -771,7 +770,7 @@ namespace ScanToPDF
                             {
                                 if (!string.IsNullOrEmpty(assignVar.Name))
                                 {
-                                    GlobalVars.Write(assignVar.Name, assignVar.StringValue);
+                                    scanToPDFCore.GlobalVars.Write(assignVar.Name, assignVar.StringValue);
                                 }
                             }
                         }

@@ -1177,7 +1177,10 @@ namespace Vallator.ToolKit.PDF {
                     }
                 }
 
-                // Handle MetaData
+                // Handle MetaData: the docinfo_ global variables (e.g. from /assign), then the document's own
+                IScanToPDFVariableCollection globalVars = scanToPDFInstance.GlobalVars;
+                this.SetDocInfo(this.outputPDFDoc, globalVars.ReadStringValue("docinfo_author", false), globalVars.ReadStringValue("docinfo_title", false),
+                                globalVars.ReadStringValue("docinfo_subject", false), globalVars.ReadStringValue("docinfo_keywords", false));
                 if (outputDocument.HasMetaData) {
                     WriteMetaData(this.outputPDFDoc, "http://ns.adobe.com/pdfx/1.3/", "pdfx", true, outputDocument.MetaData);
                 }

@@ -564,6 +564,10 @@ namespace Vallator.ToolKit.PDF
                     }
                 }
 
+                // The docinfo_ global variables (e.g. from /assign), then the document's own metadata.
+                ScanToPDF.IScanToPDFVariableCollection globalVars = scanToPDFInstance.GlobalVars;
+                SetDocInfo(outputPDFDoc, globalVars.ReadStringValue("docinfo_author", false), globalVars.ReadStringValue("docinfo_title", false),
+                    globalVars.ReadStringValue("docinfo_subject", false), globalVars.ReadStringValue("docinfo_keywords", false));
                 if (outputDocument.HasMetaData)
                 {
                     // Entries go under the pdfx namespace and are also stored in the document
