@@ -37,8 +37,9 @@ namespace Vallator.ToolKit.PDF {
     using PDFRectangle = GARSALIX.Components.PDF4NET.PDFRectangle;
 
     /// <summary>
-    /// PDFEngine's barcode factory: it names barcode classes whose symbol tables the PDF library does not hold
-    /// (PDFCOOP25Barcode, PDFMicroPDF417Barcode, PDFCodablockFBarcode, PDFCode16KBarcode), so this piece stays out of the build.
+    /// PDFEngine's barcode factory: it names barcode classes that the PDF library does not hold
+    /// (PDFCode93ExtendedBarcode, PDFCode32Barcode, PDF417Barcode, PDFCOOP25Barcode, PDFMicroPDF417Barcode, PDFCodablockFBarcode,
+    /// PDFCode16KBarcode), so this piece stays out of the build.
     /// </summary>
     public partial class PDFEngine {
         public static PDFBarcode CreatePDFBarcodeObject(ScanToPDF.Plugin.WriteBarcodeType barcodeType) {
