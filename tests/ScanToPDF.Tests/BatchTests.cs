@@ -127,17 +127,6 @@ namespace ScanToPDF.Tests
             Assert.Equal(new[] { 40, 60 }, Thumbnails());
         }
 
-        // Insert: files dropped at a position of the list go in there, in their order.
-        [Fact]
-        public void PagesInsertedAtAPositionGoInThere()
-        {
-            Start();
-            Import(-1, 40, 50, 60);
-            Import(1, 70, 80);
-            Assert.Equal(new[] { 40, 70, 80, 50, 60 }, Pages());
-            Assert.Equal(new[] { 40, 70, 80, 50, 60 }, Thumbnails());
-        }
-
         // Reorder: the batch takes the order a drag gives the thumbnails (the first and third page
         // dropped before the last one).
         [Fact]

@@ -199,7 +199,7 @@ namespace ScanToPDF.Tests
         }
 
         // Files dropped on the thumbnail list go in where they are dropped (here before the page
-        // there), in the order given.
+        // there), in the order given, in the batch and on the thumbnails.
         [Fact]
         public void FilesDroppedOnTheThumbnailListGoInWhereDropped()
         {
@@ -220,6 +220,7 @@ namespace ScanToPDF.Tests
                 Settle(core);
 
                 Assert.Equal(new[] { x, y, first }, core.CapturedPageCollection.Cast<ScanToPDFPage>().Select(p => p.ImportFilePath));
+                Assert.Equal(new[] { x, y, first }, Enumerable.Range(0, list.Items.Count).Select(i => list[i].Page.ImportFilePath));
                 mf.Dispose();
             }
         }

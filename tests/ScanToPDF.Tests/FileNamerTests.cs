@@ -100,14 +100,14 @@ namespace ScanToPDF.Tests
 
         string[] SavedFiles() { return Directory.GetFiles(dir, "*.pdf").Select(Path.GetFileName).OrderBy(n => n).ToArray(); }
 
-        // A prefix, the counter and the date: two saves give the next two numbers, and the counter
-        // is kept in the settings.
+        // A prefix, the counter, the date, a property of the batch and a function: two saves give the
+        // next two numbers, and the counter is kept in the settings.
         [Fact]
         public void SavesNameTheFilesFromTheExpression()
         {
             string date = DateTime.Now.ToString("yyyyMMdd");
-            Assert.Empty(SaveWith(Settings(dir + "/Scan_{%increment%:000}_{%DateTime%:yyyyMMdd}.pdf"), 2));
-            Assert.Equal(new[] { "Scan_007_" + date + ".pdf", "Scan_008_" + date + ".pdf" }, SavedFiles());
+            Assert.Empty(SaveWith(Settings(dir + "/Scan_{%increment%:000}_{%DateTime%:yyyyMMdd}_{capturedpages.Count}{SubString(&quot;abcdef&quot;,1,3)}.pdf"), 2));
+            Assert.Equal(new[] { "Scan_007_" + date + "_1bcd.pdf", "Scan_008_" + date + "_1bcd.pdf" }, SavedFiles());
             Assert.Contains("<Counter value=\"8\"", settingsAfterSave);
         }
 

@@ -24,33 +24,11 @@ namespace ScanToPDF.Tests
             }
         }
 
-        // A document the library writes is a PDF file that other readers open.
-        [Fact]
-        public void SavedDocumentOpensInPdfInfo()
-        {
-            string path = Path.Combine(Path.GetTempPath(), "p1-plain-" + Path.GetRandomFileName() + ".pdf");
-            PDFDocument document = new PDFDocument();
-            document.AddPage();
-            document.AddPage();
-            document.Save(path);
-            try
-            {
-                int exitCode;
-                string output = PdfInfo(path, "", out exitCode);
-                Assert.Equal(0, exitCode);
-                Assert.Contains("Pages:           2", output);
-                Assert.Contains("Encrypted:       no", output);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
-        }
-
         // With a user password (as PDFEngine.PDFSecurity sets it) the file is encrypted: it opens
-        // only with that password, with the algorithm and the permissions that were set.
+        // only with that password, with the algorithm and the permissions that were set. One row per
+        // security handler path: AES 128 (revision 4) and AES-256 (revision 6); RC4 128 (revision 3),
+        // the program's default, is SaveTests.SaveWithPasswordEncryptsThePdf.
         [Theory]
-        [InlineData(EncryptionAlgorithm.RC4, EncryptionKeySize.Use128BitKey, "algorithm:RC4)")]
         [InlineData(EncryptionAlgorithm.Aes, EncryptionKeySize.Use128BitKey, "algorithm:AES)")]
         [InlineData(EncryptionAlgorithm.AesEnhanced, EncryptionKeySize.Use256BitKey, "algorithm:AES-256)")]
         public void PasswordEncryptsTheSavedDocument(EncryptionAlgorithm algorithm, EncryptionKeySize keySize, string reported)

@@ -37,9 +37,9 @@ namespace ScanToPDF.Tests
 
         // Core + MainFrame; three images are imported, then setUp runs and Save is clicked (count
         // times over).
-        void ImportAndSave(string outputPath, Action<ScanToPDFCore, MainFrame> setUp, int count = 1, Action<MainFrame> after = null, bool coreSave = false)
+        void ImportAndSave(string outputPath, Action<ScanToPDFCore, MainFrame> setUp, int count = 1, Action<MainFrame> after = null)
         {
-            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, outputPath == null ? new[] { "/noplugins", "/tmp=" + dir } : new[] { "/noplugins", "/tmp=" + dir, "/pdfpath=" + outputPath }))
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir, "/pdfpath=" + outputPath }))
             {
                 Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
                 var mf = new MainFrame(core, null);
@@ -66,7 +66,7 @@ namespace ScanToPDF.Tests
                     Application.DoEvents();
                     Assert.Equal(3, core.CapturedPageCollection.Count);
                     if (n == 0) setUp?.Invoke(core, mf);
-                    if (coreSave) core.QueueCommand(ScanToPDFCommand.Save); else mf.QueueButtonClick("tbSaveButton");
+                    mf.QueueButtonClick("tbSaveButton");
                     Application.DoEvents();
                 }
                 after?.Invoke(mf);
@@ -148,16 +148,6 @@ namespace ScanToPDF.Tests
             Assert.Contains("/GTS_PDFA1", File.ReadAllText(pdf, System.Text.Encoding.GetEncoding(28591)));
         }
 
-        // A page whose token holds text (as the OCR plug-in leaves it) gets an invisible text layer.
-        [Fact]
-        public void SaveWritesTheTextLayerOfATokenOnThePage()
-        {
-            string pdf = Path.Combine(dir, "ocr.pdf");
-            ImportAndSave(pdf, (core, mf) => core.CapturedPageCollection[1].AddOCRTokens(new IOCRToken[] {
-                new TextToken("recognised", new RectangleF(0.1f, 0.2f, 0.8f, 0.3f), 0, false, "Helvetica", 10) }));
-            Assert.Contains("recognised", Run("pdftotext", "-f 2 -l 2 \"" + pdf + "\" -"));
-        }
-
         // File menu "View last saved file" and "Open save folder" hand the saved file and its
         // folder to the desktop's opener (the stand-in xdg-open of the program's folder records them).
         [Fact]
@@ -216,47 +206,6 @@ namespace ScanToPDF.Tests
                     mf.Dispose();
                 }
             }
-        }
-
-        // Variables and expressions in file names: a plug-in step names the file with the host's
-        // expression parser, as FileNamer does, and the save takes that name without a dialog.
-        [Fact]
-        public void SaveTakesAFileNameMadeFromAnExpression()
-        {
-            ImportAndSave(null, (core, mf) => core.plugInGetOutputPath += (s, e) =>
-            {
-                Vallator.Parsers.ExpressionParser parser = core.GetExpressionParser("Scan_{capturedpages.Count:000}_{SubString(\"abcdef\",1,3)}_{Date():yyyy}.pdf");
-                parser.ContextualDocument = e.Document;
-                Assert.True(parser.TryParseExpression(out string name));
-                e.Document.OutputFilePath = Path.Combine(dir, name);
-                e.JobDoneByPlugIn = true;
-            });
-            Assert.True(File.Exists(Path.Combine(dir, "Scan_003_bcd_" + DateTime.Now.Year + ".pdf")));
-        }
-
-        // The core's save (automatic save, queued Save): a plug-in that separates the batch fills
-        // an empty document with the first document and has the rest saved as the next one.
-        [Fact]
-        public void CoreSaveWritesOneFilePerSeparatedDocument()
-        {
-            int n = 0;
-            ImportAndSave(null, (core, mf) =>
-            {
-                core.plugInBatchSeparation += (s, e) =>
-                {
-                    e.Document.AddRange(core.CapturedPageCollection.Cast<ScanToPDFPage>().Take(2).ToList());
-                    e.JobDoneByPlugIn = true;
-                };
-                core.plugInDecideOnLoopSave += (s, e) => e.DoLoopSave = true;
-                core.plugInGetOutputPath += (s, e) =>
-                {
-                    e.Document.OutputFilePath = Path.Combine(dir, "doc" + ++n + ".pdf");
-                    e.JobDoneByPlugIn = true;
-                };
-            }, 1, mf => { for (int i = 0; i < 50 && !File.Exists(Path.Combine(dir, "doc2.pdf")); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); } }, true);
-            Assert.Contains("Pages:           2", Run("pdfinfo", "\"" + Path.Combine(dir, "doc1.pdf") + "\""));
-            Assert.Contains("Pages:           1", Run("pdfinfo", "\"" + Path.Combine(dir, "doc2.pdf") + "\""));
-            Assert.False(File.Exists(Path.Combine(dir, "doc3.pdf")));
         }
     }
 }

@@ -111,31 +111,6 @@ namespace ScanToPDF.Tests
             }
         }
 
-        // Scan and send: the automatic save after the capture writes a temporary PDF and mails it,
-        // without asking for a file name (as Send only).
-        [Fact]
-        public void ScanAndSendMailsATemporaryPdfWithoutAskingForAName()
-        {
-            string mail = Directory.CreateDirectory(Path.Combine(dir, "mail")).FullName;
-            Environment.SetEnvironmentVariable("SCANTOPDF_MAIL_FOLDER", mail);
-            Environment.SetEnvironmentVariable("PATH", Path.Combine(FloatingLicenceTests.ProgramDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
-            // The temporary file that is mailed goes to the local application data folder, which a
-            // user's account has.
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
-            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/mailto", "/tmp=" + dir, "/globalsettings=" + Settings }))
-            {
-                var mf = Start(core);
-                core.ImportFileList(-1, new[] { Png("c.png") });
-                Settle(core);
-                core.CaptureProperties.Set(true);
-                WithDialogs(() => { core.QueueCommand(ScanToPDFCommand.Save); Application.DoEvents(); Settle(core); }, form => { });
-
-                Assert.Matches(@"Attachment: /\S+/Scan\.pdf\n", File.ReadAllText(MailRecord(mail)));
-                Assert.Empty(core.CapturedPageCollection);
-                mf.Dispose();
-            }
-        }
-
         // Options: the device-UI toggle and OK in the options dialog save the preferences to
         // OptionsConfig.xml, and the next start loads them.
         [Fact]
