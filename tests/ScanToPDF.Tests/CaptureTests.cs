@@ -201,7 +201,7 @@ namespace ScanToPDF.Tests
         }
 
         // Files dropped on the thumbnail list go in where they are dropped (here before the page
-        // there), in the order given.
+        // there), in the order given, in the batch and on the thumbnails.
         [Fact]
         public void FilesDroppedOnTheThumbnailListGoInWhereDropped()
         {
@@ -222,6 +222,7 @@ namespace ScanToPDF.Tests
                 Settle(core);
 
                 Assert.Equal(new[] { x, y, first }, core.CapturedPageCollection.Cast<ScanToPDFPage>().Select(p => p.ImportFilePath));
+                Assert.Equal(new[] { x, y, first }, Enumerable.Range(0, list.Items.Count).Select(i => list[i].Page.ImportFilePath));
                 mf.Dispose();
             }
         }
@@ -272,7 +273,7 @@ namespace ScanToPDF.Tests
                 }
 
                 Assert.Equal(2, savedPages);
-                Assert.Matches(@"Attachment: /\S+\.pdf\n", File.ReadAllText(Directory.GetFiles(mail).Single()));
+                ShellTests.AttachmentStaysForTheClient(File.ReadAllText(Directory.GetFiles(mail).Single()));
                 mf.Dispose();
             }
         }

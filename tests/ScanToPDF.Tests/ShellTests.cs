@@ -55,7 +55,7 @@ namespace ScanToPDF.Tests
         /// The attachment the mail client recorded, with the size it found: the file is still
         /// there for the client (the mailto: client reads it after it has been started).
         /// </summary>
-        private static void AttachmentStaysForTheClient(string message)
+        internal static void AttachmentStaysForTheClient(string message)
         {
             var m = System.Text.RegularExpressions.Regex.Match(message, @"Attachment: (/\S+\.pdf)\nAttachment size: (\d+) bytes\n");
             Assert.True(m.Success, message);
@@ -117,33 +117,6 @@ namespace ScanToPDF.Tests
                 WithDialogs(() => { mf.QueueButtonClick("tbSendOnlyButton"); Settle(core); }, form => { });
 
                 AttachmentStaysForTheClient(File.ReadAllText(MailRecord(mail)));
-                mf.Dispose();
-            }
-        }
-
-        // Scan and send: the automatic save after the capture writes a temporary PDF and mails it,
-        // without asking for a file name (as Send only).
-        [Fact]
-        public void ScanAndSendMailsATemporaryPdfWithoutAskingForAName()
-        {
-            string mail = Directory.CreateDirectory(Path.Combine(dir, "mail")).FullName;
-            Environment.SetEnvironmentVariable("SCANTOPDF_MAIL_FOLDER", mail);
-            Environment.SetEnvironmentVariable("PATH", Path.Combine(FloatingLicenceTests.ProgramDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
-            // The temporary file that is mailed goes to the local application data folder, which a
-            // user's account has.
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
-            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/mailto", "/tmp=" + dir, "/globalsettings=" + Settings }))
-            {
-                var mf = Start(core);
-                core.ImportFileList(-1, new[] { Png("c.png") });
-                Settle(core);
-                core.CaptureProperties.Set(true);
-                WithDialogs(() => { core.QueueCommand(ScanToPDFCommand.Save); Application.DoEvents(); Settle(core); }, form => { });
-
-                string message = File.ReadAllText(MailRecord(mail));
-                Assert.Matches(@"Attachment: /\S+/Scan\.pdf\n", message);
-                AttachmentStaysForTheClient(message);
-                Assert.Empty(core.CapturedPageCollection);
                 mf.Dispose();
             }
         }
