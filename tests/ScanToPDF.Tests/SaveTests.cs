@@ -137,12 +137,19 @@ namespace ScanToPDF.Tests
             Assert.Contains("Encrypted:       yes", Run("pdfinfo", "-opw master \"" + pdf + "\""));
         }
 
-        // The PDF/A option: the file gets the RGB output intent and declares PDF/A-1b.
+        // The PDF/A option, saved as the automatic save after a capture saves (the core's save):
+        // the file gets the RGB output intent, declares PDF/A-1b and embeds the stamps' font.
         [Fact]
         public void SaveAsPdfADeclaresItsConformance()
         {
             string pdf = Path.Combine(dir, "archive.pdf");
-            ImportAndSave(pdf, (core, mf) => core.CoreSettings.PDFPreferences.PDFDocumentSaveFormat = PDFDocumentSaveFormat.PDFA1b);
+            using (var closer = new MessageBoxCloser())
+            {
+                ImportAndSave(pdf, (core, mf) => core.CoreSettings.PDFPreferences.PDFDocumentSaveFormat = PDFDocumentSaveFormat.PDFA1b, 1,
+                    mf => { for (int i = 0; i < 50 && !File.Exists(pdf) && closer.Messages.Count == 0; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); } }, true);
+                Assert.Empty(closer.Messages);
+            }
+            Assert.Matches("TrueType +WinAnsi +yes", Run("pdffonts", "\"" + pdf + "\""));
             string meta = Run("pdfinfo", "-meta \"" + pdf + "\"");
             Assert.Contains("<pdfaid:part>1</pdfaid:part>", meta);
             Assert.Contains("/GTS_PDFA1", File.ReadAllText(pdf, System.Text.Encoding.GetEncoding(28591)));
