@@ -85,10 +85,10 @@ namespace pdf4net_symbol01
             return (ushort)((b[0] << 8) | b[1]);
         }
 
-        /// <summary>The four-letter tag as the number GDI and the table directory use.</summary>
+        /// <summary>The four-letter tag as the number GDI (GetFontData) takes: the first letter in the low byte.</summary>
         protected static uint erc(string tagName)
         {
-            return (uint)((tagName[0] << 24) | (tagName[1] << 16) | (tagName[2] << 8) | tagName[3]);
+            return (uint)(tagName[0] | (tagName[1] << 8) | (tagName[2] << 16) | (tagName[3] << 24));
         }
 
         /// <summary>The directory entry of a table, with its bytes loaded.</summary>
@@ -591,7 +591,7 @@ namespace pdf4net_symbol01
             int entry = 12;
             foreach (KeyValuePair<string, byte[]> table in tables)
             {
-                WriteU32(header, entry, erc(table.Key));
+                Encoding.ASCII.GetBytes(table.Key, 0, 4, header, entry);
                 WriteU32(header, entry + 4, Checksum(table.Value));
                 WriteU32(header, entry + 8, offset);
                 WriteU32(header, entry + 12, (uint)table.Value.Length);
