@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using ScanToPDF.Core;
 using ScanToPDF.Plugin;
@@ -35,13 +37,14 @@ namespace ScanToPDF.Tests
             Directory.Delete(dir, true);
         }
 
-        // Pictures of the given widths, 60 high, white with a red band along the top.
+        // Pictures of the given widths, 60 high, white with a red band along the top, RGB as a
+        // scanner's pages.
         string[] Pictures(params int[] widths)
         {
             return widths.Select(w =>
             {
                 string path = Path.Combine(dir, "p" + w + ".png");
-                using (var bmp = new Bitmap(w, 60))
+                using (var bmp = new Bitmap(w, 60, PixelFormat.Format24bppRgb))
                 {
                     using (Graphics g = Graphics.FromImage(bmp))
                     {
@@ -188,6 +191,67 @@ namespace ScanToPDF.Tests
             Assert.Empty(core.CapturedPageCollection);
             Assert.Empty(list.Items);
             Assert.Null(viewer.Image);
+        }
+
+        // Issue 23: the automatic save (on by default) of a batch that scrolls the shown list, its
+        // pages added while the list is not redrawn (eco mode, the default), empties the list
+        // without an error in its painting.
+        [Fact]
+        public void AutomaticSaveOfABatchThatScrollsEmptiesTheList()
+        {
+            string pdf = Path.Combine(dir, "auto.pdf");
+            Start("/pdfpath=" + pdf);
+            core.CoreSettings.CapturePreferences.FixedSavedOptions.AutomaticSave = true;
+            var errors = new List<Exception>();
+            ThreadExceptionEventHandler onError = (s, e) => errors.Add(e.Exception);
+            Application.ThreadException += onError;
+            try
+            {
+                mf.Show();
+                Import(-1, 40, 50, 60, 70, 80, 90);
+            }
+            finally { Application.ThreadException -= onError; }
+            Assert.Empty(errors);
+            Assert.Empty(list.Items);
+            Assert.Contains("Pages:           6", Run("pdfinfo", "\"" + pdf + "\""));
+        }
+
+        // Issue 23: Save selected that leaves pages in the batch, from the thumbnail menu and as the
+        // core's command: the viewer shows a page that stays, not the saved one (its image disposed).
+        [Fact]
+        public void SavingSelectedPagesLeavesTheViewerOnAPageThatStays()
+        {
+            string pdf = Path.Combine(dir, "selected.pdf");
+            Start("/pdfpath=" + pdf);
+            Import(-1, 40, 50, 60, 70, 80);
+            foreach (Action save in new Action[] {
+                () => { core.ActiveOutputDocument = mf.GetSelectedPageCollection(); mf.SavePDFGroupOfPages(true, false); },
+                () => core.QueueCommand(ScanToPDFCommand.SaveSelectedImages) })
+            {
+                File.Delete(pdf);
+                Select(0, 1);
+                save();
+                Application.DoEvents();
+                Assert.True(core.WaitUntilApplicationIsIdleOrTimeOut(30));
+                Application.DoEvents();
+                Assert.Contains(viewer.Image, core.CapturedPageCollection.Select(p => (Image)p.Bitmap));
+            }
+            Assert.Equal(new[] { 80 }, Pages());
+        }
+
+        // Issue 23: rotating a page the shown viewer has painted (an RGB page, as a scanner's)
+        // shows it turned there (libgdiplus ended the program turning it in place).
+        [Fact]
+        public void RotatingAPageShownInTheViewerShowsItTurned()
+        {
+            Start();
+            mf.Show();
+            Import(-1, 40, 50);
+            Select(1);
+            viewer.ButtonClick("tbRotateClockwise");
+            Application.DoEvents();
+            Assert.Same(core.CapturedPageCollection[1].Bitmap, viewer.Image);
+            Assert.Equal(new Size(60, 50), viewer.Image.Size);
         }
 
         static string Run(string program, string arguments)

@@ -1022,6 +1022,8 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 						capturedPagesthumbnailList.Items.Remove(item);
 					
 					CapturedPageCollection.RemovePages(pagesSaved,true);
+					// The saved pages' images are disposed: the viewer shows a page that stays.
+					AssignViewerToPage(GetCurrentPage()??GetPageFromThumbnailsListItem(0));
 				}
 				
 				

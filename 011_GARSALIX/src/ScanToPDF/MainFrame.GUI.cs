@@ -134,6 +134,7 @@ namespace ScanToPDF
 				else
 				{
 					RotatePage(currentListBoxIndex, e.RotateFlipType == RotateFlipType.Rotate270FlipNone);
+					AssignViewerToPage(currentPage);
 				}
 				capturedPagesthumbnailList.Invalidate();
 				pictureViewer.Refresh();

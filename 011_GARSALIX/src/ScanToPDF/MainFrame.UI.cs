@@ -576,6 +576,9 @@ namespace ScanToPDF
             {
                 RemoveThumbnailsCorrespondingToPage(page);
             }
+            // As MainFrame's ClearTheBatch: the saved pages' images are disposed, the viewer shows
+            // a page that stays.
+            AssignViewerToPage(GetCurrentPage() ?? GetPageFromThumbnailsListItem(0));
         }
 
         public bool RefreshThumbnail(int index)
@@ -860,6 +863,12 @@ namespace ScanToPDF
                     else
                     {
                         capturedPagesthumbnailList.EndUpdate();
+                        // Mono moves the list's top item to a page selected while the list is not
+                        // redrawn but not its scroll bar; out of step, the list draws items past its
+                        // end once pages leave it. Setting the top item again brings them in step.
+                        int topIndex = capturedPagesthumbnailList.TopIndex;
+                        capturedPagesthumbnailList.TopIndex = 0;
+                        capturedPagesthumbnailList.TopIndex = topIndex;
                     }
                     return true;
                 case UICommand.SetPictureDisplaySettings:

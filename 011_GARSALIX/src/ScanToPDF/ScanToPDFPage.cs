@@ -245,6 +245,9 @@ namespace ScanToPDF
             Bitmap bitmap = Bitmap;
             if (bitmap == null)
                 return;
+            // libgdiplus (Mono) crashes turning an RGB bitmap in place once it has been drawn (the
+            // viewer, the thumbnail): a copy is turned and becomes the page's image.
+            bitmap = (Bitmap)bitmap.Clone();
             bitmap.RotateFlip(rotateFlipType);
             switch (rotateFlipType)
             {
