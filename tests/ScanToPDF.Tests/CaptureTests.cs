@@ -38,25 +38,6 @@ namespace ScanToPDF.Tests
             return new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins", "/tmp=" + dir, "/globalsettings=" + Path.Combine(dir, "OptionsConfig.xml") }.Concat(args).ToArray());
         }
 
-        private static MainFrame Start(ScanToPDFCore core)
-        {
-            Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
-            var mf = new MainFrame(core, null);
-            core.ResourceSuppliers.Add(mf);
-            Assert.True(core.AttachUI(mf, true));
-            // Automatic save would open the save dialog after a capture.
-            core.CoreSettings.CapturePreferences.FixedSavedOptions.AutomaticSave = false;
-            return mf;
-        }
-
-        private static void Settle(ScanToPDFCore core)
-        {
-            Assert.True(core.WaitUntilApplicationIsIdleOrTimeOut(30));
-            Application.DoEvents();
-        }
-
-        private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-
         private static Size[] Sizes(ScanToPDFCore core) => core.CapturedPageCollection.Cast<ScanToPDFPage>().Select(p => p.Bitmap.Size).ToArray();
 
         // Runs onShown on each form that opens while the action runs (modal ones included); it closes the form.
@@ -87,12 +68,12 @@ namespace ScanToPDF.Tests
             Environment.SetEnvironmentVariable("SCANTOPDF_SCANNER_FOLDER", Path.Combine(dir, "scanner"));
             using (var core = Core())
             {
-                var mf = Start(core);
-                Field<ToolStripMenuItem>(mf, "menuSelSrc").PerformClick();
+                var mf = ShellTests.Start(core);
+                ShellTests.Field<ToolStripMenuItem>(mf, "menuSelSrc").PerformClick();
                 Assert.Equal(ImageCaptureEngine.TWAIN, core.SelectedDevice.Engine);
 
                 mf.QueueButtonClick("tbScanButton");
-                Settle(core);
+                ShellTests.Settle(core);
 
                 Assert.Equal(new[] { new Size(40, 20), new Size(30, 50), new Size(60, 10) }, Sizes(core));
                 mf.Dispose();
@@ -110,14 +91,14 @@ namespace ScanToPDF.Tests
             Environment.SetEnvironmentVariable("SCANTOPDF_SCANNER_FOLDER", Path.Combine(dir, "scanner"));
             using (var core = Core())
             {
-                var mf = Start(core);
+                var mf = ShellTests.Start(core);
                 // The start sequence (run when the window is first shown) enables the WIA menu item.
-                WithDialogs(() => { mf.Show(); Settle(core); }, form => { if (!(form is MainFrame)) form.Close(); });
-                Field<ToolStripMenuItem>(mf, "menuSelWIADevice").PerformClick();
+                WithDialogs(() => { mf.Show(); ShellTests.Settle(core); }, form => { if (!(form is MainFrame)) form.Close(); });
+                ShellTests.Field<ToolStripMenuItem>(mf, "menuSelWIADevice").PerformClick();
                 Assert.Equal(ImageCaptureEngine.WIA, core.SelectedDevice.Engine);
 
                 mf.QueueButtonClick("tbScanButton");
-                Settle(core);
+                ShellTests.Settle(core);
 
                 Assert.Equal(new[] { new Size(40, 20) }, Sizes(core));
                 Assert.Equal(30, ((ScanToPDFPage)core.CapturedPageCollection[0]).PageWidthInPoints);
@@ -134,9 +115,9 @@ namespace ScanToPDF.Tests
             File.WriteAllBytes(tif, Convert.FromBase64String(TwoPageTif));
             using (var core = Core("/silent", "/importfile=" + tif))
             {
-                var mf = Start(core);
+                var mf = ShellTests.Start(core);
                 mf.QueueButtonClick("tbImportSingleFile");
-                Settle(core);
+                ShellTests.Settle(core);
 
                 Assert.Equal(new[] { new Size(4, 2), new Size(3, 5) }, Sizes(core));
                 // Each page keeps the file's resolution (100 dpi), which sizes it in the saved PDF.
@@ -162,7 +143,7 @@ namespace ScanToPDF.Tests
             document.Save(c);
             using (var core = Core())
             {
-                var mf = Start(core);
+                var mf = ShellTests.Start(core);
                 var source = core.CoreSettings.CapturePreferences.ImportSourceDefinition;
                 source.Folder = Path.Combine(dir, "in");
                 source.FileFilter = "*.png;*.pdf";
@@ -170,7 +151,7 @@ namespace ScanToPDF.Tests
                 source.AscendingSort = false;
 
                 mf.QueueButtonClick("tbScanFromFolder");
-                Settle(core);
+                ShellTests.Settle(core);
 
                 Assert.Equal(new[] { c, b, a }, core.CapturedPageCollection.Cast<ScanToPDFPage>().Select(p => p.ImportFilePath));
                 Assert.Equal(new[] { new Size(50, 25), new Size(30, 50), new Size(40, 20) }, Sizes(core));
@@ -185,12 +166,12 @@ namespace ScanToPDF.Tests
             string empty = Directory.CreateDirectory(Path.Combine(dir, "empty")).FullName;
             using (var core = Core())
             {
-                var mf = Start(core);
+                var mf = ShellTests.Start(core);
                 core.CoreSettings.CapturePreferences.ImportSourceDefinition.Folder = empty;
                 string notice = null;
-                WithDialogs(() => { mf.QueueButtonClick("tbScanFromFolder"); Settle(core); }, form =>
+                WithDialogs(() => { mf.QueueButtonClick("tbScanFromFolder"); ShellTests.Settle(core); }, form =>
                 {
-                    notice = Field<string>(form, "msgbox_text");
+                    notice = ShellTests.Field<string>(form, "msgbox_text");
                     form.Close();
                 });
 
@@ -210,16 +191,16 @@ namespace ScanToPDF.Tests
             string y = Png("in", "y.png", 60, 10);
             using (var core = Core())
             {
-                var mf = Start(core);
+                var mf = ShellTests.Start(core);
                 core.CoreSettings.CapturePreferences.AllowImageFileDrop = true;
                 core.ImportFileList(-1, new[] { first });
-                Settle(core);
+                ShellTests.Settle(core);
 
-                var list = Field<Vallator.Gui.ThumbnailListBox.ThumbnailListBox>(mf, "capturedPagesthumbnailList");
+                var list = ShellTests.Field<Vallator.Gui.ThumbnailListBox.ThumbnailListBox>(mf, "capturedPagesthumbnailList");
                 Point top = list.PointToScreen(new Point(1, 1));
                 var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { x, y }), 0, top.X, top.Y, DragDropEffects.Copy, DragDropEffects.Copy);
                 typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { drop });
-                Settle(core);
+                ShellTests.Settle(core);
 
                 Assert.Equal(new[] { x, y, first }, core.CapturedPageCollection.Cast<ScanToPDFPage>().Select(p => p.ImportFilePath));
                 Assert.Equal(new[] { x, y, first }, Enumerable.Range(0, list.Items.Count).Select(i => list[i].Page.ImportFilePath));
@@ -236,9 +217,9 @@ namespace ScanToPDF.Tests
             string b = Png("in", "b.png", 30, 50);
             using (var core = Core(a, b))
             {
-                var mf = Start(core);
-                WithDialogs(() => { mf.Show(); Settle(core); }, form => { if (!(form is MainFrame)) form.Close(); });
-                Settle(core);
+                var mf = ShellTests.Start(core);
+                WithDialogs(() => { mf.Show(); ShellTests.Settle(core); }, form => { if (!(form is MainFrame)) form.Close(); });
+                ShellTests.Settle(core);
 
                 Assert.Equal(new[] { a, b }, core.CapturedPageCollection.Cast<ScanToPDFPage>().Select(p => p.ImportFilePath));
                 mf.Dispose();
@@ -259,11 +240,11 @@ namespace ScanToPDF.Tests
             Environment.SetEnvironmentVariable("PATH", Path.Combine(programDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
             using (var core = Core("/mailto"))
             {
-                var mf = Start(core);
+                var mf = ShellTests.Start(core);
                 int savedPages = 0;
                 core.plugInFormatOutputPath += (sender, e) => savedPages = e.Document.Count;
                 mf.QueueButtonClick("tbScanAndSend");
-                Settle(core);
+                ShellTests.Settle(core);
                 // The automatic save is queued to the window's message loop; the mail client runs apart.
                 var clock = System.Diagnostics.Stopwatch.StartNew();
                 while (Directory.GetFiles(mail).Length == 0 && clock.Elapsed.TotalSeconds < 10)

@@ -28,7 +28,7 @@ namespace ScanToPDF.Tests
             return path;
         }
 
-        private MainFrame Start(ScanToPDFCore core)
+        internal static MainFrame Start(ScanToPDFCore core)
         {
             Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
             var mf = new MainFrame(core, null);
@@ -62,13 +62,13 @@ namespace ScanToPDF.Tests
             Assert.Equal(new FileInfo(m.Groups[1].Value).Length.ToString(), m.Groups[2].Value);
         }
 
-        private static void Settle(ScanToPDFCore core)
+        internal static void Settle(ScanToPDFCore core)
         {
             Assert.True(core.WaitUntilApplicationIsIdleOrTimeOut(30));
             Application.DoEvents();
         }
 
-        private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        internal static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
         /// <summary>
         /// Runs onShown on each form that opens (modal ones included) while the action runs, from
