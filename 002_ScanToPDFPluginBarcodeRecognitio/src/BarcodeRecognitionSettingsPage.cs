@@ -204,6 +204,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
             }
             catch
             {
+                this.DataLoaded = false;
             }
         }
 
@@ -213,12 +214,15 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
         }
 
         /// <summary>
-        /// The controls are copied into the edited settings before they are handed to the parent to
-        /// save.
+        /// When the data has loaded, the controls are copied into the edited settings before they
+        /// are handed to the parent to save.
         /// </summary>
         public override void OnApply()
         {
-            this.FlushData();
+            if (this.DataLoaded)
+            {
+                this.FlushData();
+            }
             this.ParentInstance.SaveEditSettings(editedSettings);
         }
 
@@ -360,7 +364,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
         public void LoadData()
         {
             // DataLoaded is set first, so ShouldFlush reports true even if a later step of the
-            // load throws.
+            // load throws, until OnInit clears it on failure.
             this.DataLoaded = true;
             this.disableCheckBox.Checked = !this.editedSettings.Enabled;
             // The tab control is enabled only while the plug-in is enabled, and it is kept in sync
