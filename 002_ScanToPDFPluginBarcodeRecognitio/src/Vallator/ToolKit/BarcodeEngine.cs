@@ -203,8 +203,8 @@ namespace Vallator.ToolKit {
         #region private engine methods
         #region BarcodeRecognition
         /// <summary>
-        /// Copies the parameters onto the shared reader. ScanRectangle, and ScanInterval when
-        /// advanced mode has Granularity outside 1..10, keep the values left by the previous call.
+        /// Copies the parameters onto the shared reader. ScanInterval, when advanced mode has
+        /// Granularity outside 1..10, keeps the value left by the previous call.
         /// </summary>
         private void SetBCRecognitionParameters(IBarcodeRecognitionParameters parameters) {
             if (this.traceSwitch != null)
@@ -272,8 +272,10 @@ namespace Vallator.ToolKit {
 
             // set the recognition rectangle
             if (parameters.RecognitionRectangle != Rectangle.Empty) {
-                // An Empty rectangle leaves ScanRectangle unchanged.
+                // An Empty rectangle resets ScanRectangle to the whole page.
                 this.barReader.ScanRectangle = parameters.RecognitionRectangle;
+            } else {
+                this.barReader.ScanRectangle = Rectangle.Empty;
             }
         }
 
