@@ -928,6 +928,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 			}
 			catch
 			{
+				this.DataLoaded = false;
 			}
 
 			EnableGroups();
@@ -1041,7 +1042,10 @@ namespace ScanToPDF.Plugin.BatchSeparation
 		/// </summary>
 		public override void OnApply()
 		{
-			this.FlushData();
+			if (this.DataLoaded)
+			{
+				this.FlushData();
+			}
 			
 			// FlushData has to run first so that editedSettings holds the control values before it
 			// is saved.
@@ -1093,7 +1097,7 @@ namespace ScanToPDF.Plugin.BatchSeparation
 		public void LoadData()
 		{
 			// This is set before loading, so ShouldFlush is true even if a later step throws
-			// partway through.
+			// partway through, until OnInit clears it on failure.
 			DataLoaded = true;
 			
 			// general
