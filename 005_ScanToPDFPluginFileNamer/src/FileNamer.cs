@@ -86,7 +86,8 @@ namespace ScanToPDF.Plugin.FileNamer
         /// <summary>
         /// incrementValue is passed by ref so the caller keeps the advanced counter between
         /// documents. It is advanced at least once per call whenever the pattern uses it. Returns
-        /// an empty string when the pattern is empty or the first parse fails.
+        /// an empty string when the pattern is empty, the first parse fails, or the counter comes
+        /// back round to its first value without finding a free name.
         /// </summary>
         internal string GetSuggestionFilePath(string defaultSaveFolder, ScanToPDFDocument document, ref long incrementValue, bool reformatting)
         {
@@ -100,6 +101,7 @@ namespace ScanToPDF.Plugin.FileNamer
                 // The version restarts on every call, so the first candidate always has version 1.
                 // The next attempt uses 2, and so on while the file exists.
                 int versionValue = 0;
+                long? firstIncrement = null;
                 bool parserSuccessful = true;
                 do
                 {
@@ -122,6 +124,15 @@ namespace ScanToPDF.Plugin.FileNamer
                                 nextIncrement = 0;
                             }
                             incrementValue = nextIncrement;
+                        }
+                        if (firstIncrement == null)
+                        {
+                            firstIncrement = incrementValue;
+                        }
+                        else if (incrementValue == firstIncrement && !DoVersion(fileFormat))
+                        {
+                            fileName = String.Empty;
+                            break;
                         }
                         // Writes the counter to the global variables before parsing, so the
                         // parser's increment variable shows the new value.
