@@ -323,8 +323,12 @@ namespace ScanToPDF.Plugin.FileNamer
 			catch
 			{}
 						
-			// The decimal value is cast to long, so any fractional part would be truncated.
-			editFileNamerSettings.IncrementValue = (long)this.counterNumericUpDown.Value;
+			// The counter is stored only after a reset has been confirmed.
+			if (incrementValue != -1)
+			{
+				editFileNamerSettings.IncrementValue = incrementValue;
+				incrementValue = -1;
+			}
 			
 			editFileNamerSettings.AutomaticReset = this.automaticResetCheckBox.Checked;
 			// Minimum and maximum are stored as entered. Nothing here checks that the minimum is
