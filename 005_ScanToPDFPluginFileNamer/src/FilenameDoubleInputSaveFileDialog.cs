@@ -504,7 +504,7 @@ namespace ScanToPDF.Plugin.FileNamer
             // characters. Values of 1 or less yield an empty string.
             if (retCode > 1)
             {
-                return path.Substring(0, retCode - 1);
+                return path.Substring(0, Math.Min(retCode - 1, path.Length - 1));
             }
 
             return string.Empty;
