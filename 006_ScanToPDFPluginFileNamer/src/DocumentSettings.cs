@@ -700,9 +700,6 @@ namespace  ScanToPDF.Plugin.FileNamer
 			{
 				try
 				{
-					// Flags are set back to this value before every read, so a loaded flag setting
-					// never reaches the engine.
-					this.BarCodeFlags=BarcodeEngine.BarCodeFlags.UPCE154AsUPCA;
 					Vallator.ToolKit.Barcode.BarcodeEngine.GetBarCode(bm,out val,
 						BarCodeType,BarCodeDirection,Granularity,WhiteLines,MinLength,ErrorCheck,
 						BarCodeFlags,RecognitionRectangle,NumberOfBarcodeRequested,",");
