@@ -717,7 +717,7 @@ namespace ScanToPDF.Plugin.FileNamer
 			
 			// Pages are tried in order and the first page whose barcodes count as found wins. The
 			// partial variables from a failed page are cleared before the next page is tried.
-			foreach (object image in fileList) 
+			foreach (object image in (fileList ?? new object[0])) 
 			{
 				// The first one wins
 				if (FlushBCForImageFile((String)image, ref foundVars))
