@@ -85,6 +85,8 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && components != null)
+                components.Dispose();
             base.Dispose(disposing);
         }
 
@@ -789,7 +791,8 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
                 foreach (DynaField fld in fieldArray)
                 {
                     //Reposition
-                    fld.FormLabel.Top = currentVertPos;
+                    if (fld.FormLabel != null)
+                        fld.FormLabel.Top = currentVertPos;
                     fld.FormControl.Top = currentVertPos;
 
                     //prepare for next iteration
