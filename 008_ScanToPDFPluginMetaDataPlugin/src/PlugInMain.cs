@@ -242,7 +242,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin {
 
 			if (element != null) {
 				
-				foreach (XmlElement child in element.ChildNodes) {
+				foreach (XmlNode child in element.ChildNodes) {
 
 					if (child.LocalName == cstDefinitions) {
 						try {
@@ -274,9 +274,9 @@ namespace ScanToPDF.Plugin.MetaDataPlugin {
 			} catch {
 			}
 
-			// An empty result from the language-specific resources falls back to the neutral
+			// An empty or null result from the language-specific resources falls back to the neutral
 			// resource set under the bare base name.
-			if (result == string.Empty) {
+			if (string.IsNullOrEmpty(result)) {
 				try {
 					manager = new ResourceManager(stringNameSpace, assembly);
 					result = manager.GetString(key);
