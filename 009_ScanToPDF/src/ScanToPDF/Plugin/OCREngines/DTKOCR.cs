@@ -67,6 +67,7 @@ namespace ScanToPDF.Plugin.OCREngines {
                     DestroyOCREngine(internalDTKOCREngine);
                 }catch {
                 }
+                internalDTKOCREngine = null;
             }
             return OCREngineExitCode.OK;
         }
