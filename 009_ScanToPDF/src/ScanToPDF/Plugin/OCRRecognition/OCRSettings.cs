@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml;
 using System.Diagnostics;
+using System.Globalization;
 
 namespace ScanToPDF.Plugin.OCRRecognition
 {
@@ -176,7 +177,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 			}
 			catch{}
             try
-            { Threshold = float.Parse(element.Attributes[STR_Threshold].InnerText); }
+            { Threshold = float.Parse(element.Attributes[STR_Threshold].InnerText, NumberStyles.Float, CultureInfo.InvariantCulture); }
             catch { }
         }
         public XmlElement ExportToXmlElement(XmlDocument doc)
@@ -209,7 +210,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
             xmlElement.Attributes.Append(xmlAttribute);
 
             xmlAttribute = doc.CreateAttribute(STR_Threshold);
-            xmlAttribute.InnerText = Threshold.ToString();
+            xmlAttribute.InnerText = Threshold.ToString(CultureInfo.InvariantCulture);
             xmlElement.Attributes.Append(xmlAttribute);
 
             return xmlElement;
