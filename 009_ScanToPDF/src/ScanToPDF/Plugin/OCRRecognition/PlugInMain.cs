@@ -646,7 +646,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 					Vallator.Core.GlobalHelper.DeleteFile(tempConvertedFilePath);
 					tempConvertedFilePath = null;
 				}
-				if(pageToOCR.IsMonochrome) monoBitmap.Dispose();
+				if(!pageToOCR.IsMonochrome) monoBitmap.Dispose();
 				if(saveSuccessful) convertedFilePath = tempConvertedFilePath;
 			}
 			
