@@ -49,7 +49,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
     
                     // base.InsertItem is called directly so that loading does not trigger the
                     // override, which would write the same dictionaries back into the raw array.
-                    base.InsertItem(i, action);
+                    base.InsertItem(this.Count, action);
                 }
             }
         }    
@@ -71,11 +71,20 @@ namespace GARSALIX.Components.PDF4NET.Actions
         }
 
         /// <summary>
-        /// SetItem only replaces the managed item; the raw array is left unchanged.
+        /// SetItem replaces the managed item and the matching dictionary in the raw array.
         /// </summary>
         protected override void SetItem(int index, PDFAction newItem)
         {
+            PDFAction oldItem = this[index];
+
             base.SetItem(index, newItem);
+
+            int rawIndex = (oldItem != null) ? this.rawActions.IndexOf(oldItem.Dictionary) : -1;
+            if(rawIndex != -1)
+            {
+                this.rawActions.Remove(oldItem.Dictionary);
+                this.rawActions.Insert(rawIndex, newItem.Dictionary);
+            }
         }
 
         protected override void RemoveItem(int index)
