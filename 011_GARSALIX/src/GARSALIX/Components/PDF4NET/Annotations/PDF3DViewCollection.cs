@@ -34,7 +34,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                 if (emView != null)
                 {
                     PDF3DView view = new PDF3DView(emView);
-                    this.Add(view);
+                    this.Items.Add(view);
                 }
             }
         }
