@@ -104,9 +104,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		/// </summary>
 		public IEnumerator GetEnumerator()
 		{
-			// Returns the collection itself, so every enumeration shares the single cursor in
-			// currentIndex.
-			return (this);
+			// Returns a separate enumerator over the list, so every enumeration has its own cursor.
+			return (annotations.GetEnumerator());
 		}
 
 		/// <summary>
