@@ -108,10 +108,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
                 if (value != IconName)
                 {
-                    // The known-name check uses the text annotation icon enum, not the file
-                    // attachment one; other names are stored name-encoded and keep the current
-                    // appearance.
-                    if (Enum.IsDefined(typeof(PDFTextAnnotationIcon), value) && value != "Custom")
+                    // The known-name check uses the file attachment icon enum; other names are
+                    // stored name-encoded and keep the current appearance.
+                    if (Enum.IsDefined(typeof(PDFFileAttachmentAnnotationIcon), value) && value != "Custom")
                     {
                         RawAnnotation.SetName("/Name", "/" + value);
                         UpdateAppearance();
