@@ -20,8 +20,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
             this.Color = new PDFRgbColor((byte)0xff, (byte)0, (byte)0);
             this.annotationType = PDFAnnotationType.Ink;
             this.points = new PDFPointsCollection(this);
-            // The change handler is attached only here, so /InkList is rewritten on edits only for
-            // annotations created with this constructor.
+            // The change handler rewrites /InkList whenever the strokes are edited.
             this.points.CollectionChanged += new EventHandler(this.OnPointsCollectionChanged);
             this.UpdateAppearance();
         }
@@ -42,6 +41,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     this.points.Add(numArray);
                 }
             }
+            this.points.CollectionChanged += new EventHandler(this.OnPointsCollectionChanged);
             this.annotationType = PDFAnnotationType.Ink;
         }
 
