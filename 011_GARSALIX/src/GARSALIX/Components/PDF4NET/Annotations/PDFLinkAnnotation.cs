@@ -73,9 +73,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					if (width > 0)
 					{
 						RawAnnotation.RemoveObject(PDFCosName.Border); //Remove
-						border = new PDFAnnotationBorder();
-						border.Width = width;
-						Border = border;
+						PDFAnnotationBorder newBorder = new PDFAnnotationBorder();
+						newBorder.Width = width;
+						Border = newBorder;
 					}
 				}
 			}
