@@ -66,9 +66,17 @@ namespace GARSALIX.Components.PDF4NET
                          break;
                      }
                                 
-                     // Unlike the first branch, ReadByte throws at the end of the stream instead
-                     // of returning false.
-                     src = reader.ReadByte();
+                     // As in the first branch, the next byte is loaded ahead of time; a false
+                     // result means the stream ended here.
+                     int nxt = reader.BaseStream.ReadByte();
+                     if (nxt >= 0)
+                     {
+                         src = (byte)nxt;
+                     }
+                     else
+                     {
+                         flag = false;
+                     }
                      break;
                  }
                  src = reader.ReadByte();
