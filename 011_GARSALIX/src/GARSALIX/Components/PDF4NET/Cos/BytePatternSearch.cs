@@ -16,6 +16,9 @@ namespace GARSALIX.Components.PDF4NET.Cos
             int indexInSource = patternLength + startIndex;
             int indexInPattern = patternLength;
 
+            if (indexInSource > sourceLength)
+                return -1;
+
             do
             {
                 if (source[indexInSource - 1] == pattern[indexInPattern - 1])
