@@ -216,15 +216,14 @@ namespace GARSALIX.Components.PDF4NET.Cos
  protected internal override PDFObject CloneObject(Hashtable cloningCache)
  {
  PDFString clone = new PDFString();
+ // Setting Value clears the binary value, so the text is assigned before the binary copy is made.
+ clone.Value = Value;
  if (BinaryValue != null)
  {
  byte[] copy = new byte[BinaryValue.Length];
  Array.Copy(BinaryValue, copy, copy.Length);
  clone.BinaryValue = copy;
  }
- // Setting Value clears the binary value, so the binary copy made above never survives into the
- // clone; the clone keeps only the text.
- clone.Value = Value;
  return clone;
  }
 
@@ -235,14 +234,33 @@ namespace GARSALIX.Components.PDF4NET.Cos
  {
  return false;
  }
- // Only the text values are compared, so two strings that differ only in their binary value count
- // as a match.
- return other.Value == Value;
+ // Both the text values and the binary values are compared.
+ return other.Value == Value && BinaryEquals(other.BinaryValue, BinaryValue);
+ }
+
+ private static bool BinaryEquals(byte[] first, byte[] second)
+ {
+ if (first == null || second == null)
+ {
+ return first == second;
+ }
+ if (first.Length != second.Length)
+ {
+ return false;
+ }
+ for (int i = 0; i < first.Length; i++)
+ {
+ if (first[i] != second[i])
+ {
+ return false;
+ }
+ }
+ return true;
  }
 
  internal override PDFObject CopyObject()
  {
- return new PDFString(text);
+ return new PDFString(text) { BinaryValue = binary };
  }
  }
 }
