@@ -130,7 +130,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		public override string ToString() 
 		{
 			// D:199812231952-08'00'
-			string sRes = "D:" + m_value.ToString("yyyyMMddHHmmss");
+			string sRes = "D:" + m_value.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
 
 			// The offset comes from the machine's local time zone at this date, whatever the
 			// value's Kind. For example, UTC−8 gives "-08'00'".
