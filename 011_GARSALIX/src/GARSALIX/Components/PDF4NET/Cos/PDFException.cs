@@ -343,6 +343,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         public void Clear()
         {
             items.Clear();
+            modified = true;
         }
 
         /// <summary>
