@@ -65,9 +65,8 @@ namespace GARSALIX.Components.PDF4NET.Cos
         protected internal override bool IsLogicalMatch(PDFObject objectToMatch)
         {
             pdf4net_symbol02 other = objectToMatch as pdf4net_symbol02;
-            // Returns true for any other instance, including a non-matching type, and false only
-            // when the object is compared with itself.
-            return other != this;
+            // Returns true for any null object, including this one, and false for any other type.
+            return other != null;
         }
 		#endregion Public Methods
 	}
