@@ -157,10 +157,20 @@ namespace GARSALIX.Components.PDF4NET.Forms
         }
 
         /// <summary>
-        /// Only the collection is cleared; /Opt entries are left as they are.
+        /// The /Opt entries are removed together with the items so that the array and the
+        /// collection stay aligned.
         /// </summary>
         protected override void ClearItems()
         {
+            if (this.isLoading == false)
+            {
+                PDFArray options = this.parent.FieldObject.Dictionary.GetArray("/Opt", null);
+                for (int i = this.Count - 1; i >= 0; i--)
+                {
+                    options.RemoveAt(i);
+                }
+            }
+
             base.ClearItems();
         }
     }
