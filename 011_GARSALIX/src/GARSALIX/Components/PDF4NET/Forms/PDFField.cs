@@ -623,18 +623,18 @@ namespace GARSALIX.Components.PDF4NET.Forms
             {
                 if (field.SetFf != long.MaxValue)
                 {
-                    ReadOnly = (field.SetFf & 1) == 1;
-                    Required = (field.SetFf & 2) == 2;
-                    NoExport = (field.SetFf & 4) == 4;
+                    if ((field.SetFf & 1) == 1) ReadOnly = true;
+                    if ((field.SetFf & 2) == 2) Required = true;
+                    if ((field.SetFf & 4) == 4) NoExport = true;
                 }
 
                 if (field.ClrFf != long.MaxValue)
                 {
-                    // ClrFf is applied after SetFf, so it decides the outcome: a bit that is not
-                    // set in ClrFf turns that flag on.
-                    ReadOnly = !((field.ClrFf & 1) == 1);
-                    Required = !((field.ClrFf & 2) == 2);
-                    NoExport = !((field.ClrFf & 4) == 4);
+                    // ClrFf is applied after SetFf, so it decides the outcome: a bit that is
+                    // set in ClrFf turns that flag off.
+                    if ((field.ClrFf & 1) == 1) ReadOnly = false;
+                    if ((field.ClrFf & 2) == 2) Required = false;
+                    if ((field.ClrFf & 4) == 4) NoExport = false;
                 }
             }
         }
