@@ -122,14 +122,14 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			}
 			set
 			{
-				// Negative widths are clamped to 0. A width of 0 removes /W instead of storing it,
-				// and /BS is removed once it is empty.
+				// Negative widths are clamped to 0. A width of 0 is stored as /W 0 so that the
+				// border stays hidden.
 				if (value < 0)
 				{
 					value = 0;
 				}
 				
-				if (value != 0)
+				if (value >= 0)
 				{
 					PDFDictionary borderStyle = RawAnnotation.GetValue("/BS", (PDFDictionary)null);
 					if (borderStyle == null)
@@ -768,6 +768,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			if (borderWidth == -1 && borderColor != null)
 			{
 				borderWidth	= 1.0;
+			}
+
+			if (borderWidth < 0)
+			{
+				borderWidth = 0;
 			}
 
 			double x = 0;
