@@ -86,11 +86,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		protected override void SetItem(int index, PDFFieldWidget newItem)
 		{
 			PDFFieldWidget oldItem = Items[index];
+			if (oldItem == newItem)
+				return;
 			// The old widget is detached so that it can be added to another field.
-			oldItem.Field = null;
-
-			base.SetItem (index, newItem);
-			newItem.Field = parent;
+			InsertItem(index, newItem);
+			RemoveItem(index + 1);
 		}
 
 		/// <summary/>
@@ -116,6 +116,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// <summary/>
 		protected override void ClearItems ()
 		{
+			for (int i = Count - 1; i >= 0; i--)
+				RemoveItem(i);
 			base.ClearItems ();
 		}
 	}
