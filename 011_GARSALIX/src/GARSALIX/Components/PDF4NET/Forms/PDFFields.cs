@@ -206,6 +206,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// </summary>
 		public IEnumerator GetEnumerator()
 		{
+			this.Reset();
 			return this;
 
 		}
