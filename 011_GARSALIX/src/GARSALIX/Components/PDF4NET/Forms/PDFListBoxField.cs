@@ -95,9 +95,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			}
 			if (field.ClrFf != Int64.MaxValue)
 			{
-				// As in the other branches, values here are derived from Ff.
-				this.Sort = !((field.Ff & (int)PDFFieldFlags.ListSort) == (int)PDFFieldFlags.ListSort);
-				this.CommitOnSelChange = !((field.Ff & (int)PDFFieldFlags.CommitOnSelChange) == (int)PDFFieldFlags.CommitOnSelChange);
+				// Flags named in ClrFf are cleared; the others keep their current value.
+				this.Sort = this.Sort && !((field.ClrFf & (int)PDFFieldFlags.ListSort) == (int)PDFFieldFlags.ListSort);
+				this.CommitOnSelChange = this.CommitOnSelChange && !((field.ClrFf & (int)PDFFieldFlags.CommitOnSelChange) == (int)PDFFieldFlags.CommitOnSelChange);
 			}
 		}
 	}
