@@ -344,7 +344,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			{
 				PDFCosObject cos = characteristics.GetValue("/I", (PDFCosObject)null) as PDFCosObject;
 				if (cos != null)
+				{
 					_icon = new PDFFormXObject(cos);
+					_iconSize = new SizeF((float)_icon.Width, (float)_icon.Height);
+				}
 			}
 		}
 
@@ -590,8 +593,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				byte[] bText = Font.EncodeText(text);
 				apStream.Canvas.RawStream.InternalStream.Write(bText, 0, bText.Length);//"(text)"
 				GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, " Tj\n");//"Tj"
-				GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, "ET\n");//"ET"
 			}
+			GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, "ET\n");//"ET"
 		}
 
         /// <summary>
