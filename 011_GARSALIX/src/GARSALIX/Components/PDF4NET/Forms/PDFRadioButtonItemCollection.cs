@@ -83,6 +83,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
 		public IEnumerator GetEnumerator()
 		{
+			this.Reset();
 			return this;
 		}
 
