@@ -439,15 +439,14 @@ using GARSALIX.Components.PDF4NET.Graphics;
 				this.ScrollLongText = !((field.SetFf & (int)PDFFieldFlags.DoNotScroll) == (int)PDFFieldFlags.DoNotScroll);
                 this.Comb = ((field.SetFf & (int)PDFFieldFlags.Comb) == (int)PDFFieldFlags.Comb);
             }
-			// The values are taken from Ff, not ClrFf, so this branch does not depend on which
-			// bits ClrFf names.
+			// Only the bits named in ClrFf are cleared; all other flags keep their current values.
 			if (field.ClrFf != Int64.MaxValue)
 			{
-				this.Multiline = !((field.Ff & (int)PDFFieldFlags.Multiline) == (int)PDFFieldFlags.Multiline);
-				this.Password = !((field.Ff & (int)PDFFieldFlags.Password) == (int)PDFFieldFlags.Password);
-				this.CheckSpelling = ((field.Ff & (int)PDFFieldFlags.DoNotSpellCheck) == (int)PDFFieldFlags.DoNotSpellCheck);
-				this.ScrollLongText = ((field.Ff & (int)PDFFieldFlags.DoNotScroll) == (int)PDFFieldFlags.DoNotScroll);
-                this.Comb = !((field.Ff & (int)PDFFieldFlags.Comb) == (int)PDFFieldFlags.Comb);
+				if ((field.ClrFf & (int)PDFFieldFlags.Multiline) == (int)PDFFieldFlags.Multiline) this.Multiline = false;
+				if ((field.ClrFf & (int)PDFFieldFlags.Password) == (int)PDFFieldFlags.Password) this.Password = false;
+				if ((field.ClrFf & (int)PDFFieldFlags.DoNotSpellCheck) == (int)PDFFieldFlags.DoNotSpellCheck) this.CheckSpelling = true;
+				if ((field.ClrFf & (int)PDFFieldFlags.DoNotScroll) == (int)PDFFieldFlags.DoNotScroll) this.ScrollLongText = true;
+                if ((field.ClrFf & (int)PDFFieldFlags.Comb) == (int)PDFFieldFlags.Comb) this.Comb = false;
             }
 		}
 
