@@ -82,7 +82,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         }
         public IEnumerator GetEnumerator()
         {
-            return this;
+            return this.elements.ToArray().GetEnumerator();
         }
 
         internal void Add(XFAArea area)
