@@ -74,6 +74,12 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 					return;
 
 				selectedIndex = value;
+				// Selecting an item replaces any free-text value.
+				if ( value != -1 )
+				{
+					editValueFlag = false;
+					editValue = null;
+				}
 				// The XML node is updated before the AcroForm field is synchronized, so both
 				// always show the same index.
 				UpdateXmlNode();
@@ -148,9 +154,6 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 
 				if (!foundSelectedItem)
 				{
-					// The index is cleared first, so a value that is not in the list never leaves
-					// an older item selected.
-					InternalSelectedIndex = -1;
 					// Free text is kept only when the list allows text entry; an empty string, or
 					// any unmatched value on a non-editable list, just leaves the field with no
 					// selection.
@@ -159,6 +162,9 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 						editValueFlag = true;
 						editValue = value;
 					}
+					// The index is then cleared, so a value that is not in the list never leaves
+					// an older item selected.
+					InternalSelectedIndex = -1;
 				}
 			}
 		}
@@ -283,13 +289,13 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 					XFAListItem item = items[i];
 					if ( saveItemsNode != null )
 					{
-						XmlNode valueItemNode = xmlNode.OwnerDocument.CreateElement("text");
+						XmlNode valueItemNode = xmlNode.OwnerDocument.CreateElement("text", saveItemsNode.NamespaceURI);
 						valueItemNode.InnerText = item.Value;
 						saveItemsNode.AppendChild(valueItemNode);
 					}
 					if ( noSaveItemsNode != null )
 					{
-						XmlNode nameItemNode = xmlNode.OwnerDocument.CreateElement("text");
+						XmlNode nameItemNode = xmlNode.OwnerDocument.CreateElement("text", noSaveItemsNode.NamespaceURI);
 						nameItemNode.InnerText = item.Name;
 						noSaveItemsNode.AppendChild(nameItemNode);
 					}
