@@ -103,16 +103,16 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 					DateTime dt = DateTimeValue;
 					// Fixed patterns keep the canonical text independent of the culture, e.g.
 					// 2021-03-05, 2021-03-05T14:30:00 and 14:30:00.
-					return dt.ToString("yyyy-MM-dd");
+					return dt.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 				}
 				if ( valueType == XFAContentType.DateTime )
 				{
 					DateTime dt = DateTimeValue;
-					return dt.ToString("yyyy-MM-ddTHH:mm:ss");
+					return dt.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
 				}
 				if ( valueType == XFAContentType.Time )
 				{
-					return DateTimeValue.ToString("HH:mm:ss");
+					return DateTimeValue.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
 				}
 			}
 			return "";
