@@ -571,9 +571,14 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     for (i = 0; i < items.Length; i++)
                     {
                         bool found = false;
+                        int bracket = items[i].IndexOf("[");
+                        string stepName = bracket > 0 ? items[i].Substring(0, bracket) : items[i];
+                        int wanted = 0;
+                        if (bracket > 0)
+                            int.TryParse(items[i].Substring(bracket + 1).TrimEnd(']'), out wanted);
                         for (int j = 0; j < rootNode.Nodes.Count; j++)
                         {
-                            if (rootNode.Nodes[j].Name == items[i])
+                            if (rootNode.Nodes[j].Name == stepName && wanted-- == 0)
                             {
                                 rootNode = rootNode.Nodes[j];
                                 found = true;
@@ -587,7 +592,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     {
                         XFADataTree.Node parent = new XFADataTree.Node();
                         // A part like "item[2]" creates a node named "item". Matching against
-                        // existing nodes, however, uses the full text including the brackets.
+                        // existing nodes likewise uses the name without the brackets.
                         int index = items[i2].IndexOf("[");
                         if (index > 0)
                         {
