@@ -13,8 +13,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 		private ArrayList items;				//the internal items collection
 		internal XFAFieldCollection()
 		{
-			// The collection is its own enumerator, so nested or concurrent foreach loops over one
-			// instance share a single cursor.
+			// The collection still implements IEnumerator, but each foreach loop gets its own
+			// cursor from GetEnumerator.
 			items = new ArrayList();
 			iIndex = -1;
 		}
@@ -132,7 +132,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 		
 		public IEnumerator GetEnumerator() 
 		{
-			return this;
+			return items.GetEnumerator();
 		}
 
 		#endregion
