@@ -175,8 +175,11 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             }
 
             UpdateFieldsDefinition();
-            ApplyData(data, false);
-            ApplyData(Subforms[0], datasetsRoot.FirstChild, true);
+            if (data != null)
+            {
+                ApplyData(data, false);
+            }
+            ApplyData(Subforms[0], datasetsRoot == null ? null : datasetsRoot.FirstChild, true);
         }
 
         private string CreateDataset()
@@ -758,7 +761,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 }
 
                 XFASubform subformParent = parent.Parent as XFASubform;
-                int parentIndex = subformParent.Subforms.IndexOf(parent as XFASubform);
+                int parentIndex = subformParent != null ? subformParent.Subforms.IndexOf(parent as XFASubform) : 0;
                 int pageIndex = parentIndex;
                 for (int j = 0; j < parentIndex; j++)
                 {
@@ -861,7 +864,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     ArrayList arr = global::pdf4net_symbol09.XFAHelper.ParseDataNodes(data.ChildNodes);
                     ApplyData(arr, true);
 
-                    ApplyData(Subforms[0], root, true);
+                    ApplyData(Subforms[0], data.FirstChild, true);
 
                     doc = null;
                 }
