@@ -462,8 +462,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 this.internalValue is UInt32 ||
                 this.internalValue is UInt64)
             {
-                // Integral types go through IntValue, so they are formatted as an int.
-                return this.IntValue.ToString(CultureInfo.InvariantCulture);
+                // Integral types are formatted from the stored value in its own type.
+                return Convert.ToString(this.internalValue, CultureInfo.InvariantCulture);
             }
             // A null value or an unrecognised type yields the empty string.
             return "";
