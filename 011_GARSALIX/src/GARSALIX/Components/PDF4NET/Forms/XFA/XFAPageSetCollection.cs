@@ -84,6 +84,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 
         public IEnumerator GetEnumerator()
         {
+            this.Reset();
             return this;
         }
 
