@@ -158,6 +158,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 
 		public IEnumerator GetEnumerator()
 		{
+			Reset();
 			return this;
 		}
 
