@@ -11,8 +11,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 		#region Private members
 
 		/// <summary>
-		/// Shared enumerator position; as with the other collections, one enumeration at a time per
-		/// instance.
+		/// Position of the collection's own IEnumerator; each foreach gets its own enumerator from
+		/// GetEnumerator.
 		/// </summary>
 		private int pos = -1; //Enumerator
 		private ArrayList _subforms = null;
@@ -151,7 +151,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 
 		public IEnumerator GetEnumerator()
 		{
-			return this;
+			return _subforms.ToArray().GetEnumerator();
 		}
 
 		#endregion
