@@ -45,7 +45,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
                     // the raw object to the same array again. Entries that are neither a stream
                     // nor a dictionary are skipped, so indexes shift past them. CreateFunction can
                     // return null, and a null item is still inserted.
-                    base.InsertItem(i, item);
+                    base.InsertItem(this.Count, item);
                 }
             }
         }
@@ -78,9 +78,19 @@ namespace GARSALIX.Components.PDF4NET.Functions
         /// <exception cref="T:System.ArgumentOutOfRangeException"><paramref name="index"/> is less than zero.-or-<paramref name="index"/> is greater than <see cref="P:System.Collections.ObjectModel.Collection`1.Count"/>.</exception>
         protected override void SetItem(int index, PDFFunction newItem)
         {
-            // Only the managed list is updated; the raw array keeps the old function at this
-            // index.
+            // The raw array is updated as well, so the new function replaces the old one in the
+            // document.
+            PDFFunction oldItem = this[index];
             base.SetItem(index, newItem);
+
+            int rawIndex = (oldItem != null) ? this.rawFunctions.IndexOf(oldItem.RawFunction) : -1;
+            if (rawIndex != -1)
+            {
+                rawFunctions.Remove(oldItem.RawFunction);
+                rawFunctions.Insert(rawIndex, newItem.RawFunction);
+            }
+            else if (this.rawFunctions.IndexOf(newItem.RawFunction) == -1)
+                rawFunctions.Insert(index, newItem.RawFunction);
         }
 
         /// <summary>
@@ -96,7 +106,8 @@ namespace GARSALIX.Components.PDF4NET.Functions
 
             // The raw object is removed by identity rather than by index, so removal still works
             // when the indexes of the two lists differ.
-            rawFunctions.Remove(removedItem.RawFunction);
+            if (removedItem != null)
+                rawFunctions.Remove(removedItem.RawFunction);
         }
 
         /// <summary>
