@@ -56,8 +56,8 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			this.currentIndex++;
 			if (this.currentIndex >= pdfFunctions.Count) 
 			{
-				// Resetting when the list is exhausted lets the same instance be enumerated again,
-				// because GetEnumerator returns this.
+				// Resetting when the list is exhausted lets the same instance be enumerated again
+				// through its own IEnumerator members.
 				this.Reset();
 				return false;
 			}
@@ -70,7 +70,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 
 		public IEnumerator GetEnumerator()
 		{
-			return this;
+			return pdfFunctions.GetEnumerator();
 		}
 
 		public void Add(PDFFunction function)
