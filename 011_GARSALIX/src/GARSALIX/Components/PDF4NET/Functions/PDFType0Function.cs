@@ -243,7 +243,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
                 //3.1. get the discrete value
                 outputs[i] = GetDiscreteValue(ref sampleIndex, value, size);
                 //3.2. decode the discrete value
-                outputsDecoded[i] = Interpolate(outputs[i], 0.0, (1 << this.BitsPerSample) - 1, this.Decode[2 * i], this.Decode[2 * i + 1]);
+                outputsDecoded[i] = Interpolate(outputs[i], 0.0, (1L << this.BitsPerSample) - 1, this.Decode[2 * i], this.Decode[2 * i + 1]);
                 //3.3. clip the decoded value
                 outputs[i] = Math.Min(Math.Max(outputsDecoded[i], this.Range[2 * i]), this.Range[2 * i + 1]);
             }
