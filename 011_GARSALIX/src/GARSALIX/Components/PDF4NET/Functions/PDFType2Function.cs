@@ -134,7 +134,9 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			double[] v = new double[n];
 			for(int i = 0; i < n; i++)
 			{
-				v[i] = c0[i] + System.Math.Pow(k[0], N) * (c1[i] - c0[i]);
+				double a = (c0 != null) ? c0[i] : 0.0;
+				double b = (c1 != null) ? c1[i] : 1.0;
+				v[i] = a + System.Math.Pow(k[0], N) * (b - a);
 			}
 
 			return v;
