@@ -91,7 +91,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
                 new byte[] { 1, 1, 2, 2, 1, 2, 1 });
 
             this.barcodeSymbols['B'] = new PDF4NETSymbolShell('B', 0,
-                new byte[] { 1, 1, 1, 2, 1, 2, 2 });
+                new byte[] { 1, 2, 1, 2, 1, 1, 2 });
             #endregion
         }
     }
