@@ -197,6 +197,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
                 barcodeSymbols[barcodeA.StopSymbol] = barcodeA.BarcodeSymbols[barcodeA.StopSymbol];
 
                 barcodeSymbols['\0'] = barcodeA.BarcodeSymbols['\0'];
+                checksumSymbolOffset = 0;
                 return "";
             }
 
@@ -218,6 +219,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
                     barSym = (BarcodeSymbol)barcodeA.BarcodeSymbols[originalData[0]];
                     checksumValue = (checksumValue + barSym.CheckValue) % 103;
                     char c = barcodeA.GetSymbolByValue(checksumValue);
+                    checksumSymbolOffset = c - checksumValue;
                     barcodeSymbols[c] = barcodeA.BarcodeSymbols[c];
                     return originalData;
                 }
@@ -233,6 +235,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
                 barSym = (BarcodeSymbol)barcodeB.BarcodeSymbols[originalData[0]];
                 checksumValue = (checksumValue + barSym.CheckValue) % 103;
                 char d = barcodeB.GetSymbolByValue(checksumValue);
+                checksumSymbolOffset = d - checksumValue;
                 barcodeSymbols[d] = barcodeB.BarcodeSymbols[d];
                 return originalData;
 
