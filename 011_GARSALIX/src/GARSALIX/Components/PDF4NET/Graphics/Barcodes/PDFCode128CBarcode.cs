@@ -164,15 +164,24 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
                 // An odd number of digits gets a leading zero, so "123" is summed as the pairs 01
                 // and 23. This must pad the same way as GetDataToEncode, or the check symbol would
                 // not match the bars that are drawn.
-                if ((strTemp.Length %2) == 1)
+                if ((strTemp.Replace("ð", "").Length %2) == 1)
                 {
-                    strTemp = "0" + strTemp;
+                    strTemp = strTemp.Insert(strTemp.Length - strTemp.TrimStart('ð').Length, "0");
                 }
+                int pos = 0;
                 for (int i = 0; i < strTemp.Length; i += 2)
                 {
+                    pos++;
+                    if (strTemp[i] == 'ð')
+                    {
+                        b = (PDFBarcodeSymbol)this.barcodeSymbols['ð'];
+                        cSum += b.CheckValue * pos;
+                        i--;
+                        continue;
+                    }
                     string s = strTemp.Substring(i, 2);
-                    // This only works for digit pairs. A non-digit character in the data makes
-                    // int.Parse throw a FormatException.
+                    // This only works for digit pairs. Any other non-digit character in the data
+                    // makes int.Parse throw a FormatException.
                     int iChar = int.Parse(s);
                     // Each pair value 0 to 99 is used directly as the table key. Those keys are
                     // the characters '\0' through 'c', whose check values equal their codes.
@@ -180,7 +189,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
                     // A pair that has no table entry adds nothing to the sum instead of throwing.
                     if (b != null)
                     {
-                        cSum += b.CheckValue * ((i / 2) + 1);
+                        cSum += b.CheckValue * pos;
                     }
                 }
                 // The weighted sum is reduced modulo 103 (0x67), so the check value is always from
@@ -207,12 +216,18 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
             string strTemp = originalData;
             // A leading zero is added here for the same reason as in the checksum, so "12345"
             // encodes as the pairs 01, 23 and 45.
-            if ((strTemp.Length % 2) == 1)
+            if ((strTemp.Replace("ð", "").Length % 2) == 1)
             {
-                strTemp = "0" + strTemp;
+                strTemp = strTemp.Insert(strTemp.Length - strTemp.TrimStart('ð').Length, "0");
             }
             for (int i = 0; i < strTemp.Length; i += 2)
             {
+                if (strTemp[i] == 'ð')
+                {
+                    sb.Append(strTemp[i]);
+                    i--;
+                    continue;
+                }
                 string s = strTemp.Substring(i, 2);
                 // The pair becomes a single character whose code is the pair's value, for example
                 // "07" becomes '\a'. This matches the keys of the symbol table built in
