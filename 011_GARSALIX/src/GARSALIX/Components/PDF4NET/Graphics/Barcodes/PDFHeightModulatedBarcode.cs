@@ -75,7 +75,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 				barsHeight -= (realTextHeight + 1);
 				if (dataDisplayLocation == BarcodeTextLocation.Above || dataDisplayLocation == BarcodeTextLocation.AboveEmbedded)
 				{
-					offsetTop = top + realTextHeight + 1;
+					offsetTop = top + topQuietZone * xDimension + realTextHeight + 1;
 				}
 			}
 
