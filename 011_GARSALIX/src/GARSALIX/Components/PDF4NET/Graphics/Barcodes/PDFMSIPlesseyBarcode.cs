@@ -67,6 +67,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 				{
 					checkSymbols[0] = '0';
 				}
+				else if ((checkSum % 11) == 1)
+				{
+					// A check value of ten is written as the two digits '1' and '0'.
+					checkSymbols = new char[] { '1', '0' };
+				}
 				else
 				{
 					checkSymbols[0] = (char)(48 + (11 - (checkSum % 11)));
