@@ -116,9 +116,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
             // start symbol in the encoded data.
             string FNC1 = new string('ð', 1);
             char[] checkSumChars = this.GetCheckSumSymbols();
-            // GetCheckSumSymbols returns null when enableCheckSum is false, and indexing it here
-            // would then throw.
-            string CheckSum = new string(checkSumChars[0], 1);
+            // GetCheckSumSymbols returns null when enableCheckSum is false, and then no check
+            // digit is encoded.
+            string CheckSum = checkSumChars == null ? "" : new string(checkSumChars[0], 1);
             string szBarcodeSymbols = start + FNC1 + "01" + this.data + CheckSum + end;
             return szBarcodeSymbols;
         }
