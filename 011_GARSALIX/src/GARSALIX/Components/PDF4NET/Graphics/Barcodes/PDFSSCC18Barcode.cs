@@ -110,9 +110,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
             string end = this.stopSymbol == '\0' || !this.displayStartStopSymbols ? "" : new string(this.stopSymbol, 1);
             string FNC1 = new string('ð', 1);
             char[] checkSumChars = this.GetCheckSumSymbols();
-            // If checksums are disabled, GetCheckSumSymbols returns null, and this index would
-            // then throw.
-            string CheckSum = new string(checkSumChars[0], 1);
+            // If checksums are disabled, GetCheckSumSymbols returns null, and no check digit is
+            // encoded.
+            string CheckSum = checkSumChars == null ? "" : new string(checkSumChars[0], 1);
             string szBarcodeSymbols = start + FNC1 + "00" + this.data + CheckSum + end;
             return szBarcodeSymbols;
         }
