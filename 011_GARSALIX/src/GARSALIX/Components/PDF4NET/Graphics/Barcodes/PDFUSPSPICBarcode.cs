@@ -58,8 +58,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
             // characters.
             string text = this.GetDataForChecksum();
 
-            //starting with 91, group the digits in 4s
-            if (text.StartsWith("91"))
+            //starting with 91 or 22 characters long, group the digits in 4s
+            if (text.StartsWith("91") || text.Length == 22)
                 return text.Substring(0, 4) + " " + text.Substring(4, 4) + " " + text.Substring(8, 4) + " " + text.Substring(12, 4) + " " + text.Substring(16, 4) + " " + text.Substring(20);
             else
                 //otherwise group 3 then 5, then 4s
