@@ -179,7 +179,14 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
                 this.attributes = value;
                 if (this.attributes != null)
                 {
-                    this.RawDeviceNColorSpace[4] = this.attributes.RawAttributes;
+                    if (this.RawDeviceNColorSpace.Length > 4)
+                    {
+                        this.RawDeviceNColorSpace[4] = this.attributes.RawAttributes;
+                    }
+                    else
+                    {
+                        this.RawDeviceNColorSpace.Add(this.attributes.RawAttributes);
+                    }
                 }
             }
         }
