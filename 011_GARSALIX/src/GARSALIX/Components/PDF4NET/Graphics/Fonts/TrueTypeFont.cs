@@ -59,6 +59,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                     //build parser
                     MemoryStream input = new MemoryStream(ffObj.DecodedStream);
                     parser = new global::pdf4net_symbol05.pdf4net_symbol011(input);
+                    parser.erb();
                     input.Close();
                     
                     // get friendly name
@@ -441,7 +442,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             }
             if (font.IndexOf("-Oblique") != -1)
             {
-                font = font.Replace("-Oblique", ",BoldItalic");
+                font = font.Replace("-Oblique", ",Italic");
             }
 
             // attempt to match font styles
@@ -626,9 +627,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 					// 4 spaces, size 10 gives 1000*20/4/10 = 500, written as ">-500<" so the hex
 					// string is split and the negative kern widens the space.
 					double offset = 1000 * (textWidth - MeasureString(text)) / wordCount / Size;
-					// The minus sign is fixed, so a text wider than textWidth yields a negative
-					// offset printed as "--", which narrows nothing as intended.
-					wordOffset = String.Format(CultureInfo.InvariantCulture, ">-{0:0.######}<", offset);
+					// The offset is negated when written, so a text wider than textWidth yields a
+					// positive kern that narrows the spaces.
+					wordOffset = String.Format(CultureInfo.InvariantCulture, ">{0:0.######}<", -offset);
 				}
 
 				StringBuilder sb = new StringBuilder("<");
