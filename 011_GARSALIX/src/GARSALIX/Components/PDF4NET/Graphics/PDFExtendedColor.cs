@@ -17,7 +17,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
         /// <summary>
         /// The colour space is stored as given, with no check for null.
         /// </summary>
-        public PDFExtendedColor(PDFBaseColorSpace colorSpace) 
+        public PDFExtendedColor(PDFBaseColorSpace colorSpace) : base(null)
         {
             this.colorSpace = colorSpace;
         }
