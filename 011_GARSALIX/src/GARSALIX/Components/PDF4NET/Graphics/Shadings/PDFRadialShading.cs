@@ -66,9 +66,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             }
             set
             {
-                // The circle centres and radii are only held in fields and are not written into
-                // the dictionary.
+                // The circle centres and radii are held in fields and written into the /Coords
+                // entry of the dictionary.
                 m_startCircleCenter = value;
+                UpdateCoords();
             }
         }
         /// <summary>
@@ -88,6 +89,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
                     value = 0;
                 }
                 m_startCircleRadius = value;
+                UpdateCoords();
             }
         }
         /// <summary>
@@ -102,6 +104,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             set
             {
                 m_endCircleCenter = value;
+                UpdateCoords();
             }
         }
         /// <summary>
@@ -120,7 +123,24 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
                     value = 0;
                 }
                 m_endCircleRadius = value;
+                UpdateCoords();
             }
+        }
+
+        private void UpdateCoords()
+        {
+            double x0 = 0, y0 = 0, x1 = 0, y1 = 0;
+            if ((object)m_startCircleCenter != null)
+            {
+                x0 = m_startCircleCenter.X;
+                y0 = m_startCircleCenter.Y;
+            }
+            if ((object)m_endCircleCenter != null)
+            {
+                x1 = m_endCircleCenter.X;
+                y1 = m_endCircleCenter.Y;
+            }
+            this.ShadingObject.Dictionary["/Coords"] = new PDFArray(new double[] { x0, y0, m_startCircleRadius, x1, y1, m_endCircleRadius });
         }
         /// <summary>
         /// Gets or sets the 2 element domain array of the shading.
