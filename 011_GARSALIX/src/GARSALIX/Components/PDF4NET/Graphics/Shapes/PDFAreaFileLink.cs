@@ -102,7 +102,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             System.Text.StringBuilder sb = new System.Text.StringBuilder(64);
             // The destination is the top of page 0, placed 3 units above the page height. For
             // example, a page 842 high gives "/XYZ 0 845 null". Lines are separated by a bare CR.
-            sb.AppendFormat("/S /Launch\r/D [0 /XYZ 0 {0} null]\r/F <</Type /FileSpec\r/F <{1}>\r>>\r", ownerCanvas.Page.Height + 3, hexString);
+            sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/S /Launch\r/D [0 /XYZ 0 {0} null]\r/F <</Type /FileSpec\r/F <{1}>\r>>\r", ownerCanvas.Page.Height + 3, hexString);
             return sb.ToString();
         }
     }
