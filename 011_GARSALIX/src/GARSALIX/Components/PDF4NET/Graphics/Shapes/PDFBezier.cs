@@ -254,7 +254,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(pointsList[2].Y),
 
                 ownerCanvas.GetUnitConv() * ownerCanvas.Page.ToPDFUnitX(pointsList[3].X),
-                ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitX(pointsList[3].Y)
+                ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(pointsList[3].Y)
             );
             writeStringToStream(outputStream, sb.ToString());
         }
