@@ -137,7 +137,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                     ownerCanvas.Page.ToPDFUnitX(bezierData[4]),
                     ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(bezierData[5]),
                     ownerCanvas.Page.ToPDFUnitX(bezierData[6]),
-                    ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitX(bezierData[7]));
+                    ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(bezierData[7]));
             }
 
             // h closes the path with a straight line back to the start, which draws the chord
