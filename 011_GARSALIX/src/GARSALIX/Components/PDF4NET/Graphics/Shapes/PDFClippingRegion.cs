@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using GARSALIX.Components.PDF4NET.Graphics;
 using System.IO;
+using System.Globalization;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 {
@@ -129,7 +130,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
                     // Four "y" curves through the bounding-box corners and edge midpoints trace a
                     // closed loop starting and ending at the top midpoint.
-                    stringBuilder.AppendFormat(@"{0:0.0000} {1:0.0000} m
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, @"{0:0.0000} {1:0.0000} m
 {2:0.0000} {3:0.0000} {4:0.0000} {5:0.0000} y
 {6:0.0000} {7:0.0000} {8:0.0000} {9:0.0000} y
 {10:0.0000} {11:0.0000} {12:0.0000} {13:0.0000} y
@@ -169,9 +170,9 @@ W n
 
                     PDFPoint pointOnCurve = new PDFPoint(a * acos, a * asin);
 
-                    stringBuilder.AppendFormat("{0:0.0000} {1:0.0000} m\n",
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\n",
                         xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(centralPoint.X), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(centralPoint.Y));
-                    stringBuilder.AppendFormat ("{0:0.0000} {1:0.0000} l\n", 
+                    stringBuilder.AppendFormat (CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} l\n", 
                         xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(centralPoint.X + xsp3x * pointOnCurve.X), 
                         xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(centralPoint.Y + xsp3y * pointOnCurve.Y));
 
@@ -207,7 +208,7 @@ W n
                         // step of 0 gives cos 1, so the point falls on the curve.
                         relativeCenter.X = a / beAcos * frAcos;
                         relativeCenter.Y = a / beAcos * frAsin;
-                        stringBuilder.AppendFormat ("{0:0.0000} {1:0.0000} {2:0.0000} {3:0.0000} y\n",
+                        stringBuilder.AppendFormat (CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} {2:0.0000} {3:0.0000} y\n",
                             xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(centralPoint.X + xsp3x * relativeCenter.X), 
                             xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(centralPoint.Y + xsp3y * relativeCenter.Y),
                             xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(centralPoint.X + xsp3x * relativeP1.X), 
@@ -227,11 +228,11 @@ W n
                 {
                     PDFPolygon polygon = (PDFPolygon)m_clipGraphic;
                     // Indexes point 0 with no guard, so an empty polygon cannot be written here.
-                    stringBuilder.AppendFormat ("{0:0.0000} {1:0.0000} m\n", 
+                    stringBuilder.AppendFormat (CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\n", 
                         xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(polygon[0].X), xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(polygon[0].Y));
                     for (int i = 1; i < polygon.PointsCount; i++)
                     {
-                        stringBuilder.AppendFormat ("{0:0.0000} {1:0.0000} l\n", 
+                        stringBuilder.AppendFormat (CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} l\n", 
                             xsp3x * ownerCanvas._UnitConverter.ToPDFUnitX(polygon[i].X), 
                             xsp3y * ownerCanvas._UnitConverter.ToPDFUnitY(polygon[i].Y));
                     }
@@ -260,7 +261,7 @@ W n
                     float x4 = leftValue + height * sin;
                     float y4 = topValue - height * cos;
 
-                    stringBuilder.AppendFormat(@"{0:0.0000} {1:0.0000} m
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, @"{0:0.0000} {1:0.0000} m
 {2:0.0000} {3:0.0000} l
 {4:0.0000} {5:0.0000} l
 {6:0.0000} {7:0.0000} l
@@ -310,14 +311,14 @@ h W n
 
                     // The outline begins after the first corner's curve and ends with a "y" curve
                     // through the top-left corner back to this point.
-                    stringBuilder.AppendFormat("{0:0.####} {1:0.####} m {2:0.####} {3:0.####} l\n", lc1X, lc1Y, fpX, fpY);
-                    stringBuilder.AppendFormat("{0:0.####} {1:0.####} {2:0.####} {3:0.####} y\n", lc2X, lp2Y, lc2Y, lp2Y_);
-                    stringBuilder.AppendFormat("{0:0.####} {1:0.####} l\n", lp2X, lp3Y);
-                    stringBuilder.AppendFormat("{0:0.####} {1:0.####} {2:0.####} {3:0.####} y\n", lp5X, lp7Y, lp6X, lp8Y);
-                    stringBuilder.AppendFormat("{0:0.####} {1:0.####} l\n", lp5Y, lp7Y_);
-                    stringBuilder.AppendFormat("{0:0.####} {1:0.####} {2:0.####} {3:0.####} y\n", lc3X, lp4Y, lc3Y, lp4y);
-                    stringBuilder.AppendFormat("{0:0.####} {1:0.####} l\n", lc3Y_, lp4Y_);
-                    stringBuilder.AppendFormat("{0:0.####} {1:0.####} {2:0.####} {3:0.####} y\n", leftValue, topValue, lc1X, lc1Y);
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} m {2:0.####} {3:0.####} l\n", lc1X, lc1Y, fpX, fpY);
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} {2:0.####} {3:0.####} y\n", lc2X, lp2Y, lc2Y, lp2Y_);
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} l\n", lp2X, lp3Y);
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} {2:0.####} {3:0.####} y\n", lp5X, lp7Y, lp6X, lp8Y);
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} l\n", lp5Y, lp7Y_);
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} {2:0.####} {3:0.####} y\n", lc3X, lp4Y, lc3Y, lp4y);
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} l\n", lc3Y_, lp4Y_);
+                    stringBuilder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} {2:0.####} {3:0.####} y\n", leftValue, topValue, lc1X, lc1Y);
                     stringBuilder.Append("h W n\n");
                 }
 
