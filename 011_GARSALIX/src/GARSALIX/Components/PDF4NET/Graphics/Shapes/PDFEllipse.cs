@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
+using System.Globalization;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 {
@@ -97,20 +98,20 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
             // Starts at the right edge's midpoint and draws four quarter curves counter-clockwise,
             // ending where it started.
-            content.AppendFormat("{0:0.000} {1:0.000} m\n", Xc + rx, xsp3y * Yc);
-            content.AppendFormat("{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
+            content.AppendFormat(CultureInfo.InvariantCulture, "{0:0.000} {1:0.000} m\n", Xc + rx, xsp3y * Yc);
+            content.AppendFormat(CultureInfo.InvariantCulture, "{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
                                 Xc + rx, xsp3y * (Yc + ry * KAPPA),
                                 Xc + rx * KAPPA, xsp3y * (Yc + ry),
                                 Xc, xsp3y * (Yc + ry));
-            content.AppendFormat("{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
+            content.AppendFormat(CultureInfo.InvariantCulture, "{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
                                 Xc - rx * KAPPA, xsp3y * (Yc + ry),
                                 Xc - rx, xsp3y * (Yc + ry * KAPPA),
                                 Xc - rx, xsp3y * Yc);
-            content.AppendFormat("{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
+            content.AppendFormat(CultureInfo.InvariantCulture, "{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
                                 Xc - rx, xsp3y * (Yc - ry * KAPPA),
                                 Xc - rx * KAPPA, xsp3y * (Yc - ry),
                                 Xc, xsp3y * (Yc - ry));
-            content.AppendFormat("{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
+            content.AppendFormat(CultureInfo.InvariantCulture, "{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
                                 Xc + rx * KAPPA, xsp3y * (Yc - ry),
                                 Xc + rx, xsp3y * (Yc - ry * KAPPA),
                                 Xc + rx, xsp3y * Yc);
