@@ -356,6 +356,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			float advanceX = 0f;
 			float advanceY = 0f;
 			StringBuilder tempStringBuilder = new StringBuilder(512);
+			PDFPen savedPen = Pen;
+			PDFBrush savedBrush = Brush;
+			PDFFont savedFont = Font;
             for (int blockCounter = 0; blockCounter < textBlocks.Count; blockCounter++){
 				bool isCJK = false;
 				HTMLTextBlock textBlockStyle = (HTMLTextBlock)textBlocks[blockCounter];
@@ -373,8 +376,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 					}
 				}
 				// The shared Pen, Brush and Font properties are replaced with the run's style
-				// before the graphics state and font resource are written. This means they keep
-				// the last run's values after drawing.
+				// before the graphics state and font resource are written. Their original values
+				// are restored after drawing.
 				Pen = textBlockStyle.Pen;
 				Brush = textBlockStyle.Brush;
 				Font = textBlockStyle.Font;
@@ -502,6 +505,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 					this.Pen = textBlockStyle.Pen;
 				}
 			}
+			Pen = savedPen;
+			Brush = savedBrush;
+			Font = savedFont;
 		}
 	}
 }
