@@ -144,6 +144,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 					pdfhtml.strText = strText.Substring(start, nn - start + 1);
 					pdfhtml.iIntIndex = start;
 				}
+				else
+					return GetInt(strText, nn + 1, strStart, strEnd);
 				return pdfhtml;
 			}
 			if (start < end)
@@ -155,6 +157,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 					pdfhtml.strText = strText.Substring(start, nn - start + 1);
 					pdfhtml.iIntIndex = start;
 				}
+				else
+					return GetInt(strText, nn + 1, strStart, strEnd);
 				return pdfhtml;
 			}
 
@@ -733,6 +737,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 						}
 						else
 						{
+							expandWidth = 0;
 							expandText = "0 Tw";
 						}
 					}
@@ -1032,13 +1037,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 					// tags. When the token text is not found literally, it tries the XML-escaped
 					// form.
 					int index = txt.IndexOf(t.Text, displayedSymbols);
+					int matchedLength = t.Text.Length;
 				
 					if(index == -1)
 					{
 						String tmp = Utility.GetXMLValidString(t.Text);
 						index = txt.IndexOf(tmp, displayedSymbols);
+						matchedLength = tmp.Length;
 					}
-					displayedSymbols = index + t.Text.Length;
+					displayedSymbols = index + matchedLength;
 				}
 			}
 		
