@@ -274,7 +274,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			// Emits a PDF move (m), line (l) and stroke (S). Each coordinate is converted from the
 			// page's logical unit, then multiplied by the canvas scale; for example with the inch
 			// unit and xScale 1, X1 = 2 becomes 144.0000.
-			sb.AppendFormat("{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} l\rS\r",
+			sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture,
+				"{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} l\rS\r",
 				ownerCanvas.Page.ToPDFUnitX(pointsList[0].X) * ownerCanvas.xScale,
 				ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[0].Y),
 				ownerCanvas.Page.ToPDFUnitX(pointsList[1].X) * ownerCanvas.xScale,
