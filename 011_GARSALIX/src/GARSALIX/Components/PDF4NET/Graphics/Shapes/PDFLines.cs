@@ -258,16 +258,17 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			base.WriteDataToStream(stream, ref l);
 
 			StringBuilder sb = new StringBuilder(64);
-			// Opens the path at the first point; every later point is joined with a line, so the
-			// segments form one connected run rather than separate pairs.
+			// Opens the path at the first point; points are taken in pairs, each pair forming its
+			// own separate segment.
 			sb.AppendFormat("{0:0.####} {1:0.####} m\n",
 				ownerCanvas.Page.ToPDFUnitX(pointsList[0].X) * ownerCanvas.xScale,
 				ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[0].Y));
 
-			// Starting at 1 joins point i-1 to point i; for 6 points this emits 5 line commands.
+			// Odd indexes end a segment with a line; even indexes start the next one with a move,
+			// so 6 points emit 3 line commands.
 			for (int i = 1; i < pointsCount; i++)
 			{
-				sb.AppendFormat("{0:0.####} {1:0.####} l\n",
+				sb.AppendFormat("{0:0.####} {1:0.####} " + (i % 2 == 0 ? "m" : "l") + "\n",
 					ownerCanvas.Page.ToPDFUnitX(pointsList[i].X) * ownerCanvas.xScale,
 					ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[i].Y));
 			}
