@@ -280,6 +280,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             return fp;
         }
 
+        private PointF SizeY(float cx, float cy)
+        {
+            PointF s = CoorY(cx, cy);
+            PointF o = CoorY(0, 0);
+            return new PointF(s.X - o.X, s.Y - o.Y);
+        }
+
         private void ApplyTransform()
         {
             if (matrixSet == false)
@@ -1011,7 +1018,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                     font.Orientation = orientation;
                     createCommon = true;
                 }
-                if (font != null)
+                if (createCommon)
                 {
                     font.Bold = bold;
                     font.Italic = italic;
@@ -1363,7 +1370,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             offsetX += 4;
             int cyDest = Math.Abs(BitConverter.ToInt32(data, offsetX));
             offsetX += 4;
-            PointF size = CoorY(cxDest, cyDest);
+            PointF size = SizeY(cxDest, cyDest);
 
             int dwRop = BitConverter.ToInt32(data, offsetX);
             offsetX += 4;
@@ -1449,7 +1456,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             offsetX += 4;
             int cySizeSS = Math.Abs(BitConverter.ToInt32(data, offsetX));
             offsetX += 4;
-            PointF cxySizeSS = CoorY(cxSizeSS, cySizeSS);
+            PointF cxySizeSS = SizeY(cxSizeSS, cySizeSS);
 
             int dwRop = BitConverter.ToInt32(data, offsetX);
             offsetX += 4;
@@ -1661,7 +1668,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             int style = BitConverter.ToInt32(data, 4);
             dashStyle = (PDFDashStyle)((style <= 4) ? style : 0);
             lineWidth = (style == 5) ? 0 : BitConverter.ToInt32(data, 8);
-            if (lineWidth <= 0)
+            if (lineWidth <= 0 && style != 5)
             {
                 lineWidth = 0.1f;
             }
@@ -1675,7 +1682,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 pen.LineCap = lineCap;
                 pen.LineJoin = lineJoin;
             }
-            EMFPens[index.ToString(CultureInfo.InvariantCulture)] = pen;
+            EMFPens[index.ToString(CultureInfo.InvariantCulture)] = (object)pen ?? EmfPlusStockObject.NullPen;
         }
 
         private void EmfExtCreatePen(byte[] data)
@@ -1703,7 +1710,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             }
 
             lineWidth = ((style & 15) == 5) ? 0 : BitConverter.ToInt32(data, 24);
-            if (lineWidth <= 0)
+            if (lineWidth <= 0 && (style & 15) != 5)
             {
                 lineWidth = (float)(1f / 10f);
             }
@@ -1725,7 +1732,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 pen.LineJoin = lineJoin;
             }
 
-            EMFPens[index.ToString(CultureInfo.InvariantCulture)] = pen;
+            EMFPens[index.ToString(CultureInfo.InvariantCulture)] = (object)pen ?? EmfPlusStockObject.NullPen;
         }
 
         private void EmfCreateBrushIndirect(byte[] data)
@@ -1758,7 +1765,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 Pbrush = (brushColor == null) ? null : new PDFBrush(brushColor);
             }
 
-            EMFPens[index.ToString(CultureInfo.InvariantCulture)] = Pbrush;
+            EMFPens[index.ToString(CultureInfo.InvariantCulture)] = (object)Pbrush ?? EmfPlusStockObject.NullBrush;
         }
 
         private void EmfExtCreateFontIndirect(byte[] data)
@@ -2854,6 +2861,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             }
 
             object po = EMFPens[index.ToString(CultureInfo.InvariantCulture)];
+            if (po is EmfPlusStockObject)
+            {
+                SetPresetBrush((EmfPlusStockObject)po);
+                return;
+            }
             if (po is PDFPen)
             {
                 pen = (PDFPen)po;
@@ -3010,7 +3022,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             pos = pos + 4;
             int cySizeSS = Math.Abs(BitConverter.ToInt32(data, pos));
             pos = pos + 4;
-            PointF cxySizeSS = CoorY(cxSizeSS, cySizeSS);
+            PointF cxySizeSS = SizeY(cxSizeSS, cySizeSS);
             if (offBitInfo != 0 && offPixels != 0)
             {
                 pos = offBitInfo - 8;
@@ -3480,6 +3492,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 {
                     MemoryStream ms = new MemoryStream();
                     ms.Write(data, pos, data.Length - pos);
+                    ms.Position = 0;
                     bmp = (Bitmap)System.Drawing.Image.FromStream(ms);
                 }
                 else
@@ -3493,8 +3506,18 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                         throw new ArgumentException("Bitmap dimensions do not match the image data.");
                     }
                     IntPtr scan0 = Marshal.AllocHGlobal(data.Length - pos);
-                    Marshal.Copy(data, pos, scan0, data.Length - pos);
-                    bmp = new Bitmap(width, height, stride, format, scan0);
+                    try
+                    {
+                        Marshal.Copy(data, pos, scan0, data.Length - pos);
+                        using (Bitmap raw = new Bitmap(width, height, stride, format, scan0))
+                        {
+                            bmp = new Bitmap(raw);
+                        }
+                    }
+                    finally
+                    {
+                        Marshal.FreeHGlobal(scan0);
+                    }
                 }
                 PDFImage image = new PDFImage(bmp);
                 objects[index.ToString(CultureInfo.InvariantCulture)] = image;
@@ -3507,7 +3530,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 int size = BitConverter.ToInt32(data, pos);
                 pos = pos + 4;
                 MemoryStream ms = new MemoryStream(data, pos, size);
-                Bitmap bmp = (Bitmap)System.Drawing.Image.FromStream(ms);
+                Bitmap bmp = new Bitmap(System.Drawing.Image.FromStream(ms));
                 PDFImage image = new PDFImage(bmp);
                 objects[index.ToString(CultureInfo.InvariantCulture)] = image;
             }
@@ -3700,7 +3723,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             float srcHeight = ReadEmfPlusValue(data, ref pos, true, verticalRes);
 
             Canvas.Translate(destX - srcX, -(destY - srcY));
-            Canvas.Scale(srcWidth / destWidth, srcHeight / destHeight);
+            Canvas.Scale(destWidth / srcWidth, destHeight / srcHeight);
         }
 
         private void EmfPlusEndContainer(int flags, byte[] data)
@@ -4018,7 +4041,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             BitConverter.ToInt32(data, pos);
             pos = pos + 4;
             // source rectangle
-            pos = pos + (isFloat ? 16 : 8);
+            pos = pos + 16;
             // point count
             BitConverter.ToInt32(data, pos);
             pos = pos + 4;
