@@ -207,7 +207,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 					this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[4]),
 					ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitY(arcPathPoints[5]),
 					this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[6]),
-					ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[7]));
+					ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitY(arcPathPoints[7]));
 			}
 
 			// Closing with h draws the second straight edge back to the centre before painting.
