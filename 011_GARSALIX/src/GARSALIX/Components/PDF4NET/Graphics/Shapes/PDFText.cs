@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
+using System.Globalization;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
@@ -230,7 +231,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 encodeAsUnicode = true;
 
             string fontReference = Font.getFontReference();
-            stringBuilder.AppendFormat(@"BT
+            stringBuilder.AppendFormat(CultureInfo.InvariantCulture, @"BT
 {0}
 {1:0.####} {2:0.####} {3:0.####} {4:0.####} {5:0.####} {6:0.####} Tm
 /{7} {8} Tf
@@ -257,7 +258,8 @@ ET
 				}
 
 				// set the default values for Pen
-				Pen = new PDFPen(Brush.Color, testRate);
+				if (Brush != null)
+					Pen = new PDFPen(Brush.Color, testRate);
 
 				SetPenAndBrush(outputStream);
 
@@ -281,6 +283,7 @@ ET
 
 					X2 = X1 + xsp3x * textWidth * cos;
 					Y2 = Y1 + xsp3y * textWidth * sin;
+					stringBuilder1.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} m\n{2:0.####} {3:0.####} l\nS\n", xsp3x * X1, xsp3y * Y1, xsp3x * X2, xsp3y * Y2);
 				}
 		 
                 if (Font.Strikethrough)
@@ -292,6 +295,7 @@ ET
 
 					X2 = X1 + xsp3x * textWidth * cos;
 					Y2 = Y1 + xsp3y * textWidth * sin;
+					stringBuilder1.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} m\n{2:0.####} {3:0.####} l\nS\n", xsp3x * X1, xsp3y * Y1, xsp3x * X2, xsp3y * Y2);
 				}
 
 				if (Font.Overline)
@@ -303,9 +307,8 @@ ET
 
 					X2 = X1 + xsp3x * textWidth * cos;
 					Y2 = Y1 + xsp3y * textWidth * sin;
+					stringBuilder1.AppendFormat(CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} m\n{2:0.####} {3:0.####} l\nS\n", xsp3x * X1, xsp3y * Y1, xsp3x * X2, xsp3y * Y2);
 				}
-
-				stringBuilder1.AppendFormat ("{0:0.####} {1:0.####} m\n{2:0.####} {3:0.####} l\nS\n", xsp3x * X1, xsp3y * Y1, xsp3x * X2, xsp3y * Y2); 
 				writeStringToStream(outputStream, stringBuilder1.ToString());
 			}
 		}
