@@ -329,10 +329,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				int lineCount = 0;
 				this.FitText(out lineCount);
 
-				// Spacing falls between lines only, so one spacing less than lineCount times the
-				// height. For example, 3 lines of 12 with 2 spacing gives 3 times 14 minus 2, or
-				// 40.
-				return lineCount * lineHeight - this.LineSpacing;
+				// Every line, the last one included, takes a full line height with its spacing,
+				// as in rendering. For example, 3 lines of 12 with 2 spacing gives 3 times 14, or
+				// 42.
+				return lineCount * lineHeight;
 			}
 		}
 
@@ -348,9 +348,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
                 // A justified paragraph without a final carriage return fills the full width, so
                 // its last line is taken as the box width.
-                if ((textAlign == TextAlign.TopJustified ||
-                     textAlign == TextAlign.MiddleJustified ||
-                     textAlign == TextAlign.BottomJustified) &&
+                if ((this.Align == TextAlign.TopJustified ||
+                     this.Align == TextAlign.MiddleJustified ||
+                     this.Align == TextAlign.BottomJustified) &&
                      !this.Text.EndsWith("\r"))
                 {
                     return this.Width;
@@ -501,20 +501,40 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             }
 
             int length = 0;
+            string normalizedText = textToFit.Replace("\t", "    ").Replace("\r\n", "\r").Replace("\n", "\r");
 
             for (int i = 0; i < maxLinesNo; i++)
             {
                 FittedLine currentLine =
                     (FittedLine)fittedLines[i];
                 string str = currentLine.text;
-                // Each line is found again in the source to add up the skipped whitespace between
-                // lines. The search starts at the end of the previous line so repeated words map
-                // in order.
-                length = textToFit.IndexOf(str.Trim('\r', '\n'), length);
+                // Each line is found again in the normalized text to add up the skipped whitespace
+                // between lines. The search starts at the end of the previous line so repeated
+                // words map in order.
+                length = normalizedText.IndexOf(str.Trim('\r', '\n'), length);
                 length += str.Length;
             }
 
-            return length;
+            return MapToSourceLength(textToFit, length);
+        }
+
+        private static int MapToSourceLength(string source, int normalizedLength)
+        {
+            int p = 0;
+            int i = 0;
+            while (i < source.Length && p < normalizedLength)
+            {
+                p += source[i] == '\t' ? 4 : 1;
+                if (source[i] == '\r' && i + 1 < source.Length && source[i + 1] == '\n')
+                {
+                    i += 2;
+                }
+                else
+                {
+                    i++;
+                }
+            }
+            return i;
         }
 
         /// <summary>Returns the number of characters in the specified text that fit in a rectangle when drawn in the  
