@@ -198,6 +198,10 @@ namespace GARSALIX.Components.PDF4NET.Imaging.Tiff
 						Count = this.ReadUInt32(),
 						ValueOffset = this.ReadUInt32()
 					};
+					if (this.bigEndian && entry.Type == 3 && entry.Count == 1)
+					{
+						entry.ValueOffset = (int)((uint)entry.ValueOffset >> 16);
+					}
 					// Each entry is 12 bytes and the offset of the next directory follows the last
 					// one; 0 ends the chain.
 					directory.DirectoryEntries[entry.Tag] = entry;
