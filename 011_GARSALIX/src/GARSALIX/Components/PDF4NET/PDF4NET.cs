@@ -239,7 +239,8 @@ namespace GARSALIX.Components.PDF4NET
 
 		protected void writeStringToStream(Stream outputStream, string stringData)
 		{
-			outputStream.Write(Encoding.UTF8.GetBytes(stringData), 0, stringData.Length);
+			byte[] buffer = Encoding.UTF8.GetBytes(stringData);
+			outputStream.Write(buffer, 0, buffer.Length);
 		}
 
 		protected string encodeString(string str)
