@@ -808,7 +808,7 @@ namespace GARSALIX.Components.PDF4NET {
             StringBuilder stringBuilder = new StringBuilder(32);
             if (this.isFieldWidget == false) {
                 stringBuilder.Append("q\n");
-                stringBuilder.AppendFormat("1 0 0 1 0 {0:0.0000} cm\n", this.ownerFormXObject.agy().Height);
+                stringBuilder.AppendFormat("1 0 0 1 0 {0:0.0000} cm\n", this.Height);
 
                 switch (doc.ColorSpace) {
                     case global::GARSALIX.Components.PDF4NET.ColorSpace.RGB: {
@@ -2119,7 +2119,7 @@ namespace GARSALIX.Components.PDF4NET {
         }
 
         internal void ScaleTransform(float x, float y) {
-            this.Transform(x, 0, 0, x, 0, 0, true);
+            this.Transform(x, 0, 0, y, 0, 0, true);
         }
 
         internal void RotateTransform(float angle) {
