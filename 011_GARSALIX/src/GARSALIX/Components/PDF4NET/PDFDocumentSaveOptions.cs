@@ -48,6 +48,7 @@ namespace GARSALIX.Components.PDF4NET
             this.fastWebView = dso.FastWebView;
             this.incrementalUpdate = dso.IncrementalUpdate;
             this.allowInteractiveSignatures = dso.AllowInteractiveSignatures;
+            this.pdfSaveFormat = dso.SaveFormat;
         } //PDFDocumentSaveOptions() 
         #endregion
 
