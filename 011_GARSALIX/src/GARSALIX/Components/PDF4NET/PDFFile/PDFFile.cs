@@ -1085,6 +1085,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
         {
             PDFDocument outputDoc = EncryptFile(securityManager, srcFileName);
             outputDoc.Save(destFileName);
+            outputDoc.Dispose();
         } //EncryptFile()
 
         /// <summary>
