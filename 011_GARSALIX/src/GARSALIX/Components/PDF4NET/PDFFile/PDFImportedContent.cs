@@ -101,7 +101,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
             if (cBox == null)
             {
                 // With no crop box the media box is used, so clTop and clLeft both start at 0.
-                cBox = mBox;
+                cBox = new PDFArray(new double[] { mBox.doubleItem(0), mBox.doubleItem(1), mBox.doubleItem(2), mBox.doubleItem(3) });
             }
 
 
