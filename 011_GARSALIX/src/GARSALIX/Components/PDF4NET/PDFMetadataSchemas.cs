@@ -75,11 +75,11 @@ namespace GARSALIX.Components.PDF4NET
 		#endregion
 		#region IEnumerable Members
 		/// <summary>
-		/// Returns this same instance, so two enumerations at the same time share one cursor.
+		/// Returns a new enumerator over the schemas, so each enumeration has its own cursor.
 		/// </summary>
 		public System.Collections.IEnumerator GetEnumerator()
 		{
-			return this;
+			return _schemas.GetEnumerator();
 		}
 		#endregion
 		#region list elements operations
