@@ -116,7 +116,7 @@ namespace GARSALIX.Components.PDF4NET
 		/// </summary>
 		public IEnumerator GetEnumerator()
 		{
-			return this;
+			return _outlines.GetEnumerator();
 		}
 	
 		/// <summary>
@@ -268,14 +268,15 @@ namespace GARSALIX.Components.PDF4NET
 		public void Clear()
 		{
 			// Clears each child's subtree and detaches it from the document before the list is
-			// emptied. Clear does not change the parents' counts.
+			// emptied. Each item is then removed, so the parents' counts go down as in Remove.
 			for(int i=0; i<this.Count; i++)
 			{
 				this[i].Outlines.Clear();
 				this[i].pdf4net_symbol00((PDFDocument)null);
 			}
 
-			_outlines.Clear();
+			while (_outlines.Count > 0)
+				this.RemoveAt(_outlines.Count - 1);
 		}
 		#endregion
 	}
