@@ -79,10 +79,18 @@ namespace GARSALIX.Components.PDF4NET
 
         protected override void RemoveItem(int index)
         {
+            object outputIntentObject = this[index].OutputIntentObject;
             //remove the item
             base.RemoveItem(index);
             //remove also the output intent reference
-            outputIntentArray.RemoveAt(index);
+            for (int i = 0; i < outputIntentArray.Length; i++)
+            {
+                if (ReferenceEquals(outputIntentArray[i], outputIntentObject))
+                {
+                    outputIntentArray.RemoveAt(i);
+                    break;
+                }
+            }
         }
 
         protected override void ClearItems()
