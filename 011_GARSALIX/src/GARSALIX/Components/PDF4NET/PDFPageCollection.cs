@@ -225,6 +225,14 @@ namespace GARSALIX.Components.PDF4NET
         /// </summary>
         protected override void ClearItems()
         {
+            // Remove the fields and drop the document link of every page, as RemoveItem does.
+            for (int i = 0; i < Count; i++)
+            {
+                if (this[i].Fields != null)
+                    this[i].Fields.Clear();
+                this[i].Document = null;
+            }
+
             // After clearing, /Kids and /Count are reset together so the page tree matches the
             // empty collection.
             base.ClearItems();
