@@ -878,9 +878,10 @@ namespace PDF4NETLibrary.Images
             int newStride = width * 4;
             byte[] converted = new byte[newStride * height];
 
-            if (bitsPerComponent == 8)
+            PDFColorSpaceType type = baseColorSpace.Type;
+
+            if (bitsPerComponent <= 8)
             {
-                PDFColorSpaceType type = baseColorSpace.Type;
 
                 if (type != PDFColorSpaceType.DeviceRGB)
                 {
@@ -949,7 +950,10 @@ namespace PDF4NETLibrary.Images
                         type = PDFColorSpaceType.DeviceRGB;
                     }
                 }
+            }
 
+            if (bitsPerComponent == 8)
+            {
                 for (int l = 0; l < height; l++)
                 {
                     for (int m = 0; m < width; m++)
@@ -1056,14 +1060,14 @@ namespace PDF4NETLibrary.Images
                             int index = (packed >> (4 - 4 * o)) & (15);
                             if (index <= highValue)
                             {
-                                if (baseColorSpace.Type == PDFColorSpaceType.DeviceRGB)
+                                if (type == PDFColorSpaceType.DeviceRGB)
                                 {
                                     int pos = index * 3;
                                     converted[l * newStride + 4 * (m + o)] = colorTable[pos + 2];
                                     converted[l * newStride + 4 * (m + o) + 1] = colorTable[pos + 1];
                                     converted[l * newStride + 4 * (m + o) + 2] = colorTable[pos];
                                 }
-                                if (baseColorSpace.Type == PDFColorSpaceType.DeviceCMYK)
+                                if (type == PDFColorSpaceType.DeviceCMYK)
                                 {
                                     int pos = index * 4;
                                     byte cyan = colorTable[pos];
@@ -1103,14 +1107,14 @@ namespace PDF4NETLibrary.Images
                             int index = (packed >> (6 - 2 * o)) & (3);
                             if (index <= highValue)
                             {
-                                if (baseColorSpace.Type == PDFColorSpaceType.DeviceRGB)
+                                if (type == PDFColorSpaceType.DeviceRGB)
                                 {
                                     int pos = index * 3;
                                     converted[l * newStride + 4 * (m + o)] = colorTable[pos + 2];
                                     converted[l * newStride + 4 * (m + o) + 1] = colorTable[pos + 1];
                                     converted[l * newStride + 4 * (m + o) + 2] = colorTable[pos];
                                 }
-                                if (baseColorSpace.Type == PDFColorSpaceType.DeviceCMYK)
+                                if (type == PDFColorSpaceType.DeviceCMYK)
                                 {
                                     int pos = index * 4;
                                     byte cyan = colorTable[pos];
@@ -1150,14 +1154,14 @@ namespace PDF4NETLibrary.Images
                             int index = (packed >> (7 - o)) & (1);
                             if (index <= highValue)
                             {
-                                if (baseColorSpace.Type == PDFColorSpaceType.DeviceRGB)
+                                if (type == PDFColorSpaceType.DeviceRGB)
                                 {
                                     int pos = index * 3;
                                     converted[l * newStride + 4 * (m + o)] = colorTable[pos + 2];
                                     converted[l * newStride + 4 * (m + o) + 1] = colorTable[pos + 1];
                                     converted[l * newStride + 4 * (m + o) + 2] = colorTable[pos];
                                 }
-                                if (baseColorSpace.Type == PDFColorSpaceType.DeviceCMYK)
+                                if (type == PDFColorSpaceType.DeviceCMYK)
                                 {
                                     int pos = index * 4;
                                     byte cyan = colorTable[pos];
@@ -1472,7 +1476,7 @@ namespace PDF4NETLibrary.Images
 
             for (int pH = 0; pH < height; pH++)
             {
-                int maskY = (int)(pH * hRatio + 0.5);
+                int maskY = System.Math.Min((int)(pH * hRatio + 0.5), maskHeight - 1);
                 for (int pW = 0; pW < width; pW++)
                 {
                     int maskX = (int)(pW * wRatio + 0.5);
