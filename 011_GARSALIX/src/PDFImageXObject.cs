@@ -403,8 +403,14 @@ internal class PDFImageXObject : PDFObject
         yellow = (byte) (255 - blue);
         black = Math.Min(cyan, magenta);
         black = Math.Min(black, yellow);
-        // For pure black, K is 255 and the divisor is 0. The float result is NaN, and its cast to
-        // byte has no defined value.
+        // For pure black, K is 255 and the divisor would be 0, so C, M and Y are set to 0.
+        if (black == 255)
+        {
+            cyan = 0;
+            magenta = 0;
+            yellow = 0;
+            return;
+        }
         cyan = (byte) ((((float) (cyan - black)) / ((float) (255 - black))) * 255f);
         magenta = (byte) ((((float) (magenta - black)) / ((float) (255 - black))) * 255f);
         yellow = (byte) ((((float) (yellow - black)) / ((float) (255 - black))) * 255f);
@@ -495,12 +501,12 @@ internal class PDFImageXObject : PDFObject
         string decodeParms = "";
         int bitsPerComponent = 8;
         // JPEG sources in 24-bit RGB are re-saved as JPEG (DCTDecode) instead of deflated. The
-        // colour space is forced back to RGB even for grey documents, because the JPEG data holds
+        // colour space is forced back to RGB even for grey or CMYK documents, because the JPEG data holds
         // three channels.
         if (image.RawFormat.Equals(ImageFormat.Jpeg) && (image.PixelFormat == PixelFormat.Format24bppRgb))
         {
             image.Save(stream, ImageFormat.Jpeg);
-            if (this.document.ColorSpace == ColorSpace.Grayscale)
+            if (colorSpace != "/DeviceRGB")
             {
                 colorSpace = "/DeviceRGB";
                 decodeArray = "[0.0 1.0 0.0 1.0 0.0 1.0]";
@@ -532,6 +538,12 @@ internal class PDFImageXObject : PDFObject
                     image.SelectActiveFrame(dimension, 0);
                 }
             }
+            if ((image.PixelFormat != PixelFormat.Format32bppArgb) && (image.PixelFormat != PixelFormat.Format24bppRgb) && (image.PixelFormat != PixelFormat.Format8bppIndexed) && (image.PixelFormat != PixelFormat.Format4bppIndexed) && (image.PixelFormat != PixelFormat.Format1bppIndexed))
+            {
+                Bitmap converted = image.Clone(new Rectangle(0, 0, image.Width, image.Height), PixelFormat.Format32bppArgb);
+                image.Dispose();
+                image = converted;
+            }
             filter = "/FlateDecode";
             stream = this.EncodeImage(image, ref filter, ref bitsPerComponent, ref colorSpace, ref decodeArray, ref decodeParms);
         }
@@ -557,11 +569,11 @@ internal class PDFImageXObject : PDFObject
                 }
                 if (colorSpace == "/DeviceGray")
                 {
-                    maskValue = string.Format("[{0} {1}]", colorMask.StartColor.Gray * 255f, colorMask.EndColor.Gray * 255f);
+                    maskValue = string.Format("[{0} {1}]", (int) Math.Round(colorMask.StartColor.Gray * 255f), (int) Math.Round(colorMask.EndColor.Gray * 255f));
                 }
                 if (colorSpace == "/DeviceCMYK")
                 {
-                    maskValue = string.Format("[{0} {1} {2} {3} {4} {5} {6} {7}]", new object[] { colorMask.StartColor.C * 255f, colorMask.EndColor.C * 255f, colorMask.StartColor.M * 255f, colorMask.EndColor.M * 255f, colorMask.StartColor.Y * 255f, colorMask.EndColor.Y * 255f, colorMask.StartColor.K * 255f, colorMask.EndColor.K * 255f });
+                    maskValue = string.Format("[{0} {1} {2} {3} {4} {5} {6} {7}]", new object[] { (int) Math.Round(colorMask.StartColor.C * 255f), (int) Math.Round(colorMask.EndColor.C * 255f), (int) Math.Round(colorMask.StartColor.M * 255f), (int) Math.Round(colorMask.EndColor.M * 255f), (int) Math.Round(colorMask.StartColor.Y * 255f), (int) Math.Round(colorMask.EndColor.Y * 255f), (int) Math.Round(colorMask.StartColor.K * 255f), (int) Math.Round(colorMask.EndColor.K * 255f) });
                 }
             }
             if (this.imageMask is PDFImageMask)
