@@ -127,6 +127,7 @@ namespace Pdf4Net.Graphics
             if (bitmap == null)
             {
                 MakeTiff(stream);
+                stream.Seek(0, SeekOrigin.Begin);
                 // A Bitmap built from a stream needs that stream to stay open, so its pixels are
                 // copied into a new bitmap that does not depend on it.
                 bitmap = new Bitmap(stream);
@@ -134,6 +135,11 @@ namespace Pdf4Net.Graphics
                 BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format1bppIndexed);
                 byte[] decodedData = new byte[bitmapData.Stride * height];
                 Marshal.Copy(bitmapData.Scan0, decodedData, 0, decodedData.Length);
+                if (reverse)
+                {
+                    for (int i = 0; i < decodedData.Length; i++)
+                        decodedData[i] = (byte)~decodedData[i];
+                }
                 bitmap.UnlockBits(bitmapData);
                 bitmap.Dispose();
                 
