@@ -134,6 +134,14 @@ internal class PdfAcroForm : GARSALIX.Components.PDF4NET.PDFFile.PDFImportedObje
 			}
 			stringBuilder.Append("]\n");
 		}
+		if (this.needAppearances != "")
+		{
+			stringBuilder.AppendFormat("/NeedAppearances {0}\n", this.needAppearances);
+		}
+		if (this.signatureFlags != -1)
+		{
+			stringBuilder.AppendFormat("/SigFlags {0}\n", this.signatureFlags);
+		}
 		// CalculationOrder is inserted as raw PDF syntax and is not encoded, so it must already be
 		// a valid array of references.
 		if (this.calculationOrder != "")
