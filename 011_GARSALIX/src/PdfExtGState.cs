@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Holds one ExtGState dictionary. Each entry is kept as a raw string or number, or as a linked
@@ -295,10 +296,10 @@ internal class PdfExtGState:GARSALIX.Components.PDF4NET.PDFFile.PDFImportedObjec
 
         // -1 means "not set" for every numeric entry, so a set value of exactly -1 is never
         // written. Floats use three decimals, e.g. 0.5 becomes "/LW 0.500".
-        if(lineWidth!=-1)sb.AppendFormat("/LW {0:0.000}\n",lineWidth);
+        if(lineWidth!=-1)sb.AppendFormat(CultureInfo.InvariantCulture,"/LW {0:0.000}\n",lineWidth);
         if(lineCap!=-1)sb.AppendFormat("/LC {0}\n",lineCap);
         if(lineJoin!=-1)sb.AppendFormat("/LJ {0}\n",lineJoin);
-        if(miterLimit!=-1)sb.AppendFormat("/ML {0:0.000}\n",miterLimit);
+        if(miterLimit!=-1)sb.AppendFormat(CultureInfo.InvariantCulture,"/ML {0:0.000}\n",miterLimit);
         // String entries are copied into the dictionary as written, so the caller must supply
         // valid PDF syntax, e.g. an array for /D or a name with a leading slash for /RI. An empty
         // string means "not set".
@@ -325,14 +326,14 @@ internal class PdfExtGState:GARSALIX.Components.PDF4NET.PDFFile.PDFImportedObjec
         if(null!=transferFunction2Ref)sb.AppendFormat("/TR2 {0} 0 R\n",transferFunction2Ref.ObjectID);
         if(halftone!="")sb.AppendFormat("/HT {0}\n",halftone);
         if(null!=halftoneRef)sb.AppendFormat("/HT {0} 0 R\n",halftoneRef.ObjectID);
-        if(flatnessTolerance!=-1)sb.AppendFormat("/FL {0:0.000}\n",flatnessTolerance);
-        if(smoothnessTolerance!=-1)sb.AppendFormat("/SM {0:0.000}\n",smoothnessTolerance);
+        if(flatnessTolerance!=-1)sb.AppendFormat(CultureInfo.InvariantCulture,"/FL {0:0.000}\n",flatnessTolerance);
+        if(smoothnessTolerance!=-1)sb.AppendFormat(CultureInfo.InvariantCulture,"/SM {0:0.000}\n",smoothnessTolerance);
         if(strokeAdjustment!="")sb.AppendFormat("/SA {0}\n",strokeAdjustment);
         if(blendMode!="")sb.AppendFormat("/BM {0}\n",blendMode);
         if(softMask!="")sb.AppendFormat("/SMask {0}\n",softMask);
         if(null!=softMaskRef)sb.AppendFormat("/SMask {0} 0 R\n",softMaskRef.ObjectID);
-        if(strokeAlpha!=-1)sb.AppendFormat("/CA {0:0.000}\n",strokeAlpha);
-        if(fillAlpha!=-1)sb.AppendFormat("/ca {0:0.000}\n",fillAlpha);
+        if(strokeAlpha!=-1)sb.AppendFormat(CultureInfo.InvariantCulture,"/CA {0:0.000}\n",strokeAlpha);
+        if(fillAlpha!=-1)sb.AppendFormat(CultureInfo.InvariantCulture,"/ca {0:0.000}\n",fillAlpha);
         if(alphaIsShape!="")sb.AppendFormat("/AIS {0}\n",alphaIsShape);
         if(textKnockout!="")sb.AppendFormat("/TK {0}\n",textKnockout);
         sb.Append(">>\nendobj\n");
