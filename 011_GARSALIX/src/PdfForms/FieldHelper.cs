@@ -26,7 +26,8 @@ namespace PdfForms
                 widget = field;
             else
             {
-                kids = new PDFArray();
+                if (kids == null)
+                    kids = new PDFArray();
 
                 field.Dictionary.SetArray("/Kids", kids);
                 widget = new PDFCosObject();
