@@ -87,7 +87,7 @@ internal class PdfFunction : PDFImportedObject
       if (encode != "") sb.AppendFormat("/Encode {0}\n", encode);
       if (decode != "") sb.AppendFormat("/Decode {0}\n", decode);
       // N is a float compared against -1; any other value, including zero, is written.
-      if (n != -1) sb.AppendFormat("/N {0}\n", n);
+      if (n != -1) sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/N {0}\n", n);
       if (c0 != "") sb.AppendFormat("/C0 {0}\n", c0);
       if (c1 != "") sb.AppendFormat("/C1 {0}\n", c1);
       if (functions != null)
@@ -104,10 +104,10 @@ internal class PdfFunction : PDFImportedObject
       if (filter != "") sb.AppendFormat("/Filter {0}\n", filter);
       // /Length is the size of streamData before the encryption step below.
       if (streamData != null) sb.AppendFormat("/Length {0}\n", streamData.Length);
-      sb.Append(">>\nstream\n");
+      sb.Append(streamData != null ? ">>\nstream\n" : ">>\n");
       writeStringToStream(outputStream, sb.ToString());
-      // Without stream data, the stream keyword is still written with an empty body between stream
-      // and endstream.
+      // Without stream data, the object is written as a plain dictionary with no stream and
+      // endstream keywords.
       if (streamData != null)
       {
          // The object number and generation 0 are passed so the encryption is tied to this object;
@@ -115,7 +115,7 @@ internal class PdfFunction : PDFImportedObject
          byte[] data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(document.SecurityManager, (int)objectID, 0, streamData);
          outputStream.Write(data, 0, data.Length);
       }
-      writeStringToStream(outputStream, "\nendstream\nendobj\n");
+      writeStringToStream(outputStream, streamData != null ? "\nendstream\nendobj\n" : "endobj\n");
    }
 
    /// <summary>
