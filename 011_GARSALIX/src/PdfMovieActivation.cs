@@ -51,8 +51,8 @@ internal class PdfMovieActivation : PDFImportedObject
         if (duration != "") sb.AppendFormat("/Duration {0}\n", duration);
         // Rate and volume use three decimals, so 1.5 becomes "1.500"; -1 means "not set", while 0
         // is written as "0.000".
-        if (rate != -1) sb.AppendFormat("/Rate {0:0.000}\n", rate);
-        if (volume != -1) sb.AppendFormat("/Volume {0:0.000}\n", volume);
+        if (rate != -1) sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/Rate {0:0.000}\n", rate);
+        if (volume != -1) sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/Volume {0:0.000}\n", volume);
         if (showControls != "") sb.AppendFormat("/ShowControls {0}\n", showControls);
         if (mode != "") sb.AppendFormat("/Mode {0}\n", mode);
         if (synchronous != "") sb.AppendFormat("/Synchronous {0}\n", synchronous);
