@@ -89,15 +89,16 @@ internal class PdfTilingPattern : PDFImportedObject
 		if (extGState != null)
 			sb.AppendFormat("/ExtGState {0} 0 R\n", extGState.ObjectID);
 		if (filter != "") sb.AppendFormat("/Filter {0}\n", filter);
-		// /Length is the size before encryption; the encrypted bytes are what is written.
-		if (streamData != null) sb.AppendFormat("/Length {0}\n", streamData.Length);
+		// /Length is the size of the encrypted bytes that are written.
+		byte[] encryptedData = streamData != null ? PdfStringWriter.EncryptStream(document.SecurityManager, objectID, 0, streamData) : null;
+		if (encryptedData != null) sb.AppendFormat("/Length {0}\n", encryptedData.Length);
 		sb.Append(">>\nstream\n");
 
 		writeStringToStream(outputStream, sb.ToString());
 
 		if (streamData != null)
 		{
-			byte[] data = PdfStringWriter.EncryptStream(document.SecurityManager, objectID, 0, streamData);
+			byte[] data = encryptedData;
 			outputStream.Write(data, 0, data.Length);
 		}
 		writeStringToStream(outputStream, "\nendstream\nendobj\n");
