@@ -44,7 +44,7 @@ namespace ScanToPDF.Core
 			//CommandLine
 			XmlElement commandLineNode = (XmlElement)element.SelectSingleNode("/ScanToPDF/CommandLine");
 			if(commandLineNode != null){
-				CommandLine = commandLineNode.InnerXml;
+				CommandLine = commandLineNode.InnerText;
 			}
 			XmlElement settingsContextNodeIsGlobal = (XmlElement)element.SelectSingleNode("/ScanToPDF/GlobalContext");
 			if(settingsContextNodeIsGlobal != null){
@@ -84,7 +84,7 @@ namespace ScanToPDF.Core
 			XmlElement firstChildElement = doc.CreateElement("ScanToPDF");
 			
 			XmlElement commandLineNode = doc.CreateElement("CommandLine");
-			commandLineNode.InnerXml = CommandLine;
+			commandLineNode.InnerText = CommandLine;
 			firstChildElement.AppendChild(commandLineNode);
 						
 			// GlobalContext is written only when false, since true is the default a missing node
