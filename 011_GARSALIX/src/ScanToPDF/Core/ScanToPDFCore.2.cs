@@ -231,7 +231,7 @@ namespace ScanToPDF.Core
             }
             // This check runs after every branch, but only the last branch can leave the folder
             // empty.
-            if (saveFolder.Length == 0)
+            if (string.IsNullOrEmpty(saveFolder))
             {
                 saveFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal).ToString();
             }
@@ -534,7 +534,15 @@ namespace ScanToPDF.Core
             {
                 e = new ScanToPDFBaseEventArgs(this);
             }
-            await WaitingForRelevantTasks(ScanToPDF.Plugin.EventTriggerId.WaitForCapturedPages);
+            try
+            {
+                await WaitingForRelevantTasks(ScanToPDF.Plugin.EventTriggerId.WaitForCapturedPages);
+            }
+            catch (OperationCanceledException)
+            {
+                // Already traced by WaitingForRelevantTasks; completion goes on with the pages
+                // captured so far.
+            }
             if (TraceSwitch.TraceVerbose)
             {
                 this.WriteLine("************************ CaptureCompleted");
