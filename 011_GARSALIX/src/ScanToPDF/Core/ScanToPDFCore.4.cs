@@ -462,6 +462,7 @@ namespace ScanToPDF.Core
                                 // Every bitmap taken from one PDF page gets the same page number,
                                 // i + 1.
                                 TriggerBitmapImport(bitmap, evArgs.FilePath, i + 1, null);
+                                evArgs.BitmapCount++;
                             }
                         }
                         // A PDF that opens but yields no bitmap at all is turned into an import
@@ -853,8 +854,11 @@ namespace ScanToPDF.Core
                     if (isFolderAvailable)
                     {
                         if (!_CaptureStartEvArgs.CaptureInterruption)
+                        {
                             ImportFromFolder();
-                        return;
+                            return;
+                        }
+                        WaitForCapturedPages("ImportFromFolder (Not done)", null);
                     }
                     else
                     {
