@@ -313,9 +313,11 @@ namespace ScanToPDF.Core
                     // Ownership of the DIB passes to the page. If cancellation is seen before
                     // processing starts, the DIB is freed and the page is disposed here, because
                     // nothing else would release them.
+                    bool pageTaskStarted = false;
                     Action<object> doit = (object stateObject) =>
                         {
                             ScanToPDFPage page = (ScanToPDFPage)stateObject;
+                            pageTaskStarted = true;
 
                             if (this.CancellationToken.IsCancellationRequested)
                             {
@@ -351,6 +353,14 @@ namespace ScanToPDF.Core
                     if (UseTasks)
                     {
                         Task print_twain_dib = new Task(doit, newPage, this.CancellationToken);
+                        print_twain_dib.ContinueWith(t =>
+                        {
+                            if (!pageTaskStarted)
+                            {
+                                newPage.FreeDib();
+                                newPage.Dispose();
+                            }
+                        }, TaskContinuationOptions.OnlyOnCanceled);
                         print_twain_dib.Start(pageCaptureTaskScheduler);
                         pageCaptureTasks.Add(print_twain_dib);
                     }
