@@ -713,8 +713,7 @@ namespace ScanToPDF.Core
         /// Shared reader behind every GetApplicationData overload. Opens the file read-only with
         /// FileShare.None, so a concurrent writer or reader of the same file makes the open fail.
         /// Any exception is traced and swallowed, and the result is then false. When list is true,
-        /// strVal receives a List&lt;string&gt;; otherwise it receives the node's InnerXml, so
-        /// markup inside the node comes back as raw text.
+        /// strVal receives a List&lt;string&gt;; otherwise it receives the node's InnerText.
         /// </summary>
         private bool GetApplicationData(string xmlFilePath, string xmlPath, out object strVal, bool list)
         {
@@ -727,9 +726,8 @@ namespace ScanToPDF.Core
                     XmlDocument doc = new XmlDocument();
                     try
                     {
-                        // An empty file is not loaded, so DocumentElement stays null and the
-                        // SelectSingleNode call below throws. The outer catch turns that into a
-                        // false result.
+                        // An empty file is not loaded, so the document stays empty and the
+                        // SelectSingleNode call below finds nothing, giving a false result.
                         if (cfg.IOStream.Length > 0)
                             doc.Load(cfg.IOStream);
                     }
@@ -753,10 +751,9 @@ namespace ScanToPDF.Core
                             tagName = Path.GetFileNameWithoutExtension(xmlPath);
                             xmlPath = Path.GetDirectoryName(xmlPath).Replace(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                         }
-                        // The XPath here is evaluated relative to the document element.
-                        // SaveApplicationData instead evaluates it against the document itself, so
-                        // the same xmlPath can address different nodes in the two methods.
-                        XmlNode node = doc.DocumentElement.SelectSingleNode(xmlPath);
+                        // The XPath here is evaluated against the document itself, as in
+                        // SaveApplicationData, so the same xmlPath addresses the same node.
+                        XmlNode node = doc.SelectSingleNode(xmlPath);
                         if (node != null)
                         {
                             if (list)
@@ -771,7 +768,7 @@ namespace ScanToPDF.Core
                                 }
                             }
                             else
-                                strVal = node.InnerXml;
+                                strVal = node.InnerText;
                             // The node was found, so the result is true even when it holds no text
                             // or no matching children.
                             found = true;
@@ -852,8 +849,7 @@ namespace ScanToPDF.Core
                         }
 
 
-                        // Evaluated from the document root, unlike the reader, which starts from
-                        // DocumentElement.
+                        // Evaluated from the document root, as in the reader.
                         XmlNode node = doc.SelectSingleNode(xmlPath);
                         // Missing elements on the path are created level by level. If any path
                         // segment is empty, CreateNode returns null and nothing is written.
@@ -874,7 +870,7 @@ namespace ScanToPDF.Core
                                     node.InnerXml = val_;
                                 }
                                 else
-                                    node.InnerXml = val.ToString();
+                                    node.InnerText = val.ToString();
                             }
                             nodesChanged = true;
                         }
