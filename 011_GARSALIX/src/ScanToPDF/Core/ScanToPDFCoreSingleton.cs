@@ -60,10 +60,10 @@ namespace ScanToPDF.Core
 			}
 			catch
 			{}
-			// The quality is taken from default preferences, before LoadSettings reads the saved
-			// ones. A saved value is not applied here.
-			imageArrayList.JpegQuality = this.UserPreferences.ScanPreferences.JpegQuality;
 			LoadSettings();
+			// The quality is taken from the preferences after LoadSettings has read the saved
+			// ones.
+			imageArrayList.JpegQuality = this.UserPreferences.ScanPreferences.JpegQuality;
 			// Plugins come from appSettings.plugInPaths, so settings must be loaded first.
 			LoadPlugIns();
 			// after loading required plugins query the plugins for an array of
@@ -460,9 +460,19 @@ namespace ScanToPDF.Core
 			bool result = LoadPlugInterface(mainFrame, nvCouple);
 			if(result)
 			{
-				// This replaces the whole path list with this one assembly, and any earlier paths
-				// are dropped. The method returns true even when Load did not run.
-				appSettings.plugInPaths = new string[] {nvCouple.Name};
+				// This appends this assembly to the path list, keeping any earlier paths.
+				// The method returns true even when Load did not run.
+				if (appSettings.plugInPaths==null)
+				{
+					appSettings.plugInPaths = new string[] {nvCouple.Name};
+				}
+				else
+				{
+					int oldLength = appSettings.plugInPaths.Length;
+					string[] newPaths = (string[])ResizeArray(appSettings.plugInPaths, oldLength + 1);
+					newPaths[oldLength] = nvCouple.Name;
+					appSettings.plugInPaths = newPaths;
+				}
 			}
 			return true;
 		}
