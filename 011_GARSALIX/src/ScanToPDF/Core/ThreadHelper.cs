@@ -39,6 +39,14 @@ namespace ScanToPDF.Core
 					return;
 				}
 
+				var invocationList = delegateToCall.GetInvocationList();
+				if (invocationList.Length > 1)
+				{
+					foreach (var singleDelegate in invocationList)
+						CallDelegate(singleDelegate, sender, param, synchronisationObject);
+					return;
+				}
+
 				// A target that is itself a control also gets marshalled to its own thread.
 				var target = delegateToCall.Target;
 				var syncTarget = target as ISynchronizeInvoke;
@@ -71,9 +79,8 @@ namespace ScanToPDF.Core
 						}
 					}
 
-					// Only the delegate's Method and Target are used, so for a multicast delegate
-					// only the last handler runs. A null target, as with a static method, fails in
-					// the compiled cast or call.
+					// Only the delegate's Method and Target are used; a multicast delegate was split
+					// above. For a static method the null target is not used.
 					func(target, sender, param);
 				}
 				else
@@ -85,7 +92,7 @@ namespace ScanToPDF.Core
 
 		private static CachedMethodDelegate CreateDelegate(System.Reflection.MethodInfo methodInfo)
 		{
-			// Rejects anything except void instance methods on a class taking (object, an
+			// Rejects anything except void methods on a class taking (object, an
 			// EventArgs subtype).
 			if (!methodInfo.DeclaringType.IsClass)
 				throw CreateArgumentExceptionForMethodInfo(methodInfo, "Declaring type must be class for method: {0}.{1}");
@@ -115,8 +122,11 @@ namespace ScanToPDF.Core
 				restrictedSkipVisibility);
 
 			var gen = method.GetILGenerator();
-			gen.Emit(OpCodes.Ldarg_0);
-			gen.Emit(OpCodes.Castclass, methodInfo.DeclaringType);
+			if (!methodInfo.IsStatic)
+			{
+				gen.Emit(OpCodes.Ldarg_0);
+				gen.Emit(OpCodes.Castclass, methodInfo.DeclaringType);
+			}
 			gen.Emit(OpCodes.Ldarg_1);
 			gen.Emit(OpCodes.Ldarg_2);
 			// Isinst passes null when the args are not of the handler's parameter type, instead of
