@@ -55,8 +55,7 @@ namespace ScanToPDF
             }
             else if (FileCompareMode == FileCompareMode.Size)
             {
-                // Size mode returns here and applies the direction itself; equal lengths give gt,
-                // never 0, so Compare(a, b) and Compare(b, a) both return gt for equal sizes.
+                // Size mode returns here and applies the direction itself; equal lengths give 0.
                 short lt = -1;
                 short gt = 1;
                 if (!SortByAscendingOrder)
@@ -65,7 +64,7 @@ namespace ScanToPDF
                     gt = -1;
                 }
 
-                return (fiX.Length < fiY.Length ? lt : gt);
+                return (fiX.Length == fiY.Length ? 0 : (fiX.Length < fiY.Length ? lt : gt));
             }
             else if (FileCompareMode == FileCompareMode.CreationDate || FileCompareMode == FileCompareMode.LastAccessDate || FileCompareMode == FileCompareMode.ModifiedDate)
             {
