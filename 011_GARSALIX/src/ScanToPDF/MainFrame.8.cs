@@ -50,11 +50,12 @@ namespace ScanToPDF
 				{
 					ret = true;
 					Object evaluatedExpression = expressionParser.EvaluatedExpression;
-					// This returns the default value itself rather than a success flag, so with
-					// defaultValue false the caller sees failure even though resultCondition is
-					// left false.
+					// A null result falls back to the default value and counts as success.
 					if (evaluatedExpression == null)
-						return defaultValue;
+					{
+						resultCondition = defaultValue;
+						return true;
+					}
 					if (evaluatedExpression is String)
 					{
 						// A string that is not "true" or "false" (case-insensitive) counts as
