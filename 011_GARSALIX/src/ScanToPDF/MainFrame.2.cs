@@ -667,10 +667,9 @@ namespace ScanToPDF
 
                 if (!ActivationEventArgs.Cancel)
                 {
-                    // Only the first matching mode is queued. Because AutoImport reads the same
-                    // switch as AutoScan, the folder-import branch is never reached. Files and
-                    // folders named on the command line come first, as for a second launch's
-                    // command line (ScanToPDFCore.ReloadCommandLinesValues).
+                    // Only the first matching mode is queued. Files and folders named on the
+                    // command line come first, as for a second launch's command line
+                    // (ScanToPDFCore.ReloadCommandLinesValues).
                     if (StaticCommandLineArguments.PathArguments.Count > 0)
                     {
                         scanToPDFCore.QueueCommand(ScanToPDFCommand.ImportSendToFiles);

@@ -146,9 +146,8 @@ namespace ScanToPDF
         /// <summary>AutoImport mode with form display, primary for importing</summary>
         private bool AutoImport
         {
-            // This reads the same autoscan switch as AutoScan, so the two properties always have
-            // the same value.
-            get { return Convert.ToBoolean(StaticCommandLineArguments["autoscan"]); }
+            // This reads its own autoimport switch, independent of the autoscan switch.
+            get { return Convert.ToBoolean(StaticCommandLineArguments["autoimport"]); }
         }
 
         /// <summary>
