@@ -228,14 +228,15 @@ namespace ScanToPDF
 		/// </summary>
 		public void RefreshUI()
 		{
-			// When the handle does not exist yet, or the caller is off the UI thread,
-			// DynamicInvoke runs ActualiseUI synchronously on the calling thread rather than
-			// marshalling it, and any exception it raises is discarded.
+			// When the handle does not exist yet, DynamicInvoke runs ActualiseUI on the calling
+			// thread. When the caller is off the UI thread, the call is marshalled onto the UI
+			// thread with BeginInvoke. Any exception raised here is discarded.
 			if((!this.HandleHasBeenCreated) || this.InvokeRequired)
 			{
 				try
 				{
-					new System.EventHandler<UIEventArgs>(ActualiseUI).DynamicInvoke(this, UIEventArgs);
+					if(this.HandleHasBeenCreated) this.BeginInvoke(new System.EventHandler<UIEventArgs>(ActualiseUI), this, UIEventArgs);
+					else new System.EventHandler<UIEventArgs>(ActualiseUI).DynamicInvoke(this, UIEventArgs);
 				}
 				catch{}
 			}
