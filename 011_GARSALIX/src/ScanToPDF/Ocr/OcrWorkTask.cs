@@ -98,8 +98,8 @@ namespace ScanToPDF.Ocr
 					// save succeeded, and on failure the path is emptied so no OCR is attempted.
 					ocrImagePath = Path.GetTempFileName();
 					FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-					Image im = Image.FromStream(fs);
-					im.Save(ocrImagePath, System.Drawing.Imaging.ImageFormat.Tiff);
+					using (Image im = Image.FromStream(fs))
+						im.Save(ocrImagePath, System.Drawing.Imaging.ImageFormat.Tiff);
 					conversionDone = true;
 					fs.Close();
 				}
