@@ -273,6 +273,12 @@ namespace ScanToPDF.PDF4NET
                 {
                     if (current_length == new_length)
                     {
+                        // When not even one glyph fits the line, one character is still taken so
+                        // that each pass moves forward.
+                        if (chnkLen == 0)
+                        {
+                            chnkLen = -1;
+                        }
                         string sub = chunk.Text.Substring(0, -chnkLen);
 
                         // Breaking a long word measures one character at a time. The ch_len > 0
