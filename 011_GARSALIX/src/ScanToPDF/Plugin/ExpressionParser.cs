@@ -379,6 +379,9 @@ namespace ScanToPDF.Plugin
             scanToPDFInternalInstance = exParser.scanToPDFInternalInstance;
             _VariableList = exParser._VariableList;
             LocalVarCollectionList = exParser.LocalVarCollectionList;
+            ContextualPage = exParser.ContextualPage;
+            ContextualDocument = exParser.ContextualDocument;
+            DefaultNullValuesToEmpty = exParser.DefaultNullValuesToEmpty;
             Expression = expression;
         }
 
