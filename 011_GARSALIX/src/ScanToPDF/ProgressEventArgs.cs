@@ -32,8 +32,8 @@ namespace ScanToPDF
 			try
 			{
 				// Float division never throws, so equal bounds yield Infinity or NaN. A reversed
-				// range such as 10..0 with current 5 gives -0.5, which is flipped to 0.5 below.
-				percent = (float)currentValue/(float)(maxValue-minValue);
+				// range such as 10..0 with current 15 gives -0.5, which is flipped to 0.5 below.
+				percent = (float)(currentValue-minValue)/(float)(maxValue-minValue);
 				if(percent<0)
 				{
 					percent = -percent;
