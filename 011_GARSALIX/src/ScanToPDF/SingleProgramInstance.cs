@@ -57,7 +57,14 @@ namespace ScanToPDF
         // Release/cleanup our Mutex
         ~SingleProgramInstance()
         {
-            Release();
+            try
+            {
+                Release();
+            }
+            catch (ApplicationException)
+            {
+                // The finalizer thread does not own the mutex; the system releases it when the process exits.
+            }
         }
 
         #endregion
