@@ -125,6 +125,9 @@ namespace ScanToPDF.Translators
 								   "PDF 1.6 - Adobe Acrobat 7",
 							   };
 			pdfVersionTranslator = new EnumHelper(typeof(GARSALIX.Components.PDF4NET.PDFVersion), version);
+
+			// construct the Language enum to/from string helper
+			languageTranslator = new EnumHelper(typeof(Language), Enum.GetNames(typeof(Language)));
 		}
 
 		/// <summary>
