@@ -295,47 +295,47 @@ namespace Text2 {
 			}
 			if(this.italicAngle!=-1)
 			{
-				sb.AppendFormat("/ItalicAngle {0:0.000}\n", this.italicAngle);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/ItalicAngle {0:0.000}\n", this.italicAngle);
 			}
 			if(this.ascent != -1)
 			{
-				sb.AppendFormat("/Ascent {0:0.000}\n", this.ascent);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/Ascent {0:0.000}\n", this.ascent);
 			}
 			if(this.descent != -1)
 			{
-				sb.AppendFormat("/Descent {0:0.000}\n", this.descent);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/Descent {0:0.000}\n", this.descent);
 			}
 			if(this.leading != -1)
 			{
-				sb.AppendFormat("/Leading {0:0.000}\n", this.leading);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/Leading {0:0.000}\n", this.leading);
 			}
 			if(this.capHeight != -1)
 			{
-				sb.AppendFormat("/CapHeight {0:0.000}\n", this.capHeight);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/CapHeight {0:0.000}\n", this.capHeight);
 			}
 			if(this.xHeight != -1)
 			{
-				sb.AppendFormat("/XHeight {0:0.000}\n", this.xHeight);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/XHeight {0:0.000}\n", this.xHeight);
 			}
 			if(this.stemV != -1)
 			{
-				sb.AppendFormat("/StemV {0:0.000}\n", this.stemV);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/StemV {0:0.000}\n", this.stemV);
 			}
 			if(this.stemH != -1)
 			{
-				sb.AppendFormat("/StemH {0:0.000}\n", this.stemH);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/StemH {0:0.000}\n", this.stemH);
 			}
 			if(this.avgWidth != -1)
 			{
-				sb.AppendFormat("/AvgWidth {0:0.000}\n", this.avgWidth);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/AvgWidth {0:0.000}\n", this.avgWidth);
 			}
 			if(this.maxWidth!=-1)
 			{
-				sb.AppendFormat("/MaxWidth {0:0.000}\n", this.maxWidth);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/MaxWidth {0:0.000}\n", this.maxWidth);
 			}
 			if(this.missingWidth != -1)
 			{
-				sb.AppendFormat("/MissingWidth {0:0.000}\n", this.missingWidth);
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/MissingWidth {0:0.000}\n", this.missingWidth);
 			}
 
 			if(this.fontFile!=null)
