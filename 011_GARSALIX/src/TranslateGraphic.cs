@@ -38,7 +38,7 @@ internal class TranslateGraphic : PDFGraphic {
         float deltaX = newX - ownerCanvas.OffsetX;
         float deltaY = newY - ownerCanvas.OffsetY;
         var stringBuilder = new System.Text.StringBuilder(32);
-        stringBuilder.AppendFormat("1 0 0 1 {0} {1} cm\r", deltaX, deltaY);
+        stringBuilder.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "1 0 0 1 {0} {1} cm\r", deltaX, deltaY);
         writeStringToStream(OutputStream, stringBuilder.ToString());
         ownerCanvas.OffsetX = newX;
         ownerCanvas.OffsetY = newY;
