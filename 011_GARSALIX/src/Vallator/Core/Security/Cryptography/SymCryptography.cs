@@ -213,12 +213,16 @@ namespace Vallator.Core.Security.Cryptography
                     CryptoStreamMode.Read
                 ))
                 {
-                    decryptedByteCount = cryptoStream.Read
+                    int bytesRead;
+                    while ((bytesRead = cryptoStream.Read
                     (
                         plainTextBytes,
-                        0,
-                        plainTextBytes.Length
-                    );
+                        decryptedByteCount,
+                        plainTextBytes.Length - decryptedByteCount
+                    )) > 0)
+                    {
+                        decryptedByteCount += bytesRead;
+                    }
                 }
             }
 
