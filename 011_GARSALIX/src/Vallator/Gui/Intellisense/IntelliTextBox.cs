@@ -262,7 +262,7 @@ namespace Vallator.Gui.Intellisense
                 // Text before the typed prefix is kept, the chosen item follows it, and the caret
                 // ends right after the item.
                 int startPos = this.SelectionStart - this.typed.Length;
-                int endSelection = this.SelectionStart + this.typed.Length;
+                int endSelection = this.SelectionStart;
                 
                 // Clamped so the right-hand Substring stays within Text.
                 if (endSelection >= this.Text.Length)
