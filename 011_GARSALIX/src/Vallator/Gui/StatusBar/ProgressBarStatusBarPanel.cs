@@ -33,8 +33,8 @@ namespace Vallator.Gui.StatusBar
 				bool ret = visible;
 				return ret;
 			}
-			// Setting this only records the flag and resets progress to 0; it does not show or
-			// hide the bar.
+			// Setting this records the flag and resets progress to 0; the next draw shows or
+			// hides the bar.
 			set
 			{
 				visible = value;
@@ -52,7 +52,7 @@ namespace Vallator.Gui.StatusBar
 			ProgressBar.Bounds = new Rectangle(new Point(sbdievent.Bounds.Location.X - 1, 
 				sbdievent.Bounds.Location.Y - 1), 
 				new Size(sbdievent.Bounds.Size.Width + 2, sbdievent.Bounds.Size.Height + 2));
-			ProgressBar.Show();
+			ProgressBar.Visible = visible;
 		}
 	}
 }
