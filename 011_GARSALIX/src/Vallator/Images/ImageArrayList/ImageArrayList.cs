@@ -22,6 +22,10 @@ namespace Vallator.Images.ImageArrayList
 		/// Quality is passed to every save; 100 is the highest JPEG quality.
 		/// </summary>
 		private long jpegQuality = 100L;
+		/// <summary>
+		/// Paths of the temporary image files created by this collection.
+		/// </summary>
+		private ArrayList ownedTempFilePaths = new ArrayList();
 		#endregion
 
 		#region Constructor
@@ -111,6 +115,7 @@ namespace Vallator.Images.ImageArrayList
 		private object GetNewListObject(Image image)
 		{
 			object obj = ImageArrayList.GetFilenameAndSaveNewFile(image, jpegQuality);		
+			ownedTempFilePaths.Add(obj);
 			return obj;
 		}
 		#endregion
@@ -242,10 +247,11 @@ namespace Vallator.Images.ImageArrayList
 		private void DisposeOf(int index)
 		{
 			string strFilepath = (string)this[index];
-			if (strFilepath != null)
+			if (strFilepath != null && ownedTempFilePaths.Contains(strFilepath))
 			{
-				// Path has been set, which means temp file exists
+				// Path was created by this collection, which means temp file exists
 				GlobalHelper.DeleteFile(strFilepath);
+				ownedTempFilePaths.Remove(strFilepath);
 			}
 		}
 		#endregion
