@@ -144,7 +144,7 @@ namespace Vallator.Parsers
 			minimumParameters = 0;
 			maximumParameters = 999;
 			// Name match ignores case, so "launch" and "Launch" resolve the same.
-			FunctionDefinition definition = scanToPDFCore.PluginFunctions.Find(s => s.Name.Equals(functionName, StringComparison.OrdinalIgnoreCase));
+			FunctionDefinition definition = scanToPDFCore.PluginFunctions == null ? null : scanToPDFCore.PluginFunctions.Find(s => s.Name.Equals(functionName, StringComparison.OrdinalIgnoreCase));
 			
 			if (definition != null)
 			{
