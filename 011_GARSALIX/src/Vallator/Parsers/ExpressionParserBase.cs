@@ -405,6 +405,7 @@ namespace Vallator.Parsers {
             string szCompiledExpression = String.Empty; //Line to be returned
             lResult = null;
 
+            _ExpressionList = new List<string>();
             try {
                 szCompiledExpression = TokeniseExpression(line, ExpressionType);
             } catch(Exception) {
@@ -484,7 +485,7 @@ namespace Vallator.Parsers {
 
         private IEnumerable<Token> Tokenise(String szExpression) {
             Regex stringTokenPrimitiveTypeRegex = new Regex(@"(" + STR_Literal + @"[0-9]{1,4}"          // Return Literals
-                                           + "|(?<![A-za-z])[-+]{0,1}[0-9]+[.]{0,1}[0-9]+"            // Constants
+                                           + "|(?<![A-za-z])[0-9]+[.]{0,1}[0-9]+"                     // Constants
                                            + @"|\%[a-zA-Z]{1,50}\%"                                   // HTML param
                                            + "|[a-zA-Z_]{1}[a-zA-Z0-9_]+\\("                          // Functions
                                            + "|[+\\-*/(),]{1}"                                        // Arithmetic Operators
