@@ -170,7 +170,7 @@ namespace Vallator.Parsers
 					return;   
 				}
 			}
-			if (decimal.TryParse(szValue, out decimal t2))
+			if (decimal.TryParse(szValue, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal t2))
 			{
 				Value = Convert.ToDecimal(t2);
 				return;
@@ -306,7 +306,7 @@ namespace Vallator.Parsers
 						result = ((IComparable)value).CompareTo(value2);
                         return true;
 					}
-                    else if (op1.IsNumber && op1.IsNumber)
+                    else if (op1.IsNumber && op2.IsNumber)
                     {
                         try
                         {
@@ -488,7 +488,7 @@ namespace Vallator.Parsers
 		public Operand Divide(Operand rhs)
 		{
 			Operand ret = new Operand();
-			if (IsNumber)
+			if (IsNumber && rhs.IsNumber)
 			{
 				decimal decOperand;
 				decimal decRhs;
@@ -549,7 +549,7 @@ namespace Vallator.Parsers
 			{
 				// The result is computed in double and cut to long, so negative exponents give 0.
 				// For example, 2 ^ -1 is 0.5, which becomes 0.
-				ret.Value = (long)Math.Pow((long)Value, (long)rhs.Value);
+				ret.Value = (long)Math.Pow(Convert.ToDouble(Value), Convert.ToDouble(rhs.Value));
 			}
 			else
 			{
