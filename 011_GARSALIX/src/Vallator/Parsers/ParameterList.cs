@@ -37,8 +37,7 @@ namespace Vallator.Parsers
         }
 
         /// <summary>
-        /// Integers map to int to match ToObjectParamArray. A Null operand reaches Value.GetType()
-        /// on a null value and throws.
+        /// Integers map to int to match ToObjectParamArray. A null value maps to object.
         /// </summary>
         internal Type[] ToTypeParamArray()
         {
@@ -55,7 +54,7 @@ namespace Vallator.Parsers
                 }
                 else
                 {
-                    typeArray[i] = base[i].Value.GetType();
+                    typeArray[i] = base[i].Value == null ? typeof(object) : base[i].Value.GetType();
                 }
             }
             return typeArray;
