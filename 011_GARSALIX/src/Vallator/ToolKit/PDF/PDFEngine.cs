@@ -459,9 +459,9 @@ namespace Vallator.ToolKit.PDF {
                 if (pdfTxtFile != null) {
                     IEnumerable<PDFImportedPage> pages = pdfTxtFile.ExtractPages();
                     foreach (PDFImportedPage pdfPage in pages) {
-                        // Only the lazy sequences are collected here. The file is disposed in the
-                        // finally block before the caller enumerates them.
-                        textTokenPageList.Add(ExtractTextTokensFromImportedPDFPage(pdfPage, splitIntoWordTokens));
+                        // Each page's tokens are read in full here, before the file is disposed in
+                        // the finally block.
+                        textTokenPageList.Add(ExtractTextTokensFromImportedPDFPage(pdfPage, splitIntoWordTokens).ToList());
                     }
                 }
             } catch (Exception ex) {
@@ -648,7 +648,7 @@ namespace Vallator.ToolKit.PDF {
                 pdfDocToSplit.Dispose();
                 // The source is deleted even when some pages failed to save. A failed delete is
                 // ignored.
-                if (deleteSource) {
+                if (deleteSource && success) {
                     try {
                         System.IO.File.Delete(srcFilePath);
                     } catch {
@@ -796,7 +796,7 @@ namespace Vallator.ToolKit.PDF {
                     if (outputDocument.InsertionPageNumber < 0) {
                         outputDocument.AppendChoice = AppendChoice.InsertAtEnd;
                     }
-                    else if (outputDocument.InsertionPageNumber > outputPDFDoc.Pages.Count) {
+                    else if (this.outputPDFDoc != null && outputDocument.InsertionPageNumber > outputPDFDoc.Pages.Count) {
                         outputDocument.InsertionPageNumber = outputPDFDoc.Pages.Count;
                     }
                 }
