@@ -116,7 +116,8 @@ namespace Vallator.ToolKit.PDF
 			{
 				return (UseSecurity && (MasterPassword != string.Empty || UserPassword != string.Empty))
 							|| !(AllowFullQualityPrint && AllowExtractContent
-								&& AllowAccessibilityExtractContent && AllowAssembleDocument);
+								&& AllowAccessibilityExtractContent && AllowAssembleDocument
+								&& AllowPrint && AllowModifyDocument && AllowInteractiveEdit);
 			}
 		}
 
