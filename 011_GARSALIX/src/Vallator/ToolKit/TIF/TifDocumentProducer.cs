@@ -86,7 +86,10 @@ namespace Vallator.ToolKit.TIF
                             }
                             encoderParameters.Param[1] = new EncoderParameter(Encoder.Compression, compression);
                             firstImage.SaveAdd(newBitmap, encoderParameters);
-                            newBitmap.Dispose();
+                            if (this.StampProduct)
+                            {
+                                newBitmap.Dispose();
+                            }
                         }
                     }
                     // Flush runs on the last item of the document, even if that item is excluded,
@@ -104,10 +107,10 @@ namespace Vallator.ToolKit.TIF
                     retValue = true;
                 }
             }
-            if (firstImage != null)
+            if (firstImage != null && this.StampProduct)
             {
                 // Disposing the first bitmap releases the file lock; when no watermark was applied
-                // it is the page's own bitmap.
+                // it is the page's own bitmap and is kept.
                 firstImage.Dispose(); // Unlock the document.
             }
             return retValue;
