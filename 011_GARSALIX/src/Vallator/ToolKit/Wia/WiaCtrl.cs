@@ -208,7 +208,7 @@ namespace Vallator.ToolKit.Wia
             {
                 wiaDevice = wiaCommonDialog.ShowSelectDevice(WIA.WiaDeviceType.ScannerDeviceType,
                                                               true, false);
-                bRet = true;
+                bRet = (wiaDevice != null);
 
             }catch
             {}
@@ -217,8 +217,8 @@ namespace Vallator.ToolKit.Wia
             if (wiaDevice != null)
                 this.CurrentWiaDevice = wiaDevice;
 
-            // True only when the dialog returned without throwing; the current device is changed
-            // only if a device came back.
+            // True only when the dialog returned a device without throwing; the current device is
+            // changed only if a device came back.
             return bRet;
 
         }
