@@ -218,11 +218,10 @@ namespace Vallator.Twain.EZTwain
         internal static extern bool OpenSource(string sName);
 
 		/// <summary>
-		/// Same export as OpenSource, but CharSet.Auto marshals the name as UTF-16 on Windows,
-		/// while OpenSource uses the C# default, which is ANSI. Which one a caller uses decides the
-		/// bytes the library receives for the source name.
+		/// Same export as OpenSource, and like OpenSource it marshals the name as ANSI, so either
+		/// one gives the library the same bytes for the source name.
 		/// </summary>
-		[DllImport(dllNamev3, EntryPoint = "TWAIN_OpenSource", ExactSpelling = true, CharSet = CharSet.Auto)]
+		[DllImport(dllNamev3, EntryPoint = "TWAIN_OpenSource", ExactSpelling = true, CharSet = CharSet.Ansi)]
         internal static extern bool OpenSource64(string sName);
 
 		[DllImport(dllNamev3, EntryPoint = "TWAIN_EnableSource", ExactSpelling = true, CharSet = CharSet.Ansi)]
