@@ -240,11 +240,19 @@ namespace Vallator.Twain
                             capabilityValueRange.Min = (float)EZTwain.NativeMethods.CONTAINER_MinValue(capabilityContainer);
                             capabilityValueRange.Max = (float)EZTwain.NativeMethods.CONTAINER_MaxValue(capabilityContainer);
                             capabilityValueRange.Step = (float)EZTwain.NativeMethods.CONTAINER_StepSize(capabilityContainer);
-                            // Max is excluded by the strict less-than; e.g. Min 100, Max 600, Step
-                            // 100 gives 100 to 500.
-                            for (float f = capabilityValueRange.Min; f < capabilityValueRange.Max; f += capabilityValueRange.Step)
+                            // Max is included; e.g. Min 100, Max 600, Step 100 gives 100 to 600.
+                            // A zero step gives only Min and Max.
+                            for (float f = capabilityValueRange.Min; f <= capabilityValueRange.Max; f += capabilityValueRange.Step)
                             {
                                 supportedResolutionslist.Add(f);
+                                if (capabilityValueRange.Step <= 0)
+                                {
+                                    if (capabilityValueRange.Max > f)
+                                    {
+                                        supportedResolutionslist.Add(capabilityValueRange.Max);
+                                    }
+                                    break;
+                                }
                             }
                             break;
                         default:
