@@ -69,7 +69,7 @@ namespace Vallator.Twain
 			int ItemSize = sizeof (UInt16);
 			switch (ItemType)
 			{
-				case (ushort) TwType.Bool:		ItemSize = sizeof (sbyte);	   	break;
+				case (ushort) TwType.Bool:		ItemSize = sizeof (UInt16);	   	break;
 				
 				case (ushort) TwType.Int8:		ItemSize = sizeof (sbyte);		break;
 				case (ushort) TwType.UInt8:		ItemSize = sizeof (byte);		break;
@@ -77,9 +77,9 @@ namespace Vallator.Twain
 				case (ushort) TwType.Int16:		ItemSize = sizeof (Int16);		break;
 				case (ushort) TwType.UInt16:	ItemSize = sizeof (UInt16);		break;
 
-				// Int32 and UInt32 use 8-byte strides here, so the offset for index n is n * 8.
-				case (ushort) TwType.Int32:		ItemSize = sizeof (long);		break;
-				case (ushort) TwType.UInt32:	ItemSize = sizeof (ulong);		break;
+				// Int32 and UInt32 use 4-byte strides here, so the offset for index n is n * 4.
+				case (ushort) TwType.Int32:		ItemSize = sizeof (Int32);		break;
+				case (ushort) TwType.UInt32:	ItemSize = sizeof (UInt32);		break;
 
 				case (ushort) TwType.Fix32:		ItemSize = sizeof (TwFix32);	break;
 				case (ushort) TwType.Frame:		ItemSize = sizeof (TwFrame);	break;
@@ -142,7 +142,7 @@ namespace Vallator.Twain
 					break; 
 				
 				// Only Str32 is decoded; other string types and unknown types give null.
-				case (ushort)TwType.Str32: Value = Marshal.PtrToStringAuto(new IntPtr(memPtr));
+				case (ushort)TwType.Str32: Value = Marshal.PtrToStringAnsi(new IntPtr(memPtr));
 					break; 
 			}
 			return Value;
