@@ -184,13 +184,21 @@ namespace Vallator.Twain
                             (float)NativeMethods.CONTAINER_MaxValue(resolutionCapability),
                             (float)NativeMethods.CONTAINER_StepSize(resolutionCapability));
 
-                        // Lists every value from Min upward in Step increments, but the comparison
-                        // is strict, so Max itself is never added; for Min=100, Max=600, Step=100
-                        // this yields 100 through 500. A Step of zero or below never advances res,
-                        // so the loop would not end.
-                        for (float res = range.Min; res < range.Max; res += range.Step)
+                        // Lists every value from Min upward in Step increments, up to and including
+                        // Max; for Min=100, Max=600, Step=100
+                        // this yields 100 through 600. A Step of zero or below gives only Min and
+                        // Max.
+                        for (float res = range.Min; res <= range.Max; res += range.Step)
                         {
                             resolutions.Add(res);
+                            if (range.Step <= 0)
+                            {
+                                if (range.Max > res)
+                                {
+                                    resolutions.Add(range.Max);
+                                }
+                                break;
+                            }
                         }
                     }
                     else
