@@ -697,7 +697,7 @@ internal class WidgetAnnotation : PDFImportedObject
 			if (m_Rectangle != "" && form.BBox == "")
 			{
 				PdfStringWriter.ParseRectangle(m_Rectangle, ref x1, ref y1, ref x2, ref y2);
-				form.BBox = "[0 0 " + (x2 - x1).ToString("0.000") + " " + (y2 - y1).ToString("0.000") + "]";
+				form.BBox = "[0 0 " + (x2 - x1).ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + (y2 - y1).ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + "]";
 			}
 			else
 			{
@@ -856,7 +856,7 @@ internal class WidgetAnnotation : PDFImportedObject
 		
 		// Drawing is clipped to the field inset by one point on each side and text starts in black
 		// before /DA may change it.
-		PdfStringWriter.WriteString(destinationStream, " /Tx BMC\nq 1 1 " + fieldWidth.ToString("0.000") + " " + fieldHeight.ToString("0.000") + " re W n 0 g BT\n", Encoding.ASCII);
+		PdfStringWriter.WriteString(destinationStream, " /Tx BMC\nq 1 1 " + fieldWidth.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + fieldHeight.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " re W n 0 g BT\n", Encoding.ASCII);
 		PdfStringWriter.WriteString(destinationStream, da + "\n", Encoding.ASCII);
 	
 		// A widget with no quadding of its own takes the parent field's; left (0) is used for any
@@ -865,7 +865,7 @@ internal class WidgetAnnotation : PDFImportedObject
 		
 		if (!textbox.MultiLine)
 		{
-			switch(just)
+			switch(font == null ? 0 : just)
 			{
 				case 0:
 					PdfStringWriter.WriteString(destinationStream, "2.000 " + textBaseline.ToString("0.000") + " Td\n", Encoding.ASCII);
@@ -1028,7 +1028,7 @@ internal class WidgetAnnotation : PDFImportedObject
 		// The size is the last token before Tf; a /DA without a space there or with a non-numeric
 		// size throws.
 		string fontSizeStr = tfDef.Substring(next, tfDef.Length-next);
-		float fontSize = float.Parse(fontSizeStr, System.Globalization.NumberStyles.Float);
+		float fontSize = float.Parse(fontSizeStr, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
 
 		tfDef = tfDef.Substring(0, next).Trim();
 		next = tfDef.LastIndexOf("/");
