@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Globalization;
 using GARSALIX.Components.PDF4NET.PDFFile;
 
 namespace @break
@@ -81,6 +82,26 @@ namespace @break
 		/// </summary>
 		public Annotation()
 		{
+		}
+
+		/// <summary>
+		/// ASCII bytes for plain text, otherwise UTF-16BE bytes preceded by the byte order mark.
+		/// </summary>
+		private static byte[] GetTextBytes(string text)
+		{
+			foreach (char c in text)
+			{
+				if (c > 127)
+				{
+					byte[] bom = Encoding.BigEndianUnicode.GetPreamble();
+					byte[] body = Encoding.BigEndianUnicode.GetBytes(text);
+					byte[] all = new byte[bom.Length + body.Length];
+					Array.Copy(bom, 0, all, 0, bom.Length);
+					Array.Copy(body, 0, all, bom.Length, body.Length);
+					return all;
+				}
+			}
+			return Encoding.ASCII.GetBytes(text);
 		}
 
 		///<summary>Annotation type. Every AP's value are Annotation types: "/Text", "/Link",...</summary>
@@ -389,9 +410,9 @@ namespace @break
 			{
 				// Text values go through EncodeString with this object's number and generation 0,
 				// so under a security manager the string is encrypted with a key tied to this
-				// object; a different objectID here would make it unreadable. Only ASCII bytes are
-				// taken, so characters outside ASCII are lost.
-				s = global::@break.PdfStringWriter.EncodeString(this.document.SecurityManager, this.objectID, 0, Encoding.ASCII.GetBytes(this.contents));
+				// object; a different objectID here would make it unreadable. Text with characters
+				// outside ASCII is written as UTF-16BE with a byte order mark.
+				s = global::@break.PdfStringWriter.EncodeString(this.document.SecurityManager, this.objectID, 0, GetTextBytes(this.contents));
 				sb.AppendFormat("/Contents {0}\n", s);
 			}
 			if (this.rect != "") { sb.AppendFormat("/Rect {0}\n", this.rect); }
@@ -413,12 +434,12 @@ namespace @break
 			if (this.appearanceState != "") { sb.AppendFormat("/AS {0}\n", this.appearanceState); }
 			if (this.color != "") { sb.AppendFormat("/C {0}\n", this.color); }
 			// ConstantAlpha is written with three decimals, so 0.5 becomes "/CA 0.500"; the
-			// default -1 leaves /CA out. The format uses the current culture, so a comma decimal
-			// separator would end up in the output.
-			if (this.constantAlpha != -1) { sb.AppendFormat("/CA {0:0.000}\n", this.constantAlpha); }
+			// default -1 leaves /CA out. The format uses the invariant culture, so the decimal
+			// separator is always a dot.
+			if (this.constantAlpha != -1) { sb.AppendFormat(CultureInfo.InvariantCulture, "/CA {0:0.000}\n", this.constantAlpha); }
 			if (this.title != "")
 			{
-				s = global::@break.PdfStringWriter.EncodeString(this.document.SecurityManager, this.objectID, 0, Encoding.ASCII.GetBytes(this.title));
+				s = global::@break.PdfStringWriter.EncodeString(this.document.SecurityManager, this.objectID, 0, GetTextBytes(this.title));
 				sb.AppendFormat("/T {0}\n", s);
 			}
 			if (this.popup != null) { sb.AppendFormat("/Popup {0} 0 R\n", ((PDFImportedObject)this.popup).ObjectNumber); }
