@@ -770,6 +770,10 @@ namespace @case
                     if (pltId == 3 && encId == 0) // (MicroSoft, Symbol)
                     {
                         this.fontSpecific = true;
+                        if (uniOfst == 0)
+                        {
+                            uniOfst = ofst;
+                        }
                     }
                     else if (pltId == 3 && encId == 1) // (MicroSoft, Unicode)
                     {
@@ -834,6 +838,10 @@ namespace @case
                     if (platformID == 3 && encodingID == 0) // (MicroSoft, Symbol)
                     {
                         this.fontSpecific = true;
+                        if (uniOfst == 0)
+                        {
+                            uniOfst = ofst;
+                        }
                     }
                     else if (platformID == 3 && encodingID == 1) // (MicroSoft, Unicode)
                     {
@@ -1288,7 +1296,7 @@ namespace @case
             }
             else if (fontSpecific && this.macCMap != null)
             {
-                return (global::@abstract.byvalue)this.macCMap[charIndex.ToString()];
+                return (global::@abstract.byvalue)(this.macCMap[charIndex.ToString()] ?? (charIndex < 256 ? this.macCMap[(0xF000 + charIndex).ToString()] : null));
             }
             return null;
         }
