@@ -55,7 +55,7 @@ namespace @char
 			sb.AppendFormat("{0} 0 obj\n<</Type /Border\n", this.objectID);
 			// A width of -1 leaves /W out; otherwise it is written with three decimals, 2 becoming
 			// "/W 2.000".
-			if (this.width != -1) { sb.AppendFormat("/W {0:0.000}\n", this.width); }
+			if (this.width != -1) { sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/W {0:0.000}\n", this.width); }
 			if (this.style != "") { sb.AppendFormat("/S {0}\n", this.style); }
 			if (this.dashPattern != "") { sb.AppendFormat("/D {0}\n", this.dashPattern); }
 			sb.Append(">>\nendobj\n");
