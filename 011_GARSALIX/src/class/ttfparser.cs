@@ -597,7 +597,7 @@ namespace @class
 				int fraction = ReadUInt16BigEndian(br.ReadBytes(2));
 				// The integer part is signed and the fraction is unsigned. A mantissa of -12 with
 				// a fraction of 0 gives -12.0.
-				italicAngle = mantissa + fraction / 16384.0f;
+				italicAngle = mantissa + fraction / 65536.0f;
 				br.BaseStream.Seek(4, SeekOrigin.Current);
 				// This skips the 4 bytes after the angle. The non-zero test turns the 32-bit
 				// isFixedPitch field into a bool.
@@ -613,7 +613,7 @@ namespace @class
 				}
 				Int16 mantissa = ReadInt16BigEndian(GetChunkBuffer(postBuffer, 4, 2));
 				int fraction = ReadUInt16BigEndian(GetChunkBuffer(postBuffer, 6, 2));
-				italicAngle = mantissa + fraction / 16384.0f;
+				italicAngle = mantissa + fraction / 65536.0f;
 				isFixedPitch = ConvertFromBytes(GetChunkBuffer(postBuffer, 12, 4)) != 0;
 			}
 		}
