@@ -89,9 +89,9 @@ namespace @const
 		/// </returns>
 		public System.Collections.IEnumerator GetEnumerator()
 		{
-			// Returns this same object without resetting it, so two loops over one instance share
-			// one cursor, and a second loop after a finished one yields nothing until Reset is
-			// called.
+			// Returns this same object with its cursor reset, so each loop starts at the first page;
+			// two loops running at once over one instance still share one cursor.
+			this.Reset();
 			return this;
 		}
 		#endregion
