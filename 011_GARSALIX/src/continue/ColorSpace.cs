@@ -113,6 +113,7 @@ namespace @continue
 		{
 			if (this.isObjectSaved && this.lastSaveObjectStream == outputStream) return; 
 			StringBuilder sb = new StringBuilder();
+			int lookupDataPos = -1;
 			// For a bare device or pattern space the object number comes from objID before
 			// base.Save is called, on the assumption that base.Save assigns that same value as
 			// objectID.
@@ -171,11 +172,10 @@ namespace @continue
 				sb.AppendFormat("{0} ", this.maxIndex);
 				if (this.lookupData != null) 
 				{
-					// Lookup data goes through EncodeString with this object's number, but
-					// objectID is only assigned by base.Save further down, so on a first save it
-					// can hold an earlier value.
-					string s = global::@break.PdfStringWriter.EncodeString(this.document.SecurityManager, this.objectID, 0, this.lookupData);
-					sb.AppendFormat("{0}", s);
+					// Lookup data goes through EncodeString with this object's number, which
+					// base.Save only assigns further down, so its place is kept and it is encoded
+					// there.
+					lookupDataPos = sb.Length;
 				}
 				// When both LookupData and LookupStream are set, both go into the array.
 				if (this.lookupStream != null)
@@ -227,6 +227,7 @@ namespace @continue
 			}
 			sb.Append("]\nendobj\n");  
 			base.Save(outputStream, ref objID);
+			if (lookupDataPos >= 0) sb.Insert(lookupDataPos, global::@break.PdfStringWriter.EncodeString(this.document.SecurityManager, this.objectID, 0, this.lookupData));
 			// Puts the object number in front of " 0 obj", giving for example "12 0 obj\n[/Indexed
 			// /DeviceRGB 255 <...>]".
 			sb.Insert(0, this.objectID);
@@ -267,6 +268,8 @@ namespace @continue
 		internal override int CountObjects()
 		{
 			int count = 0;
+			if ((this.family == "/CalGray") || (this.family == "/CalRGB") || (this.family == "/Lab") || ((this.family == "/Pattern") && (this.colorantName != "")))
+			{ if ((this.alternateSpace != null) && (((PDFImportedObject)this.alternateSpace).IsObjectCounted == false)) {count++; count += this.alternateSpace.CountObjects();} }
 			if (this.family == "/ICCBased")
 			{ if (((PDFImportedObject)this.iccProfile).IsObjectCounted == false) {count++; count += this.iccProfile.CountObjects();} }
 			if (this.family == "/Indexed")
