@@ -55,9 +55,9 @@ namespace pdf4net_symbol011
             stream.Close();
             global::pdf4net_symbol051.pdf4net_symbol01 metrics = new global::pdf4net_symbol051.pdf4net_symbol01();
             metrics.FontName = faceName;
-            // The font counts as fixed pitch when the low bit of the flag byte is set or when the
+            // The font counts as fixed pitch when the low bit of the flag byte is clear or when the
             // two width fields read from the header are equal.
-            metrics.IsFixedPitch = (((header.ahe & 1) == 1) || (header.pdf4net_symbol011 == header.pdf4net_symbol021));
+            metrics.IsFixedPitch = (((header.ahe & 1) == 0) || (header.pdf4net_symbol011 == header.pdf4net_symbol021));
             metrics.Ascender = header.pdf4net_symbol05;
             metrics.CapHeight = extension.pdf4net_symbol01;
             metrics.Descender = extension.pdf4net_symbol04;
