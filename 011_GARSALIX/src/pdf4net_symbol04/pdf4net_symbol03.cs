@@ -121,7 +121,7 @@ namespace pdf4net_symbol04
 				return null;
 			}
 
-			byte[] retval = new byte[length + 1];
+			byte[] retval = new byte[length];
 			GetFontData(m_deviceContext, tag, 0, retval, length);
 
 			return retval;
