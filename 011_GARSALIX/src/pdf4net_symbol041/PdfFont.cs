@@ -450,7 +450,7 @@ namespace pdf4net_symbol041
             }
 
             // Proceed unicode mapping
-            if (font.FontType != "Type0")
+            if (fontDict.GetValue("/Subtype", "") != "/Type0")
             {
                 font.Mappings = displayCharset;
                 font.Encoding = encodingTable;
@@ -786,7 +786,7 @@ namespace pdf4net_symbol041
                             for (count = 0; count < part.Length; count++)
                             {
                                 charWidth = this.GetTextWidth(part.Substring(count, 1), fontSize);
-                                if (fittedWidth + charWidth > width)
+                                if (count > 0 && fittedWidth + charWidth > width)
                                 {
                                     break;
                                 }
@@ -841,7 +841,8 @@ namespace pdf4net_symbol041
                     // digits, for example "CID:65".
                     string key = "CID:" + ch.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
-                    width = (int)this.CidWidths[key];
+                    double cidWidth;
+                    width = this.CidWidths.TryGetValue(key, out cidWidth) ? (int)cidWidth : (int)this.DefaultWidth;
                 }
             }
             else
