@@ -389,7 +389,7 @@ namespace pdf4net_symbol06
 
             if (rotation == 0)
             {
-                llx = boxLeft + rectangle.Left;
+                llx = boxLeft - mediaLeft + rectangle.Left;
                 // The y axis is flipped back. With the media box equal to the crop box at 612 x
                 // 792, the display rectangle (100, 92, 100, 100) gives lly = 792 - 92 - 100 = 600,
                 // which round-trips the example above.
@@ -401,8 +401,8 @@ namespace pdf4net_symbol06
 
             if (rotation == 90)
             {
-                llx = boxLeft + rectangle.Top;
-                lly = boxBottom + rectangle.Left;
+                llx = boxLeft - mediaLeft + rectangle.Top;
+                lly = boxBottom - mediaBottom + rectangle.Left;
 
                 urx = llx + rectangle.Height;
                 ury = lly + rectangle.Width;
@@ -411,7 +411,7 @@ namespace pdf4net_symbol06
             if (rotation == 180)
             {
                 llx = mediaWidth - (rectangle.Left + rectangle.Width) - (mediaRight - boxRight);
-                lly = boxBottom + rectangle.Top;
+                lly = boxBottom - mediaBottom + rectangle.Top;
 
                 urx = llx + rectangle.Width;
                 ury = lly + rectangle.Height;
