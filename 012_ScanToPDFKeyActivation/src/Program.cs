@@ -7,6 +7,7 @@ namespace ScanToPDF.KeyActivation
 {
     class Program
     {
+        [STAThread]
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
