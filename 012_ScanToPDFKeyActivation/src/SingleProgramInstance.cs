@@ -70,7 +70,7 @@ namespace ScanToPDF.KeyActivation
 			/// An application defined value. When the receiving application handles the WM_COPYDATA
 			/// message, it can use the value of the dwData member to determine how to process the data. 
 			/// </summary>
-			public Int32 dwData;
+			public IntPtr dwData;
 			/// <summary>
 			/// The size, in bytes, of the data pointed to by the lpData member. 
 			/// </summary>
@@ -201,7 +201,7 @@ namespace ScanToPDF.KeyActivation
                 if (uniStr != IntPtr.Zero)
                 {
                     COPYDATASTRUCT cpd = new COPYDATASTRUCT();
-                    cpd.dwData = (int)0;
+                    cpd.dwData = IntPtr.Zero;
                     cpd.cbData = datasize;
                     cpd.lpData = uniStr;
                     IntPtr data = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(COPYDATASTRUCT)));
