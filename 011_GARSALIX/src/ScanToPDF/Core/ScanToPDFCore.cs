@@ -154,10 +154,7 @@ namespace ScanToPDF.Core
         /// </summary>
         public bool AutoStart { get { return this.Unattended || Convert.ToBoolean(CommandLineArguments["autostart"]); } }
         public bool AutoScan { get { return Convert.ToBoolean(CommandLineArguments["autoscan"]); } }
-        /// <summary>
-        /// Reads the "autoscan" switch, the same one as AutoScan.
-        /// </summary>
-        public bool AutoImport { get { return Convert.ToBoolean(CommandLineArguments["autoscan"]); } }
+        public bool AutoImport { get { return Convert.ToBoolean(CommandLineArguments["autoimport"]); } }
         bool DisconnectTwainUI { get { return Convert.ToBoolean(CommandLineArguments["disconnecttwainui"]); } }
         bool MinimizeDuringCapture { get { return Convert.ToBoolean(CommandLineArguments["minimizeduringcapture"]) || CoreSettings.CapturePreferences.MinimizeDuringCapture; } }
 
