@@ -58,7 +58,7 @@ namespace ScanToPDF.Core
 			}
 			XmlElement redirectionNode = (XmlElement)element.SelectSingleNode("/ScanToPDF/Redirection");
 			if(redirectionNode != null){
-				UnevaluatedRedirectionPluginsDataFolder = redirectionNode.InnerXml;
+				UnevaluatedRedirectionPluginsDataFolder = redirectionNode.InnerText;
 			}
 	
 			//PlugIns
@@ -97,7 +97,7 @@ namespace ScanToPDF.Core
 			
 			if(!string.IsNullOrEmpty(UnevaluatedRedirectionPluginsDataFolder)){
 				XmlElement redirectNode = doc.CreateElement("Redirection");
-				redirectNode.InnerXml = UnevaluatedRedirectionPluginsDataFolder;
+				redirectNode.InnerText = UnevaluatedRedirectionPluginsDataFolder;
 				firstChildElement.AppendChild(redirectNode);
 			}
 			
