@@ -46,5 +46,33 @@ namespace ScanToPDF.Tests
             }
             Directory.Delete(dir, true);
         }
+
+        // Expressions (file names, document information, /assign) work out a difference.
+        [Fact]
+        public void ExpressionsWorkOutADifference()
+        {
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins" }))
+            {
+                string text;
+                Assert.True(core.ExpandVariableExpression("{100-25}", out text));
+                Assert.Equal("75", text);
+            }
+        }
+
+        // Data kept through the core's application data file (device name, plug-in data) comes
+        // back as it was written, '&' and '<' included.
+        [Fact]
+        public void ApplicationDataComesBackAsWritten()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "CoreTests_" + Path.GetRandomFileName() + ".xml");
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins" }))
+            {
+                Assert.True(core.SaveApplicationData(file, "/ScanToPDF/UsageStats/Device", "Scan & Co <A4>"));
+                string text;
+                Assert.True(core.GetApplicationData(file, "/ScanToPDF/UsageStats/Device", out text));
+                Assert.Equal("Scan & Co <A4>", text);
+            }
+            File.Delete(file);
+        }
     }
 }

@@ -151,6 +151,15 @@ namespace ScanToPDF.Tests
             Assert.Contains("Encrypted:       yes", Run("pdfinfo", "-opw master \"" + pdf + "\""));
         }
 
+        // A permission taken away without a password (no printing) still protects the saved file.
+        [Fact]
+        public void SaveWithoutPrintPermissionProtectsThePdf()
+        {
+            string pdf = Path.Combine(dir, "noprint.pdf");
+            ImportAndSave(pdf, (core, mf) => core.CoreSettings.PDFPreferences.AllowPrint = false);
+            Assert.Contains("print:no", Run("pdfinfo", "\"" + pdf + "\""));
+        }
+
         // The PDF/A option, saved as the automatic save after a capture saves (the core's save):
         // the file gets the RGB output intent, declares PDF/A-1b and embeds the stamps' font.
         [Fact]
