@@ -379,7 +379,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 
             // When the size exceeds half of 2^bps, the input scaling is dropped and the raw sample
             // is returned.
-            if (size > ((1 << bps) / 2))
+            if (size > ((1L << bps) / 2))
                 inputValue = 1;
 
             sampleIndex = sampleIndex + bps;
