@@ -101,7 +101,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
             string dataForChecksum = this.GetDataForChecksum();
             // The checksum computed here is an additional character after the data, which already
             // ends with its own check digit.
-            dataForChecksum = start + FNC1 + this.GetDataToEncode(dataForChecksum) + checkSumChars[0] + end;
+            dataForChecksum = start + FNC1 + this.GetDataToEncode(dataForChecksum) + (checkSumChars == null ? "" : new string(checkSumChars[0], 1)) + end;
             return dataForChecksum;
         }
     }
