@@ -63,9 +63,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             }
             set
             {
-                // The axis points are only held in fields and are not written into the shading
-                // dictionary.
+                // The axis points are held in fields and written into the /Coords entry of the
+                // shading dictionary once both are set.
                 m_startPoint = value;
+                UpdateCoords();
             }
         }
         /// <summary>
@@ -80,6 +81,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shadings
             set
             {
                 m_endPoint = value;
+                UpdateCoords();
+            }
+        }
+
+        private void UpdateCoords()
+        {
+            if (m_startPoint != null && m_endPoint != null)
+            {
+                this.ShadingObject.Dictionary["/Coords"] = new PDFArray(new double[] { m_startPoint.X, m_startPoint.Y, m_endPoint.X, m_endPoint.Y });
             }
         }
 
