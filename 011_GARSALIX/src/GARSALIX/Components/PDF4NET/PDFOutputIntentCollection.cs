@@ -71,10 +71,11 @@ namespace GARSALIX.Components.PDF4NET
 
         protected override void SetItem(int index, PDFOutputIntent newItem)
         {
+            int rawIndex = outputIntentArray.IndexOf(this[index].OutputIntentObject);
             //change the item
             base.SetItem(index, newItem);
             //change the same item in the output intent array only not to invoke insert logic
-            outputIntentArray[index] = newItem.OutputIntentObject;
+            outputIntentArray[rawIndex] = newItem.OutputIntentObject;
         }
 
         protected override void RemoveItem(int index)
