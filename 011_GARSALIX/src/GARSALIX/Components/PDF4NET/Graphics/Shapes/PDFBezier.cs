@@ -243,7 +243,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
             // Writes a single moveto (m), curveto (c) and stroke (S). X values are scaled by
             // GetUnitConv; Y values are multiplied by GetInvert.
-            sb.AppendFormat("{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} {4:0.0000} {5:0.0000} {6:0.0000} {7:0.0000} c\rS\r",
+            sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} {4:0.0000} {5:0.0000} {6:0.0000} {7:0.0000} c\rS\r",
                 ownerCanvas.GetUnitConv() * ownerCanvas.Page.ToPDFUnitX(pointsList[0].X),
                 ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(pointsList[0].Y),
 
