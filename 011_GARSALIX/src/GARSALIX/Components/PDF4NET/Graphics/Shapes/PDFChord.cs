@@ -122,7 +122,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
             // The path starts at the first segment's start point. Each following segment supplies
             // only its control and end points, from indexes 2 to 7.
-            sb.AppendFormat("{0:0.0000} {1:0.0000} m\n",
+            sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\n",
                 ownerCanvas.Page.ToPDFUnitX(bezierData[0]),
                 ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(bezierData[1]));
 
@@ -131,7 +131,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 bezierData = (float[]) bezierArray[i];
                 // Segment coordinates use three decimals while the moveto uses four. No unit
                 // conversion factor is applied here, unlike in PDFBezier.
-                sb.AppendFormat("{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
+                sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
                     ownerCanvas.Page.ToPDFUnitX(bezierData[2]),
                     ownerCanvas.GetInvert() * ownerCanvas.Page.ToPDFUnitY(bezierData[3]),
                     ownerCanvas.Page.ToPDFUnitX(bezierData[4]),
