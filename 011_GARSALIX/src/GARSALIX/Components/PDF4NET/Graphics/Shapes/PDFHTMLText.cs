@@ -422,7 +422,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				float ofsY_Rotated = ownerCanvas.ToPDFUnitY(Y) + ownerCanvas.ScalePenWidthY*(advanceY + shiftBaseLine) - ownerCanvas.ScalePenWidthY*(ofsX*sinOrientationAngle + ofsY*cosOrientationAngle90);
                 textBlockStyle.SetStartY( ofsY_Rotated );
 
-				tempStringBuilder.AppendFormat("BT\n" +
+				tempStringBuilder.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "BT\n" +
 					"0 Tw\n" +
 					"{0}\n" +
 					"{1:0.0000} {2:0.0000} {3:0.0000} {4:0.0000} {5:0.0000} {6:0.0000} Tm\n" +
@@ -464,7 +464,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 						float tempLineShift2y = ofsY_Rotated - ownerCanvas.ScalePenWidthY*tempLineShift1*cosOrientationAngle90;
 						float tempLineShift2x2 = tempLineShift2x + ownerCanvas.ScalePenWidthX*textBlockStyle.Size*cosOrientationAngle90;
 						float tempLineShift2y2 = tempLineShift2y + ownerCanvas.ScalePenWidthY*textBlockStyle.Size*sinOrientationAngle;
-						tempStringBuilderB.AppendFormat("{0:0.0000} {1:0.0000} m\r" +
+						tempStringBuilderB.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\r" +
 							"{2:0.0000} {3:0.0000} l\r" +
 							"S\r",
 							ownerCanvas.ScalePenWidthX*tempLineShift2x,
@@ -478,7 +478,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 						float tempLineShift2y = ofsY_Rotated + ownerCanvas.ScalePenWidthY*tempLineShift1*cosOrientationAngle90;
 						float tempLineShift2x2 = tempLineShift2x + ownerCanvas.ScalePenWidthX*textBlockStyle.Size*cosOrientationAngle90;
 						float tempLineShift2y2 = tempLineShift2y + ownerCanvas.ScalePenWidthY*textBlockStyle.Size*sinOrientationAngle;
-						tempStringBuilderB.AppendFormat("{0:0.0000} {1:0.0000} m\r" +
+						tempStringBuilderB.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\r" +
 							"{2:0.0000} {3:0.0000} l\r" +
 							"S\r",
 							ownerCanvas.ScalePenWidthX*tempLineShift2x,
@@ -492,7 +492,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 						float tempLineShift2y = ofsY_Rotated + ownerCanvas.ScalePenWidthY*tempLineShift1*cosOrientationAngle90;
 						float tempLineShift2x2 = tempLineShift2x + ownerCanvas.ScalePenWidthX*textBlockStyle.Size*cosOrientationAngle90;
 						float tempLineShift2y2 = tempLineShift2y + ownerCanvas.ScalePenWidthY*textBlockStyle.Size*sinOrientationAngle;
-						tempStringBuilderB.AppendFormat("{0:0.0000} {1:0.0000} m\r" +
+						tempStringBuilderB.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\r" +
 							"{2:0.0000} {3:0.0000} l\r" +
 							"S\r",
 							ownerCanvas.ScalePenWidthX*tempLineShift2x,
