@@ -733,7 +733,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 							// spaces. For example, a 200 box, a 180 line and 4 spaces give 5 per
 							// space. The last line of a paragraph is reset to 0.
 							expandWidth = (actual_width - lineFirstLineIndent - line.Width) / spacesCount;
-							expandText = String.Format("{0:0.0000} Tw", expandWidth);
+							expandText = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} Tw", expandWidth);
 						}
 						else
 						{
@@ -786,7 +786,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 							float token_text_width = PDFHTMLText.GetStringWidth(htmlToken.UsedFont, htmlToken.Text);
 							charWidth = (actual_width - lineFirstLineIndent) * token_text_width / line.Width;
 							expandWidth = (charWidth - token_text_width + spacesCount * blankWidth) / spacesCount * 1000f / htmlToken.UsedFont.Size;
-							String sbox = ">-" + expandWidth.ToString("0.0000") + "<";
+							String sbox = ">-" + expandWidth.ToString("0.0000", System.Globalization.CultureInfo.InvariantCulture) + "<";
 							int lj = 0;
 							StringBuilder sexp = new StringBuilder();
 							while (lj < tokenTextCodes.Length)
@@ -822,7 +822,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 					}
 					string str_mode = this.getTextRenderingMode();
 					encaseTextInContentStreamElements(df);
-					sbContent.AppendFormat("BT\n{0}\n{1}\n/{2} {3} Tf\n",
+					sbContent.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "BT\n{0}\n{1}\n/{2} {3} Tf\n",
 						str_mode,
 						isUnicode?"":expandText,
 						htmlToken.UsedFont.FontLocalProperties.GetFontShortName(),
@@ -850,7 +850,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 
 					// Each token gets its own BT/ET block with an absolute Tm matrix that carries
 					// the rotation. currentLeft and currentTop move along the rotated baseline.
-					sbContent.AppendFormat(
+					sbContent.AppendFormat(System.Globalization.CultureInfo.InvariantCulture,
 						"{0:0.0000} {1:0.0000} {2:0.0000} {3:0.0000} {4:0.0000} {5:0.0000} Tm\r" + "[<{6}>] TJ\r",
 						a_cos, b_sin, c_sin0, d_cos, this.ownerCanvas.GetResolutionScaleFactorX()*rLeft, this.ownerCanvas.GetResolutionScaleFactorY()*rTop, tokenTextCodes);
 
@@ -883,7 +883,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 							yUnderlinePos = rTop - this.ownerCanvas.GetResolutionScaleFactorY() * heightUnderlineOff * fcosOfOrientation;
 							xfinish = xUnderlinePos + this.ownerCanvas.GetResolutionScaleFactorX()*widthCharSpace;
 							yfinish = yUnderlinePos + this.ownerCanvas.GetResolutionScaleFactorY()*heightCharSpace;
-							sextra.AppendFormat("{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} l\rS\r", this.ownerCanvas.GetResolutionScaleFactorX() * xUnderlinePos, this.ownerCanvas.GetResolutionScaleFactorY()*yUnderlinePos,
+							sextra.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} l\rS\r", this.ownerCanvas.GetResolutionScaleFactorX() * xUnderlinePos, this.ownerCanvas.GetResolutionScaleFactorY()*yUnderlinePos,
 								this.ownerCanvas.GetResolutionScaleFactorX()*xfinish, this.ownerCanvas.GetResolutionScaleFactorY()*yfinish);
 						}
 						if (htmlToken.UsedFont.Strikethrough)
@@ -894,7 +894,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 								yUnderlinePos = rTop + this.ownerCanvas.GetResolutionScaleFactorY() * heightToolOff * fcosOfOrientation;
 								xfinish = xUnderlinePos + this.ownerCanvas.GetResolutionScaleFactorX()*widthCharSpace;
 								yfinish = yUnderlinePos + this.ownerCanvas.GetResolutionScaleFactorY()*heightCharSpace;
-								sextra.AppendFormat("{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} l\rS\r", this.ownerCanvas.GetResolutionScaleFactorX()*xUnderlinePos, this.ownerCanvas.GetResolutionScaleFactorY()*yUnderlinePos,
+								sextra.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} l\rS\r", this.ownerCanvas.GetResolutionScaleFactorX()*xUnderlinePos, this.ownerCanvas.GetResolutionScaleFactorY()*yUnderlinePos,
 									this.ownerCanvas.GetResolutionScaleFactorX() * xfinish, this.ownerCanvas.GetResolutionScaleFactorY() * yfinish);
 						}
 						if (htmlToken.UsedFont.Overline)
@@ -904,7 +904,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 							yUnderlinePos = rTop + this.ownerCanvas.GetResolutionScaleFactorY() * heightToolOff * fcosOfOrientation;
 							xfinish = xUnderlinePos + this.ownerCanvas.GetResolutionScaleFactorX() * widthCharSpace;
 							yfinish = yUnderlinePos + this.ownerCanvas.GetResolutionScaleFactorY() * heightCharSpace;
-							sextra.AppendFormat("{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} l\rS\r", this.ownerCanvas.GetResolutionScaleFactorX() * xUnderlinePos, this.ownerCanvas.GetResolutionScaleFactorY() * yUnderlinePos,
+							sextra.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\r{2:0.0000} {3:0.0000} l\rS\r", this.ownerCanvas.GetResolutionScaleFactorX() * xUnderlinePos, this.ownerCanvas.GetResolutionScaleFactorY() * yUnderlinePos,
 								this.ownerCanvas.GetResolutionScaleFactorX() * xfinish, this.ownerCanvas.GetResolutionScaleFactorY() * yfinish);
 						}
 						Pen = htmlToken.UsedPen;
