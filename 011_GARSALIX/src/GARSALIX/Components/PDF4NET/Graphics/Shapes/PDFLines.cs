@@ -260,7 +260,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			StringBuilder sb = new StringBuilder(64);
 			// Opens the path at the first point; points are taken in pairs, each pair forming its
 			// own separate segment.
-			sb.AppendFormat("{0:0.####} {1:0.####} m\n",
+			sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} m\n",
 				ownerCanvas.Page.ToPDFUnitX(pointsList[0].X) * ownerCanvas.xScale,
 				ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[0].Y));
 
@@ -268,7 +268,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			// so 6 points emit 3 line commands.
 			for (int i = 1; i < pointsCount; i++)
 			{
-				sb.AppendFormat("{0:0.####} {1:0.####} " + (i % 2 == 0 ? "m" : "l") + "\n",
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.####} {1:0.####} " + (i % 2 == 0 ? "m" : "l") + "\n",
 					ownerCanvas.Page.ToPDFUnitX(pointsList[i].X) * ownerCanvas.xScale,
 					ownerCanvas.yScale * ownerCanvas.Page.ToPDFUnitY(pointsList[i].Y));
 			}
