@@ -183,7 +183,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				return;
 			}
 			// geometric center of the ellipse that forms the Pie
-			buffer.AppendFormat("{0:0.0000} {1:0.0000} m\n",
+			buffer.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} m\n",
 				this.ownerCanvas.Page.ToPDFUnitX(Left + Width / 2.0f),
 				ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitY(Top - ownerCanvas.yScale * Height / 2.0f));
 
@@ -191,7 +191,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			// Element 0 holds the arc start point in slots 0 and 1; a line runs from the centre to
 			// it so the pie has its straight edge.
 			float[] arcPathPoints = (float[])arcPathData[0];
-			buffer.AppendFormat("{0:0.0000} {1:0.0000} l\n",
+			buffer.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.0000} {1:0.0000} l\n",
 			this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[0]),
 			ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitY(arcPathPoints[1])
 			);
@@ -201,7 +201,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			for (int i = 0; i < arcPathData.Count; i++)
 			{
 				arcPathPoints = (float[])arcPathData[i];
-				buffer.AppendFormat("{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
+				buffer.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000} c\n",
 					this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[2]),
 					ownerCanvas.yScale * this.ownerCanvas.Page.ToPDFUnitY(arcPathPoints[3]),
 					this.ownerCanvas.Page.ToPDFUnitX(arcPathPoints[4]),
