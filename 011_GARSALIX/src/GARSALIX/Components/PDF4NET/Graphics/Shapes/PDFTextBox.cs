@@ -1036,7 +1036,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                                 // 4 spaces at size 10 gives 5 points a space, written as -500.
                                 word_spacing = ((ownerCanvas.PointConverter.ToPDFUnitX(Width - adv_nociting) - sigma) /
                                                       spaceNumber) * 1000 / font.Size;
-                                string justify = ">-" + word_spacing.ToString("0.0000") + "<";
+                                string justify = ">-" + word_spacing.ToString("0.0000", System.Globalization.CultureInfo.InvariantCulture) + "<";
 
                                 StringBuilder justifiedText = new StringBuilder(strNoCiting);
                                 int added = 0;
@@ -1084,7 +1084,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                                     word_spacing = (ownerCanvas.PointConverter.ToPDFUnitX(Width - adv_nociting) - sigma) /
                                                    spaceNumber;
                                 }
-                                clipArea.AppendFormat("{0:0.000} Tw\r", word_spacing);
+                                clipArea.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000} Tw\r", word_spacing);
                             }
                         }
                     }
@@ -1096,7 +1096,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                              (Rx * sin + margin * cos) + Ry;
 
                 /* Text(String)*/
-                clipArea.AppendFormat(
+                clipArea.AppendFormat(System.Globalization.CultureInfo.InvariantCulture,
                     "BT\n{0}\n/{1} {2} Tf\n",
                     oldRenderingMode,
                     this.Font.Pair.GetTypeFaceName(),
@@ -1104,7 +1104,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 // The text matrix is the rotation a b c d with the translation flipped back by the
                 // canvas direction, so a 90 degree orientation gives 0 1 -1 0 and each line starts
                 // at its own rotated origin.
-                clipArea.AppendFormat(
+                clipArea.AppendFormat(System.Globalization.CultureInfo.InvariantCulture,
                     "{0:0.####} {1:0.####} {2:0.####} {3:0.####} {4:0.####} "
                     + "{5:0.####} Tm\r[<{6}>] TJ\r",
                     a,
@@ -1191,7 +1191,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                         scale_YRot = rel_coord_y2 + ownerCanvas.Direction.Y * V_line_width * sin;
                     }
 
-                    line_coords.AppendFormat(
+                    line_coords.AppendFormat(System.Globalization.CultureInfo.InvariantCulture,
                         "{0:0.####} {1:0.####} m\n{2:0.####} {3:0.####} l\nS\n",
                         ownerCanvas.Direction.X * rel_coord_y1,
                         ownerCanvas.Direction.Y * rel_coord_y2,
@@ -1268,7 +1268,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
             StringBuilder clipArea = new StringBuilder(64);
             // The four rotated corners form a closed path that is set as the clip with W n, and q
             // saves the state that the caller closes later.
-            clipArea.AppendFormat(
+            clipArea.AppendFormat(System.Globalization.CultureInfo.InvariantCulture,
                 "q\n{0:0.####} {1:0.####} m\n{2:0.####} {3:0.####} l\n{4:0.####} {5:0.####} l\n{6:0.####} {7:0.####} l\nh\nW\nn\n",
                 x1,
                 y1,
