@@ -625,7 +625,7 @@ namespace GARSALIX.Components.PDF4NET {
                 // Moves the origin up by the form height; with the default Y direction of -1 this
                 // puts 0,0 at the top-left corner. For a height of 792 the line is "1 0 0 1 0
                 // 792.0000 cm". Four decimals are always written.
-                stringBuilder.AppendFormat("1 0 0 1 0 {0:0.0000} cm\n", this.ownerFormXObject.agy().Height);
+                stringBuilder.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "1 0 0 1 0 {0:0.0000} cm\n", this.ownerFormXObject.agy().Height);
                 // CS sets the stroke color space and cs sets the fill color space. A value outside
                 // these three cases emits neither.
                 switch (this.ownerFormXObject.agy().ColorSpace) {
@@ -808,7 +808,7 @@ namespace GARSALIX.Components.PDF4NET {
             StringBuilder stringBuilder = new StringBuilder(32);
             if (this.isFieldWidget == false) {
                 stringBuilder.Append("q\n");
-                stringBuilder.AppendFormat("1 0 0 1 0 {0:0.0000} cm\n", this.Height);
+                stringBuilder.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "1 0 0 1 0 {0:0.0000} cm\n", this.Height);
 
                 switch (doc.ColorSpace) {
                     case global::GARSALIX.Components.PDF4NET.ColorSpace.RGB: {
