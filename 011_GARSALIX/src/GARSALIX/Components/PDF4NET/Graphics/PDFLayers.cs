@@ -100,12 +100,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		}
 
 		/// <summary>
-		/// Returns this same object, so position is shared: two walks at once interfere, and a
-		/// second foreach starts where the last left off unless Reset is called first.
+		/// Returns a new enumerator over the layers, so each walk has its own position.
 		/// </summary>
 		public IEnumerator GetEnumerator()
 		{
-			return this;
+			return layers.GetEnumerator();
 		}
 
 		/// <summary>Adds a layer.</summary>
