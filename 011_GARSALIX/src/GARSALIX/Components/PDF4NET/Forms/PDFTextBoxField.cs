@@ -433,11 +433,11 @@ using GARSALIX.Components.PDF4NET.Graphics;
 			}
 			else if (field.SetFf != Int64.MaxValue)
 			{
-				this.Multiline = ((field.SetFf & (int)PDFFieldFlags.Multiline) == (int)PDFFieldFlags.Multiline);
-				this.Password = ((field.SetFf & (int)PDFFieldFlags.Password) == (int)PDFFieldFlags.Password);
-				this.CheckSpelling = !((field.SetFf & (int)PDFFieldFlags.DoNotSpellCheck) == (int)PDFFieldFlags.DoNotSpellCheck);
-				this.ScrollLongText = !((field.SetFf & (int)PDFFieldFlags.DoNotScroll) == (int)PDFFieldFlags.DoNotScroll);
-                this.Comb = ((field.SetFf & (int)PDFFieldFlags.Comb) == (int)PDFFieldFlags.Comb);
+				if ((field.SetFf & (int)PDFFieldFlags.Multiline) == (int)PDFFieldFlags.Multiline) this.Multiline = true;
+				if ((field.SetFf & (int)PDFFieldFlags.Password) == (int)PDFFieldFlags.Password) this.Password = true;
+				if ((field.SetFf & (int)PDFFieldFlags.DoNotSpellCheck) == (int)PDFFieldFlags.DoNotSpellCheck) this.CheckSpelling = false;
+				if ((field.SetFf & (int)PDFFieldFlags.DoNotScroll) == (int)PDFFieldFlags.DoNotScroll) this.ScrollLongText = false;
+                if ((field.SetFf & (int)PDFFieldFlags.Comb) == (int)PDFFieldFlags.Comb) this.Comb = true;
             }
 			// Only the bits named in ClrFf are cleared; all other flags keep their current values.
 			if (field.ClrFf != Int64.MaxValue)
