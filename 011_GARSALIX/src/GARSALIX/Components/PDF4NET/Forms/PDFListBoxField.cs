@@ -90,8 +90,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			}
 			else if (field.SetFf != Int64.MaxValue)
 			{
-				this.Sort = ((field.SetFf & (int)PDFFieldFlags.ListSort) == (int)PDFFieldFlags.ListSort);
-				this.CommitOnSelChange = ((field.SetFf & (int)PDFFieldFlags.CommitOnSelChange) == (int)PDFFieldFlags.CommitOnSelChange);
+				this.Sort = this.Sort || ((field.SetFf & (int)PDFFieldFlags.ListSort) == (int)PDFFieldFlags.ListSort);
+				this.CommitOnSelChange = this.CommitOnSelChange || ((field.SetFf & (int)PDFFieldFlags.CommitOnSelChange) == (int)PDFFieldFlags.CommitOnSelChange);
 			}
 			if (field.ClrFf != Int64.MaxValue)
 			{
