@@ -275,10 +275,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				NoToggleToOff = (fdfField.Ff & 16384) == 16384;
 				return;
 			}
-			if (fdfField.SetFf != long.MaxValue)
-				NoToggleToOff = (fdfField.SetFf & 16384) == 16384;
-			if (fdfField.ClrFf != long.MaxValue)
-				NoToggleToOff = !((fdfField.ClrFf & 16384) == 16384);
+			if (fdfField.SetFf != long.MaxValue && (fdfField.SetFf & 16384) == 16384)
+				NoToggleToOff = true;
+			if (fdfField.ClrFf != long.MaxValue && (fdfField.ClrFf & 16384) == 16384)
+				NoToggleToOff = false;
 		}
 
 		internal override void ApplyXFDFSettings(XFDFField fdfField)
