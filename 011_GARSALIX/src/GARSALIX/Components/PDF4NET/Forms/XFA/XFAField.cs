@@ -636,7 +636,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 {
                     if (node.FirstChild == null)
                     {
-                        XmlNode child = node.OwnerDocument.CreateElement("text");
+                        XmlNode child = node.OwnerDocument.CreateElement("text", node.NamespaceURI);
                         node.AppendChild(child);
                     }
                     // Only the first value node is updated.
@@ -667,9 +667,9 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 valueType = "text";
             if (valueType == "datetime")
                 valueType = "dateTime";
-            XmlNode valueNode = this.xmlNode.OwnerDocument.CreateElement("value");
+            XmlNode valueNode = this.xmlNode.OwnerDocument.CreateElement("value", this.xmlNode.NamespaceURI);
             this.xmlNode.AppendChild(valueNode);
-            XmlNode typeNode = this.xmlNode.OwnerDocument.CreateElement(valueType);
+            XmlNode typeNode = this.xmlNode.OwnerDocument.CreateElement(valueType, this.xmlNode.NamespaceURI);
             valueNode.AppendChild(typeNode);
             typeNode.InnerText = this.GetCanonicalValue();
         }
