@@ -1,10 +1,12 @@
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Text;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Actions;
 using GARSALIX.Components.PDF4NET.Annotations;
 using GARSALIX.Components.PDF4NET.Graphics;
+using GARSALIX.Components.PDF4NET.PDFFile;
 using Xunit;
 
 namespace ScanToPDF.Tests
@@ -47,6 +49,46 @@ namespace ScanToPDF.Tests
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        // A PDF split into pages (PDFEngine.SplitPDFFile) keeps the border of a link that has the
+        // legacy /Border array.
+        [Fact]
+        public void SplitPageKeepsTheLinkBorderWidth()
+        {
+            string source = Path.Combine(Path.GetTempPath(), "p3-border-" + Path.GetRandomFileName() + ".pdf");
+            string split = Path.Combine(Path.GetTempPath(), "p3-split-" + Path.GetRandomFileName() + ".pdf");
+            string[] objects = {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [4 0 R] >>",
+                "<< /Type /Annot /Subtype /Link /Rect [10 10 100 40] /Border [0 0 2] /C [1 0 0] /A << /S /URI /URI (http://www.example.com/) >> >>" };
+            StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
+            StringBuilder xref = new StringBuilder("xref\n0 5\n0000000000 65535 f \n");
+            for (int i = 0; i < objects.Length; i++)
+            {
+                xref.Append(pdf.Length.ToString("0000000000") + " 00000 n \n");
+                pdf.Append((i + 1) + " 0 obj\n" + objects[i] + "\nendobj\n");
+            }
+            int start = pdf.Length;
+            pdf.Append(xref).Append("trailer\n<< /Size 5 /Root 1 0 R >>\nstartxref\n" + start + "\n%%EOF\n");
+            File.WriteAllText(source, pdf.ToString(), Encoding.ASCII);
+            try
+            {
+                PDFFile file = PDFFile.FromFile(source);
+                PDFDocument document = new PDFDocument();
+                document.Pages.Add(file.ExtractPage(0));
+                document.Save(split);
+                file.Dispose();
+
+                PDFLinkAnnotation link = (PDFLinkAnnotation)PDFFile.FromFile(split).ExtractPage(0).Annotations[0];
+                Assert.Equal(2, link.Border.Width);
+            }
+            finally
+            {
+                File.Delete(source);
+                File.Delete(split);
             }
         }
     }
