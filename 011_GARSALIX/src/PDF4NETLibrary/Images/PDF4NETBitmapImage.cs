@@ -1479,7 +1479,7 @@ namespace PDF4NETLibrary.Images
                 int maskY = System.Math.Min((int)(pH * hRatio + 0.5), maskHeight - 1);
                 for (int pW = 0; pW < width; pW++)
                 {
-                    int maskX = (int)(pW * wRatio + 0.5);
+                    int maskX = System.Math.Min((int)(pW * wRatio + 0.5), maskWidth - 1);
 
                     int bytePos = maskX / 8;
 
