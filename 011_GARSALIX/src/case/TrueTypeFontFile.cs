@@ -579,7 +579,7 @@ namespace @case
                 br.BaseStream.Seek(detail.@abstract + 4, SeekOrigin.Begin); // Skip version number
                 var mantissa = this.BytesToInt16(br.ReadBytes(2));
                 int fraction = this.BytesToUInt16(br.ReadBytes(2));
-                itatangle = mantissa + fraction / 16384f;
+                itatangle = mantissa + fraction / 65536f;
                 br.BaseStream.Seek(4, SeekOrigin.Current); // Skip Underline position,thickness.
                 isFixedPitch = (this.BytesToInt32(br.ReadBytes(4)) != 0);
             }
@@ -594,7 +594,7 @@ namespace @case
 
                 var mantissa = this.BytesToInt16(this.SubArray(table, 4, 2));
                 int fraction = this.BytesToUInt16(this.SubArray(table, 6, 2));
-                itatangle = mantissa + fraction / 16384f;
+                itatangle = mantissa + fraction / 65536f;
                 isFixedPitch = (this.BytesToInt32(this.SubArray(table, 12, 4)) != 0);
             }
         }
