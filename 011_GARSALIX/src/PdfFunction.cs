@@ -102,17 +102,16 @@ internal class PdfFunction : PDFImportedObject
       }
       if (bounds != "") sb.AppendFormat("/Bounds {0}\n", bounds);
       if (filter != "") sb.AppendFormat("/Filter {0}\n", filter);
-      // /Length is the size of streamData before the encryption step below.
-      if (streamData != null) sb.AppendFormat("/Length {0}\n", streamData.Length);
+      // The object number and generation 0 are passed so the encryption is tied to this object;
+      // /Length is the size of the encrypted bytes that are written.
+      byte[] data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(document.SecurityManager, (int)objectID, 0, streamData);
+      if (data != null) sb.AppendFormat("/Length {0}\n", data.Length);
       sb.Append(streamData != null ? ">>\nstream\n" : ">>\n");
       writeStringToStream(outputStream, sb.ToString());
       // Without stream data, the object is written as a plain dictionary with no stream and
       // endstream keywords.
       if (streamData != null)
       {
-         // The object number and generation 0 are passed so the encryption is tied to this object;
-         // the written length is data.Length, not streamData.Length.
-         byte[] data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(document.SecurityManager, (int)objectID, 0, streamData);
          outputStream.Write(data, 0, data.Length);
       }
       writeStringToStream(outputStream, streamData != null ? "\nendstream\nendobj\n" : "endobj\n");
