@@ -138,14 +138,13 @@ internal class PdfImage : PDFImportedObject
         if (colorKeyMask != "") sb.AppendFormat("/Mask {0}\n", colorKeyMask);
         if (resources != null) sb.AppendFormat("/Resources {0} 0 R\n", resources.ObjectID);
         if (group != null) sb.AppendFormat("/Group {0} 0 R\n", group.ObjectID);
-        // /Length counts the bytes before encryption; the bytes written come from the encrypted
-        // array.
-        if (streamData != null) sb.AppendFormat("/Length {0}\n", streamData.Length);
+        // /Length counts the encrypted bytes that are written.
+        byte[] data = streamData != null ? PdfStringWriter.EncryptStream(document.SecurityManager, objectID, 0, streamData) : null;
+        if (data != null) sb.AppendFormat("/Length {0}\n", data.Length);
         sb.Append(">>\nstream\n");
         writeStringToStream(outputStream, sb.ToString());
         if (streamData != null)
         {
-            byte[] data = PdfStringWriter.EncryptStream(document.SecurityManager, objectID, 0, streamData);
             outputStream.Write(data, 0, data.Length);
         }
         writeStringToStream(outputStream, "\nendstream\nendobj\n");
