@@ -109,17 +109,17 @@ namespace @const
         strBuilder.AppendFormat("/Subtype {0}\n", type);
       if (filter != "")
         strBuilder.AppendFormat("/Filter {0}\n", filter);
-      // When content is null, /Length is left out and the stream body stays empty.
+      // Generation 0 here matches the "0 obj" written in the header; /Length counts the
+      // encrypted bytes. When content is null, /Length is left out and the stream body stays empty.
+      byte[] objectsBytes = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(document.SecurityManager, (int)objectID, 0, content);
       if (content != null)
-        strBuilder.AppendFormat("/Length {0}\n", content.Length);
+        strBuilder.AppendFormat("/Length {0}\n", objectsBytes.Length);
       strBuilder.Append(">>\nstream\n");
 
       writeStringToStream(outputStream, strBuilder.ToString());
 
       if (content != null)
       {
-        // Generation 0 here matches the "0 obj" written in the header.
-        byte[] objectsBytes = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(document.SecurityManager, (int)objectID, 0, content);
         outputStream.Write(objectsBytes, 0, objectsBytes.Length);
       }
 
