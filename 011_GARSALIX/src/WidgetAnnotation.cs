@@ -473,7 +473,7 @@ internal class WidgetAnnotation : PDFImportedObject
 		// The sentinel -1 means not set; any other opacity is written with three decimals, for
 		// example 0.5 becomes 0.500.
 		if (m_CA != -1f)
-			acroDictionary.AppendFormat("/CA {0:0.000}\n", m_CA);
+			acroDictionary.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/CA {0:0.000}\n", m_CA);
 		if (m_Popup != null)
 			acroDictionary.AppendFormat("/Popup {0} 0 R\n", ((PDFImportedObject)m_Popup).ObjectId);
 		if (m_A != null)
@@ -868,18 +868,18 @@ internal class WidgetAnnotation : PDFImportedObject
 			switch(font == null ? 0 : just)
 			{
 				case 0:
-					PdfStringWriter.WriteString(destinationStream, "2.000 " + textBaseline.ToString("0.000") + " Td\n", Encoding.ASCII);
+					PdfStringWriter.WriteString(destinationStream, "2.000 " + textBaseline.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " Td\n", Encoding.ASCII);
 					break;
 				case 1:
 					// Centred and right text start from the measured width of the whole value, so
 					// a value wider than the box starts left of it and is clipped.
-					PdfStringWriter.WriteString(destinationStream, ((fieldWidth - font.MeasureString(m_Field.Value))/2f).ToString("0.000") + " " + textBaseline.ToString("0.000") + " Td\n", Encoding.ASCII);
+					PdfStringWriter.WriteString(destinationStream, ((fieldWidth - font.MeasureString(m_Field.Value))/2f).ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + textBaseline.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " Td\n", Encoding.ASCII);
 					break;
 				case 2:
-					PdfStringWriter.WriteString(destinationStream, (fieldWidth - font.MeasureString(m_Field.Value)).ToString("0.000") + " " + textBaseline.ToString("0.000") + " Td\n", Encoding.ASCII);
+					PdfStringWriter.WriteString(destinationStream, (fieldWidth - font.MeasureString(m_Field.Value)).ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + textBaseline.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " Td\n", Encoding.ASCII);
 					break;
 				default:
-					PdfStringWriter.WriteString(destinationStream, "2.000 " + textBaseline.ToString("0.000") + " Td\n", Encoding.ASCII);
+					PdfStringWriter.WriteString(destinationStream, "2.000 " + textBaseline.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " Td\n", Encoding.ASCII);
 					break;
 			}
 			// Text is encoded as Windows-1252; characters outside that code page do not survive.
@@ -895,7 +895,7 @@ internal class WidgetAnnotation : PDFImportedObject
 			
 			// Lines start from the top edge and each Td moves down by the font size; the
 			// horizontal part is relative to the previous line, hence newTopX minus topX.
-			PdfStringWriter.WriteString(destinationStream, "1 0 0 1 2 " + fieldHeight.ToString("0.000") + " Tm\n", Encoding.ASCII);
+			PdfStringWriter.WriteString(destinationStream, "1 0 0 1 2 " + fieldHeight.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " Tm\n", Encoding.ASCII);
 			float topX = 0.0f;
 			for(int i=0; i<arr.Count; i++)
 			{
@@ -918,7 +918,7 @@ internal class WidgetAnnotation : PDFImportedObject
 						break;
 				}
 				
-				PdfStringWriter.WriteString(destinationStream, "\n" + (newTopX - topX).ToString("0.000") + " -" + font.Size.ToString("0.000") + " Td\n", Encoding.ASCII);
+				PdfStringWriter.WriteString(destinationStream, "\n" + (newTopX - topX).ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " -" + font.Size.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " Td\n", Encoding.ASCII);
 				PdfStringWriter.WriteString(destinationStream, PdfStringWriter.ToPdfString(Encoding.GetEncoding("windows-1252").GetBytes(line.text), false) + " Tj\n", Encoding.ASCII);
 				topX = newTopX;
 			}
@@ -930,9 +930,9 @@ internal class WidgetAnnotation : PDFImportedObject
 	private void PrintDropDownList(MemoryStream destinationStream, string da,
 		float fieldWidth, float fieldHeight, float textBaseline)
 	{
-		PdfStringWriter.WriteString(destinationStream, " /Tx BMC\nq 1 1 " + fieldWidth.ToString("0.000") + " " + fieldHeight.ToString("0.000") + " re W n 0 g BT\n", Encoding.ASCII);
+		PdfStringWriter.WriteString(destinationStream, " /Tx BMC\nq 1 1 " + fieldWidth.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + fieldHeight.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " re W n 0 g BT\n", Encoding.ASCII);
 		PdfStringWriter.WriteString(destinationStream, da, Encoding.ASCII);
-		PdfStringWriter.WriteString(destinationStream, "\n2 " + textBaseline.ToString("0.000") + " Td\n", Encoding.ASCII);
+		PdfStringWriter.WriteString(destinationStream, "\n2 " + textBaseline.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " Td\n", Encoding.ASCII);
 		PdfStringWriter.WriteString(destinationStream, PdfStringWriter.ToPdfString(Encoding.GetEncoding("windows-1252").GetBytes(m_Field.Value), false) + " Tj\n", Encoding.ASCII);
 		PdfStringWriter.WriteString(destinationStream, "ET\nQ\nEMC", Encoding.ASCII);	
 	} // PrintDropDownList( destinationStream, da )
@@ -953,19 +953,19 @@ internal class WidgetAnnotation : PDFImportedObject
 		int pageIndex = (lb.SelectedIndex < itemsPerPage) ? 0 : (lb.SelectedIndex - itemsPerPage + 1);
 		m_TopIndex = pageIndex;
 		
-		PdfStringWriter.WriteString(destinationStream, " /Tx BMC\nq 1 1 " + fieldWidth.ToString("0.000") + " " + fieldHeight.ToString("0.000") + " re W n 0 g\n", Encoding.ASCII);
+		PdfStringWriter.WriteString(destinationStream, " /Tx BMC\nq 1 1 " + fieldWidth.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + fieldHeight.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " re W n 0 g\n", Encoding.ASCII);
 
 		// Mark the selected list entry background
 		System.Drawing.Color c = System.Drawing.Color.FromKnownColor(KnownColor.Highlight);
 		float r = c.R/255f; float g = c.G/255f; float b = c.B/255f;
-		PdfStringWriter.WriteString(destinationStream, "\n" + r.ToString("0.000") + " " + g.ToString("0.000") + " " + b.ToString("0.000") + " rg\n", Encoding.ASCII);
+		PdfStringWriter.WriteString(destinationStream, "\n" + r.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + g.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + b.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " rg\n", Encoding.ASCII);
 		// The highlight bar is placed at the selected row measured down from the top of the field.
-		PdfStringWriter.WriteString(destinationStream, "1 " + (fieldHeight + 2 - (lb.SelectedIndex - pageIndex + 1)*itemHeight) + " " + fieldWidth.ToString("0.000") + " " + itemHeight.ToString("0.000") + " re f\n", Encoding.ASCII);
+		PdfStringWriter.WriteString(destinationStream, "1 " + (fieldHeight + 2 - (lb.SelectedIndex - pageIndex + 1)*itemHeight).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + fieldWidth.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + itemHeight.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " re f\n", Encoding.ASCII);
 
 		// Add rest to
 		PdfStringWriter.WriteString(destinationStream, "BT\n", Encoding.ASCII);
 		PdfStringWriter.WriteString(destinationStream, da + "\n", Encoding.ASCII);
-		PdfStringWriter.WriteString(destinationStream, "1 0 0 1 2 " + fieldHeight.ToString("0.000") + " Tm\n", Encoding.ASCII);
+		PdfStringWriter.WriteString(destinationStream, "1 0 0 1 2 " + fieldHeight.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " Tm\n", Encoding.ASCII);
 		
 		bool black = true;
 		// The first row moves down only the font height plus a quarter of the margin; every later
@@ -977,7 +977,7 @@ internal class WidgetAnnotation : PDFImportedObject
 			{
 				c = System.Drawing.Color.FromKnownColor(KnownColor.HighlightText);
 				r = c.R/255f; g = c.G/255f; b = c.B/255f;
-				PdfStringWriter.WriteString(destinationStream, "\n" + r.ToString("0.000") + " " + g.ToString("0.000") + " " + b.ToString("0.000") + " rg\n", Encoding.ASCII);
+				PdfStringWriter.WriteString(destinationStream, "\n" + r.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + g.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " " + b.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " rg\n", Encoding.ASCII);
 				black = false;
 			}
 			else
@@ -991,7 +991,7 @@ internal class WidgetAnnotation : PDFImportedObject
 				}
 			}
 		
-			PdfStringWriter.WriteString(destinationStream, "0 -" + lineDist.ToString("0.000") + " Td\n", Encoding.ASCII);
+			PdfStringWriter.WriteString(destinationStream, "0 -" + lineDist.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " Td\n", Encoding.ASCII);
 			PdfStringWriter.WriteString(destinationStream, PdfStringWriter.ToPdfString(Encoding.GetEncoding("windows-1252").GetBytes(lb.Items[i].Name), false) + " Tj\n", Encoding.ASCII);
 			
 			if (i == pageIndex)
@@ -1072,7 +1072,7 @@ internal class WidgetAnnotation : PDFImportedObject
 			
 			// Only the literal "0 Tf" is replaced; a size written as "0.0 Tf" stays in /DA
 			// unchanged.
-			da = da.Replace("0 Tf", font.Size.ToString("0.000") + " Tf");
+			da = da.Replace("0 Tf", font.Size.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + " Tf");
 		}
 		else
 		{
