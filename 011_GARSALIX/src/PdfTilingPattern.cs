@@ -79,8 +79,8 @@ internal class PdfTilingPattern : PDFImportedObject
 		if (tilingType != -1) sb.AppendFormat("/TilingType {0}\n", tilingType);
 		if (boundingBox != "") sb.AppendFormat("/BBox {0}\n", boundingBox);
 		// Steps are floats with -1 as "not set"; a step of 0 is still written.
-		if (xStep != -1) sb.AppendFormat("/XStep {0}\n", xStep);
-		if (yStep != -1) sb.AppendFormat("/YStep {0}\n", yStep);
+		if (xStep != -1) sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/XStep {0}\n", xStep);
+		if (yStep != -1) sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "/YStep {0}\n", yStep);
 		if (matrix != "") sb.AppendFormat("/Matrix {0}\n", matrix);
 		if (resources != null)
 			sb.AppendFormat("/Resources {0} 0 R\n", resources.ObjectID);
