@@ -65,5 +65,35 @@ namespace ScanToPDF.Tests
                 File.Delete(path);
             }
         }
+
+        // PDF import takes the images of each page: an image whose stencil mask has fewer rows
+        // (here 1 for 4) is scaled to it and comes out whole.
+        [Fact]
+        public void ImageWithASmallerStencilMaskIsImported()
+        {
+            string[] objects =
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Resources << /XObject << /Im1 4 0 R >> >> >>",
+                "<< /Type /XObject /Subtype /Image /Width 2 /Height 4 /ColorSpace /DeviceGray /BitsPerComponent 8 /Mask 5 0 R /Length 8 >>\nstream\n\x80\x80\x80\x80\x80\x80\x80\x80\nendstream",
+                "<< /Type /XObject /Subtype /Image /Width 2 /Height 1 /ImageMask true /BitsPerComponent 1 /Length 1 >>\nstream\n\0\nendstream",
+            };
+            System.Text.StringBuilder pdf = new System.Text.StringBuilder("%PDF-1.4\n");
+            System.Text.StringBuilder xref = new System.Text.StringBuilder("xref\n0 6\n0000000000 65535 f \n");
+            for (int i = 0; i < objects.Length; i++)
+            {
+                xref.AppendFormat("{0:D10} 00000 n \n", pdf.Length);
+                pdf.AppendFormat("{0} 0 obj\n{1}\nendobj\n", i + 1, objects[i]);
+            }
+            pdf.AppendFormat("{0}trailer\n<< /Size 6 /Root 1 0 R >>\nstartxref\n{1}\n%%EOF\n", xref, pdf.Length);
+            using (MemoryStream stream = new MemoryStream(System.Text.Encoding.GetEncoding(28591).GetBytes(pdf.ToString())))
+            {
+                PDFDocument document = new PDFDocument(stream);
+                Bitmap[] images = ((GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)document.Pages[0]).ExtractImages();
+                Assert.Single(images);
+                Assert.Equal(new Size(2, 4), images[0].Size);
+            }
+        }
     }
 }
