@@ -66,34 +66,50 @@ namespace ScanToPDF.Tests
             }
         }
 
-        // PDF import takes the images of each page: an image whose stencil mask has fewer rows
-        // (here 1 for 4) is scaled to it and comes out whole.
-        [Fact]
-        public void ImageWithASmallerStencilMaskIsImported()
+        // A one-page PDF of the given objects (from 4 on), its page showing image 4 as /Im1.
+        private static Bitmap[] ImportedImages(params string[] images)
         {
-            string[] objects =
-            {
-                "<< /Type /Catalog /Pages 2 0 R >>",
-                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
-                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Resources << /XObject << /Im1 4 0 R >> >> >>",
-                "<< /Type /XObject /Subtype /Image /Width 2 /Height 4 /ColorSpace /DeviceGray /BitsPerComponent 8 /Mask 5 0 R /Length 8 >>\nstream\n\x80\x80\x80\x80\x80\x80\x80\x80\nendstream",
-                "<< /Type /XObject /Subtype /Image /Width 2 /Height 1 /ImageMask true /BitsPerComponent 1 /Length 1 >>\nstream\n\0\nendstream",
-            };
+            string[] objects = new string[3 + images.Length];
+            objects[0] = "<< /Type /Catalog /Pages 2 0 R >>";
+            objects[1] = "<< /Type /Pages /Kids [3 0 R] /Count 1 >>";
+            objects[2] = "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Resources << /XObject << /Im1 4 0 R >> >> >>";
+            images.CopyTo(objects, 3);
             System.Text.StringBuilder pdf = new System.Text.StringBuilder("%PDF-1.4\n");
-            System.Text.StringBuilder xref = new System.Text.StringBuilder("xref\n0 6\n0000000000 65535 f \n");
+            System.Text.StringBuilder xref = new System.Text.StringBuilder("xref\n0 " + (objects.Length + 1) + "\n0000000000 65535 f \n");
             for (int i = 0; i < objects.Length; i++)
             {
                 xref.AppendFormat("{0:D10} 00000 n \n", pdf.Length);
                 pdf.AppendFormat("{0} 0 obj\n{1}\nendobj\n", i + 1, objects[i]);
             }
-            pdf.AppendFormat("{0}trailer\n<< /Size 6 /Root 1 0 R >>\nstartxref\n{1}\n%%EOF\n", xref, pdf.Length);
+            pdf.AppendFormat("{0}trailer\n<< /Size {1} /Root 1 0 R >>\nstartxref\n{2}\n%%EOF\n", xref, objects.Length + 1, pdf.Length);
             using (MemoryStream stream = new MemoryStream(System.Text.Encoding.GetEncoding(28591).GetBytes(pdf.ToString())))
             {
                 PDFDocument document = new PDFDocument(stream);
-                Bitmap[] images = ((GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)document.Pages[0]).ExtractImages();
-                Assert.Single(images);
-                Assert.Equal(new Size(2, 4), images[0].Size);
+                return ((GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)document.Pages[0]).ExtractImages();
             }
+        }
+
+        // PDF import takes the images of each page: an image whose stencil mask has fewer rows
+        // (here 1 for 4) is scaled to it and comes out whole.
+        [Fact]
+        public void ImageWithASmallerStencilMaskIsImported()
+        {
+            Bitmap[] images = ImportedImages(
+                "<< /Type /XObject /Subtype /Image /Width 2 /Height 4 /ColorSpace /DeviceGray /BitsPerComponent 8 /Mask 5 0 R /Length 8 >>\nstream\n\x80\x80\x80\x80\x80\x80\x80\x80\nendstream",
+                "<< /Type /XObject /Subtype /Image /Width 2 /Height 1 /ImageMask true /BitsPerComponent 1 /Length 1 >>\nstream\n\0\nendstream");
+            Assert.Single(images);
+            Assert.Equal(new Size(2, 4), images[0].Size);
+        }
+
+        // A 1-bit palette image over an ICC-based RGB space keeps the palette's colours.
+        [Fact]
+        public void OneBitPaletteImageOverAnIccSpaceKeepsItsColours()
+        {
+            Bitmap[] images = ImportedImages(
+                "<< /Type /XObject /Subtype /Image /Width 8 /Height 2 /ColorSpace [/Indexed [/ICCBased 5 0 R] 1 <0000FFFF0000>] /BitsPerComponent 1 /Length 2 >>\nstream\n\xFF\0\nendstream",
+                "<< /N 3 /Length 0 >>\nstream\n\nendstream");
+            Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), images[0].GetPixel(7, 0).ToArgb());
+            Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), images[0].GetPixel(7, 1).ToArgb());
         }
     }
 }
