@@ -520,7 +520,7 @@ namespace ScanToPDF.Plugin.FileNamer
             // character is dropped from the count.
             if (retCode > 1)
             {
-                return path.Substring(0, retCode - 1);
+                return path.Substring(0, Math.Min(retCode - 1, path.Length - 1));
             }
 
             return string.Empty;
