@@ -474,9 +474,9 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             // Labels and lists must be filled before LoadData, because LoadData selects values in
             // lists that this call builds.
             LoadLanguageDependentResources(plugInMain.ScanToPDFInstance.Localiser);
-            // A failure part way through loading leaves the page half filled, with DataLoaded
-            // already true. That is why DataLoaded is set as the first step of LoadData.
-            try { LoadData(); } catch { }
+            // A failure part way through loading leaves the page half filled; DataLoaded is then
+            // cleared, so the half-filled controls are not flushed.
+            try { LoadData(); } catch { DataLoaded = false; }
             // This runs after LoadData so the interval box reflects the loaded operating mode.
             RefreshButtons();
         }
@@ -550,7 +550,7 @@ namespace ScanToPDF.Plugin.AutoFileImport {
         ///<summary>The framework calls this member when the user selects OK in the page.</summary>
         public override void OnApply() {
             // Control values are copied into editedSettings before it is handed on to be saved.
-            FlushData();
+            if (DataLoaded) FlushData();
             plugInMain.SaveEditSettings(editedSettings);
         }
 
@@ -572,7 +572,7 @@ namespace ScanToPDF.Plugin.AutoFileImport {
         /// </summary>
         public void    LoadData() {
             // This is set before any control is filled, so ShouldFlush reports true even if
-            // loading throws part way through.
+            // loading throws part way through, until OnInit clears it on failure.
             DataLoaded = true;
             importFolderTextBox                 .Text = editedSettings.ImportSourceDefinition.Folder;
             // Reloading the list with the stored sort mode selects it. FlushData casts
@@ -602,8 +602,8 @@ namespace ScanToPDF.Plugin.AutoFileImport {
             try {IntervalUpDown.Value                  = editedSettings.ImportTimerInterval;} catch { }
             autoStartAtStartup.Checked                 = editedSettings.AutoStartOnStartup;
             // No guard here, unlike the interval: a stored value above 3600 or below 0 throws.
-            // OnInit swallows the exception, so the controls after it keep their designer defaults
-            // and FlushData later saves those defaults.
+            // OnInit swallows the exception, so the controls after it keep their designer defaults,
+            // and the page is then not flushed.
             fileAccessElapsedNumericUpDown.Value       = editedSettings.FileAccessElapsed;
             skipIfCannotAccessNumericUpDown.Value      = editedSettings.SkipFileIfNoAccessFor;
         }
