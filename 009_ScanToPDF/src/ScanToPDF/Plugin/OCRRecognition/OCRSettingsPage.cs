@@ -136,6 +136,7 @@ namespace ScanToPDF.Plugin.OCRRecognition {
 			try {
 				LoadData();
 			}catch {
+				DataLoaded = false;
 			}
 		}
 
@@ -176,7 +177,8 @@ namespace ScanToPDF.Plugin.OCRRecognition {
 		public override void OnApply() {
 
 			// Write back the contents of the controls into the settings.
-			FlushData();
+			if (DataLoaded)
+				FlushData();
 
 			// FlushData must run first; saving before it would store the values from before this
 			// edit.
