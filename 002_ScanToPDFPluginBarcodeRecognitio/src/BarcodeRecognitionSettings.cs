@@ -289,7 +289,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition {
         /// </summary>
         public void ImportFromXmlElement(XmlElement element) {
             if (element != null) {
-                foreach (XmlElement elem in element) {
+                foreach (XmlNode elem in element) {
                     if (elem.Name == STR_Barcode) {
                         try {
                             // Optional attributes get their own try, so a missing or malformed one
