@@ -415,12 +415,13 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
                 //Fields
                 XmlElement fldsNode = (XmlElement)root.GetElementsByTagName("Fields").Item(0);
 
-                // Every child of Fields is cast to XmlElement. A comment or text node inside
-                // Fields makes the loop throw.
-                fieldArray = new DynaField[fldsNode.ChildNodes.Count];
+                // Only the element children of Fields are fields; a comment inside Fields is
+                // skipped.
+                XmlNodeList fldNodes = fldsNode.SelectNodes("*");
+                fieldArray = new DynaField[fldNodes.Count];
 
                 int i = 0;
-                foreach (XmlElement fldNode in fldsNode.ChildNodes)
+                foreach (XmlElement fldNode in fldNodes)
                 {
                     fieldArray[i++] = new DynaField(fldNode);
                 }
