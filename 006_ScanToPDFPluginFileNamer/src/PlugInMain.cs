@@ -312,7 +312,7 @@ namespace ScanToPDF.Plugin.FileNamer
 			}
 			catch {	}
 						
-			if (resString == String.Empty)
+			if (String.IsNullOrEmpty(resString))
 			{
 				try
 				{
