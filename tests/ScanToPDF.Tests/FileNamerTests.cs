@@ -26,13 +26,13 @@ namespace ScanToPDF.Tests
 
         // The plug-in's settings (Plugins/FileNamer/Default.xml): the rules, the alternative rules
         // and the counter.
-        static string Settings(string format, string onError = "CancelSave", string altFormat = "", string postFormat = "", bool saveDialog = false)
+        static string Settings(string format, string onError = "CancelSave", string altFormat = "", string postFormat = "", bool saveDialog = false, string counter = "value=\"6\" reset=\"False\" min=\"0\" max=\"9999999999\"")
         {
             string rules = " onlysubfolders=\"True\" autocreatefolder=\"True\" showfilesavedialog=\"" + saveDialog + "\" appendchoice=\"InsertAtEnd\" showappendchoicedialog=\"False\"";
             return "<DocumentDef><Destination onerrorproceedwith=\"" + onError + "\" format=\"" + format + "\"" + rules
                 + " postformatenabled=\"" + (postFormat != "") + "\" postformat=\"" + postFormat + "\" />"
                 + "<DestinationError onerrorproceedwith=\"CancelSave\" format=\"" + altFormat + "\"" + rules + " />"
-                + "<Counter value=\"6\" reset=\"False\" min=\"0\" max=\"9999999999\" /></DocumentDef>";
+                + "<Counter " + counter + " /></DocumentDef>";
         }
 
         // Core and MainFrame as Program.cs makes them, the File Namer loaded and its strings read;
@@ -109,6 +109,22 @@ namespace ScanToPDF.Tests
             Assert.Empty(SaveWith(Settings(dir + "/Scan_{%increment%:000}_{%DateTime%:yyyyMMdd}_{capturedpages.Count}{SubString(&quot;abcdef&quot;,1,3)}.pdf"), 2));
             Assert.Equal(new[] { "Scan_007_" + date + "_1bcd.pdf", "Scan_008_" + date + "_1bcd.pdf" }, SavedFiles());
             Assert.Contains("<Counter value=\"8\"", settingsAfterSave);
+        }
+
+        // The counter restarts at 1 after 2, and both names are taken: the save is cancelled
+        // instead of trying the same names for ever.
+        [Fact]
+        public void CounterWithEveryNameTakenCancelsTheSave()
+        {
+            File.WriteAllText(Path.Combine(dir, "Scan_1.pdf"), "");
+            File.WriteAllText(Path.Combine(dir, "Scan_2.pdf"), "");
+            // A save that still runs after 20 seconds is stopped (its thread aborted).
+            var test = System.Threading.Thread.CurrentThread;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            using (new System.Threading.Timer(_ => test.Abort(), null, 20000, System.Threading.Timeout.Infinite))
+                SaveWith(Settings(dir + "/Scan_{%increment%}.pdf", counter: "value=\"2\" reset=\"True\" min=\"1\" max=\"2\""));
+            Assert.True(clock.Elapsed.TotalSeconds < 20, "The save hangs.");
+            Assert.Equal(new[] { "Scan_1.pdf", "Scan_2.pdf" }, SavedFiles());
         }
 
         // An expression with an error: the parser's message, and the save is cancelled.
