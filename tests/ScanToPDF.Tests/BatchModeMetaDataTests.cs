@@ -105,6 +105,37 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // MetaData: a label field has no prompt label; making the resizable dialog taller lays the
+        // fields out again, and the save goes on.
+        [Fact]
+        public void MetaDataDialogWithALabelFieldResizes()
+        {
+            Directory.CreateDirectory(Path.Combine(dir, "MetaData"));
+            File.WriteAllText(Path.Combine(dir, "MetaData", "Default.xml"),
+                "<MetaData><Window caption=\"Document\" windowmode=\"FullResizing\"/><Fields><Reference Prompt=\"Reference\"/>" +
+                "<Note Type=\"Label\" Default=\"Check the pages\"/></Fields></MetaData>");
+            string pdf = Path.Combine(dir, "out.pdf");
+            Exception resizeError = null;
+            using (var closer = new MessageBoxCloser())
+            using (var core = Start(pdf, "ScanToPDF.Plugin.MetaDataPlugin.dll"))
+            using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
+            {
+                timer.Tick += delegate
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MetaDataDialog" && f.Visible);
+                    if (dialog == null) return;
+                    try { dialog.Height += 100; } catch (Exception x) { resizeError = x; }
+                    ((Button)dialog.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                ((MainFrame)core.ScanToPDFUI).QueueButtonClick("tbSaveButton");
+                for (int i = 0; i < 100 && !File.Exists(pdf); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                Assert.Null(resizeError);
+                Assert.True(File.Exists(pdf));
+                ((MainFrame)core.ScanToPDFUI).Dispose();
+            }
+        }
+
         // BatchMode: after the user saves the first page alone, the pages left in the batch go to
         // a further PDF file in the same save (several PDFs per batch), so none remains. The second
         // file has the same path here: the append dialog then asks, and is told to overwrite.
