@@ -221,5 +221,20 @@ namespace ScanToPDF.Tests
                 page.Dispose();
             });
         }
+
+        // A stored page count beyond the page's spin box (150) stops the page loading part way;
+        // OK then keeps the settings the page did not show, such as the thumbnails' header.
+        [Fact]
+        public void SettingsPageThatFailedToLoadKeepsTheSettings()
+        {
+            Run(Settings(8, false).Replace("concatenationcount=\"0\"", "concatenationcount=\"150\""), (core, mf, plugIn) =>
+            {
+                Vallator.Gui.OptionsDialog.PropertyPage page = ((IScanToPDFPlugInSettings)plugIn).PropertyPages[0];
+                page.OnInit();
+                page.OnApply();
+                Assert.Contains("documentexpression=\"Doc {DocumentNumber}: {DocumentIncludedPageCount} page(s)\"", File.ReadAllText(Path.Combine(core.PluginsDataFolder, "BatchSeparation", "Default.xml")));
+                page.Dispose();
+            });
+        }
     }
 }
