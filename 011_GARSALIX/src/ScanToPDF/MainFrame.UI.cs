@@ -1011,7 +1011,7 @@ namespace ScanToPDF
         }
 
         /// <summary>
-        /// The events this form declares itself (MainFrame.6.cs) are read from its own fields.
+        /// The events this form declares itself (MainFrame.OwnPlugInEvents.cs) are read from its own fields.
         /// </summary>
         private FieldInfo OwnPlugInEventField(string eventName)
         {

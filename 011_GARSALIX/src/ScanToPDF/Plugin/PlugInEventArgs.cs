@@ -354,7 +354,7 @@ namespace ScanToPDF.Plugin
     {
         /// <summary>
         /// Answer of the dialog: true OK (the default, also when none was shown), false cancelled.
-        /// MainFrame's save steps go on only while it is true (MainFrame.8.cs, MainFrame.9.cs).
+        /// MainFrame's save steps go on only while it is true (MainFrame.ExpressionsAndCapture.cs, MainFrame.OutputProduction.cs).
         /// </summary>
         public bool? DialogResult { get; set; }
 
