@@ -301,7 +301,7 @@ namespace ScanToPDF
 
         /// <summary>
         /// Resource keys of the save-dialog filters of the allowed formats, such as
-        /// "OutputFormat.Filter.PDF" (the caller localises each, as ScanToPDFCore.4.cs does for PDF).
+        /// "OutputFormat.Filter.PDF" (the caller localises each, as ScanToPDFCore.ImportAndScan.cs does for PDF).
         /// </summary>
         public List<string> OutputFormatFilters
         {

@@ -335,7 +335,7 @@ namespace ScanToPDF.Plugin
         /// <summary>
         /// Whether the save goes on with the path: true (the default) until a plug-in or the save
         /// dialog says false. The core asks the dialog (DecideOnOutputFilePath) and keeps a preset
-        /// or temporary path only while it is true (ScanToPDFCore.3.cs:81, 96).
+        /// or temporary path only while it is true (ScanToPDFCore.OutputProduction.cs:81, 96).
         /// </summary>
         public bool? DialogResult { get; set; }
 
