@@ -592,7 +592,7 @@ namespace ScanToPDF
                     this._CurrentApplicationState = scanToPDFCore.CurrentApplicationState = ApplicationState.Idle;
                     TriggerPlugInEvent(
                     "plugInApplicationStartup",
-                        de,
+                        plugInApplicationStartupHandler,
                         this.ActivationEventArgs,
                         EventTriggerId.AfterStartup);
                 }

@@ -15,10 +15,10 @@ namespace ScanToPDF
         {
             // The += and -= operators combine and remove delegates on the field without locking,
             // so subscribing from several threads at once can lose a handler.
-            add { de += value; }
+            add { plugInApplicationStartupHandler += value; }
             // Removing a handler that was never added leaves the field unchanged, and removing one
             // added twice drops only its last occurrence.
-            remove { de -= value; }
+            remove { plugInApplicationStartupHandler -= value; }
         }
         /// <summary>
         /// Takes ActivationEventArgs, so a plug-in can supply or inspect an activation key through
@@ -36,13 +36,13 @@ namespace ScanToPDF
         }
         public event EventHandler<BuildContextMenuEventArgs> plugInBuildThumbnailMenu
         {
-            add { dj += value; }
-            remove { dj -= value; }
+            add { plugInBuildThumbnailMenuHandler += value; }
+            remove { plugInBuildThumbnailMenuHandler -= value; }
         }
         public event EventHandler<MessageEventArgs> plugInMessage
         {
-            add { dk += value; }
-            remove { dk -= value; }
+            add { plugInMessageHandler += value; }
+            remove { plugInMessageHandler -= value; }
         }
         public event EventHandler<UIEventArgs> plugInNegotiateUIState
         {
@@ -60,33 +60,33 @@ namespace ScanToPDF
         /// </summary>
         public event EventHandler<SaveCancelledEventArgs> plugInSaveCancelled
         {
-            add { dn += value; }
-            remove { dn -= value; }
+            add { plugInSaveCancelledHandler += value; }
+            remove { plugInSaveCancelledHandler -= value; }
         }
         public event EventHandler<DocumentJobEventArgs> plugInDocumentSaved
         {
-            add { dp += value; }
-            remove { dp -= value; }
+            add { plugInDocumentSavedHandler += value; }
+            remove { plugInDocumentSavedHandler -= value; }
         }
         public event EventHandler<ImageCaptureEventArgs> plugInCaptureStart
         {
-            add { dq += value; }
-            remove { dq -= value; }
+            add { plugInCaptureStartHandler += value; }
+            remove { plugInCaptureStartHandler -= value; }
         }
         public event EventHandler<ImportFileEventArgs> plugInFileImport
         {
-            add { dr += value; }
-            remove { dr -= value; }
+            add { plugInFileImportHandler += value; }
+            remove { plugInFileImportHandler -= value; }
         }
         public event EventHandler<ImageEventArgs> plugInScannedDib
         {
-            add { ds += value; }
-            remove { ds -= value; }
+            add { plugInScannedDibHandler += value; }
+            remove { plugInScannedDibHandler -= value; }
         }
         public event EventHandler<ImageEventArgs> plugInImportBitmap
         {
-            add { du += value; }
-            remove { du -= value; }
+            add { plugInImportBitmapHandler += value; }
+            remove { plugInImportBitmapHandler -= value; }
         }
         /// <summary>
         /// Unlike the single-image events around it, this one carries ImagesEventArgs, so handlers
@@ -94,43 +94,43 @@ namespace ScanToPDF
         /// </summary>
         public event EventHandler<ImagesEventArgs> plugInPreprocessBitmap
         {
-            add { dv += value; }
-            remove { dv -= value; }
+            add { plugInPreprocessBitmapHandler += value; }
+            remove { plugInPreprocessBitmapHandler -= value; }
         }
         public event EventHandler<ImageEventArgs> plugInBitmapCapture
         {
-            add { dw += value; }
-            remove { dw -= value; }
+            add { plugInBitmapCaptureHandler += value; }
+            remove { plugInBitmapCaptureHandler -= value; }
         }
         public event EventHandler<ImageEventArgs> plugInFileCapture
         {
-            add { dz += value; }
-            remove { dz -= value; }
+            add { plugInFileCaptureHandler += value; }
+            remove { plugInFileCaptureHandler -= value; }
         }
         public event EventHandler<ImageEventArgs> plugInPageAnalysis
         {
-            add { eb += value; }
-            remove { eb -= value; }
+            add { plugInPageAnalysisHandler += value; }
+            remove { plugInPageAnalysisHandler -= value; }
         }
         public event EventHandler<ImageEventArgs> plugInDocumentPagesAnalysis
         {
-            add { ed += value; }
-            remove { ed -= value; }
+            add { plugInDocumentPagesAnalysisHandler += value; }
+            remove { plugInDocumentPagesAnalysisHandler -= value; }
         }
         public event EventHandler<ImageEventArgs> plugInDeleteImage
         {
-            add { ee += value; }
-            remove { ee -= value; }
+            add { plugInDeleteImageHandler += value; }
+            remove { plugInDeleteImageHandler -= value; }
         }
         public event EventHandler<DragDropEventArgs> plugInDragDropImages
         {
-            add { ef += value; }
-            remove { ef -= value; }
+            add { plugInDragDropImagesHandler += value; }
+            remove { plugInDragDropImagesHandler -= value; }
         }
         public event EventHandler<StatusDocumentJobEventArgs> plugInCaptureComplete
         {
-            add { eg += value; }
-            remove { eg -= value; }
+            add { plugInCaptureCompleteHandler += value; }
+            remove { plugInCaptureCompleteHandler -= value; }
         }
     }
 }

@@ -1066,32 +1066,32 @@ namespace ScanToPDF
         }
 
         // The steps a page goes through on the work threads (ImageWorkTask, DibWorkTask).
-        private EventHandler<ImageEventArgs> dibReadyCallback { get { return ds; } }
+        private EventHandler<ImageEventArgs> dibReadyCallback { get { return plugInScannedDibHandler; } }
         private EventHandler<ImagesEventArgs> pageReadyCallback { get { return DelegatedPreprocessBitmap; } }
         private EventHandler<ImageEventArgs> thumbnailReadyCallback { get { return DelegatedScannedBitmap; } }
         private EventHandler<ImageEventArgs> workCompletedCallback { get { return ScannedImage; } }
 
-        private EventHandler<ScanToPDFCancelBaseEventArgs> de { get { return GetPlugInEvent("plugInApplicationStartup") as EventHandler<ScanToPDFCancelBaseEventArgs>; } set { SetPlugInEvent("plugInApplicationStartup", value); } }
+        private EventHandler<ScanToPDFCancelBaseEventArgs> plugInApplicationStartupHandler { get { return GetPlugInEvent("plugInApplicationStartup") as EventHandler<ScanToPDFCancelBaseEventArgs>; } set { SetPlugInEvent("plugInApplicationStartup", value); } }
         private EventHandler<ActivationEventArgs> df { get { return GetPlugInEvent("plugInGetActivationKey") as EventHandler<ActivationEventArgs>; } set { SetPlugInEvent("plugInGetActivationKey", value); } }
         private EventHandler<UIEventArgs> dg { get { return GetPlugInEvent("plugInBuildMainUI") as EventHandler<UIEventArgs>; } set { SetPlugInEvent("plugInBuildMainUI", value); } }
-        private EventHandler<BuildContextMenuEventArgs> dj { get { return GetPlugInEvent("plugInBuildThumbnailMenu") as EventHandler<BuildContextMenuEventArgs>; } set { SetPlugInEvent("plugInBuildThumbnailMenu", value); } }
-        private EventHandler<MessageEventArgs> dk { get { return GetPlugInEvent("plugInMessage") as EventHandler<MessageEventArgs>; } set { SetPlugInEvent("plugInMessage", value); } }
+        private EventHandler<BuildContextMenuEventArgs> plugInBuildThumbnailMenuHandler { get { return GetPlugInEvent("plugInBuildThumbnailMenu") as EventHandler<BuildContextMenuEventArgs>; } set { SetPlugInEvent("plugInBuildThumbnailMenu", value); } }
+        private EventHandler<MessageEventArgs> plugInMessageHandler { get { return GetPlugInEvent("plugInMessage") as EventHandler<MessageEventArgs>; } set { SetPlugInEvent("plugInMessage", value); } }
         private EventHandler<UIEventArgs> dl { get { return GetPlugInEvent("plugInNegotiateUIState") as EventHandler<UIEventArgs>; } set { SetPlugInEvent("plugInNegotiateUIState", value); } }
         private EventHandler<UIEventArgs> dm { get { return GetPlugInEvent("plugInActualiseUI") as EventHandler<UIEventArgs>; } set { SetPlugInEvent("plugInActualiseUI", value); } }
-        private EventHandler<SaveCancelledEventArgs> dn { get { return GetPlugInEvent("plugInSaveCancelled") as EventHandler<SaveCancelledEventArgs>; } set { SetPlugInEvent("plugInSaveCancelled", value); } }
-        private EventHandler<DocumentJobEventArgs> dp { get { return GetPlugInEvent("plugInDocumentSaved") as EventHandler<DocumentJobEventArgs>; } set { SetPlugInEvent("plugInDocumentSaved", value); } }
-        private EventHandler<ImageCaptureEventArgs> dq { get { return GetPlugInEvent("plugInCaptureStart") as EventHandler<ImageCaptureEventArgs>; } set { SetPlugInEvent("plugInCaptureStart", value); } }
-        private EventHandler<ImportFileEventArgs> dr { get { return GetPlugInEvent("plugInFileImport") as EventHandler<ImportFileEventArgs>; } set { SetPlugInEvent("plugInFileImport", value); } }
-        private EventHandler<ImageEventArgs> ds { get { return GetPlugInEvent("plugInScannedDib") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInScannedDib", value); } }
-        private EventHandler<ImageEventArgs> du { get { return GetPlugInEvent("plugInImportBitmap") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInImportBitmap", value); } }
-        private EventHandler<ImagesEventArgs> dv { get { return GetPlugInEvent("plugInPreprocessBitmap") as EventHandler<ImagesEventArgs>; } set { SetPlugInEvent("plugInPreprocessBitmap", value); } }
-        private EventHandler<ImageEventArgs> dw { get { return GetPlugInEvent("plugInBitmapCapture") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInBitmapCapture", value); } }
-        private EventHandler<ImageEventArgs> dz { get { return GetPlugInEvent("plugInFileCapture") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInFileCapture", value); } }
-        private EventHandler<ImageEventArgs> eb { get { return GetPlugInEvent("plugInPageAnalysis") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInPageAnalysis", value); } }
-        private EventHandler<ImageEventArgs> ed { get { return GetPlugInEvent("plugInDocumentPagesAnalysis") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInDocumentPagesAnalysis", value); } }
-        private EventHandler<ImageEventArgs> ee { get { return GetPlugInEvent("plugInDeleteImage") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInDeleteImage", value); } }
-        private EventHandler<DragDropEventArgs> ef { get { return GetPlugInEvent("plugInDragDropImages") as EventHandler<DragDropEventArgs>; } set { SetPlugInEvent("plugInDragDropImages", value); } }
-        private EventHandler<StatusDocumentJobEventArgs> eg { get { return GetPlugInEvent("plugInCaptureComplete") as EventHandler<StatusDocumentJobEventArgs>; } set { SetPlugInEvent("plugInCaptureComplete", value); } }
+        private EventHandler<SaveCancelledEventArgs> plugInSaveCancelledHandler { get { return GetPlugInEvent("plugInSaveCancelled") as EventHandler<SaveCancelledEventArgs>; } set { SetPlugInEvent("plugInSaveCancelled", value); } }
+        private EventHandler<DocumentJobEventArgs> plugInDocumentSavedHandler { get { return GetPlugInEvent("plugInDocumentSaved") as EventHandler<DocumentJobEventArgs>; } set { SetPlugInEvent("plugInDocumentSaved", value); } }
+        private EventHandler<ImageCaptureEventArgs> plugInCaptureStartHandler { get { return GetPlugInEvent("plugInCaptureStart") as EventHandler<ImageCaptureEventArgs>; } set { SetPlugInEvent("plugInCaptureStart", value); } }
+        private EventHandler<ImportFileEventArgs> plugInFileImportHandler { get { return GetPlugInEvent("plugInFileImport") as EventHandler<ImportFileEventArgs>; } set { SetPlugInEvent("plugInFileImport", value); } }
+        private EventHandler<ImageEventArgs> plugInScannedDibHandler { get { return GetPlugInEvent("plugInScannedDib") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInScannedDib", value); } }
+        private EventHandler<ImageEventArgs> plugInImportBitmapHandler { get { return GetPlugInEvent("plugInImportBitmap") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInImportBitmap", value); } }
+        private EventHandler<ImagesEventArgs> plugInPreprocessBitmapHandler { get { return GetPlugInEvent("plugInPreprocessBitmap") as EventHandler<ImagesEventArgs>; } set { SetPlugInEvent("plugInPreprocessBitmap", value); } }
+        private EventHandler<ImageEventArgs> plugInBitmapCaptureHandler { get { return GetPlugInEvent("plugInBitmapCapture") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInBitmapCapture", value); } }
+        private EventHandler<ImageEventArgs> plugInFileCaptureHandler { get { return GetPlugInEvent("plugInFileCapture") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInFileCapture", value); } }
+        private EventHandler<ImageEventArgs> plugInPageAnalysisHandler { get { return GetPlugInEvent("plugInPageAnalysis") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInPageAnalysis", value); } }
+        private EventHandler<ImageEventArgs> plugInDocumentPagesAnalysisHandler { get { return GetPlugInEvent("plugInDocumentPagesAnalysis") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInDocumentPagesAnalysis", value); } }
+        private EventHandler<ImageEventArgs> plugInDeleteImageHandler { get { return GetPlugInEvent("plugInDeleteImage") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInDeleteImage", value); } }
+        private EventHandler<DragDropEventArgs> plugInDragDropImagesHandler { get { return GetPlugInEvent("plugInDragDropImages") as EventHandler<DragDropEventArgs>; } set { SetPlugInEvent("plugInDragDropImages", value); } }
+        private EventHandler<StatusDocumentJobEventArgs> plugInCaptureCompleteHandler { get { return GetPlugInEvent("plugInCaptureComplete") as EventHandler<StatusDocumentJobEventArgs>; } set { SetPlugInEvent("plugInCaptureComplete", value); } }
         private EventHandler<BuildOutputDocumentEventArgs> fc { get { return GetPlugInEvent("plugInBuildOutputDocument") as EventHandler<BuildOutputDocumentEventArgs>; } set { SetPlugInEvent("plugInBuildOutputDocument", value); } }
         private EventHandler<DocumentDialogEventArgs> fd { get { return GetPlugInEvent("plugInShowAppendChoiceDialog") as EventHandler<DocumentDialogEventArgs>; } set { SetPlugInEvent("plugInShowAppendChoiceDialog", value); } }
         private EventHandler<DocumentDialogEventArgs> fe { get { return GetPlugInEvent("plugInSendMail") as EventHandler<DocumentDialogEventArgs>; } set { SetPlugInEvent("plugInSendMail", value); } }

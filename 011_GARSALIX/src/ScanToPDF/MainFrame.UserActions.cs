@@ -316,7 +316,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 	         BuildContextMenuEventArgs e1=new BuildContextMenuEventArgs(scanToPDFCore,e.Page,contextMenu);                                                                       
 			// Plug-ins receive the finished menu and the clicked page, so items they add or remove
 			// are in place before Show.
-			this.TriggerPlugInEvent("plugInBuildThumbnailMenu",this.dj,e1,EventTriggerId.BuildThumbmailMenu);
+			this.TriggerPlugInEvent("plugInBuildThumbnailMenu",this.plugInBuildThumbnailMenuHandler,e1,EventTriggerId.BuildThumbmailMenu);
 			
 			return !e1.Cancel;
 		}
@@ -607,11 +607,11 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 					{	ScanToPDFPage page=this.GetPageFromThumbnailsListItem(((ThumbnailListBoxDragData)e.Data).indexOfItemUnderMouseToDrop);
 						//	assign the image carried in the listbox item
 					AssignViewerToPage(page);
-						if(this.ef!=null)
+						if(this.plugInDragDropImagesHandler!=null)
 						{
 							DragDropEventArgs e2=new DragDropEventArgs(scanToPDFCore,page);
 				
-							this.TriggerPlugInEvent("plugInDragDropImages",this.ef,e2,EventTriggerId.DragDropImages);
+							this.TriggerPlugInEvent("plugInDragDropImages",this.plugInDragDropImagesHandler,e2,EventTriggerId.DragDropImages);
 						}
 					}
 					
@@ -875,7 +875,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 
 					// Plug-ins see the page before anything is removed and can veto the removal by
 					// setting Cancel.
-					this.TriggerPlugInEvent("plugInDeleteImage",this.ee,e,EventTriggerId.DeletePage);
+					this.TriggerPlugInEvent("plugInDeleteImage",this.plugInDeleteImageHandler,e,EventTriggerId.DeletePage);
 					
 					if(e.Cancel)return false;
 					
