@@ -95,7 +95,7 @@ namespace ScanToPDF
 				// Set, and only when they return an ImportSourceDefinition.
 				GetVariableValueEventArgs gvv = new GetVariableValueEventArgs(scanToPDFCore, STR_ImportSourceDefinition);
 				gvv.Value = _ImportSourceDefinition.Clone();
-				if (TriggerPlugInEvent("plugInGetVariableValue", fg, gvv, EventTriggerId.GetVariableValue, null, false))
+				if (TriggerPlugInEvent("plugInGetVariableValue", plugInGetVariableValueHandler, gvv, EventTriggerId.GetVariableValue, null, false))
 				{
 					if (gvv.HasValue && (gvv.Value is ImportSourceDefinition))
 					{
@@ -121,7 +121,7 @@ namespace ScanToPDF
 				// change the preferences themselves.
 				_SaveOptionsDefinition = (SaveOptionsDefinition)UserPreferences.CapturePreferences.SaveOptionsDefinition.Clone();
 				gvv.Value = _SaveOptionsDefinition.Clone();
-				if (TriggerPlugInEvent("plugInGetVariableValue", fg, gvv, EventTriggerId.GetVariableValue, null, false))
+				if (TriggerPlugInEvent("plugInGetVariableValue", plugInGetVariableValueHandler, gvv, EventTriggerId.GetVariableValue, null, false))
 				{
 					if (gvv.HasValue && (gvv.Value is SaveOptionsDefinition))
 					{

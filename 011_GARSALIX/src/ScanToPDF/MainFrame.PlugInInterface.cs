@@ -21,78 +21,78 @@ namespace ScanToPDF
         /// </summary>
         public event EventHandler<BuildOutputDocumentEventArgs> plugInBuildOutputDocument
         {
-            add { fc += value; }
-            remove { fc -= value; }
+            add { plugInBuildOutputDocumentHandler += value; }
+            remove { plugInBuildOutputDocumentHandler -= value; }
         }
         public event EventHandler<DocumentDialogEventArgs> plugInShowAppendChoiceDialog
         {
-            add { fd += value; }
-            remove { fd -= value; }
+            add { plugInShowAppendChoiceDialogHandler += value; }
+            remove { plugInShowAppendChoiceDialogHandler -= value; }
         }
         public event EventHandler<DocumentDialogEventArgs> plugInSendMail
         {
-            add { fe += value; }
-            remove { fe -= value; }
+            add { plugInSendMailHandler += value; }
+            remove { plugInSendMailHandler -= value; }
         }
         public event EventHandler<DecideOnLoopSaveEventArgs> plugInDecideOnLoopSave
         {
-            add { ff += value; }
-            remove { ff -= value; }
+            add { plugInDecideOnLoopSaveHandler += value; }
+            remove { plugInDecideOnLoopSaveHandler -= value; }
         }
         public event EventHandler<GetVariableValueEventArgs> plugInGetVariableValue
         {
-            add { fg += value; }
-            remove { fg -= value; }
+            add { plugInGetVariableValueHandler += value; }
+            remove { plugInGetVariableValueHandler -= value; }
         }
         public event EventHandler<EvaluateFunctionEventArgs> plugInEvaluateFunction
         {
-            add { fj += value; }
-            remove { fj -= value; }
+            add { plugInEvaluateFunctionHandler += value; }
+            remove { plugInEvaluateFunctionHandler -= value; }
         }
         public event EventHandler<ThumbnailListItemPaintEventArgs> plugInThumbnailListItemPaint
         {
-            add { fk += value; }
-            remove { fk -= value; }
+            add { plugInThumbnailListItemPaintHandler += value; }
+            remove { plugInThumbnailListItemPaintHandler -= value; }
         }
         public event EventHandler<ImageEventArgs> plugInThumbnailListItemToolTip
         {
-            add { fl += value; }
-            remove { fl -= value; }
+            add { plugInThumbnailListItemToolTipHandler += value; }
+            remove { plugInThumbnailListItemToolTipHandler -= value; }
         }
         public event EventHandler<RunScriptEventArgs> plugInRunDynamicCode
         {
-            add { fm += value; }
-            remove { fm -= value; }
+            add { plugInRunDynamicCodeHandler += value; }
+            remove { plugInRunDynamicCodeHandler -= value; }
         }
         public event EventHandler<RegularExpressionDecodeEventArgs> plugInDecodeRegularExpression
         {
-            add { fn += value; }
-            remove { fn -= value; }
+            add { plugInDecodeRegularExpressionHandler += value; }
+            remove { plugInDecodeRegularExpressionHandler -= value; }
         }
         public event EventHandler<LoadLanguageResourceManagersEventArgs> plugInLoadLanguageResourceManagers
         {
-            add { fo += value; }
-            remove { fo -= value; }
+            add { plugInLoadLanguageResourceManagersHandler += value; }
+            remove { plugInLoadLanguageResourceManagersHandler -= value; }
         }
         public event CancelEventHandler plugInSaveFileDialogFileOk
         {
-            add { fq += value; }
-            remove { fq -= value; }
+            add { plugInSaveFileDialogFileOkHandler += value; }
+            remove { plugInSaveFileDialogFileOkHandler -= value; }
         }
         public event EventHandler<ModuleCommunicationEventArgs> plugInModuleCommunication
         {
-            add { fr += value; }
-            remove { fr -= value; }
+            add { plugInModuleCommunicationHandler += value; }
+            remove { plugInModuleCommunicationHandler -= value; }
         }
         public event EventHandler<LoadExternalResourceEventArgs> plugInLoadExternalResources
         {
-            add { fs += value; }
-            remove { fs -= value; }
+            add { plugInLoadExternalResourcesHandler += value; }
+            remove { plugInLoadExternalResourcesHandler -= value; }
         }
         public event EventHandler<ParametersManagementEventArgs> plugInParametersManagement
         {
-            add { ft += value; }
-            remove { ft -= value; }
+            add { plugInParametersManagementHandler += value; }
+            remove { plugInParametersManagementHandler -= value; }
         }
 
         public Assembly LoadSpecificAssembly(string absolutePath)
@@ -142,12 +142,12 @@ namespace ScanToPDF
         public bool IsELicence(ScanToPDFModule.ScanToPDFModuleID moduleID)
         {
             // With no handler attached, no plug-in event is raised and the answer is always false.
-            if (fr != null)
+            if (plugInModuleCommunicationHandler != null)
             {
                 ModuleCommunicationEventArgs modCommEvArgs
                     = new ModuleCommunicationEventArgs(scanToPDFCore, moduleID);
                 this.TriggerPlugInEvent("plugInModuleCommunication",
-                    this.fr, modCommEvArgs,
+                    this.plugInModuleCommunicationHandler, modCommEvArgs,
                     EventTriggerId.None);
                 // All three checks must pass: a handler that cancels, that leaves JobDoneByPlugIn
                 // unset, or that reports any other hash value gives no licence here.
@@ -162,14 +162,14 @@ namespace ScanToPDF
         }
         public List<string> GetExternalModuleNames()
         {
-            if (fr != null)
+            if (plugInModuleCommunicationHandler != null)
             {
                 // The None module ID asks the handlers for their module names rather than for a
                 // licence check.
                 ModuleCommunicationEventArgs modCommEvArgs
                     = new ModuleCommunicationEventArgs(scanToPDFCore, ScanToPDFModule.ScanToPDFModuleID.None);
                 this.TriggerPlugInEvent("plugInModuleCommunication",
-                    this.fr, modCommEvArgs,
+                    this.plugInModuleCommunicationHandler, modCommEvArgs,
                     EventTriggerId.None);
                 if (!modCommEvArgs.Cancel
                     && modCommEvArgs.JobDoneByPlugIn
@@ -279,7 +279,7 @@ namespace ScanToPDF
                             this._DocumentProfileName, value);
 
                     this.TriggerPlugInEvent("plugInDocumentProfileChanged",
-                        this.ey, documentProfileEvArgs,
+                        this.plugInDocumentProfileChangedHandler, documentProfileEvArgs,
                         EventTriggerId.DocumentProfileChange);
 
                     // A handler may substitute another name in the event args; that name, not the
@@ -390,7 +390,7 @@ namespace ScanToPDF
         public void LoadExternalResource(LoadExternalResourceEventArgs evArgs)
         {
             this.TriggerPlugInEvent("plugInLoadExternalResources",
-                this.fs, evArgs,
+                this.plugInLoadExternalResourcesHandler, evArgs,
                 EventTriggerId.LoadExternalResource);
         }
         public bool ResolveCondition(string condition, bool defaultValue,

@@ -1092,26 +1092,26 @@ namespace ScanToPDF
         private EventHandler<ImageEventArgs> plugInDeleteImageHandler { get { return GetPlugInEvent("plugInDeleteImage") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInDeleteImage", value); } }
         private EventHandler<DragDropEventArgs> plugInDragDropImagesHandler { get { return GetPlugInEvent("plugInDragDropImages") as EventHandler<DragDropEventArgs>; } set { SetPlugInEvent("plugInDragDropImages", value); } }
         private EventHandler<StatusDocumentJobEventArgs> plugInCaptureCompleteHandler { get { return GetPlugInEvent("plugInCaptureComplete") as EventHandler<StatusDocumentJobEventArgs>; } set { SetPlugInEvent("plugInCaptureComplete", value); } }
-        private EventHandler<BuildOutputDocumentEventArgs> fc { get { return GetPlugInEvent("plugInBuildOutputDocument") as EventHandler<BuildOutputDocumentEventArgs>; } set { SetPlugInEvent("plugInBuildOutputDocument", value); } }
-        private EventHandler<DocumentDialogEventArgs> fd { get { return GetPlugInEvent("plugInShowAppendChoiceDialog") as EventHandler<DocumentDialogEventArgs>; } set { SetPlugInEvent("plugInShowAppendChoiceDialog", value); } }
-        private EventHandler<DocumentDialogEventArgs> fe { get { return GetPlugInEvent("plugInSendMail") as EventHandler<DocumentDialogEventArgs>; } set { SetPlugInEvent("plugInSendMail", value); } }
-        private EventHandler<DecideOnLoopSaveEventArgs> ff { get { return GetPlugInEvent("plugInDecideOnLoopSave") as EventHandler<DecideOnLoopSaveEventArgs>; } set { SetPlugInEvent("plugInDecideOnLoopSave", value); } }
-        private EventHandler<GetVariableValueEventArgs> fg { get { return GetPlugInEvent("plugInGetVariableValue") as EventHandler<GetVariableValueEventArgs>; } set { SetPlugInEvent("plugInGetVariableValue", value); } }
-        private EventHandler<EvaluateFunctionEventArgs> fj { get { return GetPlugInEvent("plugInEvaluateFunction") as EventHandler<EvaluateFunctionEventArgs>; } set { SetPlugInEvent("plugInEvaluateFunction", value); } }
-        private EventHandler<ThumbnailListItemPaintEventArgs> fk { get { return GetPlugInEvent("plugInThumbnailListItemPaint") as EventHandler<ThumbnailListItemPaintEventArgs>; } set { SetPlugInEvent("plugInThumbnailListItemPaint", value); } }
-        private EventHandler<ImageEventArgs> fl { get { return GetPlugInEvent("plugInThumbnailListItemToolTip") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInThumbnailListItemToolTip", value); } }
-        private EventHandler<RunScriptEventArgs> fm { get { return GetPlugInEvent("plugInRunDynamicCode") as EventHandler<RunScriptEventArgs>; } set { SetPlugInEvent("plugInRunDynamicCode", value); } }
-        private EventHandler<RegularExpressionDecodeEventArgs> fn { get { return GetPlugInEvent("plugInDecodeRegularExpression") as EventHandler<RegularExpressionDecodeEventArgs>; } set { SetPlugInEvent("plugInDecodeRegularExpression", value); } }
-        private EventHandler<LoadLanguageResourceManagersEventArgs> fo { get { return GetPlugInEvent("plugInLoadLanguageResourceManagers") as EventHandler<LoadLanguageResourceManagersEventArgs>; } set { SetPlugInEvent("plugInLoadLanguageResourceManagers", value); } }
-        private CancelEventHandler fq { get { return GetPlugInEvent("plugInSaveFileDialogFileOk") as CancelEventHandler; } set { SetPlugInEvent("plugInSaveFileDialogFileOk", value); } }
-        private EventHandler<ModuleCommunicationEventArgs> fr { get { return GetPlugInEvent("plugInModuleCommunication") as EventHandler<ModuleCommunicationEventArgs>; } set { SetPlugInEvent("plugInModuleCommunication", value); } }
-        private EventHandler<LoadExternalResourceEventArgs> fs { get { return GetPlugInEvent("plugInLoadExternalResources") as EventHandler<LoadExternalResourceEventArgs>; } set { SetPlugInEvent("plugInLoadExternalResources", value); } }
-        private EventHandler<ParametersManagementEventArgs> ft { get { return GetPlugInEvent("plugInParametersManagement") as EventHandler<ParametersManagementEventArgs>; } set { SetPlugInEvent("plugInParametersManagement", value); } }
+        private EventHandler<BuildOutputDocumentEventArgs> plugInBuildOutputDocumentHandler { get { return GetPlugInEvent("plugInBuildOutputDocument") as EventHandler<BuildOutputDocumentEventArgs>; } set { SetPlugInEvent("plugInBuildOutputDocument", value); } }
+        private EventHandler<DocumentDialogEventArgs> plugInShowAppendChoiceDialogHandler { get { return GetPlugInEvent("plugInShowAppendChoiceDialog") as EventHandler<DocumentDialogEventArgs>; } set { SetPlugInEvent("plugInShowAppendChoiceDialog", value); } }
+        private EventHandler<DocumentDialogEventArgs> plugInSendMailHandler { get { return GetPlugInEvent("plugInSendMail") as EventHandler<DocumentDialogEventArgs>; } set { SetPlugInEvent("plugInSendMail", value); } }
+        private EventHandler<DecideOnLoopSaveEventArgs> plugInDecideOnLoopSaveHandler { get { return GetPlugInEvent("plugInDecideOnLoopSave") as EventHandler<DecideOnLoopSaveEventArgs>; } set { SetPlugInEvent("plugInDecideOnLoopSave", value); } }
+        private EventHandler<GetVariableValueEventArgs> plugInGetVariableValueHandler { get { return GetPlugInEvent("plugInGetVariableValue") as EventHandler<GetVariableValueEventArgs>; } set { SetPlugInEvent("plugInGetVariableValue", value); } }
+        private EventHandler<EvaluateFunctionEventArgs> plugInEvaluateFunctionHandler { get { return GetPlugInEvent("plugInEvaluateFunction") as EventHandler<EvaluateFunctionEventArgs>; } set { SetPlugInEvent("plugInEvaluateFunction", value); } }
+        private EventHandler<ThumbnailListItemPaintEventArgs> plugInThumbnailListItemPaintHandler { get { return GetPlugInEvent("plugInThumbnailListItemPaint") as EventHandler<ThumbnailListItemPaintEventArgs>; } set { SetPlugInEvent("plugInThumbnailListItemPaint", value); } }
+        private EventHandler<ImageEventArgs> plugInThumbnailListItemToolTipHandler { get { return GetPlugInEvent("plugInThumbnailListItemToolTip") as EventHandler<ImageEventArgs>; } set { SetPlugInEvent("plugInThumbnailListItemToolTip", value); } }
+        private EventHandler<RunScriptEventArgs> plugInRunDynamicCodeHandler { get { return GetPlugInEvent("plugInRunDynamicCode") as EventHandler<RunScriptEventArgs>; } set { SetPlugInEvent("plugInRunDynamicCode", value); } }
+        private EventHandler<RegularExpressionDecodeEventArgs> plugInDecodeRegularExpressionHandler { get { return GetPlugInEvent("plugInDecodeRegularExpression") as EventHandler<RegularExpressionDecodeEventArgs>; } set { SetPlugInEvent("plugInDecodeRegularExpression", value); } }
+        private EventHandler<LoadLanguageResourceManagersEventArgs> plugInLoadLanguageResourceManagersHandler { get { return GetPlugInEvent("plugInLoadLanguageResourceManagers") as EventHandler<LoadLanguageResourceManagersEventArgs>; } set { SetPlugInEvent("plugInLoadLanguageResourceManagers", value); } }
+        private CancelEventHandler plugInSaveFileDialogFileOkHandler { get { return GetPlugInEvent("plugInSaveFileDialogFileOk") as CancelEventHandler; } set { SetPlugInEvent("plugInSaveFileDialogFileOk", value); } }
+        private EventHandler<ModuleCommunicationEventArgs> plugInModuleCommunicationHandler { get { return GetPlugInEvent("plugInModuleCommunication") as EventHandler<ModuleCommunicationEventArgs>; } set { SetPlugInEvent("plugInModuleCommunication", value); } }
+        private EventHandler<LoadExternalResourceEventArgs> plugInLoadExternalResourcesHandler { get { return GetPlugInEvent("plugInLoadExternalResources") as EventHandler<LoadExternalResourceEventArgs>; } set { SetPlugInEvent("plugInLoadExternalResources", value); } }
+        private EventHandler<ParametersManagementEventArgs> plugInParametersManagementHandler { get { return GetPlugInEvent("plugInParametersManagement") as EventHandler<ParametersManagementEventArgs>; } set { SetPlugInEvent("plugInParametersManagement", value); } }
 
         // Other names under which the pieces of this form raise the same events.
         private Delegate eh { get { return GetPlugInEvent("plugInDocumentVisualisation"); } }
-        private Delegate el { get { return GetPlugInEvent("plugInClearBatch"); } }
-        private Delegate ey { get { return GetPlugInEvent("plugInDocumentProfileChanged"); } }
+        private Delegate plugInClearBatchHandler { get { return GetPlugInEvent("plugInClearBatch"); } }
+        private Delegate plugInDocumentProfileChangedHandler { get { return GetPlugInEvent("plugInDocumentProfileChanged"); } }
         private Delegate plugInButtonHandler { get { return GetPlugInEvent("plugInButtonClick"); } }
         private Delegate plugInStartOfSaveHandler { get { return GetPlugInEvent("plugInStartOfSaveBatch"); } }
         private Delegate plugInBuildMainUIHandler { get { return GetPlugInEvent("plugInBuildMainUI"); } }
@@ -1151,7 +1151,7 @@ namespace ScanToPDF
         private Delegate PlugInCancelIdle { get { return GetPlugInEvent("plugInEndOfProcessIdleCallback"); } }
         private Delegate PlugInSaveCancelled { get { return GetPlugInEvent("plugInSaveCancelled"); } }
         private Delegate PlugInMessage { get { return GetPlugInEvent("plugInMessage"); } }
-        private CancelEventHandler PlugInFileDialogFileOk { get { return fq; } }
+        private CancelEventHandler PlugInFileDialogFileOk { get { return plugInSaveFileDialogFileOkHandler; } }
         private EventHandler<PDFStampingEventArgs> PlugInPDFStampingInitiated { get { return GetPlugInEvent("plugInPDFPageStamping") as EventHandler<PDFStampingEventArgs>; } }
         private EventHandler<BookmarkingEventArgs> PlugInPDFBookmarkingInitiated { get { return GetPlugInEvent("plugInPDFPageBookmarking") as EventHandler<BookmarkingEventArgs>; } }
         #endregion

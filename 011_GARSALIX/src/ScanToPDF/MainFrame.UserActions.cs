@@ -177,7 +177,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 				
 				try
 				{
-					using(OptionsForm form=new OptionsForm(this,this.SettingsUpdatable,this.UserPreferences,this.ft))
+					using(OptionsForm form=new OptionsForm(this,this.SettingsUpdatable,this.UserPreferences,this.plugInParametersManagementHandler))
 						form.ShowDialog(this);
 				}
 				catch(Exception ex)
@@ -550,11 +550,11 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 		}
 		void scannedPagesListBox_ShowToolTip(object sender, ThumnailListBoxItemToolTipEventArgs e)
 		{
-			if(this.fl!=null)
+			if(this.plugInThumbnailListItemToolTipHandler!=null)
 			{
 				ImageEventArgs e2=new ImageEventArgs(scanToPDFCore,e.Page);
 				
-				this.TriggerPlugInEvent("plugInThumbnailListItemToolTip",this.fl,e2,EventTriggerId.ListBoxItemToolTip);
+				this.TriggerPlugInEvent("plugInThumbnailListItemToolTip",this.plugInThumbnailListItemToolTipHandler,e2,EventTriggerId.ListBoxItemToolTip);
 				
 			}
 		}
@@ -951,7 +951,7 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 			
 			DocumentJobEventArgs e=new DocumentJobEventArgs(scanToPDFCore,pagesSaved);
 	
-			this.TriggerPlugInEvent("plugInClearBatch",this.el,e,EventTriggerId.ClearBatch);
+			this.TriggerPlugInEvent("plugInClearBatch",this.plugInClearBatchHandler,e,EventTriggerId.ClearBatch);
 			
 			if(e.Cancel)return;
 			
