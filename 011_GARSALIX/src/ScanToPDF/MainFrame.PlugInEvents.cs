@@ -31,8 +31,8 @@ namespace ScanToPDF
         }
         public event EventHandler<UIEventArgs> plugInBuildMainUI
         {
-            add { dg += value; }
-            remove { dg -= value; }
+            add { plugInBuildMainUIHandler += value; }
+            remove { plugInBuildMainUIHandler -= value; }
         }
         public event EventHandler<BuildContextMenuEventArgs> plugInBuildThumbnailMenu
         {
@@ -46,13 +46,13 @@ namespace ScanToPDF
         }
         public event EventHandler<UIEventArgs> plugInNegotiateUIState
         {
-            add { dl += value; }
-            remove { dl -= value; }
+            add { plugInNegotiateUIStateHandler += value; }
+            remove { plugInNegotiateUIStateHandler -= value; }
         }
         public event EventHandler<UIEventArgs> plugInActualiseUI
         {
-            add { dm += value; }
-            remove { dm -= value; }
+            add { plugInActualiseUIHandler += value; }
+            remove { plugInActualiseUIHandler -= value; }
         }
         /// <summary>
         /// SaveCancelledEventArgs and DocumentJobEventArgs separate a cancelled save from a

@@ -1073,11 +1073,11 @@ namespace ScanToPDF
 
         private EventHandler<ScanToPDFCancelBaseEventArgs> plugInApplicationStartupHandler { get { return GetPlugInEvent("plugInApplicationStartup") as EventHandler<ScanToPDFCancelBaseEventArgs>; } set { SetPlugInEvent("plugInApplicationStartup", value); } }
         private EventHandler<ActivationEventArgs> df { get { return GetPlugInEvent("plugInGetActivationKey") as EventHandler<ActivationEventArgs>; } set { SetPlugInEvent("plugInGetActivationKey", value); } }
-        private EventHandler<UIEventArgs> dg { get { return GetPlugInEvent("plugInBuildMainUI") as EventHandler<UIEventArgs>; } set { SetPlugInEvent("plugInBuildMainUI", value); } }
+        private EventHandler<UIEventArgs> plugInBuildMainUIHandler { get { return GetPlugInEvent("plugInBuildMainUI") as EventHandler<UIEventArgs>; } set { SetPlugInEvent("plugInBuildMainUI", value); } }
         private EventHandler<BuildContextMenuEventArgs> plugInBuildThumbnailMenuHandler { get { return GetPlugInEvent("plugInBuildThumbnailMenu") as EventHandler<BuildContextMenuEventArgs>; } set { SetPlugInEvent("plugInBuildThumbnailMenu", value); } }
         private EventHandler<MessageEventArgs> plugInMessageHandler { get { return GetPlugInEvent("plugInMessage") as EventHandler<MessageEventArgs>; } set { SetPlugInEvent("plugInMessage", value); } }
-        private EventHandler<UIEventArgs> dl { get { return GetPlugInEvent("plugInNegotiateUIState") as EventHandler<UIEventArgs>; } set { SetPlugInEvent("plugInNegotiateUIState", value); } }
-        private EventHandler<UIEventArgs> dm { get { return GetPlugInEvent("plugInActualiseUI") as EventHandler<UIEventArgs>; } set { SetPlugInEvent("plugInActualiseUI", value); } }
+        private EventHandler<UIEventArgs> plugInNegotiateUIStateHandler { get { return GetPlugInEvent("plugInNegotiateUIState") as EventHandler<UIEventArgs>; } set { SetPlugInEvent("plugInNegotiateUIState", value); } }
+        private EventHandler<UIEventArgs> plugInActualiseUIHandler { get { return GetPlugInEvent("plugInActualiseUI") as EventHandler<UIEventArgs>; } set { SetPlugInEvent("plugInActualiseUI", value); } }
         private EventHandler<SaveCancelledEventArgs> plugInSaveCancelledHandler { get { return GetPlugInEvent("plugInSaveCancelled") as EventHandler<SaveCancelledEventArgs>; } set { SetPlugInEvent("plugInSaveCancelled", value); } }
         private EventHandler<DocumentJobEventArgs> plugInDocumentSavedHandler { get { return GetPlugInEvent("plugInDocumentSaved") as EventHandler<DocumentJobEventArgs>; } set { SetPlugInEvent("plugInDocumentSaved", value); } }
         private EventHandler<ImageCaptureEventArgs> plugInCaptureStartHandler { get { return GetPlugInEvent("plugInCaptureStart") as EventHandler<ImageCaptureEventArgs>; } set { SetPlugInEvent("plugInCaptureStart", value); } }
@@ -1114,9 +1114,6 @@ namespace ScanToPDF
         private Delegate plugInDocumentProfileChangedHandler { get { return GetPlugInEvent("plugInDocumentProfileChanged"); } }
         private Delegate plugInButtonHandler { get { return GetPlugInEvent("plugInButtonClick"); } }
         private Delegate plugInStartOfSaveHandler { get { return GetPlugInEvent("plugInStartOfSaveBatch"); } }
-        private Delegate plugInBuildMainUIHandler { get { return GetPlugInEvent("plugInBuildMainUI"); } }
-        private Delegate plugInNegotiateUIStateHandler { get { return GetPlugInEvent("plugInNegotiateUIState"); } }
-        private Delegate plugInActualiseUIHandler { get { return GetPlugInEvent("plugInActualiseUI"); } }
         private Delegate onGetVariableValueHandler { get { return GetPlugInEvent("plugInGetVariableValue"); } }
         private Delegate onListBoxItemPaintHandler { get { return GetPlugInEvent("plugInThumbnailListItemPaint"); } }
         private Delegate onEvaluateExternalFunctionHandler { get { return GetPlugInEvent("plugInEvaluateFunction"); } }
