@@ -1109,7 +1109,6 @@ namespace ScanToPDF
         private EventHandler<ParametersManagementEventArgs> plugInParametersManagementHandler { get { return GetPlugInEvent("plugInParametersManagement") as EventHandler<ParametersManagementEventArgs>; } set { SetPlugInEvent("plugInParametersManagement", value); } }
 
         // Other names under which the pieces of this form raise the same events.
-        private Delegate eh { get { return GetPlugInEvent("plugInDocumentVisualisation"); } }
         private Delegate plugInClearBatchHandler { get { return GetPlugInEvent("plugInClearBatch"); } }
         private Delegate plugInDocumentProfileChangedHandler { get { return GetPlugInEvent("plugInDocumentProfileChanged"); } }
         private Delegate plugInButtonHandler { get { return GetPlugInEvent("plugInButtonClick"); } }

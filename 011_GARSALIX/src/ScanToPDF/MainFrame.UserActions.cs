@@ -615,8 +615,8 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 						}
 					}
 					
-					if(this.eh!=null)
-						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.eh,new DocumentBatchEventArgs(scanToPDFCore,this.CapturedPageCollection),EventTriggerId.DragDropImages);
+					if(this.onDocumentVisualisationHandler!=null)
+						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.onDocumentVisualisationHandler,new DocumentBatchEventArgs(scanToPDFCore,this.CapturedPageCollection),EventTriggerId.DragDropImages);
 				}
 			}
 			catch{}
@@ -886,8 +886,8 @@ private void PageCapturedFromDevice(System.Drawing.Bitmap bitmap,  string eventL
 					this.capturedPagesthumbnailList.Items.RemoveAt(position);
 					
 					
-					if(this.eh!=null)
-						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.eh,new DocumentBatchEventArgs(scanToPDFCore,this.CapturedPageCollection),EventTriggerId.DeletePage);
+					if(this.onDocumentVisualisationHandler!=null)
+						this.TriggerPlugInEvent("plugInDocumentVisualisation",this.onDocumentVisualisationHandler,new DocumentBatchEventArgs(scanToPDFCore,this.CapturedPageCollection),EventTriggerId.DeletePage);
 				}
 			
 		
