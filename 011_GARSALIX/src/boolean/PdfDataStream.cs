@@ -78,7 +78,7 @@ namespace boolean
 		{
 			base.SavePDFObject(outputStream, ref objID);
 			StringBuilder sb = new StringBuilder();
-			byte[] streamData = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(this.document.SecurityManager, (int)this.objectID, 0, GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(this.data));
+			byte[] streamData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(this.document.SecurityManager, (int)this.objectID, 0, GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(this.data));
 			sb.AppendFormat("{0} 0 obj\n<<\n", this.objectID);
 			if(this.subtype != "")
 				sb.AppendFormat("/Subtype /{0}\n", this.subtype);

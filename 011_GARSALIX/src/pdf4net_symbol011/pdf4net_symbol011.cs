@@ -12,14 +12,10 @@ using PDFCatalog = GARSALIX.Components.PDF4NET.Cos.PdfCatalogCosObject;
 using PDFObjectList = GARSALIX.Components.PDF4NET.Cos.ArrayItems;
 using PDFReference = GARSALIX.Components.PDF4NET.Cos.PDFReference;
 using PDFObject = GARSALIX.Components.PDF4NET.Cos.PDFObject;
-using PDFWriterContext = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031;
 using PDFLexer = GARSALIX.Components.PDF4NET.Cos.CosParserHelper;
 using PDFType = GARSALIX.Components.PDF4NET.Cos.PDFTokenType;
 using PDFObjectStream = GARSALIX.Components.PDF4NET.Cos.PdfObjectStream;
 using PDFByteSearch = GARSALIX.Components.PDF4NET.Cos.BytePatternSearch;
-using PDFDictionaryTokens = GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol011;
-using PDFIO = GARSALIX.Components.PDF4NET.pdf4net_symbol04;
-using PDFStringHelper = GARSALIX.Components.PDF4NET.pdf4net_symbol03;
 using PDFResourceMerger = global::pdf4net_symbol06.PageGeometry;
 using PDFContentParser = global::pdf4net_symbol09.ResourceUsageCollector;
 

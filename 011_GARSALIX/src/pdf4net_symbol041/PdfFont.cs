@@ -231,7 +231,7 @@ namespace pdf4net_symbol041
             {
                 // The name value starts with its slash, which Substring(1) drops before the name
                 // is decoded.
-                font.FontName = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol02(baseFontName.Substring(1));
+                font.FontName = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(baseFontName.Substring(1));
                 font.BaseFont = font.FontName;
                 // Subset fonts carry a tag before a '+' in their name. BaseFont drops the tag so
                 // it matches the standard font name, while FontName keeps the full name.
@@ -445,7 +445,7 @@ namespace pdf4net_symbol041
             PDFCosObject cidToGidObject = fontDict["/CIDToGIDMap"] as PDFCosObject;
             if (cidToGidObject != null)
             {
-                gidMap = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(cidToGidObject.Stream,
+                gidMap = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(cidToGidObject.Stream,
                     cidToGidObject.Dictionary.GetValue("/Filter", ""));
             }
 
@@ -468,7 +468,7 @@ namespace pdf4net_symbol041
             PDFCosObject toUnicodeObject = fontDict["/ToUnicode"] as PDFCosObject;
             if (toUnicodeObject != null)
             {
-                byte[] toUnicodeBytes = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(toUnicodeObject.Stream,
+                byte[] toUnicodeBytes = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(toUnicodeObject.Stream,
                     toUnicodeObject.Dictionary.GetValue("/Filter", ""));
                 // If the ToUnicode stream fails to parse, the error is ignored and the mappings
                 // set earlier stay in place.

@@ -655,7 +655,7 @@ namespace pdf4net_symbol06
                                     new PDFCosObject();
 
                                 fontFile.Stream =
-                                    GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(fontBytes);
+                                    GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(fontBytes);
 
                                 fontFile.Dictionary.SetName("/Filter", "/FlateDecode");
                                 // /Length1 holds the length of the font bytes before compression,
@@ -672,7 +672,7 @@ namespace pdf4net_symbol06
                                         new PDFCosObject();
 
                                     cidSetStream.Stream =
-                                        GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(cidSet);
+                                        GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(cidSet);
 
                                     cidSetStream.Dictionary.SetName("/Filter", "/FlateDecode");
                                     

@@ -162,12 +162,12 @@ namespace pdf4net_symbol08
 		{
 			double[] matrixItems = new double[ 6 ];
 			// Operands come off the stack in reverse, so f is popped first and a last.
-			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // f
-			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // e
-			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // d
-			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // c
-			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // b
-			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // a
+			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // f
+			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // e
+			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // d
+			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // c
+			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // b
+			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // a
 			Matrix curTr = new Matrix( (float)( matrixItems[ 0 ] ), (float)( matrixItems[ 1 ] ), (float)( matrixItems[ 2 ] ),
 			                           (float)( matrixItems[ 3 ] ), (float)( matrixItems[ 4 ] ), (float)( matrixItems[ 5 ] ) );
 			// Prepend applies the new matrix before the existing transform, which is the order cm
@@ -237,7 +237,7 @@ namespace pdf4net_symbol08
 						if( subtype == "/Form" && !this.formsInProgress.Contains( formId ) ) // form xobject not already being executed
 						{
 							// execute form procedures
-							byte[] buffer = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00( xobjCos.Stream, xobjCos.Dictionary.GetValue( "/Filter", "" ) );
+							byte[] buffer = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00( xobjCos.Stream, xobjCos.Dictionary.GetValue( "/Filter", "" ) );
 							// The form gets its own resources but shares the cache, so fonts
 							// loaded once are reused across forms.
 							pdf4net_symbol031 parser = new pdf4net_symbol031( buffer, xobjCos.Dictionary.GetValue( "/Resources", (PDFDictionary)null ), this.sharedCache );
@@ -295,12 +295,12 @@ namespace pdf4net_symbol08
 		private void SetTextMatrix()
 		{
 			double[] matrixItems = new double[ 6 ];
-			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // f
-			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // e
-			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // d
-			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // c
-			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // b
-			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() ); // a
+			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // f
+			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // e
+			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // d
+			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // c
+			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // b
+			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // a
 
 			//start from the gdi transform matrix
 			base.ActiveGraphicState.TextMatrix = base.ActiveGraphicState.GdiMatrix.Clone();
@@ -315,32 +315,32 @@ namespace pdf4net_symbol08
 
 		private void SetCharSpacing()
 		{
-			double charSpacing = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double charSpacing = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.CharSpacing = charSpacing;
 		}
 
 		private void SetWordSpacing()
 		{
-			double wordSpacing = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double wordSpacing = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.WordSpacing = wordSpacing;
 		}
 
 		private void SetTextScaling()
 		{
-			double scaling = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double scaling = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.TextScaling = scaling;
 
 		}
 
 		private void SetTextLeading()
 		{
-			double leading = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double leading = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.TextLeading = leading;
 		}
 
 		private void SetFont()
 		{
-			double fontSize = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double fontSize = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			string fontLabel = System.Text.Encoding.ASCII.GetString((byte[])operandStack.Pop()); // get name assigned to font label in resource dict
 
 			global::pdf4net_symbol041.PdfFont fontData = null;
@@ -378,16 +378,16 @@ namespace pdf4net_symbol08
 		/// </summary>
 		private void MoveTextPosition()
 		{
-			double ty = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
-			double tx = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double ty = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double tx = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.TextMatrix.Translate( (float)( tx ), (float)( ty ), MatrixOrder.Prepend );
 			base.ActiveGraphicState.TextDrawMatrix = base.ActiveGraphicState.TextMatrix.Clone();
 		}
 
 		private void MoveTextPositionSetLeading()
 		{
-			double ty = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
-			double tx = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double ty = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double tx = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
 
 			base.ActiveGraphicState.TextMatrix.Translate( (float)( tx ), (float)( ty ), MatrixOrder.Prepend );
 			// TD sets the leading to the negative of the vertical offset, so a following T* moves
@@ -415,8 +415,8 @@ namespace pdf4net_symbol08
 			//pop last operand as buffer to store text
 			byte[] strData = (byte[])operandStack.Pop();
 
-			double charSpaceDouble = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
-			double wordspace = GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double charSpaceDouble = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double wordspace = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
 
 			base.ActiveGraphicState.WordSpacing = wordspace;
 			base.ActiveGraphicState.CharSpacing = charSpaceDouble;

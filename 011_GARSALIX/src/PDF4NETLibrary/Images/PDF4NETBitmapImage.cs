@@ -236,7 +236,7 @@ namespace PDF4NETLibrary.Images
                                 if (tmp.Stream != null && tmp.Stream.Length > 0)
                                 {
                                     string f = tmp.Dictionary.GetValue("/Filter", "");
-                                    globals = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(tmp.Stream, f);
+                                    globals = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(tmp.Stream, f);
                                 }
                             }
                         }
@@ -372,22 +372,22 @@ namespace PDF4NETLibrary.Images
 
                 if (filter == "/RunLengthDecode")
                 {
-                    data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(data);
+                    data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(data);
                 }
 
                 if (filter == "/ASCIIHexDecode")
                 {
-                    data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol02(data);
+                    data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(data);
                 }
 
                 if (filter == "/ASCII85Decode" || filter == "/A85")
                 {
-                    data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(data);
+                    data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(data);
                 }
 
                 if (filter == "/FlateDecode")
                 {
-                    data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol03(data);
+                    data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol03(data);
 
                     if (parms != null && parms.Length > i && !(parms.GetItem(i) is PDFNull))
                     {
@@ -402,7 +402,7 @@ namespace PDF4NETLibrary.Images
                         int columns = d.GetValue("/Columns", paramWidth);
                         int colors = d.GetValue("/Colors", 1);
                         int bpc = d.GetValue("/BitsPerComponent", 8);
-                        data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(data, predictor, bpc, paramHeight, columns, colors);
+                        data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(data, predictor, bpc, paramHeight, columns, colors);
 
                         if (bpc == 4)
                         {
@@ -414,7 +414,7 @@ namespace PDF4NETLibrary.Images
 
                 if (filter == "/LZWDecode")
                 {
-                    data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.cal(data);
+                    data = GARSALIX.Components.PDF4NET.PDFIO.cal(data);
 
                     if (parms != null && parms.Length > i)
                     {
@@ -429,7 +429,7 @@ namespace PDF4NETLibrary.Images
                         int columns = d.GetValue("/Columns", paramWidth);
                         int colors = d.GetValue("/Colors", 1);
                         int bpc = d.GetValue("/BitsPerComponent", 8);
-                        data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(data, predictor, bpc, paramHeight, columns, colors);
+                        data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(data, predictor, bpc, paramHeight, columns, colors);
                     }
                 }
             }
@@ -621,7 +621,7 @@ namespace PDF4NETLibrary.Images
                                 {
 
                                     String filter = colTableObj.Dictionary.GetValue("/Filter", "");
-                                    colTable = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(colTableObj.Stream, filter);
+                                    colTable = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(colTableObj.Stream, filter);
 
                                 }
                             }
@@ -1367,7 +1367,7 @@ namespace PDF4NETLibrary.Images
             }
             else
             { 
-                maskData = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(softMask.Stream, filter);
+                maskData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(softMask.Stream, filter);
 
                 PDFDictionary parameters = softMask.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null); //decoding parms
                 if (parameters != null)
@@ -1377,7 +1377,7 @@ namespace PDF4NETLibrary.Images
                     int columns = (parameters.GetValue("/Columns", width));
                     int colors = (parameters.GetValue("/Colors", 1));
                     int bpc = (parameters.GetValue("/BitsPerComponent", 8));
-                    maskData = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(maskData, predictor, bpc, height, columns, colors);
+                    maskData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(maskData, predictor, bpc, height, columns, colors);
                 }
             }
 
@@ -1456,7 +1456,7 @@ namespace PDF4NETLibrary.Images
             }
             else
             {
-                imgData = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(mask.Stream, filter);
+                imgData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(mask.Stream, filter);
 
                 PDFDictionary parameters = mask.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null); //decoding parms
                 if (parameters != null)
@@ -1466,7 +1466,7 @@ namespace PDF4NETLibrary.Images
                     int columns = (parameters.GetValue("/Columns", width));
                     int colors = (parameters.GetValue("/Colors", 1));
                     int bpc = (parameters.GetValue("/BitsPerComponent", 8));
-                    imgData = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(imgData, predictor, bpc, height, columns, colors);
+                    imgData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(imgData, predictor, bpc, height, columns, colors);
                 }
                 rowSize = imgData.Length / maskHeight;
             }

@@ -26,7 +26,7 @@ namespace GARSALIX.Components.PDF4NET {
 		/// <summary>
 		/// Internal usage only.
 		/// </summary>
-		private Cos.pdf4net_symbol031 partialSaveContext;
+		private Cos.PDFWriterContext partialSaveContext;
 
 		/// <summary>
 		/// Internal usage only: ID of the save in progress, which the objects of PDF4NET.cs compare.
@@ -346,7 +346,7 @@ namespace GARSALIX.Components.PDF4NET {
 		/// The document ID in hexadecimal form.
 		/// </summary>
 		public string ID {
-			get { return pdf4net_symbol03.faj(documentId); }
+			get { return PDFStringHelper.faj(documentId); }
 		}
 
 		/// <summary>
@@ -858,7 +858,7 @@ namespace GARSALIX.Components.PDF4NET {
 			Random random = new Random();
 			int randomNumber = random.Next(int.MaxValue);
 			saveSessionID = randomNumber;
-			partialSaveContext = new Cos.pdf4net_symbol031(randomNumber, stream, false);
+			partialSaveContext = new Cos.PDFWriterContext(randomNumber, stream, false);
 			partialSaveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
 			documentFile.Parser.pdf4net_symbol01(partialSaveContext, securityManager, documentId);
 		}
@@ -878,7 +878,7 @@ namespace GARSALIX.Components.PDF4NET {
 			Random random = new Random();
 			int randomNumber = random.Next(int.MaxValue);
 			saveSessionID = randomNumber;
-			partialSaveContext = new Cos.pdf4net_symbol031(randomNumber, stream, false);
+			partialSaveContext = new Cos.PDFWriterContext(randomNumber, stream, false);
 			partialSaveContext.SaveFormat = saveFormat;
 			partialSaveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
 			documentFile.Parser.pdf4net_symbol01(partialSaveContext, securityManager, documentId);
@@ -1354,9 +1354,9 @@ namespace GARSALIX.Components.PDF4NET {
 				documentFile.Parser.SaveOptions.IncrementalUpdate = false;
 			}
 
-            int randomNumber = pdf4net_symbol04.pdf4net_symbol00();
+            int randomNumber = PDFIO.pdf4net_symbol00();
             saveSessionID = randomNumber;
-            Cos.pdf4net_symbol031 saveContext = new GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031(randomNumber, c, documentFile.Parser.SaveOptions.IncrementalUpdate);
+            Cos.PDFWriterContext saveContext = new GARSALIX.Components.PDF4NET.Cos.PDFWriterContext(randomNumber, c, documentFile.Parser.SaveOptions.IncrementalUpdate);
             saveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
             if (saveOptions.SaveFormat == PDFDocumentSaveFormat.PDFA1b) {
 				ValidatePDFA();
@@ -1485,10 +1485,10 @@ namespace GARSALIX.Components.PDF4NET {
 						string type = item.Dictionary.GetValue("/PDF4NET:Type", "");
 						if (type != "") {
 							if ((type == "/UnderCanvas") && (underLayerCount == 0) && (!contentOnly)) {
-							    pdf4net_symbol04.pdf4net_symbol00(item.InternalStream, "Q\n");
+							    PDFIO.pdf4net_symbol00(item.InternalStream, "Q\n");
 							}
 							if ((type == "/Canvas") && (canvasLayerCount == 0) && (!contentOnly)) {
-							    pdf4net_symbol04.pdf4net_symbol00(item.InternalStream, "Q\n");
+							    PDFIO.pdf4net_symbol00(item.InternalStream, "Q\n");
 							}
 							if (type == "/EndCanvasLayer") {
 								lastCanvasLayer = item;
@@ -1502,17 +1502,17 @@ namespace GARSALIX.Components.PDF4NET {
 							}
 							if ((type != "/EndCanvasLayer") && (type != "/PageEnvelope")) {
 				 				item.Dictionary.SetName("/Filter", "/FlateDecode");
-								item.Stream = pdf4net_symbol04.pdf4net_symbol05(item.Stream);
+								item.Stream = PDFIO.pdf4net_symbol05(item.Stream);
 							}
 						}
 					}
 				}
 			}
 			if (pageEnvelopeObject != null) {
-				pdf4net_symbol04.pdf4net_symbol00(pageEnvelopeObject.InternalStream, "Q\n");
+				PDFIO.pdf4net_symbol00(pageEnvelopeObject.InternalStream, "Q\n");
 			}
 			if (lastCanvasLayer != null) {
-				pdf4net_symbol04.pdf4net_symbol00(lastCanvasLayer.InternalStream, "Q\n");
+				PDFIO.pdf4net_symbol00(lastCanvasLayer.InternalStream, "Q\n");
 			}
 			PDFDictionary resources = pageObject.GetValue("/Resources", (PDFDictionary)null);
 			if (resources != null) {
@@ -1535,7 +1535,7 @@ namespace GARSALIX.Components.PDF4NET {
                         string subtype = xObject.Dictionary.GetValue("/Subtype", "");
                         string filter = xObject.Dictionary.GetValue("/Filter", "");
                         if ((subtype == "/Form") && (filter == "")) {
-                            xObject.Stream = pdf4net_symbol04.pdf4net_symbol05(xObject.Stream);
+                            xObject.Stream = PDFIO.pdf4net_symbol05(xObject.Stream);
                             xObject.Dictionary.SetName("/Filter", "/FlateDecode");
                         }
                         PDFDictionary resources = xObject.Dictionary.GetValue("/Resources", (PDFDictionary)null);
@@ -1673,7 +1673,7 @@ namespace GARSALIX.Components.PDF4NET {
 							Array.Copy(signedCmsBytes, newSignedCms, signedCmsBytes.Length);
 							signedCmsBytes = newSignedCms;
 						}
-						string signedCmsAsString = pdf4net_symbol03.pdf4net_symbol01(signedCmsBytes);
+						string signedCmsAsString = PDFStringHelper.pdf4net_symbol01(signedCmsBytes);
 						stream.Seek(signature.ContentsStartOffset, SeekOrigin.Begin);
 						byte[] signedCmsAsByteArray = Encoding.ASCII.GetBytes(signedCmsAsString);
 						stream.Write(signedCmsAsByteArray, 0, signedCmsAsByteArray.Length);
@@ -1927,7 +1927,7 @@ namespace GARSALIX.Components.PDF4NET {
                 return "";
             }
             int pageNumber = pageNumberingRanges[pageRange].StartPageNumber + (pageIndex - pageNumberingRanges[pageRange].StartPageIndex);
-            string pageNumberAsString = pdf4net_symbol03.pdf4net_symbol00(pageNumber, pageNumberingRanges[pageRange].NumberingStyle);
+            string pageNumberAsString = PDFStringHelper.pdf4net_symbol00(pageNumber, pageNumberingRanges[pageRange].NumberingStyle);
             return pageNumberingRanges[pageRange].PageNumberPrefix + pageNumberAsString + pageNumberingRanges[pageRange].PageNumberSuffix;
         }
 

@@ -141,7 +141,7 @@ namespace GARSALIX.Components.PDF4NET
 				// Enhance performance by compressed stream.
 				if (scriptbytes.Length > 32)
 				{
-					scriptbytes = pdf4net_symbol04.pdf4net_symbol05(scriptbytes);
+					scriptbytes = PDFIO.pdf4net_symbol05(scriptbytes);
 					jsAction.Dictionary.SetName("/Filter", "/FlateDecode");
 				}
 				jsAction.Stream = scriptbytes;

@@ -41,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     // 2-byte mark, a script of up to 31 characters stays raw.
                     if (data.Length > 64)
                     {
-                        cos.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(data);
+                        cos.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(data);
 
                         cos.Dictionary["/Filter"] = new PDFName("/FlateDecode");
                     }
@@ -71,7 +71,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
 
                 // Throws if /JS is not a stream; actions loaded or created by this class always
                 // have one.
-                return GARSALIX.Components.PDF4NET.pdf4net_symbol03.pdf4net_symbol02(cos.DecodedStream);
+                return GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol02(cos.DecodedStream);
             }
             set
             {
@@ -94,7 +94,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                 // behind by an earlier, longer script.
                 if (data.Length > 64)
                 {
-                    cos.Stream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol05(data);
+                    cos.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(data);
 
                     cos.Dictionary["/Filter"] = new PDFName("/FlateDecode");
                 }

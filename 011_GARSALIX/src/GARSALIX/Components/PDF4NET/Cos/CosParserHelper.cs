@@ -792,7 +792,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			}
 			byte[] bytes = new byte[end - index];
 			Array.Copy(data, index, bytes, 0, bytes.Length);
-			bytes = GARSALIX.Components.PDF4NET.pdf4net_symbol03.fak(bytes);
+			bytes = GARSALIX.Components.PDF4NET.PDFStringHelper.fak(bytes);
 			byte[] result = new byte[bytes.Length + 1];
 			// The '#' prefix marks the result as a converted string so GetNextToken later reports
 			// it as a String.
@@ -1379,9 +1379,9 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		/// <param name="data">CosType object which will be parsed.</param>
 		/// <param name="nestedKeys">Keys whose values are parsed as nested entries.</param>
 		/// <returns>Object that contains required properties.</returns>
-		internal static pdf4net_symbol011 ParseDictionary(byte[] data, Hashtable nestedKeys)
+		internal static PDFDictionaryTokens ParseDictionary(byte[] data, Hashtable nestedKeys)
 		{
-			pdf4net_symbol011 result = new pdf4net_symbol011();
+			PDFDictionaryTokens result = new PDFDictionaryTokens();
 			int position = 0;
 			int end = position;
 			string key = "";

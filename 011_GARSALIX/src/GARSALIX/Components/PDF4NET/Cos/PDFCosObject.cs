@@ -204,7 +204,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             get
             {
                 string sFilter = m_dictionary.GetValue("/Filter", "");
-                return GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00(Stream, sFilter);
+                return GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(Stream, sFilter);
             }
         }
 		#endregion Public Properties
@@ -212,7 +212,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
 		#region Internal/private Methods
 		/// <summary>Assigns an object ID to this object when requested and walks its children.</summary>
-		internal long EstimateLength(pdf4net_symbol031 context, long nextObjectID, bool assignIDs)
+		internal long EstimateLength(PDFWriterContext context, long nextObjectID, bool assignIDs)
 		{
 			// Nothing is numbered or walked when assignIDs is false; the counter comes back
 			// unchanged.
@@ -239,7 +239,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Assigns object IDs to this object and the objects it references.</summary>
-		internal long EstimateLength(pdf4net_symbol031 context, long nextObjectID)
+		internal long EstimateLength(PDFWriterContext context, long nextObjectID)
 		{
 			// Once this object has been visited in the session, neither it nor its children are
 			// walked again.
@@ -281,7 +281,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Assigns object IDs starting with the pages and then the remaining catalog entries.</summary>
-		internal long pdf4net_symbol09(pdf4net_symbol031 context, long nextObjectID)
+		internal long pdf4net_symbol09(PDFWriterContext context, long nextObjectID)
 		{
 			// The catalog must have /Pages with /Kids; a null from either lookup makes the
 			// dereference throw.
@@ -319,7 +319,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Assigns object IDs to the objects referenced by a dictionary.</summary>
-		internal virtual long EstimateLength(PDFDictionary dictionary, pdf4net_symbol031 context, long nextObjectID)
+		internal virtual long EstimateLength(PDFDictionary dictionary, PDFWriterContext context, long nextObjectID)
 		{
 			string[] keys = dictionary.Keys;
 			foreach (string key in keys)
@@ -341,7 +341,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Assigns object IDs to the objects referenced by an array.</summary>
-		internal long EstimateLength(PDFArray arr, pdf4net_symbol031 context, long nextObjectID)
+		internal long EstimateLength(PDFArray arr, PDFWriterContext context, long nextObjectID)
 		{
 			for (int index = 0; index < arr.Length; index++)
 			{
@@ -430,7 +430,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Writes the object and the objects it references to the destination stream.</summary>
-		internal override void WriteObject(pdf4net_symbol031 context, PDFSecurityManager securityManager, Int64 objID)
+		internal override void WriteObject(PDFWriterContext context, PDFSecurityManager securityManager, Int64 objID)
 		{
 			if (IsObjectSaved(context.SessionID)) return;
 			base.WriteObject(context, securityManager, objID);
@@ -448,7 +448,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 					PDFSecurityManager streamSecurity = securityManager;
 					if (securityManager != null && !securityManager.EncryptMetadata && securityManager.Revision >= 4 && m_dictionary.GetValue("/Type", "") == "/Metadata")
 						streamSecurity = null;
-					encodedStream = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(streamSecurity, (int)m_objectID, 0, streamData);
+					encodedStream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(streamSecurity, (int)m_objectID, 0, streamData);
 					m_dictionary.SetInt("/Length", encodedStream.Length);
 				}
 				// The offset is recorded just before the "N 0 obj" header because the
@@ -492,7 +492,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Writes the objects referenced by a dictionary.</summary>
-		internal virtual void WritePdfObject(PDFDictionary dictionary, pdf4net_symbol031 context, PDFSecurityManager securityManager)
+		internal virtual void WritePdfObject(PDFDictionary dictionary, PDFWriterContext context, PDFSecurityManager securityManager)
 		{
 			// The return value of this lookup is discarded.
 			dictionary.GetValue("/Type", "");
@@ -515,7 +515,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Collects the objects reachable from a dictionary.</summary>
-		internal virtual void pdf4net_symbol07(PDFDictionary dictionary, pdf4net_symbol031 context, PDFSecurityManager securityManager)
+		internal virtual void pdf4net_symbol07(PDFDictionary dictionary, PDFWriterContext context, PDFSecurityManager securityManager)
 		{
 			dictionary.GetValue("/Type", "");
 			// A breadth-first walk over a work list. Objects are added again each time they are
@@ -569,7 +569,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Writes the objects referenced by an array.</summary>
-		internal void WritePdfObject(PDFArray arr, pdf4net_symbol031 context, PDFSecurityManager securityManager)
+		internal void WritePdfObject(PDFArray arr, PDFWriterContext context, PDFSecurityManager securityManager)
 		{
 			for (int index = 0; index < arr.Length; index++)
 			{
@@ -589,7 +589,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Writes the cross-reference entry of the object.</summary>
-		internal override void WriteXref(pdf4net_symbol031 context)
+		internal override void WriteXref(PDFWriterContext context)
 		{
 			if (IsXrefSaved(context.SessionID)) return;
 			base.WriteXref(context);
@@ -625,7 +625,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Writes the cross-reference entries of the objects referenced by a dictionary.</summary>
-		internal virtual void SetModified(PDFDictionary dictionary, pdf4net_symbol031 context)
+		internal virtual void SetModified(PDFDictionary dictionary, PDFWriterContext context)
 		{
 			dictionary.GetValue("/Type", "");
 			string[] keys = dictionary.Keys;
@@ -647,7 +647,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Writes the cross-reference entries of the objects referenced by an array.</summary>
-		internal void SetModified(PDFArray arr, pdf4net_symbol031 context)
+		internal void SetModified(PDFArray arr, PDFWriterContext context)
 		{
 			for (int index = 0; index < arr.Length; index++)
 			{
@@ -750,7 +750,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
             if (Dictionary.IsLogicalMatch(other.Dictionary) == false) return false;
 
-            return GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol00((Array)Stream, (Array)other.Stream) == true;
+            return GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00((Array)Stream, (Array)other.Stream) == true;
         }
 		#endregion Internal/private Methods
 	}

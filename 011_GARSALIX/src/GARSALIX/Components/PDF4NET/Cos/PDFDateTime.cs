@@ -43,13 +43,13 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		#endregion Public Properties
 
 		#region Internal/private Methods
-		internal override void WriteObject(pdf4net_symbol031 context, PDFSecurityManager securityManager, Int64 objID)
+		internal override void WriteObject(PDFWriterContext context, PDFSecurityManager securityManager, Int64 objID)
 		{
 			string date		= ToString();
 			// The date string is converted to bytes, then encoded for objID at generation 0 before
 			// it is escaped.
-			byte[] byteData	= GARSALIX.Components.PDF4NET.pdf4net_symbol03.fai(date);
-			byteData		= GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(securityManager, (int)objID, 0, byteData);
+			byte[] byteData	= GARSALIX.Components.PDF4NET.PDFStringHelper.fai(date);
+			byteData		= GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(securityManager, (int)objID, 0, byteData);
 			// The bytes are written as a literal string in parentheses; line feed, return, tab,
 			// backspace, form feed, backslash and parentheses are escaped with a backslash so
 			// encoded bytes cannot end the string early.

@@ -360,7 +360,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
         #region Write Pdf Object
 
-        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(PDFWriterContext saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             WriteValueToStream(saveOptions.DestinationStream, "<<\n");
 
@@ -883,7 +883,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             SetStringAsData("/ByteRange", "[                                ]");
         }
 
-        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(PDFWriterContext saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             string[] keys = Keys;
 
@@ -942,7 +942,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// their order except the key that was first, which moves to where /Pages was. A pagesIndex
         /// of 0 or -1 means no swap is needed.
         /// </summary>
-        internal override long EstimateLength(PDFDictionary pageDictionary, pdf4net_symbol031 saveOptions, long length)
+        internal override long EstimateLength(PDFDictionary pageDictionary, PDFWriterContext saveOptions, long length)
         {
             string[] keys = pageDictionary.Keys;
 
@@ -989,7 +989,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// Same /Pages-first order and type dispatch as EstimateLength, so estimates and writing
         /// visit objects in the same sequence.
         /// </summary>
-        internal override void WritePdfObject(PDFDictionary pageDictionary, pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager)
+        internal override void WritePdfObject(PDFDictionary pageDictionary, PDFWriterContext saveOptions, PDFSecurityManager securityManager)
         {
             string[] keys = pageDictionary.Keys;
 
@@ -1031,7 +1031,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// <summary>
         /// Same key order and dispatch as WritePdfObject.
         /// </summary>
-        internal override void SetModified(PDFDictionary pageDictionary, pdf4net_symbol031 saveOptions)
+        internal override void SetModified(PDFDictionary pageDictionary, PDFWriterContext saveOptions)
         {
             string[] keys = pageDictionary.Keys;
 

@@ -106,7 +106,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// Saves the object into the pdfStream.
         /// </summary>
         /// <param name="options">Save options</param>
-        internal virtual void WriteObject(pdf4net_symbol031 options, PDFSecurityManager securityManager, long objectNumber)
+        internal virtual void WriteObject(PDFWriterContext options, PDFSecurityManager securityManager, long objectNumber)
         {
             this.saveObjectSessionID = options.SessionID;
         }
@@ -115,7 +115,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// Saves the object xref information into the pdfStream
         /// </summary>
         /// <param name="options">Save options</param>
-        internal virtual void WriteXref(pdf4net_symbol031 options)
+        internal virtual void WriteXref(PDFWriterContext options)
         {
             this.saveXrefSessionID = options.SessionID;
         }
@@ -510,7 +510,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// Each item is followed by one space. Example: items true and an object with ID 5 give
         /// "[true 5 0 R ]".
         /// </summary>
-        internal override void WriteObject(pdf4net_symbol031 options, PDFSecurityManager securityManager, long objectNumber)
+        internal override void WriteObject(PDFWriterContext options, PDFSecurityManager securityManager, long objectNumber)
         {
             WriteValueToStream(options.DestinationStream, "[");
 
@@ -724,7 +724,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             return (_value ? 4 : 5);
         }
 
-        internal override void WriteObject(pdf4net_symbol031 options, PDFSecurityManager securityManager, long objectNumber)
+        internal override void WriteObject(PDFWriterContext options, PDFSecurityManager securityManager, long objectNumber)
         {
             WriteValueToStream(options.DestinationStream, ToString());
         }

@@ -21,7 +21,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             return 4;
         }
 
-        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(PDFWriterContext saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             WriteValueToStream(saveOptions.DestinationStream, ToString());
         }

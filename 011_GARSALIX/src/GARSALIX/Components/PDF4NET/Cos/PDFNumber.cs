@@ -36,7 +36,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             return ToString().Length;
         }
 
-        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(PDFWriterContext saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             WriteValueToStream(saveOptions.DestinationStream, ToString());
         }

@@ -46,7 +46,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             return ToString().Length;
         }
 
-        internal override void WriteObject(pdf4net_symbol031 saveOptions, PDFSecurityManager securityManager, long parentObjID)
+        internal override void WriteObject(PDFWriterContext saveOptions, PDFSecurityManager securityManager, long parentObjID)
         {
             WriteValueToStream(saveOptions.DestinationStream, this.ToString());
         }

@@ -49,7 +49,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  return text.Length;
  }
 
- internal override void WriteObject(pdf4net_symbol031 writer, PDFSecurityManager securityManager, long objectIndex)
+ internal override void WriteObject(PDFWriterContext writer, PDFSecurityManager securityManager, long objectIndex)
  {
  WriteValueToStream(writer.DestinationStream, ToString());
  }
@@ -144,7 +144,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  {
  // The binary value takes priority over the text when both are set, so the length must come from
  // the same bytes that get written.
- byte[] bytes = GARSALIX.Components.PDF4NET.pdf4net_symbol03.fai(text);
+ byte[] bytes = GARSALIX.Components.PDF4NET.PDFStringHelper.fai(text);
  if (binary != null)
  {
  bytes = binary;
@@ -158,9 +158,9 @@ namespace GARSALIX.Components.PDF4NET.Cos
  /// <param name="writer">The writer whose destination stream receives this PDF string.</param>
  /// <param name="securityManager">Security handler used to encrypt the objects.</param>
  /// <param name="objectIndex">The index of the current object being written.</param>
- internal override void WriteObject(pdf4net_symbol031 writer, PDFSecurityManager securityManager, long objectIndex)
+ internal override void WriteObject(PDFWriterContext writer, PDFSecurityManager securityManager, long objectIndex)
  {
- byte[] data = GARSALIX.Components.PDF4NET.pdf4net_symbol03.fai(text);
+ byte[] data = GARSALIX.Components.PDF4NET.PDFStringHelper.fai(text);
  if (binary != null)
  {
  data = binary;
@@ -168,7 +168,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  // Encryption happens before escaping, so the escape rules apply to the encrypted bytes. The
  // length reported above is the unencrypted, unescaped byte count and can differ from what is
  // actually written.
- data = GARSALIX.Components.PDF4NET.pdf4net_symbol04.pdf4net_symbol01(securityManager, (int)(objectIndex), 0, data);
+ data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(securityManager, (int)(objectIndex), 0, data);
  writer.DestinationStream.WriteByte((byte)'(');
  // Line feed, carriage return, tab, backspace and form feed become two-character escapes.
  // Backslash and both parentheses are escaped so that an unbalanced ")" cannot end the string

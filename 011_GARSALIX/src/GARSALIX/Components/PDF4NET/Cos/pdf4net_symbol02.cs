@@ -35,7 +35,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		#endregion Public Properties
 
 		#region Internal/private Methods
-		internal override void WriteObject(pdf4net_symbol031 context, PDFSecurityManager securityManager, Int64 objID)
+		internal override void WriteObject(PDFWriterContext context, PDFSecurityManager securityManager, Int64 objID)
 		{
 			// Always writes the literal "null", whatever Data holds.
 			WriteValueToStream(context.DestinationStream, ToString());

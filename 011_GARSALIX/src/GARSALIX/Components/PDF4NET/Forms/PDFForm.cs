@@ -824,14 +824,14 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// </param>
 		private void ExportFdfData(Stream stream, PDFExportDataOptions options, string pdfFilename)
 		{
-			GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031 writer = new GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031(0, stream, false);
+			GARSALIX.Components.PDF4NET.Cos.PDFWriterContext writer = new GARSALIX.Components.PDF4NET.Cos.PDFWriterContext(0, stream, false);
 
 			// The FDF is written as raw text: a header, then one object whose /F holds the PDF
 			// file name as hex. The document ID is used as both /ID entries.
 			byte[] fdfHeader = Encoding.ASCII.GetBytes("%FDF-1.2\n");
 			stream.Write(fdfHeader, 0, fdfHeader.Length);
 			StringBuilder sb = new StringBuilder();
-			sb.AppendFormat("1 0 obj<</FDF <</F <{0}> /ID [<{1}><{1}>] /Fields [", pdf4net_symbol03.faj(PDFEncoding.StringToBytes(pdfFilename)), document.ID);
+			sb.AppendFormat("1 0 obj<</FDF <</F <{0}> /ID [<{1}><{1}>] /Fields [", PDFStringHelper.faj(PDFEncoding.StringToBytes(pdfFilename)), document.ID);
 			fdfHeader = Encoding.ASCII.GetBytes(sb.ToString());
 			stream.Write(fdfHeader, 0, fdfHeader.Length);
 
@@ -859,7 +859,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		/// </summary>
 		/// <param name="writer"></param>
 		/// <param name="field"></param>
-		private void WriteFdfField(GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol031 writer, PDFCosObject field)
+		private void WriteFdfField(GARSALIX.Components.PDF4NET.Cos.PDFWriterContext writer, PDFCosObject field)
 		{
 			// Fields without a partial name are skipped, and so are their kids.
 			string name = field.Dictionary.GetValue("/T", (string)"");

@@ -7,7 +7,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
     /// This holds the state of one save run: where the output goes, the new cross-reference table,
     /// and which objects have been written or numbered.
     /// </summary>
-    internal class pdf4net_symbol031
+    internal class PDFWriterContext
     {
         int sessionID;
         // The stream where the file is saved
@@ -33,7 +33,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// </summary>
         long lastAssignedObjectID;
 
-        internal pdf4net_symbol031(int sessionID, Stream destinationStream, bool isIncrementalUpdate)
+        internal PDFWriterContext(int sessionID, Stream destinationStream, bool isIncrementalUpdate)
         {
             this.sessionID = sessionID;
             this.destinationStream = destinationStream;

@@ -7,11 +7,11 @@ namespace GARSALIX.Components.PDF4NET.Cos
  /// <summary>
  /// Maps string keys to raw byte arrays; a missing key reads back as null.
  /// </summary>
- internal class pdf4net_symbol011
+ internal class PDFDictionaryTokens
  {
  private Hashtable table;
 
- public pdf4net_symbol011()
+ public PDFDictionaryTokens()
  {
  table = new Hashtable();
  }

@@ -12,7 +12,7 @@ namespace GARSALIX.Components.PDF4NET
     /// (Flate, LZW, ASCII85, ASCIIHex, RunLength, predictors), encryption of object data, name
     /// escaping and raw writes.
     /// </summary>
-    internal static class pdf4net_symbol04
+    internal static class PDFIO
     {
         private static readonly Random random = new Random();
 

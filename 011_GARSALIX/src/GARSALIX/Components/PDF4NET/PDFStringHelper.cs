@@ -9,7 +9,7 @@ namespace GARSALIX.Components.PDF4NET
     /// String helpers of the object model (the reader calls this type PDFStringHelper): text to
     /// PDF string bytes and back, string tokens to bytes, hex strings and numbers.
     /// </summary>
-    internal static class pdf4net_symbol03
+    internal static class PDFStringHelper
     {
         /// <summary>
         /// The bytes of a text string: one byte per character when all characters fit in a byte,
