@@ -6,10 +6,7 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Text;
 
-using boolean;
 using @case;
-using @break;
-using @catch;
 
 
 namespace @class

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-namespace @const
+namespace PdfObjects
 {
 	#region ArrayListEnumerator
 	/// <summary>

@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace @byte
+namespace PdfObjects
 {
 	/// <summary>
 	/// A class that holds the shared tables that are needed to 

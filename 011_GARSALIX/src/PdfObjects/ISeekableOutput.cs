@@ -1,4 +1,4 @@
-namespace boolean {
+namespace PdfObjects {
 
 	/// <summary>
 	/// This interface is implemented by any class implementing a seekable I/O capability.

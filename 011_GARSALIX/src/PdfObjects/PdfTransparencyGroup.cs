@@ -1,4 +1,4 @@
-namespace @break 
+namespace PdfObjects 
 {
 	using System;
 	using System.IO;

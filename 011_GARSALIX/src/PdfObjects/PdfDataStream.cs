@@ -1,4 +1,4 @@
-namespace boolean
+namespace PdfObjects
 {
 	using System.IO;
 	using System.Text;

@@ -4,7 +4,7 @@ using System.Text;
 using GARSALIX.Components.PDF4NET.PDFFile;
 using GARSALIX.Components.PDF4NET.Graphics;
 
-namespace @const
+namespace PdfObjects
 {
   internal class PdfStreamObject : PDFImportedObject
   {

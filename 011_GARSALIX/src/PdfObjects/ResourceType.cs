@@ -1,4 +1,4 @@
-namespace @abstract
+namespace PdfObjects
 {
 
 	/// <summary>

@@ -1,4 +1,4 @@
-namespace byvalue {
+namespace PdfObjects {
 
 	/// <summary>
 	/// RGB color components.

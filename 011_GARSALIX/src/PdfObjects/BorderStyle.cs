@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 using GARSALIX.Components.PDF4NET.PDFFile;
 
-namespace @char
+namespace PdfObjects
 {
 	/// <summary>
 	/// Border style dictionary (/Type /Border) that an annotation references through /BS.

@@ -1,4 +1,4 @@
-namespace @char 
+namespace PdfObjects 
 {
 	using System;
 	using System.IO;

@@ -4,7 +4,7 @@ using System.Text;
 using System.Globalization;
 using GARSALIX.Components.PDF4NET.PDFFile;
 
-namespace @break
+namespace PdfObjects
 {
 	internal class Annotation : PDFImportedObject
 	{
@@ -21,7 +21,7 @@ namespace @break
 		///<summary>Flags field value</summary>
 		private int flags = -1;
 		///<summary>Border style object</summary>
-		private global::@char.BorderStyle borderStyle = null;
+		private BorderStyle borderStyle = null;
 		///<summary>Border style in string</summary>
 		private string border = "";
 		///<summary>Normal apearence dictionary</summary>
@@ -147,7 +147,7 @@ namespace @break
 		}
 
 		///<summary>Border style object</summary>
-		public global::@char.BorderStyle BorderStyle
+		public BorderStyle BorderStyle
 		{
 			get { return this.borderStyle; }
 			set { this.borderStyle = value; }

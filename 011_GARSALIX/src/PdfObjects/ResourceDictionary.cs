@@ -1,4 +1,4 @@
-namespace @char 
+namespace PdfObjects 
 {
 	using System;
 	using System.IO;
@@ -574,33 +574,33 @@ namespace @char
 		/// comparison, and returns the first match. Returns null when the list is null or holds no
 		/// match.
 		/// </summary>
-		internal global::@abstract.PdfResource FindResource(global::@abstract.ResourceType resourceType, string name)
+		internal global::@abstract.PdfResource FindResource(ResourceType resourceType, string name)
 		{
-			if(this._Page_XObject != null && resourceType == global::@abstract.ResourceType.Image)
+			if(this._Page_XObject != null && resourceType == ResourceType.Image)
 				for(int i=0;i<this._Page_XObject.Count;i++)
 					if(((global::@abstract.PdfResource)this._Page_XObject[i]).Name == name)
 						return (global::@abstract.PdfResource)this._Page_XObject[i];
-			if(this._Page_Font != null && resourceType == global::@abstract.ResourceType.Font)
+			if(this._Page_Font != null && resourceType == ResourceType.Font)
 				for(int i=0;i<this._Page_Font.Count;i++)
 					if(((global::@abstract.PdfResource)this._Page_Font[i]).Name == name)
 						return (global::@abstract.PdfResource)this._Page_Font[i];
-			if(this._Page_ExtGState != null && resourceType == global::@abstract.ResourceType.ExtGState)
+			if(this._Page_ExtGState != null && resourceType == ResourceType.ExtGState)
 				for(int i=0;i<this._Page_ExtGState.Count;i++)
 					if(((global::@abstract.PdfResource)this._Page_ExtGState[i]).Name == name)
 						return (global::@abstract.PdfResource)this._Page_ExtGState[i];
-			if(this._Page_Pattern != null && resourceType == global::@abstract.ResourceType.Pattern)
+			if(this._Page_Pattern != null && resourceType == ResourceType.Pattern)
 				for(int i=0;i<this._Page_Pattern.Count;i++)
 					if(((global::@abstract.PdfResource)this._Page_Pattern[i]).Name == name)
 						return (global::@abstract.PdfResource)this._Page_Pattern[i];
-			if(this._Page_Shading != null && resourceType == global::@abstract.ResourceType.Shading)
+			if(this._Page_Shading != null && resourceType == ResourceType.Shading)
 				for(int i=0;i<this._Page_Shading.Count;i++)
 					if(((global::@abstract.PdfResource)this._Page_Shading[i]).Name == name)
 						return (global::@abstract.PdfResource)this._Page_Shading[i];
-			if(this._Page_ColorSpace != null && resourceType == global::@abstract.ResourceType.ColorSpace)
+			if(this._Page_ColorSpace != null && resourceType == ResourceType.ColorSpace)
 				for(int i=0;i<this._Page_ColorSpace.Count;i++)
 					if(((global::@abstract.PdfResource)this._Page_ColorSpace[i]).Name == name)
 						return (global::@abstract.PdfResource)this._Page_ColorSpace[i];
-			if(this._Page_Properties != null && resourceType == global::@abstract.ResourceType.Property)
+			if(this._Page_Properties != null && resourceType == ResourceType.Property)
 				for(int i=0;i<this._Page_Properties.Count;i++)
 					if(((global::@abstract.PdfResource)this._Page_Properties[i]).Name == name)
 						return (global::@abstract.PdfResource)this._Page_Properties[i];

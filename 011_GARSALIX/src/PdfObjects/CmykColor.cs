@@ -1,4 +1,4 @@
-namespace @catch
+namespace PdfObjects
 {
 	/// <summary>
 	/// CMYK color components.

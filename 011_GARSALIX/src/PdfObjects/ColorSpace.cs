@@ -3,7 +3,7 @@ using System.Text;
 using System.Collections;
 using GARSALIX.Components.PDF4NET.PDFFile;
 
-namespace @continue
+namespace PdfObjects
 {
 	/// <summary>
 	/// Color space object. Device and pattern families with no ColorantName become a lone name
@@ -22,7 +22,7 @@ namespace @continue
 		///<summary>Space's /Indexed's hi integer value</summary>
 		private int maxIndex = -1;
 		///<summary>Space's /Indexed's lookup table stream</summary>
-		private global::@abstract.PdfStreamObject lookupStream = null;
+		private PdfStreamObject lookupStream = null;
 		///<summary>Space's /Indexed's color table in "byte string" form</summary>
 		private byte[] lookupData = null;
 		///<summary>Space's tint transform function : Space type /Separation|/DeviceN</summary>
@@ -75,7 +75,7 @@ namespace @continue
 		}
 
 		///<summary>Space's /Indexed's lookup table stream</summary>
-		public global::@abstract.PdfStreamObject LookupStream
+		public PdfStreamObject LookupStream
 		{
 			get { return this.lookupStream; }
 			set { this.lookupStream = value; }
