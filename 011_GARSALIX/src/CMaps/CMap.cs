@@ -1,4 +1,4 @@
-using pdf4net_symbol07;
+using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,9 +8,6 @@ using GARSALIX.Components.PDF4NET.Cos;
 
 namespace CMaps
 {
-	using pdf4net_symbol021 = global::pdf4net_symbol07.pdf4net_symbol021;
-	using pdf4net_symbol051 = global::pdf4net_symbol07.pdf4net_symbol051;
-
 	/// <summary>
 	/// Parsed CMap: a list of codespace ranges, each owning the entries whose start code falls in
 	/// it. Until a codespacerange block is parsed, one two-byte range 00 00..FF FF covers every
@@ -315,7 +312,7 @@ namespace CMaps
 		/// Byte 0 of data is skipped, as with tokens in Parse. Step carries the length of the last
 		/// matched code so the next loop pass moves past all its bytes.
 		/// </summary>
-		internal List<PDFGlyph> DecodeGlyphs(byte[] data, pdf4net_symbol051 encoding, string[] glyphNames)
+		internal List<PDFGlyph> DecodeGlyphs(byte[] data, FontEncoding encoding, string[] glyphNames)
 		{
 			List<PDFGlyph> glyphs = new List<PDFGlyph>();
 			int step = 1;
@@ -411,21 +408,21 @@ namespace CMaps
 				// name, two-byte encodings combine two bytes, and other encodings emit nothing for
 				// the byte.
 				step = 1;
-				if (encoding == pdf4net_symbol051.StandardEncoding || encoding == pdf4net_symbol051.PDFDocEncoding || encoding == pdf4net_symbol051.None || encoding == pdf4net_symbol051.MacExpertEncoding || encoding == pdf4net_symbol051.MacRomanEncoding)
+				if (encoding == FontEncoding.StandardEncoding || encoding == FontEncoding.PDFDocEncoding || encoding == FontEncoding.None || encoding == FontEncoding.MacExpertEncoding || encoding == FontEncoding.MacRomanEncoding)
 				{
 					if ((int)data[i] < glyphNames.Length)
 					{
 						string glyphName = glyphNames[(int)data[i]];
-						int nameIndex = Array.IndexOf<string>(pdf4net_symbol021.bzn, glyphName);
-						if (nameIndex != -1 && nameIndex < pdf4net_symbol021.bzo.Length)
+						int nameIndex = Array.IndexOf<string>(FontEncodingTables.bzn, glyphName);
+						if (nameIndex != -1 && nameIndex < FontEncodingTables.bzo.Length)
 						{
-							char ch = (char)pdf4net_symbol021.bzo[nameIndex];
+							char ch = (char)FontEncodingTables.bzo[nameIndex];
 							glyphs.Add(new PDFGlyph(ch.ToString()));
 						}
 					}
 				} else
 				{
-					if (encoding != pdf4net_symbol051.IdentityHEncoding && encoding != pdf4net_symbol051.UniCNSUCS2HEncoding && encoding != pdf4net_symbol051.UniGBUCS2HEncoding && encoding != pdf4net_symbol051.UniJISUCS2HEncoding && encoding != pdf4net_symbol051.UniKSUCS2HEncoding)
+					if (encoding != FontEncoding.IdentityHEncoding && encoding != FontEncoding.UniCNSUCS2HEncoding && encoding != FontEncoding.UniGBUCS2HEncoding && encoding != FontEncoding.UniJISUCS2HEncoding && encoding != FontEncoding.UniKSUCS2HEncoding)
 					{
 						continue;
 					}

@@ -6,6 +6,7 @@ using System.Text;
 
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Text;
+using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 
 namespace pdf4net_symbol041
 {
@@ -23,7 +24,7 @@ namespace pdf4net_symbol041
         private double[] widths = null;
         private string[] mappings = null;
         private string[] encoding = null;
-        private global::pdf4net_symbol07.pdf4net_symbol051 fontEncoding;
+        private FontEncoding fontEncoding;
         private bool isComposite = false;
         private Dictionary<string, double> cidWidths = null;
 
@@ -83,7 +84,7 @@ namespace pdf4net_symbol041
             set { encoding = value; }
         }
 
-        internal global::pdf4net_symbol07.pdf4net_symbol051 FontEncoding
+        internal FontEncoding FontEncoding
         {
             get { return fontEncoding; }
             set { fontEncoding = value; }
@@ -224,7 +225,7 @@ namespace pdf4net_symbol041
 
             // Proceed encoding
             font.FontName = "Helvetica"; // Default in case of absence
-            font.FontEncoding = global::pdf4net_symbol07.pdf4net_symbol051.StandardEncoding; // Default in case of absence
+            font.FontEncoding = FontEncoding.StandardEncoding; // Default in case of absence
 
             string baseFontName = fontDict.GetValue("/BaseFont", "");
             if (baseFontName.Length > 0)
@@ -248,7 +249,7 @@ namespace pdf4net_symbol041
                 if (fontDict["/Encoding"] is PDFName)
                 {
                     encodingName = fontDict.GetValue("/Encoding", "");
-                    font.FontEncoding = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(encodingName);
+                    font.FontEncoding = FontEncodingTables.pdf4net_symbol00(encodingName);
                 }
                 else
                 {
@@ -259,13 +260,13 @@ namespace pdf4net_symbol041
                         // An encoding dictionary without /BaseEncoding falls back to
                         // StandardEncoding. Its /Differences are applied to that table further
                         // down.
-                        font.FontEncoding = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(encodingName == "" ?
+                        font.FontEncoding = FontEncodingTables.pdf4net_symbol00(encodingName == "" ?
                             "/StandardEncoding" : encodingName);
                         differences = encodingDict.GetValue("/Differences", "");
                     }
                 }
             }
-            string[] encodingTable = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(font.FontEncoding);
+            string[] encodingTable = FontEncodingTables.pdf4net_symbol00(font.FontEncoding);
 
             // Determine font type
             font.FontType = fontDict.GetValue("/Subtype", "");
@@ -302,9 +303,9 @@ namespace pdf4net_symbol041
                     // With no descriptor, the name is looked up among the standard fonts, whose
                     // entries appear to end in '*'. The index found also makes the widths below
                     // come from the standard tables.
-                    for (int index = 0; index < global::pdf4net_symbol08.pdf4net_symbol061.pdf4net_symbol01.Length; index++)
+                    for (int index = 0; index < StandardFontMetrics.pdf4net_symbol01.Length; index++)
                     {
-                        if (global::pdf4net_symbol08.pdf4net_symbol061.pdf4net_symbol01[index].IndexOf(font.FontName + "*") != -1)
+                        if (StandardFontMetrics.pdf4net_symbol01[index].IndexOf(font.FontName + "*") != -1)
                         {
                             standardFontIndex = index;
                             break;
@@ -314,9 +315,9 @@ namespace pdf4net_symbol041
                     // cap height stay 0.
                     if (standardFontIndex >= 0)
                     {
-                        font.Ascent = global::pdf4net_symbol08.pdf4net_symbol061.acm[standardFontIndex];
-                        font.Descent = global::pdf4net_symbol08.pdf4net_symbol061.acn[standardFontIndex];
-                        font.CapHeight = global::pdf4net_symbol08.pdf4net_symbol061.pdf4net_symbol02[standardFontIndex];
+                        font.Ascent = StandardFontMetrics.acm[standardFontIndex];
+                        font.Descent = StandardFontMetrics.acn[standardFontIndex];
+                        font.CapHeight = StandardFontMetrics.pdf4net_symbol02[standardFontIndex];
                     }
                 }
             }
@@ -360,7 +361,7 @@ namespace pdf4net_symbol041
                 }
                 // The descendant's fields replace everything parsed so far for the Type0 font
                 // except the encoding, which comes from the Type0 dictionary and is put back.
-                global::pdf4net_symbol07.pdf4net_symbol051 savedEncoding = font.FontEncoding;
+                FontEncoding savedEncoding = font.FontEncoding;
                 font = PdfFont.Parse(descendantDict);
                 font.FontEncoding = savedEncoding;
             }
@@ -372,7 +373,7 @@ namespace pdf4net_symbol041
             if (differences.Length > 0)
             {
                 differenceItems = GARSALIX.Components.PDF4NET.Cos.CosParserHelper.UnpackArray(System.Text.Encoding.ASCII.GetBytes(differences));
-                encodingTable = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(encodingTable, differenceItems);
+                encodingTable = FontEncodingTables.pdf4net_symbol00(encodingTable, differenceItems);
             }
 
             // Process specific ajusting by font name if whithout embedded info
@@ -380,11 +381,11 @@ namespace pdf4net_symbol041
             {
                 // For a standard font without a descriptor, widths come from the built-in metrics,
                 // reordered by the final encoding table.
-                font.Widths = global::pdf4net_symbol08.pdf4net_symbol061.pdf4net_symbol00(standardFontIndex, encodingTable);
+                font.Widths = StandardFontMetrics.pdf4net_symbol00(standardFontIndex, encodingTable);
             }
 
             // Set display charset
-            string[] displayCharset = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(encodingTable);
+            string[] displayCharset = FontEncodingTables.pdf4net_symbol00(encodingTable);
 
             // Proceed widths of actual type
             if (font.FontType == "CIDFontType0")
@@ -394,7 +395,7 @@ namespace pdf4net_symbol041
                 font.DefaultWidth = fontDict.GetValue("/DW", 1000d);
                 if (fontDict["/W"] != null)
                 {
-                    widthsMap = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(fontDict["/W"].ToString(), font.DefaultWidth);
+                    widthsMap = FontEncodingTables.pdf4net_symbol00(fontDict["/W"].ToString(), font.DefaultWidth);
                 }
             }
             else if (font.FontType == "CIDFontType2")
@@ -402,7 +403,7 @@ namespace pdf4net_symbol041
                 font.DefaultWidth = fontDict.GetValue("/DW", 1000d);
                 if (fontDict["/W"] != null)
                 {
-                    widthsMap = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(fontDict["/W"].ToString(), font.DefaultWidth);
+                    widthsMap = FontEncodingTables.pdf4net_symbol00(fontDict["/W"].ToString(), font.DefaultWidth);
                 }
             }
             else
@@ -485,7 +486,7 @@ namespace pdf4net_symbol041
             else
             {
                 // Use internal difference tables
-                font.AnsiDisplayCharset = global::pdf4net_symbol07.pdf4net_symbol021.pdf4net_symbol00(encodingTable);
+                font.AnsiDisplayCharset = FontEncodingTables.pdf4net_symbol00(encodingTable);
             }
 
             // Check display charset - check for any charset specified
@@ -559,11 +560,11 @@ namespace pdf4net_symbol041
                     else
                     {
                         // Standard character encoding
-                        if (this.fontEncoding == global::pdf4net_symbol07.pdf4net_symbol051.StandardEncoding ||
-                            this.fontEncoding == global::pdf4net_symbol07.pdf4net_symbol051.PDFDocEncoding ||
-                            this.fontEncoding == global::pdf4net_symbol07.pdf4net_symbol051.WinAnsiEncoding ||
-                            this.fontEncoding == global::pdf4net_symbol07.pdf4net_symbol051.MacExpertEncoding ||
-                            this.fontEncoding == global::pdf4net_symbol07.pdf4net_symbol051.MacRomanEncoding)
+                        if (this.fontEncoding == FontEncoding.StandardEncoding ||
+                            this.fontEncoding == FontEncoding.PDFDocEncoding ||
+                            this.fontEncoding == FontEncoding.WinAnsiEncoding ||
+                            this.fontEncoding == FontEncoding.MacExpertEncoding ||
+                            this.fontEncoding == FontEncoding.MacRomanEncoding)
                         {
                             // For type3 font skip the first paranthesis
                             if (this.fontType == "Type3")
@@ -592,10 +593,10 @@ namespace pdf4net_symbol041
                                     {
                                         string glyphName = this.encoding[item[j]];
 
-                                        int nameIndex = Array.IndexOf(global::pdf4net_symbol07.pdf4net_symbol021.bzn, glyphName);
-                                        if (nameIndex != -1 && nameIndex < global::pdf4net_symbol07.pdf4net_symbol021.bzo.Length)
+                                        int nameIndex = Array.IndexOf(FontEncodingTables.bzn, glyphName);
+                                        if (nameIndex != -1 && nameIndex < FontEncodingTables.bzo.Length)
                                         {
-                                            ushort unicode = global::pdf4net_symbol07.pdf4net_symbol021.bzo[nameIndex];
+                                            ushort unicode = FontEncodingTables.bzo[nameIndex];
 
                                             char ch = (char)unicode;
                                             PDFGlyph glyph = new PDFGlyph(ch.ToString());
@@ -605,11 +606,11 @@ namespace pdf4net_symbol041
                                 }
                             }
                         }
-                        else if (this.fontEncoding == global::pdf4net_symbol07.pdf4net_symbol051.IdentityHEncoding ||
-                            this.fontEncoding == global::pdf4net_symbol07.pdf4net_symbol051.UniCNSUCS2HEncoding ||
-                            this.fontEncoding == global::pdf4net_symbol07.pdf4net_symbol051.UniGBUCS2HEncoding ||
-                            this.fontEncoding == global::pdf4net_symbol07.pdf4net_symbol051.UniJISUCS2HEncoding ||
-                            this.fontEncoding == global::pdf4net_symbol07.pdf4net_symbol051.UniKSUCS2HEncoding)
+                        else if (this.fontEncoding == FontEncoding.IdentityHEncoding ||
+                            this.fontEncoding == FontEncoding.UniCNSUCS2HEncoding ||
+                            this.fontEncoding == FontEncoding.UniGBUCS2HEncoding ||
+                            this.fontEncoding == FontEncoding.UniJISUCS2HEncoding ||
+                            this.fontEncoding == FontEncoding.UniKSUCS2HEncoding)
                         {
                             // These encodings use two-byte codes, read high byte first. For
                             // example, bytes 0x4E 0x2D give U+4E2D.

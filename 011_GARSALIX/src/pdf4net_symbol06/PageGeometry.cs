@@ -2,6 +2,7 @@ using System;
 
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Cos;
+using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
@@ -584,8 +585,8 @@ namespace pdf4net_symbol06
 
                         if (fontData != null)
                         {
-                            global::pdf4net_symbol01.pdf4net_symbol061 fontProgram =
-                                fontData.Data as global::pdf4net_symbol01.pdf4net_symbol061;
+                            TrueTypeFontParser fontProgram =
+                                fontData.Data as TrueTypeFontParser;
 
                             string encoding =
                                 font.GetValue("/Encoding", "");

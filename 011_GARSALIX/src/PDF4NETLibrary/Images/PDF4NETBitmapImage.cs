@@ -7,12 +7,10 @@ using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
 
 using pdf4net_symbol021;
-using pdf4net_symbol04;
 using pdf4net_symbol011;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
-using pdf4net_symbol07;
 
 
 namespace PDF4NETLibrary.Images

@@ -1,8 +1,8 @@
 using System;
 using System.IO; 
 using System.Text;
-using AFM = global::pdf4net_symbol051.pdf4net_symbol01;
-using Token = global::@class.StringTokenizer;
+using GARSALIX.Components.PDF4NET.Graphics.Fonts;
+using Token = GARSALIX.Components.PDF4NET.Graphics.Fonts.StringTokenizer;
 
 namespace GARSALIX.Components.PDF4NET.Graphics
 {
@@ -14,7 +14,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 		/// The extension is checked case-insensitively before the file is opened, so a wrong name
 		/// fails without touching the disk.
 		/// </summary>
-		public static AFM LoadAFM(string fileName)
+		public static Type1FontMetrics LoadAFM(string fileName)
 		{
 			// is it an AFM file
 			if (!fileName.ToLower().EndsWith(".afm"))
@@ -45,7 +45,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
 					"does not starts with StartFontMetrics tag.");
 
 			
-			AFM afm = new AFM();
+			Type1FontMetrics afm = new Type1FontMetrics();
 
 			bool exit = false; // stops the loop when StartCharMetrics
 

@@ -24,7 +24,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         public PostScriptFont(string metricsFile, string fontDataFile, float size, bool embed)
         {
             this.Size = size;
-            pdf4net_symbol051.pdf4net_symbol01
+            Type1FontMetrics
                 metrics;
             if (metricsFile.ToLower().EndsWith(".afm"))
             {
@@ -32,7 +32,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             }
             else if (metricsFile.ToLower().EndsWith(".pfm"))
             {
-                pdf4net_symbol011.PfmFontReader reader = new pdf4net_symbol011.PfmFontReader(metricsFile);
+                PfmFontReader reader = new PfmFontReader(metricsFile);
                 metrics = reader.ReadFontMetrics();
             }
             else
@@ -114,7 +114,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             }
         }
 
-        private PDFCosObject CreateFontDictionary(pdf4net_symbol051.pdf4net_symbol01 pfmFile, string fontDataFile)
+        private PDFCosObject CreateFontDictionary(Type1FontMetrics pfmFile, string fontDataFile)
         {
             // Always 256 entries, codes 0-255 to match FirstChar 0 and LastChar 255 below;
             // characters without metrics take the average width.
@@ -148,7 +148,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
                 // Three lengths come back alongside the data and are written as /Length1, /Length2
                 // and /Length3 of the embedded stream.
-                MemoryStream mstream = pdf4net_symbol061.pdf4net_symbol04.pdf4net_symbol00(fontDataFile, out lengths);
+                MemoryStream mstream = PfbFontReader.pdf4net_symbol00(fontDataFile, out lengths);
                 PDFCosObject fontFileDict = new PDFCosObject();
                 fontFileDict.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(mstream.ToArray());
                 mstream.Close();

@@ -15,7 +15,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
 		#region Internal members
 
-        private global::pdf4net_symbol01.pdf4net_symbol061 parser = null;
+        private TrueTypeFontParser parser = null;
         private bool isFontSubset = false;
         private string friendlyName;
 
@@ -58,7 +58,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 {
                     //build parser
                     MemoryStream input = new MemoryStream(ffObj.DecodedStream);
-                    parser = new global::pdf4net_symbol05.pdf4net_symbol011(input);
+                    parser = new TrueTypeFileParser(input);
                     parser.erb();
                     input.Close();
                     
@@ -107,7 +107,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			using (FileStream f = new FileStream(trueTypeFontFile, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
 				Size = size;
-				parser = new global::pdf4net_symbol05.pdf4net_symbol011(f);
+				parser = new TrueTypeFileParser(f);
 				InitializeFont(embed, unicode);
 			}
 		}
@@ -118,8 +118,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			using (FileStream f = new FileStream(trueTypeCollectionFile, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
 				Size = size;
-				parser = new global::pdf4net_symbol05.pdf4net_symbol011(f);
-                ((global::pdf4net_symbol05.pdf4net_symbol011)parser).FontIndex = fontIndex;
+				parser = new TrueTypeFileParser(f);
+                ((TrueTypeFileParser)parser).FontIndex = fontIndex;
                 InitializeFont(embed, unicode);
 			}
 		}
@@ -134,7 +134,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			: base()
 		{
 			Size = size;
-			parser = new global::pdf4net_symbol05.pdf4net_symbol011(trueTypeFontStream);
+			parser = new TrueTypeFileParser(trueTypeFontStream);
 			InitializeFont(embed, unicode);
 		}
 
@@ -142,8 +142,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			: base()
 		{
 			Size = size;
-			parser = new global::pdf4net_symbol05.pdf4net_symbol011(trueTypeCollectionStream);
-            ((global::pdf4net_symbol05.pdf4net_symbol011)parser).FontIndex = fontIndex;
+			parser = new TrueTypeFileParser(trueTypeCollectionStream);
+            ((TrueTypeFileParser)parser).FontIndex = fontIndex;
 			InitializeFont(embed, unicode);
 		}
 
@@ -157,7 +157,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			: base()
 		{
 			Size = font.SizeInPoints;
-            parser = new global::pdf4net_symbol04.pdf4net_symbol03(font);
+            parser = new WinFontParser(font);
 			InitializeFont(embed, unicode);
 		}
 
@@ -175,7 +175,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
         #region Internal properties
 
-        internal global::pdf4net_symbol01.pdf4net_symbol061 Parser
+        internal TrueTypeFontParser Parser
         {
             get { return parser; }
             set { parser = value; }
@@ -383,7 +383,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                     if (ffObj != null)
                     {
                         MemoryStream input = new MemoryStream(ffObj.DecodedStream);
-                        parser = new global::pdf4net_symbol05.pdf4net_symbol011(input);
+                        parser = new TrueTypeFileParser(input);
                         parser.erb();
 
                         input = null;
@@ -392,7 +392,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                     else
                     {
                         MemoryStream f = LoadSystemFont(FontName, 0);
-                        parser = new global::pdf4net_symbol05.pdf4net_symbol011(f);
+                        parser = new TrueTypeFileParser(f);
                         parser.erb();
 
                         f = null;
@@ -549,7 +549,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 				// above.
 				if (encoding == "/MacRomanEncoding")
 				{
-                    data = pdf4net_symbol08.pdf4net_symbol061.pdf4net_symbol00(data);
+                    data = StandardFontMetrics.pdf4net_symbol00(data);
 				}
 			}
 			else

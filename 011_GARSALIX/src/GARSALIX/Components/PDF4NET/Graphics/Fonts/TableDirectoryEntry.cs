@@ -1,12 +1,12 @@
 using System.Globalization;
 
-namespace pdf4net_symbol031
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// One table directory entry. aem is the tag packed big-endian, and aen holds the table bytes
     /// when they come from GDI.
     /// </summary>
-    internal class pdf4net_symbol021
+    internal class TableDirectoryEntry
     {
         internal uint aem;
         internal uint pdf4net_symbol01;

@@ -1,10 +1,10 @@
-namespace pdf4net_symbol07
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// The encodings a font dictionary can name: the single-byte base encodings and the two-byte
     /// Unicode CMaps (Identity-H and the UCS2 CMaps of the CJK fonts).
     /// </summary>
-    internal enum pdf4net_symbol051
+    internal enum FontEncoding
     {
         StandardEncoding,
         PDFDocEncoding,

@@ -6,14 +6,13 @@ using System.Drawing.Text;
 using System.IO;
 using System.Runtime.InteropServices;
 using pdf4net_symbol01;
-using pdf4net_symbol031;
 
-namespace pdf4net_symbol04
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// Summary description for WinFontParser.
     /// </summary>
-    internal class pdf4net_symbol03: global::pdf4net_symbol01.pdf4net_symbol061
+    internal class WinFontParser: TrueTypeFontParser
 	{
 		/// <summary>
 		/// GDI+ font whose handle is selected into a display device context so that raw table bytes
@@ -41,7 +40,7 @@ namespace pdf4net_symbol04
 			[In, Out] Byte[] buffer, uint cbData);
 		#endregion
 
-		internal pdf4net_symbol03(Font gdiFont)
+		internal WinFontParser(Font gdiFont)
 		{
 			m_gdiFont = gdiFont;
 		}
@@ -59,7 +58,7 @@ namespace pdf4net_symbol04
 				m_hfont = m_gdiFont.ToHfont();
 				SelectObject(m_deviceContext, m_hfont);
 
-				adu = new Dictionary<string, global::pdf4net_symbol031.pdf4net_symbol021>();
+				adu = new Dictionary<string, TableDirectoryEntry>();
 				erg();
 
 				// here we are getting these to immediately dump memory
@@ -87,9 +86,9 @@ namespace pdf4net_symbol04
 		/// the bytes, so each tag is fetched from GDI at most once. Returns null when the font has
 		/// no such table.
 		/// </summary>
-		protected override global::pdf4net_symbol031.pdf4net_symbol021 pdf4net_symbol01(string tagName)
+		protected override TableDirectoryEntry pdf4net_symbol01(string tagName)
 		{
-			global::pdf4net_symbol031.pdf4net_symbol021 table = null;
+			TableDirectoryEntry table = null;
 			if(this.TableDirectory.ContainsKey(tagName))
 				table = this.TableDirectory[tagName];
 			else
@@ -100,7 +99,7 @@ namespace pdf4net_symbol04
 					adn = new MemoryStream(arrayBytes);
 					ado = new BinaryReader(adn);
 
-					table = new global::pdf4net_symbol031.pdf4net_symbol021();
+					table = new TableDirectoryEntry();
 					table.pdf4net_symbol03 = (uint)arrayBytes.Length;
 					table.aen = arrayBytes;
 					this.TableDirectory[tagName] = table;

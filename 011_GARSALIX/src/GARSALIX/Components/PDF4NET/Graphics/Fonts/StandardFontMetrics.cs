@@ -2,14 +2,14 @@ using System.Text;
 using UglyToad.PdfPig.Fonts.AdobeFontMetrics;
 using UglyToad.PdfPig.Fonts.Standard14Fonts;
 
-namespace pdf4net_symbol08
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// The 14 standard fonts: their names, ascent, descent and cap height, and glyph widths by
     /// encoding (the Adobe font metrics come from the PdfPig package); and the MacRoman form of
     /// Windows-1252 text.
     /// </summary>
-    internal static class pdf4net_symbol061
+    internal static class StandardFontMetrics
     {
         private static readonly Standard14Font[] fonts = new Standard14Font[] {
             Standard14Font.Helvetica, Standard14Font.HelveticaBold, Standard14Font.HelveticaOblique, Standard14Font.HelveticaBoldOblique,

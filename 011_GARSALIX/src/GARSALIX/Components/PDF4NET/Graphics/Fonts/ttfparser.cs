@@ -6,10 +6,9 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Text;
 
-using @case;
 
 
-namespace @class
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
 	/// <summary>
 	/// Reads the tables of a TrueType or OpenType font, either from a font file

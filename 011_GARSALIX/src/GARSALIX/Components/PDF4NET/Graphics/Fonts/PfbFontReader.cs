@@ -1,4 +1,4 @@
-namespace pdf4net_symbol061
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     using System;
     using System.IO;
@@ -7,11 +7,11 @@ namespace pdf4net_symbol061
     using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 
 	/// <summary>
-	/// Summary description for pdf4net_symbol04.
+	/// Summary description for PfbFontReader.
 	/// </summary>
-	internal class pdf4net_symbol04
+	internal class PfbFontReader
 	{
-		internal pdf4net_symbol04()
+		internal PfbFontReader()
 		{
 		}
 

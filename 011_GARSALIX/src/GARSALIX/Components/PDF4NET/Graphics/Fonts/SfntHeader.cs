@@ -1,10 +1,10 @@
-namespace pdf4net_symbol001
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// Header of an sfnt font. The first field holds the version as a 16.16 value and ael holds the
     /// table count.
     /// </summary>
-    internal class pdf4net_symbol05
+    internal class SfntHeader
     {
         public double pdf4net_symbol00;
         public ushort ael;

@@ -6,55 +6,55 @@ using System.Text;
 using UglyToad.PdfPig.Fonts;
 using PdfPigEncoding = UglyToad.PdfPig.Fonts.Encodings.Encoding;
 
-namespace pdf4net_symbol07
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// Encoding tables of the simple fonts: the glyph names of the base encodings (from the PdfPig
     /// package), /Differences, glyph names to Unicode (Adobe Glyph List) and the /W widths of CID
     /// fonts.
     /// </summary>
-    internal static class pdf4net_symbol021
+    internal static class FontEncodingTables
     {
         private static string[] glyphNames;
         private static ushort[] glyphUnicodes;
 
         /// <summary>The encoding named by a font's /Encoding or /BaseEncoding value.</summary>
-        internal static pdf4net_symbol051 pdf4net_symbol00(string encodingName)
+        internal static FontEncoding pdf4net_symbol00(string encodingName)
         {
             switch (encodingName)
             {
-                case "/WinAnsiEncoding": return pdf4net_symbol051.WinAnsiEncoding;
-                case "/MacRomanEncoding": return pdf4net_symbol051.MacRomanEncoding;
-                case "/MacExpertEncoding": return pdf4net_symbol051.MacExpertEncoding;
-                case "/PDFDocEncoding": return pdf4net_symbol051.PDFDocEncoding;
-                case "/Identity-H": return pdf4net_symbol051.IdentityHEncoding;
-                case "/UniCNS-UCS2-H": return pdf4net_symbol051.UniCNSUCS2HEncoding;
-                case "/UniGB-UCS2-H": return pdf4net_symbol051.UniGBUCS2HEncoding;
-                case "/UniJIS-UCS2-H": return pdf4net_symbol051.UniJISUCS2HEncoding;
-                case "/UniKS-UCS2-H": return pdf4net_symbol051.UniKSUCS2HEncoding;
-                default: return pdf4net_symbol051.StandardEncoding;
+                case "/WinAnsiEncoding": return FontEncoding.WinAnsiEncoding;
+                case "/MacRomanEncoding": return FontEncoding.MacRomanEncoding;
+                case "/MacExpertEncoding": return FontEncoding.MacExpertEncoding;
+                case "/PDFDocEncoding": return FontEncoding.PDFDocEncoding;
+                case "/Identity-H": return FontEncoding.IdentityHEncoding;
+                case "/UniCNS-UCS2-H": return FontEncoding.UniCNSUCS2HEncoding;
+                case "/UniGB-UCS2-H": return FontEncoding.UniGBUCS2HEncoding;
+                case "/UniJIS-UCS2-H": return FontEncoding.UniJISUCS2HEncoding;
+                case "/UniKS-UCS2-H": return FontEncoding.UniKSUCS2HEncoding;
+                default: return FontEncoding.StandardEncoding;
             }
         }
 
-        private static PdfPigEncoding BaseEncoding(pdf4net_symbol051 encoding)
+        private static PdfPigEncoding BaseEncoding(FontEncoding encoding)
         {
             switch (encoding)
             {
-                case pdf4net_symbol051.WinAnsiEncoding: return UglyToad.PdfPig.Fonts.Encodings.WinAnsiEncoding.Instance;
-                case pdf4net_symbol051.MacRomanEncoding: return UglyToad.PdfPig.Fonts.Encodings.MacRomanEncoding.Instance;
-                case pdf4net_symbol051.MacExpertEncoding:
+                case FontEncoding.WinAnsiEncoding: return UglyToad.PdfPig.Fonts.Encodings.WinAnsiEncoding.Instance;
+                case FontEncoding.MacRomanEncoding: return UglyToad.PdfPig.Fonts.Encodings.MacRomanEncoding.Instance;
+                case FontEncoding.MacExpertEncoding:
                     PdfPigEncoding expert;
                     return PdfPigEncoding.TryGetNamedEncoding(UglyToad.PdfPig.Tokens.NameToken.Create("MacExpertEncoding"), out expert) ? expert : null;
-                case pdf4net_symbol051.PDFDocEncoding: return UglyToad.PdfPig.Fonts.Encodings.PdfDocEncoding.Instance;
-                case pdf4net_symbol051.SymbolEncoding: return UglyToad.PdfPig.Fonts.Encodings.SymbolEncoding.Instance;
-                case pdf4net_symbol051.ZapfDingbatsEncoding: return UglyToad.PdfPig.Fonts.Encodings.ZapfDingbatsEncoding.Instance;
-                case pdf4net_symbol051.StandardEncoding: return UglyToad.PdfPig.Fonts.Encodings.StandardEncoding.Instance;
+                case FontEncoding.PDFDocEncoding: return UglyToad.PdfPig.Fonts.Encodings.PdfDocEncoding.Instance;
+                case FontEncoding.SymbolEncoding: return UglyToad.PdfPig.Fonts.Encodings.SymbolEncoding.Instance;
+                case FontEncoding.ZapfDingbatsEncoding: return UglyToad.PdfPig.Fonts.Encodings.ZapfDingbatsEncoding.Instance;
+                case FontEncoding.StandardEncoding: return UglyToad.PdfPig.Fonts.Encodings.StandardEncoding.Instance;
                 default: return null;
             }
         }
 
         /// <summary>The 256 glyph names of an encoding ("" for codes it leaves undefined).</summary>
-        internal static string[] pdf4net_symbol00(pdf4net_symbol051 encoding)
+        internal static string[] pdf4net_symbol00(FontEncoding encoding)
         {
             string[] table = new string[256];
             PdfPigEncoding source = BaseEncoding(encoding);
@@ -173,8 +173,8 @@ namespace pdf4net_symbol07
                 return;
             List<string> names = new List<string>();
             List<ushort> unicodes = new List<ushort>();
-            foreach (pdf4net_symbol051 encoding in new pdf4net_symbol051[] { pdf4net_symbol051.StandardEncoding, pdf4net_symbol051.WinAnsiEncoding,
-                pdf4net_symbol051.MacRomanEncoding, pdf4net_symbol051.PDFDocEncoding, pdf4net_symbol051.MacExpertEncoding, pdf4net_symbol051.SymbolEncoding })
+            foreach (FontEncoding encoding in new FontEncoding[] { FontEncoding.StandardEncoding, FontEncoding.WinAnsiEncoding,
+                FontEncoding.MacRomanEncoding, FontEncoding.PDFDocEncoding, FontEncoding.MacExpertEncoding, FontEncoding.SymbolEncoding })
             {
                 foreach (string name in pdf4net_symbol00(encoding))
                 {

@@ -1,9 +1,9 @@
-namespace pdf4net_symbol041
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// Flat holder of unsigned fields and one byte array. agy stays null until it is assigned.
     /// </summary>
-    internal class pdf4net_symbol08
+    internal class PfmHeader
 	{
         public ushort pdf4net_symbol00;
 

@@ -5,7 +5,7 @@ using System.IO;
 using System.Text;
 using GARSALIX.Components.PDF4NET.Cos;
 
-namespace pdf4net_symbol01
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// TrueType font program: reads the tables of an sfnt font (the subclasses read the table
@@ -13,12 +13,12 @@ namespace pdf4net_symbol01
     /// glyph widths, builds the PDF font dictionary and writes the embedded font program with
     /// only the glyphs used (a subset) or with all glyphs.
     /// </summary>
-    internal abstract class pdf4net_symbol061
+    internal abstract class TrueTypeFontParser
     {
         protected Stream adn;
         protected BinaryReader ado;
-        protected global::pdf4net_symbol001.pdf4net_symbol05 adr;
-        protected Dictionary<string, global::pdf4net_symbol031.pdf4net_symbol021> adu;
+        protected SfntHeader adr;
+        protected Dictionary<string, TableDirectoryEntry> adu;
 
         private bool loaded;
         private bool isFontSubset = true;
@@ -43,14 +43,14 @@ namespace pdf4net_symbol01
         protected abstract void pdf4net_symbol00();
 
         /// <summary>Returns the directory entry of a table, or null when the font has none.</summary>
-        protected abstract global::pdf4net_symbol031.pdf4net_symbol021 pdf4net_symbol01(string tagName);
+        protected abstract TableDirectoryEntry pdf4net_symbol01(string tagName);
 
-        protected Dictionary<string, global::pdf4net_symbol031.pdf4net_symbol021> TableDirectory
+        protected Dictionary<string, TableDirectoryEntry> TableDirectory
         {
             get
             {
                 if (adu == null)
-                    adu = new Dictionary<string, global::pdf4net_symbol031.pdf4net_symbol021>();
+                    adu = new Dictionary<string, TableDirectoryEntry>();
                 return adu;
             }
         }
@@ -92,9 +92,9 @@ namespace pdf4net_symbol01
         }
 
         /// <summary>The directory entry of a table, with its bytes loaded.</summary>
-        protected global::pdf4net_symbol031.pdf4net_symbol021 GetValue(string tagName)
+        protected TableDirectoryEntry GetValue(string tagName)
         {
-            global::pdf4net_symbol031.pdf4net_symbol021 table = pdf4net_symbol01(tagName);
+            TableDirectoryEntry table = pdf4net_symbol01(tagName);
             if (table != null && table.aen == null && adn != null)
             {
                 long position = adn.Position;
@@ -107,7 +107,7 @@ namespace pdf4net_symbol01
 
         private byte[] Table(string tagName)
         {
-            global::pdf4net_symbol031.pdf4net_symbol021 table = GetValue(tagName);
+            TableDirectoryEntry table = GetValue(tagName);
             return table != null ? table.aen : null;
         }
 

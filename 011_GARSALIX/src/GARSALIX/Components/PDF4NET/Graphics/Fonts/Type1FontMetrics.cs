@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 
-namespace pdf4net_symbol051
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// Metrics of a Type 1 font. The constructor values remain in effect for any field that is
     /// never set.
     /// </summary>
-    internal class pdf4net_symbol01
+    internal class Type1FontMetrics
     {
         private string aga;
         private string agb;
@@ -32,7 +32,7 @@ namespace pdf4net_symbol051
         private int agu;
         private int agv;
 
-        internal pdf4net_symbol01()
+        internal Type1FontMetrics()
         {
             // Strings start empty rather than null, so Flags can test FontName and Weight
             // directly.

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 
-namespace pdf4net_symbol011
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// Reads a binary PFM metrics file and maps its header, extension and width table onto a
@@ -16,7 +16,7 @@ namespace pdf4net_symbol011
         {
             this.fileName = fileName;
         }
-        internal global::pdf4net_symbol051.pdf4net_symbol01 ReadFontMetrics()
+        internal Type1FontMetrics ReadFontMetrics()
         {
             FileStream stream;
             BinaryReader reader;
@@ -34,7 +34,7 @@ namespace pdf4net_symbol011
 
             // The header must be read first because it supplies the offsets used by the three
             // seeks that follow.
-            global::pdf4net_symbol041.pdf4net_symbol08 header = this.ReadHeader(reader);
+            PfmHeader header = this.ReadHeader(reader);
             global::pdf4net_symbol02.pdf4net_symbol041 extension = this.ReadExtension(reader, (long)header.ahn);
             string faceName = this.ReadFaceName(reader, (long)header.ahs);
             // With an empty face name, the file name without folder or extension is used instead,
@@ -53,7 +53,7 @@ namespace pdf4net_symbol011
             // Every read has completed by now; an exception thrown by an earlier read leaves the
             // stream open.
             stream.Close();
-            global::pdf4net_symbol051.pdf4net_symbol01 metrics = new global::pdf4net_symbol051.pdf4net_symbol01();
+            Type1FontMetrics metrics = new Type1FontMetrics();
             metrics.FontName = faceName;
             // The font counts as fixed pitch when the low bit of the flag byte is clear or when the
             // two width fields read from the header are equal.
@@ -91,9 +91,9 @@ namespace pdf4net_symbol011
         /// Each field is read in file order with the exact width (byte, 16-bit or 32-bit), because
         /// one wrong size shifts every later field.
         /// </summary>
-        private global::pdf4net_symbol041.pdf4net_symbol08 ReadHeader(BinaryReader b)
+        private PfmHeader ReadHeader(BinaryReader b)
         {
-            global::pdf4net_symbol041.pdf4net_symbol08 pfm = new global::pdf4net_symbol041.pdf4net_symbol08();
+            PfmHeader pfm = new PfmHeader();
             pfm.pdf4net_symbol00 = b.ReadUInt16();
             pfm.agx = b.ReadUInt32();
             pfm.agy = b.ReadBytes(60);

@@ -1,4 +1,4 @@
-namespace @class 
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts 
 {
 	using System;
 

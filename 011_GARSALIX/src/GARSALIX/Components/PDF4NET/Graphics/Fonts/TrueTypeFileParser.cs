@@ -1,24 +1,23 @@
 using System;
 
-namespace pdf4net_symbol05
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     using System.IO;
     using System.Collections.Generic;
-    using pdf4net_symbol031;
     using pdf4net_symbol001;
     using pdf4net_symbol01;
 
 	/// <summary>
-	/// Summary description for pdf4net_symbol011.
+	/// Summary description for TrueTypeFileParser.
 	/// </summary>
-	internal class pdf4net_symbol011: global::pdf4net_symbol01.pdf4net_symbol061
+	internal class TrueTypeFileParser: TrueTypeFontParser
 	{
 		/// <summary>
 		/// We need this for TTC files that contain more than font in a single .ttc file.
 		/// </summary>
 		private int m_fontIndex;
 
-        internal pdf4net_symbol011(Stream stream)
+        internal TrueTypeFileParser(Stream stream)
 		{
 			adn = stream;
 		}
@@ -76,7 +75,7 @@ namespace pdf4net_symbol05
 					fontTag = erk(ado);
 				}
 
-				adr = new global::pdf4net_symbol001.pdf4net_symbol05();
+				adr = new SfntHeader();
 				// The sfnt version is a 16.16 fixed-point number, so 0x00010000 gives 1.0.
 				adr.pdf4net_symbol00 = (float)fontTag/65536;
 				if(adr.pdf4net_symbol00 == 1.0 || 
@@ -88,12 +87,12 @@ namespace pdf4net_symbol05
 					adr.pdf4net_symbol02 = erl(ado);
 					adr.pdf4net_symbol03 = erl(ado);
 
-					adu = new Dictionary<string, global::pdf4net_symbol031.pdf4net_symbol021>();
+					adu = new Dictionary<string, TableDirectoryEntry>();
 					// Each directory entry is four 32-bit values: tag, checksum, offset and
 					// length.
 					for(int i = 0; i < adr.ael; i++)
 					{
-						global::pdf4net_symbol031.pdf4net_symbol021 table = new global::pdf4net_symbol031.pdf4net_symbol021();
+						TableDirectoryEntry table = new TableDirectoryEntry();
 						table.aem = erk(ado);
 						table.pdf4net_symbol01 = erk(ado);
 						table.pdf4net_symbol02 = erk(ado);
@@ -120,9 +119,9 @@ namespace pdf4net_symbol05
 		/// <summary>
 		/// Looks only in the directory read at load time and returns null for unknown tags.
 		/// </summary>
-		protected override global::pdf4net_symbol031.pdf4net_symbol021 pdf4net_symbol01(string tagName)
+		protected override TableDirectoryEntry pdf4net_symbol01(string tagName)
 		{
-			global::pdf4net_symbol031.pdf4net_symbol021 table = null;
+			TableDirectoryEntry table = null;
 			if(this.TableDirectory.ContainsKey(tagName))
 				table = this.TableDirectory[tagName];
 			return table;

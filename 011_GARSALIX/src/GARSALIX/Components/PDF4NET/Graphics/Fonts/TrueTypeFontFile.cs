@@ -7,7 +7,7 @@ using System.Collections;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 
-namespace @case
+namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
     /// Represents a TTF font file.
