@@ -17,7 +17,7 @@ using PDFType = GARSALIX.Components.PDF4NET.Cos.PDFTokenType;
 using PDFObjectStream = GARSALIX.Components.PDF4NET.Cos.PdfObjectStream;
 using PDFByteSearch = GARSALIX.Components.PDF4NET.Cos.BytePatternSearch;
 using PDFResourceMerger = global::pdf4net_symbol06.PageGeometry;
-using PDFContentParser = global::pdf4net_symbol09.ResourceUsageCollector;
+using PDFContentParser = PDF.NET.Contents.Analysis.ResourceUsageCollector;
 
 namespace pdf4net_symbol011
 {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Collections.Generic;
 using System.Xml;
-using pdf4net_symbol08;
 using GARSALIX.Components.PDF4NET.Forms.XFA;
 using GARSALIX.Components.PDF4NET.Forms;
 using System.Collections;

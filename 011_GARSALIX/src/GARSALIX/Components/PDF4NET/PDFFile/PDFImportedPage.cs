@@ -338,7 +338,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		{
 			Hashtable colorspaces = new Hashtable();
 			PDFDictionary resources = Dictionary.GetValue("/Resources", (PDFDictionary)null);
-			pdf4net_symbol08.pdf4net_symbol031 extractor = new pdf4net_symbol08.pdf4net_symbol031(ContentStream, resources, colorspaces);
+			PDF.NET.Contents.Analysis.TextExtractor extractor = new PDF.NET.Contents.Analysis.TextExtractor(ContentStream, resources, colorspaces);
 			List<PDFTextRun> list = extractor.pdf4net_symbol01();
 			extractor.Dispose();
 			for (int i = 0; i < list.Count; i++)

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Text;
 using GARSALIX.Components.PDF4NET.Cos;
 using PDF.NET.Contents.Operators;
-using GraphicState = pdf4net_symbol001.GraphicsState;
+using GraphicState = PDF.NET.Contents.Processing.GraphicsState;
 
 namespace PDF.NET.Contents.Analysis
 {

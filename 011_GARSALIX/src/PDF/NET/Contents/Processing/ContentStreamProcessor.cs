@@ -5,7 +5,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Drawing;
 using PDF.NET.Contents.Operators;
-using GraphicState = pdf4net_symbol001.GraphicsState;
+using GraphicState = PDF.NET.Contents.Processing.GraphicsState;
 
 namespace PDF.NET.Contents.Processing
 {
@@ -66,7 +66,7 @@ namespace PDF.NET.Contents.Processing
 					byte[] token = CosParserHelper.ExtractObjectOfType(type, streamData, i, out i);
 					if (type == PDFTokenType.Literal)
 					{
-						StreamOperator eSop = pdf4net_symbol08.ContentOperatorParser.ParseOperator(token);
+						StreamOperator eSop = ContentOperatorParser.ParseOperator(token);
 						OnOperator(eSop);
 						if (eSop == StreamOperator.ID)
 						{

@@ -1,5 +1,4 @@
 using System.Xml;
-using pdf4net_symbol08;
 using GARSALIX.Components.PDF4NET.Forms.XFA;
 namespace GARSALIX.Components.PDF4NET.Forms.XFA
 {

@@ -5,7 +5,6 @@ using System.Xml;
 using System.Collections;
 using pdf4net_symbol03;
 using pdf4net_symbol09;
-using pdf4net_symbol08;
 using GARSALIX.Components.PDF4NET.Forms;
 namespace GARSALIX.Components.PDF4NET.Forms.XFA
 {

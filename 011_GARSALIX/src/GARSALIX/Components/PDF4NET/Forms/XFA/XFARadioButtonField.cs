@@ -1,7 +1,6 @@
 using System;
 using pdf4net_symbol03;
 using pdf4net_symbol09;
-using pdf4net_symbol08;
 namespace GARSALIX.Components.PDF4NET.Forms.XFA
 {
     /// <summary>

@@ -7,12 +7,12 @@ using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Text;
 
-namespace pdf4net_symbol08
+namespace PDF.NET.Contents.Analysis
 {
 	/// <summary>
 	/// Parses a content stream and extracts the text runs with their positions.
 	/// </summary>
-	internal class pdf4net_symbol031 : PDF.NET.Contents.Processing.ContentStreamProcessor
+	internal class TextExtractor : PDF.NET.Contents.Processing.ContentStreamProcessor
 	{
 		private List<PDFTextRun> textRuns;
 
@@ -25,7 +25,7 @@ namespace pdf4net_symbol08
 		/// <param name="contentStream"></param>
 		/// <param name="resources"></param>
 		/// <param name="globalCache"></param>
-		public pdf4net_symbol031( byte[] contentStream, PDFDictionary resources, Hashtable globalCache )
+		public TextExtractor( byte[] contentStream, PDFDictionary resources, Hashtable globalCache )
 			: base( contentStream, resources, globalCache )
 		{
 		}
@@ -142,7 +142,7 @@ namespace pdf4net_symbol08
 		private void SaveGraphicsState()
 		{
 			// push copy of active graphic state onto the stack
-			global::pdf4net_symbol001.GraphicsState gs = new global::pdf4net_symbol001.GraphicsState( base.ActiveGraphicState );
+			PDF.NET.Contents.Processing.GraphicsState gs = new PDF.NET.Contents.Processing.GraphicsState( base.ActiveGraphicState );
 			// A copy is pushed so later changes to the active state do not alter the saved one.
 			graphicStates.Push( gs );
 		}
@@ -240,7 +240,7 @@ namespace pdf4net_symbol08
 							byte[] buffer = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00( xobjCos.Stream, xobjCos.Dictionary.GetValue( "/Filter", "" ) );
 							// The form gets its own resources but shares the cache, so fonts
 							// loaded once are reused across forms.
-							pdf4net_symbol031 parser = new pdf4net_symbol031( buffer, xobjCos.Dictionary.GetValue( "/Resources", (PDFDictionary)null ), this.sharedCache );
+							TextExtractor parser = new TextExtractor( buffer, xobjCos.Dictionary.GetValue( "/Resources", (PDFDictionary)null ), this.sharedCache );
 							// The set of forms being executed is copied, not shared, so sibling
 							// calls to the same form still run while a form that invokes itself
 							// directly or indirectly is skipped.
@@ -343,7 +343,7 @@ namespace pdf4net_symbol08
 			double fontSize = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
 			string fontLabel = System.Text.Encoding.ASCII.GetString((byte[])operandStack.Pop()); // get name assigned to font label in resource dict
 
-			global::pdf4net_symbol041.PdfFont fontData = null;
+			PDF.NET.Contents.Processing.PdfFont fontData = null;
 			PDFDictionary fontEntry = pageResources != null ? pageResources.GetValue( "/Font", (PDFDictionary)null ) : null;
 			if( fontEntry != null )
 			{
@@ -357,11 +357,11 @@ namespace pdf4net_symbol08
 					// is parsed only once across the page and its forms.
 					if( this.sharedCache[ key ] != null )
 					{
-						fontData = this.sharedCache[ key ] as global::pdf4net_symbol041.PdfFont; // font already exist in the collection use it
+						fontData = this.sharedCache[ key ] as PDF.NET.Contents.Processing.PdfFont; // font already exist in the collection use it
 					}
 					else
 					{
-						fontData = global::pdf4net_symbol041.PdfFont.Parse( fontCos.Dictionary );
+						fontData = PDF.NET.Contents.Processing.PdfFont.Parse( fontCos.Dictionary );
 						this.sharedCache[ key ] = fontData;
 					}
 				}
@@ -501,8 +501,8 @@ namespace pdf4net_symbol08
 		private List<PDFRectangle> ComputeGlyphBoxes( byte[] tStr )
 		{
 			List<PDFRectangle> boxes = new List<PDFRectangle>();
-			global::pdf4net_symbol001.GraphicsState gs = this.ActiveGraphicState;
-			global::pdf4net_symbol041.PdfFont fontRes = gs.FontData;
+			PDF.NET.Contents.Processing.GraphicsState gs = this.ActiveGraphicState;
+			PDF.NET.Contents.Processing.PdfFont fontRes = gs.FontData;
 			if (fontRes == null)
 			{
 				// Without a font the result still holds one element, so index 0 is always present

@@ -1,4 +1,4 @@
-namespace pdf4net_symbol001
+namespace PDF.NET.Contents.Processing
 {
     using pdf4net_symbol041;
     using System.Drawing.Drawing2D;
@@ -16,7 +16,7 @@ namespace pdf4net_symbol001
         private double wordSpacing;
         private double textRise;
         private double textLeading;
-        private global::pdf4net_symbol041.PdfFont fontData = null;
+        private PdfFont fontData = null;
         private double fontSize = 0.0;
         private string fontLabel = "";
         private double textScaling = 100.0;
@@ -71,7 +71,7 @@ namespace pdf4net_symbol001
             }
         }
 
-        internal global::pdf4net_symbol041.PdfFont FontData
+        internal PdfFont FontData
         {
             get
             {

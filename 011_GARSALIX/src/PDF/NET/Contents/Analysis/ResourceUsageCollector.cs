@@ -1,4 +1,4 @@
-namespace pdf4net_symbol09
+namespace PDF.NET.Contents.Analysis
 {
     using pdf4net_symbol06;
     using pdf4net_symbol011;

@@ -1,4 +1,4 @@
-namespace pdf4net_symbol08
+namespace PDF.NET.Contents.Operators
 {
     using pdf4net_symbol00;
 

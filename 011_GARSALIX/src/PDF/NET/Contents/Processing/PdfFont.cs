@@ -8,7 +8,7 @@ using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Text;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 
-namespace pdf4net_symbol041
+namespace PDF.NET.Contents.Processing
 {
     /// <summary>
     /// PDF Font
