@@ -16,7 +16,7 @@ using PDFLexer = GARSALIX.Components.PDF4NET.Cos.CosParserHelper;
 using PDFType = GARSALIX.Components.PDF4NET.Cos.PDFTokenType;
 using PDFObjectStream = GARSALIX.Components.PDF4NET.Cos.PdfObjectStream;
 using PDFByteSearch = GARSALIX.Components.PDF4NET.Cos.BytePatternSearch;
-using PDFResourceMerger = global::pdf4net_symbol06.PageGeometry;
+using PDFResourceMerger = GARSALIX.Components.PDF4NET.PageGeometry;
 using PDFContentParser = PDF.NET.Contents.Analysis.ResourceUsageCollector;
 
 namespace pdf4net_symbol011

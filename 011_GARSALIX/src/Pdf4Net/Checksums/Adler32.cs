@@ -6,7 +6,7 @@ namespace Pdf4Net.Checksums
     /// Running Adler-32: the low 16 bits hold the byte sum and the high 16 bits the sum of sums,
     /// both modulo 65521.
     /// </summary>
-    internal sealed class Adler32 : global::pdf4net_symbol00.pdf4net_symbol04
+    internal sealed class Adler32 : IChecksum
     {
         public long Value
         {

@@ -253,7 +253,7 @@ using System.Reflection;
 		internal void EmbedFontSubsets() {
 			PDFDictionary resources = this.Dictionary.GetDictionary("/Resources", null);
 			if (resources != null) {
-				global::pdf4net_symbol06.PageGeometry.EmbedFontSubsets(resources);
+				PageGeometry.EmbedFontSubsets(resources);
 			}
 		}
 

@@ -72,8 +72,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			PDFRectangle rectInside = this.DrawBorder(appearance, false);
 
 			// Content is clipped to the area inside the border that DrawBorder returned.
-			global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, rectInside.LLX, rectInside.LLY, rectInside.Width, rectInside.Height, 0);
-			global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol02(appearance.Canvas.RawStream.InternalStream);
+			PdfContent.ContentOperatorWriter.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, rectInside.LLX, rectInside.LLY, rectInside.Width, rectInside.Height, 0);
+			PdfContent.ContentOperatorWriter.pdf4net_symbol02(appearance.Canvas.RawStream.InternalStream);
 
 			double combCharWidth = 0;
 			if (this.TextBoxField.Comb)

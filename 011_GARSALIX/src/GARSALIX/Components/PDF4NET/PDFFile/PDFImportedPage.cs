@@ -343,10 +343,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			extractor.Dispose();
 			for (int i = 0; i < list.Count; i++)
 			{
-				double dr = global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(list[i].TextMatrix.Elements);
+				double dr = PdfContent.ContentOperatorWriter.pdf4net_symbol00(list[i].TextMatrix.Elements);
 				list[i].Orientation = 180.0 * dr / Math.PI;
 				PDFRectangle pDFBounds = list[i].PDFBounds;
-				global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out double x, out double y);
+				PdfContent.ContentOperatorWriter.pdf4net_symbol00(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out double x, out double y);
 				pDFBounds.URX = x;
 				if (pDFBounds.LLX > pDFBounds.URX)
 				{
@@ -361,11 +361,11 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 					pDFBounds.LLY = pDFBounds.URY;
 					pDFBounds.URY = lLY;
 				}
-				list[i].DisplayBounds = global::pdf4net_symbol06.PageGeometry.ToDisplayRectangle(list[i].PDFBounds, this);
+				list[i].DisplayBounds = PageGeometry.ToDisplayRectangle(list[i].PDFBounds, this);
 				for (int j = 0; j < list[i].Glyphs.Count; j++)
 				{
 					pDFBounds = list[i].Glyphs[j].PDFBounds;
-					global::pdf4net_symbol09.pdf4net_symbol07.pdf4net_symbol00(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out x, out y);
+					PdfContent.ContentOperatorWriter.pdf4net_symbol00(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out x, out y);
 					pDFBounds.URX = x;
 					if (pDFBounds.LLX > pDFBounds.URX)
 					{
@@ -380,7 +380,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 						pDFBounds.LLY = pDFBounds.URY;
 						pDFBounds.URY = lLY;
 					}
-					list[i].Glyphs[j].DisplayBounds = global::pdf4net_symbol06.PageGeometry.ToDisplayRectangle(list[i].Glyphs[j].PDFBounds, this);
+					list[i].Glyphs[j].DisplayBounds = PageGeometry.ToDisplayRectangle(list[i].Glyphs[j].PDFBounds, this);
 				}
 			}
 			return new PDFTextRunCollection(list);
@@ -400,7 +400,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			{
 				pDFRectangle = MediaBox;
 			}
-			global::pdf4net_symbol06.PageGeometry.BuildPageTransform(pDFRectangle.LLX, pDFRectangle.LLY, pDFRectangle.URX, pDFRectangle.URY, (int)Rotation, matrix2);
+			PageGeometry.BuildPageTransform(pDFRectangle.LLX, pDFRectangle.LLY, pDFRectangle.URX, pDFRectangle.URY, (int)Rotation, matrix2);
 			for (int i = 0; i < pDFTextRunCollection.Count; i++)
 			{
 				if (matrix != null)
@@ -440,7 +440,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			double num = 0.0;
 			Matrix matrix2 = new Matrix();
 			double[] array = ((CropBox != null) ? CropBox.ToArray() : MediaBox.ToArray());
-			global::pdf4net_symbol06.PageGeometry.BuildPageTransform(array[0], array[1], array[2], array[3], (int)Rotation, matrix2);
+			PageGeometry.BuildPageTransform(array[0], array[1], array[2], array[3], (int)Rotation, matrix2);
 			int num2 = 0;
 			global::pdf4net_symbol05.pdf4net_symbol00 match = null;
 			List<global::pdf4net_symbol05.pdf4net_symbol00> list = new List<global::pdf4net_symbol05.pdf4net_symbol00>();
@@ -568,10 +568,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 					PDFSearchTextResult pDFSearchTextResult = new PDFSearchTextResult(list[i]);
 					for (int j = 0; j < pDFSearchTextResult.TextRuns.Count; j++)
 					{
-						pDFSearchTextResult.TextRuns[j].DisplayBounds = global::pdf4net_symbol06.PageGeometry.ToDisplayRectangle(pDFSearchTextResult.TextRuns[j].PDFBounds, this);
+						pDFSearchTextResult.TextRuns[j].DisplayBounds = PageGeometry.ToDisplayRectangle(pDFSearchTextResult.TextRuns[j].PDFBounds, this);
 						for (int k = 0; k < pDFSearchTextResult.TextRuns[j].Glyphs.Count; k++)
 						{
-							pDFSearchTextResult.TextRuns[j].Glyphs[k].DisplayBounds = global::pdf4net_symbol06.PageGeometry.ToDisplayRectangle(pDFSearchTextResult.TextRuns[j].Glyphs[k].PDFBounds, this);
+							pDFSearchTextResult.TextRuns[j].Glyphs[k].DisplayBounds = PageGeometry.ToDisplayRectangle(pDFSearchTextResult.TextRuns[j].Glyphs[k].PDFBounds, this);
 						}
 					}
 					list2.Add(pDFSearchTextResult);

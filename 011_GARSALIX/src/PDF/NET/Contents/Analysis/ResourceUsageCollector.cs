@@ -154,7 +154,7 @@ namespace PDF.NET.Contents.Analysis
                             formCollector.Dispose();
                             // The merged result replaces usedResources. The nested call may return
                             // null when the form uses nothing.
-                            this.usedResources = global::pdf4net_symbol06.PageGeometry.MergeResources(this.usedResources, formResources);
+                            this.usedResources = GARSALIX.Components.PDF4NET.PageGeometry.MergeResources(this.usedResources, formResources);
                         }
                     }
                 }

@@ -1,5 +1,4 @@
 using System.Xml;
-using pdf4net_symbol09;
 namespace GARSALIX.Components.PDF4NET.Forms.XFA
 {
     /// <summary>
@@ -34,10 +33,10 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             {
                 elements._Name = areaNode.Attributes["name"].Value;
             }
-            elements.X = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(areaNode, "x");
-            elements.Y = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(areaNode, "y");
-            elements.Width = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(areaNode, "w");
-            elements.Height = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(areaNode, "h");
+            elements.X = XFAHelper.ParseMeasurement(areaNode, "x");
+            elements.Y = XFAHelper.ParseMeasurement(areaNode, "y");
+            elements.Width = XFAHelper.ParseMeasurement(areaNode, "w");
+            elements.Height = XFAHelper.ParseMeasurement(areaNode, "h");
             // Child nodes are visited in document order, so the order of the collections follows
             // the template. Only subform, area, field and exclGroup nodes are read; all others are
             // skipped.

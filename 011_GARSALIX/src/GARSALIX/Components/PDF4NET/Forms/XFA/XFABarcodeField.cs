@@ -1,6 +1,5 @@
 using System;
 using pdf4net_symbol03;
-using pdf4net_symbol09;
 namespace GARSALIX.Components.PDF4NET.Forms.XFA
 {
     /// <summary>

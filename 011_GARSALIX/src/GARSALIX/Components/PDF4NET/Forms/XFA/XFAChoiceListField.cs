@@ -241,7 +241,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				XmlNode childNode = xmlNode.ChildNodes[i];
 				if ( childNode.LocalName == "items" )
 				{
-					string save = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(childNode, "save");
+					string save = XFAHelper.GetAttributeValue(childNode, "save");
 					if (save == "1")
 						saveItemsNode = childNode;
 					else

@@ -122,11 +122,11 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 		{
 			DateTime dt = DateTime.MinValue;
 			if ( valueType == XFAContentType.Date )
-				dt = global::pdf4net_symbol09.XFAHelper.ParseDate(canonicalValue);
+				dt = XFAHelper.ParseDate(canonicalValue);
 			if ( valueType == XFAContentType.Time )
-				dt = global::pdf4net_symbol09.XFAHelper.ParseTime(canonicalValue);
+				dt = XFAHelper.ParseTime(canonicalValue);
 			if ( valueType == XFAContentType.DateTime )
-				dt = global::pdf4net_symbol09.XFAHelper.ParseDateTime(canonicalValue);
+				dt = XFAHelper.ParseDateTime(canonicalValue);
 
 			// A parse result of MinValue counts as no value, so the value for 0001-01-01 cannot be
 			// stored through this path.

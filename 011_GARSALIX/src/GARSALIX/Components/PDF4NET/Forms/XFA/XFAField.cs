@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using System.Collections;
 using pdf4net_symbol03;
-using pdf4net_symbol09;
 using GARSALIX.Components.PDF4NET.Forms;
 namespace GARSALIX.Components.PDF4NET.Forms.XFA
 {
@@ -270,16 +269,16 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 field.Form = form;
                 field.Parent = parentContainer;
                 (parentContainer as XFAExtendedContainer).Fields.Add(field);
-                field._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-                field._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+                field._ID = XFAHelper.GetAttributeValue(node, "id");
+                field._Name = XFAHelper.GetAttributeValue(node, "name");
                 field.Node = node;
-                field.Locale = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "locale");
+                field.Locale = XFAHelper.GetAttributeValue(node, "locale");
                 // Underscores are changed to hyphens, so a locale like en_US becomes en-US.
                 field.Locale = field.Locale.Replace("_", "-");
-                field.X = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "x");
-                field.Y = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "y");
-                field.Width = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "w");
-                field.Height = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "h");
+                field.X = XFAHelper.ParseMeasurement(node, "x");
+                field.Y = XFAHelper.ParseMeasurement(node, "y");
+                field.Width = XFAHelper.ParseMeasurement(node, "w");
+                field.Height = XFAHelper.ParseMeasurement(node, "h");
 
                 // The name has to be built after Parent, Node and Name are set, because the build
                 // reads all three.
@@ -448,13 +447,13 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         private int GetRelativeIndex(IEnumerator elements, XFABasicContainer container)
         {
             XmlNode node = container.Node.ParentNode;
-            string name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+            string name = XFAHelper.GetAttributeValue(node, "name");
             while (name.Length == 0)
             {
                 node = node.ParentNode;
                 if (node == null)
                     break;
-                name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+                name = XFAHelper.GetAttributeValue(node, "name");
             }
             if (node == null)
                 node = container.Node.ParentNode;
@@ -478,7 +477,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             found = false;
             for (int i = 0; i < list.Count; i++)
             {
-                string nodeName = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(list[i], "name");
+                string nodeName = XFAHelper.GetAttributeValue(list[i], "name");
                 if (nodeName == name)
                     index++;
                 if (list[i] == node)

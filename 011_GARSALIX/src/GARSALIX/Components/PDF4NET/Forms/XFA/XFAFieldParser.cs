@@ -21,7 +21,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             //process the template node 
             if ( node.Name == "field" )
             {
-                string ft = global::pdf4net_symbol09.XFAHelper.GetUIType(node);
+                string ft = XFAHelper.GetUIType(node);
 
                 // An unrecognized type leaves the field null, so null is returned and no layout
                 // attributes are read.
@@ -46,27 +46,27 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 
                 if ( field != null )
                 {
-                    field.Access = global::pdf4net_symbol09.XFAHelper.ParseAccess(node);
-					field._Visibility = global::pdf4net_symbol09.XFAHelper.ParseVisibility(node);
-					field.X = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "x");
-                    field.Y = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "y");
-                    field.Width = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "w");
-                    field.Height = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "h");
-                    field.MinWidth = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "minW");
-                    field.MaxWidth = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "maxW");
-                    field.MinHeight = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "minH");
-                    field.MaxHeight = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "maxH");
-                    field._BindRef = global::pdf4net_symbol09.XFAHelper.GetBindingRef(node);
+                    field.Access = XFAHelper.ParseAccess(node);
+					field._Visibility = XFAHelper.ParseVisibility(node);
+					field.X = XFAHelper.ParseMeasurement(node, "x");
+                    field.Y = XFAHelper.ParseMeasurement(node, "y");
+                    field.Width = XFAHelper.ParseMeasurement(node, "w");
+                    field.Height = XFAHelper.ParseMeasurement(node, "h");
+                    field.MinWidth = XFAHelper.ParseMeasurement(node, "minW");
+                    field.MaxWidth = XFAHelper.ParseMeasurement(node, "maxW");
+                    field.MinHeight = XFAHelper.ParseMeasurement(node, "minH");
+                    field.MaxHeight = XFAHelper.ParseMeasurement(node, "maxH");
+                    field._BindRef = XFAHelper.GetBindingRef(node);
 
                     // When several margin elements exist, the last one wins.
                     for (int i = 0; i < node.ChildNodes.Count; i++)
                     {
                         if ( node.ChildNodes[i].Name == "margin" )
                         {
-                            field.LeftMargin = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node.ChildNodes[i], "leftInset");
-                            field.TopMargin = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node.ChildNodes[i], "topInset");
-                            field.RightMargin = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node.ChildNodes[i], "rightInset");
-                            field.BottomMargin = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node.ChildNodes[i], "bottomInset");
+                            field.LeftMargin = XFAHelper.ParseMeasurement(node.ChildNodes[i], "leftInset");
+                            field.TopMargin = XFAHelper.ParseMeasurement(node.ChildNodes[i], "topInset");
+                            field.RightMargin = XFAHelper.ParseMeasurement(node.ChildNodes[i], "rightInset");
+                            field.BottomMargin = XFAHelper.ParseMeasurement(node.ChildNodes[i], "bottomInset");
                         }
                     }
                 }
@@ -83,19 +83,19 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         {
             GARSALIX.Components.PDF4NET.Forms.XFA.XFATextEditField field = new global::GARSALIX.Components.PDF4NET.Forms.XFA.XFATextEditField ();
 
-            field._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-            field._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+            field._ID = XFAHelper.GetAttributeValue(node, "id");
+            field._Name = XFAHelper.GetAttributeValue(node, "name");
 
             for (int i=0; i<node.ChildNodes.Count; i++)
             {
                 XmlNode childNode = node.ChildNodes[i];
                 if ( childNode.Name == "value" )
                 {
-                    field.Value = global::pdf4net_symbol09.XFAHelper.GetFirstChildText(childNode);
+                    field.Value = XFAHelper.GetFirstChildText(childNode);
                 }
                 if ( childNode.Name == "para" )
                 {
-                    string vAlign = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(childNode, "vAlign");
+                    string vAlign = XFAHelper.GetAttributeValue(childNode, "vAlign");
                     // A missing vAlign counts as top alignment, the same as an explicit "top".
                     field.ForceTopAlign = (vAlign=="top" || vAlign.Length == 0);
                 }
@@ -105,7 +105,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     {
                         if ( childNode.ChildNodes[j].Name == "textEdit" )
                         {
-                            field._Multiline = ( global::pdf4net_symbol09.XFAHelper.GetAttributeValue(childNode.ChildNodes[j], "multiLine") == "1" );
+                            field._Multiline = ( XFAHelper.GetAttributeValue(childNode.ChildNodes[j], "multiLine") == "1" );
                         }
                     }
                 }
@@ -127,15 +127,15 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         {
             GARSALIX.Components.PDF4NET.Forms.XFA.XFAPasswordEditField field = new GARSALIX.Components.PDF4NET.Forms.XFA.XFAPasswordEditField ();
             
-            field._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-            field._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+            field._ID = XFAHelper.GetAttributeValue(node, "id");
+            field._Name = XFAHelper.GetAttributeValue(node, "name");
 
             for (int i=0; i<node.ChildNodes.Count; i++)
             {
                 XmlNode childNode = node.ChildNodes[i];
                 if ( childNode.Name == "value" )
                 {
-                    field.Value = global::pdf4net_symbol09.XFAHelper.GetFirstChildText(childNode);
+                    field.Value = XFAHelper.GetFirstChildText(childNode);
                 }
             }
             return field;
@@ -145,8 +145,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         {
             GARSALIX.Components.PDF4NET.Forms.XFA.XFANumericEditField field = new GARSALIX.Components.PDF4NET.Forms.XFA.XFANumericEditField ();            
 
-            field._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-            field._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+            field._ID = XFAHelper.GetAttributeValue(node, "id");
+            field._Name = XFAHelper.GetAttributeValue(node, "name");
 
             for (int i=0; i<node.ChildNodes.Count; i++)
             {
@@ -154,12 +154,12 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 if ( childNode.Name == "value" )
                 {
                     // A Null content type keeps the field's own default value type.
-                    GARSALIX.Components.PDF4NET.Forms.XFA.XFAContentType contentType = global::pdf4net_symbol09.XFAHelper.ParseContentType(childNode);
+                    GARSALIX.Components.PDF4NET.Forms.XFA.XFAContentType contentType = XFAHelper.ParseContentType(childNode);
                     if ( contentType != GARSALIX.Components.PDF4NET.Forms.XFA.XFAContentType.Null )
                     {
                         field._ValueType = contentType;
                     }
-                    string s = global::pdf4net_symbol09.XFAHelper.GetFirstChildText(childNode);
+                    string s = XFAHelper.GetFirstChildText(childNode);
                     // The value type is set before the value is parsed, because parsing depends on
                     // the value type.
                     field.SetCanonicalValue(s);
@@ -182,17 +182,17 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         {
             GARSALIX.Components.PDF4NET.Forms.XFA.XFAImageEditField field = new GARSALIX.Components.PDF4NET.Forms.XFA.XFAImageEditField ();
 
-            field._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-            field._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+            field._ID = XFAHelper.GetAttributeValue(node, "id");
+            field._Name = XFAHelper.GetAttributeValue(node, "name");
 
             for (int i=0; i<node.ChildNodes.Count; i++)
             {
                 XmlNode childNode = node.ChildNodes[i];
                 if ( childNode.Name == "value" )
                 {
-                    field._ValueType = global::pdf4net_symbol09.XFAHelper.ParseContentType(childNode);
+                    field._ValueType = XFAHelper.ParseContentType(childNode);
 
-                    string s = global::pdf4net_symbol09.XFAHelper.GetFirstChildText(childNode);
+                    string s = XFAHelper.GetFirstChildText(childNode);
                     // An empty value leaves ImageData unset instead of decoding an empty array.
                     if ( s != "" )
                     {
@@ -202,8 +202,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     XmlNode imageNode = childNode.FirstChild;
                     if ( imageNode != null )
                     {
-                        field.ContentType = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(imageNode, "contentType");
-                        string imageAspect = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(imageNode, "aspect");
+                        field.ContentType = XFAHelper.GetAttributeValue(imageNode, "contentType");
+                        string imageAspect = XFAHelper.GetAttributeValue(imageNode, "aspect");
                         // An unknown aspect keeps the default; the parse error is ignored.
                         try
                         {
@@ -218,7 +218,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 {
                     // The first child of ui is taken to be the imageEdit element.
                     XmlNode imageEditNode = childNode.FirstChild;
-                    string hrefSetting = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(imageEditNode, "data");
+                    string hrefSetting = XFAHelper.GetAttributeValue(imageEditNode, "data");
                     // Any data setting other than "embed", including a missing one, is treated as
                     // a link.
                     field._ImageStorageMode = ( hrefSetting=="embed" ? GARSALIX.Components.PDF4NET.Forms.XFA.XFAImageStorageMode.Embed : GARSALIX.Components.PDF4NET.Forms.XFA.XFAImageStorageMode.Href );
@@ -230,22 +230,22 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         private static GARSALIX.Components.PDF4NET.Forms.XFA.XFADateTimeEditField dateTimeEditNodeToField (XmlNode node)
         {
             GARSALIX.Components.PDF4NET.Forms.XFA.XFADateTimeEditField field = new GARSALIX.Components.PDF4NET.Forms.XFA.XFADateTimeEditField ();
-            field._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-            field._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+            field._ID = XFAHelper.GetAttributeValue(node, "id");
+            field._Name = XFAHelper.GetAttributeValue(node, "name");
 
             for (int i=0; i<node.ChildNodes.Count; i++)
             {
                 XmlNode childNode = node.ChildNodes[i];
                 if ( childNode.Name == "value" )
                 {
-                    GARSALIX.Components.PDF4NET.Forms.XFA.XFAContentType contentType = global::pdf4net_symbol09.XFAHelper.ParseContentType(childNode);
+                    GARSALIX.Components.PDF4NET.Forms.XFA.XFAContentType contentType = XFAHelper.ParseContentType(childNode);
                     if ( contentType != GARSALIX.Components.PDF4NET.Forms.XFA.XFAContentType.Null )
                     {
                         field._ValueType = contentType;
                     }
                     // Whitespace is trimmed, because the canonical parsers take the bare date or
                     // time text.
-                    string s = global::pdf4net_symbol09.XFAHelper.GetFirstChildText(childNode).Trim();
+                    string s = XFAHelper.GetFirstChildText(childNode).Trim();
                     field.SetCanonicalValue(s);
                 }
             }
@@ -256,8 +256,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         private static GARSALIX.Components.PDF4NET.Forms.XFA.XFAChoiceListField choiceListNodeToField (XmlNode node)
         {
             GARSALIX.Components.PDF4NET.Forms.XFA.XFAChoiceListField outField = new GARSALIX.Components.PDF4NET.Forms.XFA.XFAChoiceListField ();
-            outField._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-            outField._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+            outField._ID = XFAHelper.GetAttributeValue(node, "id");
+            outField._Name = XFAHelper.GetAttributeValue(node, "name");
 
             string selectedValue = null;
 
@@ -271,16 +271,16 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 {
                     XmlNode uiChildNode = childNode.FirstChild;
 
-                    string displayMode = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(uiChildNode, "open");
+                    string displayMode = XFAHelper.GetAttributeValue(uiChildNode, "open");
                     // An unknown open value makes Enum.Parse throw, and nothing here catches it.
                     if ( displayMode.Length > 0  )
                         outField._DisplayMode = (GARSALIX.Components.PDF4NET.Forms.XFA.XFAChoiceListDisplayMode)Enum.Parse (typeof(GARSALIX.Components.PDF4NET.Forms.XFA.XFAChoiceListDisplayMode), displayMode, true);
 
-                    outField.Edit = ( global::pdf4net_symbol09.XFAHelper.GetAttributeValue(uiChildNode, "textEntry") == "1" );
+                    outField.Edit = ( XFAHelper.GetAttributeValue(uiChildNode, "textEntry") == "1" );
                 }
                 if ( childNode.Name == "value" )
                 {
-                    selectedValue = global::pdf4net_symbol09.XFAHelper.GetFirstChildText(childNode);
+                    selectedValue = XFAHelper.GetFirstChildText(childNode);
                 }
                 if ( childNode.Name == "items" )
                 {
@@ -296,7 +296,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     }
                     else
                     {
-                        bool valuesFlag = (global::pdf4net_symbol09.XFAHelper.GetAttributeValue(childNode, "save") == "1");
+                        bool valuesFlag = (XFAHelper.GetAttributeValue(childNode, "save") == "1");
                         for (int j=0; j<childNode.ChildNodes.Count; j++)
                         {
                             string itemVal = childNode.ChildNodes[j].InnerText;
@@ -325,8 +325,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         {
             GARSALIX.Components.PDF4NET.Forms.XFA.XFACheckButtonField field = new GARSALIX.Components.PDF4NET.Forms.XFA.XFACheckButtonField ();
 
-            field._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-            field._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+            field._ID = XFAHelper.GetAttributeValue(node, "id");
+            field._Name = XFAHelper.GetAttributeValue(node, "name");
             // Radio group members may have no name and take the group's name instead.
             if ( field.Name.Length == 0 )
                 field._Name = groupName;
@@ -338,11 +338,11 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 if ( childNode.Name == "ui" )
                 {
                     XmlNode uiChildNode = childNode.FirstChild;
-                    field._AllowNeutral = (global::pdf4net_symbol09.XFAHelper.GetAttributeValue(uiChildNode, "allowNeutral") == "1");
+                    field._AllowNeutral = (XFAHelper.GetAttributeValue(uiChildNode, "allowNeutral") == "1");
                 }
                 if ( childNode.Name == "value" )
                 {
-                    itemVal = global::pdf4net_symbol09.XFAHelper.GetFirstChildText(childNode, null);
+                    itemVal = XFAHelper.GetFirstChildText(childNode, null);
                 }
                 if ( childNode.Name == "items" )
 					{
@@ -378,7 +378,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				childNode = node.ChildNodes[i];
                 if (childNode.Name == "event")
 				{
-					string activity = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(childNode,"activity");
+					string activity = XFAHelper.GetAttributeValue(childNode,"activity");
 					// Only a click event holding a submit action turns the button into an HTTP
 					// submit button; the first such event wins.
 					if (activity.ToLower() == "click")
@@ -401,9 +401,9 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 			if (submitNode == null)
 			{
 				retval = new GARSALIX.Components.PDF4NET.Forms.XFA.XFAButtonField();
-				retval._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-				retval._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
-				retval.Relevant = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "relevant");
+				retval._ID = XFAHelper.GetAttributeValue(node, "id");
+				retval._Name = XFAHelper.GetAttributeValue(node, "name");
+				retval.Relevant = XFAHelper.GetAttributeValue(node, "relevant");
 			}
 			else
 			{
@@ -411,8 +411,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				// relevant.
 				retval = new GARSALIX.Components.PDF4NET.Forms.XFA.XFAHttpSubmitButtonField()
 				{
-					Url = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(submitNode, "target"),
-					Relevant = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "relevant")
+					Url = XFAHelper.GetAttributeValue(submitNode, "target"),
+					Relevant = XFAHelper.GetAttributeValue(node, "relevant")
 				};
 			}
 
@@ -424,8 +424,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         {
             GARSALIX.Components.PDF4NET.Forms.XFA.XFABarcodeField field = new global::GARSALIX.Components.PDF4NET.Forms.XFA.XFABarcodeField ();
 
-            field._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-            field._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+            field._ID = XFAHelper.GetAttributeValue(node, "id");
+            field._Name = XFAHelper.GetAttributeValue(node, "name");
 
             for (int i=0; i<node.ChildNodes.Count; i++)
             {
@@ -433,7 +433,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 if ( childNode.Name == "ui" )
                 {
                     XmlNode barcodeNode = childNode.FirstChild;
-                    string type = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(barcodeNode, "type");
+                    string type = XFAHelper.GetAttributeValue(barcodeNode, "type");
 
                     try
                     {
@@ -447,7 +447,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 }
                 if ( childNode.Name == "value" )
                 {
-                    field.Data = global::pdf4net_symbol09.XFAHelper.GetFirstChildText(childNode);
+                    field.Data = XFAHelper.GetFirstChildText(childNode);
                 }
             }
             return field;
@@ -457,8 +457,8 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         private static GARSALIX.Components.PDF4NET.Forms.XFA.XFARadioButtonListField radioButtonListNodeToField (XmlNode node)
         {
             GARSALIX.Components.PDF4NET.Forms.XFA.XFARadioButtonListField buttonGroup = new global::GARSALIX.Components.PDF4NET.Forms.XFA.XFARadioButtonListField ();
-            buttonGroup._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-            buttonGroup._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
+            buttonGroup._ID = XFAHelper.GetAttributeValue(node, "id");
+            buttonGroup._Name = XFAHelper.GetAttributeValue(node, "name");
 
             for (int i=0; i<node.ChildNodes.Count; i++)
             {

@@ -169,7 +169,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                     datasetsRoot = node.FirstChild;
                     if (datasetsRoot != null)
                     {
-                        data = global::pdf4net_symbol09.XFAHelper.ParseDataNodes(datasetsRoot.ChildNodes);
+                        data = XFAHelper.ParseDataNodes(datasetsRoot.ChildNodes);
                     }
                 }
             }
@@ -414,15 +414,15 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                         {
                             if (xfaField.ValueType == XFAContentType.Date)
                             {
-                                xfaField.Value = global::pdf4net_symbol09.XFAHelper.ParseDate(_acroField.Value.ToString());
+                                xfaField.Value = XFAHelper.ParseDate(_acroField.Value.ToString());
                             }
                             if (xfaField.ValueType == XFAContentType.Time)
                             {
-                                xfaField.Value = global::pdf4net_symbol09.XFAHelper.ParseTime(_acroField.Value.ToString());
+                                xfaField.Value = XFAHelper.ParseTime(_acroField.Value.ToString());
                             }
                             if (xfaField.ValueType == XFAContentType.DateTime)
                             {
-                                xfaField.Value = global::pdf4net_symbol09.XFAHelper.ParseDateTime(_acroField.Value.ToString());
+                                xfaField.Value = XFAHelper.ParseDateTime(_acroField.Value.ToString());
                             }
                         }
                         catch
@@ -842,7 +842,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
             XmlElement parent = doc.CreateElement("xfa:data");
             parent.AppendChild(data);
 
-            ArrayList arr = global::pdf4net_symbol09.XFAHelper.ParseDataNodes(parent.ChildNodes);
+            ArrayList arr = XFAHelper.ParseDataNodes(parent.ChildNodes);
             ApplyData(arr, true);
 
             ApplyData(Subforms[0], data, true);
@@ -861,7 +861,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 if (packets[i].Name == "xfa:datasets")
                 {
                     XmlNode data = packets[i].FirstChild;
-                    ArrayList arr = global::pdf4net_symbol09.XFAHelper.ParseDataNodes(data.ChildNodes);
+                    ArrayList arr = XFAHelper.ParseDataNodes(data.ChildNodes);
                     ApplyData(arr, true);
 
                     ApplyData(Subforms[0], data.FirstChild, true);

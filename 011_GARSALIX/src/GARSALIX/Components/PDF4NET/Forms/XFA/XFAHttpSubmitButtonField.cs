@@ -49,7 +49,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 XmlNode node = this.xmlNode.ChildNodes[i];
                 if (node.Name == "event")
                 {
-                    string activity = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "activity");
+                    string activity = XFAHelper.GetAttributeValue(node, "activity");
                     if (activity.ToLower() == "click")
                     {
                         for (int j = 0; j < node.ChildNodes.Count; j++)

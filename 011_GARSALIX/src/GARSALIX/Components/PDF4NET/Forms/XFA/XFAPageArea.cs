@@ -52,10 +52,10 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
                 {
                     // If several contentArea elements exist, the last one sets the geometry.
                     // ParseMeasurement converts to points.
-                    pageArea.X = pdf4net_symbol09.XFAHelper.ParseMeasurement(childNode, "x");
-                    pageArea.Y = pdf4net_symbol09.XFAHelper.ParseMeasurement(childNode, "y");
-                    pageArea.Width = pdf4net_symbol09.XFAHelper.ParseMeasurement(childNode, "width");
-                    pageArea.Height = pdf4net_symbol09.XFAHelper.ParseMeasurement(childNode, "height");
+                    pageArea.X = XFAHelper.ParseMeasurement(childNode, "x");
+                    pageArea.Y = XFAHelper.ParseMeasurement(childNode, "y");
+                    pageArea.Width = XFAHelper.ParseMeasurement(childNode, "width");
+                    pageArea.Height = XFAHelper.ParseMeasurement(childNode, "height");
                 }
             }
             return pageArea;

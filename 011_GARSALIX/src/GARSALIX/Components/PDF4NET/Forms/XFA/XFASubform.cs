@@ -76,14 +76,14 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				((XFAForm)parent).Subforms.Add(subform);
 
 			//Attributes
-			subform._ID = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "id");
-			subform._Name = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "name");
-			subform._Visibility = global::pdf4net_symbol09.XFAHelper.ParseVisibility(node);
-			subform.X = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "x");
-			subform.Y = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "y");
-			subform.Width = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "w");
-			subform.Height = global::pdf4net_symbol09.XFAHelper.ParseMeasurement(node, "h");
-			subform.Locale = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(node, "locale");
+			subform._ID = XFAHelper.GetAttributeValue(node, "id");
+			subform._Name = XFAHelper.GetAttributeValue(node, "name");
+			subform._Visibility = XFAHelper.ParseVisibility(node);
+			subform.X = XFAHelper.ParseMeasurement(node, "x");
+			subform.Y = XFAHelper.ParseMeasurement(node, "y");
+			subform.Width = XFAHelper.ParseMeasurement(node, "w");
+			subform.Height = XFAHelper.ParseMeasurement(node, "h");
+			subform.Locale = XFAHelper.GetAttributeValue(node, "locale");
 			// Locale codes written with underscores, such as en_US, are converted to the
 			// hyphenated form en-US.
 			subform.Locale = subform.Locale.Replace("_", "-");
@@ -100,7 +100,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				//break
 				if (child.Name == "break")
 				{
-					string startNew = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(child, "startNew");
+					string startNew = XFAHelper.GetAttributeValue(child, "startNew");
 					// Only the exact attribute value "1" requests a new page; any other value,
 					// including absence, clears the flag.
 					subform.IsNewPage = startNew == "1";
@@ -108,7 +108,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
 				//bind
 				if (child.Name == "bind")
 				{
-					subform.Bind = global::pdf4net_symbol09.XFAHelper.GetAttributeValue(child, "match");
+					subform.Bind = XFAHelper.GetAttributeValue(child, "match");
 				}
 				//pageSet
 				if (child.Name == "pageSet")

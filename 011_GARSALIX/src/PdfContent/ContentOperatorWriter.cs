@@ -4,14 +4,14 @@ using System.IO;
 using System.Text;
 using GARSALIX.Components.PDF4NET.Graphics;
 
-namespace pdf4net_symbol09
+namespace PdfContent
 {
     /// <summary>
     /// Writes graphics state operators into content streams (colour spaces and colours, line
     /// width, cap, join, dash, rectangle and clip), and the angle and point rotation used by text
     /// extraction.
     /// </summary>
-    internal static class pdf4net_symbol07
+    internal static class ContentOperatorWriter
     {
         private static void Write(Stream stream, string text)
         {

@@ -1,10 +1,10 @@
-namespace pdf4net_symbol00
+namespace Pdf4Net.Checksums
 {
     /// <summary>
     /// A running checksum (Adler32 implements it): Value, reset, and update with one byte, a
     /// buffer or part of a buffer.
     /// </summary>
-    internal interface pdf4net_symbol04
+    internal interface IChecksum
     {
         long Value { get; }
 

@@ -8,7 +8,7 @@ using System.Collections;
 using System.Xml.Serialization;
 using GARSALIX.Components.PDF4NET;
 
-namespace pdf4net_symbol09
+namespace GARSALIX.Components.PDF4NET.Forms.XFA
 {
     class XFAHelper
     {

@@ -6,7 +6,7 @@ using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-namespace pdf4net_symbol06
+namespace GARSALIX.Components.PDF4NET
 {
     /// <summary>
     /// Static helpers that map rectangles between PDF user space and top-left-origin display space
