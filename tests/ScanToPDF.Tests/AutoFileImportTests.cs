@@ -14,7 +14,7 @@ using Xunit;
 namespace ScanToPDF.Tests
 {
     /// <summary>
-    /// Issue 13: the Auto File Import plug-in (001), loaded from the program's Plugins folder as
+    /// The Auto File Import plug-in (001), loaded from the program's Plugins folder as
     /// MainFrame.OnStarted loads it, with its toolbar buttons built by the start step that raises
     /// plugInBuildMainUI (MainFrame.BuildMainUIObjects).
     /// </summary>

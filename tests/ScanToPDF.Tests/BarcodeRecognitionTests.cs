@@ -14,7 +14,7 @@ using ZXing.Common;
 namespace ScanToPDF.Tests
 {
     /// <summary>
-    /// Issue 14: plug-in 002 (BarcodeRecognition), loaded from the program's Plugins folder as the
+    /// Plug-in 002 (BarcodeRecognition), loaded from the program's Plugins folder as the
     /// program loads it, reads the barcodes of imported pages through its DTK reader stand-in.
     /// </summary>
     public class BarcodeRecognitionTests : IDisposable

@@ -12,7 +12,7 @@ using Xunit;
 namespace ScanToPDF.Tests
 {
     /// <summary>
-    /// Issue 15: plug-ins 003 BatchMode and 008 MetaData, loaded from the program's Plugins folder as
+    /// Plug-ins 003 BatchMode and 008 MetaData, loaded from the program's Plugins folder as
     /// the start sequence loads the configured plug-ins, in a core with its MainFrame that saves.
     /// </summary>
     public class BatchModeMetaDataTests : IDisposable

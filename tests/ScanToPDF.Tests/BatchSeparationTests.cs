@@ -11,7 +11,7 @@ using Xunit;
 namespace ScanToPDF.Tests
 {
     /// <summary>
-    /// Issue 16: the Batch Separation plug-in (004), loaded from the program's Plugins folder as
+    /// The Batch Separation plug-in (004), loaded from the program's Plugins folder as
     /// MainFrame.OnStarted loads it (with the File Namer naming the documents), splits a six-page
     /// batch (pages 3 and 5 blank) at its separators when the toolbar Save runs.
     /// </summary>

@@ -16,7 +16,7 @@ using Xunit;
 namespace ScanToPDF.Tests
 {
     /// <summary>
-    /// Issue 10: the batch jobs on a batch of imported pages, with the core made as Program.cs makes
+    /// The batch jobs on a batch of imported pages, with the core made as Program.cs makes
     /// it and its MainFrame attached; the thumbnail list and the viewer are the window's own
     /// controls. Each page is told apart by its width (40, 50, 60, ...).
     /// </summary>
@@ -182,7 +182,7 @@ namespace ScanToPDF.Tests
             Assert.Null(viewer.Image);
         }
 
-        // Issue 23: the automatic save (on by default) of a batch that scrolls the shown list, its
+        // The automatic save (on by default) of a batch that scrolls the shown list, its
         // pages added while the list is not redrawn (eco mode, the default), empties the list
         // without an error in its painting.
         [Fact]
@@ -205,7 +205,7 @@ namespace ScanToPDF.Tests
             Assert.Contains("Pages:           6", Run("pdfinfo", "\"" + pdf + "\""));
         }
 
-        // Issue 23: Save selected that leaves pages in the batch, from the thumbnail menu and as the
+        // Save selected that leaves pages in the batch, from the thumbnail menu and as the
         // core's command: the viewer shows a page that stays, not the saved one (its image disposed).
         [Fact]
         public void SavingSelectedPagesLeavesTheViewerOnAPageThatStays()
@@ -228,7 +228,7 @@ namespace ScanToPDF.Tests
             Assert.Equal(new[] { 80 }, Pages());
         }
 
-        // Issue 23: rotating a page the shown viewer has painted (an RGB page, as a scanner's)
+        // Rotating a page the shown viewer has painted (an RGB page, as a scanner's)
         // shows it turned there (libgdiplus ended the program turning it in place).
         [Fact]
         public void RotatingAPageShownInTheViewerShowsItTurned()

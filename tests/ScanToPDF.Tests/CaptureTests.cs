@@ -12,7 +12,7 @@ using Xunit;
 
 namespace ScanToPDF.Tests
 {
-    // Issue 9: each capture job through core + MainFrame as Program.cs joins them: scanning from the
+    // Each capture job through core + MainFrame as Program.cs joins them: scanning from the
     // folder scanner of the stand-ins (stubs/eztwain, stubs/wia) after choosing it in the menu,
     // single-file and folder imports, files dropped on the thumbnail list, files on the command
     // line at the first start, scan and send, and the message of an import folder without images.

@@ -10,7 +10,7 @@ namespace ScanToPDF.Tests
 {
     public class CoreTests
     {
-        // Issue 7: the core made as Program.cs makes it (with its MainFrame attached) takes two
+        // The core made as Program.cs makes it (with its MainFrame attached) takes two
         // imported image files as two pages of the batch, in order, each with its own picture.
         [Fact]
         public void ImportedImagesBecomePagesOfTheBatch()

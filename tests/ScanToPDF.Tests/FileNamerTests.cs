@@ -12,7 +12,7 @@ using Xunit;
 namespace ScanToPDF.Tests
 {
     /// <summary>
-    /// Issue 17: the File Namer plug-in (005), loaded from the program's Plugins folder as
+    /// The File Namer plug-in (005), loaded from the program's Plugins folder as
     /// MainFrame.OnStarted loads it, names the files of the toolbar Save from its expression.
     /// </summary>
     public class FileNamerTests : IDisposable

@@ -41,7 +41,7 @@ namespace ScanToPDF.Tests
     {
         internal static string ProgramDir => typeof(FloatingLicenceTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProgramDir").Value;
 
-        // Issue 18: the floating-licence plug-in stpe-lic.dll, loaded as MainFrame.OnStarted loads an
+        // The floating-licence plug-in stpe-lic.dll, loaded as MainFrame.OnStarted loads an
         // invisible plug-in, is asked for the activation key at the licence step. Without a server
         // set it tells the user and cancels the start; with the stand-in server set, the server
         // refuses the seat, the user is told so, and the start is cancelled as well.

@@ -13,7 +13,7 @@ using Xunit;
 namespace ScanToPDF.Tests
 {
     /// <summary>
-    /// Issue 19: plug-in 009 (OCRRecognition), loaded from the program's Plugins folder as the
+    /// Plug-in 009 (OCRRecognition), loaded from the program's Plugins folder as the
     /// program loads it, picks the TOCR engine by the TOCRRService.exe beside it (the stand-in hands
     /// the recognition on to tesseract) and reads the text of imported pages in the background.
     /// </summary>

@@ -12,7 +12,7 @@ using Xunit;
 namespace ScanToPDF.Tests
 {
     /// <summary>
-    /// Issue 11: the save jobs through the program's own save pipeline (Save on MainFrame, with the
+    /// The save jobs through the program's own save pipeline (Save on MainFrame, with the
     /// core made as Program.cs makes it). The /pdfpath switch presets the output path, so no save
     /// dialog opens; plug-in steps are taken through the core's plug-in events, as plug-ins do.
     /// </summary>

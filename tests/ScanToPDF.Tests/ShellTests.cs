@@ -12,7 +12,7 @@ using Xunit;
 
 namespace ScanToPDF.Tests
 {
-    // Issue 12: e-mail, options, licence screen, help, command line hand-off, exit and restart, each
+    // E-mail, options, licence screen, help, command line hand-off, exit and restart, each
     // through core + MainFrame as Program.cs joins them. /globalsettings keeps the preferences file
     // in the test's folder instead of the shared CommonApplicationData one.
     public class ShellTests : IDisposable
