@@ -1271,9 +1271,8 @@ namespace ScanToPDF.Plugin.BatchSeparation
 					// in the blank-page group.
 					if (((Button) sender).Name == "buttonCalibrateFromBlackPage")
 					{
-						// Brightness from the page is scaled by 100 before it goes into the
-						// spinner. This does not match LoadData, which divides stored values by
-						// 100 so they show as fractions.
+						// Brightness from the page (0 to 1) goes into the spinner in percent, as
+						// LoadData shows the stored values (hundredths of a percent) divided by 100.
 						minBrightnessThresholdForBlankPageNumericUpDown.Value = (decimal) (float) brightness * 100;
 					}
 					else
