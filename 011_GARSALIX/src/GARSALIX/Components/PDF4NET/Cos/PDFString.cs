@@ -235,27 +235,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  return false;
  }
  // Both the text values and the binary values are compared.
- return other.Value == Value && BinaryEquals(other.BinaryValue, BinaryValue);
- }
-
- private static bool BinaryEquals(byte[] first, byte[] second)
- {
- if (first == null || second == null)
- {
- return first == second;
- }
- if (first.Length != second.Length)
- {
- return false;
- }
- for (int i = 0; i < first.Length; i++)
- {
- if (first[i] != second[i])
- {
- return false;
- }
- }
- return true;
+ return other.Value == Value && GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(other.BinaryValue, BinaryValue);
  }
 
  internal override PDFObject CopyObject()
