@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Text;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Actions;
 using GARSALIX.Components.PDF4NET.Annotations;
@@ -59,21 +58,11 @@ namespace ScanToPDF.Tests
         {
             string source = Path.Combine(Path.GetTempPath(), "p3-border-" + Path.GetRandomFileName() + ".pdf");
             string split = Path.Combine(Path.GetTempPath(), "p3-split-" + Path.GetRandomFileName() + ".pdf");
-            string[] objects = {
+            File.WriteAllBytes(source, PdfDocumentTests.PdfOf(
                 "<< /Type /Catalog /Pages 2 0 R >>",
                 "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
                 "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [4 0 R] >>",
-                "<< /Type /Annot /Subtype /Link /Rect [10 10 100 40] /Border [0 0 2] /C [1 0 0] /A << /S /URI /URI (http://www.example.com/) >> >>" };
-            StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
-            StringBuilder xref = new StringBuilder("xref\n0 5\n0000000000 65535 f \n");
-            for (int i = 0; i < objects.Length; i++)
-            {
-                xref.Append(pdf.Length.ToString("0000000000") + " 00000 n \n");
-                pdf.Append((i + 1) + " 0 obj\n" + objects[i] + "\nendobj\n");
-            }
-            int start = pdf.Length;
-            pdf.Append(xref).Append("trailer\n<< /Size 5 /Root 1 0 R >>\nstartxref\n" + start + "\n%%EOF\n");
-            File.WriteAllText(source, pdf.ToString(), Encoding.ASCII);
+                "<< /Type /Annot /Subtype /Link /Rect [10 10 100 40] /Border [0 0 2] /C [1 0 0] /A << /S /URI /URI (http://www.example.com/) >> >>"));
             try
             {
                 PDFFile file = PDFFile.FromFile(source);

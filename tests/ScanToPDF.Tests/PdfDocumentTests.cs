@@ -74,6 +74,16 @@ namespace ScanToPDF.Tests
             objects[1] = "<< /Type /Pages /Kids [3 0 R] /Count 1 >>";
             objects[2] = "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Resources << /XObject << /Im1 4 0 R >> >> >>";
             images.CopyTo(objects, 3);
+            using (MemoryStream stream = new MemoryStream(PdfOf(objects)))
+            {
+                PDFDocument document = new PDFDocument(stream);
+                return ((GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)document.Pages[0]).ExtractImages();
+            }
+        }
+
+        // The bytes of a PDF file holding the objects (numbered from 1, the first the catalog).
+        internal static byte[] PdfOf(params string[] objects)
+        {
             System.Text.StringBuilder pdf = new System.Text.StringBuilder("%PDF-1.4\n");
             System.Text.StringBuilder xref = new System.Text.StringBuilder("xref\n0 " + (objects.Length + 1) + "\n0000000000 65535 f \n");
             for (int i = 0; i < objects.Length; i++)
@@ -82,11 +92,7 @@ namespace ScanToPDF.Tests
                 pdf.AppendFormat("{0} 0 obj\n{1}\nendobj\n", i + 1, objects[i]);
             }
             pdf.AppendFormat("{0}trailer\n<< /Size {1} /Root 1 0 R >>\nstartxref\n{2}\n%%EOF\n", xref, objects.Length + 1, pdf.Length);
-            using (MemoryStream stream = new MemoryStream(System.Text.Encoding.GetEncoding(28591).GetBytes(pdf.ToString())))
-            {
-                PDFDocument document = new PDFDocument(stream);
-                return ((GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)document.Pages[0]).ExtractImages();
-            }
+            return System.Text.Encoding.GetEncoding(28591).GetBytes(pdf.ToString());
         }
 
         // PDF import takes the images of each page: an image whose stencil mask has fewer rows
