@@ -596,11 +596,11 @@ namespace GARSALIX.Components.PDF4NET
                             if (encoding == "/Identity-H")
                             {
                                 font["/ToUnicode"] =
-                                    fontProgram.era();
+                                    fontProgram.CreateToUnicode();
                             }
 
                             byte[] fontBytes =
-                                fontProgram.erf();
+                                fontProgram.GetFontProgram();
 
                             bool isFontSubset =
                                 fontProgram.IsFontSubset;

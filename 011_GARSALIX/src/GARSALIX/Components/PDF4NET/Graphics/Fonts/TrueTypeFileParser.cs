@@ -19,7 +19,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
         internal TrueTypeFileParser(Stream stream)
 		{
-			adn = stream;
+			fontStream = stream;
 		}
 
 		internal int FontIndex
@@ -39,23 +39,23 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		/// jumps to the font chosen by FontIndex. Any other header leaves the directory unread and
 		/// skips the rest of loading.
 		/// </summary>
-		protected override void pdf4net_symbol00()
+		protected override void ReadTableDirectory()
 		{
 			bool bldn_t_get_info = true;
 
-			if(adn != null)
+			if(fontStream != null)
 			{
-                ado = new BinaryReader(adn);
+                fontReader = new BinaryReader(fontStream);
 				uint ttFontTag = 0x74727565; // "true"
 				uint OtFontTag = 0x4F54544F; // "OTTO"
 				uint TtcFontTag = 0x74746366; // "ttcf"
 
-				uint fontTag = erk(ado);
+				uint fontTag = ReadUInt32(fontReader);
 				if(fontTag == TtcFontTag)
 				{
 					// we read the version and discard it
-					erk(ado);
-					uint numFonts = erk(ado);
+					ReadUInt32(fontReader);
+					uint numFonts = ReadUInt32(fontReader);
 					// The comparison promotes both sides to long, so a negative index is caught by
 					// the first test and never wraps.
 					if(m_fontIndex < 0 || m_fontIndex >= numFonts)
@@ -68,35 +68,35 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 					// third.
 					for(int i = 0; i <= m_fontIndex; i++)
 					{
-						fontOffset = erk(ado);
+						fontOffset = ReadUInt32(fontReader);
 					}
 
-					ado.BaseStream.Seek(fontOffset, SeekOrigin.Begin);
-					fontTag = erk(ado);
+					fontReader.BaseStream.Seek(fontOffset, SeekOrigin.Begin);
+					fontTag = ReadUInt32(fontReader);
 				}
 
-				adr = new SfntHeader();
+				sfntHeader = new SfntHeader();
 				// The sfnt version is a 16.16 fixed-point number, so 0x00010000 gives 1.0.
-				adr.pdf4net_symbol00 = (float)fontTag/65536;
-				if(adr.pdf4net_symbol00 == 1.0 || 
+				sfntHeader.version = (float)fontTag/65536;
+				if(sfntHeader.version == 1.0 || 
                     fontTag == ttFontTag || 
                     fontTag == OtFontTag)
 				{
-					adr.ael = erl(ado);
-					adr.pdf4net_symbol01 = erl(ado);
-					adr.pdf4net_symbol02 = erl(ado);
-					adr.pdf4net_symbol03 = erl(ado);
+					sfntHeader.numTables = ReadUInt16(fontReader);
+					sfntHeader.searchRange = ReadUInt16(fontReader);
+					sfntHeader.entrySelector = ReadUInt16(fontReader);
+					sfntHeader.rangeShift = ReadUInt16(fontReader);
 
-					adu = new Dictionary<string, TableDirectoryEntry>();
+					tableDirectory = new Dictionary<string, TableDirectoryEntry>();
 					// Each directory entry is four 32-bit values: tag, checksum, offset and
 					// length.
-					for(int i = 0; i < adr.ael; i++)
+					for(int i = 0; i < sfntHeader.numTables; i++)
 					{
 						TableDirectoryEntry table = new TableDirectoryEntry();
-						table.aem = erk(ado);
-						table.pdf4net_symbol01 = erk(ado);
-						table.pdf4net_symbol02 = erk(ado);
-						table.pdf4net_symbol03 = erk(ado);
+						table.tag = ReadUInt32(fontReader);
+						table.checkSum = ReadUInt32(fontReader);
+						table.offset = ReadUInt32(fontReader);
+						table.length = ReadUInt32(fontReader);
 
 						// A repeated tag replaces the earlier entry.
 						this.TableDirectory[table.TagName] = table;
@@ -111,15 +111,15 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
 			if(bldn_t_get_info)
 			{
-				erg();
-				ado = null;
+				ReadTables();
+				fontReader = null;
 			}
 		}
 
 		/// <summary>
 		/// Looks only in the directory read at load time and returns null for unknown tags.
 		/// </summary>
-		protected override TableDirectoryEntry pdf4net_symbol01(string tagName)
+		protected override TableDirectoryEntry FindTable(string tagName)
 		{
 			TableDirectoryEntry table = null;
 			if(this.TableDirectory.ContainsKey(tagName))

@@ -59,7 +59,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                     //build parser
                     MemoryStream input = new MemoryStream(ffObj.DecodedStream);
                     parser = new TrueTypeFileParser(input);
-                    parser.erb();
+                    parser.EnsureLoaded();
                     input.Close();
                     
                     // get friendly name
@@ -302,10 +302,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             isFontSubset = true;
 
             // Must run before the name is read and the dictionary is built.
-            parser.erb();
+            parser.EnsureLoaded();
             this.friendlyName = parser.FriendlyName;
 
-            FontDictionaryObject = parser.pdf4net_symbol02(embed, unicode);
+            FontDictionaryObject = parser.CreateFontObject(embed, unicode);
             
             // use the base font name as resource name
             string baseFontName = FontDictionaryObject.Dictionary.GetValue("/BaseFont", "");
@@ -384,7 +384,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                     {
                         MemoryStream input = new MemoryStream(ffObj.DecodedStream);
                         parser = new TrueTypeFileParser(input);
-                        parser.erb();
+                        parser.EnsureLoaded();
 
                         input = null;
                     }
@@ -393,7 +393,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                     {
                         MemoryStream f = LoadSystemFont(FontName, 0);
                         parser = new TrueTypeFileParser(f);
-                        parser.erb();
+                        parser.EnsureLoaded();
 
                         f = null;
                     }
@@ -407,7 +407,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 newFont.Parser = parser;
 
                 // build newFont as Type0 unicode font
-                newFont.FontDictionaryObject = parser.pdf4net_symbol02(true, true);
+                newFont.FontDictionaryObject = parser.CreateFontObject(true, true);
 
                 // set the size
                 newFont.Size = Size;
@@ -558,7 +558,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
 				for (int i = 0; i < text.Length; i++)
 				{
-                    int glyph = parser.pdf4net_symbol02(text[i]);
+                    int glyph = parser.GetGlyphIndex(text[i]);
 					// Characters the font cannot map (negative index) are dropped from the output
 					// rather than written as glyph 0.
 					if (glyph >= 0)
@@ -640,7 +640,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 						sb.Append(wordOffset);
 					}
 
-                    int glyph = parser.pdf4net_symbol02(text[i]);
+                    int glyph = parser.GetGlyphIndex(text[i]);
 					// Characters with no glyph are written as glyph 0 so every character still
 					// takes one two-byte code and stays aligned with the spacing offsets.
 					if (glyph == -1)
@@ -662,7 +662,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         internal void AddGlyphs(int[] glyphIndices)
         {
             // add to font
-            parser.pdf4net_symbol02(glyphIndices);
+            parser.AddUsedGlyphs(glyphIndices);
 
             // W (width) entry
             if (!IsWordSpacingSupported)
@@ -717,7 +717,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                         // calls do not grow /W with duplicates.
                         if (!found)
                         {
-                            double glyphWidth = parser.pdf4net_symbol02(glyph);
+                            double glyphWidth = parser.GetGlyphWidth(glyph);
                             PDFArray glyphArray = new PDFArray(new double[] { glyphWidth });
 
                             // New glyphs are appended as one-element segments "glyph [width]",
@@ -737,7 +737,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             for (int i = 0; i < message.Length; i++)
 			{
 				// Unmapped characters (negative index) are left out of the width table.
-				int glyph = parser.pdf4net_symbol02(message[i]);
+				int glyph = parser.GetGlyphIndex(message[i]);
 				if (glyph >= 0)
 				{
                     glyphIndices.Add(glyph);
@@ -749,7 +749,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
             // scan the message again to add missing glyphs
             // this is no op if no embedded glyphs are missing
-            parser.pdf4net_symbol04(message);
+            parser.AddUsedCharacters(message);
 		}
 
         internal ushort GetGlyphWidth(int n)
@@ -757,7 +757,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             ushort h = 0;
             if (parser != null)
             {
-				h = parser.eri(n);
+				h = parser.GetAdvanceWidth(n);
             }
 			return h;
         }
@@ -779,7 +779,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
             if (parser != null)
             {
-                width = parser.eri(glyph);
+                width = parser.GetAdvanceWidth(glyph);
             }
 
             return width;
@@ -791,9 +791,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
             if(parser != null)
             {
-                int gi = parser.pdf4net_symbol02(charCode);
+                int gi = parser.GetGlyphIndex(charCode);
                 // Width comes from the glyph index, not the character code.
-                width = parser.pdf4net_symbol02(gi);
+                width = parser.GetGlyphWidth(gi);
             }
             else
             {

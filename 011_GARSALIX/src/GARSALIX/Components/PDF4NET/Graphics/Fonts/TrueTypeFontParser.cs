@@ -15,10 +15,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
     /// </summary>
     internal abstract class TrueTypeFontParser
     {
-        protected Stream adn;
-        protected BinaryReader ado;
-        protected SfntHeader adr;
-        protected Dictionary<string, TableDirectoryEntry> adu;
+        protected Stream fontStream;
+        protected BinaryReader fontReader;
+        protected SfntHeader sfntHeader;
+        protected Dictionary<string, TableDirectoryEntry> tableDirectory;
 
         private bool loaded;
         private bool isFontSubset = true;
@@ -39,19 +39,19 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         private SortedDictionary<int, bool> usedGlyphs = new SortedDictionary<int, bool>();
         private string subsetTag;
 
-        /// <summary>Reads the table directory (and the tables through erg).</summary>
-        protected abstract void pdf4net_symbol00();
+        /// <summary>Reads the table directory (and the tables through ReadTables).</summary>
+        protected abstract void ReadTableDirectory();
 
         /// <summary>Returns the directory entry of a table, or null when the font has none.</summary>
-        protected abstract TableDirectoryEntry pdf4net_symbol01(string tagName);
+        protected abstract TableDirectoryEntry FindTable(string tagName);
 
         protected Dictionary<string, TableDirectoryEntry> TableDirectory
         {
             get
             {
-                if (adu == null)
-                    adu = new Dictionary<string, TableDirectoryEntry>();
-                return adu;
+                if (tableDirectory == null)
+                    tableDirectory = new Dictionary<string, TableDirectoryEntry>();
+                return tableDirectory;
             }
         }
 
@@ -60,7 +60,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                erb();
+                EnsureLoaded();
                 return friendlyName;
             }
         }
@@ -73,20 +73,20 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         #region Reading
-        protected static uint erk(BinaryReader reader)
+        protected static uint ReadUInt32(BinaryReader reader)
         {
             byte[] b = reader.ReadBytes(4);
             return (uint)((b[0] << 24) | (b[1] << 16) | (b[2] << 8) | b[3]);
         }
 
-        protected static ushort erl(BinaryReader reader)
+        protected static ushort ReadUInt16(BinaryReader reader)
         {
             byte[] b = reader.ReadBytes(2);
             return (ushort)((b[0] << 8) | b[1]);
         }
 
         /// <summary>The four-letter tag as the number GDI (GetFontData) takes: the first letter in the low byte.</summary>
-        protected static uint erc(string tagName)
+        protected static uint GdiTableTag(string tagName)
         {
             return (uint)(tagName[0] | (tagName[1] << 8) | (tagName[2] << 16) | (tagName[3] << 24));
         }
@@ -94,13 +94,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         /// <summary>The directory entry of a table, with its bytes loaded.</summary>
         protected TableDirectoryEntry GetValue(string tagName)
         {
-            TableDirectoryEntry table = pdf4net_symbol01(tagName);
-            if (table != null && table.aen == null && adn != null)
+            TableDirectoryEntry table = FindTable(tagName);
+            if (table != null && table.data == null && fontStream != null)
             {
-                long position = adn.Position;
-                adn.Seek(table.pdf4net_symbol02, SeekOrigin.Begin);
-                table.aen = new BinaryReader(adn).ReadBytes((int)table.pdf4net_symbol03);
-                adn.Seek(position, SeekOrigin.Begin);
+                long position = fontStream.Position;
+                fontStream.Seek(table.offset, SeekOrigin.Begin);
+                table.data = new BinaryReader(fontStream).ReadBytes((int)table.length);
+                fontStream.Seek(position, SeekOrigin.Begin);
             }
             return table;
         }
@@ -108,7 +108,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         private byte[] Table(string tagName)
         {
             TableDirectoryEntry table = GetValue(tagName);
-            return table != null ? table.aen : null;
+            return table != null ? table.data : null;
         }
 
         private static int U16(byte[] data, int offset)
@@ -127,7 +127,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         /// <summary>Reads the tables needed for metrics, character mapping and embedding.</summary>
-        protected void erg()
+        protected void ReadTables()
         {
             byte[] head = Table("head");
             if (head != null && head.Length >= 54)
@@ -305,18 +305,18 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
         #region Metrics and glyphs
         /// <summary>Reads the font once; later calls do nothing.</summary>
-        internal void erb()
+        internal void EnsureLoaded()
         {
             if (loaded)
                 return;
             loaded = true;
-            pdf4net_symbol00();
+            ReadTableDirectory();
         }
 
         /// <summary>The glyph of a character, or -1 when the font has none for it.</summary>
-        internal int pdf4net_symbol02(char c)
+        internal int GetGlyphIndex(char c)
         {
-            erb();
+            EnsureLoaded();
             int glyph;
             if (charToGlyph.TryGetValue(c, out glyph))
                 return glyph;
@@ -326,22 +326,22 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         /// <summary>The advance width of a glyph in font units.</summary>
-        internal ushort eri(int glyph)
+        internal ushort GetAdvanceWidth(int glyph)
         {
-            erb();
+            EnsureLoaded();
             if (glyph < 0 || advanceWidths.Length == 0)
                 return 0;
             return advanceWidths[Math.Min(glyph, advanceWidths.Length - 1)];
         }
 
         /// <summary>The advance width of a glyph in 1/1000 of the font size.</summary>
-        internal double pdf4net_symbol02(int glyph)
+        internal double GetGlyphWidth(int glyph)
         {
-            return eri(glyph) * 1000.0 / unitsPerEm;
+            return GetAdvanceWidth(glyph) * 1000.0 / unitsPerEm;
         }
 
         /// <summary>Marks glyphs as used, so they go into the subset.</summary>
-        internal void pdf4net_symbol02(int[] glyphIndices)
+        internal void AddUsedGlyphs(int[] glyphIndices)
         {
             foreach (int glyph in glyphIndices)
             {
@@ -351,11 +351,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         /// <summary>Marks the glyphs of the text's characters as used.</summary>
-        internal void pdf4net_symbol04(string text)
+        internal void AddUsedCharacters(string text)
         {
             foreach (char c in text)
             {
-                int glyph = pdf4net_symbol02(c);
+                int glyph = GetGlyphIndex(c);
                 if (glyph >= 0)
                     usedGlyphs[glyph] = true;
             }
@@ -394,9 +394,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         /// Unicode text, otherwise a TrueType font with WinAnsiEncoding. When embed is set the font
         /// program is attached (/PDF4NET:TTP) and written into /FontFile2 on save.
         /// </summary>
-        internal PDFCosObject pdf4net_symbol02(bool embed, bool unicode)
+        internal PDFCosObject CreateFontObject(bool embed, bool unicode)
         {
-            erb();
+            EnsureLoaded();
             if (subsetTag == null)
             {
                 Random random = new Random(GetHashCode());
@@ -451,8 +451,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 for (int code = 32; code <= 255; code++)
                 {
                     char c = ansi.GetChars(new byte[] { (byte)code })[0];
-                    int glyph = pdf4net_symbol02(c);
-                    widths.Add(new PDFNumber(glyph >= 0 ? Math.Round(pdf4net_symbol02(glyph)) : 0));
+                    int glyph = GetGlyphIndex(c);
+                    widths.Add(new PDFNumber(glyph >= 0 ? Math.Round(GetGlyphWidth(glyph)) : 0));
                     if (glyph >= 0)
                         usedGlyphs[glyph] = true;
                 }
@@ -469,7 +469,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         /// <summary>The /ToUnicode CMap of the glyphs used (glyph ids are the character codes).</summary>
-        internal PDFCosObject era()
+        internal PDFCosObject CreateToUnicode()
         {
             StringBuilder cmap = new StringBuilder();
             cmap.Append("/CIDInit /ProcSet findresource begin\n12 dict begin\nbegincmap\n");
@@ -500,9 +500,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         /// The font program to embed: all glyphs, or (as a subset) glyph 0 and the glyphs used with
         /// the glyphs their composites refer to; the glyph numbers stay the same.
         /// </summary>
-        internal byte[] erf()
+        internal byte[] GetFontProgram()
         {
-            erb();
+            EnsureLoaded();
             byte[] loca = Table("loca");
             byte[] glyf = Table("glyf");
             int[] offsets = new int[numGlyphs + 1];

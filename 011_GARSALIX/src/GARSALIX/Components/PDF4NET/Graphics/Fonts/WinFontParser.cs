@@ -50,7 +50,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		/// It then pulls loca, glyf, cvt, fpgm and prep so their bytes are held before the handles
 		/// are released.
 		/// </summary>
-		protected override void pdf4net_symbol00()
+		protected override void ReadTableDirectory()
 		{
 			try
 			{
@@ -58,19 +58,19 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 				m_hfont = m_gdiFont.ToHfont();
 				SelectObject(m_deviceContext, m_hfont);
 
-				adu = new Dictionary<string, TableDirectoryEntry>();
-				erg();
+				tableDirectory = new Dictionary<string, TableDirectoryEntry>();
+				ReadTables();
 
 				// here we are getting these to immediately dump memory
-				adu["loca"] = this.GetValue("loca");
-				adu["glyf"] = this.GetValue("glyf");
-				adu["cvt "] = this.GetValue("cvt ");
-				adu["fpgm"] = this.GetValue("fpgm");
-				adu["prep"] = this.GetValue("prep");
+				tableDirectory["loca"] = this.GetValue("loca");
+				tableDirectory["glyf"] = this.GetValue("glyf");
+				tableDirectory["cvt "] = this.GetValue("cvt ");
+				tableDirectory["fpgm"] = this.GetValue("fpgm");
+				tableDirectory["prep"] = this.GetValue("prep");
 
 				// The reader over the last fetched table's bytes is dropped once all tables are
 				// cached.
-				ado = null;
+				fontReader = null;
 			}
 			finally
 			{
@@ -86,7 +86,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		/// the bytes, so each tag is fetched from GDI at most once. Returns null when the font has
 		/// no such table.
 		/// </summary>
-		protected override TableDirectoryEntry pdf4net_symbol01(string tagName)
+		protected override TableDirectoryEntry FindTable(string tagName)
 		{
 			TableDirectoryEntry table = null;
 			if(this.TableDirectory.ContainsKey(tagName))
@@ -96,12 +96,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 				byte[] arrayBytes = ReadFontTable(tagName);
 				if(arrayBytes != null)
 				{
-					adn = new MemoryStream(arrayBytes);
-					ado = new BinaryReader(adn);
+					fontStream = new MemoryStream(arrayBytes);
+					fontReader = new BinaryReader(fontStream);
 
 					table = new TableDirectoryEntry();
-					table.pdf4net_symbol03 = (uint)arrayBytes.Length;
-					table.aen = arrayBytes;
+					table.length = (uint)arrayBytes.Length;
+					table.data = arrayBytes;
 					this.TableDirectory[tagName] = table;
 				}
 			}
@@ -110,7 +110,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
 		private byte[] ReadFontTable(string tagName)
 		{
-			uint tag = erc(tagName);
+			uint tag = GdiTableTag(tagName);
 			// A null buffer with zero size asks GDI only for the table length.
 			uint length = GetFontData(m_deviceContext, tag, 0, null, 0);
 			// GetFontData returns 0xFFFFFFFF when the table is absent or the call fails, and
