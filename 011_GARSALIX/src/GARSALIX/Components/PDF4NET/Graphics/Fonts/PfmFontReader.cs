@@ -35,8 +35,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             // The header must be read first because it supplies the offsets used by the three
             // seeks that follow.
             PfmHeader header = this.ReadHeader(reader);
-            global::pdf4net_symbol02.pdf4net_symbol041 extension = this.ReadExtension(reader, (long)header.ahn);
-            string faceName = this.ReadFaceName(reader, (long)header.ahs);
+            PfmExtension extension = this.ReadExtension(reader, (long)header.dfExtMetricsOffset);
+            string faceName = this.ReadFaceName(reader, (long)header.dfDriverInfo);
             // With an empty face name, the file name without folder or extension is used instead,
             // e.g. "C:\fonts\abc.pfm" gives "abc".
             if (faceName == "")
@@ -48,7 +48,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 faceName = fileName.Substring(start, end - start);
             }
 
-            int[] widths = this.ReadWidths(reader, (long)header.aho, header.ahf, header.ahg);
+            int[] widths = this.ReadWidths(reader, (long)header.dfExtentTable, header.dfFirstChar, header.dfLastChar);
 
             // Every read has completed by now; an exception thrown by an earlier read leaves the
             // stream open.
@@ -57,28 +57,28 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             metrics.FontName = faceName;
             // The font counts as fixed pitch when the low bit of the flag byte is clear or when the
             // two width fields read from the header are equal.
-            metrics.IsFixedPitch = (((header.ahe & 1) == 0) || (header.pdf4net_symbol011 == header.pdf4net_symbol021));
-            metrics.Ascender = header.pdf4net_symbol05;
-            metrics.CapHeight = extension.pdf4net_symbol01;
-            metrics.Descender = extension.pdf4net_symbol04;
+            metrics.IsFixedPitch = (((header.dfPitchAndFamily & 1) == 0) || (header.dfAvgWidth == header.dfMaxWidth));
+            metrics.Ascender = header.dfAscent;
+            metrics.CapHeight = extension.etmCapHeight;
+            metrics.Descender = extension.etmLowerCaseDescent;
             // The bounding box is derived rather than read: the left edge is -20 for fixed pitch
             // and -100 otherwise, and the other edges are padded by 5 or 10 units.
-            metrics.FontBBox = new double[] { metrics.IsFixedPitch ? -20 : -100, -(extension.pdf4net_symbol04 + 5), header.pdf4net_symbol021 + 10, header.pdf4net_symbol05 + 5 };
+            metrics.FontBBox = new double[] { metrics.IsFixedPitch ? -20 : -100, -(extension.etmLowerCaseDescent + 5), header.dfMaxWidth + 10, header.dfAscent + 5 };
             // The stored angle is in tenths of a degree, so a stored -120 gives -12.0.
-            metrics.ItalicAngle = extension.ahu / 10f;
+            metrics.ItalicAngle = extension.etmSlant / 10f;
             metrics.StdVW = 80;
-            metrics.XHeight = extension.pdf4net_symbol02;
-            metrics.FirstChar = header.ahf;
-            metrics.LastChar = header.ahg;
+            metrics.XHeight = extension.etmXHeight;
+            metrics.FirstChar = header.dfFirstChar;
+            metrics.LastChar = header.dfLastChar;
             double spaceWidth = 0;
             // The character range is inclusive and indexes the width array from zero, so first
             // char 32 maps widths[0] to character 32.
-            for (int ch = header.ahf; ch <= header.ahg; ch++)
+            for (int ch = header.dfFirstChar; ch <= header.dfLastChar; ch++)
             {
-                metrics.CharMetrics[ch] = widths[ch - header.ahf];
+                metrics.CharMetrics[ch] = widths[ch - header.dfFirstChar];
                 if (ch == 32)
                 {
-                    spaceWidth = widths[ch - header.ahf];
+                    spaceWidth = widths[ch - header.dfFirstChar];
                 }
             }
             // The space width becomes the average width; it stays 0 when character 32 lies outside
@@ -94,65 +94,65 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         private PfmHeader ReadHeader(BinaryReader b)
         {
             PfmHeader pfm = new PfmHeader();
-            pfm.pdf4net_symbol00 = b.ReadUInt16();
-            pfm.agx = b.ReadUInt32();
-            pfm.agy = b.ReadBytes(60);
-            pfm.pdf4net_symbol01 = b.ReadUInt16();
-            pfm.pdf4net_symbol02 = b.ReadUInt16();
-            pfm.pdf4net_symbol03 = b.ReadUInt16();
-            pfm.pdf4net_symbol04 = b.ReadUInt16();
-            pfm.pdf4net_symbol05 = b.ReadUInt16();
-            pfm.pdf4net_symbol06 = b.ReadUInt16();
-            pfm.pdf4net_symbol07 = b.ReadUInt16();
-            pfm.agz = b.ReadByte();
-            pfm.aha = b.ReadByte();
-            pfm.ahb = b.ReadByte();
-            pfm.ahc = b.ReadUInt16();
-            pfm.ahd = b.ReadByte();
+            pfm.dfVersion = b.ReadUInt16();
+            pfm.dfSize = b.ReadUInt32();
+            pfm.dfCopyright = b.ReadBytes(60);
+            pfm.dfType = b.ReadUInt16();
+            pfm.dfPoints = b.ReadUInt16();
+            pfm.dfVertRes = b.ReadUInt16();
+            pfm.dfHorizRes = b.ReadUInt16();
+            pfm.dfAscent = b.ReadUInt16();
+            pfm.dfInternalLeading = b.ReadUInt16();
+            pfm.dfExternalLeading = b.ReadUInt16();
+            pfm.dfItalic = b.ReadByte();
+            pfm.dfUnderline = b.ReadByte();
+            pfm.dfStrikeOut = b.ReadByte();
+            pfm.dfWeight = b.ReadUInt16();
+            pfm.dfCharSet = b.ReadByte();
 
-            pfm.pdf4net_symbol09 = b.ReadUInt16();
-            pfm.pdf4net_symbol001 = b.ReadUInt16();
-            pfm.ahe = b.ReadByte();
-            pfm.pdf4net_symbol011 = b.ReadUInt16();
-            pfm.pdf4net_symbol021 = b.ReadUInt16();
-            pfm.ahf = b.ReadByte();
-            pfm.ahg = b.ReadByte();
-            pfm.ahh = b.ReadByte();
-            pfm.ahi = b.ReadByte();
-            pfm.pdf4net_symbol031 = b.ReadUInt16();
-            pfm.ahj = b.ReadUInt32();
-            pfm.ahk = b.ReadUInt32();
-            pfm.ahl = b.ReadUInt32();
-            pfm.ahm = b.ReadUInt32();
-            pfm.pdf4net_symbol041 = b.ReadUInt16();
-            pfm.ahn = b.ReadUInt32();
-            pfm.aho = b.ReadUInt32();
-            pfm.ahp = b.ReadUInt32();
-            pfm.ahq = b.ReadUInt32();
-            pfm.ahr = b.ReadUInt32();
-            pfm.ahs = b.ReadUInt32();
+            pfm.dfPixWidth = b.ReadUInt16();
+            pfm.dfPixHeight = b.ReadUInt16();
+            pfm.dfPitchAndFamily = b.ReadByte();
+            pfm.dfAvgWidth = b.ReadUInt16();
+            pfm.dfMaxWidth = b.ReadUInt16();
+            pfm.dfFirstChar = b.ReadByte();
+            pfm.dfLastChar = b.ReadByte();
+            pfm.dfDefaultChar = b.ReadByte();
+            pfm.dfBreakChar = b.ReadByte();
+            pfm.dfWidthBytes = b.ReadUInt16();
+            pfm.dfDevice = b.ReadUInt32();
+            pfm.dfFace = b.ReadUInt32();
+            pfm.dfBitsPointer = b.ReadUInt32();
+            pfm.dfBitsOffset = b.ReadUInt32();
+            pfm.dfSizeFields = b.ReadUInt16();
+            pfm.dfExtMetricsOffset = b.ReadUInt32();
+            pfm.dfExtentTable = b.ReadUInt32();
+            pfm.dfOriginTable = b.ReadUInt32();
+            pfm.dfPairKernTable = b.ReadUInt32();
+            pfm.dfTrackKernTable = b.ReadUInt32();
+            pfm.dfDriverInfo = b.ReadUInt32();
 
             return pfm;
         }
-        private global::pdf4net_symbol02.pdf4net_symbol041 ReadExtension(BinaryReader b, long eSop)
+        private PfmExtension ReadExtension(BinaryReader b, long eSop)
         {
             b.BaseStream.Seek(eSop, SeekOrigin.Begin);
-            global::pdf4net_symbol02.pdf4net_symbol041 pfmExt;
-            pfmExt = new global::pdf4net_symbol02.pdf4net_symbol041();
+            PfmExtension pfmExt;
+            pfmExt = new PfmExtension();
 
-            pfmExt.pdf4net_symbol00 = b.ReadUInt16();
+            pfmExt.etmSize = b.ReadUInt16();
             pfmExt.aht = b.ReadBytes(12);
-            pfmExt.pdf4net_symbol01 = b.ReadUInt16();
-            pfmExt.pdf4net_symbol02 = b.ReadUInt16();
-            pfmExt.pdf4net_symbol03 = b.ReadUInt16();
-            pfmExt.pdf4net_symbol04 = b.ReadUInt16();
-            pfmExt.ahu = b.ReadInt16();
-            pfmExt.ahv = b.ReadInt16();
-            pfmExt.ahw = b.ReadInt16();
-            pfmExt.ahx = b.ReadInt16();
-            pfmExt.ahy = b.ReadInt16();
-            pfmExt.pdf4net_symbol05 = b.ReadInt16();
-            pfmExt.pdf4net_symbol06 = b.ReadInt16();
+            pfmExt.etmCapHeight = b.ReadUInt16();
+            pfmExt.etmXHeight = b.ReadUInt16();
+            pfmExt.etmLowerCaseAscent = b.ReadUInt16();
+            pfmExt.etmLowerCaseDescent = b.ReadUInt16();
+            pfmExt.etmSlant = b.ReadInt16();
+            pfmExt.etmSuperScript = b.ReadInt16();
+            pfmExt.etmSubScript = b.ReadInt16();
+            pfmExt.etmSuperScriptSize = b.ReadInt16();
+            pfmExt.etmSubScriptSize = b.ReadInt16();
+            pfmExt.etmUnderlineOffset = b.ReadInt16();
+            pfmExt.etmUnderlineWidth = b.ReadInt16();
 
             return pfmExt;
         }

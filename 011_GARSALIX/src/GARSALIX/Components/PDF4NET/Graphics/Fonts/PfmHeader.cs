@@ -1,82 +1,82 @@
 namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     /// <summary>
-    /// Flat holder of unsigned fields and one byte array. agy stays null until it is assigned.
+    /// Flat holder of unsigned fields and one byte array. dfCopyright stays null until it is assigned.
     /// </summary>
     internal class PfmHeader
 	{
-        public ushort pdf4net_symbol00;
+        public ushort dfVersion;
 
-        public ulong agx;
+        public ulong dfSize;
 
-        public byte[] agy;
+        public byte[] dfCopyright;
 
-        public ushort pdf4net_symbol01;
+        public ushort dfType;
 
-        public ushort pdf4net_symbol02;
+        public ushort dfPoints;
 
-        public ushort pdf4net_symbol03;
+        public ushort dfVertRes;
 
-        public ushort pdf4net_symbol04;
+        public ushort dfHorizRes;
 
-        public ushort pdf4net_symbol05;
+        public ushort dfAscent;
 
-        public ushort pdf4net_symbol06;
+        public ushort dfInternalLeading;
 
-        public ushort pdf4net_symbol07;
+        public ushort dfExternalLeading;
 
-        public byte agz;
+        public byte dfItalic;
 
-        public byte aha;
+        public byte dfUnderline;
 
-        public byte ahb;
+        public byte dfStrikeOut;
 
-        public ushort ahc;
+        public ushort dfWeight;
 
-        public byte ahd;
+        public byte dfCharSet;
 
 
-        public ushort pdf4net_symbol09;
+        public ushort dfPixWidth;
 
-        public ushort pdf4net_symbol001;
+        public ushort dfPixHeight;
 
-        public byte ahe;
+        public byte dfPitchAndFamily;
 
-        public ushort pdf4net_symbol011;
+        public ushort dfAvgWidth;
 
-        public ushort pdf4net_symbol021;
+        public ushort dfMaxWidth;
 
-        public byte ahf;
+        public byte dfFirstChar;
 
-        public byte ahg;
+        public byte dfLastChar;
 
-        public byte ahh;
+        public byte dfDefaultChar;
 
-        public byte ahi;
+        public byte dfBreakChar;
 
-        public ushort pdf4net_symbol031;
+        public ushort dfWidthBytes;
 
-        public ulong ahj;
+        public ulong dfDevice;
 
-        public ulong ahk;
+        public ulong dfFace;
 
-        public ulong ahl;
+        public ulong dfBitsPointer;
 
-        public ulong ahm;
+        public ulong dfBitsOffset;
 
-        public ushort pdf4net_symbol041;
+        public ushort dfSizeFields;
 
-        public ulong ahn;
+        public ulong dfExtMetricsOffset;
 
-        public ulong aho;
+        public ulong dfExtentTable;
 
-        public ulong ahp;
+        public ulong dfOriginTable;
 
-        public ulong ahq;
+        public ulong dfPairKernTable;
 
-        public ulong ahr;
+        public ulong dfTrackKernTable;
 
-        public ulong ahs;
+        public ulong dfDriverInfo;
 
 	}
 }
