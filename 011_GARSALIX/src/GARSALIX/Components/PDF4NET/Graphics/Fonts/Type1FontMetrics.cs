@@ -9,64 +9,64 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
     /// </summary>
     internal class Type1FontMetrics
     {
-        private string aga;
-        private string agb;
-        private string agc;
-        private string agd;
-        private double age;
-        private bool agf;
-        private string agg;
-        private double[] agh;
-        private double agi;
-        private double agj;
-        private string agk = "FontSpecific";
-        private double agl;
-        private double agm;
-        private double agn;
-        private double ago;
-        private double agp;
-        private double agq;
-        private Dictionary<int, double> agr;
-        private double ags;
-        private double agt;
-        private int agu;
-        private int agv;
+        private string fontName;
+        private string fullName;
+        private string familyName;
+        private string weight;
+        private double italicAngle;
+        private bool isFixedPitch;
+        private string characterSet;
+        private double[] fontBBox;
+        private double underlinePosition;
+        private double underlineThickness;
+        private string encodingScheme = "FontSpecific";
+        private double capHeight;
+        private double xHeight;
+        private double ascender;
+        private double descender;
+        private double stdHW;
+        private double stdVW;
+        private Dictionary<int, double> charMetrics;
+        private double averageWidth;
+        private double maxWidth;
+        private int firstChar;
+        private int lastChar;
 
         internal Type1FontMetrics()
         {
             // Strings start empty rather than null, so Flags can test FontName and Weight
             // directly.
-            aga = "";
-            agb = "";
-            agc = "";
-            agd = "";
-            age = 0;
-            agf = false;
-            agg = "";
+            fontName = "";
+            fullName = "";
+            familyName = "";
+            weight = "";
+            italicAngle = 0;
+            isFixedPitch = false;
+            characterSet = "";
             // Default box as left, bottom, right and top in 1000-unit glyph space.
-            agh = new double[] { -50, -200, 1000, 900 };
-            agi = -100;
-            agj = 50;
-            agk = "FontSpecific";
-            agl = 700;
-            agm = 480;
-            agn = 800;
-            ago = -200;
-            agp = 0;
-            agq = 80;
+            fontBBox = new double[] { -50, -200, 1000, 900 };
+            underlinePosition = -100;
+            underlineThickness = 50;
+            encodingScheme = "FontSpecific";
+            capHeight = 700;
+            xHeight = 480;
+            ascender = 800;
+            descender = -200;
+            stdHW = 0;
+            stdVW = 80;
 
-            agr = new Dictionary<int, double>();
+            charMetrics = new Dictionary<int, double>();
         }
 
         internal string FontName
         {
             get
             {
-                return aga;
+                return fontName;
             }
             set
             {
-                aga = value;
+                fontName = value;
             }
         }
 
@@ -74,11 +74,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agb;
+                return fullName;
             }
             set
             {
-                agb = value;
+                fullName = value;
             }
         }
 
@@ -86,11 +86,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agc;
+                return familyName;
             }
             set
             {
-                agc = value;
+                familyName = value;
             }
         }
 
@@ -98,11 +98,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agd;
+                return weight;
             }
             set
             {
-                agd = value;
+                weight = value;
             }
         }
 
@@ -110,11 +110,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return age;
+                return italicAngle;
             }
             set
             {
-                age = value;
+                italicAngle = value;
             }
         }
 
@@ -122,11 +122,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agf;
+                return isFixedPitch;
             }
             set
             {
-                agf = value;
+                isFixedPitch = value;
             }
         }
 
@@ -134,11 +134,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agg;
+                return characterSet;
             }
             set
             {
-                agg = value;
+                characterSet = value;
             }
         }
 
@@ -146,11 +146,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agh;
+                return fontBBox;
             }
             set
             {
-                agh = value;
+                fontBBox = value;
             }
         }
 
@@ -158,11 +158,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agi;
+                return underlinePosition;
             }
             set
             {
-                agi = value;
+                underlinePosition = value;
             }
         }
 
@@ -170,11 +170,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agj;
+                return underlineThickness;
             }
             set
             {
-                agj = value;
+                underlineThickness = value;
             }
         }
 
@@ -182,11 +182,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agk;
+                return encodingScheme;
             }
             set
             {
-                agk = value;
+                encodingScheme = value;
             }
         }
 
@@ -194,11 +194,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agl;
+                return capHeight;
             }
             set
             {
-                agl = value;
+                capHeight = value;
             }
         }
 
@@ -206,11 +206,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agm;
+                return xHeight;
             }
             set
             {
-                agm = value;
+                xHeight = value;
             }
         }
 
@@ -218,11 +218,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agn;
+                return ascender;
             }
             set
             {
-                agn = value;
+                ascender = value;
             }
         }
 
@@ -230,11 +230,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return ago;
+                return descender;
             }
             set
             {
-                ago = value;
+                descender = value;
             }
         }
 
@@ -242,11 +242,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agp;
+                return stdHW;
             }
             set
             {
-                agp = value;
+                stdHW = value;
             }
         }
 
@@ -254,11 +254,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agq;
+                return stdVW;
             }
             set
             {
-                agq = value;
+                stdVW = value;
             }
         }
 
@@ -269,7 +269,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agr;
+                return charMetrics;
             }
         }
 
@@ -308,11 +308,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return ags;
+                return averageWidth;
             }
             set
             {
-                ags = value;
+                averageWidth = value;
             }
         }
 
@@ -320,11 +320,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agt;
+                return maxWidth;
             }
             set
             {
-                agt = value;
+                maxWidth = value;
             }
         }
 
@@ -335,11 +335,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agu;
+                return firstChar;
             }
             set
             {
-                agu = value;
+                firstChar = value;
             }
         }
 
@@ -347,11 +347,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         {
             get
             {
-                return agv;
+                return lastChar;
             }
             set
             {
-                agv = value;
+                lastChar = value;
             }
         }
     }
