@@ -413,10 +413,10 @@ namespace CMaps
 					if ((int)data[i] < glyphNames.Length)
 					{
 						string glyphName = glyphNames[(int)data[i]];
-						int nameIndex = Array.IndexOf<string>(FontEncodingTables.bzn, glyphName);
-						if (nameIndex != -1 && nameIndex < FontEncodingTables.bzo.Length)
+						int nameIndex = Array.IndexOf<string>(FontEncodingTables.GlyphNames, glyphName);
+						if (nameIndex != -1 && nameIndex < FontEncodingTables.GlyphUnicodes.Length)
 						{
-							char ch = (char)FontEncodingTables.bzo[nameIndex];
+							char ch = (char)FontEncodingTables.GlyphUnicodes[nameIndex];
 							glyphs.Add(new PDFGlyph(ch.ToString()));
 						}
 					}

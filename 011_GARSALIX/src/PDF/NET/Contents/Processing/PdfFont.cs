@@ -249,7 +249,7 @@ namespace PDF.NET.Contents.Processing
                 if (fontDict["/Encoding"] is PDFName)
                 {
                     encodingName = fontDict.GetValue("/Encoding", "");
-                    font.FontEncoding = FontEncodingTables.pdf4net_symbol00(encodingName);
+                    font.FontEncoding = FontEncodingTables.EncodingFromName(encodingName);
                 }
                 else
                 {
@@ -260,13 +260,13 @@ namespace PDF.NET.Contents.Processing
                         // An encoding dictionary without /BaseEncoding falls back to
                         // StandardEncoding. Its /Differences are applied to that table further
                         // down.
-                        font.FontEncoding = FontEncodingTables.pdf4net_symbol00(encodingName == "" ?
+                        font.FontEncoding = FontEncodingTables.EncodingFromName(encodingName == "" ?
                             "/StandardEncoding" : encodingName);
                         differences = encodingDict.GetValue("/Differences", "");
                     }
                 }
             }
-            string[] encodingTable = FontEncodingTables.pdf4net_symbol00(font.FontEncoding);
+            string[] encodingTable = FontEncodingTables.GetGlyphNames(font.FontEncoding);
 
             // Determine font type
             font.FontType = fontDict.GetValue("/Subtype", "");
@@ -303,9 +303,9 @@ namespace PDF.NET.Contents.Processing
                     // With no descriptor, the name is looked up among the standard fonts, whose
                     // entries appear to end in '*'. The index found also makes the widths below
                     // come from the standard tables.
-                    for (int index = 0; index < StandardFontMetrics.pdf4net_symbol01.Length; index++)
+                    for (int index = 0; index < StandardFontMetrics.FontNames.Length; index++)
                     {
-                        if (StandardFontMetrics.pdf4net_symbol01[index].IndexOf(font.FontName + "*") != -1)
+                        if (StandardFontMetrics.FontNames[index].IndexOf(font.FontName + "*") != -1)
                         {
                             standardFontIndex = index;
                             break;
@@ -315,9 +315,9 @@ namespace PDF.NET.Contents.Processing
                     // cap height stay 0.
                     if (standardFontIndex >= 0)
                     {
-                        font.Ascent = StandardFontMetrics.acm[standardFontIndex];
-                        font.Descent = StandardFontMetrics.acn[standardFontIndex];
-                        font.CapHeight = StandardFontMetrics.pdf4net_symbol02[standardFontIndex];
+                        font.Ascent = StandardFontMetrics.Ascents[standardFontIndex];
+                        font.Descent = StandardFontMetrics.Descents[standardFontIndex];
+                        font.CapHeight = StandardFontMetrics.CapHeights[standardFontIndex];
                     }
                 }
             }
@@ -373,7 +373,7 @@ namespace PDF.NET.Contents.Processing
             if (differences.Length > 0)
             {
                 differenceItems = GARSALIX.Components.PDF4NET.Cos.CosParserHelper.UnpackArray(System.Text.Encoding.ASCII.GetBytes(differences));
-                encodingTable = FontEncodingTables.pdf4net_symbol00(encodingTable, differenceItems);
+                encodingTable = FontEncodingTables.ApplyDifferences(encodingTable, differenceItems);
             }
 
             // Process specific ajusting by font name if whithout embedded info
@@ -381,11 +381,11 @@ namespace PDF.NET.Contents.Processing
             {
                 // For a standard font without a descriptor, widths come from the built-in metrics,
                 // reordered by the final encoding table.
-                font.Widths = StandardFontMetrics.pdf4net_symbol00(standardFontIndex, encodingTable);
+                font.Widths = StandardFontMetrics.GetWidths(standardFontIndex, encodingTable);
             }
 
             // Set display charset
-            string[] displayCharset = FontEncodingTables.pdf4net_symbol00(encodingTable);
+            string[] displayCharset = FontEncodingTables.GetDisplayCharset(encodingTable);
 
             // Proceed widths of actual type
             if (font.FontType == "CIDFontType0")
@@ -395,7 +395,7 @@ namespace PDF.NET.Contents.Processing
                 font.DefaultWidth = fontDict.GetValue("/DW", 1000d);
                 if (fontDict["/W"] != null)
                 {
-                    widthsMap = FontEncodingTables.pdf4net_symbol00(fontDict["/W"].ToString(), font.DefaultWidth);
+                    widthsMap = FontEncodingTables.ParseCIDWidths(fontDict["/W"].ToString(), font.DefaultWidth);
                 }
             }
             else if (font.FontType == "CIDFontType2")
@@ -403,7 +403,7 @@ namespace PDF.NET.Contents.Processing
                 font.DefaultWidth = fontDict.GetValue("/DW", 1000d);
                 if (fontDict["/W"] != null)
                 {
-                    widthsMap = FontEncodingTables.pdf4net_symbol00(fontDict["/W"].ToString(), font.DefaultWidth);
+                    widthsMap = FontEncodingTables.ParseCIDWidths(fontDict["/W"].ToString(), font.DefaultWidth);
                 }
             }
             else
@@ -486,7 +486,7 @@ namespace PDF.NET.Contents.Processing
             else
             {
                 // Use internal difference tables
-                font.AnsiDisplayCharset = FontEncodingTables.pdf4net_symbol00(encodingTable);
+                font.AnsiDisplayCharset = FontEncodingTables.GetDisplayCharset(encodingTable);
             }
 
             // Check display charset - check for any charset specified
@@ -593,10 +593,10 @@ namespace PDF.NET.Contents.Processing
                                     {
                                         string glyphName = this.encoding[item[j]];
 
-                                        int nameIndex = Array.IndexOf(FontEncodingTables.bzn, glyphName);
-                                        if (nameIndex != -1 && nameIndex < FontEncodingTables.bzo.Length)
+                                        int nameIndex = Array.IndexOf(FontEncodingTables.GlyphNames, glyphName);
+                                        if (nameIndex != -1 && nameIndex < FontEncodingTables.GlyphUnicodes.Length)
                                         {
-                                            ushort unicode = FontEncodingTables.bzo[nameIndex];
+                                            ushort unicode = FontEncodingTables.GlyphUnicodes[nameIndex];
 
                                             char ch = (char)unicode;
                                             PDFGlyph glyph = new PDFGlyph(ch.ToString());

@@ -19,7 +19,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         private static ushort[] glyphUnicodes;
 
         /// <summary>The encoding named by a font's /Encoding or /BaseEncoding value.</summary>
-        internal static FontEncoding pdf4net_symbol00(string encodingName)
+        internal static FontEncoding EncodingFromName(string encodingName)
         {
             switch (encodingName)
             {
@@ -54,7 +54,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         /// <summary>The 256 glyph names of an encoding ("" for codes it leaves undefined).</summary>
-        internal static string[] pdf4net_symbol00(FontEncoding encoding)
+        internal static string[] GetGlyphNames(FontEncoding encoding)
         {
             string[] table = new string[256];
             PdfPigEncoding source = BaseEncoding(encoding);
@@ -70,7 +70,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         /// Applies /Differences (a number is the next code, each name after it takes that code and
         /// moves on by one) to a copy of the table.
         /// </summary>
-        internal static string[] pdf4net_symbol00(string[] table, ArrayList differences)
+        internal static string[] ApplyDifferences(string[] table, ArrayList differences)
         {
             string[] result = (string[])table.Clone();
             int code = 0;
@@ -94,7 +94,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         /// <summary>The text each code of the table stands for ("" when its glyph has no Unicode value).</summary>
-        internal static string[] pdf4net_symbol00(string[] table)
+        internal static string[] GetDisplayCharset(string[] table)
         {
             string[] charset = new string[256];
             for (int code = 0; code < 256 && code < table.Length; code++)
@@ -109,7 +109,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         /// The widths of a CID font's /W array ("[c [w1 w2 ...] cfirst clast w ...]") keyed
         /// "CID:n"; CIDs the array leaves out are not in the map.
         /// </summary>
-        internal static Dictionary<string, double> pdf4net_symbol00(string widths, double defaultWidth)
+        internal static Dictionary<string, double> ParseCIDWidths(string widths, double defaultWidth)
         {
             Dictionary<string, double> map = new Dictionary<string, double>();
             List<string> tokens = new List<string>();
@@ -176,7 +176,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             foreach (FontEncoding encoding in new FontEncoding[] { FontEncoding.StandardEncoding, FontEncoding.WinAnsiEncoding,
                 FontEncoding.MacRomanEncoding, FontEncoding.PDFDocEncoding, FontEncoding.MacExpertEncoding, FontEncoding.SymbolEncoding })
             {
-                foreach (string name in pdf4net_symbol00(encoding))
+                foreach (string name in GetGlyphNames(encoding))
                 {
                     if (string.IsNullOrEmpty(name) || names.Contains(name))
                         continue;
@@ -192,7 +192,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         /// <summary>Glyph names of the Adobe Glyph List met in the base encodings.</summary>
-        internal static string[] bzn
+        internal static string[] GlyphNames
         {
             get
             {
@@ -201,8 +201,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             }
         }
 
-        /// <summary>The Unicode values of the names in bzn, index for index.</summary>
-        internal static ushort[] bzo
+        /// <summary>The Unicode values of the names in GlyphNames, index for index.</summary>
+        internal static ushort[] GlyphUnicodes
         {
             get
             {

@@ -30,13 +30,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			// get random font label
 			Guid gu = Guid.NewGuid();
 
-			byte[] agu = gu.ToByteArray();
+			byte[] guidBytes = gu.ToByteArray();
 
 			int seed = 0;
-			for (int i = 0; i < agu.Length; i++)
+			for (int i = 0; i < guidBytes.Length; i++)
 			{
 				// i runs up to 15, so the last byte gets weight 1 and the first 32768.
-				seed += agu[i] * (1 << (15 - i));
+				seed += guidBytes[i] * (1 << (15 - i));
 			}
 
 			System.Random r = new System.Random(Environment.TickCount + seed);

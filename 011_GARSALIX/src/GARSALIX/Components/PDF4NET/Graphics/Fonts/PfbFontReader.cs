@@ -19,7 +19,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		/// Reads a PFB file into one stream with the segment headers removed, and returns the three
 		/// segment lengths in sizeArray.
 		/// </summary>
-		internal static MemoryStream pdf4net_symbol00(string fileName, out int[] sizeArray)
+		internal static MemoryStream ReadFontFile(string fileName, out int[] sizeArray)
 		{
 			// Accepts a PFB file name and returns a memory stream.
 			// See http://partners.adobe.com/asn/developer/type/ps1.html

@@ -148,7 +148,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
                 // Three lengths come back alongside the data and are written as /Length1, /Length2
                 // and /Length3 of the embedded stream.
-                MemoryStream mstream = PfbFontReader.pdf4net_symbol00(fontDataFile, out lengths);
+                MemoryStream mstream = PfbFontReader.ReadFontFile(fontDataFile, out lengths);
                 PDFCosObject fontFileDict = new PDFCosObject();
                 fontFileDict.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(mstream.ToArray());
                 mstream.Close();

@@ -21,7 +21,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         /// The font names, each followed by '*' and then by the other names the font goes by
         /// (each ending in '*'), so that "Name*" finds the entry.
         /// </summary>
-        internal static readonly string[] pdf4net_symbol01 = new string[] {
+        internal static readonly string[] FontNames = new string[] {
             "Helvetica*Arial*ArialMT*", "Helvetica-Bold*Arial,Bold*Arial-BoldMT*", "Helvetica-Oblique*Arial,Italic*Arial-ItalicMT*",
             "Helvetica-BoldOblique*Arial,BoldItalic*Arial-BoldItalicMT*",
             "Times-Roman*TimesNewRoman*TimesNewRomanPSMT*", "Times-Bold*TimesNewRoman,Bold*TimesNewRomanPS-BoldMT*",
@@ -31,13 +31,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             "Symbol*", "ZapfDingbats*" };
 
         /// <summary>Ascent of each font, in 1/1000 of the font size.</summary>
-        internal static readonly double[] acm = Metric(0);
+        internal static readonly double[] Ascents = Metric(0);
 
         /// <summary>Descent of each font (negative), in 1/1000 of the font size.</summary>
-        internal static readonly double[] acn = Metric(1);
+        internal static readonly double[] Descents = Metric(1);
 
         /// <summary>Cap height of each font, in 1/1000 of the font size.</summary>
-        internal static readonly double[] pdf4net_symbol02 = Metric(2);
+        internal static readonly double[] CapHeights = Metric(2);
 
         private static double[] Metric(int which)
         {
@@ -51,7 +51,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         /// <summary>The widths of the 256 codes of the encoding table (glyph names); 0 for names the font lacks.</summary>
-        internal static double[] pdf4net_symbol00(int fontIndex, string[] encodingTable)
+        internal static double[] GetWidths(int fontIndex, string[] encodingTable)
         {
             AdobeFontMetrics metrics = Standard14.GetAdobeFontMetrics(fonts[fontIndex]);
             double[] widths = new double[256];
@@ -65,7 +65,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         /// <summary>Windows-1252 bytes as the MacRoman bytes of the same characters ('?' for those MacRoman lacks).</summary>
-        internal static byte[] pdf4net_symbol00(byte[] data)
+        internal static byte[] ToMacRoman(byte[] data)
         {
             string text = Encoding.GetEncoding(1252).GetString(data);
             return Encoding.GetEncoding(10000).GetBytes(text);

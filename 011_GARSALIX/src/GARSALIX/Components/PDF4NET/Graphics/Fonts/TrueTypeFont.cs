@@ -233,8 +233,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                     // Type0 fonts keep their descriptor in the first descendant font; a missing
                     // /DescendantFonts array throws here.
                     PDFArray da = FontDictionaryObject.Dictionary.GetValue("/DescendantFonts", (PDFArray)null);
-                    PDFCosObject dfo = da.cosObjectItem(0);
-                    fd = dfo.Dictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
+                    PDFCosObject descendantFont = da.cosObjectItem(0);
+                    fd = descendantFont.Dictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
                 }
 
                 ascent = fd.GetValue("/Ascent", -1.0d);
@@ -549,7 +549,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 				// above.
 				if (encoding == "/MacRomanEncoding")
 				{
-                    data = StandardFontMetrics.pdf4net_symbol00(data);
+                    data = StandardFontMetrics.ToMacRoman(data);
 				}
 			}
 			else
@@ -668,9 +668,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             if (!IsWordSpacingSupported)
             {
                 PDFArray da = FontDictionaryObject.Dictionary.GetValue("/DescendantFonts", (PDFArray)null);
-                PDFCosObject dfo = da.cosObjectItem(0);
+                PDFCosObject descendantFont = da.cosObjectItem(0);
 
-                PDFArray wa = dfo.Dictionary.GetValue("/W", (PDFArray)null);
+                PDFArray wa = descendantFont.Dictionary.GetValue("/W", (PDFArray)null);
 
                 for (int j = 0; j < glyphIndices.Length; j++)
                 {

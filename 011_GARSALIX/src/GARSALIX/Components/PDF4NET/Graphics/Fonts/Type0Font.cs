@@ -14,7 +14,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		internal Type0Font(PDFCosObject fontDictionaryObject)
 		{
 			FontDictionaryObject = fontDictionaryObject;
-			pdf4net_symbol04();
+			LoadFontMetrics();
 		}
 
 		/// <summary>
@@ -66,7 +66,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		/// Builds metrics from the first descendant font's descriptor. When there is no descriptor,
 		/// fontMetrics is left unset.
 		/// </summary>
-		private void pdf4net_symbol04()
+		private void LoadFontMetrics()
 		{
 			PDFDictionary fontDescriptor = null;
             PDFArray descendantFonts = this.FontDictionaryObject.Dictionary.GetValue("/DescendantFonts", (PDFArray)null);
