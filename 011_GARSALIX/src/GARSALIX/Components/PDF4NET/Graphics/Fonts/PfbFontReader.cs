@@ -40,7 +40,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			}
 
 			int size = (int)stream.Length;
-			int way = 0;
+			int sectionSize = 0;
 			MemoryStream memstream = new MemoryStream(size - 18);
 			sizeArray = new int[3];
 			byte[] sects = new byte[] {0x01, 0x02, 0x01};
@@ -56,13 +56,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 					if(reader.ReadByte() != sects[i])
 						throw new Exception("Section " + i + " type is onvalid in file '" + fileName + "'");
 					// Get the section size in bytes
-					way = reader.ReadByte();
+					sectionSize = reader.ReadByte();
 					// For example, bytes 0x10 0x27 0x00 0x00 give 10000.
-					way += reader.ReadByte() << 8;
-					way += reader.ReadByte() << 16;
-					way += reader.ReadByte() << 24;
-					sizeArray[i] = way;
-					int realsize = way;
+					sectionSize += reader.ReadByte() << 8;
+					sectionSize += reader.ReadByte() << 16;
+					sectionSize += reader.ReadByte() << 24;
+					sizeArray[i] = sectionSize;
+					int realsize = sectionSize;
 
 					// The last segment's length is taken as what remains after three six-byte
 					// headers and the first two segments, which is why 18 is subtracted.

@@ -134,9 +134,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
             return pfm;
         }
-        private PfmExtension ReadExtension(BinaryReader b, long eSop)
+        private PfmExtension ReadExtension(BinaryReader b, long offset)
         {
-            b.BaseStream.Seek(eSop, SeekOrigin.Begin);
+            b.BaseStream.Seek(offset, SeekOrigin.Begin);
             PfmExtension pfmExt;
             pfmExt = new PfmExtension();
 
@@ -160,9 +160,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         /// The name is stored null-terminated; at most 256 bytes are read and the text is cut at
         /// the first zero byte, or kept whole if none appears.
         /// </summary>
-        private string ReadFaceName(BinaryReader b, long eSop)
+        private string ReadFaceName(BinaryReader b, long offset)
         {
-            b.BaseStream.Seek(eSop, SeekOrigin.Begin);
+            b.BaseStream.Seek(offset, SeekOrigin.Begin);
             byte[] buf = b.ReadBytes(256);
             int i = 0;
             for (; i < buf.Length; i++)
@@ -172,12 +172,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             string s = Encoding.ASCII.GetString(buf, 0, i);
             return s;
         }
-        private int[] ReadWidths(BinaryReader b, long eSop, byte firstChar, byte lastChar)
+        private int[] ReadWidths(BinaryReader b, long offset, byte firstChar, byte lastChar)
         {
             // The array holds lastChar - firstChar + 1 entries, one 16-bit width each; a last char
             // below the first char gives a negative size and throws.
             int[] widths = new int[lastChar - firstChar + 1];
-            b.BaseStream.Seek(eSop, SeekOrigin.Begin);
+            b.BaseStream.Seek(offset, SeekOrigin.Begin);
             for (int i = 0; i < widths.Length; i++)
             {
                 widths[i] = b.ReadUInt16();

@@ -41,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 		/// </summary>
 		protected override void ReadTableDirectory()
 		{
-			bool bldn_t_get_info = true;
+			bool canParse = true;
 
 			if(fontStream != null)
 			{
@@ -105,11 +105,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 else
                 {
                     // we can not parse file using current TrueType reader
-                    bldn_t_get_info = false;
+                    canParse = false;
                 }
 			}
 
-			if(bldn_t_get_info)
+			if(canParse)
 			{
 				ReadTables();
 				fontReader = null;

@@ -92,7 +92,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
         }
 
         /// <summary>The directory entry of a table, with its bytes loaded.</summary>
-        protected TableDirectoryEntry GetValue(string tagName)
+        protected TableDirectoryEntry LoadTable(string tagName)
         {
             TableDirectoryEntry table = FindTable(tagName);
             if (table != null && table.data == null && fontStream != null)
@@ -107,7 +107,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
         private byte[] Table(string tagName)
         {
-            TableDirectoryEntry table = GetValue(tagName);
+            TableDirectoryEntry table = LoadTable(tagName);
             return table != null ? table.data : null;
         }
 

@@ -62,11 +62,11 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 				ReadTables();
 
 				// here we are getting these to immediately dump memory
-				tableDirectory["loca"] = this.GetValue("loca");
-				tableDirectory["glyf"] = this.GetValue("glyf");
-				tableDirectory["cvt "] = this.GetValue("cvt ");
-				tableDirectory["fpgm"] = this.GetValue("fpgm");
-				tableDirectory["prep"] = this.GetValue("prep");
+				tableDirectory["loca"] = this.LoadTable("loca");
+				tableDirectory["glyf"] = this.LoadTable("glyf");
+				tableDirectory["cvt "] = this.LoadTable("cvt ");
+				tableDirectory["fpgm"] = this.LoadTable("fpgm");
+				tableDirectory["prep"] = this.LoadTable("prep");
 
 				// The reader over the last fetched table's bytes is dropped once all tables are
 				// cached.
