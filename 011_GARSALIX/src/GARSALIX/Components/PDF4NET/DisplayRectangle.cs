@@ -148,7 +148,7 @@ namespace GARSALIX.Components.PDF4NET
  /// </summary>
  /// <returns>The equivalent <see cref="System.Drawing.RectangleF"/> structure
  /// for this display rectangle.</returns>
- internal RectangleF pdf4net_symbol00()
+ internal RectangleF ToRectangleF()
  {
  // Narrowing to float loses precision beyond about seven significant digits.
  return new RectangleF((float)left,

@@ -911,7 +911,7 @@ namespace GARSALIX.Components.PDF4NET {
                             this.images.Add(imagePDFObject);
                         }
                         imagePDFObject.pdf4net_symbol01(pdfImage.Mask is PDFAlphaChannelMask);
-                        imageMask.pdf4net_symbol00(imagePDFObject);
+                        imageMask.SetImageObject(imagePDFObject);
                     }
                 }
                 // An existing image object is reused only when it carries the same mask. Otherwise

@@ -1144,9 +1144,9 @@ public sealed class PDFCanvas : PDFBasicCanvas
         if (image.Mask != null && image.Mask is PDFImageMask)
         {
             PDFImageMask mask = (PDFImageMask)image.Mask;
-            if (mask.pdf4net_symbol00() != null)
+            if (mask.GetImageObject() != null)
             {
-                imageListKey = mask.pdf4net_symbol00().pdf4net_symbol00();
+                imageListKey = mask.GetImageObject().pdf4net_symbol00();
             }
 
             pdfImage = ((PDFBasicCanvas) this).pdf4net_symbol00().Document.pdf4net_symbol00(imageListKey,
@@ -1166,7 +1166,7 @@ public sealed class PDFCanvas : PDFBasicCanvas
 
             // The alpha flag is set on both new and reused mask objects.
             pdfImage.pdf4net_symbol01(mask is PDFAlphaChannelMask);
-            mask.pdf4net_symbol00(pdfImage);
+            mask.SetImageObject(pdfImage);
         }
 
         imageListKey = "";

@@ -183,7 +183,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 		/// Returns the annotation object as it is to be written; annotations that draw content of their
 		/// own into it first (push buttons with an XFA image) override it.
 		/// </summary>
-		internal virtual PDFCosObject pdf4net_symbol00()
+		internal virtual PDFCosObject GetObjectToWrite()
 		{
 			return annotationObject;
 		}

@@ -352,7 +352,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 		}
 
         /// <returns></returns>
-        internal override PDFCosObject pdf4net_symbol00()
+        internal override PDFCosObject GetObjectToWrite()
         {
             // When the form carries XFA data and this field is an XFA image field, the XFA image
             // is drawn before the base serialization runs.
@@ -361,11 +361,11 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 XFAField f = Field.Form.XFAForm.GetXFAFieldByName(Field.Name);
                 if (f is XFAImageEditField)
                 {
-                    pdf4net_symbol01(f as XFAImageEditField);
+                    DrawXFAImage(f as XFAImageEditField);
                 }
             }
 
-            return base.pdf4net_symbol00();
+            return base.GetObjectToWrite();
         }
 
         internal override void UpdateAppearance()
@@ -380,27 +380,27 @@ namespace GARSALIX.Components.PDF4NET.Forms
                 XFAField f = Field.Form.XFAForm.GetXFAFieldByName(Field.Name);
                 if (f is XFAImageEditField)
                 {
-                    pdf4net_symbol01(f as XFAImageEditField);
+                    DrawXFAImage(f as XFAImageEditField);
 
                     return;
                 }
             }
 
-            pdf4net_symbol01(appearance, "/N");
+            DrawAppearance(appearance, "/N");
             if (_rolloverAppearance != null)
             {
-                pdf4net_symbol01(_rolloverAppearance, "/R");
+                DrawAppearance(_rolloverAppearance, "/R");
             }
             if (_downAppearance != null)
             {
-                pdf4net_symbol01(_downAppearance, "/D");
+                DrawAppearance(_downAppearance, "/D");
             }
         }
 
         /// <summary>
         /// Regenerates Appearance property.
         /// </summary>
-        void pdf4net_symbol01(PDFAnnotationAppearance apStream, string key)
+        void DrawAppearance(PDFAnnotationAppearance apStream, string key)
 		{
             // A button with an empty rectangle keeps its old appearance unchanged.
             if (PDFRectangle.IsEmpty)
@@ -601,7 +601,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         /// Applies the XFA image to the form field.
         /// </summary>
         /// <param name="xfaField"></param>
-        void pdf4net_symbol01(XFAImageEditField xfaField)
+        void DrawXFAImage(XFAImageEditField xfaField)
         {
             byte[] imageBytes = xfaField.GetData();
             if (imageBytes == null)

@@ -43,12 +43,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
 			set { image = value; }
 		}
 
-		internal object pdf4net_symbol00()
+		internal object GetImageObject()
 		{
 			return imageObject;
 		}
 
-		internal void pdf4net_symbol00(object imageObject)
+		internal void SetImageObject(object imageObject)
 		{
 			this.imageObject = imageObject;
 		}
