@@ -16,17 +16,17 @@ namespace Pdf4Net.Checksums
 
         public Adler32()
         {
-            this.pdf4net_symbol01();
+            this.Reset();
         }
 
-        public void pdf4net_symbol01()
+        public void Reset()
         {
             // Adler-32 starts with sum 1 and sum-of-sums 0; for example, the single byte 0x61
             // gives 0x00620062.
             this.checksum = 1U;
         }
 
-        public void pdf4net_symbol02(int value)
+        public void Update(int value)
         {
             uint num = this.checksum & 65535U;
             uint num2 = this.checksum >> 16;
@@ -36,12 +36,12 @@ namespace Pdf4Net.Checksums
             this.checksum = (num2 << 16) + num;
         }
 
-        public void pdf4net_symbol03(byte[] buffer)
+        public void Update(byte[] buffer)
         {
-            this.pdf4net_symbol04(buffer, 0, buffer.Length);
+            this.Update(buffer, 0, buffer.Length);
         }
 
-        public void pdf4net_symbol04(byte[] buffer, int offset, int count)
+        public void Update(byte[] buffer, int offset, int count)
         {
             if (buffer == null)
             {

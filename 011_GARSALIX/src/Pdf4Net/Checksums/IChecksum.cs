@@ -8,12 +8,12 @@ namespace Pdf4Net.Checksums
     {
         long Value { get; }
 
-        void pdf4net_symbol01();
+        void Reset();
 
-        void pdf4net_symbol02(int value);
+        void Update(int value);
 
-        void pdf4net_symbol03(byte[] buffer);
+        void Update(byte[] buffer);
 
-        void pdf4net_symbol04(byte[] buffer, int offset, int count);
+        void Update(byte[] buffer, int offset, int count);
     }
 }

@@ -188,7 +188,7 @@ namespace GARSALIX.Components.PDF4NET
                     deflate.Write(data, 0, data.Length);
                 }
                 Pdf4Net.Checksums.Adler32 adler = new Pdf4Net.Checksums.Adler32();
-                adler.pdf4net_symbol03(data);
+                adler.Update(data);
                 uint checksum = (uint)adler.Value;
                 output.WriteByte((byte)(checksum >> 24));
                 output.WriteByte((byte)(checksum >> 16));
