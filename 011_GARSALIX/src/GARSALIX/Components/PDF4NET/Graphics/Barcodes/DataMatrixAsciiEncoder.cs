@@ -9,7 +9,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 		{
 		}
 
-		public byte[] pdf4net_symbol00(byte[] data)
+		public byte[] Encode(byte[] data)
 		{
 			if (data == null)
 			{

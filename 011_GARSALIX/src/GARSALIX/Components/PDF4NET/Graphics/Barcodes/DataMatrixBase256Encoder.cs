@@ -20,7 +20,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			return (byte)(x - 256);
 		}
 
-		public byte[] pdf4net_symbol00(byte[] data)
+		public byte[] Encode(byte[] data)
 		{
 			if (data == null)
 			{

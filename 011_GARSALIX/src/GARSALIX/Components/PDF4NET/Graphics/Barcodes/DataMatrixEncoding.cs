@@ -63,6 +63,6 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 	/// </summary>
 	internal interface IDataMatrixEncoder
 	{
-		byte[] pdf4net_symbol00(byte[] data);
+		byte[] Encode(byte[] data);
 	}
 }

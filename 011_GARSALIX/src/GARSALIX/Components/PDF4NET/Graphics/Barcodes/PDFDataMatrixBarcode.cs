@@ -167,7 +167,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 		{
 			DataMatrixEncoding tEncoding = this.GetEncoding();
 			IDataMatrixEncoder tEncodeScheme = this.CreateEncodeScheme(tEncoding);
-			byte[] arrEncodeData = tEncodeScheme.pdf4net_symbol00(this.GetData());
+			byte[] arrEncodeData = tEncodeScheme.Encode(this.GetData());
 			return arrEncodeData;
 		}
 		
