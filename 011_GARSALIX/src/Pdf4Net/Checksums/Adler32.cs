@@ -28,12 +28,12 @@ namespace Pdf4Net.Checksums
 
         public void Update(int value)
         {
-            uint num = this.checksum & 65535U;
-            uint num2 = this.checksum >> 16;
+            uint sum = this.checksum & 65535U;
+            uint sumOfSums = this.checksum >> 16;
             // Only the low 8 bits of value are used.
-            num = (uint) (num + (value & 255)) % Base;
-            num2 = (num + num2) % Base;
-            this.checksum = (num2 << 16) + num;
+            sum = (uint) (sum + (value & 255)) % Base;
+            sumOfSums = (sum + sumOfSums) % Base;
+            this.checksum = (sumOfSums << 16) + sum;
         }
 
         public void Update(byte[] buffer)
@@ -55,32 +55,32 @@ namespace Pdf4Net.Checksums
                 throw new ArgumentOutOfRangeException();
             }
 
-            uint num = this.checksum & 65535U;
-            uint num2 = this.checksum >> 16;
+            uint sum = this.checksum & 65535U;
+            uint sumOfSums = this.checksum >> 16;
             while (count > 0)
             {
                 // Chunks of 3800 bytes keep the running sums from overflowing 32 bits before
                 // reduction (the zlib limit is 5552), so reducing once per chunk is enough.
-                int num3 = 3800;
-                if (num3 > count)
+                int chunkLength = 3800;
+                if (chunkLength > count)
                 {
-                    num3 = count;
+                    chunkLength = count;
                 }
 
-                count -= num3;
-                while (--num3 >= 0)
+                count -= chunkLength;
+                while (--chunkLength >= 0)
                 {
-                    num += (uint) (buffer[offset++] & 255);
-                    num2 += num;
+                    sum += (uint) (buffer[offset++] & 255);
+                    sumOfSums += sum;
                 }
 
-                num %= Base;
-                num2 %= Base;
+                sum %= Base;
+                sumOfSums %= Base;
             }
 
             // Both halves are already below 65521 here, so OR and addition give the same packed
             // result.
-            this.checksum = ((num2 << 16) | num);
+            this.checksum = ((sumOfSums << 16) | sum);
         }
 
         private static readonly uint Base = 65521U;
