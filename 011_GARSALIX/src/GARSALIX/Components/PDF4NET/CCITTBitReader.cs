@@ -17,7 +17,7 @@ namespace GARSALIX.Components.PDF4NET
       */
      public static bool     GetBits(int b, BinaryReader reader, ref byte src, ref int srcsize, out int result)
      {
-         bool flag = true;
+         bool hasMoreData = true;
          result = 0;
          int t = 0;
          int s = 0;
@@ -41,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET
                  }
                  else
                  {
-                     flag = false;
+                     hasMoreData = false;
                  }
              }
          }
@@ -75,7 +75,7 @@ namespace GARSALIX.Components.PDF4NET
                      }
                      else
                      {
-                         flag = false;
+                         hasMoreData = false;
                      }
                      break;
                  }
@@ -98,7 +98,7 @@ namespace GARSALIX.Components.PDF4NET
              } while (true);
          }
      
-         return flag;
+         return hasMoreData;
      }
      
        /// <summary>

@@ -328,37 +328,37 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     base.RawAnnotation["/DR"] = dictionary;
                 }
                 // /DR /Font is replaced outright, so only the current font stays listed.
-                PDFDictionary dictionary2 = new PDFDictionary();
-                dictionary2[font.FontName] = font.FontDictionaryObject;
-                dictionary["/Font"] = dictionary2;
+                PDFDictionary resourceFonts = new PDFDictionary();
+                resourceFonts[font.FontName] = font.FontDictionaryObject;
+                dictionary["/Font"] = resourceFonts;
             }
         }
 
         private string FormatDefaultAppearance(PDFFontBase font, PDFDeviceColor color) {
-            string str = "";
+            string fontOperator = "";
             if (font != null) {
-                str = string.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", new object[] { font.FontName, font.Size });
+                fontOperator = string.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", new object[] { font.FontName, font.Size });
             }
-            string str2 = "";
+            string colorOperator = "";
             if (color != null) {
                 double[] numArray = color.GetColorValues();
                 // The number of colour components picks the operator: 1 gives g, 3 gives rg and 4
                 // gives k. Any other count writes no colour.
                 switch (numArray.Length) {
                     case 1:
-                        str2 = string.Format(CultureInfo.InvariantCulture, "{0:0.######} g ", new object[] { numArray[0] });
+                        colorOperator = string.Format(CultureInfo.InvariantCulture, "{0:0.######} g ", new object[] { numArray[0] });
                         break;
 
                     case 3:
-                        str2 = string.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} {2:0.######} rg ", new object[] { numArray[0], numArray[1], numArray[2] });
+                        colorOperator = string.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} {2:0.######} rg ", new object[] { numArray[0], numArray[1], numArray[2] });
                         break;
 
                     case 4:
-                        str2 = string.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} {2:0.######} {3:0.######} k ", new object[] { numArray[0], numArray[1], numArray[2], numArray[3] });
+                        colorOperator = string.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} {2:0.######} {3:0.######} k ", new object[] { numArray[0], numArray[1], numArray[2], numArray[3] });
                         break;
                 }
             }
-            return (str + str2);
+            return (fontOperator + colorOperator);
         }
 
         internal override void UpdateAppearance() {
@@ -396,9 +396,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                         dictionary = new PDFDictionary();
                         base.RawAnnotation.SetDictionary("/DR", dictionary);
                     }
-                    PDFDictionary dictionary2 = new PDFDictionary();
-                    dictionary.SetDictionary("/Font", dictionary2);
-                    dictionary2.SetCosObject(this.Font.FontName, this.Font.FontDictionaryObject);
+                    PDFDictionary resourceFonts = new PDFDictionary();
+                    dictionary.SetDictionary("/Font", resourceFonts);
+                    resourceFonts.SetCosObject(this.Font.FontName, this.Font.FontDictionaryObject);
                     string str = this.FormatDefaultAppearance(this.Font, this.TextColor);
                     base.RawAnnotation.SetString("/DA", str);
                     // A substitute font may be returned when the original cannot show the text.
@@ -412,9 +412,9 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                         resources = new PDFDictionary();
                         base.appearance.GraphicsContainerObject.Dictionary.SetDictionary("/Resources", resources);
                     }
-                    PDFDictionary dictionary3 = new PDFDictionary();
-                    resources.SetDictionary("/Font", dictionary3);
-                    dictionary3.SetCosObject(fontToUse.FontName, fontToUse.FontDictionaryObject);
+                    PDFDictionary appearanceFonts = new PDFDictionary();
+                    resources.SetDictionary("/Font", appearanceFonts);
+                    appearanceFonts.SetCosObject(fontToUse.FontName, fontToUse.FontDictionaryObject);
                     PDFArray procSet = new PDFArray();
                     procSet.Add(new PDFName("/PDF"));
                     procSet.Add(new PDFName("/Text"));

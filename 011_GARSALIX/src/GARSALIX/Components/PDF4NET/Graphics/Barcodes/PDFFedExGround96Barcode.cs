@@ -72,19 +72,19 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			// Weights alternate 1, 3 from the left. For example, "12345678901234" gives sum1 =
 			// 1+3+5+7+9+1+3 = 29 and sum3 = 3*(2+4+6+8+0+2+4) = 78; the total is 107, so the check
 			// digit is 3.
-			string num = data.Substring(7, 14);
+			string digits = data.Substring(7, 14);
 			int sum1 = 0;
 			int sum3 = 0;
 
-			for (int i = 0; i < num.Length; i++)
+			for (int i = 0; i < digits.Length; i++)
 			{
 				if ((i % 2) == 0)
 				{
-					sum1 += (num[i] - '0');
+					sum1 += (digits[i] - '0');
 				}
 				else
 				{
-					sum3 += 3 * (num[i] - '0');
+					sum3 += 3 * (digits[i] - '0');
 				}
 			}
 			int check = (sum1 + sum3) % 10;

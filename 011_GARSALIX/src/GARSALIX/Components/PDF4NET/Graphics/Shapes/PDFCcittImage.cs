@@ -15,13 +15,13 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 			this.ImageObject.Dictionary.SetName("/Filter", "/CCITTFaxDecode");
 			this.ImageObject.Dictionary.SetInt("/BitsPerComponent", 1);
 			this.ImageObject.Dictionary.SetName("/ColorSpace", "/DeviceGray") ;
-			PDFDictionary pDFDictionary = new PDFDictionary() ;
+			PDFDictionary decodeParms = new PDFDictionary() ;
 			// K of -1 selects pure two-dimensional Group 4 coding, the default until Compression
 			// is changed.
-			pDFDictionary.SetInt("/K", -1);
+			decodeParms.SetInt("/K", -1);
 			// Must exist before any property setter runs, since they fetch /DecodeParms with a
 			// null default and write into it.
-			this.ImageObject.Dictionary.SetDictionary("/DecodeParms", pDFDictionary) ;
+			this.ImageObject.Dictionary.SetDictionary("/DecodeParms", decodeParms) ;
 			Guid guid = Guid.NewGuid();
 			string text = guid.ToString("N").ToUpper();
 			this.ImageObject.Dictionary.SetName("/Name", "/Image_" + text);
@@ -41,8 +41,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 				this.ImageObject.Dictionary.SetInt("/Width", value);
 				// Columns must equal Width or the decoder splits the bit stream into wrong-length
 				// lines.
-				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
-				pDFDictionary.SetInt("/Columns", value);
+				PDFDictionary decodeParms = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
+				decodeParms.SetInt("/Columns", value);
 			}
 		}
 		public override int Height
@@ -58,36 +58,36 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
 					throw new ArgumentOutOfRangeException("Height", "Height cannot be less than zero.");
 				}
 				this.ImageObject.Dictionary.SetInt("/Height", value);
-				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
+				PDFDictionary decodeParms = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
 				// Rows mirrors Height so the decoder stops after the last scan line.
-				pDFDictionary.SetInt("/Rows", value);
+				decodeParms.SetInt("/Rows", value);
 			}
 		}
 		public PDFCcittFaxCompression Compression
 		{
 			get
 			{
-				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
-				return (PDFCcittFaxCompression)pDFDictionary.GetValue("/K", 0);
+				PDFDictionary decodeParms = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
+				return (PDFCcittFaxCompression)decodeParms.GetValue("/K", 0);
 			}
 			set
 			{
-				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
-				pDFDictionary.SetInt("/K", (int)value);
+				PDFDictionary decodeParms = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
+				decodeParms.SetInt("/K", (int)value);
 			}
 		}
 		public bool BlackIs1
 		{
 			get
 			{
-				PDFDictionary pDFDictionary =  this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null);
-				return pDFDictionary.GetValue("/BlackIs1", false);
+				PDFDictionary decodeParms =  this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null);
+				return decodeParms.GetValue("/BlackIs1", false);
 			}
 			set
 			{
-				PDFDictionary pDFDictionary = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
+				PDFDictionary decodeParms = this.ImageObject.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null) ;
 				// When false, 0 bits decode as black, the CCITT default.
-				pDFDictionary.SetBoolean("/BlackIs1", value);
+				decodeParms.SetBoolean("/BlackIs1", value);
 			}
 		}
 	}

@@ -98,42 +98,42 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes.Transparency
 		/// </summary>
 		internal override Cos.PDFObject CreateMaskObject()
 		{
-			PDFArray pDFArray = null;
+			PDFArray ranges = null;
 			if (this.startColor != null && this.endColor != null)
 			{
-				double[] array = this.startColor.GetColorValues();
-				if (array.Length == 3)
+				double[] startValues = this.startColor.GetColorValues();
+				if (startValues.Length == 3)
 				{
 					// Three-component results are rounded to the nearest 0 to 255 integer, e.g.
 					// 0.5 becomes (int)128.0 = 128; other lengths are passed through unscaled.
-					array = new double[]
+					startValues = new double[]
 					{
-						(int)(array[0] * 255.0 + 0.5),
-						(int)(array[1] * 255.0 + 0.5),
-						(int)(array[2] * 255.0 + 0.5)
+						(int)(startValues[0] * 255.0 + 0.5),
+						(int)(startValues[1] * 255.0 + 0.5),
+						(int)(startValues[2] * 255.0 + 0.5)
 					};
 				}
-				double[] array2 = this.endColor.GetColorValues();
-				if (array2.Length == 3)
+				double[] endValues = this.endColor.GetColorValues();
+				if (endValues.Length == 3)
 				{
-					array2 = new double[]
+					endValues = new double[]
 					{
-						(int)(array2[0] * 255.0 + 0.5),
-						(int)(array2[1] * 255.0 + 0.5),
-						(int)(array2[2] * 255.0 + 0.5)
+						(int)(endValues[0] * 255.0 + 0.5),
+						(int)(endValues[1] * 255.0 + 0.5),
+						(int)(endValues[2] * 255.0 + 0.5)
 					};
 				}
-				pDFArray = new PDFArray();
+				ranges = new PDFArray();
 				// If the two colors return different component counts, only the shared leading
 				// components are paired.
-				int num = Math.Min(array.Length, array2.Length);
-				for (int i = 0; i < num; i++)
+				int componentCount = Math.Min(startValues.Length, endValues.Length);
+				for (int i = 0; i < componentCount; i++)
 				{
-					pDFArray.Add(new PDFNumber(array[i]));
-					pDFArray.Add(new PDFNumber(array2[i]));
+					ranges.Add(new PDFNumber(startValues[i]));
+					ranges.Add(new PDFNumber(endValues[i]));
 				}
 			}
-			return pDFArray;
+			return ranges;
 		}
 	}
 }
