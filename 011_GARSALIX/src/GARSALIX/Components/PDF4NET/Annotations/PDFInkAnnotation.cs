@@ -73,12 +73,12 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
         /// /InkList is rebuilt in full from Points on every change, one array per stroke.
         /// </summary>
         private void OnPointsCollectionChanged(object sender, EventArgs e) {
-            PDFArray array = new PDFArray();
+            PDFArray inkList = new PDFArray();
             for (int i = 0; i < this.points.Count; i++) {
-                PDFArray array2 = new PDFArray(this.points[i]);
-                array.Add(array2);
+                PDFArray stroke = new PDFArray(this.points[i]);
+                inkList.Add(stroke);
             }
-            base.RawAnnotation.SetArray("/InkList", array);
+            base.RawAnnotation.SetArray("/InkList", inkList);
         }
     }
 }

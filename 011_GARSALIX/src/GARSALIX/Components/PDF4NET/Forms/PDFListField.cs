@@ -217,22 +217,22 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					PDFArray pair = options.GetItem(i) as PDFArray;
 					if (pair != null)
 					{
-						string opt1 = null;
-						string opt2 = null;
-						PDFString pdfstring = pair.GetItem(0) as PDFString; 
-						if (pdfstring != null)
-							opt1 = ((PDFString)pdfstring).Value;
-						PDFString pdfstring2 = pair.GetItem(1) as PDFString;
-						if (pdfstring2 != null)
-							opt2 = ((PDFString)pdfstring2).Value;
-						if (opt1 == null)
-							opt1 = opt2;
-						if (opt2 == null)
-							opt2 = opt1;
-						// PDFListItem takes the second string first, so for ["e","Export"] opt1 is
-						// "e" and opt2 is "Export".
-						if ((opt1 != null) && (opt2 != null))
-							item = new PDFListItem(opt2, opt1);
+						string exportValue = null;
+						string displayText = null;
+						PDFString exportString = pair.GetItem(0) as PDFString; 
+						if (exportString != null)
+							exportValue = exportString.Value;
+						PDFString displayString = pair.GetItem(1) as PDFString;
+						if (displayString != null)
+							displayText = displayString.Value;
+						if (exportValue == null)
+							exportValue = displayText;
+						if (displayText == null)
+							displayText = exportValue;
+						// PDFListItem takes the second string first, so for ["e","Export"] exportValue is
+						// "e" and displayText is "Export".
+						if ((exportValue != null) && (displayText != null))
+							item = new PDFListItem(displayText, exportValue);
 					}
 					else
 					{
@@ -241,8 +241,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						{
 							item = new PDFListItem(opt.Value, opt.Value);
 							pair = new PDFArray();
-							pair.Add(new PDFString((opt as PDFString).Value));
-							pair.Add(new PDFString((opt as PDFString).Value));
+							pair.Add(new PDFString(opt.Value));
+							pair.Add(new PDFString(opt.Value));
 							// A single string entry is replaced in the document by a pair of that
 							// string, so /Opt always ends up as pairs.
 							options[i] = pair;

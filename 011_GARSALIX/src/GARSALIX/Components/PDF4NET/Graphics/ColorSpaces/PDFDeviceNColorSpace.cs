@@ -28,44 +28,44 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
             PDFArray names = this.RawDeviceNColorSpace.arrayItem(1);
             this.colorNameCollection = new PDFDeviceNColorNameCollection(names);
 
-            PDFObject pdfo3 = this.RawDeviceNColorSpace.GetItem(2);
+            PDFObject alternateSpace = this.RawDeviceNColorSpace.GetItem(2);
 
-            this.alternateColorSpace = PDFColorSpace.CreateColorSpace(pdfo3);
+            this.alternateColorSpace = PDFColorSpace.CreateColorSpace(alternateSpace);
 
-            PDFCosObject pco = this.RawDeviceNColorSpace.cosObjectItem(3);
+            PDFCosObject tintTransformObject = this.RawDeviceNColorSpace.cosObjectItem(3);
             // A tint transform given as a bare dictionary is wrapped in a cos object and stored
             // back, so later code can treat slot 3 as a cos object.
-            if (pco == null)
+            if (tintTransformObject == null)
             {
-                PDFDictionary d = this.RawDeviceNColorSpace.dictItem(3);
-                if (d != null)
+                PDFDictionary tintTransformDictionary = this.RawDeviceNColorSpace.dictItem(3);
+                if (tintTransformDictionary != null)
                 {
-                    pco = new PDFCosObject(d);
-                    this.RawDeviceNColorSpace[3] = pco;
+                    tintTransformObject = new PDFCosObject(tintTransformDictionary);
+                    this.RawDeviceNColorSpace[3] = tintTransformObject;
                 }
             }
-            if (pco != null)
+            if (tintTransformObject != null)
             {
-                this.tintTransform = PDFFunction.CreateFunction(pco);
+                this.tintTransform = PDFFunction.CreateFunction(tintTransformObject);
             }
 
             // The attributes dictionary is optional, so slot 4 is read only when the array has
             // more than four entries.
             if (this.RawDeviceNColorSpace.Length > 4)
             {
-                PDFCosObject pco2 = this.RawDeviceNColorSpace.cosObjectItem(4);
-                if (pco2 == null)
+                PDFCosObject attributesObject = this.RawDeviceNColorSpace.cosObjectItem(4);
+                if (attributesObject == null)
                 {
-                    PDFDictionary d2 = this.RawDeviceNColorSpace.dictItem(4);
-                    if (d2 != null)
+                    PDFDictionary attributesDictionary = this.RawDeviceNColorSpace.dictItem(4);
+                    if (attributesDictionary != null)
                     {
-                        pco2 = new PDFCosObject(d2);
-                        this.RawDeviceNColorSpace[4] = pco2;
+                        attributesObject = new PDFCosObject(attributesDictionary);
+                        this.RawDeviceNColorSpace[4] = attributesObject;
                     }
                 }
-                if (pco2 != null)
+                if (attributesObject != null)
                 {
-                    this.attributes = new PDFDeviceNAttributes(pco2);
+                    this.attributes = new PDFDeviceNAttributes(attributesObject);
                 }
             }
             this.type = PDFColorSpaceType.DeviceN;

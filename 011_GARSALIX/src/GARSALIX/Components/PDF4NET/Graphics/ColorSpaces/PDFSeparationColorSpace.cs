@@ -21,21 +21,21 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         
         public PDFSeparationColorSpace(PDFArray rawColorSpace) : base(rawColorSpace)
         {
-            PDFObject pdfo3 = this.RawSeparationColorSpace.GetItem(2);
-            this.alternateColorSpace = PDFColorSpace.CreateColorSpace(pdfo3);
-            PDFCosObject pco = this.RawSeparationColorSpace.cosObjectItem(3);
-            if (pco == null)
+            PDFObject alternateSpace = this.RawSeparationColorSpace.GetItem(2);
+            this.alternateColorSpace = PDFColorSpace.CreateColorSpace(alternateSpace);
+            PDFCosObject tintTransformObject = this.RawSeparationColorSpace.cosObjectItem(3);
+            if (tintTransformObject == null)
             {
-                PDFDictionary d = this.RawSeparationColorSpace.dictItem(3);
-                if (d != null)
+                PDFDictionary tintTransformDictionary = this.RawSeparationColorSpace.dictItem(3);
+                if (tintTransformDictionary != null)
                 {
-                    pco = new PDFCosObject(d);
-                    this.RawSeparationColorSpace[3] = pco;
+                    tintTransformObject = new PDFCosObject(tintTransformDictionary);
+                    this.RawSeparationColorSpace[3] = tintTransformObject;
                 }
             }
-            if (pco != null)
+            if (tintTransformObject != null)
             {
-                this.tintTransform = PDFFunction.CreateFunction(pco);
+                this.tintTransform = PDFFunction.CreateFunction(tintTransformObject);
             }
             this.type = PDFColorSpaceType.Separation;
             clrcache = new Dictionary<double, PDFRgbColor>();
