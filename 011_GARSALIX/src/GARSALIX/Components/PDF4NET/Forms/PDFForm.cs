@@ -131,17 +131,17 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					// previous match.
 					for (int i = 0; i < fs.Count; i++)
 					{
-						bool f = false;
+						bool found = false;
 						string parentName = fs[i].Dictionary.GetValue("/T", (string)"");
 
 						for (int j = 0; j < fArray.Length; j++)
 						{
-							PDFCosObject obj1 = (PDFCosObject)fArray[j];
-							string name1 = obj1.Dictionary.GetValue("/T", (string)"");
-							if (name1 == parentName)
+							PDFCosObject node = (PDFCosObject)fArray[j];
+							string nodeName = node.Dictionary.GetValue("/T", (string)"");
+							if (nodeName == parentName)
 							{
-								f = true;
-								lastCreated = obj1;
+								found = true;
+								lastCreated = node;
 								// The matched node must carry a /Kids array when the chain
 								// continues; otherwise the next level would search a null array.
 								fArray = lastCreated.Dictionary.GetValue("/Kids", (PDFArray)null);
@@ -149,7 +149,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 							}
 						}
 
-						if (f)
+						if (found)
 						{
 							// Every level of the chain already exists. The new object's kids are
 							// moved under the existing node and re-parented, so the existing node
@@ -159,13 +159,13 @@ namespace GARSALIX.Components.PDF4NET.Forms
 								lastCreated.Modified = true;
 								fs[i].Modified = true;
 
-								PDFArray rem = lastCreated.Dictionary.GetValue("/Kids", (PDFArray)null);
-								PDFArray add = fs[i].Dictionary.GetValue("/Kids", (PDFArray)null);
+								PDFArray existingKids = lastCreated.Dictionary.GetValue("/Kids", (PDFArray)null);
+								PDFArray newKids = fs[i].Dictionary.GetValue("/Kids", (PDFArray)null);
 
-								for (int j = 0; j < add.Length; j++)
+								for (int j = 0; j < newKids.Length; j++)
 								{
-									PDFCosObject c = (PDFCosObject)add[j];
-									rem.Add(c);
+									PDFCosObject c = (PDFCosObject)newKids[j];
+									existingKids.Add(c);
 									c.Dictionary.SetValue("/Parent", lastCreated);//Kids should have parents
 								}
 							}
