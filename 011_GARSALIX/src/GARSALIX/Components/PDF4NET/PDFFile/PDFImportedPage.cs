@@ -425,16 +425,16 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			return stringBuilder.ToString();
 		}
 
-		private List<global::pdf4net_symbol05.pdf4net_symbol00> FindMatches(string searchText)
+		private List<TextSearchMatch> FindMatches(string searchText)
 		{
 			searchText = searchText.ToLower();
 			PDFTextRunCollection pDFTextRunCollection = ExtractTextRuns();
-			List<global::pdf4net_symbol05.pdf4net_symbol00> list = MatchText(searchText, pDFTextRunCollection);
+			List<TextSearchMatch> list = MatchText(searchText, pDFTextRunCollection);
 			CollectMatchedRuns(list, pDFTextRunCollection, searchText);
 			return list;
 		}
 
-		private List<global::pdf4net_symbol05.pdf4net_symbol00> MatchText(string searchText, PDFTextRunCollection textRuns)
+		private List<TextSearchMatch> MatchText(string searchText, PDFTextRunCollection textRuns)
 		{
 			Matrix matrix = null;
 			double num = 0.0;
@@ -442,8 +442,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			double[] array = ((CropBox != null) ? CropBox.ToArray() : MediaBox.ToArray());
 			PageGeometry.BuildPageTransform(array[0], array[1], array[2], array[3], (int)Rotation, matrix2);
 			int num2 = 0;
-			global::pdf4net_symbol05.pdf4net_symbol00 match = null;
-			List<global::pdf4net_symbol05.pdf4net_symbol00> list = new List<global::pdf4net_symbol05.pdf4net_symbol00>();
+			TextSearchMatch match = null;
+			List<TextSearchMatch> list = new List<TextSearchMatch>();
 			for (int i = 0; i < textRuns.Count; i++)
 			{
 				bool flag = false;
@@ -476,7 +476,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 					{
 						if (match == null)
 						{
-							match = new global::pdf4net_symbol05.pdf4net_symbol00();
+							match = new TextSearchMatch();
 							match.MatchedTextRun = i;
 							match.MatchPosition = j;
 						}
@@ -527,7 +527,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			return list;
 		}
 
-		private void CollectMatchedRuns(List<global::pdf4net_symbol05.pdf4net_symbol00> matches, PDFTextRunCollection textRuns, string searchText)
+		private void CollectMatchedRuns(List<TextSearchMatch> matches, PDFTextRunCollection textRuns, string searchText)
 		{
 			for (int i = 0; i < matches.Count; i++)
 			{
@@ -559,7 +559,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		public PDFSearchTextResultCollection SearchText(string text)
 		{
 			PDFSearchTextResultCollection result = null;
-			List<global::pdf4net_symbol05.pdf4net_symbol00> list = FindMatches(text);
+			List<TextSearchMatch> list = FindMatches(text);
 			if (list.Count > 0)
 			{
 				List<PDFSearchTextResult> list2 = new List<PDFSearchTextResult>();

@@ -1,4 +1,3 @@
-using pdf4net_symbol05;
 
 namespace GARSALIX.Components.PDF4NET.Text
 {
@@ -13,7 +12,7 @@ namespace GARSALIX.Components.PDF4NET.Text
         /// Reads TextRuns from the argument right away, so a null argument throws
         /// NullReferenceException here.
         /// </summary>
-        internal PDFSearchTextResult(global::pdf4net_symbol05.pdf4net_symbol00 searchResult)
+        internal PDFSearchTextResult(TextSearchMatch searchResult)
         {
             this.textRuns = new PDFTextRunCollection(searchResult.TextRuns);
         }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using pdf4net_symbol05;
 using System.Collections.ObjectModel;
 namespace GARSALIX.Components.PDF4NET.Text
 {

@@ -1,13 +1,12 @@
 using System.Collections.Generic;
-using GARSALIX.Components.PDF4NET.Text;
 
-namespace pdf4net_symbol05
+namespace GARSALIX.Components.PDF4NET.Text
 {
     /// <summary>
     /// One match of a text search on a page: the text run and the position in it where the match
     /// starts, and the pieces of the runs that the matched text covers.
     /// </summary>
-    internal class pdf4net_symbol00
+    internal class TextSearchMatch
     {
         private List<PDFTextRun> textRuns = new List<PDFTextRun>();
 
