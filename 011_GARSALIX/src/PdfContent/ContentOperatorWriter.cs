@@ -27,49 +27,49 @@ namespace PdfContent
         }
 
         /// <summary>Selects the stroking colour space of the colour ("/Name CS").</summary>
-        internal static void pdf4net_symbol00(Stream stream, PDFColor color)
+        internal static void SetStrokingColorSpace(Stream stream, PDFColor color)
         {
             Write(stream, color.ColorSpace.Name + " CS\n");
         }
 
         /// <summary>Selects the non-stroking colour space of the colour ("/Name cs").</summary>
-        internal static void pdf4net_symbol01(Stream stream, PDFColor color)
+        internal static void SetNonStrokingColorSpace(Stream stream, PDFColor color)
         {
             Write(stream, color.ColorSpace.Name + " cs\n");
         }
 
         /// <summary>Sets the stroking colour.</summary>
-        internal static void pdf4net_symbol02(Stream stream, PDFColor color)
+        internal static void SetStrokingColor(Stream stream, PDFColor color)
         {
             Write(stream, color.GetStrokingColorOperator() + "\n");
         }
 
         /// <summary>Sets the non-stroking colour.</summary>
-        internal static void pdf4net_symbol03(Stream stream, PDFColor color)
+        internal static void SetNonStrokingColor(Stream stream, PDFColor color)
         {
             Write(stream, color.GetNonStrokingColorOperator() + "\n");
         }
 
         /// <summary>Sets the line width ("w").</summary>
-        internal static void pdf4net_symbol00(Stream stream, double lineWidth)
+        internal static void SetLineWidth(Stream stream, double lineWidth)
         {
             Write(stream, Number(lineWidth) + " w\n");
         }
 
         /// <summary>Sets the line cap style ("J").</summary>
-        internal static void pdf4net_symbol00(Stream stream, LineCap lineCap)
+        internal static void SetLineCap(Stream stream, LineCap lineCap)
         {
             Write(stream, ((int)lineCap).ToString(CultureInfo.InvariantCulture) + " J\n");
         }
 
         /// <summary>Sets the line join style ("j").</summary>
-        internal static void pdf4net_symbol00(Stream stream, LineJoin lineJoin)
+        internal static void SetLineJoin(Stream stream, LineJoin lineJoin)
         {
             Write(stream, ((int)lineJoin).ToString(CultureInfo.InvariantCulture) + " j\n");
         }
 
         /// <summary>Sets the dash pattern ("[a b] phase d"); null is a solid line.</summary>
-        internal static void pdf4net_symbol00(Stream stream, double[] dashArray, double dashPhase)
+        internal static void SetDashPattern(Stream stream, double[] dashArray, double dashPhase)
         {
             StringBuilder text = new StringBuilder("[");
             if (dashArray != null)
@@ -89,7 +89,7 @@ namespace PdfContent
         /// Appends a rectangle path ("x y w h re"), rotated by the angle in degrees around its
         /// lower left corner when the angle is not 0.
         /// </summary>
-        internal static void pdf4net_symbol00(Stream stream, double x, double y, double width, double height, double angle)
+        internal static void AppendRectangle(Stream stream, double x, double y, double width, double height, double angle)
         {
             if (angle != 0)
             {
@@ -104,13 +104,13 @@ namespace PdfContent
         }
 
         /// <summary>Uses the current path as clipping path and ends it ("W n").</summary>
-        internal static void pdf4net_symbol02(Stream stream)
+        internal static void ClipPath(Stream stream)
         {
             Write(stream, "W n\n");
         }
 
         /// <summary>The rotation angle (radians) of a matrix [a b c d e f].</summary>
-        internal static double pdf4net_symbol00(float[] matrix)
+        internal static double GetRotationAngle(float[] matrix)
         {
             return Math.Atan2(matrix[1], matrix[0]);
         }
@@ -119,7 +119,7 @@ namespace PdfContent
         /// Rotates the upper right corner (urx, ury) around the lower left corner (llx, lly) by
         /// the angle in degrees.
         /// </summary>
-        internal static void pdf4net_symbol00(double llx, double lly, double urx, double ury, double angle, out double x, out double y)
+        internal static void RotateCorner(double llx, double lly, double urx, double ury, double angle, out double x, out double y)
         {
             double radians = angle * Math.PI / 180.0;
             double dx = urx - llx, dy = ury - lly;

@@ -388,8 +388,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     // box, e.g. width 2 is drawn from 1 to Width minus 1.
                     base.appearance.Canvas.DrawRectangle(pen, borderWidth / 2.0, borderWidth / 2.0, base.appearance.Width - borderWidth, base.appearance.Height - borderWidth);
                 }
-                PdfContent.ContentOperatorWriter.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, 0.0, 0.0, base.appearance.Width, base.appearance.Height, 0.0);
-                PdfContent.ContentOperatorWriter.pdf4net_symbol02(base.appearance.Canvas.RawStream.InternalStream);
+                PdfContent.ContentOperatorWriter.AppendRectangle(base.appearance.Canvas.RawStream.InternalStream, 0.0, 0.0, base.appearance.Width, base.appearance.Height, 0.0);
+                PdfContent.ContentOperatorWriter.ClipPath(base.appearance.Canvas.RawStream.InternalStream);
                 if (this.Font != null) {
                     PDFDictionary dictionary = base.RawAnnotation.GetValue("/DR", (PDFDictionary)null);
                     if (dictionary == null) {

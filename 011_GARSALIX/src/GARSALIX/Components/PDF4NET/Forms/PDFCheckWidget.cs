@@ -700,10 +700,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			PDFDeviceColor borderColor  = this.TextColor;
 			if (borderColor != null)
 			{
-                PdfContent.ContentOperatorWriter.pdf4net_symbol02(appearance.Canvas.RawStream.InternalStream, borderColor);
-                PdfContent.ContentOperatorWriter.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, borderColor);
-                PdfContent.ContentOperatorWriter.pdf4net_symbol01(appearance.Canvas.RawStream.InternalStream, borderColor);
-                PdfContent.ContentOperatorWriter.pdf4net_symbol03(appearance.Canvas.RawStream.InternalStream, borderColor);
+                PdfContent.ContentOperatorWriter.SetStrokingColor(appearance.Canvas.RawStream.InternalStream, borderColor);
+                PdfContent.ContentOperatorWriter.SetStrokingColorSpace(appearance.Canvas.RawStream.InternalStream, borderColor);
+                PdfContent.ContentOperatorWriter.SetNonStrokingColorSpace(appearance.Canvas.RawStream.InternalStream, borderColor);
+                PdfContent.ContentOperatorWriter.SetNonStrokingColor(appearance.Canvas.RawStream.InternalStream, borderColor);
 
 				switch (this.CheckSymbolStyle)
 				{
@@ -728,7 +728,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 					case PDFCheckSymbolStyle.Cross:
 					case PDFCheckSymbolStyle.Cross2:
 					case PDFCheckSymbolStyle.Cross3:
-                        PdfContent.ContentOperatorWriter.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, 1.0);
+                        PdfContent.ContentOperatorWriter.SetLineWidth(appearance.Canvas.RawStream.InternalStream, 1.0);
                         GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFMoveTo(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY); GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFLineTo(appearance.Canvas.RawStream.InternalStream, rect.URX, rect.URY);
                         GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFMoveTo(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.URY); GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFLineTo(appearance.Canvas.RawStream.InternalStream, rect.URX, rect.LLY);
                         PDFCommandSyntax.StrokePath(appearance.Canvas.RawStream.InternalStream);
@@ -743,7 +743,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                         PDFCommandSyntax.FillPath(appearance.Canvas.RawStream.InternalStream);
 						break;
 					case PDFCheckSymbolStyle.Square:
-                        PdfContent.ContentOperatorWriter.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
+                        PdfContent.ContentOperatorWriter.AppendRectangle(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
                         PDFCommandSyntax.FillPath(appearance.Canvas.RawStream.InternalStream);
 						break;
 					case PDFCheckSymbolStyle.Star:

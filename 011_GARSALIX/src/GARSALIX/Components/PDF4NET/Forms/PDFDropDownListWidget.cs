@@ -52,7 +52,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			PDFRectangle bbox = DrawBorder (appearance, false);
 			
 			// draw background
-			PdfContent.ContentOperatorWriter.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, bbox.LLX, bbox.LLY, bbox.Width, bbox.Height, 0);
+			PdfContent.ContentOperatorWriter.AppendRectangle(appearance.Canvas.RawStream.InternalStream, bbox.LLX, bbox.LLY, bbox.Width, bbox.Height, 0);
 			PDFCommandSyntax.FillPath(appearance.Canvas.RawStream.InternalStream);
 
 			// With no font or no selection, only the background is drawn.

@@ -79,8 +79,8 @@ using GARSALIX.Components.PDF4NET.Annotations;
 
             PDFRectangle clipRect = this.DrawBorder(appearance, false);
             // Clips drawing to the inner rectangle so that item text cannot spill over the border.
-            PdfContent.ContentOperatorWriter.pdf4net_symbol00(this.Appearance.Canvas.RawStream.InternalStream, clipRect.LLX, clipRect.LLY, clipRect.Width, clipRect.Height, 0);
-            PdfContent.ContentOperatorWriter.pdf4net_symbol02(this.Appearance.Canvas.RawStream.InternalStream);
+            PdfContent.ContentOperatorWriter.AppendRectangle(this.Appearance.Canvas.RawStream.InternalStream, clipRect.LLX, clipRect.LLY, clipRect.Width, clipRect.Height, 0);
+            PdfContent.ContentOperatorWriter.ClipPath(this.Appearance.Canvas.RawStream.InternalStream);
 
             // draw listbox's items
 

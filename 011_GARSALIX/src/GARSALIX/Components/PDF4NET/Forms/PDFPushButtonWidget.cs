@@ -427,8 +427,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// appearance.
 			PDFRectangle bboxRect = DrawBorder(apStream, key == "/D");
 
-			PdfContent.ContentOperatorWriter.pdf4net_symbol00(apStream.Canvas.RawStream.InternalStream, bboxRect.LLX, bboxRect.LLY, bboxRect.Width, bboxRect.Height, 0);
-			PdfContent.ContentOperatorWriter.pdf4net_symbol02(apStream.Canvas.RawStream.InternalStream);
+			PdfContent.ContentOperatorWriter.AppendRectangle(apStream.Canvas.RawStream.InternalStream, bboxRect.LLX, bboxRect.LLY, bboxRect.Width, bboxRect.Height, 0);
+			PdfContent.ContentOperatorWriter.ClipPath(apStream.Canvas.RawStream.InternalStream);
 
 			// text: "BT (text) Tj ET\n"
 			string text = Caption;

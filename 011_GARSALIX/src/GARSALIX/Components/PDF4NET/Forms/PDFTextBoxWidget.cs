@@ -72,8 +72,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			PDFRectangle rectInside = this.DrawBorder(appearance, false);
 
 			// Content is clipped to the area inside the border that DrawBorder returned.
-			PdfContent.ContentOperatorWriter.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, rectInside.LLX, rectInside.LLY, rectInside.Width, rectInside.Height, 0);
-			PdfContent.ContentOperatorWriter.pdf4net_symbol02(appearance.Canvas.RawStream.InternalStream);
+			PdfContent.ContentOperatorWriter.AppendRectangle(appearance.Canvas.RawStream.InternalStream, rectInside.LLX, rectInside.LLY, rectInside.Width, rectInside.Height, 0);
+			PdfContent.ContentOperatorWriter.ClipPath(appearance.Canvas.RawStream.InternalStream);
 
 			double combCharWidth = 0;
 			if (this.TextBoxField.Comb)

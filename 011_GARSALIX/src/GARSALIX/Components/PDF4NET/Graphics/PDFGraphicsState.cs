@@ -298,28 +298,28 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 // itself is written after that, whenever the color differs.
                 if (!pen.Color.ColorSpace.Equals(this.StrokeColor.ColorSpace))
                 {
-                    PdfContent.ContentOperatorWriter.pdf4net_symbol00(stream, pen.Color);
+                    PdfContent.ContentOperatorWriter.SetStrokingColorSpace(stream, pen.Color);
                 }
 
                 // A clone is stored so that later edits to the pen's color still show up as a
                 // change.
                 strokeColor = (PDFColor)pen.Color.Clone();
-                PdfContent.ContentOperatorWriter.pdf4net_symbol02(stream, this.StrokeColor);
+                PdfContent.ContentOperatorWriter.SetStrokingColor(stream, this.StrokeColor);
             }
             if (pen.Width != this.LineWidth)
             {
                 lineWidth = pen.Width;
-                PdfContent.ContentOperatorWriter.pdf4net_symbol00(stream, this.LineWidth);
+                PdfContent.ContentOperatorWriter.SetLineWidth(stream, this.LineWidth);
             }
             if (pen.LineCap != this.LineCap)
             {
                 lineCap = pen.LineCap;
-                PdfContent.ContentOperatorWriter.pdf4net_symbol00(stream, this.LineCap);
+                PdfContent.ContentOperatorWriter.SetLineCap(stream, this.LineCap);
             }
             if (pen.LineJoin != this.LineJoin)
             {
                 lineJoin = pen.LineJoin;
-                PdfContent.ContentOperatorWriter.pdf4net_symbol00(stream, this.LineJoin);
+                PdfContent.ContentOperatorWriter.SetLineJoin(stream, this.LineJoin);
             }
             if (pen.DashStyle != this.DashStyle)
             {
@@ -357,7 +357,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                         }
                 }
 
-                PdfContent.ContentOperatorWriter.pdf4net_symbol00(stream, dashArray, 0x0);
+                PdfContent.ContentOperatorWriter.SetDashPattern(stream, dashArray, 0x0);
 
             }
             // The arrays are compared by reference. Because the tracker keeps its own clone, a
@@ -367,7 +367,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 dashOffset = pen.DashOffset;
                 dashPattern = (pen.DashPattern != null) ? (double[])pen.DashPattern.Clone() : null;
 
-                PdfContent.ContentOperatorWriter.pdf4net_symbol00(stream, this.DashPattern, this.DashOffset);
+                PdfContent.ContentOperatorWriter.SetDashPattern(stream, this.DashPattern, this.DashOffset);
 
             }
 
@@ -399,12 +399,12 @@ namespace GARSALIX.Components.PDF4NET.Graphics
                 // compares two color spaces.
                 if (!brush.Color.ColorSpace.Equals(this.FillColor.ColorSpace.Type))
                 {
-                    PdfContent.ContentOperatorWriter.pdf4net_symbol01(stream, brush.Color);
+                    PdfContent.ContentOperatorWriter.SetNonStrokingColorSpace(stream, brush.Color);
                 }
                 // Only the color is tracked for fills; brushes have no width or dash state to
                 // compare.
                 fillColor = (PDFColor)brush.Color.Clone();
-                PdfContent.ContentOperatorWriter.pdf4net_symbol03(stream, this.FillColor);
+                PdfContent.ContentOperatorWriter.SetNonStrokingColor(stream, this.FillColor);
 
             }
         }

@@ -343,10 +343,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			extractor.Dispose();
 			for (int i = 0; i < list.Count; i++)
 			{
-				double dr = PdfContent.ContentOperatorWriter.pdf4net_symbol00(list[i].TextMatrix.Elements);
+				double dr = PdfContent.ContentOperatorWriter.GetRotationAngle(list[i].TextMatrix.Elements);
 				list[i].Orientation = 180.0 * dr / Math.PI;
 				PDFRectangle pDFBounds = list[i].PDFBounds;
-				PdfContent.ContentOperatorWriter.pdf4net_symbol00(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out double x, out double y);
+				PdfContent.ContentOperatorWriter.RotateCorner(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out double x, out double y);
 				pDFBounds.URX = x;
 				if (pDFBounds.LLX > pDFBounds.URX)
 				{
@@ -365,7 +365,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 				for (int j = 0; j < list[i].Glyphs.Count; j++)
 				{
 					pDFBounds = list[i].Glyphs[j].PDFBounds;
-					PdfContent.ContentOperatorWriter.pdf4net_symbol00(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out x, out y);
+					PdfContent.ContentOperatorWriter.RotateCorner(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out x, out y);
 					pDFBounds.URX = x;
 					if (pDFBounds.LLX > pDFBounds.URX)
 					{
