@@ -339,7 +339,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			Hashtable colorspaces = new Hashtable();
 			PDFDictionary resources = Dictionary.GetValue("/Resources", (PDFDictionary)null);
 			PDF.NET.Contents.Analysis.TextExtractor extractor = new PDF.NET.Contents.Analysis.TextExtractor(ContentStream, resources, colorspaces);
-			List<PDFTextRun> list = extractor.pdf4net_symbol01();
+			List<PDFTextRun> list = extractor.ExtractTextRuns();
 			extractor.Dispose();
 			for (int i = 0; i < list.Count; i++)
 			{

@@ -33,7 +33,7 @@ namespace PDF.NET.Contents.Analysis
 		/// <summary>
 		/// Executes the content stream and returns the extracted text runs.
 		/// </summary>
-		internal List<PDFTextRun> pdf4net_symbol01()
+		internal List<PDFTextRun> ExtractTextRuns()
 		{
 			// The list is live only during execution; operator handlers append to it.
 			this.textRuns = new List<PDFTextRun>(); // create list of PDF insight elements that will be returned back to application
@@ -259,7 +259,7 @@ namespace PDF.NET.Contents.Analysis
 								parser.ActiveGraphicState.GdiMatrix.Multiply( xobjmatrix, MatrixOrder.Prepend );
 
 							}
-							List<PDFTextRun> result = parser.pdf4net_symbol01();
+							List<PDFTextRun> result = parser.ExtractTextRuns();
 							// Runs from the form are appended in execution order, between the
 							// caller's runs before and after the Do.
 							runs.AddRange(result);
