@@ -1,6 +1,5 @@
 namespace PDF.NET.Contents.Operators
 {
-    using pdf4net_symbol00;
 
     internal class ContentOperatorParser
     {

@@ -1,6 +1,5 @@
 namespace PDF.NET.Contents.Processing
 {
-    using pdf4net_symbol041;
     using System.Drawing.Drawing2D;
 
     /// <summary>
