@@ -1534,9 +1534,9 @@ namespace PDF4NETLibrary.Images
             alphaGraphics.Dispose();
             b.Dispose();
             System.Drawing.Rectangle r = new System.Drawing.Rectangle(0, 0, alpha.Width, alpha.Height);
-            BitmapData bbb = alpha.LockBits(r, System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-            byte[] alphaData = new byte[bbb.Stride * alpha.Height];
-            System.Runtime.InteropServices.Marshal.Copy(bbb.Scan0, alphaData, 0, alphaData.Length);
+            BitmapData bitmapData = alpha.LockBits(r, System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            byte[] alphaData = new byte[bitmapData.Stride * alpha.Height];
+            System.Runtime.InteropServices.Marshal.Copy(bitmapData.Scan0, alphaData, 0, alphaData.Length);
 
 
             int newWidth = alpha.Width;
@@ -1545,16 +1545,16 @@ namespace PDF4NETLibrary.Images
 
             if (newHeight != alpha.Height || newWidth != alpha.Width)
             {
-                alpha.UnlockBits(bbb);
+                alpha.UnlockBits(bitmapData);
                 alpha.Dispose();
                 alpha = new Bitmap(newWidth, newHeight, PixelFormat.Format32bppArgb);
                 r = new System.Drawing.Rectangle(0, 0, newWidth, newHeight);
-                bbb = alpha.LockBits(r, System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                bitmapData = alpha.LockBits(r, System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             }
 
-            System.Runtime.InteropServices.Marshal.Copy(alphaData, 0, bbb.Scan0, alphaData.Length);
+            System.Runtime.InteropServices.Marshal.Copy(alphaData, 0, bitmapData.Scan0, alphaData.Length);
 
-            alpha.UnlockBits(bbb);
+            alpha.UnlockBits(bitmapData);
 
             return alpha;
         }
@@ -1577,15 +1577,15 @@ namespace PDF4NETLibrary.Images
             transpGraphics.Dispose();
             b.Dispose();
             System.Drawing.Rectangle r = new System.Drawing.Rectangle(0, 0, transp.Width, transp.Height);
-            BitmapData bbb = transp.LockBits(r, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
-            byte[] transpData = new byte[bbb.Stride * transp.Height];
-            Marshal.Copy(bbb.Scan0, transpData, 0, transpData.Length);
+            BitmapData bitmapData = transp.LockBits(r, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+            byte[] transpData = new byte[bitmapData.Stride * transp.Height];
+            Marshal.Copy(bitmapData.Scan0, transpData, 0, transpData.Length);
 
             ApplyStencilMask(transpData, transp.Width, transp.Height, mask);
 
-            Marshal.Copy(transpData, 0, bbb.Scan0, transpData.Length);
+            Marshal.Copy(transpData, 0, bitmapData.Scan0, transpData.Length);
 
-            transp.UnlockBits(bbb);
+            transp.UnlockBits(bitmapData);
 
             return transp;
         }
@@ -1606,15 +1606,15 @@ namespace PDF4NETLibrary.Images
             transpGraphics.Dispose();
             b.Dispose();
             System.Drawing.Rectangle r = new System.Drawing.Rectangle(0, 0, transp.Width, transp.Height);
-            BitmapData bbb = transp.LockBits(r, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
-            byte[] transpData = new byte[bbb.Stride * transp.Height];
-            Marshal.Copy(bbb.Scan0, transpData, 0, transpData.Length);
+            BitmapData bitmapData = transp.LockBits(r, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+            byte[] transpData = new byte[bitmapData.Stride * transp.Height];
+            Marshal.Copy(bitmapData.Scan0, transpData, 0, transpData.Length);
 
             ApplyColorKeyMask(transpData, lowColor, highColor);
 
-            Marshal.Copy(transpData, 0, bbb.Scan0, transpData.Length);
+            Marshal.Copy(transpData, 0, bitmapData.Scan0, transpData.Length);
 
-            transp.UnlockBits(bbb);
+            transp.UnlockBits(bitmapData);
 
             return transp;
         }
@@ -1625,27 +1625,27 @@ namespace PDF4NETLibrary.Images
             int height = b.Height;
 
             System.Drawing.Rectangle r = new System.Drawing.Rectangle(0, 0, width, height);
-            BitmapData bbb = b.LockBits(r, ImageLockMode.WriteOnly, b.PixelFormat);
-            byte[] imgData = new byte[bbb.Stride * height];
-            Marshal.Copy(bbb.Scan0, imgData, 0, imgData.Length);
+            BitmapData bitmapData = b.LockBits(r, ImageLockMode.WriteOnly, b.PixelFormat);
+            byte[] imgData = new byte[bitmapData.Stride * height];
+            Marshal.Copy(bitmapData.Scan0, imgData, 0, imgData.Length);
 
             PDFSeparationColorSpace sep = colorSpace as PDFSeparationColorSpace;
             if (sep != null)
             {
-                ConvertSeparation(imgData, b.PixelFormat, width, height, bbb.Stride, b, sep);
+                ConvertSeparation(imgData, b.PixelFormat, width, height, bitmapData.Stride, b, sep);
             }
 
             PDFLabColorSpace labCS = colorSpace as PDFLabColorSpace;
             if (labCS != null)
             {
-                ConvertLab(imgData, b.PixelFormat, width, height, bbb.Stride, b, labCS);
+                ConvertLab(imgData, b.PixelFormat, width, height, bitmapData.Stride, b, labCS);
             }
 
 
 
-            Marshal.Copy(imgData, 0, bbb.Scan0, imgData.Length);
+            Marshal.Copy(imgData, 0, bitmapData.Scan0, imgData.Length);
 
-            b.UnlockBits(bbb);
+            b.UnlockBits(bitmapData);
         }
 
         private void ConvertSeparation(byte[] data, System.Drawing.Imaging.PixelFormat format, int width, int height, int stride, Bitmap parent, PDFSeparationColorSpace sep)
