@@ -32,9 +32,9 @@ namespace PDF.NET.Contents.Analysis
             return angles;
         }
 
-        protected internal override void OnOperator(StreamOperator eSop)
+        protected internal override void OnOperator(StreamOperator operatorCode)
         {
-            switch (eSop)
+            switch (operatorCode)
             {
                 case StreamOperator.q:
                     graphicStates.Push(new GraphicState(ActiveGraphicState));
@@ -62,7 +62,7 @@ namespace PDF.NET.Contents.Analysis
                     }
                     break;
             }
-            base.OnOperator(eSop);
+            base.OnOperator(operatorCode);
         }
     }
 }

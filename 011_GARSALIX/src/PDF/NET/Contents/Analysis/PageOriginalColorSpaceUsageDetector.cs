@@ -50,9 +50,9 @@ namespace PDF.NET.Contents.Analysis
 			Process();
 		}
 
-		protected internal override void OnOperator(StreamOperator eSop)
+		protected internal override void OnOperator(StreamOperator operatorCode)
 		{
-			switch (eSop)
+			switch (operatorCode)
 			{
 				case StreamOperator.CS:
 					OnStrokeColorSpace();

@@ -70,9 +70,9 @@ namespace PDF.NET.Contents.Analysis
         /// Called for each operator. The operand that names the resource is on top of the operand
         /// stack when this runs.
         /// </summary>
-        protected internal override void OnOperator(PDF.NET.Contents.Operators.StreamOperator eSop)
+        protected internal override void OnOperator(PDF.NET.Contents.Operators.StreamOperator operatorCode)
         {
-            switch (eSop)
+            switch (operatorCode)
             {
                 case PDF.NET.Contents.Operators.StreamOperator.DP:
                 case PDF.NET.Contents.Operators.StreamOperator.BDC:

@@ -8,293 +8,293 @@ namespace PDF.NET.Contents.Operators
         /// ASCII match on length and bytes. A null or empty token gives InvalidOp, and a token
         /// longer than three bytes gives UnknownOp.
         /// </summary>
-        internal static PDF.NET.Contents.Operators.StreamOperator ParseOperator(byte[] eSop)
+        internal static PDF.NET.Contents.Operators.StreamOperator ParseOperator(byte[] token)
         {
-            if ((eSop == null) || (eSop.Length == 0))
+            if ((token == null) || (token.Length == 0))
             {
                 return PDF.NET.Contents.Operators.StreamOperator.InvalidOp;
             }
             // Single-byte operators. Upper and lower case are distinct operators here (K against
             // k, S against s, G against g), so the comparisons must stay case-sensitive.
-            if (eSop.Length == 1)
+            if (token.Length == 1)
             {
-                if (eSop[0] == 0x71)
+                if (token[0] == 0x71)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.q;
                 }
-                if (eSop[0] == 0x51)
+                if (token[0] == 0x51)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Q;
                 }
-                if (eSop[0] == 0x77)
+                if (token[0] == 0x77)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.w;
                 }
-                if (eSop[0] == 0x4d)
+                if (token[0] == 0x4d)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.M;
                 }
-                if (eSop[0] == 0x4a)
+                if (token[0] == 0x4a)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.J;
                 }
-                if (eSop[0] == 0x6a)
+                if (token[0] == 0x6a)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.j;
                 }
-                if (eSop[0] == 100)
+                if (token[0] == 100)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.d;
                 }
-                if (eSop[0] == 0x4b)
+                if (token[0] == 0x4b)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.K;
                 }
-                if (eSop[0] == 0x6b)
+                if (token[0] == 0x6b)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.k;
                 }
-                if (eSop[0] == 0x47)
+                if (token[0] == 0x47)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.G;
                 }
-                if (eSop[0] == 0x67)
+                if (token[0] == 0x67)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.g;
                 }
-                if (eSop[0] == 0x53)
+                if (token[0] == 0x53)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.S;
                 }
-                if (eSop[0] == 0x73)
+                if (token[0] == 0x73)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.s;
                 }
                 // Both 0x66 and 0x46 map to the same fill operator, so either byte fills the path
                 // the same way.
-                if ((eSop[0] == 0x66) || (eSop[0] == 0x46))
+                if ((token[0] == 0x66) || (token[0] == 0x46))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.f;
                 }
-                if (eSop[0] == 0x42)
+                if (token[0] == 0x42)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.B;
                 }
-                if (eSop[0] == 0x62)
+                if (token[0] == 0x62)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.b;
                 }
-                if (eSop[0] == 0x57)
+                if (token[0] == 0x57)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.W;
                 }
-                if (eSop[0] == 110)
+                if (token[0] == 110)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.n;
                 }
-                if (eSop[0] == 0x6d)
+                if (token[0] == 0x6d)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.m;
                 }
-                if (eSop[0] == 0x6c)
+                if (token[0] == 0x6c)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.l;
                 }
-                if (eSop[0] == 0x63)
+                if (token[0] == 0x63)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.c;
                 }
-                if (eSop[0] == 0x76)
+                if (token[0] == 0x76)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.v;
                 }
-                if (eSop[0] == 0x79)
+                if (token[0] == 0x79)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.y;
                 }
-                if (eSop[0] == 0x68)
+                if (token[0] == 0x68)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.h;
                 }
                 // The quote and double-quote bytes are text operators that move to the next line
                 // before showing text. They get their own kinds, Tnl and Tnls.
-                if (eSop[0] == 0x27)
+                if (token[0] == 0x27)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Tnl;
                 }
-                if (eSop[0] == 0x22)
+                if (token[0] == 0x22)
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Tnls;
                 }
             }
             // Two-byte operators. Several share a first byte, for example the 0x54 text family, so
             // both bytes must be checked. Checking only the first byte would make them collide.
-            if (eSop.Length == 2)
+            if (token.Length == 2)
             {
-                if ((eSop[0] == 0x67) && (eSop[1] == 0x73))
+                if ((token[0] == 0x67) && (token[1] == 0x73))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.gs;
                 }
                 // A trailing 0x2a byte marks the even-odd variant of the fill, fill-and-stroke and
                 // clip operators. Each variant gets its own kind, separate from the one-byte form.
-                if ((eSop[0] == 0x66) && (eSop[1] == 0x2a))
+                if ((token[0] == 0x66) && (token[1] == 0x2a))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.fStar;
                 }
-                if ((eSop[0] == 0x42) && (eSop[1] == 0x2a))
+                if ((token[0] == 0x42) && (token[1] == 0x2a))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.BStar;
                 }
-                if ((eSop[0] == 0x62) && (eSop[1] == 0x2a))
+                if ((token[0] == 0x62) && (token[1] == 0x2a))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.bStar;
                 }
-                if ((eSop[0] == 0x57) && (eSop[1] == 0x2a))
+                if ((token[0] == 0x57) && (token[1] == 0x2a))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.WStar;
                 }
-                if ((eSop[0] == 0x63) && (eSop[1] == 0x6d))
+                if ((token[0] == 0x63) && (token[1] == 0x6d))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.cm;
                 }
-                if ((eSop[0] == 0x53) && (eSop[1] == 0x43))
+                if ((token[0] == 0x53) && (token[1] == 0x43))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.SC;
                 }
-                if ((eSop[0] == 0x73) && (eSop[1] == 0x63))
+                if ((token[0] == 0x73) && (token[1] == 0x63))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.sc;
                 }
-                if ((eSop[0] == 0x73) && (eSop[1] == 0x68))
+                if ((token[0] == 0x73) && (token[1] == 0x68))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.sh;
                 }
-                if ((eSop[0] == 0x43) && (eSop[1] == 0x53))
+                if ((token[0] == 0x43) && (token[1] == 0x53))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.CS;
                 }
-                if ((eSop[0] == 0x63) && (eSop[1] == 0x73))
+                if ((token[0] == 0x63) && (token[1] == 0x73))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.cs;
                 }
-                if ((eSop[0] == 0x52) && (eSop[1] == 0x47))
+                if ((token[0] == 0x52) && (token[1] == 0x47))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.RG;
                 }
-                if ((eSop[0] == 0x72) && (eSop[1] == 0x67))
+                if ((token[0] == 0x72) && (token[1] == 0x67))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.rg;
                 }
-                if ((eSop[0] == 0x72) && (eSop[1] == 0x65))
+                if ((token[0] == 0x72) && (token[1] == 0x65))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.re;
                 }
-                if ((eSop[0] == 0x44) && (eSop[1] == 0x6f))
+                if ((token[0] == 0x44) && (token[1] == 0x6f))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Do;
                 }
-                if ((eSop[0] == 0x42) && (eSop[1] == 0x49))
+                if ((token[0] == 0x42) && (token[1] == 0x49))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.BI;
                 }
-                if ((eSop[0] == 0x49) && (eSop[1] == 0x44))
+                if ((token[0] == 0x49) && (token[1] == 0x44))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.ID;
                 }
-                if ((eSop[0] == 0x45) && (eSop[1] == 0x49))
+                if ((token[0] == 0x45) && (token[1] == 0x49))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.EI;
                 }
-                if ((eSop[0] == 0x42) && (eSop[1] == 0x54))
+                if ((token[0] == 0x42) && (token[1] == 0x54))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.BT;
                 }
-                if ((eSop[0] == 0x45) && (eSop[1] == 0x54))
+                if ((token[0] == 0x45) && (token[1] == 0x54))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.ET;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x6d))
+                if ((token[0] == 0x54) && (token[1] == 0x6d))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Tm;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x63))
+                if ((token[0] == 0x54) && (token[1] == 0x63))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Tc;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x77))
+                if ((token[0] == 0x54) && (token[1] == 0x77))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Tw;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x7a))
+                if ((token[0] == 0x54) && (token[1] == 0x7a))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Tz;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x4c))
+                if ((token[0] == 0x54) && (token[1] == 0x4c))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.TL;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x72))
+                if ((token[0] == 0x54) && (token[1] == 0x72))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Tr;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x73))
+                if ((token[0] == 0x54) && (token[1] == 0x73))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Ts;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x66))
+                if ((token[0] == 0x54) && (token[1] == 0x66))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Tf;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 100))
+                if ((token[0] == 0x54) && (token[1] == 100))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Td;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x44))
+                if ((token[0] == 0x54) && (token[1] == 0x44))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.TD;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x2a))
+                if ((token[0] == 0x54) && (token[1] == 0x2a))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.TStar;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x6a))
+                if ((token[0] == 0x54) && (token[1] == 0x6a))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.Tj;
                 }
-                if ((eSop[0] == 0x54) && (eSop[1] == 0x4a))
+                if ((token[0] == 0x54) && (token[1] == 0x4a))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.TJ;
                 }
-                if ((eSop[0] == 0x44) && (eSop[1] == 80))
+                if ((token[0] == 0x44) && (token[1] == 80))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.DP;
                 }
                 // This two-byte token is matched on purpose but reported as UnknownOp. That keeps
                 // it from falling through to the default at the end.
-                if ((eSop[0] == 0x62) && (eSop[1] == 0x79))
+                if ((token[0] == 0x62) && (token[1] == 0x79))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.UnknownOp;
                 }
             }
             // Three-byte operators. Only these three are recognised, and any other three-byte
             // token falls through to the default below.
-            if (eSop.Length == 3)
+            if (token.Length == 3)
             {
-                if (((eSop[0] == 0x73) && (eSop[1] == 0x63)) && (eSop[2] == 0x6e))
+                if (((token[0] == 0x73) && (token[1] == 0x63)) && (token[2] == 0x6e))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.scn;
                 }
-                if (((eSop[0] == 0x53) && (eSop[1] == 0x43)) && (eSop[2] == 0x4e))
+                if (((token[0] == 0x53) && (token[1] == 0x43)) && (token[2] == 0x4e))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.SCN;
                 }
-                if (((eSop[0] == 0x42) && (eSop[1] == 0x44)) && (eSop[2] == 0x43))
+                if (((token[0] == 0x42) && (token[1] == 0x44)) && (token[2] == 0x43))
                 {
                     return PDF.NET.Contents.Operators.StreamOperator.BDC;
                 }
             }
             // Four or more bytes are never a recognised operator here.
-            if (eSop.Length > 3)
+            if (token.Length > 3)
             {
                 return PDF.NET.Contents.Operators.StreamOperator.UnknownOp;
             }

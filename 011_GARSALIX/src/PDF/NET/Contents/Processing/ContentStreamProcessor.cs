@@ -66,9 +66,9 @@ namespace PDF.NET.Contents.Processing
 					byte[] token = CosParserHelper.ExtractObjectOfType(type, streamData, i, out i);
 					if (type == PDFTokenType.Literal)
 					{
-						StreamOperator eSop = ContentOperatorParser.ParseOperator(token);
-						OnOperator(eSop);
-						if (eSop == StreamOperator.ID)
+						StreamOperator operatorCode = ContentOperatorParser.ParseOperator(token);
+						OnOperator(operatorCode);
+						if (operatorCode == StreamOperator.ID)
 						{
 							// The ID operator is handed the inline image dictionary on the operand
 							// stack; its data must be skipped by hand, because lexing raw image
@@ -90,17 +90,17 @@ namespace PDF.NET.Contents.Processing
 			}
 		}
 
-		protected internal virtual void OnOperator(StreamOperator eSop)
+		protected internal virtual void OnOperator(StreamOperator operatorCode)
 		{
 			// Operands belong to a single operator, so the stack is emptied after each one.
 			operandStack.Clear();
 		}
 
-		void SkipInlineImageData(PDFDictionary eSop, byte[] contentStream, ref int pos)
+		void SkipInlineImageData(PDFDictionary imageDictionary, byte[] contentStream, ref int pos)
 		{
-			string filter = eSop.GetValue("/Filter", "").ToLower();
+			string filter = imageDictionary.GetValue("/Filter", "").ToLower();
 			if (filter.Length==0)
-				filter = eSop.GetValue("/F", "").ToLower();
+				filter = imageDictionary.GetValue("/F", "").ToLower();
 
 			bool isDecode85Available = (filter.IndexOf("/ascii85decode") != -1 || filter.IndexOf("/a85") != -1);
 
