@@ -182,16 +182,16 @@ namespace PDF.NET.Contents.Analysis
 		{
 			object[] _tmpObj = operandStack.ToArray();
 			// estimate total size of bytearray to be allocated to put content of image dictionary+content in one byte array
-			int newArr = 4;// total size to make arr for image dictionary+content
+			int dictionarySize = 4;// total size to make arr for image dictionary+content
 			// The stack enumerates from the top, so walking the array backwards restores the
 			// original key and value order.
 			for ( int i = _tmpObj.Length - 1; i >= 0; i-- )
 			{
 				byte[] tmpArr = (byte[])_tmpObj[ i ];
-				newArr = newArr + tmpArr.Length + 1;// key or value size +1 for space
+				dictionarySize = dictionarySize + tmpArr.Length + 1;// key or value size +1 for space
 			}
 			// create new byte array to contain image dictionary+content
-			byte[] _strDict = new byte[ newArr ];
+			byte[] _strDict = new byte[ dictionarySize ];
 			_strDict[ 0 ] = (byte)'<';
 			_strDict[ 1 ] = (byte)'<';
 
@@ -533,8 +533,8 @@ namespace PDF.NET.Contents.Analysis
 
 			double tm = 0; // accumulates the glyph width
 			double glyphTotalWidth = 0; // current glyph width, used to build the boxes
-			double yScaleFactor = (gs.FontSize / glyphwidth) * (gs.TextScaling / 100.0);
-			double xScaleFactor = Math.Abs(gs.FontSize / glyphwidth);
+			double xScaleFactor = (gs.FontSize / glyphwidth) * (gs.TextScaling / 100.0);
+			double yScaleFactor = Math.Abs(gs.FontSize / glyphwidth);
 			for( int i = 0; i < items.Count; i++ )
 			{
 				tStr = (byte[])items[ i ];
@@ -594,12 +594,12 @@ namespace PDF.NET.Contents.Analysis
 						// Box edges come from the running total in thousandths of an em times size
 						// / 1000 and horizontal scaling / 100. Example: size 12, scaling 100, 500
 						// units gives 6 points.
-						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm - glyphTotalWidth) * yScaleFactor);
+						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm - glyphTotalWidth) * xScaleFactor);
 						glyphBox.LLY = gs.TextDrawMatrix.OffsetY;
-						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm) * yScaleFactor);
+						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm) * xScaleFactor);
 						// Box height uses cap height, else ascent, else the font box top, scaled
 						// by size / 1000 without horizontal scaling.
-						glyphBox.URY = (glyphBox.LLY + (glyphHeight * xScaleFactor)) ;
+						glyphBox.URY = (glyphBox.LLY + (glyphHeight * yScaleFactor)) ;
 						boxes.Add( glyphBox );
 					}
 				}
@@ -624,10 +624,10 @@ namespace PDF.NET.Contents.Analysis
 						}
 						tm += glyphTotalWidth;
 						PDFRectangle glyphBox = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
-						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm - glyphTotalWidth) * yScaleFactor);
+						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm - glyphTotalWidth) * xScaleFactor);
 						glyphBox.LLY = gs.TextDrawMatrix.OffsetY;
-						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs(tm * yScaleFactor);
-						glyphBox.URY = (glyphBox.LLY + (glyphHeight * xScaleFactor));
+						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs(tm * xScaleFactor);
+						glyphBox.URY = (glyphBox.LLY + (glyphHeight * yScaleFactor));
 						boxes.Add( glyphBox );
 					}
 				}
@@ -637,8 +637,8 @@ namespace PDF.NET.Contents.Analysis
 			PDFRectangle rect = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
 			rect.LLX = gs.TextDrawMatrix.OffsetX;
 			rect.LLY = gs.TextDrawMatrix.OffsetY;
-			rect.URX = rect.LLX + Math.Abs(tm * yScaleFactor);
-			rect.URY = (rect.LLY + (glyphHeight * xScaleFactor));
+			rect.URX = rect.LLX + Math.Abs(tm * xScaleFactor);
+			rect.URY = (rect.LLY + (glyphHeight * yScaleFactor));
 			boxes.Insert(0, rect);
 
 			return boxes;
