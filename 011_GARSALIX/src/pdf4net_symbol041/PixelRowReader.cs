@@ -9,10 +9,10 @@ namespace pdf4net_symbol041
 			this.height = bitmap.Height;
 			this.width = bitmap.Width;
 		}
-		internal void SetPosition(int b, int c)
+		internal void SetPosition(int x, int y)
 		{
-			this.x = b;
-			this.y = c;
+			this.x = x;
+			this.y = y;
 		}
 		internal int ReadNext()
 		{

@@ -28,7 +28,7 @@ namespace pdf4net_symbol06
                 e = b[d];
                 // This range runs past the last syllable. DecomposeHangul returns characters above
                 // that unchanged.
-                if (e >= 0xAC00 && e <= 0xD7AF) {
+                if (e >= HangulBase && e <= 0xD7AF) {
                     c.Append(DecomposeHangul(e));
                 } else {
                     f = FindDecomposition(e);
@@ -221,15 +221,15 @@ namespace pdf4net_symbol06
             /// Jamo, possibly including a trailing consonant.
             /// </summary>
             private static string DecomposeHangul(char b) {
-                int c = b - 0xAC00;
+                int c = b - HangulBase;
                 if (c < 0 || c >= SyllableCount) {
                     return b.ToString();
                 }
                 StringBuilder d = new StringBuilder();
                 // Example: for 0xAC01, c is 1, so the lead is 0x1100, the vowel is 0x1161 and the
                 // trail is 0x11A8. A trail equal to TrailBase means none and is omitted.
-                int e = 0x1100 + c / VowelTrailCount;
-                int f = 0x1161 + (c % VowelTrailCount) / TrailCount;
+                int e = LeadBase + c / VowelTrailCount;
+                int f = VowelBase + (c % VowelTrailCount) / TrailCount;
                 int g = TrailBase + c % TrailCount;
                 d.Append((char) e);
                 d.Append((char) f);
@@ -250,17 +250,17 @@ namespace pdf4net_symbol06
             /// <para>This requires that the given characters be in NFD form.</para>
             /// </summary>
             private static int ComposeHangul(char b, char c) {
-                int d = b - 0x1100;
+                int d = b - LeadBase;
                 if (0 <= d && d < LeadCount) {
-                    int e = c - 0x1161;
+                    int e = c - VowelBase;
                     if (0 <= e && e < VowelCount) {
                         // Example: lead 0x1100 and vowel 0x1161 give index 0 and yield 0xAC00. The
                         // trailing part is left at zero so a later trailing consonant can still be
                         // added.
-                        return 0xAC00 + (d * VowelCount + e) * TrailCount;
+                        return HangulBase + (d * VowelCount + e) * TrailCount;
                     }
                 }
-                int f = b - 0xAC00;
+                int f = b - HangulBase;
                 // Only a syllable with no trailing consonant (index divisible by 28) can take one.
                 // Otherwise two trailing consonants could stack.
                 if (0 <= f && f < SyllableCount && f % TrailCount == 0) {
@@ -276,7 +276,7 @@ namespace pdf4net_symbol06
 
             public UnicodeNormalizer() {
             }
-            private static readonly int VowelTrailCount = 21 * TrailCount;
-            private static readonly int SyllableCount = 19 * VowelTrailCount;
+            private static readonly int VowelTrailCount = VowelCount * TrailCount;
+            private static readonly int SyllableCount = LeadCount * VowelTrailCount;
     }
 }
