@@ -16,109 +16,109 @@ namespace pdf4net_symbol06
         private const int TrailCount = 28;
         ///<summary> Computes a Unicode-normalized form of the given string. This
         ///decomposes it and recombines it into precomposed characters.</summary>
-        internal static string Normalize(string b) {
-            StringBuilder c = new StringBuilder();
+        internal static string Normalize(string text) {
+            StringBuilder result = new StringBuilder();
 
             // Replace Korean Hangeul and decomposable characters with
             // combining sequences.
-            int d;
-            char e;
-            int f;
-            for (d = 0; d < b.Length; d++) {
-                e = b[d];
+            int index;
+            char ch;
+            int decompositionIndex;
+            for (index = 0; index < text.Length; index++) {
+                ch = text[index];
                 // This range runs past the last syllable. DecomposeHangul returns characters above
                 // that unchanged.
-                if (e >= HangulBase && e <= 0xD7AF) {
-                    c.Append(DecomposeHangul(e));
+                if (ch >= HangulBase && ch <= 0xD7AF) {
+                    result.Append(DecomposeHangul(ch));
                 } else {
-                    f = FindDecomposition(e);
-                    if (f == -1) {
-                        c.Append(e);
+                    decompositionIndex = FindDecomposition(ch);
+                    if (decompositionIndex == -1) {
+                        result.Append(ch);
                     } else {
-                        c.Append(global::pdf4net_symbol031.pdf4net_symbol09.pdf4net_symbol00[f]);
+                        result.Append(global::pdf4net_symbol031.pdf4net_symbol09.pdf4net_symbol00[decompositionIndex]);
                     }
                 }
             }
             // Put sequences in logical order.
-            SortByCombiningClass(c);
+            SortByCombiningClass(result);
             // Combine composable sequences, including Hangeul.
-            int g = 0;
-            int h = 0;
-            for (int i = 0; i < c.Length; i++) {
-                int j = GetCombiningClass(c[i]);
+            int lastClass = 0;
+            int starterIndex = 0;
+            for (int i = 0; i < result.Length; i++) {
+                int combiningClass = GetCombiningClass(result[i]);
                 if (i > 0) {
                     // A combining mark with the same nonzero class as the previous character is
                     // blocked from the starter. A class 0 previous character never blocks the
                     // attempt.
-                    if (g == 0 || g != j) {
-                        char k = c[h];
-                        char l = c[i];
+                    if (lastClass == 0 || lastClass != combiningClass) {
+                        char starter = result[starterIndex];
+                        char current = result[i];
                         // Try to compose the starter with this character.
-                        int m = Compose(k, l);
-                        if (m != -1) {
-                            c[h] = (char) m;
+                        int composed = Compose(starter, current);
+                        if (composed != -1) {
+                            result[starterIndex] = (char) composed;
                             // Remove the unused character.
-                            c.Remove(i, 1);
+                            result.Remove(i, 1);
                             // Roll back to analyze the combined character, too.
                             i--;
                             // Blocking is judged against the character before
                             // the next one examined.
-                            if (i == h) {
-                                g = 0;
+                            if (i == starterIndex) {
+                                lastClass = 0;
                                 continue;
                             }
-                            g = GetCombiningClass(c[i - 1]);
+                            lastClass = GetCombiningClass(result[i - 1]);
                             continue;
                         }
                     }
                 }
                 // No composition found.
-                if (j == 0) {
+                if (combiningClass == 0) {
                     // Only class 0 characters become the new starter. Marks keep composing against
                     // the earlier starter.
-                    h = i;
+                    starterIndex = i;
                 }
-                g = j;
+                lastClass = combiningClass;
             }
-            return c.ToString();
+            return result.ToString();
         }
 
         /// <summary>
         /// Given a character, returns the index of its decomposition, or <c>-1</c> if it
         /// is not decomposable.
         /// </summary>
-        private static int FindDecomposition(char b) {
-            int c = 0;
-            int d = global::pdf4net_symbol07.pdf4net_symbol05.pdf4net_symbol00.Length / 2;
+        private static int FindDecomposition(char ch) {
+            int low = 0;
+            int high = global::pdf4net_symbol07.pdf4net_symbol05.pdf4net_symbol00.Length / 2;
             while (true) {
-                int e = (c + d) / 2;
+                int middle = (low + high) / 2;
                 // The table holds pairs: an even slot with a character code in ascending order,
                 // and the next slot with its decomposition index.
-                int f = global::pdf4net_symbol07.pdf4net_symbol05.pdf4net_symbol00[e * 2];
-                if (b == f) {
-                    return global::pdf4net_symbol07.pdf4net_symbol05.pdf4net_symbol00[e * 2 + 1];
+                int code = global::pdf4net_symbol07.pdf4net_symbol05.pdf4net_symbol00[middle * 2];
+                if (ch == code) {
+                    return global::pdf4net_symbol07.pdf4net_symbol05.pdf4net_symbol00[middle * 2 + 1];
                 }
-                // Upper bound d is exclusive. The search stops when the range can no longer
-                // shrink, because e equals c, which also covers an empty table.
-                if (e == c) {
+                // Upper bound high is exclusive. The search stops when the range can no longer
+                // shrink, because middle equals low, which also covers an empty table.
+                if (middle == low) {
                     return -1;
                 }
-                if (b > f) {
-                    c = e;
+                if (ch > code) {
+                    low = middle;
                 } else {
-                    d = e;
+                    high = middle;
                 }
             }
         }
 
-        private static int GetCombiningClass(char b) {
-            int c = b >> 8;
-            int d = b & 0xFF;
+        private static int GetCombiningClass(char ch) {
+            int page = ch >> 8;
+            int offset = ch & 0xFF;
             // The high byte selects a page. A page entry of -1 means every character in that page
             // has class 0.
-            int e = global::pdf4net_symbol03.pdf4net_symbol00.bwe[c];
-            if (e>-1) {
-                return global::pdf4net_symbol03.pdf4net_symbol00.bwd[e, d];
+            int pageIndex = global::pdf4net_symbol03.pdf4net_symbol00.bwe[page];
+            if (pageIndex>-1) {
+                return global::pdf4net_symbol03.pdf4net_symbol00.bwd[pageIndex, offset];
             }
             return 0;
         }
@@ -127,90 +127,90 @@ namespace pdf4net_symbol06
         /// Perform a bubble sort on the input StringBuilder using the combining
         /// classes of each character.
         /// </summary>
-        private static void SortByCombiningClass(StringBuilder b) {
-            bool c = false;
-            while (!c) {
-                c = true;
-                int d = 0;
-                if (b.Length > 0) {
-                    d = GetCombiningClass(b[0]);
+        private static void SortByCombiningClass(StringBuilder text) {
+            bool sorted = false;
+            while (!sorted) {
+                sorted = true;
+                int previousClass = 0;
+                if (text.Length > 0) {
+                    previousClass = GetCombiningClass(text[0]);
                 }
-                for (int e = 0; e < b.Length - 1; e++) {
-                    int f = GetCombiningClass(b[e + 1]);
+                for (int index = 0; index < text.Length - 1; index++) {
+                    int currentClass = GetCombiningClass(text[index + 1]);
                     // Class 0 characters are never moved, so marks are only reordered within a run
                     // between starters.
-                    if (f != 0 && d > f) {
+                    if (currentClass != 0 && previousClass > currentClass) {
                         // Need to swap.
-                        for (int g = e + 1; g > 0; g--) {
+                        for (int position = index + 1; position > 0; position--) {
                             // Moves the character leftward until the preceding class is not
                             // greater. Equal classes keep their relative order.
-                            if (GetCombiningClass(b[g - 1]) <= f) {
+                            if (GetCombiningClass(text[position - 1]) <= currentClass) {
                                 break;
                             }
-                            char h = b[g];
-                            b[g] = b[g - 1];
-                            b[g - 1] = h;
-                            c = false;
+                            char moved = text[position];
+                            text[position] = text[position - 1];
+                            text[position - 1] = moved;
+                            sorted = false;
                         }
                         // The previous class used for the next comparison is taken from before the
                         // swap. The outer loop repeats until a full pass makes no swap.
-                        f = d;
+                        currentClass = previousClass;
                     }
-                    d = f;
+                    previousClass = currentClass;
                 }
             }
         }
 
-            private static int GetCompositionIndex(char b) {
-                if (b >> 8 >= global::pdf4net_symbol09.pdf4net_symbol031.bwi.Length) {
+            private static int GetCompositionIndex(char ch) {
+                if (ch >> 8 >= global::pdf4net_symbol09.pdf4net_symbol031.bwi.Length) {
                     return -1;
                 }
-                int c = global::pdf4net_symbol09.pdf4net_symbol031.bwi[b >> 8];
-                if (c == -1) {
+                int pageIndex = global::pdf4net_symbol09.pdf4net_symbol031.bwi[ch >> 8];
+                if (pageIndex == -1) {
                     return -1;
                 }
-                return global::pdf4net_symbol09.pdf4net_symbol031.bwj[c, b & 0xFF];
+                return global::pdf4net_symbol09.pdf4net_symbol031.bwj[pageIndex, ch & 0xFF];
             }
 
             /// <summary>
             /// Given two sequential characters, return a single composed character,
             /// or <c>-1</c> if the sequence does not compose.
             /// </summary>
-            private static int Compose(char b, char c) {
-                int d = ComposeHangul(b, c);
-                if (d != -1) {
-                    return d;
+            private static int Compose(char first, char second) {
+                int hangul = ComposeHangul(first, second);
+                if (hangul != -1) {
+                    return hangul;
                 }
                 // Try recursive composition, assuming it's in NFD form.
-                int e = GetCompositionIndex(b);
+                int firstIndex = GetCompositionIndex(first);
                 // Indices in this range are single-pair compositions where the first character
                 // fixes the only possible second one.
-                if (e >= global::pdf4net_symbol09.pdf4net_symbol031.bwh && e < global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol02) {
-                    if (c == global::pdf4net_symbol09.pdf4net_symbol031.bwf[e - global::pdf4net_symbol09.pdf4net_symbol031.bwh, 0]) {
-                        return global::pdf4net_symbol09.pdf4net_symbol031.bwf[e - global::pdf4net_symbol09.pdf4net_symbol031.bwh, 1];
+                if (firstIndex >= global::pdf4net_symbol09.pdf4net_symbol031.bwh && firstIndex < global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol02) {
+                    if (second == global::pdf4net_symbol09.pdf4net_symbol031.bwf[firstIndex - global::pdf4net_symbol09.pdf4net_symbol031.bwh, 0]) {
+                        return global::pdf4net_symbol09.pdf4net_symbol031.bwf[firstIndex - global::pdf4net_symbol09.pdf4net_symbol031.bwh, 1];
                     } else {
                         return -1;
                     }
                 }
-                int f = GetCompositionIndex(c);
+                int secondIndex = GetCompositionIndex(second);
                 // Indices from this value on are pairs where the second character fixes the only
                 // possible first one.
-                if (f >= global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol02) {
-                    if (b == global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol01[f - global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol02, 0]) {
-                        return global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol01[f - global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol02, 1];
+                if (secondIndex >= global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol02) {
+                    if (first == global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol01[secondIndex - global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol02, 0]) {
+                        return global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol01[secondIndex - global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol02, 1];
                     } else {
                         return -1;
                     }
                 }
-                if (e >= 0 && e < global::pdf4net_symbol09.pdf4net_symbol031.bwg && f >= global::pdf4net_symbol09.pdf4net_symbol031.bwg && f < global::pdf4net_symbol09.pdf4net_symbol031.bwh) {
-                    char[] g = global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol00[e];
+                if (firstIndex >= 0 && firstIndex < global::pdf4net_symbol09.pdf4net_symbol031.bwg && secondIndex >= global::pdf4net_symbol09.pdf4net_symbol031.bwg && secondIndex < global::pdf4net_symbol09.pdf4net_symbol031.bwh) {
+                    char[] row = global::pdf4net_symbol09.pdf4net_symbol031.pdf4net_symbol00[firstIndex];
                     // A zero entry or an index past the row means the pair has no composite.
-                    if (f - global::pdf4net_symbol09.pdf4net_symbol031.bwg < g.Length) {
-                        char h = g[f - global::pdf4net_symbol09.pdf4net_symbol031.bwg];
-                        if (h == 0) {
+                    if (secondIndex - global::pdf4net_symbol09.pdf4net_symbol031.bwg < row.Length) {
+                        char composed = row[secondIndex - global::pdf4net_symbol09.pdf4net_symbol031.bwg];
+                        if (composed == 0) {
                             return -1;
                         }
-                        return h;
+                        return composed;
                     }
                 }
                 return -1;
@@ -220,23 +220,23 @@ namespace pdf4net_symbol06
             /// Decompose a Korean Hangeul into the sequence of equivalent Hangeul
             /// Jamo, possibly including a trailing consonant.
             /// </summary>
-            private static string DecomposeHangul(char b) {
-                int c = b - HangulBase;
-                if (c < 0 || c >= SyllableCount) {
-                    return b.ToString();
+            private static string DecomposeHangul(char syllable) {
+                int syllableIndex = syllable - HangulBase;
+                if (syllableIndex < 0 || syllableIndex >= SyllableCount) {
+                    return syllable.ToString();
                 }
-                StringBuilder d = new StringBuilder();
-                // Example: for 0xAC01, c is 1, so the lead is 0x1100, the vowel is 0x1161 and the
+                StringBuilder result = new StringBuilder();
+                // Example: for 0xAC01, syllableIndex is 1, so the lead is 0x1100, the vowel is 0x1161 and the
                 // trail is 0x11A8. A trail equal to TrailBase means none and is omitted.
-                int e = LeadBase + c / VowelTrailCount;
-                int f = VowelBase + (c % VowelTrailCount) / TrailCount;
-                int g = TrailBase + c % TrailCount;
-                d.Append((char) e);
-                d.Append((char) f);
-                if (g != TrailBase) {
-                d.Append((char) g);
+                int lead = LeadBase + syllableIndex / VowelTrailCount;
+                int vowel = VowelBase + (syllableIndex % VowelTrailCount) / TrailCount;
+                int trail = TrailBase + syllableIndex % TrailCount;
+                result.Append((char) lead);
+                result.Append((char) vowel);
+                if (trail != TrailBase) {
+                result.Append((char) trail);
                 }
-                return d.ToString();
+                return result.ToString();
             }
 
             /// <summary>
@@ -249,26 +249,26 @@ namespace pdf4net_symbol06
             ///
             /// <para>This requires that the given characters be in NFD form.</para>
             /// </summary>
-            private static int ComposeHangul(char b, char c) {
-                int d = b - LeadBase;
-                if (0 <= d && d < LeadCount) {
-                    int e = c - VowelBase;
-                    if (0 <= e && e < VowelCount) {
+            private static int ComposeHangul(char first, char second) {
+                int leadIndex = first - LeadBase;
+                if (0 <= leadIndex && leadIndex < LeadCount) {
+                    int vowelIndex = second - VowelBase;
+                    if (0 <= vowelIndex && vowelIndex < VowelCount) {
                         // Example: lead 0x1100 and vowel 0x1161 give index 0 and yield 0xAC00. The
                         // trailing part is left at zero so a later trailing consonant can still be
                         // added.
-                        return HangulBase + (d * VowelCount + e) * TrailCount;
+                        return HangulBase + (leadIndex * VowelCount + vowelIndex) * TrailCount;
                     }
                 }
-                int f = b - HangulBase;
+                int syllableIndex = first - HangulBase;
                 // Only a syllable with no trailing consonant (index divisible by 28) can take one.
                 // Otherwise two trailing consonants could stack.
-                if (0 <= f && f < SyllableCount && f % TrailCount == 0) {
-                    int g = c - TrailBase;
+                if (0 <= syllableIndex && syllableIndex < SyllableCount && syllableIndex % TrailCount == 0) {
+                    int trailIndex = second - TrailBase;
                     // Accepts 0 through TrailCount inclusive. A trail index of 0 adds nothing, so
                     // the result is the unchanged syllable.
-                    if (0 <= g && g <= TrailCount) {
-                        return b + g;
+                    if (0 <= trailIndex && trailIndex <= TrailCount) {
+                        return first + trailIndex;
                     }
                 }
                 return -1;
