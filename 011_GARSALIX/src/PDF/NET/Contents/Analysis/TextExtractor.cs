@@ -531,8 +531,8 @@ namespace PDF.NET.Contents.Analysis
 				items.Add( tStr );
 			}
 
-			double tm = 0; // accumulates the glyph width
-			double glyphTotalWidth = 0; // current glyph width, used to build the boxes
+			double runWidth = 0; // accumulates the glyph width
+			double currentGlyphWidth = 0; // current glyph width, used to build the boxes
 			double xScaleFactor = (gs.FontSize / glyphwidth) * (gs.TextScaling / 100.0);
 			double yScaleFactor = Math.Abs(gs.FontSize / glyphwidth);
 			for( int i = 0; i < items.Count; i++ )
@@ -543,7 +543,7 @@ namespace PDF.NET.Contents.Analysis
 					// In an array operand a number shifts the following glyphs left by that many
 					// thousandths of an em; it creates no box of its own.
 					double adj = GARSALIX.Components.PDF4NET.Cos.CosParserHelper.ParseFloat( tStr );//special case adjust the accumulated space
-					tm -= adj;
+					runWidth -= adj;
 				}
 				else if( fontRes.IsComposite ) // treated as 2byte strings
 				{
@@ -565,38 +565,38 @@ namespace PDF.NET.Contents.Analysis
 							{
 								// Widths missing from the table fall back to the 1000 unit default
 								// width.
-								glyphTotalWidth = (int)fontRes.CidWidths[ cidLabel ];
+								currentGlyphWidth = (int)fontRes.CidWidths[ cidLabel ];
 							}
 							else
 							{
-								glyphTotalWidth = glyphwidth;
+								currentGlyphWidth = glyphwidth;
 							}
 						}
 						else
 						{
-							glyphTotalWidth = glyphwidth;
+							currentGlyphWidth = glyphwidth;
 						}
 						if( gs.FontSize != 0 )
 						{
 							// Character spacing is in text space units, so it is scaled by 1000 /
 							// font size to match the glyph widths, which are in thousandths of an
 							// em. Example: spacing 1 at size 10 adds 100 units.
-							glyphTotalWidth += gs.CharSpacing * glyphwidth / gs.FontSize; // normalize to meet the last glyph width normalization 
+							currentGlyphWidth += gs.CharSpacing * glyphwidth / gs.FontSize; // normalize to meet the last glyph width normalization 
 						}
 						else
 						{
 							// A zero font size would divide by zero, so the glyph gets no width
 							// and collapses to a point.
-							glyphTotalWidth = 0;
+							currentGlyphWidth = 0;
 						}
-						tm += glyphTotalWidth;
+						runWidth += currentGlyphWidth;
 						PDFRectangle glyphBox = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
 						// Box edges come from the running total in thousandths of an em times size
 						// / 1000 and horizontal scaling / 100. Example: size 12, scaling 100, 500
 						// units gives 6 points.
-						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm - glyphTotalWidth) * xScaleFactor);
+						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((runWidth - currentGlyphWidth) * xScaleFactor);
 						glyphBox.LLY = gs.TextDrawMatrix.OffsetY;
-						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm) * xScaleFactor);
+						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs((runWidth) * xScaleFactor);
 						// Box height uses cap height, else ascent, else the font box top, scaled
 						// by size / 1000 without horizontal scaling.
 						glyphBox.URY = (glyphBox.LLY + (glyphHeight * yScaleFactor)) ;
@@ -610,23 +610,23 @@ namespace PDF.NET.Contents.Analysis
 					{
 						if( gs.FontSize != 0 )
 						{
-							glyphTotalWidth = fontRes.Widths[ tStr[ j ] ] + gs.CharSpacing * glyphwidth / gs.FontSize;                        
+							currentGlyphWidth = fontRes.Widths[ tStr[ j ] ] + gs.CharSpacing * glyphwidth / gs.FontSize;                        
 						}
 						else
 						{
-							glyphTotalWidth = 0;
+							currentGlyphWidth = 0;
 						}
 						// Word spacing applies only to byte 32, and only in single byte fonts,
 						// never to two byte codes.
 						if( tStr[ j ] == 32 && gs.FontSize != 0 )
 						{
-							glyphTotalWidth += gs.WordSpacing * glyphwidth / gs.FontSize;
+							currentGlyphWidth += gs.WordSpacing * glyphwidth / gs.FontSize;
 						}
-						tm += glyphTotalWidth;
+						runWidth += currentGlyphWidth;
 						PDFRectangle glyphBox = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
-						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm - glyphTotalWidth) * xScaleFactor);
+						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((runWidth - currentGlyphWidth) * xScaleFactor);
 						glyphBox.LLY = gs.TextDrawMatrix.OffsetY;
-						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs(tm * xScaleFactor);
+						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs(runWidth * xScaleFactor);
 						glyphBox.URY = (glyphBox.LLY + (glyphHeight * yScaleFactor));
 						boxes.Add( glyphBox );
 					}
@@ -637,7 +637,7 @@ namespace PDF.NET.Contents.Analysis
 			PDFRectangle rect = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
 			rect.LLX = gs.TextDrawMatrix.OffsetX;
 			rect.LLY = gs.TextDrawMatrix.OffsetY;
-			rect.URX = rect.LLX + Math.Abs(tm * xScaleFactor);
+			rect.URX = rect.LLX + Math.Abs(runWidth * xScaleFactor);
 			rect.URY = (rect.LLY + (glyphHeight * yScaleFactor));
 			boxes.Insert(0, rect);
 
