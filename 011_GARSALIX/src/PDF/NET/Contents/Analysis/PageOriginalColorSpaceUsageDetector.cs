@@ -173,14 +173,14 @@ namespace PDF.NET.Contents.Analysis
 
 							// The form is scanned with its own resources; when it has none, its
 							// own Do operators find nothing.
-							PageOriginalColorSpaceUsageDetector op = new PageOriginalColorSpaceUsageDetector(rawData, obj.Dictionary.GetValue("/Resources", (PDFDictionary)null));
+							PageOriginalColorSpaceUsageDetector formDetector = new PageOriginalColorSpaceUsageDetector(rawData, obj.Dictionary.GetValue("/Resources", (PDFDictionary)null));
 							// The child shares this set, so the guard covers the whole nesting
 							// chain rather than one level.
-							op.formsInProgress = formsInProgress;
+							formDetector.formsInProgress = formsInProgress;
 							formsInProgress.Add(obj);
 							try
 							{
-								op.Detect();
+								formDetector.Detect();
 							}
 							finally
 							{
@@ -189,11 +189,11 @@ namespace PDF.NET.Contents.Analysis
 								formsInProgress.Remove(obj);
 							}
 							// A colour model used inside a nested form counts as used by the page.
-							rgbUsed |= op.IsRgbUsed;
-							cmykUsed |= op.IsCmykUsed;
-							grayUsed |= op.IsGrayUsed;
+							rgbUsed |= formDetector.IsRgbUsed;
+							cmykUsed |= formDetector.IsCmykUsed;
+							grayUsed |= formDetector.IsGrayUsed;
 
-							op.Dispose();
+							formDetector.Dispose();
 						}
 					}
 				}
