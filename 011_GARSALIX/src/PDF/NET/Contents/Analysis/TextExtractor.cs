@@ -33,7 +33,7 @@ namespace PDF.NET.Contents.Analysis
 		/// <summary>
 		/// Executes the content stream and returns the extracted text runs.
 		/// </summary>
-		internal List<PDFTextRun> pdf4net_symbol01()
+		internal List<PDFTextRun> ExtractTextRuns()
 		{
 			// The list is live only during execution; operator handlers append to it.
 			this.textRuns = new List<PDFTextRun>(); // create list of PDF insight elements that will be returned back to application
@@ -182,16 +182,16 @@ namespace PDF.NET.Contents.Analysis
 		{
 			object[] _tmpObj = operandStack.ToArray();
 			// estimate total size of bytearray to be allocated to put content of image dictionary+content in one byte array
-			int newArr = 4;// total size to make arr for image dictionary+content
+			int dictionarySize = 4;// total size to make arr for image dictionary+content
 			// The stack enumerates from the top, so walking the array backwards restores the
 			// original key and value order.
 			for ( int i = _tmpObj.Length - 1; i >= 0; i-- )
 			{
 				byte[] tmpArr = (byte[])_tmpObj[ i ];
-				newArr = newArr + tmpArr.Length + 1;// key or value size +1 for space
+				dictionarySize = dictionarySize + tmpArr.Length + 1;// key or value size +1 for space
 			}
 			// create new byte array to contain image dictionary+content
-			byte[] _strDict = new byte[ newArr ];
+			byte[] _strDict = new byte[ dictionarySize ];
 			_strDict[ 0 ] = (byte)'<';
 			_strDict[ 1 ] = (byte)'<';
 
@@ -259,7 +259,7 @@ namespace PDF.NET.Contents.Analysis
 								parser.ActiveGraphicState.GdiMatrix.Multiply( xobjmatrix, MatrixOrder.Prepend );
 
 							}
-							List<PDFTextRun> result = parser.pdf4net_symbol01();
+							List<PDFTextRun> result = parser.ExtractTextRuns();
 							// Runs from the form are appended in execution order, between the
 							// caller's runs before and after the Do.
 							runs.AddRange(result);
@@ -531,10 +531,10 @@ namespace PDF.NET.Contents.Analysis
 				items.Add( tStr );
 			}
 
-			double tm = 0; // accumulates the glyph width
-			double glyphTotalWidth = 0; // current glyph width, used to build the boxes
-			double yScaleFactor = (gs.FontSize / glyphwidth) * (gs.TextScaling / 100.0);
-			double xScaleFactor = Math.Abs(gs.FontSize / glyphwidth);
+			double runWidth = 0; // accumulates the glyph width
+			double currentGlyphWidth = 0; // current glyph width, used to build the boxes
+			double xScaleFactor = (gs.FontSize / glyphwidth) * (gs.TextScaling / 100.0);
+			double yScaleFactor = Math.Abs(gs.FontSize / glyphwidth);
 			for( int i = 0; i < items.Count; i++ )
 			{
 				tStr = (byte[])items[ i ];
@@ -543,7 +543,7 @@ namespace PDF.NET.Contents.Analysis
 					// In an array operand a number shifts the following glyphs left by that many
 					// thousandths of an em; it creates no box of its own.
 					double adj = GARSALIX.Components.PDF4NET.Cos.CosParserHelper.ParseFloat( tStr );//special case adjust the accumulated space
-					tm -= adj;
+					runWidth -= adj;
 				}
 				else if( fontRes.IsComposite ) // treated as 2byte strings
 				{
@@ -565,41 +565,41 @@ namespace PDF.NET.Contents.Analysis
 							{
 								// Widths missing from the table fall back to the 1000 unit default
 								// width.
-								glyphTotalWidth = (int)fontRes.CidWidths[ cidLabel ];
+								currentGlyphWidth = (int)fontRes.CidWidths[ cidLabel ];
 							}
 							else
 							{
-								glyphTotalWidth = glyphwidth;
+								currentGlyphWidth = glyphwidth;
 							}
 						}
 						else
 						{
-							glyphTotalWidth = glyphwidth;
+							currentGlyphWidth = glyphwidth;
 						}
 						if( gs.FontSize != 0 )
 						{
 							// Character spacing is in text space units, so it is scaled by 1000 /
 							// font size to match the glyph widths, which are in thousandths of an
 							// em. Example: spacing 1 at size 10 adds 100 units.
-							glyphTotalWidth += gs.CharSpacing * glyphwidth / gs.FontSize; // normalize to meet the last glyph width normalization 
+							currentGlyphWidth += gs.CharSpacing * glyphwidth / gs.FontSize; // normalize to meet the last glyph width normalization 
 						}
 						else
 						{
 							// A zero font size would divide by zero, so the glyph gets no width
 							// and collapses to a point.
-							glyphTotalWidth = 0;
+							currentGlyphWidth = 0;
 						}
-						tm += glyphTotalWidth;
+						runWidth += currentGlyphWidth;
 						PDFRectangle glyphBox = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
 						// Box edges come from the running total in thousandths of an em times size
 						// / 1000 and horizontal scaling / 100. Example: size 12, scaling 100, 500
 						// units gives 6 points.
-						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm - glyphTotalWidth) * yScaleFactor);
+						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((runWidth - currentGlyphWidth) * xScaleFactor);
 						glyphBox.LLY = gs.TextDrawMatrix.OffsetY;
-						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm) * yScaleFactor);
+						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs((runWidth) * xScaleFactor);
 						// Box height uses cap height, else ascent, else the font box top, scaled
 						// by size / 1000 without horizontal scaling.
-						glyphBox.URY = (glyphBox.LLY + (glyphHeight * xScaleFactor)) ;
+						glyphBox.URY = (glyphBox.LLY + (glyphHeight * yScaleFactor)) ;
 						boxes.Add( glyphBox );
 					}
 				}
@@ -610,24 +610,24 @@ namespace PDF.NET.Contents.Analysis
 					{
 						if( gs.FontSize != 0 )
 						{
-							glyphTotalWidth = fontRes.Widths[ tStr[ j ] ] + gs.CharSpacing * glyphwidth / gs.FontSize;                        
+							currentGlyphWidth = fontRes.Widths[ tStr[ j ] ] + gs.CharSpacing * glyphwidth / gs.FontSize;                        
 						}
 						else
 						{
-							glyphTotalWidth = 0;
+							currentGlyphWidth = 0;
 						}
 						// Word spacing applies only to byte 32, and only in single byte fonts,
 						// never to two byte codes.
 						if( tStr[ j ] == 32 && gs.FontSize != 0 )
 						{
-							glyphTotalWidth += gs.WordSpacing * glyphwidth / gs.FontSize;
+							currentGlyphWidth += gs.WordSpacing * glyphwidth / gs.FontSize;
 						}
-						tm += glyphTotalWidth;
+						runWidth += currentGlyphWidth;
 						PDFRectangle glyphBox = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
-						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((tm - glyphTotalWidth) * yScaleFactor);
+						glyphBox.LLX = gs.TextDrawMatrix.OffsetX + Math.Abs((runWidth - currentGlyphWidth) * xScaleFactor);
 						glyphBox.LLY = gs.TextDrawMatrix.OffsetY;
-						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs(tm * yScaleFactor);
-						glyphBox.URY = (glyphBox.LLY + (glyphHeight * xScaleFactor));
+						glyphBox.URX = gs.TextDrawMatrix.OffsetX + Math.Abs(runWidth * xScaleFactor);
+						glyphBox.URY = (glyphBox.LLY + (glyphHeight * yScaleFactor));
 						boxes.Add( glyphBox );
 					}
 				}
@@ -637,8 +637,8 @@ namespace PDF.NET.Contents.Analysis
 			PDFRectangle rect = new PDFRectangle(0.0, 0.0, 0.0, 0.0);
 			rect.LLX = gs.TextDrawMatrix.OffsetX;
 			rect.LLY = gs.TextDrawMatrix.OffsetY;
-			rect.URX = rect.LLX + Math.Abs(tm * yScaleFactor);
-			rect.URY = (rect.LLY + (glyphHeight * xScaleFactor));
+			rect.URX = rect.LLX + Math.Abs(runWidth * xScaleFactor);
+			rect.URY = (rect.LLY + (glyphHeight * yScaleFactor));
 			boxes.Insert(0, rect);
 
 			return boxes;
