@@ -116,7 +116,7 @@ namespace pdf4net_symbol011
             get { return pdfObjects; }
         }
 
-        internal void pdf4net_symbol00(Stream source)
+        internal void Parse(Stream source)
         {
             Parse(source, null, "");
         }
@@ -126,20 +126,20 @@ namespace pdf4net_symbol011
             Load("", source, password, unicodePassword);
         }
 
-        internal void pdf4net_symbol00(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
+        internal void Save(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
         {
             SaveDocument(writer, securityManager, documentID);
         }
         public void Dispose()
         {
-            pdf4net_symbol01(true);
+            Dispose(true);
         }
 
         internal void Clear()
         {
             loadedObjects.Clear();
         }
-        internal void pdf4net_symbol01(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
+        internal void BeginSave(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
         {
             if (documentID == null)
             {
@@ -190,7 +190,7 @@ namespace pdf4net_symbol011
             writer.LastAssignedObjectID = objectID;
         }
 
-        internal void pdf4net_symbol00(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject root)
+        internal void SavePage(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject root)
         {
             writer.LastAssignedObjectID = root.EstimateLength(writer, writer.LastAssignedObjectID, true);
             writer.AssignedObjects.Clear();
@@ -232,7 +232,7 @@ namespace pdf4net_symbol011
             root.WriteObject(writer, securityManager, root.ObjectID);
         }
 
-        internal void pdf4net_symbol01(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject page)
+        internal void SavePageContent(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject page)
         {
             writer.LastAssignedObjectID = page.EstimateLength(writer, writer.LastAssignedObjectID, true);
             PDFDictionary resources = page.Dictionary.GetValue("/Resources", (PDFDictionary)null);
@@ -275,7 +275,7 @@ namespace pdf4net_symbol011
             }
         }
 
-        internal void pdf4net_symbol02(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
+        internal void EndSave(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
         {
             writer.LastAssignedObjectID = catalog.pdf4net_symbol09(writer, writer.LastAssignedObjectID);
             catalog.WriteObject(writer, securityManager, catalog.ObjectID);
@@ -302,7 +302,7 @@ namespace pdf4net_symbol011
             writer.DestinationStream.Flush();
         }
 
-        protected void pdf4net_symbol01(bool disposing)
+        protected void Dispose(bool disposing)
         {
             if (disposing)
             {
@@ -829,10 +829,10 @@ namespace pdf4net_symbol011
         private PDFObject ReadObject(PDFReference tmp, bool isRoot)
         {
             byte[] buffer = Encoding.ASCII.GetBytes(tmp.ToString());
-            return pdf4net_symbol00(buffer, tmp.RefObjectId, tmp.RefSeqNo, isRoot);
+            return ParseObject(buffer, tmp.RefObjectId, tmp.RefSeqNo, isRoot);
         }
 
-        internal PDFObject pdf4net_symbol00(byte[] data, long objectNumber, long generation, bool resolveReferences)
+        internal PDFObject ParseObject(byte[] data, long objectNumber, long generation, bool resolveReferences)
         {
             int objectID = -1, seqNo = -1;
             PDFObject pdfObject = null;
@@ -862,7 +862,7 @@ namespace pdf4net_symbol011
                     cosObject.ObjectID = keepSourceObjectIDs ? objNo : 0;
                     cosObject.SourceObjectID = keepSourceObjectIDs ? cosObject.ObjectID : 0;
                     cosObject.SequenceNumber = PDFLexer.ParseInt(buffer, offset, out offset);
-                    cosObject.Dictionary = pdf4net_symbol00(objBuffer, objNo, cosObject.SequenceNumber, resolveReferences) as PDFDictionary;
+                    cosObject.Dictionary = ParseObject(objBuffer, objNo, cosObject.SequenceNumber, resolveReferences) as PDFDictionary;
                     if (cosObject.Dictionary["/Length"] != null)
                     {
                         PDFNumber length = cosObject.Dictionary["/Length"] as PDFNumber;
@@ -885,7 +885,7 @@ namespace pdf4net_symbol011
                 }
                 else
                 {
-                    pdfObject = pdf4net_symbol00(objBuffer, objectNumber, generation, resolveReferences);
+                    pdfObject = ParseObject(objBuffer, objectNumber, generation, resolveReferences);
                 }
             }
             else
@@ -902,7 +902,7 @@ namespace pdf4net_symbol011
                             {
                                 if (resolveReferences)
                                 {
-                                    PDFObject obj = pdf4net_symbol00(tmp, objectNumber, generation, resolveReferences);
+                                    PDFObject obj = ParseObject(tmp, objectNumber, generation, resolveReferences);
                                     if (obj != null)
                                     {
                                         arrayTmp.Add(obj);
@@ -917,7 +917,7 @@ namespace pdf4net_symbol011
                             }
                             else
                             {
-                                PDFObject obj = pdf4net_symbol00(tmp, objectNumber, generation, resolveReferences);
+                                PDFObject obj = ParseObject(tmp, objectNumber, generation, resolveReferences);
                                 if (obj != null)
                                 {
                                     arrayTmp.Add(obj);
@@ -953,7 +953,7 @@ namespace pdf4net_symbol011
                             {
                                 if (resolveReferences)
                                 {
-                                    value = pdf4net_symbol00(valueBytes, objectNumber, generation, resolveReferences);
+                                    value = ParseObject(valueBytes, objectNumber, generation, resolveReferences);
                                 }
                                 else
                                 {
@@ -964,7 +964,7 @@ namespace pdf4net_symbol011
                             }
                             else
                             {
-                                value = pdf4net_symbol00(valueBytes, objectNumber, generation, resolveReferences);
+                                value = ParseObject(valueBytes, objectNumber, generation, resolveReferences);
                             }
                             if (value != null && key != "" && key != "/")
                             {
@@ -1013,7 +1013,7 @@ namespace pdf4net_symbol011
 
         private PDFObject LoadObject(byte[] data, long objectNumber, long generation, bool isRoot)
         {
-            PDFObject obj = pdf4net_symbol00(data, objectNumber, generation, false);
+            PDFObject obj = ParseObject(data, objectNumber, generation, false);
             if ((obj is PDFDictionary) || (obj is PDFCosObject))
             {
                 PDFDictionary dict = obj as PDFDictionary;

@@ -860,7 +860,7 @@ namespace GARSALIX.Components.PDF4NET {
 			saveSessionID = randomNumber;
 			partialSaveContext = new Cos.PDFWriterContext(randomNumber, stream, false);
 			partialSaveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
-			documentFile.Parser.pdf4net_symbol01(partialSaveContext, securityManager, documentId);
+			documentFile.Parser.BeginSave(partialSaveContext, securityManager, documentId);
 		}
 
 		/// <summary>
@@ -881,7 +881,7 @@ namespace GARSALIX.Components.PDF4NET {
 			partialSaveContext = new Cos.PDFWriterContext(randomNumber, stream, false);
 			partialSaveContext.SaveFormat = saveFormat;
 			partialSaveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
-			documentFile.Parser.pdf4net_symbol01(partialSaveContext, securityManager, documentId);
+			documentFile.Parser.BeginSave(partialSaveContext, securityManager, documentId);
 		}
 
 		/// <summary>
@@ -900,7 +900,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			PDFPage page = Pages[pageNumber];
 			partialSaveContext.VisitedObjects.Clear();
-			documentFile.Parser.pdf4net_symbol00(partialSaveContext, securityManager, page.GraphicsContainerObject);
+			documentFile.Parser.SavePage(partialSaveContext, securityManager, page.GraphicsContainerObject);
 			page.Close(false);
 			page.IsPartialSaved = true;
 		}
@@ -919,7 +919,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			PDFPage page = Pages[pageNumber];
 			partialSaveContext.VisitedObjects.Clear();
-			documentFile.Parser.pdf4net_symbol01(partialSaveContext, securityManager, page.GraphicsContainerObject);
+			documentFile.Parser.SavePageContent(partialSaveContext, securityManager, page.GraphicsContainerObject);
 			page.SetCanvas();
 		}
 
@@ -947,7 +947,7 @@ namespace GARSALIX.Components.PDF4NET {
 				ValidatePDFA();
 			}
 			partialSaveContext.VisitedObjects.Clear();
-			documentFile.Parser.pdf4net_symbol02(partialSaveContext, securityManager, documentId);
+			documentFile.Parser.EndSave(partialSaveContext, securityManager, documentId);
 			partialSaveContext.VisitedObjects.Clear();
 			partialSaveContext.VisitedObjects = null;
 			SignDocument(partialSaveContext.DestinationStream, false);
@@ -1368,13 +1368,13 @@ namespace GARSALIX.Components.PDF4NET {
             }
 
             if (c is FileStream || c is MemoryStream) {
-                documentFile.Parser.pdf4net_symbol00(saveContext, security, documentId);
+                documentFile.Parser.Save(saveContext, security, documentId);
                 SignDocument(c, saveOptions.AllowInteractiveSignatures);
             }
             else {
                 MemoryStream memStream = new MemoryStream(128 * 1000);
                 saveContext.DestinationStream = memStream;
-                documentFile.Parser.pdf4net_symbol00(saveContext, security, documentId);
+                documentFile.Parser.Save(saveContext, security, documentId);
                 SignDocument(memStream, saveOptions.AllowInteractiveSignatures);
                 memStream.WriteTo(c);
                 memStream.Close();

@@ -103,7 +103,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
         void Load(Stream stream)
         {
             GARSALIX.Components.PDF4NET.Parsers.Parser reader = new GARSALIX.Components.PDF4NET.Parsers.Parser();
-            reader.pdf4net_symbol00(stream);
+            reader.Parse(stream);
 
             // Expects a /FDF dictionary in the catalog. If it is missing, catalog is null and the
             // next line throws.
