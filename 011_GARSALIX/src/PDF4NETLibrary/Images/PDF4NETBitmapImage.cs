@@ -7,7 +7,6 @@ using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
 
 using pdf4net_symbol021;
-using pdf4net_symbol011;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;

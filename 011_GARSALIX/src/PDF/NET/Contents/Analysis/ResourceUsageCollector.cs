@@ -1,7 +1,6 @@
 namespace PDF.NET.Contents.Analysis
 {
     using pdf4net_symbol06;
-    using pdf4net_symbol011;
     using GARSALIX.Components.PDF4NET.Cos;
     using System;
     using System.Collections.Generic;

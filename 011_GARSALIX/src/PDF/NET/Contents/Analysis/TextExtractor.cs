@@ -208,7 +208,7 @@ namespace PDF.NET.Contents.Analysis
 			_strDict[ locator ] = (byte)'>';
 			_strDict[ locator + 1 ] = (byte)'>';
 
-			global::pdf4net_symbol011.pdf4net_symbol011 parser = new global::pdf4net_symbol011.pdf4net_symbol011();
+			PDFFileParser parser = new PDFFileParser();
 			PDFDictionary dict = (PDFDictionary)parser.ParseObject( _strDict, 0, 0, false );
 			operandStack.Clear();
 			// The stack is replaced with the parsed dictionary as the single operand for the image

@@ -19,9 +19,9 @@ using PDFByteSearch = GARSALIX.Components.PDF4NET.Cos.BytePatternSearch;
 using PDFResourceMerger = GARSALIX.Components.PDF4NET.PageGeometry;
 using PDFContentParser = PDF.NET.Contents.Analysis.ResourceUsageCollector;
 
-namespace pdf4net_symbol011
+namespace GARSALIX.Components.PDF4NET.Cos
 {
-    internal class pdf4net_symbol011 : IDisposable
+    internal class PDFFileParser : IDisposable
     {
         private long xrefOffset;
         private byte[] fileIdentifier;
@@ -49,7 +49,7 @@ namespace pdf4net_symbol011
         private long startXrefOffset;
         private long highestObjectNumber;
         private int objectCount;
-        internal pdf4net_symbol011()
+        internal PDFFileParser()
         {
             PDFCosObject cos = new PDFCosObject();
             cos.Dictionary.SetName("/Type", "/Pages");
