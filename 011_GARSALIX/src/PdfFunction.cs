@@ -104,7 +104,7 @@ internal class PdfFunction : PDFImportedObject
       if (filter != "") sb.AppendFormat("/Filter {0}\n", filter);
       // The object number and generation 0 are passed so the encryption is tied to this object;
       // /Length is the size of the encrypted bytes that are written.
-      byte[] data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(document.SecurityManager, (int)objectID, 0, streamData);
+      byte[] data = GARSALIX.Components.PDF4NET.PDFIO.EncryptData(document.SecurityManager, (int)objectID, 0, streamData);
       if (data != null) sb.AppendFormat("/Length {0}\n", data.Length);
       sb.Append(streamData != null ? ">>\nstream\n" : ">>\n");
       writeStringToStream(outputStream, sb.ToString());

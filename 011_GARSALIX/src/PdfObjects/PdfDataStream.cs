@@ -78,7 +78,7 @@ namespace PdfObjects
 		{
 			base.SavePDFObject(outputStream, ref objID);
 			StringBuilder sb = new StringBuilder();
-			byte[] streamData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(this.document.SecurityManager, (int)this.objectID, 0, GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(this.data));
+			byte[] streamData = GARSALIX.Components.PDF4NET.PDFIO.EncryptData(this.document.SecurityManager, (int)this.objectID, 0, GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(this.data));
 			sb.AppendFormat("{0} 0 obj\n<<\n", this.objectID);
 			if(this.subtype != "")
 				sb.AppendFormat("/Subtype /{0}\n", this.subtype);

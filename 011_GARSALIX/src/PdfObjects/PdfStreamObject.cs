@@ -111,7 +111,7 @@ namespace PdfObjects
         strBuilder.AppendFormat("/Filter {0}\n", filter);
       // Generation 0 here matches the "0 obj" written in the header; /Length counts the
       // encrypted bytes. When content is null, /Length is left out and the stream body stays empty.
-      byte[] objectsBytes = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(document.SecurityManager, (int)objectID, 0, content);
+      byte[] objectsBytes = GARSALIX.Components.PDF4NET.PDFIO.EncryptData(document.SecurityManager, (int)objectID, 0, content);
       if (content != null)
         strBuilder.AppendFormat("/Length {0}\n", objectsBytes.Length);
       strBuilder.Append(">>\nstream\n");

@@ -233,7 +233,7 @@ namespace PDF4NETLibrary.Images
                                 if (tmp.Stream != null && tmp.Stream.Length > 0)
                                 {
                                     string f = tmp.Dictionary.GetValue("/Filter", "");
-                                    globals = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(tmp.Stream, f);
+                                    globals = GARSALIX.Components.PDF4NET.PDFIO.DecodeFilters(tmp.Stream, f);
                                 }
                             }
                         }
@@ -369,22 +369,22 @@ namespace PDF4NETLibrary.Images
 
                 if (filter == "/RunLengthDecode")
                 {
-                    data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(data);
+                    data = GARSALIX.Components.PDF4NET.PDFIO.RunLengthDecode(data);
                 }
 
                 if (filter == "/ASCIIHexDecode")
                 {
-                    data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(data);
+                    data = GARSALIX.Components.PDF4NET.PDFIO.ASCIIHexDecode(data);
                 }
 
                 if (filter == "/ASCII85Decode" || filter == "/A85")
                 {
-                    data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(data);
+                    data = GARSALIX.Components.PDF4NET.PDFIO.ASCII85Decode(data);
                 }
 
                 if (filter == "/FlateDecode")
                 {
-                    data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol03(data);
+                    data = GARSALIX.Components.PDF4NET.PDFIO.FlateDecode(data);
 
                     if (parms != null && parms.Length > i && !(parms.GetItem(i) is PDFNull))
                     {
@@ -399,7 +399,7 @@ namespace PDF4NETLibrary.Images
                         int columns = d.GetValue("/Columns", paramWidth);
                         int colors = d.GetValue("/Colors", 1);
                         int bpc = d.GetValue("/BitsPerComponent", 8);
-                        data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(data, predictor, bpc, paramHeight, columns, colors);
+                        data = GARSALIX.Components.PDF4NET.PDFIO.UndoPredictor(data, predictor, bpc, paramHeight, columns, colors);
 
                         if (bpc == 4)
                         {
@@ -411,7 +411,7 @@ namespace PDF4NETLibrary.Images
 
                 if (filter == "/LZWDecode")
                 {
-                    data = GARSALIX.Components.PDF4NET.PDFIO.cal(data);
+                    data = GARSALIX.Components.PDF4NET.PDFIO.LZWDecode(data);
 
                     if (parms != null && parms.Length > i)
                     {
@@ -426,7 +426,7 @@ namespace PDF4NETLibrary.Images
                         int columns = d.GetValue("/Columns", paramWidth);
                         int colors = d.GetValue("/Colors", 1);
                         int bpc = d.GetValue("/BitsPerComponent", 8);
-                        data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(data, predictor, bpc, paramHeight, columns, colors);
+                        data = GARSALIX.Components.PDF4NET.PDFIO.UndoPredictor(data, predictor, bpc, paramHeight, columns, colors);
                     }
                 }
             }
@@ -618,7 +618,7 @@ namespace PDF4NETLibrary.Images
                                 {
 
                                     String filter = colTableObj.Dictionary.GetValue("/Filter", "");
-                                    colTable = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(colTableObj.Stream, filter);
+                                    colTable = GARSALIX.Components.PDF4NET.PDFIO.DecodeFilters(colTableObj.Stream, filter);
 
                                 }
                             }
@@ -1364,7 +1364,7 @@ namespace PDF4NETLibrary.Images
             }
             else
             { 
-                maskData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(softMask.Stream, filter);
+                maskData = GARSALIX.Components.PDF4NET.PDFIO.DecodeFilters(softMask.Stream, filter);
 
                 PDFDictionary parameters = softMask.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null); //decoding parms
                 if (parameters != null)
@@ -1374,7 +1374,7 @@ namespace PDF4NETLibrary.Images
                     int columns = (parameters.GetValue("/Columns", width));
                     int colors = (parameters.GetValue("/Colors", 1));
                     int bpc = (parameters.GetValue("/BitsPerComponent", 8));
-                    maskData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(maskData, predictor, bpc, height, columns, colors);
+                    maskData = GARSALIX.Components.PDF4NET.PDFIO.UndoPredictor(maskData, predictor, bpc, height, columns, colors);
                 }
             }
 
@@ -1453,7 +1453,7 @@ namespace PDF4NETLibrary.Images
             }
             else
             {
-                imgData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(mask.Stream, filter);
+                imgData = GARSALIX.Components.PDF4NET.PDFIO.DecodeFilters(mask.Stream, filter);
 
                 PDFDictionary parameters = mask.Dictionary.GetValue("/DecodeParms", (PDFDictionary)null); //decoding parms
                 if (parameters != null)
@@ -1463,7 +1463,7 @@ namespace PDF4NETLibrary.Images
                     int columns = (parameters.GetValue("/Columns", width));
                     int colors = (parameters.GetValue("/Colors", 1));
                     int bpc = (parameters.GetValue("/BitsPerComponent", 8));
-                    imgData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(imgData, predictor, bpc, height, columns, colors);
+                    imgData = GARSALIX.Components.PDF4NET.PDFIO.UndoPredictor(imgData, predictor, bpc, height, columns, colors);
                 }
                 rowSize = imgData.Length / maskHeight;
             }

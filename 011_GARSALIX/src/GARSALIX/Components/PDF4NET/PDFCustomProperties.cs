@@ -34,7 +34,7 @@ namespace GARSALIX.Components.PDF4NET
  {
  // Names are passed through an encoding step and given a leading "/" to form the dictionary key. A
  // missing property reads as null.
- propertyName = "/" + PDFIO.pdf4net_symbol01(propertyName);
+ propertyName = "/" + PDFIO.EscapeName(propertyName);
  return dictionary.GetValue(propertyName, (string)null);
  }
  set
@@ -51,7 +51,7 @@ namespace GARSALIX.Components.PDF4NET
  throw new ArgumentException("Property \"" + propertyName + "\" cannot be set because it is a builtin property.", "propertyName");
  }
 
- propertyName = "/" + PDFIO.pdf4net_symbol01(propertyName);
+ propertyName = "/" + PDFIO.EscapeName(propertyName);
  // Assigning null deletes the property instead of storing an empty value.
  if (value != null)
  {

@@ -1354,7 +1354,7 @@ namespace GARSALIX.Components.PDF4NET {
 				documentFile.Parser.SaveOptions.IncrementalUpdate = false;
 			}
 
-            int randomNumber = PDFIO.pdf4net_symbol00();
+            int randomNumber = PDFIO.NextRandomNumber();
             saveSessionID = randomNumber;
             Cos.PDFWriterContext saveContext = new GARSALIX.Components.PDF4NET.Cos.PDFWriterContext(randomNumber, c, documentFile.Parser.SaveOptions.IncrementalUpdate);
             saveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
@@ -1485,10 +1485,10 @@ namespace GARSALIX.Components.PDF4NET {
 						string type = item.Dictionary.GetValue("/PDF4NET:Type", "");
 						if (type != "") {
 							if ((type == "/UnderCanvas") && (underLayerCount == 0) && (!contentOnly)) {
-							    PDFIO.pdf4net_symbol00(item.InternalStream, "Q\n");
+							    PDFIO.WriteText(item.InternalStream, "Q\n");
 							}
 							if ((type == "/Canvas") && (canvasLayerCount == 0) && (!contentOnly)) {
-							    PDFIO.pdf4net_symbol00(item.InternalStream, "Q\n");
+							    PDFIO.WriteText(item.InternalStream, "Q\n");
 							}
 							if (type == "/EndCanvasLayer") {
 								lastCanvasLayer = item;
@@ -1502,17 +1502,17 @@ namespace GARSALIX.Components.PDF4NET {
 							}
 							if ((type != "/EndCanvasLayer") && (type != "/PageEnvelope")) {
 				 				item.Dictionary.SetName("/Filter", "/FlateDecode");
-								item.Stream = PDFIO.pdf4net_symbol05(item.Stream);
+								item.Stream = PDFIO.FlateEncode(item.Stream);
 							}
 						}
 					}
 				}
 			}
 			if (pageEnvelopeObject != null) {
-				PDFIO.pdf4net_symbol00(pageEnvelopeObject.InternalStream, "Q\n");
+				PDFIO.WriteText(pageEnvelopeObject.InternalStream, "Q\n");
 			}
 			if (lastCanvasLayer != null) {
-				PDFIO.pdf4net_symbol00(lastCanvasLayer.InternalStream, "Q\n");
+				PDFIO.WriteText(lastCanvasLayer.InternalStream, "Q\n");
 			}
 			PDFDictionary resources = pageObject.GetValue("/Resources", (PDFDictionary)null);
 			if (resources != null) {
@@ -1535,7 +1535,7 @@ namespace GARSALIX.Components.PDF4NET {
                         string subtype = xObject.Dictionary.GetValue("/Subtype", "");
                         string filter = xObject.Dictionary.GetValue("/Filter", "");
                         if ((subtype == "/Form") && (filter == "")) {
-                            xObject.Stream = PDFIO.pdf4net_symbol05(xObject.Stream);
+                            xObject.Stream = PDFIO.FlateEncode(xObject.Stream);
                             xObject.Dictionary.SetName("/Filter", "/FlateDecode");
                         }
                         PDFDictionary resources = xObject.Dictionary.GetValue("/Resources", (PDFDictionary)null);

@@ -227,7 +227,7 @@ namespace GARSALIX.Components.PDF4NET
                     // /Filter is added when compressing but never removed otherwise. Switching
                     // Compress off after a compressed write leaves a stale /FlateDecode on raw
                     // bytes.
-                    embeddedFileObject.Stream = PDFIO.pdf4net_symbol05(value);
+                    embeddedFileObject.Stream = PDFIO.FlateEncode(value);
                     embeddedFileObject.Dictionary.SetName("/Filter", "/FlateDecode");
                 }
                 else
@@ -268,7 +268,7 @@ namespace GARSALIX.Components.PDF4NET
                 if (mimeType.Length > 0)
                 {
                     // Skip the leading '/'
-                    mimeType = PDFIO.pdf4net_symbol02(mimeType.Substring(1));
+                    mimeType = PDFIO.UnescapeName(mimeType.Substring(1));
                 }
 
                 return mimeType;
@@ -279,7 +279,7 @@ namespace GARSALIX.Components.PDF4NET
 
                 // The value is escaped so characters like '/' or spaces in a MIME type such as
                 // "text/plain" do not break the PDF name token.
-                string escapedMimeType = PDFIO.pdf4net_symbol01(value);
+                string escapedMimeType = PDFIO.EscapeName(value);
                 embeddedFileObject.Dictionary.SetName("/Subtype", "/" + escapedMimeType);
             }
         }

@@ -60,7 +60,7 @@ namespace GARSALIX.Components.PDF4NET
 
 				// The data is always compressed here, and /DL and /Size hold the uncompressed
 				// length.
-				m_EmbeddedFileObject.Stream = PDFIO.pdf4net_symbol05(value);
+				m_EmbeddedFileObject.Stream = PDFIO.FlateEncode(value);
 				m_EmbeddedFileObject.Dictionary.SetName("/Filter", "/FlateDecode");
 				m_EmbeddedFileObject.Dictionary.SetValue("/DL", value.Length);
 
@@ -93,7 +93,7 @@ namespace GARSALIX.Components.PDF4NET
 				if (mimeType.Length > 0)
 				{
 					// Skip the leading '/'. Convert escaped names.
-					mimeType = PDFIO.pdf4net_symbol02(mimeType.Substring(1));
+					mimeType = PDFIO.UnescapeName(mimeType.Substring(1));
 				}
 
 				return mimeType;
@@ -101,7 +101,7 @@ namespace GARSALIX.Components.PDF4NET
 			set
 			{
 				// Ensure the mimeType name will not break the PDF file.
-				string escapedMimeType = PDFIO.pdf4net_symbol01(value);
+				string escapedMimeType = PDFIO.EscapeName(value);
 
 				// Set the subtype name.
 				m_EmbeddedFileObject.Dictionary.SetName("/Subtype", "/" + escapedMimeType);

@@ -14,7 +14,7 @@ namespace GARSALIX.Components.PDF4NET
 		/// </summary>
 		internal static byte[] Encode(byte[] data)
 		{
-			return PDFIO.pdf4net_symbol05(data);
+			return PDFIO.FlateEncode(data);
 		}
 
 		/// <summary>
@@ -22,7 +22,7 @@ namespace GARSALIX.Components.PDF4NET
 		/// </summary>
 		internal static byte[] Decode(byte[] data, string filter)
 		{
-			return PDFIO.pdf4net_symbol00(data, filter);
+			return PDFIO.DecodeFilters(data, filter);
 		}
 
 		#region CCITT Group 4

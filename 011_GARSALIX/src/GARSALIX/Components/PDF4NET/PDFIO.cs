@@ -18,7 +18,7 @@ namespace GARSALIX.Components.PDF4NET
 
         #region Header, writing, comparing
         /// <summary>The file header for the given version ("1.4"), with the binary comment line.</summary>
-        internal static byte[] pdf4net_symbol00(string version)
+        internal static byte[] CreateFileHeader(string version)
         {
             byte[] header = Encoding.ASCII.GetBytes("%PDF-" + version + "\n%");
             byte[] result = new byte[header.Length + 5];
@@ -32,7 +32,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>A random non-negative number (save session IDs).</summary>
-        internal static int pdf4net_symbol00()
+        internal static int NextRandomNumber()
         {
             lock (random)
             {
@@ -41,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>Writes the text to the stream, one byte per character.</summary>
-        internal static void pdf4net_symbol00(Stream stream, string text)
+        internal static void WriteText(Stream stream, string text)
         {
             byte[] data = new byte[text.Length];
             for (int i = 0; i < text.Length; i++)
@@ -50,7 +50,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>True when both arrays are null, or hold the same elements.</summary>
-        internal static bool pdf4net_symbol00(Array first, Array second)
+        internal static bool ArraysEqual(Array first, Array second)
         {
             if (first == null || second == null)
                 return first == second;
@@ -65,7 +65,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>Reads a big-endian unsigned number of the given byte width (xref streams).</summary>
-        internal static int pdf4net_symbol00(byte[] data, int offset, int width)
+        internal static int ReadBigEndian(byte[] data, int offset, int width)
         {
             int value = 0;
             for (int i = 0; i < width; i++)
@@ -76,7 +76,7 @@ namespace GARSALIX.Components.PDF4NET
 
         #region Encryption
         /// <summary>Encrypts string or stream data of an object; returns it unchanged without a security manager.</summary>
-        internal static byte[] pdf4net_symbol01(PDFSecurityManager securityManager, int objectNumber, int generation, byte[] data)
+        internal static byte[] EncryptData(PDFSecurityManager securityManager, int objectNumber, int generation, byte[] data)
         {
             if (securityManager == null || data == null)
                 return data;
@@ -84,7 +84,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>Decrypts string or stream data of an object; returns it unchanged without a security manager.</summary>
-        internal static byte[] pdf4net_symbol02(PDFSecurityManager securityManager, int objectNumber, int generation, byte[] data)
+        internal static byte[] DecryptData(PDFSecurityManager securityManager, int objectNumber, int generation, byte[] data)
         {
             if (securityManager == null || data == null)
                 return data;
@@ -94,7 +94,7 @@ namespace GARSALIX.Components.PDF4NET
 
         #region Names
         /// <summary>Escapes a name (without its slash): delimiters, '#', and bytes outside 0x21-0x7E become #xx.</summary>
-        internal static string pdf4net_symbol01(string name)
+        internal static string EscapeName(string name)
         {
             StringBuilder result = new StringBuilder();
             foreach (byte b in Encoding.UTF8.GetBytes(name))
@@ -108,7 +108,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>Undoes the #xx escapes of a name (without its slash).</summary>
-        internal static string pdf4net_symbol02(string name)
+        internal static string UnescapeName(string name)
         {
             if (name.IndexOf('#') < 0)
                 return name;
@@ -138,7 +138,7 @@ namespace GARSALIX.Components.PDF4NET
         /// array such as "[/FlateDecode /ASCII85Decode ]"). Image filters (DCT, CCITT, JBIG2, JPX)
         /// are left for the image code, so decoding stops there.
         /// </summary>
-        internal static byte[] pdf4net_symbol00(byte[] data, string filter)
+        internal static byte[] DecodeFilters(byte[] data, string filter)
         {
             if (data == null || string.IsNullOrEmpty(filter))
                 return data;
@@ -149,23 +149,23 @@ namespace GARSALIX.Components.PDF4NET
                 {
                     case "/FlateDecode":
                     case "/Fl":
-                        data = pdf4net_symbol03(data);
+                        data = FlateDecode(data);
                         break;
                     case "/LZWDecode":
                     case "/LZW":
-                        data = cal(data);
+                        data = LZWDecode(data);
                         break;
                     case "/ASCII85Decode":
                     case "/A85":
-                        data = pdf4net_symbol00(data);
+                        data = ASCII85Decode(data);
                         break;
                     case "/ASCIIHexDecode":
                     case "/AHx":
-                        data = pdf4net_symbol02(data);
+                        data = ASCIIHexDecode(data);
                         break;
                     case "/RunLengthDecode":
                     case "/RL":
-                        data = pdf4net_symbol01(data);
+                        data = RunLengthDecode(data);
                         break;
                     default:
                         return data;
@@ -175,7 +175,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>Compresses data with Flate (zlib format: header, deflate data, Adler-32).</summary>
-        internal static byte[] pdf4net_symbol05(byte[] data)
+        internal static byte[] FlateEncode(byte[] data)
         {
             if (data == null)
                 return null;
@@ -199,7 +199,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>FlateDecode: zlib data (or raw deflate data without the zlib header).</summary>
-        internal static byte[] pdf4net_symbol03(byte[] data)
+        internal static byte[] FlateDecode(byte[] data)
         {
             if (data == null || data.Length < 2)
                 return data;
@@ -226,7 +226,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>ASCII85Decode.</summary>
-        internal static byte[] pdf4net_symbol00(byte[] data)
+        internal static byte[] ASCII85Decode(byte[] data)
         {
             MemoryStream output = new MemoryStream();
             uint tuple = 0;
@@ -266,7 +266,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>RunLengthDecode.</summary>
-        internal static byte[] pdf4net_symbol01(byte[] data)
+        internal static byte[] RunLengthDecode(byte[] data)
         {
             MemoryStream output = new MemoryStream();
             int i = 0;
@@ -292,7 +292,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>ASCIIHexDecode.</summary>
-        internal static byte[] pdf4net_symbol02(byte[] data)
+        internal static byte[] ASCIIHexDecode(byte[] data)
         {
             MemoryStream output = new MemoryStream();
             int high = -1;
@@ -322,7 +322,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>LZWDecode (early change 1).</summary>
-        internal static byte[] cal(byte[] data)
+        internal static byte[] LZWDecode(byte[] data)
         {
             MemoryStream output = new MemoryStream();
             List<byte[]> table = new List<byte[]>(4096);
@@ -387,7 +387,7 @@ namespace GARSALIX.Components.PDF4NET
         /// <summary>
         /// Undoes a TIFF (2) or PNG (10-15) predictor. Each PNG row starts with its filter type byte.
         /// </summary>
-        internal static byte[] pdf4net_symbol00(byte[] data, int predictor, int bitsPerComponent, int rows, int columns, int colors)
+        internal static byte[] UndoPredictor(byte[] data, int predictor, int bitsPerComponent, int rows, int columns, int colors)
         {
             if (predictor < 2 || data == null)
                 return data;

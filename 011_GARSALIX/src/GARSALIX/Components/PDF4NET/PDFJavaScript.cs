@@ -141,7 +141,7 @@ namespace GARSALIX.Components.PDF4NET
 				// Enhance performance by compressed stream.
 				if (scriptbytes.Length > 32)
 				{
-					scriptbytes = PDFIO.pdf4net_symbol05(scriptbytes);
+					scriptbytes = PDFIO.FlateEncode(scriptbytes);
 					jsAction.Dictionary.SetName("/Filter", "/FlateDecode");
 				}
 				jsAction.Stream = scriptbytes;

@@ -94,7 +94,7 @@ namespace GARSALIX.Components.PDF4NET
                     if (colorDevice[0] == '/')
                     {
                         colorDevice = colorDevice.Substring(1);
-                        colorDevice = PDFIO.pdf4net_symbol02(colorDevice);
+                        colorDevice = PDFIO.UnescapeName(colorDevice);
                     }
                 }
                 return colorDevice;

@@ -656,7 +656,7 @@ namespace GARSALIX.Components.PDF4NET
                                     new PDFCosObject();
 
                                 fontFile.Stream =
-                                    GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(fontBytes);
+                                    GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(fontBytes);
 
                                 fontFile.Dictionary.SetName("/Filter", "/FlateDecode");
                                 // /Length1 holds the length of the font bytes before compression,
@@ -673,7 +673,7 @@ namespace GARSALIX.Components.PDF4NET
                                         new PDFCosObject();
 
                                     cidSetStream.Stream =
-                                        GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(cidSet);
+                                        GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(cidSet);
 
                                     cidSetStream.Dictionary.SetName("/Filter", "/FlateDecode");
                                     

@@ -41,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                     // 2-byte mark, a script of up to 31 characters stays raw.
                     if (data.Length > 64)
                     {
-                        cos.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(data);
+                        cos.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(data);
 
                         cos.Dictionary["/Filter"] = new PDFName("/FlateDecode");
                     }
@@ -94,7 +94,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                 // behind by an earlier, longer script.
                 if (data.Length > 64)
                 {
-                    cos.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(data);
+                    cos.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(data);
 
                     cos.Dictionary["/Filter"] = new PDFName("/FlateDecode");
                 }

@@ -74,7 +74,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
                 // The content is Flate-compressed and the filter is recorded. The getter returns
                 // decoded bytes, so callers always see uncompressed data.
-                byte[] encodedBytes = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(value);
+                byte[] encodedBytes = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(value);
                 this.EntityObject.Stream = encodedBytes;
                 this.EntityObject.Dictionary.SetValue("/Filter", new PDFName("/FlateDecode"));
             }

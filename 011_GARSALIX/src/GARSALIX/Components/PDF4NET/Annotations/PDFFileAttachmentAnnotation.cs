@@ -99,7 +99,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
             {
                 // With no /Name, reads back as Custom.
                 string name = RawAnnotation.GetValue("/Name", "/Custom").Substring(1);
-                return GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(name);
+                return GARSALIX.Components.PDF4NET.PDFIO.UnescapeName(name);
             }
             set
             {
@@ -117,7 +117,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                     }
                     else
                     {
-                        RawAnnotation.SetName("/Name", "/" + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(value));
+                        RawAnnotation.SetName("/Name", "/" + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(value));
                     }
                 }
             }
@@ -163,7 +163,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                             string filter = (String)f.Dictionary.GetValue("/Filter", "");
                             // Returns null when any link in /FS, /EF or /F is missing; the stream
                             // is decoded with its declared filter.
-                            data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(f.Stream, filter);
+                            data = GARSALIX.Components.PDF4NET.PDFIO.DecodeFilters(f.Stream, filter);
                         }
                     }
                 }
@@ -194,7 +194,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
                 // Data is always recompressed and the filter reset to Flate, whatever filter the
                 // stream had before.
-                f.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(value);
+                f.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(value);
                 f.Dictionary.SetName("/Filter", "/FlateDecode");
 
                 Cos.PDFDictionary paramDic = (Cos.PDFDictionary)f.Dictionary.GetValue("/Params", (Cos.PDFDictionary)null);

@@ -423,7 +423,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                     procSet.Add(new PDFName("/ImageI"));
                     resources.SetArray("/ProcSet", procSet);
                     // The text is wrapped in a /Tx marked-content section and a BT/ET block.
-                    GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
+                    GARSALIX.Components.PDF4NET.PDFIO.WriteText(base.appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
                     str = this.FormatDefaultAppearance(fontToUse, this.TextColor);
                     // A size of zero in /DA would make the line height zero, so 10 is used
                     // instead.
@@ -431,8 +431,8 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                         fontToUse.Size = 10.0;
                         str = this.FormatDefaultAppearance(fontToUse, this.TextColor);
                     }
-                    GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, str);
-                    GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, "\n");
+                    GARSALIX.Components.PDF4NET.PDFIO.WriteText(base.appearance.Canvas.RawStream.InternalStream, str);
+                    GARSALIX.Components.PDF4NET.PDFIO.WriteText(base.appearance.Canvas.RawStream.InternalStream, "\n");
                     List<string> lines = null;
                     double startY = 0.0;
                     double lineSpacing = 1.2000000476837158;
@@ -452,20 +452,20 @@ namespace GARSALIX.Components.PDF4NET.Annotations {
                         // and the left inset stays at least 2.
                         offsetX = Math.Max(((double) (borderWidth * 2.0)), 2.0);
                         string moveCommand = string.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} Td\n", new object[] { offsetX - previousOffsetX, offsetY });
-                        GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, moveCommand);
+                        GARSALIX.Components.PDF4NET.PDFIO.WriteText(base.appearance.Canvas.RawStream.InternalStream, moveCommand);
                         byte[] buffer = fontToUse.EncodeText(lines[i].TrimEnd(new char[] { '\r', '\n' }));
                         base.appearance.Canvas.RawStream.InternalStream.Write(buffer, 0, buffer.Length);
-                        GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, " Tj\n");
+                        GARSALIX.Components.PDF4NET.PDFIO.WriteText(base.appearance.Canvas.RawStream.InternalStream, " Tj\n");
                         previousOffsetX = offsetX;
                         // After the first line, each Td moves down by one line height relative to
                         // the previous line.
                         offsetY = -fontToUse.Size * lineSpacing;
                     }
-                    GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(base.appearance.Canvas.RawStream.InternalStream, "ET\nEMC\n");
+                    GARSALIX.Components.PDF4NET.PDFIO.WriteText(base.appearance.Canvas.RawStream.InternalStream, "ET\nEMC\n");
                     // The finished stream is replaced with its compressed form and then marked
                     // /FlateDecode. Both steps must stay in step, or viewers will misread the
                     // bytes.
-                    base.appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(base.appearance.Canvas.RawStream.Stream);
+                    base.appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(base.appearance.Canvas.RawStream.Stream);
                     base.appearance.Canvas.RawStream.Dictionary.SetName("/Filter", "/FlateDecode");
                 }
             }

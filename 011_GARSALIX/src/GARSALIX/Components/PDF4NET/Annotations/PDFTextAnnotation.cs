@@ -151,7 +151,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 			get
 			{
 				string name = RawAnnotation.GetString(PDFCosName.Name, "/Custom").Substring(1); //Remove "/"
-				return GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(name); //Escape invalid chars
+				return GARSALIX.Components.PDF4NET.PDFIO.UnescapeName(name); //Escape invalid chars
 			}
 			set
 			{
@@ -170,7 +170,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					}
 					else
 					{
-						RawAnnotation.SetName(PDFCosName.Name, "/" + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(value));
+						RawAnnotation.SetName(PDFCosName.Name, "/" + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(value));
 					}
 				}
 			}

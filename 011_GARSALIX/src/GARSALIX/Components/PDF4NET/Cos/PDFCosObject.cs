@@ -204,7 +204,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             get
             {
                 string sFilter = m_dictionary.GetValue("/Filter", "");
-                return GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(Stream, sFilter);
+                return GARSALIX.Components.PDF4NET.PDFIO.DecodeFilters(Stream, sFilter);
             }
         }
 		#endregion Public Properties
@@ -448,7 +448,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 					PDFSecurityManager streamSecurity = securityManager;
 					if (securityManager != null && !securityManager.EncryptMetadata && securityManager.Revision >= 4 && m_dictionary.GetValue("/Type", "") == "/Metadata")
 						streamSecurity = null;
-					encodedStream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(streamSecurity, (int)m_objectID, 0, streamData);
+					encodedStream = GARSALIX.Components.PDF4NET.PDFIO.EncryptData(streamSecurity, (int)m_objectID, 0, streamData);
 					m_dictionary.SetInt("/Length", encodedStream.Length);
 				}
 				// The offset is recorded just before the "N 0 obj" header because the
@@ -750,7 +750,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
             if (Dictionary.IsLogicalMatch(other.Dictionary) == false) return false;
 
-            return GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00((Array)Stream, (Array)other.Stream) == true;
+            return GARSALIX.Components.PDF4NET.PDFIO.ArraysEqual((Array)Stream, (Array)other.Stream) == true;
         }
 		#endregion Internal/private Methods
 	}

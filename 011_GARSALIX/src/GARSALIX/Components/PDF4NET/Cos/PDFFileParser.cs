@@ -159,7 +159,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             writer.Xref = new Dictionary<long, long>();
 
             string version = catalog.Dictionary.GetValue("/Version", "/1.4").Substring(1);
-            byte[] buffer = PDFIO.pdf4net_symbol00(version);
+            byte[] buffer = PDFIO.CreateFileHeader(version);
             writer.DestinationStream.Write(buffer, 0, buffer.Length);
             long objectID = 1;
 
@@ -354,7 +354,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             else 
             {
                 string version = catalog.Dictionary.GetValue("/Version", "/1.4").Substring(1);
-                byte[] buffer = PDFIO.pdf4net_symbol00(version);
+                byte[] buffer = PDFIO.CreateFileHeader(version);
                 writer.DestinationStream.Write(buffer, 0, buffer.Length);
             }
 
@@ -877,7 +877,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                         if (length != null)
                         {
                             cosObject.Stream = PDFLexer.ExtractStreamData(buffer, (int)length.Value);
-                            cosObject.Stream = PDFIO.pdf4net_symbol02(decryptionManager, (int)cosObject.ObjectID, (int)cosObject.SequenceNumber, cosObject.Stream);
+                            cosObject.Stream = PDFIO.DecryptData(decryptionManager, (int)cosObject.ObjectID, (int)cosObject.SequenceNumber, cosObject.Stream);
                         }
                     }
                     cosObject.Modified = !keepSourceObjectIDs;
@@ -1289,7 +1289,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 long fileOffset = (long)offset[0];
                 if (fileOffset > 0)
                 {
-                    buffer2 = PDFIO.pdf4net_symbol02(decryptionManager, objNo, seq, buffer2);
+                    buffer2 = PDFIO.DecryptData(decryptionManager, objNo, seq, buffer2);
                 }
             }
             return buffer2;
@@ -1309,7 +1309,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                     tmpStream.Filter = streamCosObj.Dictionary.GetValue("/Filter", "");
                     tmpStream.N = streamCosObj.Dictionary.GetValue("/N", -1);
                     tmpStream.First = streamCosObj.Dictionary.GetValue("/First", -1);
-                    tmpStream.Stream = PDFIO.pdf4net_symbol00(streamCosObj.Stream, tmpStream.Filter);
+                    tmpStream.Stream = PDFIO.DecodeFilters(streamCosObj.Stream, tmpStream.Filter);
                     if (tmpStream.Stream != null)
                     {
                         tmpStream.ReadObjects();
@@ -2387,7 +2387,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 pdfObjects[(int)streamObj.ObjectID] = entry;
             }
             string filter = streamObj.Dictionary.GetValue("/Filter", "");
-            byte[] decodedBuffer = PDFIO.pdf4net_symbol00(streamObj.Stream, filter);
+            byte[] decodedBuffer = PDFIO.DecodeFilters(streamObj.Stream, filter);
             if (streamObj.Dictionary.GetObject("/DecodeParms") != null)
             {
                 PDFDictionary decodedDict = null;
@@ -2404,7 +2404,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 int columns = decodedDict.GetValue("/Columns", 0);
                 if (predictor > 1)
                 {
-                    decodedBuffer = PDFIO.pdf4net_symbol00(decodedBuffer, predictor, 8, decodedBuffer.Length / (columns + 1), columns, 1);
+                    decodedBuffer = PDFIO.UndoPredictor(decodedBuffer, predictor, 8, decodedBuffer.Length / (columns + 1), columns, 1);
                 }
             }
 
@@ -2451,9 +2451,9 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 objSeq = sections[i + 1];
                 for (objNo = index; objNo < index + objSeq; objNo++)
                 {
-                    fileType = PDFIO.pdf4net_symbol00(data, offset, widths[0]);
-                    offsetPos = PDFIO.pdf4net_symbol00(data, offset + widths[0], widths[1]);
-                    seqNo = PDFIO.pdf4net_symbol00(data, offset + widths[0] + widths[1], widths[2]);
+                    fileType = PDFIO.ReadBigEndian(data, offset, widths[0]);
+                    offsetPos = PDFIO.ReadBigEndian(data, offset + widths[0], widths[1]);
+                    seqNo = PDFIO.ReadBigEndian(data, offset + widths[0] + widths[1], widths[2]);
                     object[] xref = (object[])pdfObjects[objNo];
                     if (xref == null)
                     {

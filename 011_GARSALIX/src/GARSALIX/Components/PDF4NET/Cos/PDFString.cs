@@ -168,7 +168,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  // Encryption happens before escaping, so the escape rules apply to the encrypted bytes. The
  // length reported above is the unencrypted, unescaped byte count and can differ from what is
  // actually written.
- data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(securityManager, (int)(objectIndex), 0, data);
+ data = GARSALIX.Components.PDF4NET.PDFIO.EncryptData(securityManager, (int)(objectIndex), 0, data);
  writer.DestinationStream.WriteByte((byte)'(');
  // Line feed, carriage return, tab, backspace and form feed become two-character escapes.
  // Backslash and both parentheses are escaped so that an unbalanced ")" cannot end the string
@@ -235,7 +235,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  return false;
  }
  // Both the text values and the binary values are compared.
- return other.Value == Value && GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(other.BinaryValue, BinaryValue);
+ return other.Value == Value && GARSALIX.Components.PDF4NET.PDFIO.ArraysEqual(other.BinaryValue, BinaryValue);
  }
 
  internal override PDFObject CopyObject()

@@ -60,7 +60,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						{
 							// Key.Substring(1) drops the leading "/" of the name before
 							// unescaping, e.g. "/Yes" becomes "Yes".
-							exportValue = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(key.Substring(1));
+							exportValue = GARSALIX.Components.PDF4NET.PDFIO.UnescapeName(key.Substring(1));
 
 							PDFDictionary parent = RawAnnotation["/Parent"] as PDFDictionary;
 							if (parent == null)
@@ -99,7 +99,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				string str = "";
 				if (_index == -1)
 				{
-					str = "/" + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(this.ExportValue);
+					str = "/" + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(this.ExportValue);
 				}
 				else
 				{
@@ -248,7 +248,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				{
 					// The old name is built before exportValue is overwritten, because it is
 					// needed to find the existing /N entry.
-					string checkedStateName = "/" + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(this.ExportValue);
+					string checkedStateName = "/" + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(this.ExportValue);
 					exportValue = value;
 
 					PDFDictionary ap = RawAnnotation["/AP"] as PDFDictionary;
@@ -259,7 +259,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						{
 							Cos.PDFObject obj = n[checkedStateName];
 							n.RemoveObject(checkedStateName);
-							n["/" + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(exportValue)] = obj;
+							n["/" + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(exportValue)] = obj;
 						}
 					}
 				}
@@ -285,7 +285,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			get 
 			{
 				if (_index == -1)
-					return this.AppearanceState == "/" + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(this.ExportValue);
+					return this.AppearanceState == "/" + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(this.ExportValue);
 				else
 					return this.AppearanceState == "/" + _index;
 			}
@@ -483,7 +483,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			// The state name arrives with a leading "/". The slash is stripped, the rest is
 			// escaped, and the slash is put back.
 			stateName = stateName.Substring(1);
-			stateName = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(stateName);
+			stateName = GARSALIX.Components.PDF4NET.PDFIO.EscapeName(stateName);
 			stateName = "/" + stateName;
 
 			if (aS != null)
@@ -682,7 +682,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 
             // The stream is compressed after all drawing, and /Filter is set to match so that
             // readers decode it.
-            appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(appearance.Canvas.RawStream.Stream);
+            appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(appearance.Canvas.RawStream.Stream);
             appearance.Canvas.RawStream.Dictionary.SetName("/Filter", "/FlateDecode");
 		}
 
@@ -717,7 +717,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                         PDFCommandSyntax.Concat(appearance.Canvas.RawStream.InternalStream, 1, 0, 0, -1, 0, 0);
 
                         string content = "12.867188 1.4000387 m 13.130859 1.85707 l 11.414063 3.0699606 9.8232422 4.6051168 8.3583984 6.4625387 c 6.8935547 8.3199606 5.8359375 10.139297 5.1855469 11.920547 c 4.7988281 12.175429 l 4.4648438 12.392226 4.1777344 12.609023 3.9375 12.82582 c 3.8964844 12.614882 3.7822266 12.275039 3.5947266 11.806289 c 3.3925781 11.305312 l 2.953125 10.221328 2.5825195 9.4640036 2.2807617 9.0333395 c 1.9790039 8.6026754 1.6523438 8.3697653 1.3007813 8.334609 c 1.7753906 7.9010153 2.1884766 7.6842184 2.5400391 7.6842184 c 3.0263672 7.6842184 3.5595703 8.3375387 4.1396484 9.6441793 c 4.4560547 10.347304 l 5.4931641 8.4898825 6.7456055 6.778945 8.2133789 5.2144918 c 9.6811523 3.6500387 11.232422 2.3785543 12.867188 1.4000387 c f ";
-						GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, content);
+						GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, content);
 						break;
 					case PDFCheckSymbolStyle.Circle:
                         GARSALIX.Components.PDF4NET.Graphics.Shapes.MemoryStreamExt.PDFEllipse(appearance.Canvas.RawStream.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
@@ -755,7 +755,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
                         PDFCommandSyntax.Concat(appearance.Canvas.RawStream.InternalStream, 1, 0, 0, -1, 0, 0);
 
                         string content1 = "7.71875 3.052578 m 9.1236982 7.3774481 l 13.66862 7.3774481 l 9.9954424 10.051928 l 11.400391 14.376797 l 7.71875 11.702318 l 4.0371094 14.376797 l 5.4420571 10.051928 l 1.7688802 7.3774481 l 6.3138022 7.3774481 l f";
-						GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, content1);
+						GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, content1);
 						break;
 				}
 			}

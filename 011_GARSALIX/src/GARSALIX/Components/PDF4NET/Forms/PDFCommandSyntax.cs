@@ -10,7 +10,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
     {
         private static void Write(Stream stream, string text)
         {
-            GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(stream, text);
+            GARSALIX.Components.PDF4NET.PDFIO.WriteText(stream, text);
         }
 
         /// <summary>Concatenates the matrix a b c d e f to the current transformation matrix ("cm").</summary>

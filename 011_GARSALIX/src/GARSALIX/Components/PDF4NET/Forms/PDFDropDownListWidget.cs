@@ -92,7 +92,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			dic.SetValue("/Font", fonts1);
 			fonts1.SetValue(Font.FontName, Font.FontDictionaryObject);
 			
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
 			string fontString = GetDefaultAppearanceString(Font, TextColor);
 			// A size of 0 means auto size; a size of 10 is used for the font operator only, and 0
 			// is then put back.
@@ -102,7 +102,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				fontString = GetDefaultAppearanceString(Font, TextColor);
 				Font.Size = 0;
 			}
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream,fontString);
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream,fontString);
 
 			// This centers the text vertically; for example, a height of 20 and a font height of
 			// 10 give 5. If the text would fall below zero, it is placed at 1 instead.
@@ -114,14 +114,14 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			double textX = Math.Max(bbox.LLX * 2, 2d);
 			
 			string textMatrix = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} Td\n", textX, textY);
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, textMatrix);
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, textMatrix);
 			byte[] selectedText = Font.EncodeText(DropDownListField.SelectedItem.Name);
 			appearance.Canvas.RawStream.InternalStream.Write(selectedText, 0, selectedText.Length);
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, " Tj\n");
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, "ET\nEMC\n");
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, " Tj\n");
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, "ET\nEMC\n");
 
 			// Compression comes last, after all operators are written, and /Filter must match it.
-			appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(appearance.Canvas.RawStream.Stream);
+			appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(appearance.Canvas.RawStream.Stream);
 			appearance.Canvas.RawStream.Dictionary.SetValue("/Filter", "/FlateDecode");
 		}
 	}

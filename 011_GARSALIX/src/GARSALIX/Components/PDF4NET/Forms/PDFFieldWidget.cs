@@ -937,7 +937,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			double sy = (y1 - y0) != 0 ? rect.Height / (y1 - y0) : 1;
 			string operators = string.Format(CultureInfo.InvariantCulture, "q {0:0.######} 0 0 {1:0.######} {2:0.######} {3:0.######} cm {4} Do Q\n",
 				sx, sy, rect.LLX - x0 * sx, rect.LLY - y0 * sy, name);
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(contents, operators);
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText(contents, operators);
 		}
 
 		/// <summary>

@@ -192,14 +192,14 @@ using GARSALIX.Components.PDF4NET.Annotations;
             }
 
 
-            GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream,
+            GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream,
                 "/Tx BMC\nBT\n");
 
             // Set the list color.
             string colorString = this.GetDefaultAppearanceString(
                 this.Font, this.TextColor);
 
-            GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, colorString);
+            GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, colorString);
 
 
             double y = x;
@@ -211,22 +211,22 @@ using GARSALIX.Components.PDF4NET.Annotations;
             {
                 string infoLabelText = string.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} Td\n",
                     xt, y);
-                GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, infoLabelText);
+                GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, infoLabelText);
 
                 byte[] text = this.Font.EncodeText(this.ListBoxField.Items[i].Name);
 
                 appearance.Canvas.RawStream.InternalStream.Write(text, 0, text.Length);
-                GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, " Tj\n");
+                GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, " Tj\n");
                 xt = 0;
                 y = (-Font.Size) * verticalOffset;
             }
 
-            GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream,
+            GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream,
                 "ET\nEMC\n");
 
             // The content is compressed once, after the full stream has been written, and /Filter
             // has to match it.
-            appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(this.Appearance.Canvas.RawStream.Stream);
+            appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(this.Appearance.Canvas.RawStream.Stream);
             appearance.Canvas.RawStream.Dictionary.SetValue("/Filter", "/FlateDecode");
         }
 

@@ -477,7 +477,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			defaultResources.SetDictionary("/Font", defaultFonts);
 			defaultFonts.SetCosObject(font.FontName, font.FontDictionaryObject);
 
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, "BT\n");
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText((Stream)apStream.Canvas.RawStream.InternalStream, "BT\n");
 			string f = GetDefaultAppearanceString(pdfFont, TextColor);
 			// A size of 0 (auto size) would emit "0 Tf"; 10 is forced and the Tf operator rebuilt.
 			if (pdfFont.Size == 0) // avoid a zero font size
@@ -485,7 +485,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				pdfFont.Size = 10;
 				f = GetDefaultAppearanceString(pdfFont, TextColor);
 			}
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, f + "\n");
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText((Stream)apStream.Canvas.RawStream.InternalStream, f + "\n");
 
 			// Vertical centring, e.g. height 20 and font height 8 gives 6; a font taller than the
 			// box falls back to 1.
@@ -589,12 +589,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// Invariant culture keeps a dot as the decimal separator in the content stream,
 				// e.g. "12.5 6 Td".
 				string s = string.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} Td\n", textX, textY);
-				GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, s);//text position
+				GARSALIX.Components.PDF4NET.PDFIO.WriteText((Stream)apStream.Canvas.RawStream.InternalStream, s);//text position
 				byte[] bText = Font.EncodeText(text);
 				apStream.Canvas.RawStream.InternalStream.Write(bText, 0, bText.Length);//"(text)"
-				GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, " Tj\n");//"Tj"
+				GARSALIX.Components.PDF4NET.PDFIO.WriteText((Stream)apStream.Canvas.RawStream.InternalStream, " Tj\n");//"Tj"
 			}
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00((Stream)apStream.Canvas.RawStream.InternalStream, "ET\n");//"ET"
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText((Stream)apStream.Canvas.RawStream.InternalStream, "ET\n");//"ET"
 		}
 
         /// <summary>

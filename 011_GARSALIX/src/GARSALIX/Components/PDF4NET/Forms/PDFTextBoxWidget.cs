@@ -149,7 +149,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			arrProcSet.Add(new PDFName("/ImageI"));
 			dicResources.SetValue("/ProcSet", arrProcSet);
 
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, "/Tx BMC\nBT\n");
 
 			// update /DA entry with font which is really used
 			strDA = GetDefaultAppearanceString(fontReal, this.TextColor);
@@ -177,8 +177,8 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				strDA = GetDefaultAppearanceString(fontReal, this.TextColor);
 			}
 
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, strDA);
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, "\n");
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, strDA);
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, "\n");
 
 			bool isXFA = (Field.Form != null) ? (Field.Form.FormObject.Dictionary["/XFA"] != null) : false;
 
@@ -241,12 +241,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						"{0:0.######} {1:0.######} Td\n",
 						currentX - oldX, currentY);
 
-					GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, strText);
+					GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, strText);
 
 					byte[] encText = fontReal.EncodeText(textSplitted[i].TrimEnd(new char[] { '\r', '\n' }));
 					appearance.Canvas.RawStream.InternalStream.Write(encText, 0, encText.Length);
 
-					GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, " Tj\n");
+					GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, " Tj\n");
 
 					oldX = currentX;
 					// Td moves are relative, so after the first line each line steps down by a
@@ -284,12 +284,12 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						"{0:0.######} {1:0.######} Td\n",
 						charCurrentXDelta, currentY);
 
-					GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, strText);
+					GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, strText);
 
 					byte[] encText = fontReal.EncodeText(text.Substring(i, 1));
 					appearance.Canvas.RawStream.InternalStream.Write(encText, 0, encText.Length);
 
-					GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, " Tj\n");
+					GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, " Tj\n");
 
 					oldX2 = charCurrentX;
 					currentY = 0;
@@ -303,10 +303,10 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				this.Font.Size = 0;
 			}
 
-			GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(appearance.Canvas.RawStream.InternalStream, "ET\nEMC\n");
+			GARSALIX.Components.PDF4NET.PDFIO.WriteText(appearance.Canvas.RawStream.InternalStream, "ET\nEMC\n");
 			// The stream is compressed only after all text has been written, and the /Filter entry
 			// is set to match.
-			appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(appearance.Canvas.RawStream.Stream);
+			appearance.Canvas.RawStream.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(appearance.Canvas.RawStream.Stream);
 			appearance.Canvas.RawStream.Dictionary.SetValue("/Filter", "/FlateDecode");
 		}
 	}

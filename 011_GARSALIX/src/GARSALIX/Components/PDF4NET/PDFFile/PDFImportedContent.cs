@@ -123,7 +123,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
                     formx.GraphicsContainerObject.InternalStream.WriteByte((byte)' ');
                 }
                 byte[] wholearr = formx.GraphicsContainerObject.InternalStream.ToArray();
-                byte[] wholedeflate = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(wholearr);
+                byte[] wholedeflate = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(wholearr);
                 formx.GraphicsContainerObject.Stream = wholedeflate;
                 // The stream now holds deflated bytes, so the filter must be declared for readers
                 // to decode it.

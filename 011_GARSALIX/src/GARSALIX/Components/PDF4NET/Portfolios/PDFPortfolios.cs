@@ -61,7 +61,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                 }
                 // Each key is encoded and prefixed with '/' so it matches the stored name form;
                 // AttributeKeys reverses both steps.
-                attributeKey = "/" + PDFIO.pdf4net_symbol01(attributeKey);
+                attributeKey = "/" + PDFIO.EscapeName(attributeKey);
                 return attributesDictionary[attributeKey];
             }
             set
@@ -80,7 +80,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                         "attributeKey",
                         "'Type' is a reserved key, it cannot be used as an attribute key.");
                 }
-                attributeKey = "/" + PDFIO.pdf4net_symbol01(attributeKey);
+                attributeKey = "/" + PDFIO.EscapeName(attributeKey);
                 // Assigning null removes the key instead of storing a null entry.
                 if (value != null)
                 {
@@ -110,7 +110,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                     {
                         // The leading '/' is dropped and the name decoded, giving keys in the same
                         // form the indexer accepts.
-                        string key = PDFIO.pdf4net_symbol02(allKeys[i].Substring(1));
+                        string key = PDFIO.UnescapeName(allKeys[i].Substring(1));
                         keys.Add(key);
                     }
                 }
@@ -317,7 +317,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                         "fieldKey", "Field key cannot be null or empty.");
                 }
                 // An unknown key returns null instead of throwing.
-                fieldKey = "/" + PDFIO.pdf4net_symbol01(fieldKey);
+                fieldKey = "/" + PDFIO.EscapeName(fieldKey);
                 if (fieldsCollection.ContainsKey(fieldKey))
                 {
                     return fieldsCollection[fieldKey];
@@ -340,7 +340,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                         "fieldKey",
                         "'Type' is a reserved key, it cannot be used as a field key.");
                 }
-                fieldKey = "/" + PDFIO.pdf4net_symbol01(fieldKey);
+                fieldKey = "/" + PDFIO.EscapeName(fieldKey);
                 if (value != null)
                 {
                     // The field's dictionary goes into the PDF schema and the wrapper goes into
@@ -425,7 +425,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                 {
                     // Each key is returned without its '/' and decoded, because callers use this
                     // list to remove fields by the same plain key.
-                    keys[i] = PDFIO.pdf4net_symbol02(keys[i].Substring(1));
+                    keys[i] = PDFIO.UnescapeName(keys[i].Substring(1));
                 }
                 return keys;
             }
@@ -709,7 +709,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                         {
                             @field = @field.Substring(1);
                         }
-                        @field = PDFIO.pdf4net_symbol02(@field);
+                        @field = PDFIO.UnescapeName(@field);
                         fields[i] = @field;
                     }
 
@@ -728,7 +728,7 @@ namespace GARSALIX.Components.PDF4NET.Portfolios
                 PDFArray sf = new PDFArray();
                 for (int i = 0; i < value.Length; i++)
                 {
-                    string fieldName = "/" + PDFIO.pdf4net_symbol01(value[i]);
+                    string fieldName = "/" + PDFIO.EscapeName(value[i]);
                     sf.Add(new PDFName(fieldName));
                 }
                 sortInformationDictionary["/S"] = sf;

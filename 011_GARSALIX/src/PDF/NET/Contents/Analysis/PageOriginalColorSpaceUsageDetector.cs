@@ -169,7 +169,7 @@ namespace PDF.NET.Contents.Analysis
 						// cannot recurse without end.
 						if (subType == "/Form" && !formsInProgress.Contains(obj))
 						{
-							byte[] rawData = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(obj.Stream, obj.Dictionary.GetValue("/Filter", ""));
+							byte[] rawData = GARSALIX.Components.PDF4NET.PDFIO.DecodeFilters(obj.Stream, obj.Dictionary.GetValue("/Filter", ""));
 
 							// The form is scanned with its own resources; when it has none, its
 							// own Do operators find nothing.

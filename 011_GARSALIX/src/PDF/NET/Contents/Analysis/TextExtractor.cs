@@ -237,7 +237,7 @@ namespace PDF.NET.Contents.Analysis
 						if( subtype == "/Form" && !this.formsInProgress.Contains( formId ) ) // form xobject not already being executed
 						{
 							// execute form procedures
-							byte[] buffer = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00( xobjCos.Stream, xobjCos.Dictionary.GetValue( "/Filter", "" ) );
+							byte[] buffer = GARSALIX.Components.PDF4NET.PDFIO.DecodeFilters( xobjCos.Stream, xobjCos.Dictionary.GetValue( "/Filter", "" ) );
 							// The form gets its own resources but shares the cache, so fonts
 							// loaded once are reused across forms.
 							TextExtractor parser = new TextExtractor( buffer, xobjCos.Dictionary.GetValue( "/Resources", (PDFDictionary)null ), this.sharedCache );

@@ -232,7 +232,7 @@ namespace PDF.NET.Contents.Processing
             {
                 // The name value starts with its slash, which Substring(1) drops before the name
                 // is decoded.
-                font.FontName = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(baseFontName.Substring(1));
+                font.FontName = GARSALIX.Components.PDF4NET.PDFIO.UnescapeName(baseFontName.Substring(1));
                 font.BaseFont = font.FontName;
                 // Subset fonts carry a tag before a '+' in their name. BaseFont drops the tag so
                 // it matches the standard font name, while FontName keeps the full name.
@@ -446,7 +446,7 @@ namespace PDF.NET.Contents.Processing
             PDFCosObject cidToGidObject = fontDict["/CIDToGIDMap"] as PDFCosObject;
             if (cidToGidObject != null)
             {
-                gidMap = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(cidToGidObject.Stream,
+                gidMap = GARSALIX.Components.PDF4NET.PDFIO.DecodeFilters(cidToGidObject.Stream,
                     cidToGidObject.Dictionary.GetValue("/Filter", ""));
             }
 
@@ -469,7 +469,7 @@ namespace PDF.NET.Contents.Processing
             PDFCosObject toUnicodeObject = fontDict["/ToUnicode"] as PDFCosObject;
             if (toUnicodeObject != null)
             {
-                byte[] toUnicodeBytes = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(toUnicodeObject.Stream,
+                byte[] toUnicodeBytes = GARSALIX.Components.PDF4NET.PDFIO.DecodeFilters(toUnicodeObject.Stream,
                     toUnicodeObject.Dictionary.GetValue("/Filter", ""));
                 // If the ToUnicode stream fails to parse, the error is ignored and the mappings
                 // set earlier stay in place.

@@ -269,7 +269,7 @@ namespace GARSALIX.Components.PDF4NET.Forms.XFA
         private PDFCosObject CreateCosObjectFromXMlString(string key, string data)
         {
             PDFCosObject cosObject = new PDFCosObject();
-            cosObject.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(System.Text.Encoding.UTF8.GetBytes(data));
+            cosObject.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(System.Text.Encoding.UTF8.GetBytes(data));
 
             cosObject.Dictionary.SetValue("/Filter", "/FlateDecode");
             cosObject.Dictionary.SetValue("/Type", "/EmbeddedFile");

@@ -222,7 +222,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
             PDFDictionary pdfFontDescriptorDict = pdfDictionary1.GetDictionary("/FontDescriptor", null);
 
-            string strFontName = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(pdfFontDescriptorDict.GetString("/FontName", "/").Substring(1));
+            string strFontName = GARSALIX.Components.PDF4NET.PDFIO.UnescapeName(pdfFontDescriptorDict.GetString("/FontName", "/").Substring(1));
             string fontBBox = pdfFontDescriptorDict.GetString("/FontBBox", "[0 0 0 0]");
             double ascent = pdfFontDescriptorDict.GetDouble("/Ascent", 0);
             double descent = pdfFontDescriptorDict.GetDouble("/Descent", 0);

@@ -133,7 +133,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
             PDFCosObject fontDescriptorDict = new PDFCosObject();
             fontDescriptorDict.Dictionary.SetName("/Type", "/FontDescriptor");
-            fontDescriptorDict.Dictionary.SetName("/FontName", "/" + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(pfmFile.FontName));
+            fontDescriptorDict.Dictionary.SetName("/FontName", "/" + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(pfmFile.FontName));
             fontDescriptorDict.Dictionary.SetDouble("/CapHeight", pfmFile.CapHeight);
             fontDescriptorDict.Dictionary.SetDouble("/Ascent", pfmFile.Ascender);
             fontDescriptorDict.Dictionary.SetDouble("/Descent", pfmFile.Descender);
@@ -150,7 +150,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 // and /Length3 of the embedded stream.
                 MemoryStream mstream = PfbFontReader.pdf4net_symbol00(fontDataFile, out lengths);
                 PDFCosObject fontFileDict = new PDFCosObject();
-                fontFileDict.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(mstream.ToArray());
+                fontFileDict.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(mstream.ToArray());
                 mstream.Close();
                 fontFileDict.Dictionary.SetName("/Filter", "/FlateDecode");
                 fontFileDict.Dictionary.SetInt("/Length1", lengths[0]);
@@ -162,8 +162,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             PDFCosObject fontDict = new PDFCosObject();
             fontDict.Dictionary.SetName("/Type", "/Font");
             fontDict.Dictionary.SetName("/Subtype", "/Type1");
-            fontDict.Dictionary.SetName("/BaseFont", "/" + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(pfmFile.FontName));
-            fontDict.Dictionary.SetName("/Name", "/" + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(pfmFile.FontName));
+            fontDict.Dictionary.SetName("/BaseFont", "/" + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(pfmFile.FontName));
+            fontDict.Dictionary.SetName("/Name", "/" + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(pfmFile.FontName));
             // Widths are indexed by single WinAnsi byte codes, which is why the text methods below
             // encode with code page 1252.
             fontDict.Dictionary.SetName("/Encoding", "/WinAnsiEncoding");
@@ -182,7 +182,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             if (fontDescriptorDict != null)
             {
                 string
-                    fontName = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(fontDescriptorDict.GetValue("/FontName", "/").Substring(1));
+                    fontName = GARSALIX.Components.PDF4NET.PDFIO.UnescapeName(fontDescriptorDict.GetValue("/FontName", "/").Substring(1));
                 string fontBBox = fontDescriptorDict.GetValue("/FontBBox", "[0 0 0 0]");
                 double ascent = fontDescriptorDict.GetValue("/Ascent", 0.0), descent = fontDescriptorDict.GetValue("/Descent", 0.0), leading = fontDescriptorDict.GetValue("/Leading", 0.0), 
                     capHeight = fontDescriptorDict.GetValue("/CapHeight", 0.0), xHeight = fontDescriptorDict.GetValue("/XHeight", 0.0), 

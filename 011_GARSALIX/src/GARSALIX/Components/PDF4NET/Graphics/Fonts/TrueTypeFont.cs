@@ -341,7 +341,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             if (fd != null)
             {
                 // font name
-                string fontName = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(fd.GetValue("/FontName", "/").Substring(1));
+                string fontName = GARSALIX.Components.PDF4NET.PDFIO.UnescapeName(fd.GetValue("/FontName", "/").Substring(1));
                 // font bounding box
                 string fontBBox = fd.GetValue("/FontBBox", "[0 0 0 0]");
                 // font ascent

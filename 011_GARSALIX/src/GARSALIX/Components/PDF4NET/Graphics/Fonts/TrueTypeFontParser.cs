@@ -405,7 +405,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                     tag.Append((char)('A' + random.Next(26)));
                 subsetTag = tag.ToString();
             }
-            string baseFont = "/" + (embed ? subsetTag + "+" : "") + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(postScriptName);
+            string baseFont = "/" + (embed ? subsetTag + "+" : "") + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(postScriptName);
 
             PDFCosObject descriptor = new PDFCosObject();
             descriptor.Dictionary.SetName("/Type", "/FontDescriptor");
@@ -491,7 +491,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             cmap.Append("endcmap\nCMapName currentdict /CMap defineresource pop\nend\nend\n");
             PDFCosObject toUnicode = new PDFCosObject();
             byte[] data = Encoding.ASCII.GetBytes(cmap.ToString());
-            toUnicode.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(data);
+            toUnicode.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(data);
             toUnicode.Dictionary.SetName("/Filter", "/FlateDecode");
             return toUnicode;
         }

@@ -83,7 +83,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 			{
 				// Substring(1) drops the leading slash of the name, so the "/" default yields an
 				// empty string.
-				string fontName = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol02(fontDescriptor.GetValue("/FontName", "/").Substring(1));
+				string fontName = GARSALIX.Components.PDF4NET.PDFIO.UnescapeName(fontDescriptor.GetValue("/FontName", "/").Substring(1));
                 // A missing bounding box becomes all zeros.
                 string fontBBox = fontDescriptor.GetValue("/FontBBox", "[0 0 0 0]");
                 double ascent = fontDescriptor.GetValue("/Ascent", 0.0);
