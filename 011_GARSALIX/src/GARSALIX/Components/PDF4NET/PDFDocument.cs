@@ -346,7 +346,7 @@ namespace GARSALIX.Components.PDF4NET {
 		/// The document ID in hexadecimal form.
 		/// </summary>
 		public string ID {
-			get { return PDFStringHelper.faj(documentId); }
+			get { return PDFStringHelper.BytesToHex(documentId); }
 		}
 
 		/// <summary>
@@ -1673,7 +1673,7 @@ namespace GARSALIX.Components.PDF4NET {
 							Array.Copy(signedCmsBytes, newSignedCms, signedCmsBytes.Length);
 							signedCmsBytes = newSignedCms;
 						}
-						string signedCmsAsString = PDFStringHelper.pdf4net_symbol01(signedCmsBytes);
+						string signedCmsAsString = PDFStringHelper.BytesToHexToken(signedCmsBytes);
 						stream.Seek(signature.ContentsStartOffset, SeekOrigin.Begin);
 						byte[] signedCmsAsByteArray = Encoding.ASCII.GetBytes(signedCmsAsString);
 						stream.Write(signedCmsAsByteArray, 0, signedCmsAsByteArray.Length);
@@ -1927,7 +1927,7 @@ namespace GARSALIX.Components.PDF4NET {
                 return "";
             }
             int pageNumber = pageNumberingRanges[pageRange].StartPageNumber + (pageIndex - pageNumberingRanges[pageRange].StartPageIndex);
-            string pageNumberAsString = PDFStringHelper.pdf4net_symbol00(pageNumber, pageNumberingRanges[pageRange].NumberingStyle);
+            string pageNumberAsString = PDFStringHelper.PageLabelText(pageNumber, pageNumberingRanges[pageRange].NumberingStyle);
             return pageNumberingRanges[pageRange].PageNumberPrefix + pageNumberAsString + pageNumberingRanges[pageRange].PageNumberSuffix;
         }
 

@@ -15,7 +15,7 @@ namespace GARSALIX.Components.PDF4NET
         /// The bytes of a text string: one byte per character when all characters fit in a byte,
         /// otherwise UTF-16BE with its byte order mark. Null gives no bytes.
         /// </summary>
-        internal static byte[] fai(string text)
+        internal static byte[] TextToBytes(string text)
         {
             if (text == null)
                 return new byte[0];
@@ -41,7 +41,7 @@ namespace GARSALIX.Components.PDF4NET
         /// The text of PDF string bytes: UTF-16BE when they start with the byte order mark,
         /// otherwise one character per byte.
         /// </summary>
-        internal static string pdf4net_symbol02(byte[] data)
+        internal static string BytesToText(byte[] data)
         {
             if (data == null)
                 return "";
@@ -54,13 +54,13 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>The bytes as a hexadecimal string token, for example "&lt;0A1B&gt;".</summary>
-        internal static string pdf4net_symbol01(byte[] data)
+        internal static string BytesToHexToken(byte[] data)
         {
             return Cos.PDFEncoding.BytesToHexString(data);
         }
 
         /// <summary>The bytes as hexadecimal text without brackets, for example "0A1B".</summary>
-        internal static string faj(byte[] data)
+        internal static string BytesToHex(byte[] data)
         {
             StringBuilder hex = new StringBuilder(data.Length * 2);
             foreach (byte b in data)
@@ -72,7 +72,7 @@ namespace GARSALIX.Components.PDF4NET
         /// The label text of a page number in a numbering style: 1 2 3, I II III, i ii iii,
         /// A .. Z AA .., a .. z aa ..; None gives no text.
         /// </summary>
-        internal static string pdf4net_symbol00(int pageNumber, PDFNumberingStyle style)
+        internal static string PageLabelText(int pageNumber, PDFNumberingStyle style)
         {
             switch (style)
             {
@@ -117,7 +117,7 @@ namespace GARSALIX.Components.PDF4NET
         }
 
         /// <summary>A number token as a double (invariant culture); 0 when it is no number.</summary>
-        internal static double pdf4net_symbol00(byte[] data)
+        internal static double ParseDouble(byte[] data)
         {
             double value;
             if (data == null || !double.TryParse(Encoding.ASCII.GetString(data), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
@@ -129,7 +129,7 @@ namespace GARSALIX.Components.PDF4NET
         /// The bytes of a string token: a literal string "(...)" with its escapes resolved, or a
         /// hexadecimal string "&lt;...&gt;".
         /// </summary>
-        internal static byte[] fak(byte[] token)
+        internal static byte[] StringTokenToBytes(byte[] token)
         {
             MemoryStream output = new MemoryStream();
             if (token.Length > 0 && token[0] == '<')

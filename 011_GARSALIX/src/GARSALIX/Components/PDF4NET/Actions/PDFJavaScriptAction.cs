@@ -71,7 +71,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
 
                 // Throws if /JS is not a stream; actions loaded or created by this class always
                 // have one.
-                return GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol02(cos.DecodedStream);
+                return GARSALIX.Components.PDF4NET.PDFStringHelper.BytesToText(cos.DecodedStream);
             }
             set
             {

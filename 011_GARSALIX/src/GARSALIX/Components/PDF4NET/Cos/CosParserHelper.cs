@@ -792,7 +792,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			}
 			byte[] bytes = new byte[end - index];
 			Array.Copy(data, index, bytes, 0, bytes.Length);
-			bytes = GARSALIX.Components.PDF4NET.PDFStringHelper.fak(bytes);
+			bytes = GARSALIX.Components.PDF4NET.PDFStringHelper.StringTokenToBytes(bytes);
 			byte[] result = new byte[bytes.Length + 1];
 			// The '#' prefix marks the result as a converted string so GetNextToken later reports
 			// it as a String.

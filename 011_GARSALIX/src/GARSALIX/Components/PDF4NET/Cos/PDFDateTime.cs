@@ -48,7 +48,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			string date		= ToString();
 			// The date string is converted to bytes, then encoded for objID at generation 0 before
 			// it is escaped.
-			byte[] byteData	= GARSALIX.Components.PDF4NET.PDFStringHelper.fai(date);
+			byte[] byteData	= GARSALIX.Components.PDF4NET.PDFStringHelper.TextToBytes(date);
 			byteData		= GARSALIX.Components.PDF4NET.PDFIO.EncryptData(securityManager, (int)objID, 0, byteData);
 			// The bytes are written as a literal string in parentheses; line feed, return, tab,
 			// backspace, form feed, backslash and parentheses are escaped with a backslash so

@@ -587,7 +587,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             {
                 objectID = objectID + 1;
             }
-            string documentHash = PDFStringHelper.pdf4net_symbol01(fileIdentifier);
+            string documentHash = PDFStringHelper.BytesToHexToken(fileIdentifier);
             tempString = string.Format(System.Globalization.CultureInfo.InvariantCulture,
                 "trailer\n<<\n/Size {0}\n/Root {1} 0 R\n{4}{5}{6}/ID [{3}{3}]\n>>\nstartxref\n{2}\n%%EOF", objectID, catalog.ObjectID, xrefOffset,
                 documentHash, tempEncrypt, tempInfo, tempPrev);
@@ -624,7 +624,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             objectID = objectID + 1;
             trailer.Dictionary.SetInt("/Size", (int)objectID);
             trailer.Dictionary.SetCosObject("/Root", (PDFCosObject)catalog);
-            string documentHash = PDFStringHelper.pdf4net_symbol01(fileIdentifier);
+            string documentHash = PDFStringHelper.BytesToHexToken(fileIdentifier);
             trailer.Dictionary.SetStringAsData("/ID", string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0}{0}]", documentHash));
             string startxref = string.Format(System.Globalization.CultureInfo.InvariantCulture, "startxref\n{0}\n%%EOF", xrefOffset);
             trailer.WriteObject(scope, null, trailer.ObjectID);
@@ -995,7 +995,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                         break;
                     case PDFType.String:
                         byte[] buffer2 = DecodeString(buffer, "", (int)objectNumber, (int)generation);
-                        pdfObject = new PDFString(PDFStringHelper.pdf4net_symbol02(buffer2));
+                        pdfObject = new PDFString(PDFStringHelper.BytesToText(buffer2));
                         (pdfObject as PDFString).BinaryValue = buffer2;
                         break;
                     default:
@@ -1277,7 +1277,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         {
             if (buffer == null)
             {
-                return PDFStringHelper.fai(value);
+                return PDFStringHelper.TextToBytes(value);
             }
 
             byte[] buffer2 = new byte[buffer.Length - 1];

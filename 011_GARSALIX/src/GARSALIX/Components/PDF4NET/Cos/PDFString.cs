@@ -144,7 +144,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  {
  // The binary value takes priority over the text when both are set, so the length must come from
  // the same bytes that get written.
- byte[] bytes = GARSALIX.Components.PDF4NET.PDFStringHelper.fai(text);
+ byte[] bytes = GARSALIX.Components.PDF4NET.PDFStringHelper.TextToBytes(text);
  if (binary != null)
  {
  bytes = binary;
@@ -160,7 +160,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  /// <param name="objectIndex">The index of the current object being written.</param>
  internal override void WriteObject(PDFWriterContext writer, PDFSecurityManager securityManager, long objectIndex)
  {
- byte[] data = GARSALIX.Components.PDF4NET.PDFStringHelper.fai(text);
+ byte[] data = GARSALIX.Components.PDF4NET.PDFStringHelper.TextToBytes(text);
  if (binary != null)
  {
  data = binary;

@@ -831,7 +831,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 			byte[] fdfHeader = Encoding.ASCII.GetBytes("%FDF-1.2\n");
 			stream.Write(fdfHeader, 0, fdfHeader.Length);
 			StringBuilder sb = new StringBuilder();
-			sb.AppendFormat("1 0 obj<</FDF <</F <{0}> /ID [<{1}><{1}>] /Fields [", PDFStringHelper.faj(PDFEncoding.StringToBytes(pdfFilename)), document.ID);
+			sb.AppendFormat("1 0 obj<</FDF <</F <{0}> /ID [<{1}><{1}>] /Fields [", PDFStringHelper.BytesToHex(PDFEncoding.StringToBytes(pdfFilename)), document.ID);
 			fdfHeader = Encoding.ASCII.GetBytes(sb.ToString());
 			stream.Write(fdfHeader, 0, fdfHeader.Length);
 

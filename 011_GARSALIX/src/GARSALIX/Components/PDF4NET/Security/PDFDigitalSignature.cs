@@ -31,7 +31,7 @@ namespace GARSALIX.Components.PDF4NET.Security
 			this.signatureObject.Dictionary.SetName("/SubFilter", "/adbe.pkcs7.sha1");
 			// This time is taken at construction, not when the signature is applied.
 			this.signatureObject.Dictionary.SetDate("/M", DateTime.Now);
-			string text = PDFStringHelper.pdf4net_symbol01(new byte[this.contentsLength]);
+			string text = PDFStringHelper.BytesToHexToken(new byte[this.contentsLength]);
 			this.signatureObject.Dictionary.SetStringAsData("/Contents", text);
 		}
 

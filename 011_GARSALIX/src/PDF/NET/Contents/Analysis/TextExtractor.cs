@@ -162,12 +162,12 @@ namespace PDF.NET.Contents.Analysis
 		{
 			double[] matrixItems = new double[ 6 ];
 			// Operands come off the stack in reverse, so f is popped first and a last.
-			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // f
-			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // e
-			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // d
-			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // c
-			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // b
-			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // a
+			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // f
+			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // e
+			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // d
+			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // c
+			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // b
+			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // a
 			Matrix curTr = new Matrix( (float)( matrixItems[ 0 ] ), (float)( matrixItems[ 1 ] ), (float)( matrixItems[ 2 ] ),
 			                           (float)( matrixItems[ 3 ] ), (float)( matrixItems[ 4 ] ), (float)( matrixItems[ 5 ] ) );
 			// Prepend applies the new matrix before the existing transform, which is the order cm
@@ -295,12 +295,12 @@ namespace PDF.NET.Contents.Analysis
 		private void SetTextMatrix()
 		{
 			double[] matrixItems = new double[ 6 ];
-			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // f
-			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // e
-			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // d
-			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // c
-			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // b
-			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() ); // a
+			matrixItems[ 5 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // f
+			matrixItems[ 4 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // e
+			matrixItems[ 3 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // d
+			matrixItems[ 2 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // c
+			matrixItems[ 1 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // b
+			matrixItems[ 0 ] = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() ); // a
 
 			//start from the gdi transform matrix
 			base.ActiveGraphicState.TextMatrix = base.ActiveGraphicState.GdiMatrix.Clone();
@@ -315,32 +315,32 @@ namespace PDF.NET.Contents.Analysis
 
 		private void SetCharSpacing()
 		{
-			double charSpacing = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double charSpacing = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.CharSpacing = charSpacing;
 		}
 
 		private void SetWordSpacing()
 		{
-			double wordSpacing = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double wordSpacing = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.WordSpacing = wordSpacing;
 		}
 
 		private void SetTextScaling()
 		{
-			double scaling = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double scaling = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.TextScaling = scaling;
 
 		}
 
 		private void SetTextLeading()
 		{
-			double leading = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double leading = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.TextLeading = leading;
 		}
 
 		private void SetFont()
 		{
-			double fontSize = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double fontSize = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
 			string fontLabel = System.Text.Encoding.ASCII.GetString((byte[])operandStack.Pop()); // get name assigned to font label in resource dict
 
 			PDF.NET.Contents.Processing.PdfFont fontData = null;
@@ -378,16 +378,16 @@ namespace PDF.NET.Contents.Analysis
 		/// </summary>
 		private void MoveTextPosition()
 		{
-			double ty = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
-			double tx = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double ty = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
+			double tx = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
 			base.ActiveGraphicState.TextMatrix.Translate( (float)( tx ), (float)( ty ), MatrixOrder.Prepend );
 			base.ActiveGraphicState.TextDrawMatrix = base.ActiveGraphicState.TextMatrix.Clone();
 		}
 
 		private void MoveTextPositionSetLeading()
 		{
-			double ty = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
-			double tx = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double ty = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
+			double tx = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
 
 			base.ActiveGraphicState.TextMatrix.Translate( (float)( tx ), (float)( ty ), MatrixOrder.Prepend );
 			// TD sets the leading to the negative of the vertical offset, so a following T* moves
@@ -415,8 +415,8 @@ namespace PDF.NET.Contents.Analysis
 			//pop last operand as buffer to store text
 			byte[] strData = (byte[])operandStack.Pop();
 
-			double charSpaceDouble = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
-			double wordspace = GARSALIX.Components.PDF4NET.PDFStringHelper.pdf4net_symbol00( (byte[])operandStack.Pop() );
+			double charSpaceDouble = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
+			double wordspace = GARSALIX.Components.PDF4NET.PDFStringHelper.ParseDouble( (byte[])operandStack.Pop() );
 
 			base.ActiveGraphicState.WordSpacing = wordspace;
 			base.ActiveGraphicState.CharSpacing = charSpaceDouble;
