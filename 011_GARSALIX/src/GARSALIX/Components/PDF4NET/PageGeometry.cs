@@ -580,8 +580,8 @@ namespace GARSALIX.Components.PDF4NET
 
                     if (font != null)
                     {
-                        GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol02 fontData =
-                            font["/PDF4NET:TTP"] as GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol02;
+                        GARSALIX.Components.PDF4NET.Cos.PDFDataHolder fontData =
+                            font["/PDF4NET:TTP"] as GARSALIX.Components.PDF4NET.Cos.PDFDataHolder;
 
                         if (fontData != null)
                         {

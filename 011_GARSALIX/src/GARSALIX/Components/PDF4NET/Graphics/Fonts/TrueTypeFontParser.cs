@@ -464,7 +464,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 font.Dictionary.SetCosObject("/FontDescriptor", descriptor);
             }
             if (embed)
-                font.Dictionary.SetObject("/PDF4NET:TTP", new GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol02(this));
+                font.Dictionary.SetObject("/PDF4NET:TTP", new GARSALIX.Components.PDF4NET.Cos.PDFDataHolder(this));
             return font;
         }
 

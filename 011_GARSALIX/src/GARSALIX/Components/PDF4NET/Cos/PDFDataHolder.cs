@@ -5,16 +5,16 @@ using GARSALIX.Components.PDF4NET.Security;
 
 namespace GARSALIX.Components.PDF4NET.Cos 
 {	
-	internal class pdf4net_symbol02 : PDFObject 
+	internal class PDFDataHolder : PDFObject 
 	{
 		#region Members
 		private object m_data;	// an object
 		#endregion
 
 		#region Public Methods
-		internal pdf4net_symbol02() {}
+		internal PDFDataHolder() {}
 
-		internal pdf4net_symbol02(object data) 
+		internal PDFDataHolder(object data) 
 		{
 			m_data = data;
 		}
@@ -56,7 +56,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         protected internal override PDFObject CloneObject(System.Collections.Hashtable cloningCache)
         {
             // The cache is not used; Data is passed on by reference, not copied.
-            return new pdf4net_symbol02(m_data);
+            return new PDFDataHolder(m_data);
         }
 
         /// <summary>Returns true if given object is a logical match with this object.</summary>
@@ -64,7 +64,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
         /// <returns>true when logical match.</returns>
         protected internal override bool IsLogicalMatch(PDFObject objectToMatch)
         {
-            pdf4net_symbol02 other = objectToMatch as pdf4net_symbol02;
+            PDFDataHolder other = objectToMatch as PDFDataHolder;
             // Returns true for any null object, including this one, and false for any other type.
             return other != null;
         }
