@@ -281,7 +281,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Assigns object IDs starting with the pages and then the remaining catalog entries.</summary>
-		internal long pdf4net_symbol09(PDFWriterContext context, long nextObjectID)
+		internal long EstimateCatalogLength(PDFWriterContext context, long nextObjectID)
 		{
 			// The catalog must have /Pages with /Kids; a null from either lookup makes the
 			// dereference throw.
@@ -362,7 +362,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Releases resources associated with this cos object.</summary>
-		internal void end()
+		internal void ResetObjectIDs()
 		{
 			// An object with no ID is not reset and its children are not walked, which also ends
 			// cycles.
@@ -370,43 +370,43 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			m_objectID		= 0;
 			// Marked modified so that the next incremental save gives it a new number.
 			m_bModified		= true;
-			pdf4net_symbol09(Dictionary);
+			ResetObjectIDs(Dictionary);
 		}
 
-		internal void pdf4net_symbol09(PDFDictionary dictionary)
+		internal void ResetObjectIDs(PDFDictionary dictionary)
 		{
 			string [] keys	= dictionary.Keys;
 			foreach (string key in keys)
 			{
 				PDFCosObject cosObject	= dictionary.GetValue(key, (PDFCosObject)null);
-				if (cosObject != null) cosObject.end();
+				if (cosObject != null) cosObject.ResetObjectIDs();
 				else
 				{
 					PDFDictionary PDFDictionaryChild	= dictionary.GetValue(key, (PDFDictionary)null);
-					if (PDFDictionaryChild != null) pdf4net_symbol09(PDFDictionaryChild);
+					if (PDFDictionaryChild != null) ResetObjectIDs(PDFDictionaryChild);
 					else
 					{
 						PDFArray arrayChild = dictionary.GetValue(key, (PDFArray)null);
-						if (arrayChild != null)	pdf4net_symbol04(arrayChild);
+						if (arrayChild != null)	ResetObjectIDs(arrayChild);
 					}
 				}
 			}
 		}
 
-		internal void pdf4net_symbol04(PDFArray arr)
+		internal void ResetObjectIDs(PDFArray arr)
 		{
 			for (int index = 0; index < arr.Length; index++)
 			{
 				PDFCosObject cosObject	= arr.GetItem(index) as PDFCosObject;
-				if (cosObject != null) cosObject.end();
+				if (cosObject != null) cosObject.ResetObjectIDs();
 				else
 				{
 					PDFDictionary dictionary	= arr.GetItem(index) as PDFDictionary;
-					if (dictionary != null) pdf4net_symbol09(dictionary);
+					if (dictionary != null) ResetObjectIDs(dictionary);
 					else
 					{
 						PDFArray childArray	= arr.GetItem(index) as PDFArray;
-						if (childArray != null)	pdf4net_symbol04(childArray);
+						if (childArray != null)	ResetObjectIDs(childArray);
 					}
 				}
 			}
@@ -515,7 +515,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 		}
 
 		/// <summary>Collects the objects reachable from a dictionary.</summary>
-		internal virtual void pdf4net_symbol07(PDFDictionary dictionary, PDFWriterContext context, PDFSecurityManager securityManager)
+		internal virtual void CollectReachableObjects(PDFDictionary dictionary, PDFWriterContext context, PDFSecurityManager securityManager)
 		{
 			dictionary.GetValue("/Type", "");
 			// A breadth-first walk over a work list. Objects are added again each time they are

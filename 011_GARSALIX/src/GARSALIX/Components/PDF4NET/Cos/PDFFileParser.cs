@@ -277,7 +277,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
         internal void EndSave(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
         {
-            writer.LastAssignedObjectID = catalog.pdf4net_symbol09(writer, writer.LastAssignedObjectID);
+            writer.LastAssignedObjectID = catalog.EstimateCatalogLength(writer, writer.LastAssignedObjectID);
             catalog.WriteObject(writer, securityManager, catalog.ObjectID);
             string xrefValues = string.Format(System.Globalization.CultureInfo.InvariantCulture, "xref\n0 {0}\n0000000000 65535 f \n", writer.LastAssignedObjectID);
             xrefOffset = writer.DestinationStream.Position;
@@ -2663,7 +2663,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             }
 
             cosPage.ObjectID = -1;
-            cosPage.end();
+            cosPage.ResetObjectIDs();
             return cosPage;
         }
 
