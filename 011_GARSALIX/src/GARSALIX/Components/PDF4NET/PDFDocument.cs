@@ -1386,8 +1386,8 @@ namespace GARSALIX.Components.PDF4NET {
         }
 
         private void ValidatePDFA() {
-            pdf4net_symbol021.pdf4net_symbol001 validator = new pdf4net_symbol021.pdf4net_symbol001();
-            List<PDFA.PDFAValidationError> errors = validator.pdf4net_symbol00(this);
+            PDFA.PDFAValidator validator = new PDFA.PDFAValidator();
+            List<PDFA.PDFAValidationError> errors = validator.Validate(this);
             if (errors.Count > 0) {
                 throw new PDFInvalidPDFAFormatException("Document cannot be saved in PDF-A format.", errors);
             }

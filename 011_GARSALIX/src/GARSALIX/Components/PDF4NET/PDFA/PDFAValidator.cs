@@ -1,4 +1,4 @@
-namespace pdf4net_symbol021
+namespace GARSALIX.Components.PDF4NET.PDFA
 {
     using System;
     using System.Collections.Generic;
@@ -12,7 +12,7 @@ namespace pdf4net_symbol021
     /// PDFAValidationError per violation found; an error kind can appear several times when several
     /// objects break the same rule.
     /// </summary>
-    class pdf4net_symbol001
+    class PDFAValidator
     {
         private List<PDFAValidationError> errors;
         /// <summary>
@@ -29,12 +29,12 @@ namespace pdf4net_symbol021
         private bool hasRgbOutputProfile;
         private bool hasCmykOutputProfile;
 
-        internal pdf4net_symbol001()
+        internal PDFAValidator()
         {
             errors = new List<PDFAValidationError>();
         }
 
-        internal List<PDFAValidationError> pdf4net_symbol00(PDFDocument document)
+        internal List<PDFAValidationError> Validate(PDFDocument document)
         {
             // The same list instance is returned each call, so a caller that keeps a result sees
             // it cleared and refilled by the next validation.
@@ -55,7 +55,7 @@ namespace pdf4net_symbol021
         /// Clears and returns the shared list without inspecting the file, so the result is always
         /// empty.
         /// </summary>
-        internal List<PDFAValidationError> pdf4net_symbol00(PDFFile file)
+        internal List<PDFAValidationError> Validate(PDFFile file)
         {
             errors.Clear();
 
