@@ -119,7 +119,7 @@ namespace GARSALIX.Components.PDF4NET
 
 		#endregion
 
-		internal void pdf4net_symbol00(Stream stream)
+		internal void WriteDocumentInfoRdf(Stream stream)
 		{
 			StringBuilder result = new StringBuilder(1024);
 			DateTimeFormatInfo dateFormat = new DateTimeFormatInfo();
@@ -160,7 +160,7 @@ namespace GARSALIX.Components.PDF4NET
 			// The bytes attribute holds twelve zeros as room for the packet length; it gets
 			// overwritten once the total size is known.
 			writeStringToStream(stream, "<?xpacket begin='' id='W5M0MpCehiHzreSzNTczkc9d' bytes='000000000000'?>\r<rdf:RDF xmlns:rdf='http://www.w3.org/1999/02/22-rdf-syntax-ns#' xmlns:iX='http://ns.adobe.com/iX/1.0/'>\r");
-			this.pdf4net_symbol00(stream);
+			this.WriteDocumentInfoRdf(stream);
 			int i;
 			for(i=0;i<_schemas.Count;i++)
 				((PDFMetadataSchema)_schemas[i]).WriteRdf(stream);
