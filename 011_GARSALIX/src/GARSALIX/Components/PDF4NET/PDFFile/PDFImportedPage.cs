@@ -391,36 +391,36 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		public string ExtractText()
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			Matrix matrix = null;
-			double num = 0.0;
+			Matrix previousTextMatrix = null;
+			double previousWidth = 0.0;
 			PDFTextRunCollection pDFTextRunCollection = ExtractTextRuns();
-			Matrix matrix2 = new Matrix();
+			Matrix pageTransform = new Matrix();
 			PDFRectangle pDFRectangle = CropBox;
 			if (pDFRectangle == null)
 			{
 				pDFRectangle = MediaBox;
 			}
-			PageGeometry.BuildPageTransform(pDFRectangle.LLX, pDFRectangle.LLY, pDFRectangle.URX, pDFRectangle.URY, (int)Rotation, matrix2);
+			PageGeometry.BuildPageTransform(pDFRectangle.LLX, pDFRectangle.LLY, pDFRectangle.URX, pDFRectangle.URY, (int)Rotation, pageTransform);
 			for (int i = 0; i < pDFTextRunCollection.Count; i++)
 			{
-				if (matrix != null)
+				if (previousTextMatrix != null)
 				{
-					Matrix matrix3 = matrix2.Clone();
-					matrix3.Multiply(matrix, MatrixOrder.Prepend);
-					Matrix matrix4 = matrix2.Clone();
-					matrix4.Multiply(pDFTextRunCollection[i].TextMatrix, MatrixOrder.Prepend);
-					if (Math.Abs(matrix3.OffsetY - matrix4.OffsetY) > 0.8999999761581421 * pDFTextRunCollection[i].FontSize)
+					Matrix previousPosition = pageTransform.Clone();
+					previousPosition.Multiply(previousTextMatrix, MatrixOrder.Prepend);
+					Matrix currentPosition = pageTransform.Clone();
+					currentPosition.Multiply(pDFTextRunCollection[i].TextMatrix, MatrixOrder.Prepend);
+					if (Math.Abs(previousPosition.OffsetY - currentPosition.OffsetY) > 0.8999999761581421 * pDFTextRunCollection[i].FontSize)
 					{
 						stringBuilder.Append(Environment.NewLine);
 					}
-					else if (Math.Abs(matrix4.OffsetX - (matrix3.OffsetX + num)) > 0.30000001192092896 * pDFTextRunCollection[i].FontSize)
+					else if (Math.Abs(currentPosition.OffsetX - (previousPosition.OffsetX + previousWidth)) > 0.30000001192092896 * pDFTextRunCollection[i].FontSize)
 					{
 						stringBuilder.Append(" ");
 					}
 				}
 				stringBuilder.Append(pDFTextRunCollection[i].Text);
-				matrix = pDFTextRunCollection[i].TextMatrix;
-				num = pDFTextRunCollection[i].PDFBounds.Width;
+				previousTextMatrix = pDFTextRunCollection[i].TextMatrix;
+				previousWidth = pDFTextRunCollection[i].PDFBounds.Width;
 			}
 			return stringBuilder.ToString();
 		}
@@ -436,43 +436,43 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
 		private List<global::pdf4net_symbol05.pdf4net_symbol00> MatchText(string searchText, PDFTextRunCollection textRuns)
 		{
-			Matrix matrix = null;
-			double num = 0.0;
-			Matrix matrix2 = new Matrix();
+			Matrix previousTextMatrix = null;
+			double previousWidth = 0.0;
+			Matrix pageTransform = new Matrix();
 			double[] array = ((CropBox != null) ? CropBox.ToArray() : MediaBox.ToArray());
-			PageGeometry.BuildPageTransform(array[0], array[1], array[2], array[3], (int)Rotation, matrix2);
-			int num2 = 0;
+			PageGeometry.BuildPageTransform(array[0], array[1], array[2], array[3], (int)Rotation, pageTransform);
+			int searchIndex = 0;
 			global::pdf4net_symbol05.pdf4net_symbol00 match = null;
 			List<global::pdf4net_symbol05.pdf4net_symbol00> list = new List<global::pdf4net_symbol05.pdf4net_symbol00>();
 			for (int i = 0; i < textRuns.Count; i++)
 			{
-				bool flag = false;
-				if (matrix != null)
+				bool separatedFromPrevious = false;
+				if (previousTextMatrix != null)
 				{
-					Matrix matrix3 = matrix2.Clone();
-					matrix3.Multiply(matrix, MatrixOrder.Prepend);
-					Matrix matrix4 = matrix2.Clone();
-					matrix4.Multiply(textRuns[i].TextMatrix, MatrixOrder.Prepend);
-					if (Math.Abs(matrix3.OffsetY - matrix4.OffsetY) > 0.8999999761581421 * textRuns[i].FontSize)
+					Matrix previousPosition = pageTransform.Clone();
+					previousPosition.Multiply(previousTextMatrix, MatrixOrder.Prepend);
+					Matrix currentPosition = pageTransform.Clone();
+					currentPosition.Multiply(textRuns[i].TextMatrix, MatrixOrder.Prepend);
+					if (Math.Abs(previousPosition.OffsetY - currentPosition.OffsetY) > 0.8999999761581421 * textRuns[i].FontSize)
 					{
-						flag = true;
+						separatedFromPrevious = true;
 					}
-					else if (Math.Abs(matrix4.OffsetX - (matrix3.OffsetX + num)) > 0.30000001192092896 * textRuns[i].FontSize)
+					else if (Math.Abs(currentPosition.OffsetX - (previousPosition.OffsetX + previousWidth)) > 0.30000001192092896 * textRuns[i].FontSize)
 					{
-						flag = true;
+						separatedFromPrevious = true;
 					}
 				}
-				if (flag)
+				if (separatedFromPrevious)
 				{
-					while (num2 < searchText.Length && (searchText[num2] == ' ' || searchText[num2] == '\r' || searchText[num2] == '\n' || searchText[num2] == '\t'))
+					while (searchIndex < searchText.Length && (searchText[searchIndex] == ' ' || searchText[searchIndex] == '\r' || searchText[searchIndex] == '\n' || searchText[searchIndex] == '\t'))
 					{
-						num2++;
+						searchIndex++;
 					}
 				}
 				string text = textRuns[i].Text.ToLower();
 				for (int j = 0; j < text.Length; j++)
 				{
-					if (text[j] == searchText[num2])
+					if (text[j] == searchText[searchIndex])
 					{
 						if (match == null)
 						{
@@ -480,49 +480,49 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 							match.MatchedTextRun = i;
 							match.MatchPosition = j;
 						}
-						bool flag2 = true;
-						int num3 = Math.Min(text.Length - j, searchText.Length - num2);
-						for (int k = 0; k < num3; k++)
+						bool isMatch = true;
+						int compareLength = Math.Min(text.Length - j, searchText.Length - searchIndex);
+						for (int k = 0; k < compareLength; k++)
 						{
-							if (text[j + k] != searchText[num2 + k])
+							if (text[j + k] != searchText[searchIndex + k])
 							{
-								flag2 = false;
+								isMatch = false;
 								match = null;
-								if (num2 > 0)
+								if (searchIndex > 0)
 								{
 									j--;
 								}
-								num2 = 0;
+								searchIndex = 0;
 								break;
 							}
 						}
-						if (flag2)
+						if (isMatch)
 						{
-							j += num3;
-							if (num3 == searchText.Length - num2)
+							j += compareLength;
+							if (compareLength == searchText.Length - searchIndex)
 							{
 								list.Add(match);
 								match = null;
-								num2 = 0;
+								searchIndex = 0;
 							}
 							else
 							{
-								num2 += num3;
+								searchIndex += compareLength;
 							}
 						}
 					}
 					else
 					{
-						if (num2 > 0)
+						if (searchIndex > 0)
 						{
 							j--;
 						}
-						num2 = 0;
+						searchIndex = 0;
 						match = null;
 					}
 				}
-				matrix = textRuns[i].TextMatrix;
-				num = textRuns[i].PDFBounds.Width;
+				previousTextMatrix = textRuns[i].TextMatrix;
+				previousWidth = textRuns[i].PDFBounds.Width;
 			}
 			return list;
 		}
@@ -531,21 +531,21 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		{
 			for (int i = 0; i < matches.Count; i++)
 			{
-				int num = searchText.Length;
+				int remainingLength = searchText.Length;
 				string text = searchText;
 				int matchPosition = matches[i].MatchPosition;
 				for (int j = matches[i].MatchedTextRun; j < textRuns.Count; j++)
 				{
-					PDFTextRun pDFTextRun = textRuns[j].BreakAt(matchPosition, num);
+					PDFTextRun pDFTextRun = textRuns[j].BreakAt(matchPosition, remainingLength);
 					if (pDFTextRun != null)
 					{
 						matches[i].TextRuns.Add(pDFTextRun);
-						int num2 = text.IndexOf(pDFTextRun.Text);
-						text = text.Substring(num2 + pDFTextRun.Text.Length);
+						int runTextIndex = text.IndexOf(pDFTextRun.Text);
+						text = text.Substring(runTextIndex + pDFTextRun.Text.Length);
 					}
-					num -= textRuns[j].Text.Length - matchPosition;
+					remainingLength -= textRuns[j].Text.Length - matchPosition;
 					matchPosition = 0;
-					if (num <= 0 || text.Length == 0)
+					if (remainingLength <= 0 || text.Length == 0)
 					{
 						break;
 					}
