@@ -645,14 +645,14 @@ namespace GARSALIX.Components.PDF4NET.Cos
             reader = new BinaryReader(sourceStream, Encoding.ASCII);
             reader.BaseStream.Seek(0, SeekOrigin.Begin);
             string tempStr = ReadLine(reader);
-            bool flag = false;
+            bool headerFound = false;
             string version = "";
             for (int i = 0; (tempStr != null && (tempStr.StartsWith("%") || tempStr.StartsWith("ï»¿%") || tempStr.IndexOf("%PDF-") != -1 || tempStr.IndexOf("%FDF-") != -1 || i < 32)); i++)
             {
                 int index = tempStr.IndexOf("%PDF-");
                 if (index != -1 || tempStr.IndexOf("%FDF-") != -1)
                 {
-                    flag = true;
+                    headerFound = true;
                     isFdf = tempStr.IndexOf("%FDF-") != -1;
                     if (isFdf || index + 5 >= tempStr.Length)
                     {
@@ -664,7 +664,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 tempStr = ReadLine(reader);
             }
 
-            if (!flag)
+            if (!headerFound)
             {
                 throw new PDFParserException("The source is not a valid PDF/FDF file because it does not start with\"%PDF-\"");
             }
@@ -1372,14 +1372,14 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
                 if (offset[1] != null)
                 {
-                    int num = (int)offset[1];
-                    if (tmp == 0 && (num == 0 || num == 65535))
+                    int streamIndex = (int)offset[1];
+                    if (tmp == 0 && (streamIndex == 0 || streamIndex == 65535))
                     {
                         return null;
                     }
                     else
                     {
-                        return ReadCompressedObject(-tmp, num);
+                        return ReadCompressedObject(-tmp, streamIndex);
                     }
                 }
             }
@@ -1578,18 +1578,18 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
         private bool ReadCrossReference()
         {
-            bool flag = false;
+            bool xrefValid = false;
             xrefOffset = FindStartXref();
             startXrefOffset = xrefOffset;
             if (xrefOffset == -1)
             {
-                return flag;
+                return xrefValid;
             }
             try
             {
                 while (ReadXrefSection());
 
-                flag = true;
+                xrefValid = true;
                 long[] offsets = (long[])pdfObjects["fileOffsets"];
                 Array.Sort<long>(offsets);
                 for (int i = 0; i < offsets.Length - 1; i++)
@@ -1597,16 +1597,16 @@ namespace GARSALIX.Components.PDF4NET.Cos
                     long tmp = offsets[i + 1] - offsets[i];
                     if (tmp > 0 && tmp < 16)
                     {
-                        flag = false;
+                        xrefValid = false;
                         break;
                     }
                 }
             }
             catch
             {
-                flag = false;
+                xrefValid = false;
             }
-            return flag;
+            return xrefValid;
         }
 
         private bool RepairCrossReference()
@@ -1615,7 +1615,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             byte[] buffer = reader.ReadBytes((int)reader.BaseStream.Length);
             ArrayList fileOffsets = new ArrayList();
             ArrayList trailers = new ArrayList();
-            bool flag = false;
+            bool repaired = false;
             long lineStart = 0;
             int offset = 0;
             int objNo = 0, seqNo = 0;
@@ -1672,7 +1672,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 isRepaired = true;
                 return true;
             }
-            return flag;
+            return repaired;
         }
 
         private bool ReadXrefSection()
@@ -1765,12 +1765,12 @@ namespace GARSALIX.Components.PDF4NET.Cos
             if (!continueLoading)
             {
                 PDFReference tmpObj = catalog.Dictionary.GetObject("/Pages") as PDFReference;
-                bool flag = false;
+                bool pagesInXref = false;
                 if (tmpObj != null)
                 {
-                    flag = IsObjectInXref(Encoding.ASCII.GetBytes(tmpObj.ToString()));
+                    pagesInXref = IsObjectInXref(Encoding.ASCII.GetBytes(tmpObj.ToString()));
                 }
-                if (!flag)
+                if (!pagesInXref)
                 {
                     throw new PDFParserException("Root /Pages object does not exist.");
                 }

@@ -312,17 +312,17 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			PDFDictionary pDFDictionary2 = pDFDictionary.GetValue("/XObject", (PDFDictionary)null);
 			if (pDFDictionary2 != null)
 			{
-				int num = 0;
+				int keyIndex = 0;
 				string text = "";
 				string[] keys = pDFDictionary2.Keys;
 				foreach (string pDFString in keys)
 				{
-					if (num == imageIndex)
+					if (keyIndex == imageIndex)
 					{
 						text = pDFString;
 						break;
 					}
-					num++;
+					keyIndex++;
 				}
 				if (text == "")
 				{
