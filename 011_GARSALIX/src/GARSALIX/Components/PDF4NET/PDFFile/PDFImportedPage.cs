@@ -51,8 +51,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		{
 			get
 			{
-				PDFRectangle pDFRectangle = ((CropBox != null) ? CropBox : MediaBox);
-				return pDFRectangle.LLX - MediaBox.LLX;
+				PDFRectangle visibleBox = ((CropBox != null) ? CropBox : MediaBox);
+				return visibleBox.LLX - MediaBox.LLX;
 			}
 		}
 
@@ -63,8 +63,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		{
 			get
 			{
-				PDFRectangle pDFRectangle = ((CropBox != null) ? CropBox : MediaBox);
-				return MediaBox.URY - pDFRectangle.URY;
+				PDFRectangle visibleBox = ((CropBox != null) ? CropBox : MediaBox);
+				return MediaBox.URY - visibleBox.URY;
 			}
 		}
 
@@ -75,8 +75,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		{
 			get
 			{
-				PDFRectangle pDFRectangle = ((CropBox != null) ? CropBox : MediaBox);
-				return pDFRectangle.Width;
+				PDFRectangle visibleBox = ((CropBox != null) ? CropBox : MediaBox);
+				return visibleBox.Width;
 			}
 		}
 
@@ -87,8 +87,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		{
 			get
 			{
-				PDFRectangle pDFRectangle = ((CropBox != null) ? CropBox : MediaBox);
-				return pDFRectangle.Height;
+				PDFRectangle visibleBox = ((CropBox != null) ? CropBox : MediaBox);
+				return visibleBox.Height;
 			}
 		}
 
@@ -106,11 +106,11 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 					MemoryStream memoryStream = new MemoryStream();
 					for (int i = 0; i < contents.Length; i++)
 					{
-						PDFCosObject pDFCosObject = contents.cosObjectItem(i);
-						string text = pDFCosObject.Dictionary.GetValue("/PDF4NET:Type", "");
+						PDFCosObject content = contents.cosObjectItem(i);
+						string text = content.Dictionary.GetValue("/PDF4NET:Type", "");
 						if (text == "")
 						{
-							byte[] decodedStream = pDFCosObject.DecodedStream;
+							byte[] decodedStream = content.DecodedStream;
 							memoryStream.Write(decodedStream, 0, decodedStream.Length);
 							memoryStream.WriteByte(32);
 						}
@@ -130,22 +130,22 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			{
 				underCanvas = new Graphics.PDFCanvas(this);
 				((PDFBasicCanvas)underCanvas).RawStream.Dictionary.SetName("/PDF4NET:Type", "/UnderCanvas");
-				PDFArray pDFArray = ((PDFGraphicsContainer)this).GraphicsContainerObject.Dictionary.GetValue("/Contents", (PDFArray)null);
-				pDFArray.Insert(0, ((PDFBasicCanvas)underCanvas).RawStream);
+				PDFArray contents = ((PDFGraphicsContainer)this).GraphicsContainerObject.Dictionary.GetValue("/Contents", (PDFArray)null);
+				contents.Insert(0, ((PDFBasicCanvas)underCanvas).RawStream);
 				underCanvas.BoundingRectangle = ((CropBox != null) ? CropBox.ToArray() : MediaBox.ToArray());
 			}
-			PDFDictionary pDFDictionary = rawPage.Dictionary.GetValue("/AA", (PDFDictionary)null);
-			if (pDFDictionary != null)
+			PDFDictionary additionalActions = rawPage.Dictionary.GetValue("/AA", (PDFDictionary)null);
+			if (additionalActions != null)
 			{
-				PDFDictionary pDFDictionary2 = pDFDictionary.GetValue("/O", (PDFDictionary)null);
-				if (pDFDictionary2 != null)
+				PDFDictionary openActionDictionary = additionalActions.GetValue("/O", (PDFDictionary)null);
+				if (openActionDictionary != null)
 				{
-					openAction = PDFAction.GetAction(pDFDictionary2);
+					openAction = PDFAction.GetAction(openActionDictionary);
 				}
-				PDFDictionary pDFDictionary3 = pDFDictionary.GetValue("/PC", (PDFDictionary)null);
-				if (pDFDictionary3 != null)
+				PDFDictionary closeActionDictionary = additionalActions.GetValue("/PC", (PDFDictionary)null);
+				if (closeActionDictionary != null)
 				{
-					closeAction = PDFAction.GetAction(pDFDictionary3);
+					closeAction = PDFAction.GetAction(closeActionDictionary);
 				}
 			}
 			if (rawPage.Dictionary["/ParentResources"] != null && rawPage.Dictionary["/Resources"] == null)
@@ -157,78 +157,78 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 
 		internal override PDFArray GetRenderableLayers()
 		{
-			PDFArray pDFArray = new PDFArray();
+			PDFArray layers = new PDFArray();
 			if (Canvas != null)
 			{
-				PDFArray pDFArray2 = UnderCanvas.Layers.GetArrayOfOCGroups();
-				for (int num = 0; num < pDFArray2.Length; num++)
+				PDFArray underCanvasLayers = UnderCanvas.Layers.GetArrayOfOCGroups();
+				for (int i = 0; i < underCanvasLayers.Length; i++)
 				{
-					pDFArray.Add(pDFArray2[num]);
+					layers.Add(underCanvasLayers[i]);
 				}
-				PDFArray pDFArray3 = Canvas.Layers.GetArrayOfOCGroups();
-				for (int i = 0; i < pDFArray3.Length; i++)
+				PDFArray canvasLayers = Canvas.Layers.GetArrayOfOCGroups();
+				for (int i = 0; i < canvasLayers.Length; i++)
 				{
-					pDFArray.Add(pDFArray3[i]);
+					layers.Add(canvasLayers[i]);
 				}
 			}
-			return pDFArray;
+			return layers;
 		}
 
 		internal override PDFArray GetBookmarksLayers()
 		{
-			PDFArray pDFArray = new PDFArray();
+			PDFArray layers = new PDFArray();
 			if (Canvas != null)
 			{
-				PDFArray pDFArray2 = UnderCanvas.Layers.GetGroupsHierarchy();
-				for (int num = 0; num < pDFArray2.Length; num++)
+				PDFArray underCanvasLayers = UnderCanvas.Layers.GetGroupsHierarchy();
+				for (int i = 0; i < underCanvasLayers.Length; i++)
 				{
-					pDFArray.Add(pDFArray2[num]);
+					layers.Add(underCanvasLayers[i]);
 				}
-				PDFArray pDFArray3 = Canvas.Layers.GetGroupsHierarchy();
-				for (int i = 0; i < pDFArray3.Length; i++)
+				PDFArray canvasLayers = Canvas.Layers.GetGroupsHierarchy();
+				for (int i = 0; i < canvasLayers.Length; i++)
 				{
-					pDFArray.Add(pDFArray3[i]);
+					layers.Add(canvasLayers[i]);
 				}
 			}
-			return pDFArray;
+			return layers;
 		}
 
 		internal override PDFArray GetTransitionsLayers()
 		{
-			PDFArray pDFArray = new PDFArray();
+			PDFArray layers = new PDFArray();
 			if (Canvas != null)
 			{
-				PDFArray pDFArray2 = UnderCanvas.Layers.GetInitialArrayOfOpenLayers();
-				for (int num = 0; num < pDFArray2.Length; num++)
+				PDFArray underCanvasLayers = UnderCanvas.Layers.GetInitialArrayOfOpenLayers();
+				for (int i = 0; i < underCanvasLayers.Length; i++)
 				{
-					pDFArray.Add(pDFArray2[num]);
+					layers.Add(underCanvasLayers[i]);
 				}
-				PDFArray pDFArray3 = Canvas.Layers.GetInitialArrayOfOpenLayers();
-				for (int i = 0; i < pDFArray3.Length; i++)
+				PDFArray canvasLayers = Canvas.Layers.GetInitialArrayOfOpenLayers();
+				for (int i = 0; i < canvasLayers.Length; i++)
 				{
-					pDFArray.Add(pDFArray3[i]);
+					layers.Add(canvasLayers[i]);
 				}
 			}
-			return pDFArray;
+			return layers;
 		}
 
 		internal override PDFArray GetThumbnailsLayers()
 		{
-			PDFArray pDFArray = new PDFArray();
+			PDFArray layers = new PDFArray();
 			if (Canvas != null)
 			{
-				PDFArray pDFArray2 = UnderCanvas.Layers.GetInitialArrayOfCloseLayers();
-				for (int num = 0; num < pDFArray2.Length; num++)
+				PDFArray underCanvasLayers = UnderCanvas.Layers.GetInitialArrayOfCloseLayers();
+				for (int i = 0; i < underCanvasLayers.Length; i++)
 				{
-					pDFArray.Add(pDFArray2[num]);
+					layers.Add(underCanvasLayers[i]);
 				}
-				PDFArray pDFArray3 = Canvas.Layers.GetInitialArrayOfCloseLayers();
-				for (int i = 0; i < pDFArray3.Length; i++)
+				PDFArray canvasLayers = Canvas.Layers.GetInitialArrayOfCloseLayers();
+				for (int i = 0; i < canvasLayers.Length; i++)
 				{
-					pDFArray.Add(pDFArray3[i]);
+					layers.Add(canvasLayers[i]);
 				}
 			}
-			return pDFArray;
+			return layers;
 		}
 
 		/// <summary> Extracts all the images available on the page.</summary>
@@ -236,10 +236,10 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		public Bitmap[] ExtractImages()
 		{
 			List<Bitmap> list = new List<Bitmap>();
-			PDFDictionary pDFDictionary = Dictionary.GetValue("/Resources", (PDFDictionary)null);
-			if (pDFDictionary != null)
+			PDFDictionary resources = Dictionary.GetValue("/Resources", (PDFDictionary)null);
+			if (resources != null)
 			{
-				CollectImages(pDFDictionary, list);
+				CollectImages(resources, list);
 			}
 			return list.ToArray();
 		}
@@ -283,13 +283,13 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			{
 				throw new ArgumentNullException("imageID", "ImageID cannot be null or empty.");
 			}
-			PDFDictionary pDFDictionary = Dictionary.GetValue("/Resources", (PDFDictionary)null);
-			if (pDFDictionary != null)
+			PDFDictionary resources = Dictionary.GetValue("/Resources", (PDFDictionary)null);
+			if (resources != null)
 			{
-				PDFDictionary pDFDictionary2 = pDFDictionary.GetValue("/XObject", (PDFDictionary)null);
-				if (pDFDictionary2 != null && pDFDictionary2["/" + imageID] != null)
+				PDFDictionary xobjects = resources.GetValue("/XObject", (PDFDictionary)null);
+				if (xobjects != null && xobjects["/" + imageID] != null)
 				{
-					pDFDictionary2["/" + imageID] = newImage.ImageObject;
+					xobjects["/" + imageID] = newImage.ImageObject;
 				}
 			}
 		}
@@ -304,22 +304,22 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			{
 				throw new ArgumentOutOfRangeException("imageIndex", "ImageIndex cannot be less than zero.");
 			}
-			PDFDictionary pDFDictionary = Dictionary.GetValue("/Resources", (PDFDictionary)null);
-			if (pDFDictionary == null)
+			PDFDictionary resources = Dictionary.GetValue("/Resources", (PDFDictionary)null);
+			if (resources == null)
 			{
 				return;
 			}
-			PDFDictionary pDFDictionary2 = pDFDictionary.GetValue("/XObject", (PDFDictionary)null);
-			if (pDFDictionary2 != null)
+			PDFDictionary xobjects = resources.GetValue("/XObject", (PDFDictionary)null);
+			if (xobjects != null)
 			{
 				int keyIndex = 0;
 				string text = "";
-				string[] keys = pDFDictionary2.Keys;
-				foreach (string pDFString in keys)
+				string[] keys = xobjects.Keys;
+				foreach (string key in keys)
 				{
 					if (keyIndex == imageIndex)
 					{
-						text = pDFString;
+						text = key;
 						break;
 					}
 					keyIndex++;
@@ -328,7 +328,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 				{
 					throw new ArgumentOutOfRangeException("imageIndex", "imageIndex cannot be greater than number of images on the page.");
 				}
-				pDFDictionary2[text] = newImage.ImageObject;
+				xobjects[text] = newImage.ImageObject;
 			}
 		}
 
@@ -345,40 +345,40 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			{
 				double dr = PdfContent.ContentOperatorWriter.pdf4net_symbol00(list[i].TextMatrix.Elements);
 				list[i].Orientation = 180.0 * dr / Math.PI;
-				PDFRectangle pDFBounds = list[i].PDFBounds;
-				PdfContent.ContentOperatorWriter.pdf4net_symbol00(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out double x, out double y);
-				pDFBounds.URX = x;
-				if (pDFBounds.LLX > pDFBounds.URX)
+				PDFRectangle bounds = list[i].PDFBounds;
+				PdfContent.ContentOperatorWriter.pdf4net_symbol00(bounds.LLX, bounds.LLY, bounds.URX, bounds.URY, -list[i].Orientation, out double x, out double y);
+				bounds.URX = x;
+				if (bounds.LLX > bounds.URX)
 				{
-					double lLX = pDFBounds.LLX;
-					pDFBounds.LLX = pDFBounds.URX;
-					pDFBounds.URX = lLX;
+					double lLX = bounds.LLX;
+					bounds.LLX = bounds.URX;
+					bounds.URX = lLX;
 				}
-				pDFBounds.URY = y;
-				if (pDFBounds.LLY > pDFBounds.URY)
+				bounds.URY = y;
+				if (bounds.LLY > bounds.URY)
 				{
-					double lLY = pDFBounds.LLY;
-					pDFBounds.LLY = pDFBounds.URY;
-					pDFBounds.URY = lLY;
+					double lLY = bounds.LLY;
+					bounds.LLY = bounds.URY;
+					bounds.URY = lLY;
 				}
 				list[i].DisplayBounds = PageGeometry.ToDisplayRectangle(list[i].PDFBounds, this);
 				for (int j = 0; j < list[i].Glyphs.Count; j++)
 				{
-					pDFBounds = list[i].Glyphs[j].PDFBounds;
-					PdfContent.ContentOperatorWriter.pdf4net_symbol00(pDFBounds.LLX, pDFBounds.LLY, pDFBounds.URX, pDFBounds.URY, -list[i].Orientation, out x, out y);
-					pDFBounds.URX = x;
-					if (pDFBounds.LLX > pDFBounds.URX)
+					bounds = list[i].Glyphs[j].PDFBounds;
+					PdfContent.ContentOperatorWriter.pdf4net_symbol00(bounds.LLX, bounds.LLY, bounds.URX, bounds.URY, -list[i].Orientation, out x, out y);
+					bounds.URX = x;
+					if (bounds.LLX > bounds.URX)
 					{
-						double lLX = pDFBounds.LLX;
-						pDFBounds.LLX = pDFBounds.URX;
-						pDFBounds.URX = lLX;
+						double lLX = bounds.LLX;
+						bounds.LLX = bounds.URX;
+						bounds.URX = lLX;
 					}
-					pDFBounds.URY = y;
-					if (pDFBounds.LLY > pDFBounds.URY)
+					bounds.URY = y;
+					if (bounds.LLY > bounds.URY)
 					{
-						double lLY = pDFBounds.LLY;
-						pDFBounds.LLY = pDFBounds.URY;
-						pDFBounds.URY = lLY;
+						double lLY = bounds.LLY;
+						bounds.LLY = bounds.URY;
+						bounds.URY = lLY;
 					}
 					list[i].Glyphs[j].DisplayBounds = PageGeometry.ToDisplayRectangle(list[i].Glyphs[j].PDFBounds, this);
 				}
@@ -393,34 +393,34 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			StringBuilder stringBuilder = new StringBuilder();
 			Matrix previousTextMatrix = null;
 			double previousWidth = 0.0;
-			PDFTextRunCollection pDFTextRunCollection = ExtractTextRuns();
+			PDFTextRunCollection textRuns = ExtractTextRuns();
 			Matrix pageTransform = new Matrix();
-			PDFRectangle pDFRectangle = CropBox;
-			if (pDFRectangle == null)
+			PDFRectangle pageBox = CropBox;
+			if (pageBox == null)
 			{
-				pDFRectangle = MediaBox;
+				pageBox = MediaBox;
 			}
-			PageGeometry.BuildPageTransform(pDFRectangle.LLX, pDFRectangle.LLY, pDFRectangle.URX, pDFRectangle.URY, (int)Rotation, pageTransform);
-			for (int i = 0; i < pDFTextRunCollection.Count; i++)
+			PageGeometry.BuildPageTransform(pageBox.LLX, pageBox.LLY, pageBox.URX, pageBox.URY, (int)Rotation, pageTransform);
+			for (int i = 0; i < textRuns.Count; i++)
 			{
 				if (previousTextMatrix != null)
 				{
 					Matrix previousPosition = pageTransform.Clone();
 					previousPosition.Multiply(previousTextMatrix, MatrixOrder.Prepend);
 					Matrix currentPosition = pageTransform.Clone();
-					currentPosition.Multiply(pDFTextRunCollection[i].TextMatrix, MatrixOrder.Prepend);
-					if (Math.Abs(previousPosition.OffsetY - currentPosition.OffsetY) > 0.8999999761581421 * pDFTextRunCollection[i].FontSize)
+					currentPosition.Multiply(textRuns[i].TextMatrix, MatrixOrder.Prepend);
+					if (Math.Abs(previousPosition.OffsetY - currentPosition.OffsetY) > 0.8999999761581421 * textRuns[i].FontSize)
 					{
 						stringBuilder.Append(Environment.NewLine);
 					}
-					else if (Math.Abs(currentPosition.OffsetX - (previousPosition.OffsetX + previousWidth)) > 0.30000001192092896 * pDFTextRunCollection[i].FontSize)
+					else if (Math.Abs(currentPosition.OffsetX - (previousPosition.OffsetX + previousWidth)) > 0.30000001192092896 * textRuns[i].FontSize)
 					{
 						stringBuilder.Append(" ");
 					}
 				}
-				stringBuilder.Append(pDFTextRunCollection[i].Text);
-				previousTextMatrix = pDFTextRunCollection[i].TextMatrix;
-				previousWidth = pDFTextRunCollection[i].PDFBounds.Width;
+				stringBuilder.Append(textRuns[i].Text);
+				previousTextMatrix = textRuns[i].TextMatrix;
+				previousWidth = textRuns[i].PDFBounds.Width;
 			}
 			return stringBuilder.ToString();
 		}
@@ -428,9 +428,9 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		private List<global::pdf4net_symbol05.pdf4net_symbol00> FindMatches(string searchText)
 		{
 			searchText = searchText.ToLower();
-			PDFTextRunCollection pDFTextRunCollection = ExtractTextRuns();
-			List<global::pdf4net_symbol05.pdf4net_symbol00> list = MatchText(searchText, pDFTextRunCollection);
-			CollectMatchedRuns(list, pDFTextRunCollection, searchText);
+			PDFTextRunCollection textRuns = ExtractTextRuns();
+			List<global::pdf4net_symbol05.pdf4net_symbol00> list = MatchText(searchText, textRuns);
+			CollectMatchedRuns(list, textRuns, searchText);
 			return list;
 		}
 
@@ -536,12 +536,12 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 				int matchPosition = matches[i].MatchPosition;
 				for (int j = matches[i].MatchedTextRun; j < textRuns.Count; j++)
 				{
-					PDFTextRun pDFTextRun = textRuns[j].BreakAt(matchPosition, remainingLength);
-					if (pDFTextRun != null)
+					PDFTextRun runPart = textRuns[j].BreakAt(matchPosition, remainingLength);
+					if (runPart != null)
 					{
-						matches[i].TextRuns.Add(pDFTextRun);
-						int runTextIndex = text.IndexOf(pDFTextRun.Text);
-						text = text.Substring(runTextIndex + pDFTextRun.Text.Length);
+						matches[i].TextRuns.Add(runPart);
+						int runTextIndex = text.IndexOf(runPart.Text);
+						text = text.Substring(runTextIndex + runPart.Text.Length);
 					}
 					remainingLength -= textRuns[j].Text.Length - matchPosition;
 					matchPosition = 0;
@@ -562,21 +562,21 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			List<global::pdf4net_symbol05.pdf4net_symbol00> list = FindMatches(text);
 			if (list.Count > 0)
 			{
-				List<PDFSearchTextResult> list2 = new List<PDFSearchTextResult>();
+				List<PDFSearchTextResult> results = new List<PDFSearchTextResult>();
 				for (int i = 0; i < list.Count; i++)
 				{
-					PDFSearchTextResult pDFSearchTextResult = new PDFSearchTextResult(list[i]);
-					for (int j = 0; j < pDFSearchTextResult.TextRuns.Count; j++)
+					PDFSearchTextResult searchResult = new PDFSearchTextResult(list[i]);
+					for (int j = 0; j < searchResult.TextRuns.Count; j++)
 					{
-						pDFSearchTextResult.TextRuns[j].DisplayBounds = PageGeometry.ToDisplayRectangle(pDFSearchTextResult.TextRuns[j].PDFBounds, this);
-						for (int k = 0; k < pDFSearchTextResult.TextRuns[j].Glyphs.Count; k++)
+						searchResult.TextRuns[j].DisplayBounds = PageGeometry.ToDisplayRectangle(searchResult.TextRuns[j].PDFBounds, this);
+						for (int k = 0; k < searchResult.TextRuns[j].Glyphs.Count; k++)
 						{
-							pDFSearchTextResult.TextRuns[j].Glyphs[k].DisplayBounds = PageGeometry.ToDisplayRectangle(pDFSearchTextResult.TextRuns[j].Glyphs[k].PDFBounds, this);
+							searchResult.TextRuns[j].Glyphs[k].DisplayBounds = PageGeometry.ToDisplayRectangle(searchResult.TextRuns[j].Glyphs[k].PDFBounds, this);
 						}
 					}
-					list2.Add(pDFSearchTextResult);
+					results.Add(searchResult);
 				}
-				result = new PDFSearchTextResultCollection(list2);
+				result = new PDFSearchTextResultCollection(results);
 			}
 			return result;
 		}
