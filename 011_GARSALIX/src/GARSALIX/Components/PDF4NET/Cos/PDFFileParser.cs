@@ -2613,8 +2613,8 @@ namespace GARSALIX.Components.PDF4NET.Cos
         internal PDFCosObject GetPage(int index)
         {
             PDFDictionary nodePageDict = catalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
-            PDFArray array = nodePageDict.GetValue("/Kids", (PDFArray)null);
-            PDFCosObject cosPage = array.cosObjectItem(index);
+            PDFArray kids = nodePageDict.GetValue("/Kids", (PDFArray)null);
+            PDFCosObject cosPage = kids.cosObjectItem(index);
             long sourceObjId = cosPage.SourceObjectID;
             PDFDictionary page = cosPage.Dictionary.CopyObject() as PDFDictionary;
             page.RemoveObject("/Parent");
@@ -2624,19 +2624,19 @@ namespace GARSALIX.Components.PDF4NET.Cos
             {
                 parentResources = new PDFDictionary();
                 ResolveEntry(page, "/Contents");
-                PDFArray array2 = page.GetValue("/Contents", (PDFArray)null);
-                if (array2 == null)
+                PDFArray contents = page.GetValue("/Contents", (PDFArray)null);
+                if (contents == null)
                 {
-                    array2 = new PDFArray();
-                    PDFCosObject array3 = page.GetValue("/Contents", (PDFCosObject)null);
-                    if (array3 != null)
+                    contents = new PDFArray();
+                    PDFCosObject singleContent = page.GetValue("/Contents", (PDFCosObject)null);
+                    if (singleContent != null)
                     {
-                        array2.Add(array3);
+                        contents.Add(singleContent);
                     }
                 }
-                for (int i = 0; i < array2.Length; i++)
+                for (int i = 0; i < contents.Length; i++)
                 {
-                    PDFCosObject content = array2[i] as PDFCosObject;
+                    PDFCosObject content = contents[i] as PDFCosObject;
                     PDFContentParser contentStream = new PDFContentParser(content.DecodedStream, page.GetValue("/Resources", (PDFDictionary)null));
                     PDFDictionary resources = contentStream.GetUsedResources();
                     contentStream.Dispose();
