@@ -2147,18 +2147,18 @@ namespace GARSALIX.Components.PDF4NET.Cos
             }
             page.RemoveObject("/ParentResources");
 
-            PDFDictionary tmpResources2 = null;
+            PDFDictionary mergedResources = null;
             if (resources != null)
             {
-                tmpResources2 = (PDFDictionary)(resources.CopyObject());
-                LoadResources(tmpResources2, "/ProcSet", parent);
-                LoadResources(tmpResources2, "/XObject", parent);
-                LoadResources(tmpResources2, "/Font", parent);
-                LoadResources(tmpResources2, "/ColorSpace", parent);
-                LoadResources(tmpResources2, "/ExtGState", parent);
-                LoadResources(tmpResources2, "/Pattern", parent);
-                LoadResources(tmpResources2, "/Shading", parent);
-                LoadResources(tmpResources2, "/Properties", parent);
+                mergedResources = (PDFDictionary)(resources.CopyObject());
+                LoadResources(mergedResources, "/ProcSet", parent);
+                LoadResources(mergedResources, "/XObject", parent);
+                LoadResources(mergedResources, "/Font", parent);
+                LoadResources(mergedResources, "/ColorSpace", parent);
+                LoadResources(mergedResources, "/ExtGState", parent);
+                LoadResources(mergedResources, "/Pattern", parent);
+                LoadResources(mergedResources, "/Shading", parent);
+                LoadResources(mergedResources, "/Properties", parent);
             }
             if (parentResources != null)
             {
@@ -2172,32 +2172,32 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 LoadResources(parentResources, "/Properties", parent);
             }
 
-            tmpResources2 = PDFResourceMerger.MergeResources(parentResources, tmpResources2);
-            page["/Resources"] = tmpResources2;
+            mergedResources = PDFResourceMerger.MergeResources(parentResources, mergedResources);
+            page["/Resources"] = mergedResources;
         }
 
-        private void LoadResources(PDFDictionary page, string key, PDFDictionary parentResources)
+        private void LoadResources(PDFDictionary pageResources, string key, PDFDictionary parentResources)
         {
             if (parentResources != null)
             {
                 parentResources = parentResources[key] as PDFDictionary;
             }
-            PDFDictionary resources = page.GetValue(key, (PDFDictionary)null);
+            PDFDictionary resources = pageResources.GetValue(key, (PDFDictionary)null);
             if (resources == null)
             {
-                PDFReference tmpResources = page.GetObject(key) as PDFReference;
+                PDFReference tmpResources = pageResources.GetObject(key) as PDFReference;
                 if (tmpResources != null)
                 {
                     PDFObject tmpObj = LoadObject(tmpResources, false);
                     PDFCosObject resCosObj = tmpObj as PDFCosObject;
                     if (resCosObj != null)
                     {
-                        page.SetObject(key, (PDFObject)resCosObj.Dictionary);
+                        pageResources.SetObject(key, (PDFObject)resCosObj.Dictionary);
                         resources = resCosObj.Dictionary;
                     }
                     else
                     {
-                        page.SetObject(key, tmpObj);
+                        pageResources.SetObject(key, tmpObj);
                         resources = tmpObj as PDFDictionary;
                     }
                 }
