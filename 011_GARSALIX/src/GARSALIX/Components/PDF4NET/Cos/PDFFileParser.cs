@@ -473,7 +473,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 }
             }
 
-            StringBuilder tmp2 = new StringBuilder();
+            StringBuilder xrefEntries = new StringBuilder();
             if (scope.IsIncrementalUpdate)
             {
                 long[] objectIDs = new long[scope.Xref.Count];
@@ -490,14 +490,14 @@ namespace GARSALIX.Components.PDF4NET.Cos
                         size++;
                     }
 
-                    tmp2.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}\n", start, size);
+                    xrefEntries.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}\n", start, size);
                     for (int p = 0; p < size; p++)
                     {
-                        tmp2.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0000000000} 00000 n \n", scope.Xref[start + p]);
+                        xrefEntries.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0000000000} 00000 n \n", scope.Xref[start + p]);
                     }
                 }
 
-                buffer = Encoding.ASCII.GetBytes(tmp2.ToString());
+                buffer = Encoding.ASCII.GetBytes(xrefEntries.ToString());
                 scope.DestinationStream.Write(buffer, 0, buffer.Length);
             }
         }
@@ -519,7 +519,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             catalog.WriteXref(scope);
 
             MemoryStream streamData = new MemoryStream();
-            BinaryWriter tmp2 = new BinaryWriter(streamData);
+            BinaryWriter streamWriter = new BinaryWriter(streamData);
             PDFArray index = new PDFArray();
             long[] objectIDs = new long[scope.Xref.Count];
             scope.Xref.Keys.CopyTo(objectIDs, 0);
@@ -538,13 +538,13 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 index.Add(new PDFNumber((int)size));
                 for (int p = 0; p < size; p++)
                 {
-                    tmp2.Write((byte)0x01);
+                    streamWriter.Write((byte)0x01);
                     long offset = scope.Xref[start + p];
-                    tmp2.Write((byte)((offset >> 0x18) & 0xff));
-                    tmp2.Write((byte)((offset >> 0x10) & 0xff));
-                    tmp2.Write((byte)((offset >> 0x8) & 0xff));
-                    tmp2.Write((byte)(offset & 0xff));
-                    tmp2.Write((byte)0x00);
+                    streamWriter.Write((byte)((offset >> 0x18) & 0xff));
+                    streamWriter.Write((byte)((offset >> 0x10) & 0xff));
+                    streamWriter.Write((byte)((offset >> 0x8) & 0xff));
+                    streamWriter.Write((byte)(offset & 0xff));
+                    streamWriter.Write((byte)0x00);
                 }
             }
 
@@ -560,7 +560,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 
             xref.Stream = streamData.ToArray();
 
-            tmp2.Close();
+            streamWriter.Close();
             streamData.Close();
 
             return xref;
@@ -994,9 +994,9 @@ namespace GARSALIX.Components.PDF4NET.Cos
                         pdfObject = new PDFNumber(numberValue);
                         break;
                     case PDFType.String:
-                        byte[] buffer2 = DecodeString(buffer, "", (int)objectNumber, (int)generation);
-                        pdfObject = new PDFString(PDFStringHelper.BytesToText(buffer2));
-                        (pdfObject as PDFString).BinaryValue = buffer2;
+                        byte[] stringBytes = DecodeString(buffer, "", (int)objectNumber, (int)generation);
+                        pdfObject = new PDFString(PDFStringHelper.BytesToText(stringBytes));
+                        (pdfObject as PDFString).BinaryValue = stringBytes;
                         break;
                     default:
                         break;
@@ -1067,17 +1067,17 @@ namespace GARSALIX.Components.PDF4NET.Cos
                         {
                             if (isRoot)
                             {
-                                PDFObject tmp2 = ReadObject(refObj, false);
-                                if (tmp2 is PDFDictionary || tmp2 is PDFCosObject)
+                                PDFObject resolved = ReadObject(refObj, false);
+                                if (resolved is PDFDictionary || resolved is PDFCosObject)
                                 {
-                                    PDFDictionary tmp3 = tmp2 as PDFDictionary;
-                                    if (tmp3 == null)
+                                    PDFDictionary resolvedDict = resolved as PDFDictionary;
+                                    if (resolvedDict == null)
                                     {
-                                        tmp3 = (tmp2 as PDFCosObject).Dictionary;
+                                        resolvedDict = (resolved as PDFCosObject).Dictionary;
                                     }
-                                    stack.Push(tmp3);
+                                    stack.Push(resolvedDict);
                                 }
-                                tmp[key] = tmp2;
+                                tmp[key] = resolved;
                             }
                         }
                         PDFDictionary tmpDict = tmp[key] as PDFDictionary;
@@ -1103,19 +1103,19 @@ namespace GARSALIX.Components.PDF4NET.Cos
                         {
                             if (isRoot)
                             {
-                                PDFObject tmp2 = ReadObject(refObj, false);
-                                if (tmp2 is PDFDictionary || tmp2 is PDFCosObject)
+                                PDFObject resolved = ReadObject(refObj, false);
+                                if (resolved is PDFDictionary || resolved is PDFCosObject)
                                 {
-                                    PDFDictionary tmp3 = tmp2 as PDFDictionary;
-                                    if (tmp3 == null)
+                                    PDFDictionary resolvedDict = resolved as PDFDictionary;
+                                    if (resolvedDict == null)
                                     {
-                                        tmp3 = (tmp2 as PDFCosObject).Dictionary;
+                                        resolvedDict = (resolved as PDFCosObject).Dictionary;
                                     }
-                                    stack.Push(tmp3);
+                                    stack.Push(resolvedDict);
                                 }
-                                if (tmp2 != null)
+                                if (resolved != null)
                                 {
-                                    arrayKeys[i] = tmp2;
+                                    arrayKeys[i] = resolved;
                                 }
                             }
                         }
@@ -1280,8 +1280,8 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 return PDFStringHelper.TextToBytes(value);
             }
 
-            byte[] buffer2 = new byte[buffer.Length - 1];
-            Array.Copy(buffer, 1, buffer2, 0, buffer2.Length);
+            byte[] stringBytes = new byte[buffer.Length - 1];
+            Array.Copy(buffer, 1, stringBytes, 0, stringBytes.Length);
 
             object[] offset = (object[])pdfObjects[objNo];
             if (offset != null)
@@ -1289,10 +1289,10 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 long fileOffset = (long)offset[0];
                 if (fileOffset > 0)
                 {
-                    buffer2 = PDFIO.DecryptData(decryptionManager, objNo, seq, buffer2);
+                    stringBytes = PDFIO.DecryptData(decryptionManager, objNo, seq, stringBytes);
                 }
             }
-            return buffer2;
+            return stringBytes;
         }
 
         private byte[] ReadCompressedObject(long streamObjectNumber, int index)
@@ -1411,7 +1411,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
             }
             reader.BaseStream.Seek(position, SeekOrigin.Begin);
             byte value = 0xff;
-            byte[] buffer2 = new byte[7];
+            byte[] lastBytes = new byte[7];
             int offset = 0;
             MemoryStream output = new MemoryStream();
             try
@@ -1421,18 +1421,18 @@ namespace GARSALIX.Components.PDF4NET.Cos
                     value = reader.ReadByte();
                     output.WriteByte(value);
 
-                    if (offset == buffer2.Length)
+                    if (offset == lastBytes.Length)
                     {
                         offset--;
-                        for (int i = 1; i < buffer2.Length; i++)
+                        for (int i = 1; i < lastBytes.Length; i++)
                         {
-                            buffer2[i - 1] = buffer2[i];
+                            lastBytes[i - 1] = lastBytes[i];
                         }
                     }
-                    buffer2[offset] = value;
+                    lastBytes[offset] = value;
                     offset++;
-                    string tempString = Encoding.ASCII.GetString(buffer2).Trim();
-                    if (tempString.ToLower().EndsWith("endobj") && (PDFLexer.IsWhiteSpace(buffer2[0]) || PDFLexer.IsDelimiter(buffer2[0])))
+                    string tempString = Encoding.ASCII.GetString(lastBytes).Trim();
+                    if (tempString.ToLower().EndsWith("endobj") && (PDFLexer.IsWhiteSpace(lastBytes[0]) || PDFLexer.IsDelimiter(lastBytes[0])))
                     {
                         return output.ToArray();
                     }
@@ -1643,8 +1643,8 @@ namespace GARSALIX.Components.PDF4NET.Cos
                         token = PDFLexer.GetNextToken(buffer, offset, 0);
                         if (token == PDFType.Dictionary)
                         {
-                            byte[] buffer3 = PDFLexer.ExtractDictionary(buffer, offset, out offset);
-                            trailers.Add(buffer3);
+                            byte[] trailerBytes = PDFLexer.ExtractDictionary(buffer, offset, out offset);
+                            trailers.Add(trailerBytes);
                             fileOffsets.Add(lineStart);
                         }
                     }
@@ -1664,9 +1664,9 @@ namespace GARSALIX.Components.PDF4NET.Cos
                 offset = trailers.Count - 1;
                 for (; offset >= 0; offset--)
                 {
-                    byte[] buffer2 = (byte[])trailers[offset];
+                    byte[] trailerBytes = (byte[])trailers[offset];
                     
-                    PDFDictionary reference = LoadObject(buffer2, 0, 0, false) as PDFDictionary;
+                    PDFDictionary reference = LoadObject(trailerBytes, 0, 0, false) as PDFDictionary;
                     ProcessTrailer(reference);
                 }
                 isRepaired = true;
