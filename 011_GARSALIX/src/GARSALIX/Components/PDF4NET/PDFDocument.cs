@@ -346,7 +346,7 @@ namespace GARSALIX.Components.PDF4NET {
 		/// The document ID in hexadecimal form.
 		/// </summary>
 		public string ID {
-			get { return PDFStringHelper.faj(documentId); }
+			get { return PDFStringHelper.BytesToHex(documentId); }
 		}
 
 		/// <summary>
@@ -860,7 +860,7 @@ namespace GARSALIX.Components.PDF4NET {
 			saveSessionID = randomNumber;
 			partialSaveContext = new Cos.PDFWriterContext(randomNumber, stream, false);
 			partialSaveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
-			documentFile.Parser.pdf4net_symbol01(partialSaveContext, securityManager, documentId);
+			documentFile.Parser.BeginSave(partialSaveContext, securityManager, documentId);
 		}
 
 		/// <summary>
@@ -881,7 +881,7 @@ namespace GARSALIX.Components.PDF4NET {
 			partialSaveContext = new Cos.PDFWriterContext(randomNumber, stream, false);
 			partialSaveContext.SaveFormat = saveFormat;
 			partialSaveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
-			documentFile.Parser.pdf4net_symbol01(partialSaveContext, securityManager, documentId);
+			documentFile.Parser.BeginSave(partialSaveContext, securityManager, documentId);
 		}
 
 		/// <summary>
@@ -900,7 +900,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			PDFPage page = Pages[pageNumber];
 			partialSaveContext.VisitedObjects.Clear();
-			documentFile.Parser.pdf4net_symbol00(partialSaveContext, securityManager, page.GraphicsContainerObject);
+			documentFile.Parser.SavePage(partialSaveContext, securityManager, page.GraphicsContainerObject);
 			page.Close(false);
 			page.IsPartialSaved = true;
 		}
@@ -919,7 +919,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			PDFPage page = Pages[pageNumber];
 			partialSaveContext.VisitedObjects.Clear();
-			documentFile.Parser.pdf4net_symbol01(partialSaveContext, securityManager, page.GraphicsContainerObject);
+			documentFile.Parser.SavePageContent(partialSaveContext, securityManager, page.GraphicsContainerObject);
 			page.SetCanvas();
 		}
 
@@ -947,7 +947,7 @@ namespace GARSALIX.Components.PDF4NET {
 				ValidatePDFA();
 			}
 			partialSaveContext.VisitedObjects.Clear();
-			documentFile.Parser.pdf4net_symbol02(partialSaveContext, securityManager, documentId);
+			documentFile.Parser.EndSave(partialSaveContext, securityManager, documentId);
 			partialSaveContext.VisitedObjects.Clear();
 			partialSaveContext.VisitedObjects = null;
 			SignDocument(partialSaveContext.DestinationStream, false);
@@ -1354,7 +1354,7 @@ namespace GARSALIX.Components.PDF4NET {
 				documentFile.Parser.SaveOptions.IncrementalUpdate = false;
 			}
 
-            int randomNumber = PDFIO.pdf4net_symbol00();
+            int randomNumber = PDFIO.NextRandomNumber();
             saveSessionID = randomNumber;
             Cos.PDFWriterContext saveContext = new GARSALIX.Components.PDF4NET.Cos.PDFWriterContext(randomNumber, c, documentFile.Parser.SaveOptions.IncrementalUpdate);
             saveContext.VisitedObjects = new Dictionary<PDFCosObject, bool>();
@@ -1368,13 +1368,13 @@ namespace GARSALIX.Components.PDF4NET {
             }
 
             if (c is FileStream || c is MemoryStream) {
-                documentFile.Parser.pdf4net_symbol00(saveContext, security, documentId);
+                documentFile.Parser.Save(saveContext, security, documentId);
                 SignDocument(c, saveOptions.AllowInteractiveSignatures);
             }
             else {
                 MemoryStream memStream = new MemoryStream(128 * 1000);
                 saveContext.DestinationStream = memStream;
-                documentFile.Parser.pdf4net_symbol00(saveContext, security, documentId);
+                documentFile.Parser.Save(saveContext, security, documentId);
                 SignDocument(memStream, saveOptions.AllowInteractiveSignatures);
                 memStream.WriteTo(c);
                 memStream.Close();
@@ -1386,8 +1386,8 @@ namespace GARSALIX.Components.PDF4NET {
         }
 
         private void ValidatePDFA() {
-            pdf4net_symbol021.pdf4net_symbol001 validator = new pdf4net_symbol021.pdf4net_symbol001();
-            List<PDFA.PDFAValidationError> errors = validator.pdf4net_symbol00(this);
+            PDFA.PDFAValidator validator = new PDFA.PDFAValidator();
+            List<PDFA.PDFAValidationError> errors = validator.Validate(this);
             if (errors.Count > 0) {
                 throw new PDFInvalidPDFAFormatException("Document cannot be saved in PDF-A format.", errors);
             }
@@ -1485,10 +1485,10 @@ namespace GARSALIX.Components.PDF4NET {
 						string type = item.Dictionary.GetValue("/PDF4NET:Type", "");
 						if (type != "") {
 							if ((type == "/UnderCanvas") && (underLayerCount == 0) && (!contentOnly)) {
-							    PDFIO.pdf4net_symbol00(item.InternalStream, "Q\n");
+							    PDFIO.WriteText(item.InternalStream, "Q\n");
 							}
 							if ((type == "/Canvas") && (canvasLayerCount == 0) && (!contentOnly)) {
-							    PDFIO.pdf4net_symbol00(item.InternalStream, "Q\n");
+							    PDFIO.WriteText(item.InternalStream, "Q\n");
 							}
 							if (type == "/EndCanvasLayer") {
 								lastCanvasLayer = item;
@@ -1502,17 +1502,17 @@ namespace GARSALIX.Components.PDF4NET {
 							}
 							if ((type != "/EndCanvasLayer") && (type != "/PageEnvelope")) {
 				 				item.Dictionary.SetName("/Filter", "/FlateDecode");
-								item.Stream = PDFIO.pdf4net_symbol05(item.Stream);
+								item.Stream = PDFIO.FlateEncode(item.Stream);
 							}
 						}
 					}
 				}
 			}
 			if (pageEnvelopeObject != null) {
-				PDFIO.pdf4net_symbol00(pageEnvelopeObject.InternalStream, "Q\n");
+				PDFIO.WriteText(pageEnvelopeObject.InternalStream, "Q\n");
 			}
 			if (lastCanvasLayer != null) {
-				PDFIO.pdf4net_symbol00(lastCanvasLayer.InternalStream, "Q\n");
+				PDFIO.WriteText(lastCanvasLayer.InternalStream, "Q\n");
 			}
 			PDFDictionary resources = pageObject.GetValue("/Resources", (PDFDictionary)null);
 			if (resources != null) {
@@ -1535,7 +1535,7 @@ namespace GARSALIX.Components.PDF4NET {
                         string subtype = xObject.Dictionary.GetValue("/Subtype", "");
                         string filter = xObject.Dictionary.GetValue("/Filter", "");
                         if ((subtype == "/Form") && (filter == "")) {
-                            xObject.Stream = PDFIO.pdf4net_symbol05(xObject.Stream);
+                            xObject.Stream = PDFIO.FlateEncode(xObject.Stream);
                             xObject.Dictionary.SetName("/Filter", "/FlateDecode");
                         }
                         PDFDictionary resources = xObject.Dictionary.GetValue("/Resources", (PDFDictionary)null);
@@ -1673,7 +1673,7 @@ namespace GARSALIX.Components.PDF4NET {
 							Array.Copy(signedCmsBytes, newSignedCms, signedCmsBytes.Length);
 							signedCmsBytes = newSignedCms;
 						}
-						string signedCmsAsString = PDFStringHelper.pdf4net_symbol01(signedCmsBytes);
+						string signedCmsAsString = PDFStringHelper.BytesToHexToken(signedCmsBytes);
 						stream.Seek(signature.ContentsStartOffset, SeekOrigin.Begin);
 						byte[] signedCmsAsByteArray = Encoding.ASCII.GetBytes(signedCmsAsString);
 						stream.Write(signedCmsAsByteArray, 0, signedCmsAsByteArray.Length);
@@ -1927,7 +1927,7 @@ namespace GARSALIX.Components.PDF4NET {
                 return "";
             }
             int pageNumber = pageNumberingRanges[pageRange].StartPageNumber + (pageIndex - pageNumberingRanges[pageRange].StartPageIndex);
-            string pageNumberAsString = PDFStringHelper.pdf4net_symbol00(pageNumber, pageNumberingRanges[pageRange].NumberingStyle);
+            string pageNumberAsString = PDFStringHelper.PageLabelText(pageNumber, pageNumberingRanges[pageRange].NumberingStyle);
             return pageNumberingRanges[pageRange].PageNumberPrefix + pageNumberAsString + pageNumberingRanges[pageRange].PageNumberSuffix;
         }
 

@@ -144,7 +144,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  {
  // The binary value takes priority over the text when both are set, so the length must come from
  // the same bytes that get written.
- byte[] bytes = GARSALIX.Components.PDF4NET.PDFStringHelper.fai(text);
+ byte[] bytes = GARSALIX.Components.PDF4NET.PDFStringHelper.TextToBytes(text);
  if (binary != null)
  {
  bytes = binary;
@@ -160,7 +160,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  /// <param name="objectIndex">The index of the current object being written.</param>
  internal override void WriteObject(PDFWriterContext writer, PDFSecurityManager securityManager, long objectIndex)
  {
- byte[] data = GARSALIX.Components.PDF4NET.PDFStringHelper.fai(text);
+ byte[] data = GARSALIX.Components.PDF4NET.PDFStringHelper.TextToBytes(text);
  if (binary != null)
  {
  data = binary;
@@ -168,7 +168,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  // Encryption happens before escaping, so the escape rules apply to the encrypted bytes. The
  // length reported above is the unencrypted, unescaped byte count and can differ from what is
  // actually written.
- data = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(securityManager, (int)(objectIndex), 0, data);
+ data = GARSALIX.Components.PDF4NET.PDFIO.EncryptData(securityManager, (int)(objectIndex), 0, data);
  writer.DestinationStream.WriteByte((byte)'(');
  // Line feed, carriage return, tab, backspace and form feed become two-character escapes.
  // Backslash and both parentheses are escaped so that an unbalanced ")" cannot end the string
@@ -235,7 +235,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
  return false;
  }
  // Both the text values and the binary values are compared.
- return other.Value == Value && GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol00(other.BinaryValue, BinaryValue);
+ return other.Value == Value && GARSALIX.Components.PDF4NET.PDFIO.ArraysEqual(other.BinaryValue, BinaryValue);
  }
 
  internal override PDFObject CopyObject()

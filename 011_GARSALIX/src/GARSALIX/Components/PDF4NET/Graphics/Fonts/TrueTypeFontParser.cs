@@ -405,7 +405,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                     tag.Append((char)('A' + random.Next(26)));
                 subsetTag = tag.ToString();
             }
-            string baseFont = "/" + (embed ? subsetTag + "+" : "") + GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol01(postScriptName);
+            string baseFont = "/" + (embed ? subsetTag + "+" : "") + GARSALIX.Components.PDF4NET.PDFIO.EscapeName(postScriptName);
 
             PDFCosObject descriptor = new PDFCosObject();
             descriptor.Dictionary.SetName("/Type", "/FontDescriptor");
@@ -464,7 +464,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 font.Dictionary.SetCosObject("/FontDescriptor", descriptor);
             }
             if (embed)
-                font.Dictionary.SetObject("/PDF4NET:TTP", new GARSALIX.Components.PDF4NET.Cos.pdf4net_symbol02(this));
+                font.Dictionary.SetObject("/PDF4NET:TTP", new GARSALIX.Components.PDF4NET.Cos.PDFDataHolder(this));
             return font;
         }
 
@@ -491,7 +491,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             cmap.Append("endcmap\nCMapName currentdict /CMap defineresource pop\nend\nend\n");
             PDFCosObject toUnicode = new PDFCosObject();
             byte[] data = Encoding.ASCII.GetBytes(cmap.ToString());
-            toUnicode.Stream = GARSALIX.Components.PDF4NET.PDFIO.pdf4net_symbol05(data);
+            toUnicode.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(data);
             toUnicode.Dictionary.SetName("/Filter", "/FlateDecode");
             return toUnicode;
         }

@@ -19,9 +19,9 @@ using PDFByteSearch = GARSALIX.Components.PDF4NET.Cos.BytePatternSearch;
 using PDFResourceMerger = GARSALIX.Components.PDF4NET.PageGeometry;
 using PDFContentParser = PDF.NET.Contents.Analysis.ResourceUsageCollector;
 
-namespace pdf4net_symbol011
+namespace GARSALIX.Components.PDF4NET.Cos
 {
-    internal class pdf4net_symbol011 : IDisposable
+    internal class PDFFileParser : IDisposable
     {
         private long xrefOffset;
         private byte[] fileIdentifier;
@@ -49,7 +49,7 @@ namespace pdf4net_symbol011
         private long startXrefOffset;
         private long highestObjectNumber;
         private int objectCount;
-        internal pdf4net_symbol011()
+        internal PDFFileParser()
         {
             PDFCosObject cos = new PDFCosObject();
             cos.Dictionary.SetName("/Type", "/Pages");
@@ -116,7 +116,7 @@ namespace pdf4net_symbol011
             get { return pdfObjects; }
         }
 
-        internal void pdf4net_symbol00(Stream source)
+        internal void Parse(Stream source)
         {
             Parse(source, null, "");
         }
@@ -126,20 +126,20 @@ namespace pdf4net_symbol011
             Load("", source, password, unicodePassword);
         }
 
-        internal void pdf4net_symbol00(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
+        internal void Save(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
         {
             SaveDocument(writer, securityManager, documentID);
         }
         public void Dispose()
         {
-            pdf4net_symbol01(true);
+            Dispose(true);
         }
 
         internal void Clear()
         {
             loadedObjects.Clear();
         }
-        internal void pdf4net_symbol01(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
+        internal void BeginSave(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
         {
             if (documentID == null)
             {
@@ -159,7 +159,7 @@ namespace pdf4net_symbol011
             writer.Xref = new Dictionary<long, long>();
 
             string version = catalog.Dictionary.GetValue("/Version", "/1.4").Substring(1);
-            byte[] buffer = PDFIO.pdf4net_symbol00(version);
+            byte[] buffer = PDFIO.CreateFileHeader(version);
             writer.DestinationStream.Write(buffer, 0, buffer.Length);
             long objectID = 1;
 
@@ -190,7 +190,7 @@ namespace pdf4net_symbol011
             writer.LastAssignedObjectID = objectID;
         }
 
-        internal void pdf4net_symbol00(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject root)
+        internal void SavePage(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject root)
         {
             writer.LastAssignedObjectID = root.EstimateLength(writer, writer.LastAssignedObjectID, true);
             writer.AssignedObjects.Clear();
@@ -232,7 +232,7 @@ namespace pdf4net_symbol011
             root.WriteObject(writer, securityManager, root.ObjectID);
         }
 
-        internal void pdf4net_symbol01(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject page)
+        internal void SavePageContent(PDFWriterContext writer, PDFSecurityManager securityManager, PDFCosObject page)
         {
             writer.LastAssignedObjectID = page.EstimateLength(writer, writer.LastAssignedObjectID, true);
             PDFDictionary resources = page.Dictionary.GetValue("/Resources", (PDFDictionary)null);
@@ -275,9 +275,9 @@ namespace pdf4net_symbol011
             }
         }
 
-        internal void pdf4net_symbol02(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
+        internal void EndSave(PDFWriterContext writer, PDFSecurityManager securityManager, byte[] documentID)
         {
-            writer.LastAssignedObjectID = catalog.pdf4net_symbol09(writer, writer.LastAssignedObjectID);
+            writer.LastAssignedObjectID = catalog.EstimateCatalogLength(writer, writer.LastAssignedObjectID);
             catalog.WriteObject(writer, securityManager, catalog.ObjectID);
             string xrefValues = string.Format(System.Globalization.CultureInfo.InvariantCulture, "xref\n0 {0}\n0000000000 65535 f \n", writer.LastAssignedObjectID);
             xrefOffset = writer.DestinationStream.Position;
@@ -302,7 +302,7 @@ namespace pdf4net_symbol011
             writer.DestinationStream.Flush();
         }
 
-        protected void pdf4net_symbol01(bool disposing)
+        protected void Dispose(bool disposing)
         {
             if (disposing)
             {
@@ -354,7 +354,7 @@ namespace pdf4net_symbol011
             else 
             {
                 string version = catalog.Dictionary.GetValue("/Version", "/1.4").Substring(1);
-                byte[] buffer = PDFIO.pdf4net_symbol00(version);
+                byte[] buffer = PDFIO.CreateFileHeader(version);
                 writer.DestinationStream.Write(buffer, 0, buffer.Length);
             }
 
@@ -473,7 +473,7 @@ namespace pdf4net_symbol011
                 }
             }
 
-            StringBuilder tmp2 = new StringBuilder();
+            StringBuilder xrefEntries = new StringBuilder();
             if (scope.IsIncrementalUpdate)
             {
                 long[] objectIDs = new long[scope.Xref.Count];
@@ -490,14 +490,14 @@ namespace pdf4net_symbol011
                         size++;
                     }
 
-                    tmp2.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}\n", start, size);
+                    xrefEntries.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}\n", start, size);
                     for (int p = 0; p < size; p++)
                     {
-                        tmp2.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0000000000} 00000 n \n", scope.Xref[start + p]);
+                        xrefEntries.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:0000000000} 00000 n \n", scope.Xref[start + p]);
                     }
                 }
 
-                buffer = Encoding.ASCII.GetBytes(tmp2.ToString());
+                buffer = Encoding.ASCII.GetBytes(xrefEntries.ToString());
                 scope.DestinationStream.Write(buffer, 0, buffer.Length);
             }
         }
@@ -519,7 +519,7 @@ namespace pdf4net_symbol011
             catalog.WriteXref(scope);
 
             MemoryStream streamData = new MemoryStream();
-            BinaryWriter tmp2 = new BinaryWriter(streamData);
+            BinaryWriter streamWriter = new BinaryWriter(streamData);
             PDFArray index = new PDFArray();
             long[] objectIDs = new long[scope.Xref.Count];
             scope.Xref.Keys.CopyTo(objectIDs, 0);
@@ -538,13 +538,13 @@ namespace pdf4net_symbol011
                 index.Add(new PDFNumber((int)size));
                 for (int p = 0; p < size; p++)
                 {
-                    tmp2.Write((byte)0x01);
+                    streamWriter.Write((byte)0x01);
                     long offset = scope.Xref[start + p];
-                    tmp2.Write((byte)((offset >> 0x18) & 0xff));
-                    tmp2.Write((byte)((offset >> 0x10) & 0xff));
-                    tmp2.Write((byte)((offset >> 0x8) & 0xff));
-                    tmp2.Write((byte)(offset & 0xff));
-                    tmp2.Write((byte)0x00);
+                    streamWriter.Write((byte)((offset >> 0x18) & 0xff));
+                    streamWriter.Write((byte)((offset >> 0x10) & 0xff));
+                    streamWriter.Write((byte)((offset >> 0x8) & 0xff));
+                    streamWriter.Write((byte)(offset & 0xff));
+                    streamWriter.Write((byte)0x00);
                 }
             }
 
@@ -560,7 +560,7 @@ namespace pdf4net_symbol011
 
             xref.Stream = streamData.ToArray();
 
-            tmp2.Close();
+            streamWriter.Close();
             streamData.Close();
 
             return xref;
@@ -587,7 +587,7 @@ namespace pdf4net_symbol011
             {
                 objectID = objectID + 1;
             }
-            string documentHash = PDFStringHelper.pdf4net_symbol01(fileIdentifier);
+            string documentHash = PDFStringHelper.BytesToHexToken(fileIdentifier);
             tempString = string.Format(System.Globalization.CultureInfo.InvariantCulture,
                 "trailer\n<<\n/Size {0}\n/Root {1} 0 R\n{4}{5}{6}/ID [{3}{3}]\n>>\nstartxref\n{2}\n%%EOF", objectID, catalog.ObjectID, xrefOffset,
                 documentHash, tempEncrypt, tempInfo, tempPrev);
@@ -624,7 +624,7 @@ namespace pdf4net_symbol011
             objectID = objectID + 1;
             trailer.Dictionary.SetInt("/Size", (int)objectID);
             trailer.Dictionary.SetCosObject("/Root", (PDFCosObject)catalog);
-            string documentHash = PDFStringHelper.pdf4net_symbol01(fileIdentifier);
+            string documentHash = PDFStringHelper.BytesToHexToken(fileIdentifier);
             trailer.Dictionary.SetStringAsData("/ID", string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0}{0}]", documentHash));
             string startxref = string.Format(System.Globalization.CultureInfo.InvariantCulture, "startxref\n{0}\n%%EOF", xrefOffset);
             trailer.WriteObject(scope, null, trailer.ObjectID);
@@ -645,14 +645,14 @@ namespace pdf4net_symbol011
             reader = new BinaryReader(sourceStream, Encoding.ASCII);
             reader.BaseStream.Seek(0, SeekOrigin.Begin);
             string tempStr = ReadLine(reader);
-            bool flag = false;
+            bool headerFound = false;
             string version = "";
             for (int i = 0; (tempStr != null && (tempStr.StartsWith("%") || tempStr.StartsWith("ï»¿%") || tempStr.IndexOf("%PDF-") != -1 || tempStr.IndexOf("%FDF-") != -1 || i < 32)); i++)
             {
                 int index = tempStr.IndexOf("%PDF-");
                 if (index != -1 || tempStr.IndexOf("%FDF-") != -1)
                 {
-                    flag = true;
+                    headerFound = true;
                     isFdf = tempStr.IndexOf("%FDF-") != -1;
                     if (isFdf || index + 5 >= tempStr.Length)
                     {
@@ -664,7 +664,7 @@ namespace pdf4net_symbol011
                 tempStr = ReadLine(reader);
             }
 
-            if (!flag)
+            if (!headerFound)
             {
                 throw new PDFParserException("The source is not a valid PDF/FDF file because it does not start with\"%PDF-\"");
             }
@@ -829,10 +829,10 @@ namespace pdf4net_symbol011
         private PDFObject ReadObject(PDFReference tmp, bool isRoot)
         {
             byte[] buffer = Encoding.ASCII.GetBytes(tmp.ToString());
-            return pdf4net_symbol00(buffer, tmp.RefObjectId, tmp.RefSeqNo, isRoot);
+            return ParseObject(buffer, tmp.RefObjectId, tmp.RefSeqNo, isRoot);
         }
 
-        internal PDFObject pdf4net_symbol00(byte[] data, long objectNumber, long generation, bool resolveReferences)
+        internal PDFObject ParseObject(byte[] data, long objectNumber, long generation, bool resolveReferences)
         {
             int objectID = -1, seqNo = -1;
             PDFObject pdfObject = null;
@@ -862,7 +862,7 @@ namespace pdf4net_symbol011
                     cosObject.ObjectID = keepSourceObjectIDs ? objNo : 0;
                     cosObject.SourceObjectID = keepSourceObjectIDs ? cosObject.ObjectID : 0;
                     cosObject.SequenceNumber = PDFLexer.ParseInt(buffer, offset, out offset);
-                    cosObject.Dictionary = pdf4net_symbol00(objBuffer, objNo, cosObject.SequenceNumber, resolveReferences) as PDFDictionary;
+                    cosObject.Dictionary = ParseObject(objBuffer, objNo, cosObject.SequenceNumber, resolveReferences) as PDFDictionary;
                     if (cosObject.Dictionary["/Length"] != null)
                     {
                         PDFNumber length = cosObject.Dictionary["/Length"] as PDFNumber;
@@ -877,7 +877,7 @@ namespace pdf4net_symbol011
                         if (length != null)
                         {
                             cosObject.Stream = PDFLexer.ExtractStreamData(buffer, (int)length.Value);
-                            cosObject.Stream = PDFIO.pdf4net_symbol02(decryptionManager, (int)cosObject.ObjectID, (int)cosObject.SequenceNumber, cosObject.Stream);
+                            cosObject.Stream = PDFIO.DecryptData(decryptionManager, (int)cosObject.ObjectID, (int)cosObject.SequenceNumber, cosObject.Stream);
                         }
                     }
                     cosObject.Modified = !keepSourceObjectIDs;
@@ -885,7 +885,7 @@ namespace pdf4net_symbol011
                 }
                 else
                 {
-                    pdfObject = pdf4net_symbol00(objBuffer, objectNumber, generation, resolveReferences);
+                    pdfObject = ParseObject(objBuffer, objectNumber, generation, resolveReferences);
                 }
             }
             else
@@ -902,7 +902,7 @@ namespace pdf4net_symbol011
                             {
                                 if (resolveReferences)
                                 {
-                                    PDFObject obj = pdf4net_symbol00(tmp, objectNumber, generation, resolveReferences);
+                                    PDFObject obj = ParseObject(tmp, objectNumber, generation, resolveReferences);
                                     if (obj != null)
                                     {
                                         arrayTmp.Add(obj);
@@ -917,7 +917,7 @@ namespace pdf4net_symbol011
                             }
                             else
                             {
-                                PDFObject obj = pdf4net_symbol00(tmp, objectNumber, generation, resolveReferences);
+                                PDFObject obj = ParseObject(tmp, objectNumber, generation, resolveReferences);
                                 if (obj != null)
                                 {
                                     arrayTmp.Add(obj);
@@ -953,7 +953,7 @@ namespace pdf4net_symbol011
                             {
                                 if (resolveReferences)
                                 {
-                                    value = pdf4net_symbol00(valueBytes, objectNumber, generation, resolveReferences);
+                                    value = ParseObject(valueBytes, objectNumber, generation, resolveReferences);
                                 }
                                 else
                                 {
@@ -964,7 +964,7 @@ namespace pdf4net_symbol011
                             }
                             else
                             {
-                                value = pdf4net_symbol00(valueBytes, objectNumber, generation, resolveReferences);
+                                value = ParseObject(valueBytes, objectNumber, generation, resolveReferences);
                             }
                             if (value != null && key != "" && key != "/")
                             {
@@ -994,9 +994,9 @@ namespace pdf4net_symbol011
                         pdfObject = new PDFNumber(numberValue);
                         break;
                     case PDFType.String:
-                        byte[] buffer2 = DecodeString(buffer, "", (int)objectNumber, (int)generation);
-                        pdfObject = new PDFString(PDFStringHelper.pdf4net_symbol02(buffer2));
-                        (pdfObject as PDFString).BinaryValue = buffer2;
+                        byte[] stringBytes = DecodeString(buffer, "", (int)objectNumber, (int)generation);
+                        pdfObject = new PDFString(PDFStringHelper.BytesToText(stringBytes));
+                        (pdfObject as PDFString).BinaryValue = stringBytes;
                         break;
                     default:
                         break;
@@ -1013,7 +1013,7 @@ namespace pdf4net_symbol011
 
         private PDFObject LoadObject(byte[] data, long objectNumber, long generation, bool isRoot)
         {
-            PDFObject obj = pdf4net_symbol00(data, objectNumber, generation, false);
+            PDFObject obj = ParseObject(data, objectNumber, generation, false);
             if ((obj is PDFDictionary) || (obj is PDFCosObject))
             {
                 PDFDictionary dict = obj as PDFDictionary;
@@ -1067,17 +1067,17 @@ namespace pdf4net_symbol011
                         {
                             if (isRoot)
                             {
-                                PDFObject tmp2 = ReadObject(refObj, false);
-                                if (tmp2 is PDFDictionary || tmp2 is PDFCosObject)
+                                PDFObject resolved = ReadObject(refObj, false);
+                                if (resolved is PDFDictionary || resolved is PDFCosObject)
                                 {
-                                    PDFDictionary tmp3 = tmp2 as PDFDictionary;
-                                    if (tmp3 == null)
+                                    PDFDictionary resolvedDict = resolved as PDFDictionary;
+                                    if (resolvedDict == null)
                                     {
-                                        tmp3 = (tmp2 as PDFCosObject).Dictionary;
+                                        resolvedDict = (resolved as PDFCosObject).Dictionary;
                                     }
-                                    stack.Push(tmp3);
+                                    stack.Push(resolvedDict);
                                 }
-                                tmp[key] = tmp2;
+                                tmp[key] = resolved;
                             }
                         }
                         PDFDictionary tmpDict = tmp[key] as PDFDictionary;
@@ -1103,19 +1103,19 @@ namespace pdf4net_symbol011
                         {
                             if (isRoot)
                             {
-                                PDFObject tmp2 = ReadObject(refObj, false);
-                                if (tmp2 is PDFDictionary || tmp2 is PDFCosObject)
+                                PDFObject resolved = ReadObject(refObj, false);
+                                if (resolved is PDFDictionary || resolved is PDFCosObject)
                                 {
-                                    PDFDictionary tmp3 = tmp2 as PDFDictionary;
-                                    if (tmp3 == null)
+                                    PDFDictionary resolvedDict = resolved as PDFDictionary;
+                                    if (resolvedDict == null)
                                     {
-                                        tmp3 = (tmp2 as PDFCosObject).Dictionary;
+                                        resolvedDict = (resolved as PDFCosObject).Dictionary;
                                     }
-                                    stack.Push(tmp3);
+                                    stack.Push(resolvedDict);
                                 }
-                                if (tmp2 != null)
+                                if (resolved != null)
                                 {
-                                    arrayKeys[i] = tmp2;
+                                    arrayKeys[i] = resolved;
                                 }
                             }
                         }
@@ -1277,11 +1277,11 @@ namespace pdf4net_symbol011
         {
             if (buffer == null)
             {
-                return PDFStringHelper.fai(value);
+                return PDFStringHelper.TextToBytes(value);
             }
 
-            byte[] buffer2 = new byte[buffer.Length - 1];
-            Array.Copy(buffer, 1, buffer2, 0, buffer2.Length);
+            byte[] stringBytes = new byte[buffer.Length - 1];
+            Array.Copy(buffer, 1, stringBytes, 0, stringBytes.Length);
 
             object[] offset = (object[])pdfObjects[objNo];
             if (offset != null)
@@ -1289,10 +1289,10 @@ namespace pdf4net_symbol011
                 long fileOffset = (long)offset[0];
                 if (fileOffset > 0)
                 {
-                    buffer2 = PDFIO.pdf4net_symbol02(decryptionManager, objNo, seq, buffer2);
+                    stringBytes = PDFIO.DecryptData(decryptionManager, objNo, seq, stringBytes);
                 }
             }
-            return buffer2;
+            return stringBytes;
         }
 
         private byte[] ReadCompressedObject(long streamObjectNumber, int index)
@@ -1309,7 +1309,7 @@ namespace pdf4net_symbol011
                     tmpStream.Filter = streamCosObj.Dictionary.GetValue("/Filter", "");
                     tmpStream.N = streamCosObj.Dictionary.GetValue("/N", -1);
                     tmpStream.First = streamCosObj.Dictionary.GetValue("/First", -1);
-                    tmpStream.Stream = PDFIO.pdf4net_symbol00(streamCosObj.Stream, tmpStream.Filter);
+                    tmpStream.Stream = PDFIO.DecodeFilters(streamCosObj.Stream, tmpStream.Filter);
                     if (tmpStream.Stream != null)
                     {
                         tmpStream.ReadObjects();
@@ -1372,14 +1372,14 @@ namespace pdf4net_symbol011
 
                 if (offset[1] != null)
                 {
-                    int num = (int)offset[1];
-                    if (tmp == 0 && (num == 0 || num == 65535))
+                    int streamIndex = (int)offset[1];
+                    if (tmp == 0 && (streamIndex == 0 || streamIndex == 65535))
                     {
                         return null;
                     }
                     else
                     {
-                        return ReadCompressedObject(-tmp, num);
+                        return ReadCompressedObject(-tmp, streamIndex);
                     }
                 }
             }
@@ -1411,7 +1411,7 @@ namespace pdf4net_symbol011
             }
             reader.BaseStream.Seek(position, SeekOrigin.Begin);
             byte value = 0xff;
-            byte[] buffer2 = new byte[7];
+            byte[] lastBytes = new byte[7];
             int offset = 0;
             MemoryStream output = new MemoryStream();
             try
@@ -1421,18 +1421,18 @@ namespace pdf4net_symbol011
                     value = reader.ReadByte();
                     output.WriteByte(value);
 
-                    if (offset == buffer2.Length)
+                    if (offset == lastBytes.Length)
                     {
                         offset--;
-                        for (int i = 1; i < buffer2.Length; i++)
+                        for (int i = 1; i < lastBytes.Length; i++)
                         {
-                            buffer2[i - 1] = buffer2[i];
+                            lastBytes[i - 1] = lastBytes[i];
                         }
                     }
-                    buffer2[offset] = value;
+                    lastBytes[offset] = value;
                     offset++;
-                    string tempString = Encoding.ASCII.GetString(buffer2).Trim();
-                    if (tempString.ToLower().EndsWith("endobj") && (PDFLexer.IsWhiteSpace(buffer2[0]) || PDFLexer.IsDelimiter(buffer2[0])))
+                    string tempString = Encoding.ASCII.GetString(lastBytes).Trim();
+                    if (tempString.ToLower().EndsWith("endobj") && (PDFLexer.IsWhiteSpace(lastBytes[0]) || PDFLexer.IsDelimiter(lastBytes[0])))
                     {
                         return output.ToArray();
                     }
@@ -1578,18 +1578,18 @@ namespace pdf4net_symbol011
 
         private bool ReadCrossReference()
         {
-            bool flag = false;
+            bool xrefValid = false;
             xrefOffset = FindStartXref();
             startXrefOffset = xrefOffset;
             if (xrefOffset == -1)
             {
-                return flag;
+                return xrefValid;
             }
             try
             {
                 while (ReadXrefSection());
 
-                flag = true;
+                xrefValid = true;
                 long[] offsets = (long[])pdfObjects["fileOffsets"];
                 Array.Sort<long>(offsets);
                 for (int i = 0; i < offsets.Length - 1; i++)
@@ -1597,16 +1597,16 @@ namespace pdf4net_symbol011
                     long tmp = offsets[i + 1] - offsets[i];
                     if (tmp > 0 && tmp < 16)
                     {
-                        flag = false;
+                        xrefValid = false;
                         break;
                     }
                 }
             }
             catch
             {
-                flag = false;
+                xrefValid = false;
             }
-            return flag;
+            return xrefValid;
         }
 
         private bool RepairCrossReference()
@@ -1615,7 +1615,7 @@ namespace pdf4net_symbol011
             byte[] buffer = reader.ReadBytes((int)reader.BaseStream.Length);
             ArrayList fileOffsets = new ArrayList();
             ArrayList trailers = new ArrayList();
-            bool flag = false;
+            bool repaired = false;
             long lineStart = 0;
             int offset = 0;
             int objNo = 0, seqNo = 0;
@@ -1643,8 +1643,8 @@ namespace pdf4net_symbol011
                         token = PDFLexer.GetNextToken(buffer, offset, 0);
                         if (token == PDFType.Dictionary)
                         {
-                            byte[] buffer3 = PDFLexer.ExtractDictionary(buffer, offset, out offset);
-                            trailers.Add(buffer3);
+                            byte[] trailerBytes = PDFLexer.ExtractDictionary(buffer, offset, out offset);
+                            trailers.Add(trailerBytes);
                             fileOffsets.Add(lineStart);
                         }
                     }
@@ -1664,15 +1664,15 @@ namespace pdf4net_symbol011
                 offset = trailers.Count - 1;
                 for (; offset >= 0; offset--)
                 {
-                    byte[] buffer2 = (byte[])trailers[offset];
+                    byte[] trailerBytes = (byte[])trailers[offset];
                     
-                    PDFDictionary reference = LoadObject(buffer2, 0, 0, false) as PDFDictionary;
+                    PDFDictionary reference = LoadObject(trailerBytes, 0, 0, false) as PDFDictionary;
                     ProcessTrailer(reference);
                 }
                 isRepaired = true;
                 return true;
             }
-            return flag;
+            return repaired;
         }
 
         private bool ReadXrefSection()
@@ -1765,12 +1765,12 @@ namespace pdf4net_symbol011
             if (!continueLoading)
             {
                 PDFReference tmpObj = catalog.Dictionary.GetObject("/Pages") as PDFReference;
-                bool flag = false;
+                bool pagesInXref = false;
                 if (tmpObj != null)
                 {
-                    flag = IsObjectInXref(Encoding.ASCII.GetBytes(tmpObj.ToString()));
+                    pagesInXref = IsObjectInXref(Encoding.ASCII.GetBytes(tmpObj.ToString()));
                 }
-                if (!flag)
+                if (!pagesInXref)
                 {
                     throw new PDFParserException("Root /Pages object does not exist.");
                 }
@@ -2147,18 +2147,18 @@ namespace pdf4net_symbol011
             }
             page.RemoveObject("/ParentResources");
 
-            PDFDictionary tmpResources2 = null;
+            PDFDictionary mergedResources = null;
             if (resources != null)
             {
-                tmpResources2 = (PDFDictionary)(resources.CopyObject());
-                LoadResources(tmpResources2, "/ProcSet", parent);
-                LoadResources(tmpResources2, "/XObject", parent);
-                LoadResources(tmpResources2, "/Font", parent);
-                LoadResources(tmpResources2, "/ColorSpace", parent);
-                LoadResources(tmpResources2, "/ExtGState", parent);
-                LoadResources(tmpResources2, "/Pattern", parent);
-                LoadResources(tmpResources2, "/Shading", parent);
-                LoadResources(tmpResources2, "/Properties", parent);
+                mergedResources = (PDFDictionary)(resources.CopyObject());
+                LoadResources(mergedResources, "/ProcSet", parent);
+                LoadResources(mergedResources, "/XObject", parent);
+                LoadResources(mergedResources, "/Font", parent);
+                LoadResources(mergedResources, "/ColorSpace", parent);
+                LoadResources(mergedResources, "/ExtGState", parent);
+                LoadResources(mergedResources, "/Pattern", parent);
+                LoadResources(mergedResources, "/Shading", parent);
+                LoadResources(mergedResources, "/Properties", parent);
             }
             if (parentResources != null)
             {
@@ -2172,32 +2172,32 @@ namespace pdf4net_symbol011
                 LoadResources(parentResources, "/Properties", parent);
             }
 
-            tmpResources2 = PDFResourceMerger.MergeResources(parentResources, tmpResources2);
-            page["/Resources"] = tmpResources2;
+            mergedResources = PDFResourceMerger.MergeResources(parentResources, mergedResources);
+            page["/Resources"] = mergedResources;
         }
 
-        private void LoadResources(PDFDictionary page, string key, PDFDictionary parentResources)
+        private void LoadResources(PDFDictionary pageResources, string key, PDFDictionary parentResources)
         {
             if (parentResources != null)
             {
                 parentResources = parentResources[key] as PDFDictionary;
             }
-            PDFDictionary resources = page.GetValue(key, (PDFDictionary)null);
+            PDFDictionary resources = pageResources.GetValue(key, (PDFDictionary)null);
             if (resources == null)
             {
-                PDFReference tmpResources = page.GetObject(key) as PDFReference;
+                PDFReference tmpResources = pageResources.GetObject(key) as PDFReference;
                 if (tmpResources != null)
                 {
                     PDFObject tmpObj = LoadObject(tmpResources, false);
                     PDFCosObject resCosObj = tmpObj as PDFCosObject;
                     if (resCosObj != null)
                     {
-                        page.SetObject(key, (PDFObject)resCosObj.Dictionary);
+                        pageResources.SetObject(key, (PDFObject)resCosObj.Dictionary);
                         resources = resCosObj.Dictionary;
                     }
                     else
                     {
-                        page.SetObject(key, tmpObj);
+                        pageResources.SetObject(key, tmpObj);
                         resources = tmpObj as PDFDictionary;
                     }
                 }
@@ -2387,7 +2387,7 @@ namespace pdf4net_symbol011
                 pdfObjects[(int)streamObj.ObjectID] = entry;
             }
             string filter = streamObj.Dictionary.GetValue("/Filter", "");
-            byte[] decodedBuffer = PDFIO.pdf4net_symbol00(streamObj.Stream, filter);
+            byte[] decodedBuffer = PDFIO.DecodeFilters(streamObj.Stream, filter);
             if (streamObj.Dictionary.GetObject("/DecodeParms") != null)
             {
                 PDFDictionary decodedDict = null;
@@ -2404,7 +2404,7 @@ namespace pdf4net_symbol011
                 int columns = decodedDict.GetValue("/Columns", 0);
                 if (predictor > 1)
                 {
-                    decodedBuffer = PDFIO.pdf4net_symbol00(decodedBuffer, predictor, 8, decodedBuffer.Length / (columns + 1), columns, 1);
+                    decodedBuffer = PDFIO.UndoPredictor(decodedBuffer, predictor, 8, decodedBuffer.Length / (columns + 1), columns, 1);
                 }
             }
 
@@ -2451,9 +2451,9 @@ namespace pdf4net_symbol011
                 objSeq = sections[i + 1];
                 for (objNo = index; objNo < index + objSeq; objNo++)
                 {
-                    fileType = PDFIO.pdf4net_symbol00(data, offset, widths[0]);
-                    offsetPos = PDFIO.pdf4net_symbol00(data, offset + widths[0], widths[1]);
-                    seqNo = PDFIO.pdf4net_symbol00(data, offset + widths[0] + widths[1], widths[2]);
+                    fileType = PDFIO.ReadBigEndian(data, offset, widths[0]);
+                    offsetPos = PDFIO.ReadBigEndian(data, offset + widths[0], widths[1]);
+                    seqNo = PDFIO.ReadBigEndian(data, offset + widths[0] + widths[1], widths[2]);
                     object[] xref = (object[])pdfObjects[objNo];
                     if (xref == null)
                     {
@@ -2613,8 +2613,8 @@ namespace pdf4net_symbol011
         internal PDFCosObject GetPage(int index)
         {
             PDFDictionary nodePageDict = catalog.Dictionary.GetValue("/Pages", (PDFDictionary)null);
-            PDFArray array = nodePageDict.GetValue("/Kids", (PDFArray)null);
-            PDFCosObject cosPage = array.cosObjectItem(index);
+            PDFArray kids = nodePageDict.GetValue("/Kids", (PDFArray)null);
+            PDFCosObject cosPage = kids.cosObjectItem(index);
             long sourceObjId = cosPage.SourceObjectID;
             PDFDictionary page = cosPage.Dictionary.CopyObject() as PDFDictionary;
             page.RemoveObject("/Parent");
@@ -2624,19 +2624,19 @@ namespace pdf4net_symbol011
             {
                 parentResources = new PDFDictionary();
                 ResolveEntry(page, "/Contents");
-                PDFArray array2 = page.GetValue("/Contents", (PDFArray)null);
-                if (array2 == null)
+                PDFArray contents = page.GetValue("/Contents", (PDFArray)null);
+                if (contents == null)
                 {
-                    array2 = new PDFArray();
-                    PDFCosObject array3 = page.GetValue("/Contents", (PDFCosObject)null);
-                    if (array3 != null)
+                    contents = new PDFArray();
+                    PDFCosObject singleContent = page.GetValue("/Contents", (PDFCosObject)null);
+                    if (singleContent != null)
                     {
-                        array2.Add(array3);
+                        contents.Add(singleContent);
                     }
                 }
-                for (int i = 0; i < array2.Length; i++)
+                for (int i = 0; i < contents.Length; i++)
                 {
-                    PDFCosObject content = array2[i] as PDFCosObject;
+                    PDFCosObject content = contents[i] as PDFCosObject;
                     PDFContentParser contentStream = new PDFContentParser(content.DecodedStream, page.GetValue("/Resources", (PDFDictionary)null));
                     PDFDictionary resources = contentStream.GetUsedResources();
                     contentStream.Dispose();
@@ -2663,7 +2663,7 @@ namespace pdf4net_symbol011
             }
 
             cosPage.ObjectID = -1;
-            cosPage.end();
+            cosPage.ResetObjectIDs();
             return cosPage;
         }
 
