@@ -361,7 +361,7 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			return nextObjectID;
 		}
 
-		/// <summary>Releases resources associated with this cos object.</summary>
+		/// <summary>Clears the object ID of this cos object and of the cos objects it reaches, so they are numbered again.</summary>
 		internal void ResetObjectIDs()
 		{
 			// An object with no ID is not reset and its children are not walked, which also ends

@@ -13,6 +13,7 @@ using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
+using GARSALIX.Components.PDF4NET.Search;
 using GARSALIX.Components.PDF4NET.Text;
 
 namespace GARSALIX.Components.PDF4NET.PDFFile
@@ -425,16 +426,16 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			return stringBuilder.ToString();
 		}
 
-		private List<TextSearchMatch> FindMatches(string searchText)
+		private List<PDFTextSearchMatch> FindMatches(string searchText)
 		{
 			searchText = searchText.ToLower();
 			PDFTextRunCollection textRuns = ExtractTextRuns();
-			List<TextSearchMatch> list = MatchText(searchText, textRuns);
+			List<PDFTextSearchMatch> list = MatchText(searchText, textRuns);
 			CollectMatchedRuns(list, textRuns, searchText);
 			return list;
 		}
 
-		private List<TextSearchMatch> MatchText(string searchText, PDFTextRunCollection textRuns)
+		private List<PDFTextSearchMatch> MatchText(string searchText, PDFTextRunCollection textRuns)
 		{
 			Matrix previousTextMatrix = null;
 			double previousWidth = 0.0;
@@ -442,8 +443,8 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			double[] array = ((CropBox != null) ? CropBox.ToArray() : MediaBox.ToArray());
 			PageGeometry.BuildPageTransform(array[0], array[1], array[2], array[3], (int)Rotation, pageTransform);
 			int searchIndex = 0;
-			TextSearchMatch match = null;
-			List<TextSearchMatch> list = new List<TextSearchMatch>();
+			PDFTextSearchMatch match = null;
+			List<PDFTextSearchMatch> list = new List<PDFTextSearchMatch>();
 			for (int i = 0; i < textRuns.Count; i++)
 			{
 				bool separatedFromPrevious = false;
@@ -476,7 +477,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 					{
 						if (match == null)
 						{
-							match = new TextSearchMatch();
+							match = new PDFTextSearchMatch();
 							match.MatchedTextRun = i;
 							match.MatchPosition = j;
 						}
@@ -527,7 +528,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			return list;
 		}
 
-		private void CollectMatchedRuns(List<TextSearchMatch> matches, PDFTextRunCollection textRuns, string searchText)
+		private void CollectMatchedRuns(List<PDFTextSearchMatch> matches, PDFTextRunCollection textRuns, string searchText)
 		{
 			for (int i = 0; i < matches.Count; i++)
 			{
@@ -559,7 +560,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 		public PDFSearchTextResultCollection SearchText(string text)
 		{
 			PDFSearchTextResultCollection result = null;
-			List<TextSearchMatch> list = FindMatches(text);
+			List<PDFTextSearchMatch> list = FindMatches(text);
 			if (list.Count > 0)
 			{
 				List<PDFSearchTextResult> results = new List<PDFSearchTextResult>();

@@ -1,4 +1,4 @@
-
+using GARSALIX.Components.PDF4NET.Search;
 namespace GARSALIX.Components.PDF4NET.Text
 {
     /// <summary>
@@ -12,7 +12,7 @@ namespace GARSALIX.Components.PDF4NET.Text
         /// Reads TextRuns from the argument right away, so a null argument throws
         /// NullReferenceException here.
         /// </summary>
-        internal PDFSearchTextResult(TextSearchMatch searchResult)
+        internal PDFSearchTextResult(PDFTextSearchMatch searchResult)
         {
             this.textRuns = new PDFTextRunCollection(searchResult.TextRuns);
         }
