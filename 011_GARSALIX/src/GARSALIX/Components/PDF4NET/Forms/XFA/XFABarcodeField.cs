@@ -1,5 +1,4 @@
 using System;
-using pdf4net_symbol03;
 namespace GARSALIX.Components.PDF4NET.Forms.XFA
 {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Collections;
-using pdf4net_symbol03;
 using GARSALIX.Components.PDF4NET.Forms;
 namespace GARSALIX.Components.PDF4NET.Forms.XFA
 {

@@ -3,7 +3,6 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
     using System;
     using System.IO;
     using System.Text;
-    using pdf4net_symbol01;
     using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 
 	/// <summary>

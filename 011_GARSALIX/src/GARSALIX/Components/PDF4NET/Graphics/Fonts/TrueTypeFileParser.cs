@@ -4,8 +4,6 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
     using System.IO;
     using System.Collections.Generic;
-    using pdf4net_symbol001;
-    using pdf4net_symbol01;
 
 	/// <summary>
 	/// Summary description for TrueTypeFileParser.

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Text;
 using System.IO;
 using System.Runtime.InteropServices;
-using pdf4net_symbol01;
 
 namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 {
