@@ -34,7 +34,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
         bool _AdvancedMode = false;
 
         #region ValueDictionary declaration
-        private System.Collections.Generic.IDictionary<OnTimeoutProceedWithAction, string> onErrorProceedWithActionValueDictionary;
+        private System.Collections.Generic.IDictionary<OnTimeoutProceedWithAction, string> onTimeoutProceedWithActionValueDictionary;
         private System.Collections.Generic.IDictionary<DTKBarReader.QuietZoneSizeEnum, string> quietZoneSizeValueDictionary;
         #endregion
 
@@ -118,10 +118,10 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
             #region OnTimeoutProceedWith action value dictionary
             // The keys of this dictionary are exactly the timeout actions that can be chosen.
             // Every key needs a localised text assigned later.
-            onErrorProceedWithActionValueDictionary = new System.Collections.Generic.Dictionary<OnTimeoutProceedWithAction, string>();
-            onErrorProceedWithActionValueDictionary.Add(OnTimeoutProceedWithAction.DoNothing, string.Empty);
-            onErrorProceedWithActionValueDictionary.Add(OnTimeoutProceedWithAction.ErrorCase, string.Empty);
-            onErrorProceedWithActionValueDictionary.Add(OnTimeoutProceedWithAction.TryAgainWithExtraImageCleaning, string.Empty);
+            onTimeoutProceedWithActionValueDictionary = new System.Collections.Generic.Dictionary<OnTimeoutProceedWithAction, string>();
+            onTimeoutProceedWithActionValueDictionary.Add(OnTimeoutProceedWithAction.DoNothing, string.Empty);
+            onTimeoutProceedWithActionValueDictionary.Add(OnTimeoutProceedWithAction.ErrorCase, string.Empty);
+            onTimeoutProceedWithActionValueDictionary.Add(OnTimeoutProceedWithAction.TryAgainWithExtraImageCleaning, string.Empty);
             #endregion
         }
 
@@ -297,9 +297,9 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
 
                 #region Load OnTimeoutProceedWithAction values to culture dependent values and load into combo box.
                 onTimeoutProceedWithLabel.Text = localiser.ResourceString("BarcodeRecognition.ProceedWithActionLabel.Text");
-                onErrorProceedWithActionValueDictionary[OnTimeoutProceedWithAction.DoNothing] = localiser.ResourceString("BarcodeRecognition.ProceedWithAction.DoNothing");
-                onErrorProceedWithActionValueDictionary[OnTimeoutProceedWithAction.ErrorCase] = localiser.ResourceString("BarcodeRecognition.ProceedWithAction.ErrorCase");
-                onErrorProceedWithActionValueDictionary[OnTimeoutProceedWithAction.TryAgainWithExtraImageCleaning] = localiser.ResourceString("BarcodeRecognition.ProceedWithAction.TryAgainWithExtraImageCleaning");
+                onTimeoutProceedWithActionValueDictionary[OnTimeoutProceedWithAction.DoNothing] = localiser.ResourceString("BarcodeRecognition.ProceedWithAction.DoNothing");
+                onTimeoutProceedWithActionValueDictionary[OnTimeoutProceedWithAction.ErrorCase] = localiser.ResourceString("BarcodeRecognition.ProceedWithAction.ErrorCase");
+                onTimeoutProceedWithActionValueDictionary[OnTimeoutProceedWithAction.TryAgainWithExtraImageCleaning] = localiser.ResourceString("BarcodeRecognition.ProceedWithAction.TryAgainWithExtraImageCleaning");
 
                 // The current selection is kept across a language change, so a choice the user has
                 // not yet applied survives the reload. It falls back to DoNothing if nothing is
@@ -319,7 +319,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
                     }
                 }
                 this.ParentInstance.ScanToPDFInstance.LoadListControl(onTimeoutProceedWithComboBox,
-                    onErrorProceedWithActionValueDictionary, specifiedOnTimeoutProceedWithActionValue);
+                    onTimeoutProceedWithActionValueDictionary, specifiedOnTimeoutProceedWithActionValue);
                 #endregion Load OnTimeoutProceedWithAction values to culture dependent values and load into combo box.
 
                 #endregion
@@ -430,7 +430,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition
             // Recognition  timeout
             this.timeoutNumericUpDown.Value = editedSettings.RecognitionTimeout;
             this.ParentInstance.ScanToPDFInstance.LoadListControl(this.onTimeoutProceedWithComboBox,
-                this.onErrorProceedWithActionValueDictionary, this.editedSettings.OnTimeoutProceedWithAction);
+                this.onTimeoutProceedWithActionValueDictionary, this.editedSettings.OnTimeoutProceedWithAction);
             // Advanced Mode
             this.AdvancedMode = this.editedSettings.AdvancedModeEnabled;
 
