@@ -325,10 +325,10 @@ namespace Vallator.ToolKit {
             Rectangle quadrilateral = new Rectangle(dtkBarcode.Left, dtkBarcode.Top, dtkBarcode.Right - dtkBarcode.Left, dtkBarcode.Bottom - dtkBarcode.Top);
             page.InchesFromPixelCoordinates(quadrilateral);
 
-            PointF Point1 = page.InchesFromPixelCoordinates(new PointF(dtkBarcode.BorderStartX1, dtkBarcode.BorderStartY1));
-            PointF Point2 = page.InchesFromPixelCoordinates(new PointF(dtkBarcode.BorderStartX2, dtkBarcode.BorderStartY2));
-            PointF Point3 = page.InchesFromPixelCoordinates(new PointF(dtkBarcode.BorderEndX1, dtkBarcode.BorderEndY1));
-            PointF Point4 = page.InchesFromPixelCoordinates(new PointF(dtkBarcode.BorderEndX2, dtkBarcode.BorderEndY2));
+            PointF topLeftPoint = page.InchesFromPixelCoordinates(new PointF(dtkBarcode.BorderStartX1, dtkBarcode.BorderStartY1));
+            PointF bottomLeftPoint = page.InchesFromPixelCoordinates(new PointF(dtkBarcode.BorderStartX2, dtkBarcode.BorderStartY2));
+            PointF topRightPoint = page.InchesFromPixelCoordinates(new PointF(dtkBarcode.BorderEndX1, dtkBarcode.BorderEndY1));
+            PointF bottomRightPoint = page.InchesFromPixelCoordinates(new PointF(dtkBarcode.BorderEndX2, dtkBarcode.BorderEndY2));
 
             // Orientation is cast through byte before becoming BarcodeDirection, so only its low 8
             // bits carry over.
@@ -337,7 +337,7 @@ namespace Vallator.ToolKit {
             (BarcodeType)dtkBarcode.Type,
             (BarcodeDirection)(byte)dtkBarcode.Orientation,
             enclosedRectangleInInches,
-            Point1, Point2, Point3, Point4, dtkBarcode.Angle);
+            topLeftPoint, bottomLeftPoint, topRightPoint, bottomRightPoint, dtkBarcode.Angle);
             return barcodeToken;
         }
 
