@@ -138,7 +138,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition {
         /// Raw stored value; only the getter applies the range, so an out-of-range value is kept
         /// until it is read.
         /// </summary>
-        private int _RecognitionTimeout = 30; // 30s
+        private int _RecognitionTimeout = maxTimeout; // 30s
 
         /// <summary>
         /// Reads are clamped to 0..maxTimeout seconds: -5 reads as 0, 45 reads as 30, and 12 stays
