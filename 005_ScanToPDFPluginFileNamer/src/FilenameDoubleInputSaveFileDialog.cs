@@ -408,7 +408,7 @@ namespace ScanToPDF.Plugin.FileNamer
 
                     // Open
                     // It has value -606
-                    if (nmhdr.Code == -606)
+                    if (nmhdr.Code == (int)DialogChangeStatus.CDN_FILEOK)
                     {
                         string firstFilename = GetMainFileName(hDialog);
                         string secondFilename = GetSecondaryFileName(secondFilenameTextBoxHandle);
@@ -468,7 +468,7 @@ namespace ScanToPDF.Plugin.FileNamer
 
                         break;
                     }
-                    else if (nmhdr.Code == -602)
+                    else if (nmhdr.Code == (int)DialogChangeStatus.CDN_SELCHANGE)
                     {
                         string firstFilename = GetMainFileName(hDialog);
 
