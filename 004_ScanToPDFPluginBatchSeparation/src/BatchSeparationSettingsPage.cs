@@ -1273,11 +1273,11 @@ namespace ScanToPDF.Plugin.BatchSeparation
 					{
 						// Brightness from the page (0 to 1) goes into the spinner in percent, as
 						// LoadData shows the stored values (hundredths of a percent) divided by 100.
-						minBrightnessThresholdForBlankPageNumericUpDown.Value = (decimal) (float) brightness * 100;
+						minBrightnessThresholdForBlankPageNumericUpDown.Value = (decimal) brightness * 100;
 					}
 					else
 					{
-						maxBrightnessThresholdForBlackPageNumericUpDown.Value = (decimal) (float) brightness * 100;
+						maxBrightnessThresholdForBlackPageNumericUpDown.Value = (decimal) brightness * 100;
 					}
 				}
 				

@@ -47,7 +47,7 @@ namespace ScanToPDF.Plugin.FileNamer
 			// field is still null and this line throws.
 			this.fileNamerUserControl.OnErrorProceedWithSelectedIndexChanged += UseErrorSettingsCheckBoxCheckedChanged;
 			editFileNamerSettings = plugInMain.PlugInSettings;
-			Image = (System.Drawing.Image)ResourceHelper.LoadBitmap(this.GetType(), "ScanToPDF.Plugin.FileNamer.Resources.saveas-48x48.png");
+			Image = ResourceHelper.LoadBitmap(this.GetType(), "ScanToPDF.Plugin.FileNamer.Resources.saveas-48x48.png");
 
 			
 			fileNamerUserControl.plugInMain = plugInMain;
