@@ -221,47 +221,47 @@ namespace ScanToPDF.Plugin.AutoFileImport
     {
       if (element != null)
       {
-        XmlElement XMLElementSystemSetup = null;
+        XmlElement fileElement = null;
         try
         {
           // Only the first child of the root is read, so the "File" element must stay the first
           // child written by ExportToXmlElement. A comment or whitespace node there would fail the
           // cast and leave every value at its default.
-          XMLElementSystemSetup = (XmlElement)element.ChildNodes[0];
+          fileElement = (XmlElement)element.ChildNodes[0];
 
-          this.UnresolvedBackupFolder = Convert.ToString(XMLElementSystemSetup.Attributes[STR_BackupFolder].InnerText);
-          this.AutoCreateFolder = Convert.ToBoolean(XMLElementSystemSetup.Attributes[STR_AutoCreateFolder].InnerText);
-          this.DeleteFilesFromSourceFolder = Convert.ToBoolean(XMLElementSystemSetup.Attributes[STR_DeleteFilesFromSourceFolder].InnerText);
+          this.UnresolvedBackupFolder = Convert.ToString(fileElement.Attributes[STR_BackupFolder].InnerText);
+          this.AutoCreateFolder = Convert.ToBoolean(fileElement.Attributes[STR_AutoCreateFolder].InnerText);
+          this.DeleteFilesFromSourceFolder = Convert.ToBoolean(fileElement.Attributes[STR_DeleteFilesFromSourceFolder].InnerText);
           // CopyMode, OperatingMode, FileAccessElapsed and SkipFileIfNoAccessFor each have their
           // own try, so a missing attribute or bad value keeps only that setting at its default.
           // This lets older files without them still load.
           try
           {
-            this.CopyMode = (CopyMode)Enum.Parse(typeof(CopyMode), XMLElementSystemSetup.Attributes[STR_CopyMode].InnerText);
+            this.CopyMode = (CopyMode)Enum.Parse(typeof(CopyMode), fileElement.Attributes[STR_CopyMode].InnerText);
           }
           catch { }
           try
           {
-            this.OperatingMode = (OperatingMode)Enum.Parse(typeof(OperatingMode), XMLElementSystemSetup.Attributes[STR_OperatingMode].InnerText);
+            this.OperatingMode = (OperatingMode)Enum.Parse(typeof(OperatingMode), fileElement.Attributes[STR_OperatingMode].InnerText);
           }
           catch { }
           // TimerInterval and AutoStartOnStartup have no inner try, so a missing attribute here
           // also skips FileAccessElapsed, SkipFileIfNoAccessFor and the import source definition.
-          this.ImportTimerInterval = Convert.ToInt32(XMLElementSystemSetup.Attributes[STR_TimerInterval].InnerText);
-          this.AutoStartOnStartup = Convert.ToBoolean(XMLElementSystemSetup.Attributes[STR_AutoStartOnStartup].InnerText);
+          this.ImportTimerInterval = Convert.ToInt32(fileElement.Attributes[STR_TimerInterval].InnerText);
+          this.AutoStartOnStartup = Convert.ToBoolean(fileElement.Attributes[STR_AutoStartOnStartup].InnerText);
 
           try
           {
-            this.FileAccessElapsed = Convert.ToInt32(XMLElementSystemSetup.Attributes[STR_FileAccessElapsed].InnerText);
+            this.FileAccessElapsed = Convert.ToInt32(fileElement.Attributes[STR_FileAccessElapsed].InnerText);
           }
           catch { }
 
           try
           {
-            this.SkipFileIfNoAccessFor = Convert.ToInt32(XMLElementSystemSetup.Attributes[STR_SkipFileIfNoAccessFor].InnerText);
+            this.SkipFileIfNoAccessFor = Convert.ToInt32(fileElement.Attributes[STR_SkipFileIfNoAccessFor].InnerText);
           }
           catch { }
-          this.ImportSourceDefinition.ImportFromXmlElement(XMLElementSystemSetup);
+          this.ImportSourceDefinition.ImportFromXmlElement(fileElement);
 
         }
         catch { }
@@ -273,51 +273,51 @@ namespace ScanToPDF.Plugin.AutoFileImport
     {
       XmlElement elementSetting = doc.CreateElement(STR_AutoFileImportSettings);
 
-      XmlAttribute mTmpElement;
+      XmlAttribute attribute;
 
       XmlElement element = doc.CreateElement(STR_File);
 
-      mTmpElement = doc.CreateAttribute(STR_BackupFolder);
+      attribute = doc.CreateAttribute(STR_BackupFolder);
       // A null folder is written as an empty attribute, so after a reload it comes back as an
       // empty string, not null.
-      mTmpElement.InnerText = (this.UnresolvedBackupFolder ?? string.Empty).ToString();
-      element.Attributes.Append(mTmpElement);
+      attribute.InnerText = (this.UnresolvedBackupFolder ?? string.Empty).ToString();
+      element.Attributes.Append(attribute);
 
-      mTmpElement = doc.CreateAttribute(STR_AutoCreateFolder);
-      mTmpElement.InnerText = this.AutoCreateFolder.ToString();
-      element.Attributes.Append(mTmpElement);
+      attribute = doc.CreateAttribute(STR_AutoCreateFolder);
+      attribute.InnerText = this.AutoCreateFolder.ToString();
+      element.Attributes.Append(attribute);
 
-      mTmpElement = doc.CreateAttribute(STR_DeleteFilesFromSourceFolder);
-      mTmpElement.InnerText = this.DeleteFilesFromSourceFolder.ToString();
-      element.Attributes.Append(mTmpElement);
+      attribute = doc.CreateAttribute(STR_DeleteFilesFromSourceFolder);
+      attribute.InnerText = this.DeleteFilesFromSourceFolder.ToString();
+      element.Attributes.Append(attribute);
 
-      mTmpElement = doc.CreateAttribute(STR_CopyMode);
+      attribute = doc.CreateAttribute(STR_CopyMode);
       // Enums are written by name, matching the Enum.Parse done in ImportFromXmlElement. Renaming
       // an enum member breaks reading older files, and only that setting falls back to its
       // default.
-      mTmpElement.InnerText = this.CopyMode.ToString();
-      element.Attributes.Append(mTmpElement);
+      attribute.InnerText = this.CopyMode.ToString();
+      element.Attributes.Append(attribute);
 
-      mTmpElement = doc.CreateAttribute(STR_OperatingMode);
-      mTmpElement.InnerText = this.OperatingMode.ToString();
-      element.Attributes.Append(mTmpElement);
+      attribute = doc.CreateAttribute(STR_OperatingMode);
+      attribute.InnerText = this.OperatingMode.ToString();
+      element.Attributes.Append(attribute);
 
-      mTmpElement = doc.CreateAttribute(STR_TimerInterval);
-      mTmpElement.InnerText = this.ImportTimerInterval.ToString();
-      element.Attributes.Append(mTmpElement);
+      attribute = doc.CreateAttribute(STR_TimerInterval);
+      attribute.InnerText = this.ImportTimerInterval.ToString();
+      element.Attributes.Append(attribute);
 
-      mTmpElement = doc.CreateAttribute(STR_AutoStartOnStartup);
-      mTmpElement.InnerText = this.AutoStartOnStartup.ToString();
-      element.Attributes.Append(mTmpElement);
+      attribute = doc.CreateAttribute(STR_AutoStartOnStartup);
+      attribute.InnerText = this.AutoStartOnStartup.ToString();
+      element.Attributes.Append(attribute);
 
-      mTmpElement = doc.CreateAttribute(STR_FileAccessElapsed);
-      mTmpElement.InnerText = FileAccessElapsed.ToString();
-      element.Attributes.Append(mTmpElement);
+      attribute = doc.CreateAttribute(STR_FileAccessElapsed);
+      attribute.InnerText = FileAccessElapsed.ToString();
+      element.Attributes.Append(attribute);
 
 
-      mTmpElement = doc.CreateAttribute(STR_SkipFileIfNoAccessFor);
-      mTmpElement.InnerText = SkipFileIfNoAccessFor.ToString();
-      element.Attributes.Append(mTmpElement);
+      attribute = doc.CreateAttribute(STR_SkipFileIfNoAccessFor);
+      attribute.InnerText = SkipFileIfNoAccessFor.ToString();
+      element.Attributes.Append(attribute);
       // The import source definition adds its own data to the same "File" element. It is read back
       // from that element in ImportFromXmlElement, so names must not clash with the attributes
       // above.
