@@ -517,9 +517,9 @@ namespace ScanToPDF.Plugin.AutoFileImport {
     		fileCompareModeKeyValueDictionary[FileCompareMode.LastAccessDate]      = localiser.ResourceString("FileCompareMode.LastAccessDate.DisplayString");
             // On a language change, the sort selection is kept by reading it back before the list
             // is reloaded. The first time, SelectedValue is null and None is used.
-            var selectedIndex = FileCompareMode.None;
-            if (sortFileModeComboBox.SelectedValue != null) selectedIndex = (FileCompareMode)sortFileModeComboBox.SelectedValue;
-            plugInMain.ScanToPDFInstance.LoadListControl<FileCompareMode>(sortFileModeComboBox, fileCompareModeKeyValueDictionary, selectedIndex);
+            var selectedSortMode = FileCompareMode.None;
+            if (sortFileModeComboBox.SelectedValue != null) selectedSortMode = (FileCompareMode)sortFileModeComboBox.SelectedValue;
+            plugInMain.ScanToPDFInstance.LoadListControl<FileCompareMode>(sortFileModeComboBox, fileCompareModeKeyValueDictionary, selectedSortMode);
 
             fileSortAscendingCheckBox             .Text = localiser.ResourceString("Dialog.Preferences.GeneralTab.FileSortAscendingCheckBox.Text");
             labelSortFiles                        .Text = localiser.ResourceString("Dialog.Preferences.GeneralTab.LabelSortFiles.Text");
