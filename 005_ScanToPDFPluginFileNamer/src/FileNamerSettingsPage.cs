@@ -45,7 +45,7 @@ namespace ScanToPDF.Plugin.FileNamer
 
 			// This needs InitializeComponent to have created the control. If it threw above, the
 			// field is still null and this line throws.
-			this.fileNamerUserControl.OnErrorProceedWithSelectedIndexChanged += UseErrorSettingsCheckBoxCheckedChanged;
+			this.fileNamerUserControl.OnErrorProceedWithSelectedIndexChanged += FileNamerUserControlOnErrorProceedWithSelectedIndexChanged;
 			editFileNamerSettings = plugInMain.PlugInSettings;
 			Image = ResourceHelper.LoadBitmap(this.GetType(), "ScanToPDF.Plugin.FileNamer.Resources.saveas-48x48.png");
 
@@ -55,7 +55,7 @@ namespace ScanToPDF.Plugin.FileNamer
 		}		
 		
 					
-		void UseErrorSettingsCheckBoxCheckedChanged(object sender, EventArgs e)
+		void FileNamerUserControlOnErrorProceedWithSelectedIndexChanged(object sender, EventArgs e)
 		{
 			// The alternate naming tab is editable only while the main scheme's error action is
 			// ErrorCase.
