@@ -90,7 +90,7 @@ namespace Vallator.Parsers
         {                                          
               Operand result = null;
               object value = null; 
-              bool flag = false;
+              bool isStaticLookup = false;
               Type operandType = null;
 
               if (mainOperand.Value is Type)
@@ -127,11 +127,11 @@ namespace Vallator.Parsers
               }
 
 
-              // flag marks static lookup, where Invoke gets the Type's value as target and static
+              // isStaticLookup marks static lookup, where Invoke gets the Type's value as target and static
               // members ignore that target.
               if (operandType != null)
               {
-                  flag = true; 
+                  isStaticLookup = true; 
               } 
               else if (mainOperand.Value != null) 
                 { 
@@ -159,7 +159,7 @@ namespace Vallator.Parsers
             { 
                 try
                 {
-                        if (flag)
+                        if (isStaticLookup)
                         {
                             // Enum members are looked up by name only when no arguments are given.
                             // A failed parse is ignored, so the nested-type and field search below
@@ -208,14 +208,14 @@ namespace Vallator.Parsers
                                             return Result(t);
                                         }
                                     }
-                                    foreach (FieldInfo info3 in operandType.GetFields())
+                                    foreach (FieldInfo field in operandType.GetFields())
                                     {
-                                        if (info3.Name == theMemberName)
+                                        if (field.Name == theMemberName)
                                         { 
                                             // GetValue(null) reads static fields, which also
                                             // covers enum constants and public static readonly
                                             // fields.
-                                            return Result(info3.GetValue(null));
+                                            return Result(field.GetValue(null));
                                         }
                                     }
                                     this._FunctionType = type;
@@ -312,11 +312,11 @@ namespace Vallator.Parsers
                             // As a last resort the first public method with the same name and the
                             // same number of parameters is taken, whatever its parameter types.
                             // The order GetMethods returns decides the choice.
-                            foreach (MethodInfo method2 in operandType.GetMethods())
+                            foreach (MethodInfo candidate in operandType.GetMethods())
                             {
-                                if ((method2.Name == this.FunctionName) && (method2.GetParameters().Length == operandList.Count))
+                                if ((candidate.Name == this.FunctionName) && (candidate.GetParameters().Length == operandList.Count))
                                 {
-                                    method = method2;
+                                    method = candidate;
                                     break;
                                 }
                             }

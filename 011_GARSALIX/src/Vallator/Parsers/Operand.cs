@@ -52,12 +52,12 @@ namespace Vallator.Parsers
 		}
 		
 		/// <summary>
-		/// When flag is true the text is parsed as a constant. Text that does not parse becomes a
+		/// When parseAsConstant is true the text is parsed as a constant. Text that does not parse becomes a
 		/// Variable with a null value.
 		/// </summary>
-		public Operand(string szVarName, bool flag) : this(szVarName)
+		public Operand(string szVarName, bool parseAsConstant) : this(szVarName)
 		{
-			if (flag)
+			if (parseAsConstant)
 			{
 				ParseStringValue(szVarName);
 			}
@@ -170,19 +170,19 @@ namespace Vallator.Parsers
 					return;   
 				}
 			}
-			if (decimal.TryParse(szValue, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal t2))
+			if (decimal.TryParse(szValue, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal decimalValue))
 			{
-				Value = Convert.ToDecimal(t2);
+				Value = Convert.ToDecimal(decimalValue);
 				return;
 			}
-			if (float.TryParse(szValue, out float t3))
+			if (float.TryParse(szValue, out float floatValue))
 			{
-				Value = t3;
+				Value = floatValue;
 				return;
 			}
-			if (double.TryParse(szValue, out double t4))
+			if (double.TryParse(szValue, out double doubleValue))
 			{
-				Value = Convert.ToSingle(t4);
+				Value = Convert.ToSingle(doubleValue);
 				return;
 			}
 			Value = null;
@@ -199,15 +199,15 @@ namespace Vallator.Parsers
 			}
 			else
 			{
-				int num;
-				if (!ComparisonResult(this, rhs, out num))
+				int comparison;
+				if (!ComparisonResult(this, rhs, out comparison))
 				{
 					throw new ExpressionParserException("Parser.Exception.InvalidOperandType", new object[]
 					                                    {
 					                                    	"EqualTo",
 					                                    });
 				}
-				ret.Value = (num == 0);
+				ret.Value = (comparison == 0);
 			}
 			return ret;
 		}
@@ -221,15 +221,15 @@ namespace Vallator.Parsers
 			}
 			else
 			{
-				int num;
-				if (!ComparisonResult(this, rhs, out num))
+				int comparison;
+				if (!ComparisonResult(this, rhs, out comparison))
 				{
 					throw new ExpressionParserException("Parser.Exception.InvalidOperandType", new object[]
 					                                    {
 					                                    	"NotEqualTo",
 					                                    });
 				}
-				ret.Value = (num != 0);
+				ret.Value = (comparison != 0);
 			}
 			return ret;
 		}
@@ -588,11 +588,11 @@ namespace Vallator.Parsers
 			{
 				// A string that does not parse counts as 0, so a mixed comparison or arithmetic
 				// step quietly uses zero.
-				if (!decimal.TryParse((string)argument,out decimal t0))
+				if (!decimal.TryParse((string)argument,out decimal parsed))
 				{
                     return 0;
 				}
-				return t0;
+				return parsed;
 			}
 			try
 			{

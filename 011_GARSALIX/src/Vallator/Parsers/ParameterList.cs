@@ -14,23 +14,23 @@ namespace Vallator.Parsers
             object[] array = new object[base.Count];
             for (int i = 0; i <  base.Count; i++)
             {
-                object obj2 = base[i].Value;
+                object value = base[i].Value;
                 if (base[i].ValueType == ValueType.Integer)
                 {
-                    int num1 = 0;
+                    int intValue = 0;
                     try
                     {
-                        num1 = Convert.ToInt32(obj2);
-                        array[i] = num1;
+                        intValue = Convert.ToInt32(value);
+                        array[i] = intValue;
                     }
                     catch
                     {
-                        array[i] = obj2;
+                        array[i] = value;
                     }
                 }
                 else
                 {
-                    array[i] = obj2;
+                    array[i] = value;
                 }
             }
             return array;
@@ -69,12 +69,12 @@ namespace Vallator.Parsers
             {
                 return null;
             }
-            Vallator.Parsers.Operand operand1 = base[position - 1];
-            if (operand1 == null)
+            Vallator.Parsers.Operand operand = base[position - 1];
+            if (operand == null)
             {
                 return null;
             }
-            return operand1.Value;
+            return operand.Value;
         }
 
         public string GetStringParameter(int position)
@@ -83,14 +83,14 @@ namespace Vallator.Parsers
             {
                 return null;
             }
-            Vallator.Parsers.Operand operand1 = base[position - 1];
-            if (operand1 == null)
+            Vallator.Parsers.Operand operand = base[position - 1];
+            if (operand == null)
             {
                 return null;
             }
-            if (operand1.ValueType == ValueType.String)
+            if (operand.ValueType == ValueType.String)
             {
-                return (string)operand1.Value;
+                return (string)operand.Value;
             }
             return null;
         }
