@@ -390,14 +390,14 @@ namespace Vallator.Twain
 
             // A zero container means the capability could not be read; the result is then an empty
             // list, not null.
-            int excapabilityists = NativeMethods.Get(capability);
-            if (excapabilityists != 0)
+            int capabilityContainer = NativeMethods.Get(capability);
+            if (capabilityContainer != 0)
             {
-                for (int index = 0; index < NativeMethods.CONTAINER_ItemCount(excapabilityists); index++)
+                for (int index = 0; index < NativeMethods.CONTAINER_ItemCount(capabilityContainer); index++)
                 {
-                    values.Add(NativeMethods.CONTAINER_IntValue(excapabilityists, index));
+                    values.Add(NativeMethods.CONTAINER_IntValue(capabilityContainer, index));
                 }
-                NativeMethods.CONTAINER_Free(excapabilityists);
+                NativeMethods.CONTAINER_Free(capabilityContainer);
             }
 
             return values;
