@@ -172,7 +172,7 @@ namespace Vallator.Parsers
 			}
 			if (decimal.TryParse(szValue, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal decimalValue))
 			{
-				Value = Convert.ToDecimal(decimalValue);
+				Value = decimalValue;
 				return;
 			}
 			if (float.TryParse(szValue, out float floatValue))

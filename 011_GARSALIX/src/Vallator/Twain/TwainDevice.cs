@@ -45,7 +45,7 @@ namespace Vallator.Twain
 
                 // The out value is this same device object, so the flags set below are read back
                 // through caps.
-                caps = this as ICaptureDeviceCapabilities;
+                caps = this;
                 // The capability flags are filled only after a successful Select, so they keep
                 // their previous values when selection fails.
                 this.HasSheetFeeder = NativeMethods.HasFeeder();

@@ -574,7 +574,7 @@ namespace Vallator.ToolKit.PDF {
             ann.DisplayRectangle = new GARSALIX.Components.PDF4NET.DisplayRectangle(left, top, width, height);
             ann.Border = new PDF4NET.Annotations.PDFAnnotationBorder(borderWidth, PDF4NET.Annotations.PDFBorderStyle.Solid);
             ann.Color = borderColor;
-            page.Annotations.Add((PDF4NET.Annotations.PDFAnnotation)ann);
+            page.Annotations.Add(ann);
             return ann;
         }
 
@@ -983,7 +983,7 @@ namespace Vallator.ToolKit.PDF {
                                         }
                                     }
                                 }
-                                using (FileStream stream = (System.IO.FileStream)new System.IO.FileStream(
+                                using (FileStream stream = new System.IO.FileStream(
                                                 tempPath ?? page.FilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read)) {
                                     if (stream != null) {
                                         PDFColorImageMask mask = null;
