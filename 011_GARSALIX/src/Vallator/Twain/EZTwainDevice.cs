@@ -129,7 +129,7 @@ namespace Vallator.Twain
 
             // Units are set to 0 before any region is sent; custom sizes below are converted to
             // inches to match.
-            EZTwain.NativeMethods.SetUnits(0);
+            EZTwain.NativeMethods.SetUnits((int)TwUN.Inches);
             this.DebugLog("SetUnits");
 
             ScanToPDFinstance.WriteLineIf(ScanToPDFinstance.TraceSwitch.TraceVerbose, "(EZTwain) paper size=" + deviceParameters.PaperSize.ToString());
@@ -140,13 +140,13 @@ namespace Vallator.Twain
             else
             {
                 // Paper size 0 clears any fixed size so the custom region set next takes effect.
-                EZTwain.NativeMethods.SetPaperSize(0);
+                EZTwain.NativeMethods.SetPaperSize((int)TwSS.None);
                 ScanToPDFinstance.WriteLineIf(ScanToPDFinstance.TraceSwitch.TraceVerbose, "(EZTwain) customScanSize=" + deviceParameters.CustomScanSize.ToString());
                 RectangleF r = deviceParameters.CustomScanSize.GetCoordinates(TwUN.Inches);
                 EZTwain.NativeMethods.SetRegion(r.Left, r.Top, r.Right, r.Bottom);
             }
 
-            EZTwain.NativeMethods.SetCapOneValue((int)TwCap.Orientation, 1, (short)deviceParameters.ScanOrientation);
+            EZTwain.NativeMethods.SetCapOneValue((int)TwCap.Orientation, (int)TwType.Int16, (short)deviceParameters.ScanOrientation);
             this.DebugLog("ICAP_ORIENTATION");
 
             EZTwain.NativeMethods.SelectFeeder(deviceParameters.UseADF);
@@ -228,7 +228,7 @@ namespace Vallator.Twain
 
                 // Units are set first so the reported resolutions are in the same unit used by
                 // SetParameters.
-                EZTwain.NativeMethods.SetUnits(0);
+                EZTwain.NativeMethods.SetUnits((int)TwUN.Inches);
                 int capabilityContainer = EZTwain.NativeMethods.Get((int)TwCap.ICapXResolution);
                 if (capabilityContainer != 0)
                 {

@@ -84,7 +84,7 @@ namespace Vallator.Twain
             NativeMethods.SetPixelFlavor(0);
             DebugLog("SetPixelFlavor");
 
-            NativeMethods.SetUnits(0);
+            NativeMethods.SetUnits((int)TwUN.Inches);
             DebugLog("SetUnits");
 
             ScanToPDFInstance.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, "(EZTwain) paper size=" + deviceParameters.PaperSize.ToString());
