@@ -58,9 +58,9 @@ namespace Vallator.Twain
             return inches * 2.54f;
         }
 
-        private RectangleF RectCMToInches (RectangleF iRect)
+        private RectangleF RectCMToInches (RectangleF cmRect)
         {
-            return new RectangleF(CMToInches(iRect.Left), CMToInches(iRect.Top), CMToInches(iRect.Width), CMToInches(iRect.Height));
+            return new RectangleF(CMToInches(cmRect.Left), CMToInches(cmRect.Top), CMToInches(cmRect.Width), CMToInches(cmRect.Height));
         }
 
         private float CMToInches (float cm)

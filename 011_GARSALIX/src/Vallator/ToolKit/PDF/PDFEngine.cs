@@ -78,8 +78,8 @@ namespace Vallator.ToolKit.PDF {
             return pts / pointsPerInchFactor;
         }
 
-        public static double InchesToPoints(double pts) {
-            return pts * pointsPerInchFactor;
+        public static double InchesToPoints(double inches) {
+            return inches * pointsPerInchFactor;
         }
 
 
