@@ -45,7 +45,7 @@ namespace Vallator.Twain
 
                 // The out value is this same device object, so the flags set below are read back
                 // through caps.
-                caps = this as ICaptureDeviceCapabilities;
+                caps = this;
                 // The capability flags are filled only after a successful Select, so they keep
                 // their previous values when selection fails.
                 this.HasSheetFeeder = NativeMethods.HasFeeder();
@@ -84,7 +84,7 @@ namespace Vallator.Twain
             NativeMethods.SetPixelFlavor(0);
             DebugLog("SetPixelFlavor");
 
-            NativeMethods.SetUnits(0);
+            NativeMethods.SetUnits((int)TwUN.Inches);
             DebugLog("SetUnits");
 
             ScanToPDFInstance.WriteLineIf(ScanToPDFInstance.TraceSwitch.TraceVerbose, "(EZTwain) paper size=" + deviceParameters.PaperSize.ToString());
@@ -390,14 +390,14 @@ namespace Vallator.Twain
 
             // A zero container means the capability could not be read; the result is then an empty
             // list, not null.
-            int excapabilityists = NativeMethods.Get(capability);
-            if (excapabilityists != 0)
+            int capabilityContainer = NativeMethods.Get(capability);
+            if (capabilityContainer != 0)
             {
-                for (int index = 0; index < NativeMethods.CONTAINER_ItemCount(excapabilityists); index++)
+                for (int index = 0; index < NativeMethods.CONTAINER_ItemCount(capabilityContainer); index++)
                 {
-                    values.Add(NativeMethods.CONTAINER_IntValue(excapabilityists, index));
+                    values.Add(NativeMethods.CONTAINER_IntValue(capabilityContainer, index));
                 }
-                NativeMethods.CONTAINER_Free(excapabilityists);
+                NativeMethods.CONTAINER_Free(capabilityContainer);
             }
 
             return values;
