@@ -992,8 +992,8 @@ namespace ScanToPDF.Plugin
                     case CHAR_CHAR_FunctionBracketClose:
                         if (escapedString == 0 && OBStack.Count > 0)
                         {
-                            char ch1 = OBStack.Peek();
-                            if (ch1 == CHAR_CHAR_FunctionBracketOpen)
+                            char openBracket = OBStack.Peek();
+                            if (openBracket == CHAR_CHAR_FunctionBracketOpen)
                             {
                                 OBStack.Pop();
                             }
@@ -1634,8 +1634,8 @@ namespace ScanToPDF.Plugin
                             {
                                 continue;
                             }
-                            char closingBracket2 = OBStack.Peek();
-                            if (closingBracket2 != CHAR_CHAR_ExpressionBracketOpen)
+                            char openBracket = OBStack.Peek();
+                            if (openBracket != CHAR_CHAR_ExpressionBracketOpen)
                             {
                                 continue;
                             }
@@ -1668,9 +1668,9 @@ namespace ScanToPDF.Plugin
                             {
                                 continue;
                             }
-                            char closingBracket2 = OBStack.Peek();
+                            char openBracket = OBStack.Peek();
 
-                            if (closingBracket2 != CHAR_CHAR_FunctionBracketOpen)
+                            if (openBracket != CHAR_CHAR_FunctionBracketOpen)
                             {
                                 continue;
                             }
