@@ -871,8 +871,8 @@ namespace ScanToPDF
 			}
 			else
 			{
-				DocumentJobEventArgs evArgs1 = new DocumentJobEventArgs(scanToPDFCore, this.ActiveOutputDocument);
-				this.DocumentSaved(this, evArgs1);
+				DocumentJobEventArgs documentArgs = new DocumentJobEventArgs(scanToPDFCore, this.ActiveOutputDocument);
+				this.DocumentSaved(this, documentArgs);
 			}
 		}
 

@@ -49,7 +49,7 @@ namespace ScanToPDF
             // A preset path skips both the path event and the save dialog.
             this.ActiveOutputDocument.OutputFilePath = this.GetPresetPdfFilePath();
 
-            OutputPathEventArgs evArgs1 = new OutputPathEventArgs(scanToPDFCore, ActiveOutputDocument, defaultSaveFolder);
+            OutputPathEventArgs outputPathArgs = new OutputPathEventArgs(scanToPDFCore, ActiveOutputDocument, defaultSaveFolder);
 
             if (string.IsNullOrEmpty(this.ActiveOutputDocument.OutputFilePath))
             {
@@ -63,14 +63,14 @@ namespace ScanToPDF
                 }
                 else
                 {
-                    TriggerPlugInEvent("plugInGetOutputPath", PlugInGetOutputPath, evArgs1, EventTriggerId.GetOutputPath);
-                    if (!evArgs1.Cancel)
+                    TriggerPlugInEvent("plugInGetOutputPath", PlugInGetOutputPath, outputPathArgs, EventTriggerId.GetOutputPath);
+                    if (!outputPathArgs.Cancel)
                     {
-                        if (!evArgs1.JobDoneByPlugIn)
+                        if (!outputPathArgs.JobDoneByPlugIn)
                         {
-                            if (evArgs1.DialogResult != false)
+                            if (outputPathArgs.DialogResult != false)
                             {
-                                DecideOnOutputFilePath(this, evArgs1);
+                                DecideOnOutputFilePath(this, outputPathArgs);
                             }
                         }
                     }
@@ -79,25 +79,25 @@ namespace ScanToPDF
 
             // Only an OK result carries on to building. Every other outcome ends in
             // SaveDialogCancelled.
-            if (evArgs1.DialogResult == true)
+            if (outputPathArgs.DialogResult == true)
             {
                 // The same args object was used for the path event, so its Cancel flag is reset
                 // before reuse.
-                evArgs1.Cancel = false;
+                outputPathArgs.Cancel = false;
                 TriggerPlugInEvent("plugInFormatOutputPath",
-                    PlugInFormatOutputPath, evArgs1, EventTriggerId.FormatOuputPath);
-                if (!evArgs1.Cancel)
+                    PlugInFormatOutputPath, outputPathArgs, EventTriggerId.FormatOuputPath);
+                if (!outputPathArgs.Cancel)
                 {
                     // The folder is checked after the format event because a plug-in may have
                     // rewritten the path.
-                    if (Directory.Exists(Path.GetDirectoryName(evArgs1.Document.OutputFilePath)))
+                    if (Directory.Exists(Path.GetDirectoryName(outputPathArgs.Document.OutputFilePath)))
                     {
                         MakeOutputFile(this, new DocumentDialogEventArgs(scanToPDFCore, this.ActiveOutputDocument));
                         return;
                     }
                     else
                     {
-                        ScanToPDFUI.MessageBoxError(Localiser.ResourceString("Error.PathDoesNotExist", evArgs1.Document.OutputFolder));
+                        ScanToPDFUI.MessageBoxError(Localiser.ResourceString("Error.PathDoesNotExist", outputPathArgs.Document.OutputFolder));
                     }
                 }
             }

@@ -379,12 +379,12 @@ namespace ScanToPDF.Core
         /// </summary>
         private void DelegatedPreprocessBitmap(object sender, ImagesEventArgs evArgs)
         {
-            object obj2 = this.CommandLineArguments["pageresolutionoverride"];
-            if (((obj2 != null) && (evArgs.Page.Bitmap != null)) && (obj2 is string))
+            object resolutionOverride = this.CommandLineArguments["pageresolutionoverride"];
+            if (((resolutionOverride != null) && (evArgs.Page.Bitmap != null)) && (resolutionOverride is string))
             {
                 // int.Parse throws if the argument is not a plain integer. Example: "300" sets
                 // both axes to 300 dpi.
-                int res = int.Parse((string)obj2);
+                int res = int.Parse((string)resolutionOverride);
                 evArgs.Page.Bitmap.SetResolution(res, res);
             }
             if (this.plugInPreprocessBitmap != null)
@@ -405,11 +405,11 @@ namespace ScanToPDF.Core
             {
                 foreach (ScanToPDFPage page in evArgs.UnfoldedPages)
                 {
-                    ScanToPDF.Plugin.ImageEventArgs args2 = new ScanToPDF.Plugin.ImageEventArgs(evArgs.ScanToPDFInstance, page);
-                    this.CurrentlyProcessedPage = args2.Page;
+                    ScanToPDF.Plugin.ImageEventArgs imageArgs = new ScanToPDF.Plugin.ImageEventArgs(evArgs.ScanToPDFInstance, page);
+                    this.CurrentlyProcessedPage = imageArgs.Page;
                     if (page.Bitmap != null)
                     {
-                        this.DelegatedScannedBitmap(sender, args2);
+                        this.DelegatedScannedBitmap(sender, imageArgs);
                     }
                 }
             }

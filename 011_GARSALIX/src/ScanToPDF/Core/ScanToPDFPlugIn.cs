@@ -399,7 +399,7 @@ namespace ScanToPDF.Core
                     var assemblyName = assembly.Name;
                     if (ScanToPDFCore.StaticTraceSwitch.TraceVerbose)
                         ScanToPDFCore.StaticWriteLine("CurrentDomain_AssemblyResolve + " + args.Name + " " + assemblyName);
-                    string requestingAssemblyPath2 = null;
+                    string requestedAssemblyPath = null;
                     if (string.Compare(assemblyName, "DTK.BarReader", true) == 0)
                     {
                         if (ScanToPDFCore.StaticTraceSwitch.TraceVerbose)
@@ -407,9 +407,9 @@ namespace ScanToPDF.Core
                         // This assembly is taken from a subfolder matching the process bitness,
                         // e.g. a 64-bit process uses Plugins\DTK\x64\DTK.BarReader.dll.
                         string target = System.Environment.Is64BitProcess ? Path.Combine("DTK", "x64") : Path.Combine("DTK", "x86");
-                        requestingAssemblyPath2 = Path.Combine(Path.Combine(ScanToPDFCore.StaticPluginsFolder, target), "DTK.BarReader.dll");
+                        requestedAssemblyPath = Path.Combine(Path.Combine(ScanToPDFCore.StaticPluginsFolder, target), "DTK.BarReader.dll");
                         if (ScanToPDFCore.StaticTraceSwitch.TraceVerbose)
-                            ScanToPDFCore.StaticWriteLine("DTK.BarReader path=" + requestingAssemblyPath2);
+                            ScanToPDFCore.StaticWriteLine("DTK.BarReader path=" + requestedAssemblyPath);
                     }
                     else
                     {
@@ -417,25 +417,25 @@ namespace ScanToPDF.Core
                         if (index > 0)
                         {
                             var name = args.Name.Substring(0, index);
-                            requestingAssemblyPath2 = Path.Combine(ScanToPDFCore.StaticPluginsFolder, name + ".dll");
+                            requestedAssemblyPath = Path.Combine(ScanToPDFCore.StaticPluginsFolder, name + ".dll");
                             if (ScanToPDFCore.StaticTraceSwitch.TraceVerbose)
-                                ScanToPDFCore.StaticWriteLine("dllPath=" + requestingAssemblyPath2);
+                                ScanToPDFCore.StaticWriteLine("dllPath=" + requestedAssemblyPath);
                         }
                     }
                     // File.Exists returns false for a null path, so a name without a comma
                     // resolves to null.
-                    if (File.Exists(requestingAssemblyPath2))
+                    if (File.Exists(requestedAssemblyPath))
                     {
                         try
                         {
-                            assemblyLoaded = Assembly.LoadFile(requestingAssemblyPath2);
+                            assemblyLoaded = Assembly.LoadFile(requestedAssemblyPath);
                             if (ScanToPDFCore.StaticTraceSwitch.TraceVerbose)
-                                ScanToPDFCore.StaticWriteLine(assemblyName + " loaded from: " + requestingAssemblyPath2);
+                                ScanToPDFCore.StaticWriteLine(assemblyName + " loaded from: " + requestedAssemblyPath);
                         }
                         catch (Exception exc)
                         {
                             if (ScanToPDFCore.StaticTraceSwitch.TraceError)
-                                ScanToPDFCore.StaticWriteLine("Exception loading " + assemblyName + " from " + requestingAssemblyPath2 + "\n" + exc.Message);
+                                ScanToPDFCore.StaticWriteLine("Exception loading " + assemblyName + " from " + requestedAssemblyPath + "\n" + exc.Message);
                         }
                     }
                 }

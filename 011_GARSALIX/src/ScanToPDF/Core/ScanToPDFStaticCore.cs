@@ -233,10 +233,10 @@ namespace ScanToPDF.Core
             thisDir = new DirectoryInfo(PluginsFolder);
             if (thisDir.Exists)
             {
-                FileInfo[] fileInfos2 = thisDir.GetFiles(ResourceMaster.ExternalPluginFilter);
-                if (fileInfos2 != null)
+                FileInfo[] pluginsFolderFileInfos = thisDir.GetFiles(ResourceMaster.ExternalPluginFilter);
+                if (pluginsFolderFileInfos != null)
                 {
-                    allFileInfos.AddRange(fileInfos2);
+                    allFileInfos.AddRange(pluginsFolderFileInfos);
                 }
             }
 
