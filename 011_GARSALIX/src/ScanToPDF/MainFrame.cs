@@ -730,8 +730,7 @@ namespace ScanToPDF {
         get {
           // A build that is neither of the two named products counts as custom, so adding a
           // product name requires updating both checks.
-          bool res = (!IsScanToEmail && !IsScanToPDF);
-          return res;
+          return (!IsScanToEmail && !IsScanToPDF);
         }
       }
 
