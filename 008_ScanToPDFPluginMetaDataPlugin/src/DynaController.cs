@@ -30,12 +30,12 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
 		}
 		public string StringValue
 		{
-			get{return (string)this.Text;}
+			get{return this.Text;}
 			set{this.Text = value;}
 		}
 		public Object Value
 		{
-			get{return (Object)this.Text;}
+			get{return this.Text;}
 			set
 			{
 				string sValue = Convert.ToString(value);
@@ -56,7 +56,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
 
 		bool   IDynaControl.Focus()
 		{
-			return (bool)this.Focus();
+			return this.Focus();
 		}
 		int    IDynaControl.Top
 		{
@@ -97,7 +97,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
 		}
 		public Object Value
 		{
-			get{return (Object)this.Checked.ToString();}
+			get{return this.Checked.ToString();}
 			set{this.Checked = Convert.ToBoolean(value);}
 		}
 		public CharacterCasing CharacterCasing
@@ -107,7 +107,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
 
 		bool   IDynaControl.Focus()
 		{
-			return (bool)this.Focus();
+			return this.Focus();
 		}
 		int    IDynaControl.Top
 		{
@@ -142,12 +142,12 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
 		}
 		public string StringValue
 		{
-			get{return (string)this.Text;}
+			get{return this.Text;}
 			set{this.Text = value;}
 		}
 		public Object Value
 		{
-			get{return (Object)this.Text;}
+			get{return this.Text;}
 			set{this.Text = Convert.ToString(value);}
 		}
 		public CharacterCasing CharacterCasing
@@ -157,7 +157,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
 		
 		bool   IDynaControl.Focus()
 		{
-			return (bool)this.Focus();
+			return this.Focus();
 		}
 		int    IDynaControl.Top
 		{
@@ -238,7 +238,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
 
 		bool   IDynaControl.Focus()
 		{
-			return (bool)this.Focus();
+			return this.Focus();
 		}
 		int    IDynaControl.Top
 		{

@@ -58,7 +58,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
 		{
 			get
 			{
-				return ((IDynaControl)this).StringValue;
+				return this.StringValue;
 			}
 			set
 			{
