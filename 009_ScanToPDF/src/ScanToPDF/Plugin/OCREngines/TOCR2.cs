@@ -250,7 +250,7 @@ namespace ScanToPDF.Plugin.OCREngines
             OCRRecognition.OCREngineExitCode exitCode = OCRRecognition.OCREngineExitCode.OCREngineNotAvailable;
             if (IsEngineAvailable)
             {
-                int mode = silent ? (int)TOCRERRORMODE_NONE : (int)TOCRERRORMODE_MSGBOX;
+                int mode = silent ? TOCRERRORMODE_NONE : TOCRERRORMODE_MSGBOX;
                 TOCRSetErrorMode(TOCRSHUTDOWNALL, mode);
                 exitCode = OCRRecognition.OCREngineExitCode.OK;
             }

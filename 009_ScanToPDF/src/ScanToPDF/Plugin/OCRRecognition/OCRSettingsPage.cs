@@ -287,7 +287,7 @@ namespace ScanToPDF.Plugin.OCRRecognition {
 			int value = colorPageCoversionThresholdTrackBar.Value;
 			// The fraction, not the percent, is passed to the localised format string, so the
 			// string decides how it is shown.
-			float scaledValue = (float) (value / 100.0f);
+			float scaledValue = value / 100.0f;
 			colorPageThresholdPercentLabel.Text		= plugInMain.ScanToPDFInstance.Localiser.ResourceString("OCRRecognition.ColorPageConversionThresholdDisplay.Text", scaledValue);
 		}
 

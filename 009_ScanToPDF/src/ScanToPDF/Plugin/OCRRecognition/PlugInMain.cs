@@ -741,13 +741,13 @@ namespace ScanToPDF.Plugin.OCRRecognition
 				g.Dispose();
 				b = tmp;
 			}
-			BitmapData bd = (BitmapData)b.LockBits(r, 
+			BitmapData bd = b.LockBits(r, 
 				ImageLockMode.ReadOnly, 
 				b.PixelFormat
 				);
 			Bitmap bm = new Bitmap(w, h, 
 				PixelFormat.Format1bppIndexed);
-			BitmapData bmd = (BitmapData)bm.LockBits(r, 
+			BitmapData bmd = bm.LockBits(r, 
 				ImageLockMode.ReadWrite,
 				bm.PixelFormat
 				);
