@@ -1247,7 +1247,7 @@ namespace ScanToPDF.Plugin.OCREngines
             }
 
             OCREngineExitCode returnCode = OCREngineExitCode.OK;
-            int looper = 0;
+            int jobStatus = 0;
             // A new TOCRJOBINFO leaves StructId at 0, as the engine requires. Every process option
             // stays 0 except StructId. Orientation 0 is TOCRJOBORIENT_AUTO, so the engine detects
             // the orientation and reports it through TOCRGetJobStatusEx.
@@ -1265,7 +1265,7 @@ namespace ScanToPDF.Plugin.OCREngines
 
             // The start time is taken before TOCRDoJob, so the timeout also covers starting the
             // job.
-            DateTime profiling = DateTime.Now;
+            DateTime startTime = DateTime.Now;
 
             int returnStatusCode = TOCRDoJob(JobNo, ref inf);
 
@@ -1279,16 +1279,16 @@ namespace ScanToPDF.Plugin.OCREngines
             // the orientation of the words.
             int OCRJobOrientation = 0;
 
-            // looper starts at TOCRJOBSTATUS_BUSY (0), so at least one status query is made unless
+            // jobStatus starts at TOCRJOBSTATUS_BUSY (0), so at least one status query is made unless
             // cancellation already reports true. Cancellation is checked before every poll.
-            while ((returnStatusCode == TOCR_OK) && (looper == TOCRJOBSTATUS_BUSY) &&
+            while ((returnStatusCode == TOCR_OK) && (jobStatus == TOCRJOBSTATUS_BUSY) &&
                     (jobIsCancelled == null || !jobIsCancelled.Invoke(JobNo)))
             {
                 // Progress is read but not used.
-                float d = 0;
-            	returnStatusCode = TOCRGetJobStatusEx(JobNo, ref looper, ref d, ref OCRJobOrientation);
+                float progress = 0;
+            	returnStatusCode = TOCRGetJobStatusEx(JobNo, ref jobStatus, ref progress, ref OCRJobOrientation);
                 
-                if (looper == TOCRJOBSTATUS_BUSY)
+                if (jobStatus == TOCRJOBSTATUS_BUSY)
                 {
                     if (secondsTimeout != -1)
                     {
@@ -1297,7 +1297,7 @@ namespace ScanToPDF.Plugin.OCREngines
                         long timeoutInMillisecs = secondsTimeout * 1000;
                         
                         // Is it time to timeout?
-                        if ((int)(DateTime.Now - profiling).TotalMilliseconds > timeoutInMillisecs)
+                        if ((int)(DateTime.Now - startTime).TotalMilliseconds > timeoutInMillisecs)
                         {
                             returnCode = OCREngineExitCode.OCRTimeOut;
                             break;
@@ -1309,14 +1309,14 @@ namespace ScanToPDF.Plugin.OCREngines
                 }
             }
 
-            // A cancelled job leaves looper at TOCRJOBSTATUS_BUSY, so neither branch below runs
+            // A cancelled job leaves jobStatus at TOCRJOBSTATUS_BUSY, so neither branch below runs
             // and OK is returned with an empty word list. A timeout returns OCRTimeOut without
             // reading results.
             if (returnCode == OCREngineExitCode.OK && returnStatusCode == TOCR_OK)
             {
                 // OCRFailure is returned even when no message can be fetched, in which case
                 // ocrErrorMsg stays empty.
-                if (looper == TOCRJOBSTATUS_ERROR)
+                if (jobStatus == TOCRJOBSTATUS_ERROR)
                 {
                     // The capacity matches TOCRJOBMSGLENGTH, the message size this code allows
                     // for.
@@ -1325,11 +1325,11 @@ namespace ScanToPDF.Plugin.OCREngines
                     if (returnStatusCode == TOCR_OK && m.Length > 0)
                     {
                         ocrErrorMsg = m.ToString();
-                        System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[TOCR3] Error apiStatus={0} jobStatus={1} {2}", returnStatusCode, looper, ocrErrorMsg));
+                        System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[TOCR3] Error apiStatus={0} jobStatus={1} {2}", returnStatusCode, jobStatus, ocrErrorMsg));
                     }
                     returnCode = OCREngineExitCode.OCRFailure;
                 }
-                else if (looper == TOCRJOBSTATUS_DONE)
+                else if (jobStatus == TOCRJOBSTATUS_DONE)
                 {
                     if (GetResultsEx(JobNo, ref results))
                     {
@@ -1367,7 +1367,7 @@ namespace ScanToPDF.Plugin.OCREngines
                             // after the word that ended the line.
                             for (int c = 0; c < results.Hdr.NumItems; c++)
                             {
-                                TOCRRESULTSITEMEX i = results.Item[c];
+                                TOCRRESULTSITEMEX item = results.Item[c];
 
                                 if (bFirstInWord)
                                 {
@@ -1385,19 +1385,19 @@ namespace ScanToPDF.Plugin.OCREngines
                                     }
                                     // Only for 90 degree pages, the box of a word is anchored at
                                     // the bottom edge of its first character. For example, YPos
-                                    // 100 with YDim 20 becomes 120. i is a copy of the struct, so
+                                    // 100 with YDim 20 becomes 120. item is a copy of the struct, so
                                     // results.Item is unchanged.
                                     if (ocrWordOrientation == 90)
-                                        i.YPos += i.YDim;
-                                    ptBoundingBoxForWord = new Rectangle(i.XPos, i.YPos, i.XDim, i.YDim);
+                                        item.YPos += item.YDim;
+                                    ptBoundingBoxForWord = new Rectangle(item.XPos, item.YPos, item.XDim, item.YDim);
 
                                     wordsFound++;
                                 }
-                                char ocrText = (char)i.OCRCha;
+                                char ocrText = (char)item.OCRCha;
                                 if (ocrText == (char)TOCREXTRACTCHA_CR)
                                 {
                                     fCRJustFound = true;
-                                    ptCR = new Rectangle(i.XPos, i.YPos, i.XDim, i.YDim);
+                                    ptCR = new Rectangle(item.XPos, item.YPos, item.XDim, item.YDim);
                                 }
 
                                 // A word ends after a CR, or after a space when
@@ -1413,9 +1413,9 @@ namespace ScanToPDF.Plugin.OCREngines
                                     // at X 100 and a later one at X 125 with XDim 18 give a width
                                     // of 125 + 18 - 100 = 43. The top stays at the first
                                     // character's YPos.
-                                    ptBoundingBoxForWord.Width = i.XPos + i.XDim - ptBoundingBoxForWord.Left;
+                                    ptBoundingBoxForWord.Width = item.XPos + item.XDim - ptBoundingBoxForWord.Left;
                                     // The height is the tallest character seen in the word so far.
-                                    ptBoundingBoxForWord.Height = Math.Max(ptBoundingBoxForWord.Height, i.YDim);
+                                    ptBoundingBoxForWord.Height = Math.Max(ptBoundingBoxForWord.Height, item.YDim);
                                 }
                             }
 
