@@ -149,7 +149,7 @@ namespace ScanToPDF.Plugin.OCREngines {
                     Block block = internalDTKOCREngine.Result.Blocks[i];
                     string lineText = string.Empty;
                     Rectangle boundingBox = Rectangle.Empty;
-                    float confidence = 0.0f;
+                    float angle = 0.0f;
 
                     // Engine edges are converted to a Rectangle; for example left 10, top 20,
                     // right 110, bottom 45 gives a 100 x 25 box at (10,20), which is then mapped
@@ -157,9 +157,9 @@ namespace ScanToPDF.Plugin.OCREngines {
                     boundingBox = Rectangle.FromLTRB(block.left, block.top, block.right, block.bottom);
                     lineText = block.Text;
 
-                    // One token is produced per block, not per word, and its confidence is always
+                    // One token is produced per block, not per word, and its angle is always
                     // 0.
-                    ocrWordArray.Add(new OCRToken(lineText, convertCoordinatesHandler(boundingBox), confidence));
+                    ocrWordArray.Add(new OCRToken(lineText, convertCoordinatesHandler(boundingBox), angle));
                 }
             } else
                 Trace.WriteLineIf(MainFrame.StaticTraceSwitch.TraceVerbose, "[OCRRecognition] DTKno valid results nor blocks");
