@@ -1247,7 +1247,7 @@ namespace ScanToPDF.Plugin.OCREngines
             }
 
             OCREngineExitCode returnCode = OCREngineExitCode.OK;
-            int jobStatus = 0;
+            int jobStatus = TOCRJOBSTATUS_BUSY;
             // A new TOCRJOBINFO leaves StructId at 0, as the engine requires. Every process option
             // stays 0 except StructId. Orientation 0 is TOCRJOBORIENT_AUTO, so the engine detects
             // the orientation and reports it through TOCRGetJobStatusEx.
@@ -1277,7 +1277,7 @@ namespace ScanToPDF.Plugin.OCREngines
 
             // This is overwritten on every status poll, and the value from the last poll decides
             // the orientation of the words.
-            int OCRJobOrientation = 0;
+            int OCRJobOrientation = TOCRJOBORIENT_AUTO;
 
             // jobStatus starts at TOCRJOBSTATUS_BUSY (0), so at least one status query is made unless
             // cancellation already reports true. Cancellation is checked before every poll.
