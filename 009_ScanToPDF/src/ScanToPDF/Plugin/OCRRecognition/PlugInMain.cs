@@ -653,7 +653,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 			return convertedFilePath;
 		}
 
-		private Bitmap CopyTo1Bpp(Bitmap sourceBitmap, int bpp)
+		private Bitmap CopyToBpp(Bitmap sourceBitmap, int bpp)
 		{
 			// Only 1bpp and 8bpp palettes are built here.
 			if(bpp != 1 && bpp != 8) throw new System.ArgumentException("1 or 8","bpp");
