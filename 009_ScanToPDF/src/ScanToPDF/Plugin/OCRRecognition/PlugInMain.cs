@@ -653,7 +653,7 @@ namespace ScanToPDF.Plugin.OCRRecognition
 			return convertedFilePath;
 		}
 
-		private Bitmap CopyTo1Bpp(Bitmap sourceBitmap, int bpp)
+		private Bitmap CopyToBpp(Bitmap sourceBitmap, int bpp)
 		{
 			// Only 1bpp and 8bpp palettes are built here.
 			if(bpp != 1 && bpp != 8) throw new System.ArgumentException("1 or 8","bpp");
@@ -741,13 +741,13 @@ namespace ScanToPDF.Plugin.OCRRecognition
 				g.Dispose();
 				b = tmp;
 			}
-			BitmapData bd = (BitmapData)b.LockBits(r, 
+			BitmapData bd = b.LockBits(r, 
 				ImageLockMode.ReadOnly, 
 				b.PixelFormat
 				);
 			Bitmap bm = new Bitmap(w, h, 
 				PixelFormat.Format1bppIndexed);
-			BitmapData bmd = (BitmapData)bm.LockBits(r, 
+			BitmapData bmd = bm.LockBits(r, 
 				ImageLockMode.ReadWrite,
 				bm.PixelFormat
 				);
