@@ -274,7 +274,7 @@ namespace ScanToPDF.Plugin.MetaDataPlugin
                 }
                 else if (key == "docinfo_keywords")
                 {
-                    this.plugInMain.mainForm.CoreSettings.PDFPreferences.subject = (string)de.Value;
+                    this.plugInMain.mainForm.CoreSettings.PDFPreferences.keywords = (string)de.Value;
                 }
                 else
                 {

@@ -65,14 +65,14 @@ namespace ScanToPDF.Tests
 
         // MetaData: the save shows the dialog built from MetaData/Default.xml beside the plug-in;
         // OK with the required field empty gives the code's message and keeps the dialog open;
-        // once filled, the values become variables and the PDF's author, title and subject.
+        // once filled, the values become variables and the PDF's author, title, subject and keywords.
         [Fact]
         public void MetaDataDialogAtSaveGivesVariablesAndDocumentInformation()
         {
             Directory.CreateDirectory(Path.Combine(dir, "MetaData"));
             File.WriteAllText(Path.Combine(dir, "MetaData", "Default.xml"),
                 "<MetaData><Window caption=\"Document\"/><Fields><docinfo_author Prompt=\"Author\" Mandatory=\"true\"/>" +
-                "<docinfo_title Prompt=\"Title\"/><docinfo_subject Prompt=\"Subject\"/><Reference Prompt=\"Reference\"/></Fields></MetaData>");
+                "<docinfo_title Prompt=\"Title\"/><docinfo_subject Prompt=\"Subject\"/><docinfo_keywords Prompt=\"Keywords\"/><Reference Prompt=\"Reference\"/></Fields></MetaData>");
             string pdf = Path.Combine(dir, "out.pdf");
             int shown = 0;
             using (var closer = new MessageBoxCloser())
@@ -88,6 +88,7 @@ namespace ScanToPDF.Tests
                         dialog.Controls["docinfo_author"].Text = "Ann Author";
                         dialog.Controls["docinfo_title"].Text = "A Title";
                         dialog.Controls["docinfo_subject"].Text = "A Subject";
+                        dialog.Controls["docinfo_keywords"].Text = "Some Keywords";
                         dialog.Controls["Reference"].Text = "R-42";
                     }
                     ((Button)dialog.AcceptButton).PerformClick();
@@ -101,6 +102,7 @@ namespace ScanToPDF.Tests
                 Assert.Matches(@"Author:\s+Ann Author\n", info);
                 Assert.Matches(@"Title:\s+A Title\n", info);
                 Assert.Matches(@"Subject:\s+A Subject\n", info);
+                Assert.Matches(@"Keywords:\s+Some Keywords\n", info);
                 ((MainFrame)core.ScanToPDFUI).Dispose();
             }
         }
