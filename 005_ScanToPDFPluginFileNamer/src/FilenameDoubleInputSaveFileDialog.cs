@@ -213,8 +213,8 @@ namespace ScanToPDF.Plugin.FileNamer
         [StructLayout(LayoutKind.Sequential)]
         private struct NMHDR
         {
-            public int HwndFrom;
-            public int IdFrom;
+            public nint HwndFrom;
+            public nuint IdFrom;
             public int Code;
         }
 
@@ -316,11 +316,11 @@ namespace ScanToPDF.Plugin.FileNamer
 
         #region HookProc
 
-        delegate int OFNHookProcDelegate(nint
-            hDialog, int msg, int wParam, int lParam);
+        delegate nint OFNHookProcDelegate(nint
+            hDialog, int msg, nint wParam, nint lParam);
 
-        private int HookProc(nint
-            hDialog, int msg, int wParam, int lParam)
+        private nint HookProc(nint
+            hDialog, int msg, nint wParam, nint lParam)
         {
             nint hParent = IntPtr.Zero;
 
@@ -404,7 +404,7 @@ namespace ScanToPDF.Plugin.FileNamer
 
                     // For WM_NOTIFY, lParam points to an NMHDR header whose Code identifies the
                     // notification.
-                    NMHDR nmhdr = (NMHDR)Marshal.PtrToStructure(new IntPtr(lParam), typeof(NMHDR));
+                    NMHDR nmhdr = (NMHDR)Marshal.PtrToStructure(lParam, typeof(NMHDR));
 
                     // Open
                     // It has value -606
