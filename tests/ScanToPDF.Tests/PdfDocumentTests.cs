@@ -117,5 +117,25 @@ namespace ScanToPDF.Tests
             Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), images[0].GetPixel(7, 0).ToArgb());
             Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), images[0].GetPixel(7, 1).ToArgb());
         }
+
+        // Text extraction: codes that a font's ToUnicode map leaves out (here a map with a
+        // codespace range and no mappings) are read through the font's encoding.
+        [Fact]
+        public void CodesOutsideTheToUnicodeMapAreReadThroughTheEncoding()
+        {
+            const string cmap = "begincmap 1 begincodespacerange <00> <FF> endcodespacerange endcmap";
+            byte[] pdf = PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /ToUnicode 6 0 R >>",
+                "<< /Length 36 >>\nstream\nBT /F1 12 Tf 10 100 Td (Hello) Tj ET\nendstream",
+                "<< /Length " + cmap.Length + " >>\nstream\n" + cmap + "\nendstream");
+            using (MemoryStream stream = new MemoryStream(pdf))
+            {
+                PDFDocument document = new PDFDocument(stream);
+                Assert.Equal("Hello", ((GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)document.Pages[0]).ExtractText().Trim());
+            }
+        }
     }
 }

@@ -321,7 +321,7 @@ namespace CMaps
 				CodespaceRange range = this.FindCodespaceRange(data[i]);
 				if (range != null)
 				{
-					bool found = true;
+					bool found = false;
 					for (int j = 0; j < range.Entries.Count; j++)
 					{
 						found = true;
