@@ -80,5 +80,14 @@ namespace ScanToPDF.Tests
                 File.Delete(split);
             }
         }
+
+        // A named action reads back the command that was set, stored as a name (/N /LastPage).
+        [Fact]
+        public void NamedActionReadsBackItsCommand()
+        {
+            PDFNamedAction action = new PDFNamedAction();
+            action.NamedAction = NamedAction.LastPage;
+            Assert.Equal(NamedAction.LastPage, action.NamedAction);
+        }
     }
 }

@@ -49,9 +49,9 @@ namespace GARSALIX.Components.PDF4NET.Actions
         {
             get
             {
-                // The leading '/' of the name is passed to Enum.Parse unchanged; a missing /N
-                // reads as "". Names outside the enum make Parse throw.
-                string action = this.Dictionary.GetString("/N", "");
+                // The leading '/' of the name is dropped before Enum.Parse; a missing /N reads
+                // as "". Names outside the enum make Parse throw.
+                string action = this.Dictionary.GetString("/N", "").TrimStart('/');
 
                 return (NamedAction)Enum.Parse(typeof(NamedAction), action, true);
             }
