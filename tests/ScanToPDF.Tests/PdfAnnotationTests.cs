@@ -81,6 +81,25 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A 3D annotation of a loaded document keeps the opacity and intersection visibility that
+        // its cross-section stores.
+        [Fact]
+        public void LoadedCrossSectionKeepsItsOpacityAndIntersection()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfDocumentTests.PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [4 0 R] >>",
+                "<< /Type /Annot /Subtype /3D /Rect [10 10 100 100] /3DD 5 0 R >>",
+                "<< /Type /3D /Subtype /U3D /VA [<< /Type /3DView /SA [<< /PO 0.2 /IV true >>] >>] /Length 0 >>\nstream\n\nendstream")))
+            {
+                PDFDocument document = new PDFDocument(stream);
+                PDF3DCrossSection section = ((PDF3DAnnotation)document.Pages[0].Annotations[0]).Stream.Views[0].CrossSections[0];
+                Assert.Equal(20, section.Opacity, 6);
+                Assert.True(section.IntersectionIsVisible);
+            }
+        }
+
         // A named action reads back the command that was set, stored as a name (/N /LastPage).
         [Fact]
         public void NamedActionReadsBackItsCommand()

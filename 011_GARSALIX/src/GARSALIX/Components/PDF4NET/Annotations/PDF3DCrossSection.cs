@@ -23,13 +23,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
         }
 
         /// <summary>
-        /// Unlike the other wrapping constructors, this one overwrites the stored opacity and
-        /// intersection visibility with their defaults.
+        /// Like the other wrapping constructors, this one keeps the stored opacity and
+        /// intersection visibility.
         /// </summary>
         internal PDF3DCrossSection(PDFCosObject entityObject) : base(entityObject)
         {
-            this.Opacity = 50d;
-            this.IntersectionIsVisible = false;
         }
 
         /// <summary>
