@@ -100,6 +100,21 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A note of a loaded document reports the state it stores as a name (/State /Accepted).
+        [Fact]
+        public void LoadedNoteReportsItsStoredState()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfDocumentTests.PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [4 0 R] >>",
+                "<< /Type /Annot /Subtype /Text /Rect [10 10 30 30] /StateModel /Review /State /Accepted >>")))
+            {
+                PDFDocument document = new PDFDocument(stream);
+                Assert.Equal(PDFTextAnnotationState.Accepted, ((PDFTextAnnotation)document.Pages[0].Annotations[0]).State);
+            }
+        }
+
         // A named action reads back the command that was set, stored as a name (/N /LastPage).
         [Fact]
         public void NamedActionReadsBackItsCommand()

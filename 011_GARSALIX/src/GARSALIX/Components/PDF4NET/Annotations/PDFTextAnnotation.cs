@@ -68,7 +68,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					//Try to Parsed
 					try
 					{
-						value = (PDFTextAnnotationState) Enum.Parse(typeof(PDFTextAnnotationState), text, true);
+						value = (PDFTextAnnotationState) Enum.Parse(typeof(PDFTextAnnotationState), text.TrimStart('/'), true);
 					}
 					catch
 					{
