@@ -119,16 +119,19 @@ namespace ScanToPDF.Tests
         }
 
         // Text extraction: codes that a font's ToUnicode map leaves out (here a map with a
-        // codespace range and no mappings) are read through the font's encoding.
-        [Fact]
-        public void CodesOutsideTheToUnicodeMapAreReadThroughTheEncoding()
+        // codespace range and no mappings) are read through the font's encoding: the standard
+        // encoding (none given) or WinAnsi.
+        [Theory]
+        [InlineData("")]
+        [InlineData("/Encoding /WinAnsiEncoding")]
+        public void CodesOutsideTheToUnicodeMapAreReadThroughTheEncoding(string encoding)
         {
             const string cmap = "begincmap 1 begincodespacerange <00> <FF> endcodespacerange endcmap";
             byte[] pdf = PdfOf(
                 "<< /Type /Catalog /Pages 2 0 R >>",
                 "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
                 "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /ToUnicode 6 0 R >>",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica " + encoding + " /ToUnicode 6 0 R >>",
                 "<< /Length 36 >>\nstream\nBT /F1 12 Tf 10 100 Td (Hello) Tj ET\nendstream",
                 "<< /Length " + cmap.Length + " >>\nstream\n" + cmap + "\nendstream");
             using (MemoryStream stream = new MemoryStream(pdf))

@@ -408,7 +408,7 @@ namespace CMaps
 				// name, two-byte encodings combine two bytes, and other encodings emit nothing for
 				// the byte.
 				step = 1;
-				if (encoding == FontEncoding.StandardEncoding || encoding == FontEncoding.PDFDocEncoding || encoding == FontEncoding.None || encoding == FontEncoding.MacExpertEncoding || encoding == FontEncoding.MacRomanEncoding)
+				if (encoding == FontEncoding.StandardEncoding || encoding == FontEncoding.PDFDocEncoding || encoding == FontEncoding.WinAnsiEncoding || encoding == FontEncoding.MacExpertEncoding || encoding == FontEncoding.MacRomanEncoding)
 				{
 					if ((int)data[i] < glyphNames.Length)
 					{
