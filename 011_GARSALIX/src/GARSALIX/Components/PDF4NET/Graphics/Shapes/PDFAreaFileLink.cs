@@ -84,9 +84,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 // reusing a cipher state left over from another object would produce wrong bytes.
                 ownerCanvas.Page.Document.SecurityManager.InitCipher(encryptionKey, 0, encryptionKey.Length);
 
-                // Only ASCII is kept here, so any non-ASCII character in the path turns into '?'
-                // before encryption. The unencrypted branch keeps the full text.
-                strBytes = System.Text.Encoding.ASCII.GetBytes(this.filePath);
+                // The path is encoded through code page 1252, as in the unencrypted branch.
+                strBytes = System.Text.Encoding.GetEncoding("windows-1252").GetBytes(this.filePath);
                 // The ciphertext has the same length as the input, so an empty path gives an empty
                 // hex string.
                 strBytesCopy = new byte[strBytes.Length];

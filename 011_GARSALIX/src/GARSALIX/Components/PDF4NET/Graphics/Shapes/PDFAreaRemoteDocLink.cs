@@ -100,9 +100,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 // depends on the links encrypted before it.
                 ownerCanvas.Page.Document.SecurityManager.InitCipher(encryptionKey, 0, encryptionKey.Length);
 
-                // ASCII encoding replaces non-ASCII characters in the path with '?', but only on
-                // the encrypted path.
-                strBytes = System.Text.Encoding.ASCII.GetBytes(this.documentPath);
+                // The path is encoded through code page 1252, as in the unencrypted branch.
+                strBytes = System.Text.Encoding.GetEncoding("windows-1252").GetBytes(this.documentPath);
                 strBytesCopy = new byte[strBytes.Length];
                 ownerCanvas.Page.Document.SecurityManager.EncryptData(strBytes, 0, strBytes.Length, strBytesCopy);
 			

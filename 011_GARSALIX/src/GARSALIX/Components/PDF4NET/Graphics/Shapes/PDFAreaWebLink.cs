@@ -79,9 +79,8 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
                 encryptionKey = ownerCanvas.Page.Document.SecurityManager.ComputeObjectKey((int)ID + 1, 0);
                 ownerCanvas.Page.Document.SecurityManager.InitCipher(encryptionKey, 0, encryptionKey.Length);
 
-                // Only ASCII survives here, so a URL with non-ASCII characters is altered when the
-                // document is secured.
-                strBytes = System.Text.Encoding.ASCII.GetBytes(this.url);
+                // The URL is encoded through code page 1252, as in the unencrypted branch.
+                strBytes = System.Text.Encoding.GetEncoding("windows-1252").GetBytes(this.url);
                 strBytesCopy = new byte[strBytes.Length];
                 ownerCanvas.Page.Document.SecurityManager.EncryptData(strBytes, 0, strBytes.Length, strBytesCopy);
 			
