@@ -36,7 +36,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         /// <param name="orientation">The orientation (in degrees) </param>
         public PDFRoundRectangle(PDFPen pen, PDFBrush brush, float left, float top, float width, float height,
             float ellipseWidth, float ellipseHeight, float orientation) :
-            base(pen, brush, left, top, width, height, orientation)
+            base(pen, brush, top, left, width, height, orientation)
 		{
             this.ellipseWidth = ellipseWidth;
             this.ellipseHeight = ellipseHeight;
@@ -60,7 +60,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Shapes
         /// <param name="orientation">The orientation (in degrees)</param>
         public PDFRoundRectangle(PDFPen pen, PDFBrush brush, System.Drawing.RectangleF rect,
             float ellipseWidth, float ellipseHeight, float orientation) :
-			    base(pen, brush, rect.Left, rect.Top, rect.Width, rect.Height, orientation)
+			    base(pen, brush, rect.Top, rect.Left, rect.Width, rect.Height, orientation)
 		{
             this.ellipseWidth = ellipseWidth;
             this.ellipseHeight = ellipseHeight;
