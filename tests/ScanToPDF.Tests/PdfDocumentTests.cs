@@ -95,6 +95,40 @@ namespace ScanToPDF.Tests
             return System.Text.Encoding.GetEncoding(28591).GetBytes(pdf.ToString());
         }
 
+        // A bookmark inserted between two bookmarks of a loaded document stays in the outline
+        // after an incremental save: the first bookmark's new /Next is written too.
+        [Fact]
+        public void BookmarkInsertedBeforeAnIncrementalSaveStaysInTheOutline()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "p2-outline-" + Path.GetRandomFileName() + ".pdf");
+            File.WriteAllBytes(path, PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /Outlines 4 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>",
+                "<< /Type /Outlines /First 5 0 R /Last 6 0 R /Count 2 >>",
+                "<< /Title (A) /Parent 4 0 R /Next 6 0 R >>",
+                "<< /Title (B) /Parent 4 0 R /Prev 5 0 R >>"));
+            try
+            {
+                PDFDocument document = new PDFDocument(path);
+                PDFBookmark inserted = new PDFBookmark();
+                inserted.Title = "N";
+                document.Bookmarks.Insert(1, inserted);
+                PDFDocumentSaveOptions options = new PDFDocumentSaveOptions();
+                options.IncrementalUpdate = true;
+                document.Save(path, options);
+                document.Dispose();
+
+                PDFBookmarkCollection saved = new PDFDocument(path).Bookmarks;
+                Assert.Equal(3, saved.Count);
+                Assert.Equal("N", saved[1].Title);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         // PDF import takes the images of each page: an image whose stencil mask has fewer rows
         // (here 1 for 4) is scaled to it and comes out whole.
         [Fact]

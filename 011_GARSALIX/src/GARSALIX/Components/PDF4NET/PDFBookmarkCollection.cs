@@ -195,8 +195,8 @@ namespace GARSALIX.Components.PDF4NET
  }
 
  /// <summary>
- /// Runs after the item is already in the list, so Count includes it. Neighbour dictionaries are
- /// marked unmodified after relinking.
+ /// Runs after the item is already in the list, so Count includes it. Relinked neighbour
+ /// dictionaries stay marked modified, so an incremental save writes their new links.
  /// </summary>
  private void LinkSiblings(int index, PDFBookmark bookmark)
  {
@@ -207,7 +207,6 @@ namespace GARSALIX.Components.PDF4NET
  {
  bookmark.RawBookmark.Dictionary.SetValue("/Next", Items[1].RawBookmark);
  Items[1].RawBookmark.Dictionary.SetValue("/Prev", bookmark.RawBookmark);
- Items[1].RawBookmark.Dictionary.Modified = false;
  }
  else
  {
@@ -234,7 +233,6 @@ namespace GARSALIX.Components.PDF4NET
  {
  bookmark.RawBookmark.Dictionary.SetValue("/Prev", Items[index - 1].RawBookmark);
  Items[index - 1].RawBookmark.Dictionary.SetValue("/Next", bookmark.RawBookmark);
- Items[index - 1].RawBookmark.Dictionary.Modified = false;
  }
  else
  {
@@ -260,11 +258,9 @@ namespace GARSALIX.Components.PDF4NET
  {
  bookmark.RawBookmark.Dictionary.SetValue("/Prev", Items[index - 1].RawBookmark);
  Items[index - 1].RawBookmark.Dictionary.SetValue("/Next", bookmark.RawBookmark);
- Items[index - 1].RawBookmark.Dictionary.Modified = false;
 
  bookmark.RawBookmark.Dictionary.SetValue("/Next", Items[index + 1].RawBookmark);
  Items[index + 1].RawBookmark.Dictionary.SetValue("/Prev", bookmark.RawBookmark);
- Items[index + 1].RawBookmark.Dictionary.Modified = false;
  }
  }
 

@@ -1219,6 +1219,9 @@ namespace GARSALIX.Components.PDF4NET {
 				if (parent.Parent != null) {
 					parent.Parent.Dictionary.Modified = false;
 				}
+				if (parent.Count > 1) {
+					parent[parent.Count - 2].Dictionary.Modified = false;
+				}
 				PDFGoToAction gotoAction = bookm.Action as PDFGoToAction;
 				if (gotoAction != null && gotoAction.Destination != null) {
 					PDFCosObject pageObject = ((PDFDestination)(gotoAction.Destination)).RawDestination.cosObjectItem(0);
