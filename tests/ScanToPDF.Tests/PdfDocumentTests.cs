@@ -129,6 +129,23 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // An attachment of a loaded document keeps the dates the file gives it.
+        [Fact]
+        public void LoadedAttachmentKeepsItsCreationDate()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /Names << /EmbeddedFiles 4 0 R >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>",
+                "<< /Names [(a.txt) 5 0 R] >>",
+                "<< /Type /Filespec /F (a.txt) /EF << /F 6 0 R >> >>",
+                "<< /Type /EmbeddedFile /Params << /CreationDate (D:20200102030405) >> /Length 0 >>\nstream\n\nendstream")))
+            {
+                PDFDocumentAttachmentCollection attachments = new PDFDocument(stream).Attachments;
+                Assert.Equal(2020, attachments[0].CreationDate.Year);
+            }
+        }
+
         // PDF import takes the images of each page: an image whose stencil mask has fewer rows
         // (here 1 for 4) is scaled to it and comes out whole.
         [Fact]

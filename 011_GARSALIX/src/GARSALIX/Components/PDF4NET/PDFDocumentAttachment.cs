@@ -88,13 +88,7 @@ namespace GARSALIX.Components.PDF4NET
                 this.m_PortfolioAttributes = new PDFPortfolioAttributes(portfolioAttributesDictionary);
             }
 
-            // Set default times.
-            DateTime now = DateTime.Now;
-            // Wrapping an existing file spec overwrites any creation and modification dates it
-            // carried with the current time.
-            this.CreationDate = now;
-            this.ModifyDate = now;
-
+            // The file spec keeps the creation and modification dates it carries.
             this.m_Compress = true;
         }
 
