@@ -146,6 +146,22 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A search finds a term twice when the page shows it twice in a row in one text run.
+        [Fact]
+        public void SearchFindsATermRepeatedWithoutSeparator()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+                "<< /Length 35 >>\nstream\nBT /F1 12 Tf 10 100 Td (abab) Tj ET\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>")))
+            {
+                PDFDocument document = new PDFDocument(stream);
+                Assert.Equal(2, ((GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)document.Pages[0]).SearchText("ab").Count);
+            }
+        }
+
         // PDF import takes the images of each page: an image whose stencil mask has fewer rows
         // (here 1 for 4) is scaled to it and comes out whole.
         [Fact]

@@ -499,7 +499,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 						}
 						if (isMatch)
 						{
-							j += compareLength;
+							j += compareLength - 1;
 							if (compareLength == searchText.Length - searchIndex)
 							{
 								list.Add(match);
