@@ -146,6 +146,23 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A portfolio loads when its attachments are left unloaded.
+        [Fact]
+        public void PortfolioLoadsWithoutItsAttachments()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /Collection << /D (a.txt) >> /Names << /EmbeddedFiles 4 0 R >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>",
+                "<< /Names [(a.txt) 5 0 R] >>",
+                "<< /Type /Filespec /F (a.txt) >>")))
+            {
+                PDFDocumentLoadOptions options = new PDFDocumentLoadOptions();
+                options.LoadDocumentAttachments = false;
+                Assert.NotNull(new PDFDocument(stream, options).PortfolioInformation);
+            }
+        }
+
         // A search finds a term twice when the page shows it twice in a row in one text run.
         [Fact]
         public void SearchFindsATermRepeatedWithoutSeparator()

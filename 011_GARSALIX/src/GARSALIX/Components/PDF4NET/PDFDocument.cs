@@ -1302,7 +1302,7 @@ namespace GARSALIX.Components.PDF4NET {
             if (portfolioInfo != null) {
                 portfolioInformation = new PDFPortfolioInformation(portfolioInfo);
                 string startupDocName = portfolioInformation.Dictionary.GetValue("/D", "");
-				if (startupDocName != "") {
+				if (startupDocName != "" && attachments != null) {
                     for (int i = 0; i < attachments.DocumentAttachmentArray.Length; i += 2) {
                         PDFString nameObject = attachments.DocumentAttachmentArray[i] as PDFString;
                         if (nameObject != null) {
