@@ -95,6 +95,90 @@ namespace ScanToPDF.Tests
             return System.Text.Encoding.GetEncoding(28591).GetBytes(pdf.ToString());
         }
 
+        // A bookmark inserted between two bookmarks of a loaded document stays in the outline
+        // after an incremental save: the first bookmark's new /Next is written too.
+        [Fact]
+        public void BookmarkInsertedBeforeAnIncrementalSaveStaysInTheOutline()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "p2-outline-" + Path.GetRandomFileName() + ".pdf");
+            File.WriteAllBytes(path, PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /Outlines 4 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>",
+                "<< /Type /Outlines /First 5 0 R /Last 6 0 R /Count 2 >>",
+                "<< /Title (A) /Parent 4 0 R /Next 6 0 R >>",
+                "<< /Title (B) /Parent 4 0 R /Prev 5 0 R >>"));
+            try
+            {
+                PDFDocument document = new PDFDocument(path);
+                PDFBookmark inserted = new PDFBookmark();
+                inserted.Title = "N";
+                document.Bookmarks.Insert(1, inserted);
+                PDFDocumentSaveOptions options = new PDFDocumentSaveOptions();
+                options.IncrementalUpdate = true;
+                document.Save(path, options);
+                document.Dispose();
+
+                PDFBookmarkCollection saved = new PDFDocument(path).Bookmarks;
+                Assert.Equal(3, saved.Count);
+                Assert.Equal("N", saved[1].Title);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        // An attachment of a loaded document keeps the dates the file gives it.
+        [Fact]
+        public void LoadedAttachmentKeepsItsCreationDate()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /Names << /EmbeddedFiles 4 0 R >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>",
+                "<< /Names [(a.txt) 5 0 R] >>",
+                "<< /Type /Filespec /F (a.txt) /EF << /F 6 0 R >> >>",
+                "<< /Type /EmbeddedFile /Params << /CreationDate (D:20200102030405) >> /Length 0 >>\nstream\n\nendstream")))
+            {
+                PDFDocumentAttachmentCollection attachments = new PDFDocument(stream).Attachments;
+                Assert.Equal(2020, attachments[0].CreationDate.Year);
+            }
+        }
+
+        // A portfolio loads when its attachments are left unloaded.
+        [Fact]
+        public void PortfolioLoadsWithoutItsAttachments()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /Collection << /D (a.txt) >> /Names << /EmbeddedFiles 4 0 R >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>",
+                "<< /Names [(a.txt) 5 0 R] >>",
+                "<< /Type /Filespec /F (a.txt) >>")))
+            {
+                PDFDocumentLoadOptions options = new PDFDocumentLoadOptions();
+                options.LoadDocumentAttachments = false;
+                Assert.NotNull(new PDFDocument(stream, options).PortfolioInformation);
+            }
+        }
+
+        // A search finds a term twice when the page shows it twice in a row in one text run.
+        [Fact]
+        public void SearchFindsATermRepeatedWithoutSeparator()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+                "<< /Length 35 >>\nstream\nBT /F1 12 Tf 10 100 Td (abab) Tj ET\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>")))
+            {
+                PDFDocument document = new PDFDocument(stream);
+                Assert.Equal(2, ((GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)document.Pages[0]).SearchText("ab").Count);
+            }
+        }
+
         // PDF import takes the images of each page: an image whose stencil mask has fewer rows
         // (here 1 for 4) is scaled to it and comes out whole.
         [Fact]

@@ -1219,6 +1219,9 @@ namespace GARSALIX.Components.PDF4NET {
 				if (parent.Parent != null) {
 					parent.Parent.Dictionary.Modified = false;
 				}
+				if (parent.Count > 1) {
+					parent[parent.Count - 2].Dictionary.Modified = false;
+				}
 				PDFGoToAction gotoAction = bookm.Action as PDFGoToAction;
 				if (gotoAction != null && gotoAction.Destination != null) {
 					PDFCosObject pageObject = ((PDFDestination)(gotoAction.Destination)).RawDestination.cosObjectItem(0);
@@ -1299,7 +1302,7 @@ namespace GARSALIX.Components.PDF4NET {
             if (portfolioInfo != null) {
                 portfolioInformation = new PDFPortfolioInformation(portfolioInfo);
                 string startupDocName = portfolioInformation.Dictionary.GetValue("/D", "");
-				if (startupDocName != "") {
+				if (startupDocName != "" && attachments != null) {
                     for (int i = 0; i < attachments.DocumentAttachmentArray.Length; i += 2) {
                         PDFString nameObject = attachments.DocumentAttachmentArray[i] as PDFString;
                         if (nameObject != null) {
