@@ -1,8 +1,10 @@
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Graphics;
+using GARSALIX.Components.PDF4NET.Graphics.Barcodes;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 using Xunit;
@@ -63,6 +65,46 @@ namespace ScanToPDF.Tests
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        // The barcode drawn at (100, 300) on a page, without its text, rendered at 144 dpi. It
+        // draws itself through the page's canvas (internal: no canvas method in the build does it).
+        private static Bitmap RenderedBarcode(PDFUnidimensionalBarcode barcode)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "p2-barcode-" + Path.GetRandomFileName());
+            barcode.XDimension = 2;
+            barcode.DataDisplayLocation = BarcodeTextLocation.None;
+            barcode.Left = 100;
+            barcode.Top = 300;
+            PDFDocument document = new PDFDocument();
+            typeof(PDFBarcode).GetProperty("Canvas", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(barcode, document.AddPage().Canvas, null);
+            typeof(PDFBarcode).GetMethod("Render", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(barcode, null);
+            document.Save(path + ".pdf");
+            try
+            {
+                Run("pdftoppm", "-r 144 -gray -png -singlefile \"" + path + ".pdf\" \"" + path + "\"");
+                using (Bitmap page = new Bitmap(path + ".png"))
+                    return new Bitmap(page);
+            }
+            finally
+            {
+                File.Delete(path + ".pdf");
+                File.Delete(path + ".png");
+            }
+        }
+
+        // Code 93 data with every digit is drawn as a barcode that a reader decodes.
+        [Fact]
+        public void Code93BarcodeIsReadBack()
+        {
+            using (Bitmap image = RenderedBarcode(new PDFCode93Barcode("1234567890")))
+            {
+                ZXing.BarcodeReader reader = new ZXing.BarcodeReader();
+                reader.Options.PossibleFormats = new[] { ZXing.BarcodeFormat.CODE_93 };
+                ZXing.Result result = reader.Decode(image);
+                Assert.NotNull(result);
+                Assert.Equal("1234567890", result.Text);
             }
         }
 

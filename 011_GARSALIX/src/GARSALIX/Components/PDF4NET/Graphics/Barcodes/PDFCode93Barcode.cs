@@ -60,7 +60,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
             barcodeSymbols['1'] = new PDFBarcodeSymbol('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
             barcodeSymbols['2'] = new PDFBarcodeSymbol('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
             barcodeSymbols['3'] = new PDFBarcodeSymbol('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
-            barcodeSymbols['4'] = new PDFBarcodeSymbol('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
+            barcodeSymbols['4'] = new PDFBarcodeSymbol('4', 4, new byte[] { 1, 2, 1, 1, 1, 3 });
             barcodeSymbols['5'] = new PDFBarcodeSymbol('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
             barcodeSymbols['6'] = new PDFBarcodeSymbol('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
             barcodeSymbols['7'] = new PDFBarcodeSymbol('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
