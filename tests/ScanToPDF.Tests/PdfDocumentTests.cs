@@ -108,6 +108,34 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // Each PLANET digit has three tall bars of five (POSTNET has two): 12 digits, the check
+        // digit and the two frame bars make 67 bars, 41 of them tall.
+        [Fact]
+        public void PlanetDigitsHaveThreeTallBars()
+        {
+            using (Bitmap image = RenderedBarcode(new PDFPlanetBarcode("123456789012")))
+            {
+                // The bars span 40 points from 304 (top plus the 2-module quiet zone), 2 pixels a point.
+                Assert.Equal(41, BarsAcross(image, (304 + 5) * 2));
+                Assert.Equal(67, BarsAcross(image, (304 + 35) * 2));
+            }
+        }
+
+        // The dark runs along row y of the image.
+        private static int BarsAcross(Bitmap image, int y)
+        {
+            int bars = 0;
+            bool dark = false;
+            for (int x = 0; x < image.Width; x++)
+            {
+                bool pixelDark = image.GetPixel(x, y).GetBrightness() < 0.5;
+                if (pixelDark && !dark)
+                    bars++;
+                dark = pixelDark;
+            }
+            return bars;
+        }
+
         // A one-page PDF of the given objects (from 4 on), its page showing image 4 as /Im1.
         private static Bitmap[] ImportedImages(params string[] images)
         {

@@ -29,17 +29,17 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Barcodes
 			// Only 12 or 14 data digits are accepted.
 			this.requiredLength = new int[]{12, 14};
 			// Each digit has five bars. A 2 and a 1 are the two bar heights, and every digit has
-			// exactly two 2s.
-			barcodeSymbols['0'] = new Barcode128Symbols.Barcode128Symbol('0', 0, new byte[] { 2, 2, 1, 1, 1 });
-			barcodeSymbols['1'] = new Barcode128Symbols.Barcode128Symbol('1', 1, new byte[] { 1, 1, 1, 2, 2 });
-			barcodeSymbols['2'] = new Barcode128Symbols.Barcode128Symbol('2', 2, new byte[] { 1, 1, 2, 1, 2 });
-			barcodeSymbols['3'] = new Barcode128Symbols.Barcode128Symbol('3', 3, new byte[] { 1, 1, 2, 2, 1 });
-			barcodeSymbols['4'] = new Barcode128Symbols.Barcode128Symbol('4', 4, new byte[] { 1, 2, 1, 1, 2 });
-			barcodeSymbols['5'] = new Barcode128Symbols.Barcode128Symbol('5', 5, new byte[] { 1, 2, 1, 2, 1 });
-			barcodeSymbols['6'] = new Barcode128Symbols.Barcode128Symbol('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-			barcodeSymbols['7'] = new Barcode128Symbols.Barcode128Symbol('7', 7, new byte[] { 2, 1, 1, 1, 2 });
-			barcodeSymbols['8'] = new Barcode128Symbols.Barcode128Symbol('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-			barcodeSymbols['9'] = new Barcode128Symbols.Barcode128Symbol('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+			// exactly three 2s.
+			barcodeSymbols['0'] = new Barcode128Symbols.Barcode128Symbol('0', 0, new byte[] { 1, 1, 2, 2, 2 });
+			barcodeSymbols['1'] = new Barcode128Symbols.Barcode128Symbol('1', 1, new byte[] { 2, 2, 2, 1, 1 });
+			barcodeSymbols['2'] = new Barcode128Symbols.Barcode128Symbol('2', 2, new byte[] { 2, 2, 1, 2, 1 });
+			barcodeSymbols['3'] = new Barcode128Symbols.Barcode128Symbol('3', 3, new byte[] { 2, 2, 1, 1, 2 });
+			barcodeSymbols['4'] = new Barcode128Symbols.Barcode128Symbol('4', 4, new byte[] { 2, 1, 2, 2, 1 });
+			barcodeSymbols['5'] = new Barcode128Symbols.Barcode128Symbol('5', 5, new byte[] { 2, 1, 2, 1, 2 });
+			barcodeSymbols['6'] = new Barcode128Symbols.Barcode128Symbol('6', 6, new byte[] { 2, 1, 1, 2, 2 });
+			barcodeSymbols['7'] = new Barcode128Symbols.Barcode128Symbol('7', 7, new byte[] { 1, 2, 2, 2, 1 });
+			barcodeSymbols['8'] = new Barcode128Symbols.Barcode128Symbol('8', 8, new byte[] { 1, 2, 2, 1, 2 });
+			barcodeSymbols['9'] = new Barcode128Symbols.Barcode128Symbol('9', 9, new byte[] { 1, 2, 1, 2, 2 });
 			// The same '*' symbol serves as both the start and the stop bar.
 			barcodeSymbols['*'] = new Barcode128Symbols.Barcode128Symbol('*', 0, new byte[] { 2 });
 		}
