@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using GARSALIX.Components.PDF4NET;
+using GARSALIX.Components.PDF4NET.Forms;
 using GARSALIX.Components.PDF4NET.Security;
 using Xunit;
 
@@ -22,6 +23,19 @@ namespace ScanToPDF.Tests
                 exitCode = pdfinfo.ExitCode;
                 return output;
             }
+        }
+
+        // An editable drop-down list keeps a typed value that matches no option, also when an
+        // option was selected before.
+        [Fact]
+        public void EditableListKeepsATypedValue()
+        {
+            PDFDropDownListField field = new PDFDropDownListField("choice");
+            field.Edit = true;
+            field.Items.Add(new PDFListItem("One", "1"));
+            field.SelectedIndex = 0;
+            field.SelectedValue = "typed";
+            Assert.Equal("typed", field.SelectedValue);
         }
 
         // With a user password (as PDFEngine.PDFSecurity sets it) the file is encrypted: it opens

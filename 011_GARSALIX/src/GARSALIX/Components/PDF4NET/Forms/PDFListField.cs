@@ -149,9 +149,9 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				// empty string, not null.
 				if (isUnlistedValue)
 				{
-					if (value == null)
+					if (Value == null)
 						return "";
-					return value.ToString();
+					return Value.ToString();
 				}
 				return selectedIndex != -1 ? itemsInternal[selectedIndex].Value : null;
 			}
@@ -183,13 +183,14 @@ namespace GARSALIX.Components.PDF4NET.Forms
 						if (!found)
 						{
 							// Without the edit flag an unmatched value only clears the selection
-							// and is dropped.
+							// and is dropped. The selection is cleared first, since that writes an
+							// empty value.
+							InternalSelectedIndex = -1;
 							if (edit)
 							{
 								isUnlistedValue = true;
 								base.SetFieldValue(value);
 							}
-							InternalSelectedIndex = -1;
 						}
 					}
 				}
