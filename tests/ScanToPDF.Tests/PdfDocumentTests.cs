@@ -68,6 +68,32 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A hidden layer nested in a shown one is listed as off, so a reader leaves its text out.
+        [Fact]
+        public void HiddenLayerInsideAShownLayerIsNotShown()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "p2-layers-" + Path.GetRandomFileName() + ".pdf");
+            PDFDocument document = new PDFDocument();
+            PDFLayer outer = document.AddPage().Canvas.Layers.Add("Outer");
+            PDFLayer inner = outer.Canvas.Layers.Add("Inner");
+            inner.Visible = false;
+            PDFFont font = new PDFFont(FontFace.Helvetica, 24);
+            PDFBrush brush = new PDFBrush(new PDFRgbColor(Color.Black));
+            outer.Canvas.DrawText("shown words", font, null, brush, 50, 100, 0, TextAlign.TopLeft);
+            inner.Canvas.DrawText("hidden words", font, null, brush, 50, 200, 0, TextAlign.TopLeft);
+            document.Save(path);
+            try
+            {
+                string text = Run("pdftotext", "\"" + path + "\" -");
+                Assert.Contains("shown words", text);
+                Assert.DoesNotContain("hidden words", text);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         // The barcode drawn at (100, 300) on a page, without its text, rendered at 144 dpi. It
         // draws itself through the page's canvas (internal: no canvas method in the build does it).
         private static Bitmap RenderedBarcode(PDFUnidimensionalBarcode barcode)

@@ -291,17 +291,16 @@ namespace GARSALIX.Components.PDF4NET.Graphics
             for (int i = 0; i < this.Count; i++)
             {
                 bool visible = this[i].LayerObject.Dictionary.GetBoolean("/Visible", false);
-                // A hidden layer's children are all listed as closed. A visible layer's hidden
-                // children are never reached by this method, because it only descends into hidden
-                // layers.
+                // Every layer is descended into, so a hidden layer is listed as closed at any
+                // depth, also inside a visible layer.
                 if (visible == false)
                 {
                     toReturn.Add(this[i].LayerObject);
-                    PDFArray children = this[i].Canvas.Layers.GetInitialArrayOfCloseLayers();
-                    for (int j = 0; j < children.Length; j++)
-                    {
-                        toReturn.Add(children.GetItem(j));
-                    }
+                }
+                PDFArray children = this[i].Canvas.Layers.GetInitialArrayOfCloseLayers();
+                for (int j = 0; j < children.Length; j++)
+                {
+                    toReturn.Add(children.GetItem(j));
                 }
 
             }
