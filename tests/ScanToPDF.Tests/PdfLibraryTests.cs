@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Forms;
+using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
 using GARSALIX.Components.PDF4NET.Security;
 using Xunit;
 
@@ -36,6 +37,14 @@ namespace ScanToPDF.Tests
             field.SelectedIndex = 0;
             field.SelectedValue = "typed";
             Assert.Equal("typed", field.SelectedValue);
+        }
+
+        // FromName finds an ink by the colorant name its property writes, not only the yellows.
+        [Fact]
+        public void PantoneInkIsFoundByItsName()
+        {
+            Assert.Equal("PANTONE Orange 021 C", ((PDFSeparationColorSpace)PDFPantoneColor.FromName("PANTONE Orange 021 C").ColorSpace).Colorant);
+            Assert.Equal("PANTONE 409 C", ((PDFSeparationColorSpace)PDFPantoneColor.FromName("PANTONE 409 C").ColorSpace).Colorant);
         }
 
         // With a user password (as PDFEngine.PDFSecurity sets it) the file is encrypted: it opens

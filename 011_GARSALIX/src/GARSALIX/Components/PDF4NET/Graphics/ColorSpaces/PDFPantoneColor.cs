@@ -18,16 +18,22 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
         /// </summary>
         public static PDFPantoneColor FromName(string pantoneName)
         {
-            // Only the two yellow names are listed here. Every other property in this class
-            // returns null from this lookup even though its colorant name is spelled out below. A
-            // new case must use the colorant string of its property character for character, or
-            // the lookup and the property will disagree.
+            // Only the two yellow names are listed here. Every other property in this class is
+            // found below by reading it and comparing the colorant name it writes. A new case must
+            // use the colorant string of its property character for character, or the lookup and
+            // the property will disagree.
             switch (pantoneName)
             {
                 case "PANTONE Yellow C":
                     return Yellow;
                 case "PANTONE Yellow 012 C":
                     return Yellow012;
+            }
+            foreach (System.Reflection.PropertyInfo property in typeof(PDFPantoneColor).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                PDFPantoneColor color = (PDFPantoneColor)property.GetValue(null, null);
+                if (((PDFSeparationColorSpace)color.ColorSpace).Colorant == pantoneName)
+                    return color;
             }
             // Unknown names give null rather than an exception, which the class description
             // promises to callers.
