@@ -4,6 +4,7 @@ using System.Text;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Forms;
 using GARSALIX.Components.PDF4NET.Graphics.ColorSpaces;
+using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Security;
 using Xunit;
 
@@ -45,6 +46,23 @@ namespace ScanToPDF.Tests
         {
             Assert.Equal("PANTONE Orange 021 C", ((PDFSeparationColorSpace)PDFPantoneColor.FromName("PANTONE Orange 021 C").ColorSpace).Colorant);
             Assert.Equal("PANTONE 409 C", ((PDFSeparationColorSpace)PDFPantoneColor.FromName("PANTONE 409 C").ColorSpace).Colorant);
+        }
+
+        // A Type 1 font cloned at another size has the metrics of the font it copies.
+        [Fact]
+        public void ClonedType1FontHasMetrics()
+        {
+            string afm = Path.Combine(Path.GetTempPath(), "p1-font-" + Path.GetRandomFileName() + ".afm");
+            File.WriteAllText(afm, "StartFontMetrics 4.1\nFontName TestSans\nAscender 700\nDescender -200\nStartCharMetrics 1\nC 32 ; WX 250 ; N space ;\nEndCharMetrics\nEndFontMetrics\n");
+            try
+            {
+                PostScriptFont clone = new PostScriptFont(new PostScriptFont(afm, null, 10, false), 20);
+                Assert.Equal(700, clone.Metrics.Ascent);
+            }
+            finally
+            {
+                File.Delete(afm);
+            }
         }
 
         // With a user password (as PDFEngine.PDFSecurity sets it) the file is encrypted: it opens

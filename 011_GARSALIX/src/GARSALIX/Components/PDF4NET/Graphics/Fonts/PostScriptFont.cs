@@ -60,6 +60,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
             this.Overline = font.Overline;
             this.FontDictionaryObject = font.FontDictionaryObject;
             this.charWidths = font.charWidths;
+            this.LoadFontMetrics();
         }
 
         /// <summary>
