@@ -1,8 +1,10 @@
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Graphics;
+using GARSALIX.Components.PDF4NET.Graphics.Barcodes;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
 using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 using Xunit;
@@ -64,6 +66,100 @@ namespace ScanToPDF.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        // A hidden layer nested in a shown one is listed as off, so a reader leaves its text out.
+        [Fact]
+        public void HiddenLayerInsideAShownLayerIsNotShown()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "p2-layers-" + Path.GetRandomFileName() + ".pdf");
+            PDFDocument document = new PDFDocument();
+            PDFLayer outer = document.AddPage().Canvas.Layers.Add("Outer");
+            PDFLayer inner = outer.Canvas.Layers.Add("Inner");
+            inner.Visible = false;
+            PDFFont font = new PDFFont(FontFace.Helvetica, 24);
+            PDFBrush brush = new PDFBrush(new PDFRgbColor(Color.Black));
+            outer.Canvas.DrawText("shown words", font, null, brush, 50, 100, 0, TextAlign.TopLeft);
+            inner.Canvas.DrawText("hidden words", font, null, brush, 50, 200, 0, TextAlign.TopLeft);
+            document.Save(path);
+            try
+            {
+                string text = Run("pdftotext", "\"" + path + "\" -");
+                Assert.Contains("shown words", text);
+                Assert.DoesNotContain("hidden words", text);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        // The barcode drawn at (100, 300) on a page, without its text, rendered at 144 dpi. It
+        // draws itself through the page's canvas (internal: no canvas method in the build does it).
+        private static Bitmap RenderedBarcode(PDFUnidimensionalBarcode barcode)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "p2-barcode-" + Path.GetRandomFileName());
+            barcode.XDimension = 2;
+            barcode.DataDisplayLocation = BarcodeTextLocation.None;
+            barcode.Left = 100;
+            barcode.Top = 300;
+            PDFDocument document = new PDFDocument();
+            typeof(PDFBarcode).GetProperty("Canvas", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(barcode, document.AddPage().Canvas, null);
+            typeof(PDFBarcode).GetMethod("Render", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(barcode, null);
+            document.Save(path + ".pdf");
+            try
+            {
+                Run("pdftoppm", "-r 144 -gray -png -singlefile \"" + path + ".pdf\" \"" + path + "\"");
+                using (Bitmap page = new Bitmap(path + ".png"))
+                    return new Bitmap(page);
+            }
+            finally
+            {
+                File.Delete(path + ".pdf");
+                File.Delete(path + ".png");
+            }
+        }
+
+        // Code 93 data with every digit is drawn as a barcode that a reader decodes.
+        [Fact]
+        public void Code93BarcodeIsReadBack()
+        {
+            using (Bitmap image = RenderedBarcode(new PDFCode93Barcode("1234567890")))
+            {
+                ZXing.BarcodeReader reader = new ZXing.BarcodeReader();
+                reader.Options.PossibleFormats = new[] { ZXing.BarcodeFormat.CODE_93 };
+                ZXing.Result result = reader.Decode(image);
+                Assert.NotNull(result);
+                Assert.Equal("1234567890", result.Text);
+            }
+        }
+
+        // Each PLANET digit has three tall bars of five (POSTNET has two): 12 digits, the check
+        // digit and the two frame bars make 67 bars, 41 of them tall.
+        [Fact]
+        public void PlanetDigitsHaveThreeTallBars()
+        {
+            using (Bitmap image = RenderedBarcode(new PDFPlanetBarcode("123456789012")))
+            {
+                // The bars span 40 points from 304 (top plus the 2-module quiet zone), 2 pixels a point.
+                Assert.Equal(41, BarsAcross(image, (304 + 5) * 2));
+                Assert.Equal(67, BarsAcross(image, (304 + 35) * 2));
+            }
+        }
+
+        // The dark runs along row y of the image.
+        private static int BarsAcross(Bitmap image, int y)
+        {
+            int bars = 0;
+            bool dark = false;
+            for (int x = 0; x < image.Width; x++)
+            {
+                bool pixelDark = image.GetPixel(x, y).GetBrightness() < 0.5;
+                if (pixelDark && !dark)
+                    bars++;
+                dark = pixelDark;
+            }
+            return bars;
         }
 
         // A one-page PDF of the given objects (from 4 on), its page showing image 4 as /Im1.
