@@ -68,6 +68,33 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A half-transparent pixel of a premultiplied image keeps its colour: it is saved
+        // unmultiplied under the image's soft mask (200, 100, 50 at alpha 128; 100 before).
+        [Fact]
+        public void PremultipliedImageKeepsItsColour()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "p2-pargb-" + Path.GetRandomFileName());
+            PDFDocument document = new PDFDocument();
+            using (Bitmap image = new Bitmap(2, 2, System.Drawing.Imaging.PixelFormat.Format32bppPArgb))
+            {
+                image.SetPixel(0, 0, Color.FromArgb(128, 200, 100, 50));
+                document.AddPage().Canvas.DrawImage(image, 0, 0, 100, 100, 0.0);
+            }
+            document.Save(path + ".pdf");
+            try
+            {
+                Run("pdfimages", "-png \"" + path + ".pdf\" \"" + path + "\"");
+                using (Bitmap colour = new Bitmap(path + "-000.png"))
+                    Assert.InRange(colour.GetPixel(0, 0).R, 195, 205);
+            }
+            finally
+            {
+                File.Delete(path + ".pdf");
+                File.Delete(path + "-000.png");
+                File.Delete(path + "-001.png");
+            }
+        }
+
         // A hidden layer nested in a shown one is listed as off, so a reader leaves its text out.
         [Fact]
         public void HiddenLayerInsideAShownLayerIsNotShown()

@@ -215,6 +215,7 @@ namespace GARSALIX.Components.PDF4NET
             int lWidth = (lData.Stride < 0) ? -lData.Stride : lData.Stride;
             byte[] btImg = new byte[fHeight * lWidth];
             Marshal.Copy(lData.Scan0, btImg, 0, btImg.Length);
+            bool premultiplied = aImage.PixelFormat == PixelFormat.Format32bppPArgb;
             for (int i = 0; i < fHeight; i++)
             {
                 for (int j = 0; j < fWidth; j++)
@@ -225,9 +226,12 @@ namespace GARSALIX.Components.PDF4NET
                     alphaData[i * fWidth + j] = btImg[t + 3];
 					if (aCompression == PDFImageCompression.Deflate)
 					{
-						rgbData[i * fWidth * 3 + 3 * j] = btImg[t + 2];
-						rgbData[i * fWidth * 3 + 3 * j + 1] = btImg[t + 1];
-						rgbData[i * fWidth * 3 + 3 * j + 2] = btImg[t + 0];
+						// Premultiplied colour bytes are divided by their alpha: /DeviceRGB under
+						// an /SMask holds the colour unmultiplied.
+						int a = (premultiplied && btImg[t + 3] != 0) ? btImg[t + 3] : 255;
+						rgbData[i * fWidth * 3 + 3 * j] = (byte)(btImg[t + 2] * 255 / a);
+						rgbData[i * fWidth * 3 + 3 * j + 1] = (byte)(btImg[t + 1] * 255 / a);
+						rgbData[i * fWidth * 3 + 3 * j + 2] = (byte)(btImg[t + 0] * 255 / a);
 					}
 				}
 			}
