@@ -325,6 +325,25 @@ namespace ScanToPDF.Tests
             Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), images[0].GetPixel(7, 1).ToArgb());
         }
 
+        // PDF import reads the turn of each image from the page content, also after an inline
+        // image: the image drawn turned by 90 degrees comes with that orientation.
+        [Fact]
+        public void ImageAfterAnInlineImageKeepsItsTurn()
+        {
+            const string content = "BI /W 1 /H 1 /BPC 8 /CS /G ID \x80\nEI q 0 1 -1 0 100 0 cm /Im1 Do Q";
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Contents 5 0 R /Resources << /XObject << /Im1 4 0 R >> >> >>",
+                "<< /Type /XObject /Subtype /Image /Width 2 /Height 1 /ColorSpace /DeviceGray /BitsPerComponent 8 /Length 2 >>\nstream\n\x80\x80\nendstream",
+                "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream")))
+            {
+                PDFDocument document = new PDFDocument(stream);
+                object image = Assert.Single(((GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)document.Pages[0]).ExtractPageObjects());
+                Assert.Equal(-90, ((GARSALIX.Components.PDF4NET.PageObjects.PDFImagePageObject)image).Orientation);
+            }
+        }
+
         // Text extraction: codes that a font's ToUnicode map leaves out (here a map with a
         // codespace range and no mappings) are read through the font's encoding: the standard
         // encoding (none given) or WinAnsi.

@@ -4,6 +4,7 @@ using GARSALIX.Components.PDF4NET.Cos;
 using System.Collections;
 using System.Diagnostics;
 using System.Drawing;
+using System.Text;
 using PDF.NET.Contents.Operators;
 using GraphicState = PDF.NET.Contents.Processing.GraphicsState;
 
@@ -67,13 +68,22 @@ namespace PDF.NET.Contents.Processing
 					if (type == PDFTokenType.Literal)
 					{
 						StreamOperator operatorCode = ContentOperatorParser.ParseOperator(token);
+						object[] operands = operatorCode == StreamOperator.ID ? operandStack.ToArray() : null;
 						OnOperator(operatorCode);
 						if (operatorCode == StreamOperator.ID)
 						{
 							// The ID operator is handed the inline image dictionary on the operand
-							// stack; its data must be skipped by hand, because lexing raw image
-							// bytes as tokens would go wrong.
-							PDFDictionary dict = (PDFDictionary)operandStack.Peek();
+							// stack, or, where OnOperator cleared the stack, it is parsed here from
+							// the operands (keys and values); its data must be skipped by hand,
+							// because lexing raw image bytes as tokens would go wrong.
+							PDFDictionary dict = operandStack.Count > 0 ? operandStack.Peek() as PDFDictionary : null;
+							if (dict == null)
+							{
+								StringBuilder text = new StringBuilder("<<");
+								for (int k = operands.Length - 1; k >= 0; k--)
+									text.Append(Encoding.GetEncoding(28591).GetString((byte[])operands[k])).Append(' ');
+								dict = (PDFDictionary)new PDFFileParser().ParseObject(Encoding.GetEncoding(28591).GetBytes(text.Append(">>").ToString()), 0, 0, false);
+							}
 							SkipInlineImageData(dict, streamData, ref i);
 						}
 					}
