@@ -81,6 +81,32 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A page with a radio group, split into a page of its own, lists the group once, with both
+        // of its buttons.
+        [Fact]
+        public void SplitPageKeepsARadioGroupAsOneField()
+        {
+            string source = Path.Combine(Path.GetTempPath(), "p3-radio-" + Path.GetRandomFileName() + ".pdf");
+            File.WriteAllBytes(source, PdfDocumentTests.PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /AcroForm << /Fields [4 0 R] >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [5 0 R 6 0 R] >>",
+                "<< /FT /Btn /Ff 32768 /T (group) /V /a /Kids [5 0 R 6 0 R] >>",
+                "<< /Type /Annot /Subtype /Widget /Parent 4 0 R /Rect [10 10 30 30] /AS /a >>",
+                "<< /Type /Annot /Subtype /Widget /Parent 4 0 R /Rect [40 10 60 30] /AS /Off >>"));
+            try
+            {
+                PDFFile file = PDFFile.FromFile(source);
+                PDFPage page = file.ExtractPage(0);
+                file.Dispose();
+                Assert.Equal(2, Assert.Single(page.Fields).Widgets.Count);
+            }
+            finally
+            {
+                File.Delete(source);
+            }
+        }
+
         // A 3D annotation of a loaded document keeps the opacity and intersection visibility that
         // its cross-section stores.
         [Fact]

@@ -749,9 +749,20 @@ using System.Reflection;
 
                             // The raw widget annotation is replaced by the first widget of the
                             // field that was built. The collection then holds field widgets that
-                            // stay linked to fieldsCol.
+                            // stay linked to fieldsCol. A further widget of a field already listed
+                            // (a radio group) is split from its copy of the field and moves to it.
                             this.annotationsCol[i] = field.Widgets[0];
-                            fieldsCol.Add(field);
+                            PDFField pageField = fieldsCol[field.Name];
+                            if (pageField != null)
+                            {
+                                field.ReplaceAnnotationObject();
+                                field.Widgets[0].Field = null;
+                                pageField.Widgets.Add(field.Widgets[0]);
+                            }
+                            else
+                            {
+                                fieldsCol.InternalAdd(field);
+                            }
                         }
                     }
                 }
