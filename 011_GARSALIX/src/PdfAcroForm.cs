@@ -184,15 +184,14 @@ internal class PdfAcroForm : GARSALIX.Components.PDF4NET.PDFFile.PDFImportedObje
 	}
 
 	/// <summary>
-	/// Each field is first added once unconditionally, then again together with its children if it
-	/// has not been counted yet. An uncounted field therefore adds 2 plus its child count.
+	/// Each field that has not been counted yet adds 1 for itself plus its child count; a field
+	/// already counted elsewhere adds nothing.
 	/// </summary>
 	internal override int CountObjects()
 	{
 		int num = 0;
 		if (this.fields != null)
 		{
-			num += this.fields.Count;
 			for (int i = 0; i < this.fields.Count; i++)
 			{
 				WidgetAnnotation widget = (WidgetAnnotation)this.fields[i];
