@@ -238,9 +238,11 @@ namespace Text2 {
 						dictionaryMarkerIndex++;
 
 						string dictionaryString = Encoding.ASCII.GetString(dictionaryMarker);
+						//A counted marker's bytes do not start the next one ('>>>>' is two markers)
 						if(dictionaryString == "<<")
 						{
 							dictionaryCounter++;
+							dictionaryMarker[1] = 0;
 						}
 						if(dictionaryString == ">>")
 						{
@@ -249,6 +251,7 @@ namespace Text2 {
 							{
 								break;
 							}
+							dictionaryMarker[1] = 0;
 						}
 					}
 				}
@@ -312,6 +315,7 @@ namespace Text2 {
 						dictStart = i;
 					}
 					openMarkersCounter++;				
+					i++;	//a marker's second byte does not start the next one ('>>>>' is two markers)
 				}
 				// '>'
 				if(objectData[i]==0x3E && objectData[i+1]==0x3E)
@@ -322,6 +326,7 @@ namespace Text2 {
 						dictEnd = i+1;
 						break;
 					}
+					i++;
 				}
 			}
 			if(dictEnd==0)
