@@ -59,6 +59,24 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // %ScanToPDFUserData% names the program's per-user data folder, in the core's parser and
+        // in the main window's.
+        [Fact]
+        public void UserDataVariableNamesThePerUserFolder()
+        {
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/noplugins" }))
+            {
+                string text;
+                Assert.True(core.ExpandVariableExpression("{%ScanToPDFUserData%}", out text));
+                Assert.Equal(core.ScanToPDFUserApplicationDataFolder, text);
+                using (var mf = new MainFrame(core, null))
+                {
+                    Assert.True(mf.ExpandVariableExpression("{%ScanToPDFUserData%}", out text));
+                    Assert.Equal(core.ScanToPDFUserApplicationDataFolder, text);
+                }
+            }
+        }
+
         // Data kept through the core's application data file (device name, plug-in data) comes
         // back as it was written, '&' and '<' included.
         [Fact]

@@ -2009,7 +2009,7 @@ namespace ScanToPDF.Plugin
             }
             else if (String.Compare(variableName, STR_ScanToPDFUserDataFolder, true) == 0)
             {
-                result = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+                result = scanToPDFInternalInstance.ScanToPDFUserApplicationDataFolder;
             }
             else if (String.Compare(variableName, STR_ApplicationDataFolder, true) == 0)
             {

@@ -217,7 +217,7 @@ namespace Vallator.Parsers
 			}
 			else if (string.Compare(variableName, "%ScanToPDFUserData%", true) == 0)
 			{
-				value = Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
+				value = scanToPDFCore.ScanToPDFUserApplicationDataFolder;
 			}
 			else if (string.Compare(variableName, "%ApplicationData%", true) == 0)
 			{
