@@ -97,6 +97,38 @@ namespace ScanToPDF.Tests
             Assert.DoesNotContain("Invoice", pages[1]);
         }
 
+        // The engine's job ends while its status is polled (here the engine is shut down, as when
+        // the plug-in unloads): the read returns the engine's error, not OK with no words.
+        [Fact]
+        public void JobEndedWhilePollingIsAnError()
+        {
+            string printed = Path.Combine(dir, "text.png");
+            using (var page = new Bitmap(600, 200))
+            {
+                using (Graphics g = Graphics.FromImage(page)) g.Clear(Color.White);
+                page.Save(printed, ImageFormat.Png);
+            }
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/tmp=" + dir }))
+            {
+                Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
+                var mf = new MainFrame(core, null);
+                core.ResourceSuppliers.Add(mf);
+                Assert.True(core.AttachUI(mf, true));
+                core.PlugInCollection.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.OCRRecognition.dll"), true);
+                Assert.True(core.PlugInCollection.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
+                object plugIn = core.PlugInCollection["ScanToPDF.Plugin.OCRRecognition"].ActivatedInstance;
+                object engine = plugIn.GetType().GetField("ocrEngine").GetValue(plugIn);
+                Assert.Equal("TOCR2", engine.GetType().Name);
+                Assert.Equal(0, (int)engine.GetType().GetMethod("WorkerThreadInitialise").Invoke(engine, null));
+                MethodInfo read = engine.GetType().GetMethod("GetOCRFromFile");
+                Func<int, bool> shutDown = job => { engine.GetType().GetMethod("Terminate").Invoke(engine, null); return false; };
+                Delegate cancelled = Delegate.CreateDelegate(read.GetParameters()[3].ParameterType, shutDown.Target, shutDown.Method);
+                object[] args = { printed, -1, false, cancelled, null, null, null, null };
+                Assert.NotEqual(0, (int)read.Invoke(engine, args));
+                mf.Dispose();
+            }
+        }
+
         // The settings page shows its texts from the plug-in's strings and writes "finish late"
         // back as the wait before the output document is built.
         [Fact]

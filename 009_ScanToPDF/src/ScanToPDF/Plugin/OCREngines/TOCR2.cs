@@ -393,6 +393,14 @@ namespace ScanToPDF.Plugin.OCREngines
                 }
             }
 
+            // A failed status query is reported as a failed TOCRDoJob is.
+            if (apiStatus != TOCR_OK)
+            {
+                Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError,
+                    String.Format("[TOCR2] Error={0} {1}", apiStatus, String.Empty));
+                return (OCRRecognition.OCREngineExitCode)apiStatus;
+            }
+
             if (exitCode == OCRRecognition.OCREngineExitCode.OK
                 && apiStatus == TOCR_OK
                 )

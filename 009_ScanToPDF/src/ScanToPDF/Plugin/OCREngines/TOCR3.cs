@@ -1309,6 +1309,13 @@ namespace ScanToPDF.Plugin.OCREngines
                 }
             }
 
+            // A failed status query is reported as a failed TOCRDoJob is.
+            if (returnStatusCode != TOCR_OK)
+            {
+                System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, string.Format("[TOCR3] Error={0} {1}", returnStatusCode, String.Empty));
+                return (OCREngineExitCode)returnStatusCode;
+            }
+
             // A cancelled job leaves jobStatus at TOCRJOBSTATUS_BUSY, so neither branch below runs
             // and OK is returned with an empty word list. A timeout returns OCRTimeOut without
             // reading results.
