@@ -5,7 +5,7 @@ namespace ScanToPDF.Plugin.BarcodeRecognition {
 	public enum OnTimeoutProceedWithAction {
 		DoNothing, // i.e proceed with the next page.
 		/// <summary>
-		/// Shows a message box; the engine still returns 0.
+		/// Shows a message box; the engine returns -1, as for DoNothing.
 		/// </summary>
 		ErrorCase,
 		/// <summary>

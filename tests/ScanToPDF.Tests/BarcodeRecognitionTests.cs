@@ -109,6 +109,33 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A read that outlasts its timeout (a 300 dpi A4 page with every cleaning step, 1 second)
+        // with "report an error" set shows the message and returns an error, not success.
+        [Fact]
+        public void TimeoutReportedAsErrorIsNotSuccess()
+        {
+            using (var closer = new MessageBoxCloser())
+            using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/tmp=" + dir }))
+            {
+                MainFrame mf;
+                object plugIn = LoadPlugIn(core, out mf);
+                object settings = plugIn.GetType().GetProperty("PlugInSettings").GetValue(plugIn);
+                foreach (string step in new[] { "AdvancedModeEnabled", "ImageDespekle", "ImageErode", "ImageDilate", "ImageSharpen" })
+                    Set(settings, step, true);
+                Set(settings, "RecognitionTimeout", 1);
+                Set(settings, "OnTimeoutProceedWithAction", 1); // ErrorCase
+                object engine = plugIn.GetType().GetField("barcodeEngine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plugIn);
+                using (var bmp = new Bitmap(2480, 3508))
+                {
+                    using (Graphics g = Graphics.FromImage(bmp)) g.Clear(Color.White);
+                    object[] args = { new ScanToPDFPage(bmp), settings, null };
+                    Assert.NotEqual(0, (int)engine.GetType().GetMethod("DoRecognizeBarCodes").Invoke(engine, args));
+                }
+                Assert.Single(closer.Messages);
+                mf.Dispose();
+            }
+        }
+
         // The settings page shows its texts from the plug-in's strings, offers no 2D type without
         // the "barcode2D" add-on, and writes the checked types back into the settings.
         [Fact]

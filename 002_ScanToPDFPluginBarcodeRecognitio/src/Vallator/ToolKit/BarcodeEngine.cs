@@ -86,9 +86,9 @@ namespace Vallator.ToolKit {
         }
 
         /// <summary>
-        /// Return codes: 0 means success, -1 a timeout handled with DoNothing, 1 any other read
-        /// error, 2 a timeout on both reads of the retry. The out list is always assigned, even
-        /// when nothing is read.
+        /// Return codes: 0 means success, -1 a timeout handled with DoNothing or ErrorCase, 1 any
+        /// other read error, 2 a timeout on both reads of the retry. The out list is always
+        /// assigned, even when nothing is read.
         /// </summary>
         public int DoRecognizeBarCodes(ScanToPDFPage page,
             IBarcodeRecognitionParameters parameters, out List<IBarcodeToken> returnedBarcodes) {
@@ -158,8 +158,8 @@ namespace Vallator.ToolKit {
                             }
                             break;
 
-                        // The message is shown, but returnCode stays 0 and barcodes stays null, so
-                        // the caller gets 0 with an empty list.
+                        // The message is shown and the timeout returned as an error, with an
+                        // empty list.
                         case OnTimeoutProceedWithAction.ErrorCase: {
                                 // report the error with a message
                                 string str = plugInMain.ScanToPDFInstance.Localiser.ResourceString(
@@ -170,6 +170,7 @@ namespace Vallator.ToolKit {
 
                                 plugInMain.ScanToPDFInstance.ScanToPDFUI.MessageBoxError(str);
                             }
+                            returnCode = -1; // ERROR
                             break;
                         case OnTimeoutProceedWithAction.DoNothing:
                         default:
