@@ -65,6 +65,26 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A text field of a loaded form takes new text in the font its /DA names: a Type 1 font
+        // without /Widths (size 0: the text is measured to fit).
+        [Theory]
+        [InlineData("0", "<< /Type /Font /Subtype /Type1 /BaseFont /Sample /FontDescriptor 6 0 R >>", "<< /Type /FontDescriptor /FontName /Sample /Ascent 700 >>")]
+        public void LoadedFieldTakesTextInItsOwnFont(string size, string font, string fontPart)
+        {
+            using (MemoryStream stream = new MemoryStream(PdfDocumentTests.PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /AcroForm << /Fields [4 0 R] >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [4 0 R] >>",
+                "<< /Type /Annot /Subtype /Widget /FT /Tx /T (name) /Rect [10 10 150 40] /P 3 0 R /DA (/F1 " + size + " Tf 0 g) /DR << /Font << /F1 5 0 R >> >> >>",
+                font,
+                fontPart)))
+            {
+                PDFTextBoxField field = (PDFTextBoxField)new PDFDocument(stream).Form.Fields["name"];
+                field.Text = "Hello";
+                Assert.Equal("Hello", field.Text);
+            }
+        }
+
         // With a user password (as PDFEngine.PDFSecurity sets it) the file is encrypted: it opens
         // only with that password, with the algorithm and the permissions that were set. One row per
         // security handler path: AES 128 (revision 4) and AES-256 (revision 6); RC4 128 (revision 3),

@@ -65,19 +65,20 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
         /// <summary>
         /// Rebuilds the width table from an existing font dictionary; characters outside
-        /// /FirstChar../LastChar, or past the end of /Widths, keep width 0.
+        /// /FirstChar../LastChar, or past the end of /Widths, keep width 0, and so do all of them
+        /// when there is no /Widths.
         /// </summary>
         internal PostScriptFont(PDFCosObject fontDictionaryObject)
         {
             this.FontDictionaryObject = fontDictionaryObject;
             PDFArray
                 cW = fontDictionaryObject.Dictionary.GetValue("/Widths", (PDFArray)null);
+            charWidths = new double[256];
             if (cW != null)
             {
                 double[] arrWidths = cW.ToDoubleArray();
                 int firstChar = fontDictionaryObject.Dictionary.GetValue
                     ("/FirstChar", 0), lastChar = fontDictionaryObject.Dictionary.GetValue("/LastChar", 255);
-                charWidths = new double[256];
                 // The range is clamped to 0..255 and the loop also stops at the end of the widths
                 // array, so a short or shifted array cannot index out of bounds.
                 int start = Math.Max(firstChar, 0);
