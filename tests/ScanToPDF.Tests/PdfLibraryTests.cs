@@ -66,9 +66,11 @@ namespace ScanToPDF.Tests
         }
 
         // A text field of a loaded form takes new text in the font its /DA names: a Type 1 font
-        // without /Widths (size 0: the text is measured to fit).
+        // without /Widths (size 0: the text is measured to fit), a Type 0 font whose descendant
+        // font has no descriptor.
         [Theory]
         [InlineData("0", "<< /Type /Font /Subtype /Type1 /BaseFont /Sample /FontDescriptor 6 0 R >>", "<< /Type /FontDescriptor /FontName /Sample /Ascent 700 >>")]
+        [InlineData("12", "<< /Type /Font /Subtype /Type0 /BaseFont /Sample /Encoding /Identity-H /DescendantFonts [6 0 R] >>", "<< /Type /Font /Subtype /CIDFontType0 /BaseFont /Sample >>")]
         public void LoadedFieldTakesTextInItsOwnFont(string size, string font, string fontPart)
         {
             using (MemoryStream stream = new MemoryStream(PdfDocumentTests.PdfOf(

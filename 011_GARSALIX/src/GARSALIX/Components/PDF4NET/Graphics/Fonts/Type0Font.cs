@@ -19,8 +19,9 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
 
 		/// <summary>
 		/// Cap height comes from the first descendant font's descriptor. It falls back to Ascent
-		/// and then to 750, and is scaled from 1000-unit glyph space by the font size. For example,
-		/// size 12 with CapHeight 700 gives 8.4.
+		/// and then to 750 (also when there is no descendant font or descriptor), and is scaled
+		/// from 1000-unit glyph space by the font size. For example, size 12 with CapHeight 700
+		/// gives 8.4.
 		/// </summary>
 		internal override double AbsoluteHeight
 		{
@@ -29,8 +30,10 @@ namespace GARSALIX.Components.PDF4NET.Graphics.Fonts
                 double capHeight = 750;
                 PDFDictionary fontDescriptor = null;
                 PDFArray kids = this.FontDictionaryObject.Dictionary.GetValue("/DescendantFonts", (PDFArray)null);
-                PDFCosObject descendantFont = kids.cosObjectItem(0);
-                fontDescriptor = descendantFont.Dictionary.GetValue("/FontDescriptor", (PDFDictionary)null);
+                PDFDictionary descendantFont = (kids != null) ? kids.dictItem(0) : null;
+                fontDescriptor = (descendantFont != null) ? descendantFont.GetValue("/FontDescriptor", (PDFDictionary)null) : null;
+                if (fontDescriptor == null)
+                    return Size*capHeight/1000.0;
                 capHeight = fontDescriptor.GetValue("/CapHeight", -1.0);
 				// A negative value marks a missing key, because -1 is passed as the default.
 				if(capHeight < 0)
