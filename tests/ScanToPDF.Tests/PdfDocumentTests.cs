@@ -225,6 +225,27 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // The first bookmark of an outline and the first child of a bookmark leave both open:
+        // no /Count turns negative.
+        [Fact]
+        public void FirstChildBookmarksKeepTheOutlineOpen()
+        {
+            PDFDocument document = new PDFDocument();
+            document.AddPage();
+            PDFBookmark parent = new PDFBookmark();
+            parent.Title = "P";
+            document.Bookmarks.Add(parent);
+            PDFBookmark child = new PDFBookmark();
+            child.Title = "C";
+            parent.Bookmarks.Add(child);
+            Assert.True(parent.Expanded);
+            using (MemoryStream stream = new MemoryStream())
+            {
+                document.Save(stream);
+                Assert.DoesNotContain("/Count -", System.Text.Encoding.GetEncoding(28591).GetString(stream.ToArray()));
+            }
+        }
+
         // An attachment of a loaded document keeps the dates the file gives it.
         [Fact]
         public void LoadedAttachmentKeepsItsCreationDate()

@@ -59,9 +59,9 @@ namespace GARSALIX.Components.PDF4NET
  outlineDictionary = document.File.Parser.DocumentCatalog.Dictionary.GetValue("/Outlines", (PDFDictionary)null);
  }
  // Only the magnitude of /Count grows; its sign keeps the expanded or collapsed state. For
- // example, 3 becomes 4 and -3 becomes -4, while 0 becomes -1.
+ // example, 3 becomes 4 and -3 becomes -4, while 0 (no children yet, expanded) becomes 1.
  int count = outlineDictionary.GetValue("/Count", 0);
- if (count > 0)
+ if (count >= 0)
  {
  count++;
  }
