@@ -246,6 +246,26 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A loaded outline is saved with the counts the file gives it (2 at the top, 1 under A).
+        [Fact]
+        public void LoadedOutlineKeepsItsCounts()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /Outlines 4 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>",
+                "<< /Type /Outlines /First 5 0 R /Last 5 0 R /Count 2 >>",
+                "<< /Title (A) /Parent 4 0 R /First 6 0 R /Last 6 0 R /Count 1 >>",
+                "<< /Title (B) /Parent 5 0 R >>")))
+            using (MemoryStream saved = new MemoryStream())
+            {
+                new PDFDocument(stream).Save(saved);
+                string text = System.Text.Encoding.GetEncoding(28591).GetString(saved.ToArray());
+                Assert.Contains("/Count 2", text);
+                Assert.DoesNotContain("/Count 3", text);
+            }
+        }
+
         // An attachment of a loaded document keeps the dates the file gives it.
         [Fact]
         public void LoadedAttachmentKeepsItsCreationDate()

@@ -1177,7 +1177,9 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			if (outlinesDict != null) {
                 PDFCosObject first = outlinesDict.GetValue("/First", (PDFCosObject)null);
+				int count = outlinesDict.GetValue("/Count", 0);
 				LoadBookmarks(first, bookmarks, checkCyclicBookmarks);
+				outlinesDict.SetInt("/Count", count);
 				outlinesDict.Modified = false;
 			}
 			else {
@@ -1236,7 +1238,9 @@ namespace GARSALIX.Components.PDF4NET {
 					}
 				}
                 PDFCosObject firstChildBookmark = bookmark.Dictionary.GetValue("/First", (PDFCosObject)null);
+				int count = bookm.Count;
 				LoadBookmarks(firstChildBookmark, bookm.Bookmarks, checkCyclicBookmarks);
+				bookm.Count = count;
 				bookmark = nextSiblingBookmark;
 				bookm.Dictionary.Modified = false;
 			}
