@@ -283,6 +283,17 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // An attachment first stored compressed, then given new data uncompressed, reads back that
+        // data.
+        [Fact]
+        public void AttachmentDataStoredUncompressedReadsBack()
+        {
+            PDFDocumentAttachment attachment = new PDFDocumentAttachment(new byte[] { 1, 2, 3 });
+            attachment.Compress = false;
+            attachment.FileData = new byte[] { 4, 5, 6 };
+            Assert.Equal(new byte[] { 4, 5, 6 }, attachment.FileData);
+        }
+
         // A portfolio loads when its attachments are left unloaded.
         [Fact]
         public void PortfolioLoadsWithoutItsAttachments()

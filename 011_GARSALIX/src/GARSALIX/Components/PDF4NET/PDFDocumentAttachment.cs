@@ -218,15 +218,15 @@ namespace GARSALIX.Components.PDF4NET
                 // Set the file data.
                 if (m_Compress)
                 {
-                    // /Filter is added when compressing but never removed otherwise. Switching
-                    // Compress off after a compressed write leaves a stale /FlateDecode on raw
-                    // bytes.
+                    // /Filter is set when compressing and removed otherwise, so switching Compress
+                    // off after a compressed write leaves no stale /FlateDecode on raw bytes.
                     embeddedFileObject.Stream = PDFIO.FlateEncode(value);
                     embeddedFileObject.Dictionary.SetName("/Filter", "/FlateDecode");
                 }
                 else
                 {
                     embeddedFileObject.Stream = value;
+                    embeddedFileObject.Dictionary.RemoveObject("/Filter");
                 }
                 // /DL and /Size record the uncompressed length, e.g. 10000 bytes that compress to
                 // 3000 still store 10000.
