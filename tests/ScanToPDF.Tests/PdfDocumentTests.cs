@@ -327,6 +327,24 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A search for an empty text finds nothing, and a word with a space after it is found at
+        // the end of a line.
+        [Fact]
+        public void SearchForEmptyTextOrATrailingSpaceGivesResults()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+                "<< /Length 50 >>\nstream\nBT /F1 12 Tf 10 100 Td (ab) Tj 0 -20 Td (cd) Tj ET\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>")))
+            {
+                GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage page = (GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)new PDFDocument(stream).Pages[0];
+                Assert.Null(page.SearchText(""));
+                Assert.Equal(1, page.SearchText("ab ").Count);
+            }
+        }
+
         // PDF import takes the images of each page: an image whose stencil mask has fewer rows
         // (here 1 for 4) is scaled to it and comes out whole.
         [Fact]

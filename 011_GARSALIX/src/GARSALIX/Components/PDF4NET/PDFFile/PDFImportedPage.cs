@@ -445,7 +445,7 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 			int searchIndex = 0;
 			PDFTextSearchMatch match = null;
 			List<PDFTextSearchMatch> list = new List<PDFTextSearchMatch>();
-			for (int i = 0; i < textRuns.Count; i++)
+			for (int i = 0; i < textRuns.Count && searchText.Length > 0; i++)
 			{
 				bool separatedFromPrevious = false;
 				if (previousTextMatrix != null)
@@ -468,6 +468,16 @@ namespace GARSALIX.Components.PDF4NET.PDFFile
 					while (searchIndex < searchText.Length && (searchText[searchIndex] == ' ' || searchText[searchIndex] == '\r' || searchText[searchIndex] == '\n' || searchText[searchIndex] == '\t'))
 					{
 						searchIndex++;
+					}
+					// Whitespace that ends the search text is matched by the run break itself.
+					if (searchIndex == searchText.Length)
+					{
+						if (match != null)
+						{
+							list.Add(match);
+						}
+						match = null;
+						searchIndex = 0;
 					}
 				}
 				string text = textRuns[i].Text.ToLower();
