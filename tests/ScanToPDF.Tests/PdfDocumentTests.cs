@@ -252,6 +252,47 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // The first bookmark of an outline and the first child of a bookmark leave both open:
+        // no /Count turns negative.
+        [Fact]
+        public void FirstChildBookmarksKeepTheOutlineOpen()
+        {
+            PDFDocument document = new PDFDocument();
+            document.AddPage();
+            PDFBookmark parent = new PDFBookmark();
+            parent.Title = "P";
+            document.Bookmarks.Add(parent);
+            PDFBookmark child = new PDFBookmark();
+            child.Title = "C";
+            parent.Bookmarks.Add(child);
+            Assert.True(parent.Expanded);
+            using (MemoryStream stream = new MemoryStream())
+            {
+                document.Save(stream);
+                Assert.DoesNotContain("/Count -", System.Text.Encoding.GetEncoding(28591).GetString(stream.ToArray()));
+            }
+        }
+
+        // A loaded outline is saved with the counts the file gives it (2 at the top, 1 under A).
+        [Fact]
+        public void LoadedOutlineKeepsItsCounts()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /Outlines 4 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>",
+                "<< /Type /Outlines /First 5 0 R /Last 5 0 R /Count 2 >>",
+                "<< /Title (A) /Parent 4 0 R /First 6 0 R /Last 6 0 R /Count 1 >>",
+                "<< /Title (B) /Parent 5 0 R >>")))
+            using (MemoryStream saved = new MemoryStream())
+            {
+                new PDFDocument(stream).Save(saved);
+                string text = System.Text.Encoding.GetEncoding(28591).GetString(saved.ToArray());
+                Assert.Contains("/Count 2", text);
+                Assert.DoesNotContain("/Count 3", text);
+            }
+        }
+
         // An attachment of a loaded document keeps the dates the file gives it.
         [Fact]
         public void LoadedAttachmentKeepsItsCreationDate()
@@ -267,6 +308,17 @@ namespace ScanToPDF.Tests
                 PDFDocumentAttachmentCollection attachments = new PDFDocument(stream).Attachments;
                 Assert.Equal(2020, attachments[0].CreationDate.Year);
             }
+        }
+
+        // An attachment first stored compressed, then given new data uncompressed, reads back that
+        // data.
+        [Fact]
+        public void AttachmentDataStoredUncompressedReadsBack()
+        {
+            PDFDocumentAttachment attachment = new PDFDocumentAttachment(new byte[] { 1, 2, 3 });
+            attachment.Compress = false;
+            attachment.FileData = new byte[] { 4, 5, 6 };
+            Assert.Equal(new byte[] { 4, 5, 6 }, attachment.FileData);
         }
 
         // A portfolio loads when its attachments are left unloaded.
@@ -299,6 +351,24 @@ namespace ScanToPDF.Tests
             {
                 PDFDocument document = new PDFDocument(stream);
                 Assert.Equal(2, ((GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)document.Pages[0]).SearchText("ab").Count);
+            }
+        }
+
+        // A search for an empty text finds nothing, and a word with a space after it is found at
+        // the end of a line.
+        [Fact]
+        public void SearchForEmptyTextOrATrailingSpaceGivesResults()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+                "<< /Length 50 >>\nstream\nBT /F1 12 Tf 10 100 Td (ab) Tj 0 -20 Td (cd) Tj ET\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>")))
+            {
+                GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage page = (GARSALIX.Components.PDF4NET.PDFFile.PDFImportedPage)new PDFDocument(stream).Pages[0];
+                Assert.Null(page.SearchText(""));
+                Assert.Equal(1, page.SearchText("ab ").Count);
             }
         }
 
