@@ -1179,7 +1179,7 @@ namespace GARSALIX.Components.PDF4NET {
                 PDFCosObject first = outlinesDict.GetValue("/First", (PDFCosObject)null);
 				int count = outlinesDict.GetValue("/Count", 0);
 				LoadBookmarks(first, bookmarks, checkCyclicBookmarks);
-				outlinesDict.SetInt("/Count", count);
+				if (count != 0) outlinesDict.SetInt("/Count", count);
 				outlinesDict.Modified = false;
 			}
 			else {
@@ -1240,7 +1240,7 @@ namespace GARSALIX.Components.PDF4NET {
                 PDFCosObject firstChildBookmark = bookmark.Dictionary.GetValue("/First", (PDFCosObject)null);
 				int count = bookm.Count;
 				LoadBookmarks(firstChildBookmark, bookm.Bookmarks, checkCyclicBookmarks);
-				bookm.Count = count;
+				if (count != 0) bookm.Count = count;
 				bookmark = nextSiblingBookmark;
 				bookm.Dictionary.Modified = false;
 			}
