@@ -123,5 +123,24 @@ namespace ScanToPDF.Tests
             action.NamedAction = NamedAction.LastPage;
             Assert.Equal(NamedAction.LastPage, action.NamedAction);
         }
+
+        // A state set on a note is saved as names (/State /Accepted /StateModel /Review) and read back.
+        [Fact]
+        public void NoteStateIsSavedAsNames()
+        {
+            PDFDocument document = new PDFDocument();
+            PDFTextAnnotation note = new PDFTextAnnotation("me", "note");
+            document.AddPage().Annotations.Add(note);
+            note.State = PDFTextAnnotationState.Accepted;
+            using (MemoryStream stream = new MemoryStream())
+            {
+                document.Save(stream);
+                string text = System.Text.Encoding.GetEncoding(28591).GetString(stream.ToArray());
+                Assert.Matches(@"/State ?/Accepted", text);
+                Assert.Matches(@"/StateModel ?/Review", text);
+                stream.Position = 0;
+                Assert.Equal(PDFTextAnnotationState.Accepted, ((PDFTextAnnotation)new PDFDocument(stream).Pages[0].Annotations[0]).State);
+            }
+        }
     }
 }

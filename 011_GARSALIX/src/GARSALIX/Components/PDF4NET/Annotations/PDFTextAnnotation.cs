@@ -89,16 +89,16 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 					}
 					else
 					{
-						RawAnnotation.SetString(PDFCosName.State, value.ToString());
+						RawAnnotation.SetName(PDFCosName.State, "/" + value.ToString());
 						// Marked and Unmarked belong to the Marked model; every other state is
 						// written under Review.
 						if (value == PDFTextAnnotationState.Marked || value == PDFTextAnnotationState.Unmarked)
 						{
-							RawAnnotation.SetString(PDFCosName.StateModel, "Marked");
+							RawAnnotation.SetName(PDFCosName.StateModel, "/Marked");
 						}
 						else
 						{
-							RawAnnotation.SetString(PDFCosName.StateModel, "Review");
+							RawAnnotation.SetName(PDFCosName.StateModel, "/Review");
 						}
 					}
 				}
