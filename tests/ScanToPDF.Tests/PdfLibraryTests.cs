@@ -101,5 +101,27 @@ namespace ScanToPDF.Tests
                 File.Delete(path);
             }
         }
+
+        // XML form data of a field whose name starts with a digit is written with a declared
+        // prefix and imports back.
+        [Fact]
+        public void XmlDataOfAFieldNamedWithADigitImportsBack()
+        {
+            using (MemoryStream source = new MemoryStream(PdfDocumentTests.PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /AcroForm << /Fields [4 0 R] >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [4 0 R] >>",
+                "<< /Type /Annot /Subtype /Widget /FT /Tx /T (1st) /V (kept) /Rect [10 10 100 30] /P 3 0 R >>")))
+            using (MemoryStream data = new MemoryStream())
+            {
+                PDFDocument document = new PDFDocument(source);
+                document.Form.ExportData(data, PDFFormDataFormat.XML, PDFExportDataOptions.FormData, null);
+                document.Form.Fields["1st"].Value = "changed";
+                data.Position = 0;
+                document.Form.ImportData(data, PDFFormDataFormat.XML);
+                Assert.Equal("kept", document.Form.Fields["1st"].Value);
+            }
+        }
+
     }
 }

@@ -1019,7 +1019,7 @@ namespace GARSALIX.Components.PDF4NET.Forms
 				if (Char.IsDigit(name[0]))
 				{
 					writer.WriteStartElement("field");
-					writer.WriteAttributeString("xfdf:original", name);
+					writer.WriteAttributeString("xfdf", "original", "http://ns.adobe.com/xfdf/", name);
 				}
 				else
 				{
