@@ -123,5 +123,14 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // Each assignment of a text box's text sets its value, not only the first one.
+        [Fact]
+        public void TextBoxValueFollowsEachTextAssigned()
+        {
+            PDFTextBoxField field = new PDFTextBoxField("name");
+            field.Text = "first";
+            field.Text = "second";
+            Assert.Equal("second", field.Value);
+        }
     }
 }

@@ -308,10 +308,10 @@ using GARSALIX.Components.PDF4NET.Graphics;
             }
             set
             {
-                // /V is only written while no /TV exists yet; once /TV is present, later
-                // assignments update /TV alone and leave /V as it was.
+                // /V is written while no /TV exists yet or /TV still matches /V; a /TV that
+                // differs from /V is a text of its own, updated alone.
                 string tmpVal = this.FieldObject.Dictionary.GetString("/TV", null);
-                if (tmpVal == null)
+                if (tmpVal == null || tmpVal == this.FieldObject.Dictionary.GetString("/V", ""))
                 {
                     this.SetFieldValue(value);
                 }
