@@ -132,5 +132,16 @@ namespace ScanToPDF.Tests
             field.Text = "second";
             Assert.Equal("second", field.Value);
         }
+
+        // The calibrated gray white (gray 1 at the D65 white point) is converted to RGB white.
+        [Fact]
+        public void CalGrayWhiteConvertsToRgbWhite()
+        {
+            System.Reflection.MethodInfo convert = typeof(PDFCalGrayColorSpace).GetMethod("ConvertToRGB",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(double[]) }, null);
+            GARSALIX.Components.PDF4NET.Graphics.PDFRgbColor white =
+                (GARSALIX.Components.PDF4NET.Graphics.PDFRgbColor)convert.Invoke(new PDFCalGrayColorSpace(), new object[] { new double[] { 1 } });
+            Assert.Equal(new[] { 255, 255, 255 }, new int[] { white.R, white.G, white.B });
+        }
     }
 }

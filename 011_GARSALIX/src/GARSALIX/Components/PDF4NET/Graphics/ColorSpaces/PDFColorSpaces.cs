@@ -334,7 +334,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 
                 // These are the standard XYZ to linear sRGB matrix coefficients.
                 xyz[0] = x * 3.2410 - y * 1.5374 - z * 0.4986;
-                xyz[1] = -x * 0.9692 + y * 1.8760 - z * 0.0416;
+                xyz[1] = -x * 0.9692 + y * 1.8760 + z * 0.0416;
                 xyz[2] = x * 0.0556 - y * 0.2040 + z * 1.0570;
 
                 for (int i = 0; i < 3; i++)
@@ -589,8 +589,7 @@ namespace GARSALIX.Components.PDF4NET.Graphics.ColorSpaces
 
                 double[] rgb = new double[3];
 
-                // These are XYZ to linear sRGB coefficients. Note that the sign on z in the second
-                // row differs from the CalGray version.
+                // These are XYZ to linear sRGB coefficients.
                 rgb[0] = x *  3.240479 - y * 1.537150 - z * 0.498535;
                 rgb[1] = -x * 0.969256 + y * 1.875992 + z * 0.041556;
                 rgb[2] = x *  0.055648 - y * 0.204043 + z * 1.057311;
