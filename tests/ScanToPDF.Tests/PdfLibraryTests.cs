@@ -123,5 +123,47 @@ namespace ScanToPDF.Tests
                 File.Delete(path);
             }
         }
+
+        // XML form data of a field whose name starts with a digit is written with a declared
+        // prefix and imports back.
+        [Fact]
+        public void XmlDataOfAFieldNamedWithADigitImportsBack()
+        {
+            using (MemoryStream source = new MemoryStream(PdfDocumentTests.PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /AcroForm << /Fields [4 0 R] >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [4 0 R] >>",
+                "<< /Type /Annot /Subtype /Widget /FT /Tx /T (1st) /V (kept) /Rect [10 10 100 30] /P 3 0 R >>")))
+            using (MemoryStream data = new MemoryStream())
+            {
+                PDFDocument document = new PDFDocument(source);
+                document.Form.ExportData(data, PDFFormDataFormat.XML, PDFExportDataOptions.FormData, null);
+                document.Form.Fields["1st"].Value = "changed";
+                data.Position = 0;
+                document.Form.ImportData(data, PDFFormDataFormat.XML);
+                Assert.Equal("kept", document.Form.Fields["1st"].Value);
+            }
+        }
+
+        // Each assignment of a text box's text sets its value, not only the first one.
+        [Fact]
+        public void TextBoxValueFollowsEachTextAssigned()
+        {
+            PDFTextBoxField field = new PDFTextBoxField("name");
+            field.Text = "first";
+            field.Text = "second";
+            Assert.Equal("second", field.Value);
+        }
+
+        // The calibrated gray white (gray 1 at the D65 white point) is converted to RGB white.
+        [Fact]
+        public void CalGrayWhiteConvertsToRgbWhite()
+        {
+            System.Reflection.MethodInfo convert = typeof(PDFCalGrayColorSpace).GetMethod("ConvertToRGB",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(double[]) }, null);
+            GARSALIX.Components.PDF4NET.Graphics.PDFRgbColor white =
+                (GARSALIX.Components.PDF4NET.Graphics.PDFRgbColor)convert.Invoke(new PDFCalGrayColorSpace(), new object[] { new double[] { 1 } });
+            Assert.Equal(new[] { 255, 255, 255 }, new int[] { white.R, white.G, white.B });
+        }
     }
 }
