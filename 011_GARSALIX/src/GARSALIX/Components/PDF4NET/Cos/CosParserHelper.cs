@@ -90,8 +90,8 @@ namespace GARSALIX.Components.PDF4NET.Cos
 			if (GetTokenType(data) == PDFTokenType.Array)
 			{
 				int position = 1;
-				// Scanning starts after '['; the closing ']' reads as Invalid rather than None, so
-				// ExtractNextObject also returns it as an element.
+				// Scanning starts after '['; the closing ']' reads as Invalid, which has the value of
+				// None, so the loop ends there.
 				while (GetNextToken(data, position, 0) != PDFTokenType.None)
 				{
 					byte[] item = ExtractNextObject(data, position, out position);
