@@ -97,6 +97,18 @@ namespace ScanToPDF.Tests
             Assert.DoesNotContain("Invoice", pages[1]);
         }
 
+        // Loads the OCR plug-in into a core with its window, as the start sequence does.
+        static object LoadPlugIn(ScanToPDFCore core, out MainFrame mf)
+        {
+            Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
+            mf = new MainFrame(core, null);
+            core.ResourceSuppliers.Add(mf);
+            Assert.True(core.AttachUI(mf, true));
+            core.PlugInCollection.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.OCRRecognition.dll"), true);
+            Assert.True(core.PlugInCollection.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
+            return core.PlugInCollection["ScanToPDF.Plugin.OCRRecognition"].ActivatedInstance;
+        }
+
         // The engine's job ends while its status is polled (here the engine is shut down, as when
         // the plug-in unloads): the read returns the engine's error, not OK with no words.
         [Fact]
@@ -110,13 +122,8 @@ namespace ScanToPDF.Tests
             }
             using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/tmp=" + dir }))
             {
-                Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
-                var mf = new MainFrame(core, null);
-                core.ResourceSuppliers.Add(mf);
-                Assert.True(core.AttachUI(mf, true));
-                core.PlugInCollection.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.OCRRecognition.dll"), true);
-                Assert.True(core.PlugInCollection.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
-                object plugIn = core.PlugInCollection["ScanToPDF.Plugin.OCRRecognition"].ActivatedInstance;
+                MainFrame mf;
+                object plugIn = LoadPlugIn(core, out mf);
                 object engine = plugIn.GetType().GetField("ocrEngine").GetValue(plugIn);
                 Assert.Equal("TOCR2", engine.GetType().Name);
                 Assert.Equal(0, (int)engine.GetType().GetMethod("WorkerThreadInitialise").Invoke(engine, null));
@@ -136,16 +143,11 @@ namespace ScanToPDF.Tests
         {
             using (var core = new ScanToPDFCore(ScanToPDFMode.Default, new[] { "/tmp=" + dir }))
             {
-                Directory.CreateDirectory(core.ScanToPDFCommonApplicationDataFolder);
-                var mf = new MainFrame(core, null);
-                core.ResourceSuppliers.Add(mf);
-                Assert.True(core.AttachUI(mf, true));
-                core.PlugInCollection.LoadPlugin(Path.Combine(FloatingLicenceTests.ProgramDir, "Plugins", "ScanToPDF.Plugin.OCRRecognition.dll"), true);
-                Assert.True(core.PlugInCollection.LoadPlugInInterfaces(new PlugInLoadEventArgs(core)));
+                MainFrame mf;
+                object plugIn = LoadPlugIn(core, out mf);
                 // The start sequence then loads the plug-ins' strings.
                 typeof(ScanToPDFCore).GetMethod("LoadPluginsLanguageResources", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(core, new object[] { mf, new Vallator.Core.Localisation.LanguageEventArgs(core, core.Localiser) });
-                object plugIn = core.PlugInCollection["ScanToPDF.Plugin.OCRRecognition"].ActivatedInstance;
                 var page = (Vallator.Gui.OptionsDialog.PropertyPage)((Array)plugIn.GetType().GetProperty("PropertyPages").GetValue(plugIn)).GetValue(0);
                 page.OnInit();
                 Assert.Equal("OCR Recognition", page.DisplayName);
