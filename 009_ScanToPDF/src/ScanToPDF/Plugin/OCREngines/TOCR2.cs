@@ -172,8 +172,8 @@ namespace ScanToPDF.Plugin.OCREngines
             }
             /// <summary>
             /// Calls the native API twice: first with a null buffer to learn the size, then with an
-            /// allocated buffer to fill it. Returns true when the size query succeeds, even if the
-            /// second call fails or nothing was recognised.
+            /// allocated buffer to fill it. Returns true when the size query succeeds and the second
+            /// call, where one is made, succeeds too, even if nothing was recognised.
             /// </summary>
             private static bool GetResults(int jobNo, TOCRRESULTS Results)
             {
@@ -222,7 +222,7 @@ namespace ScanToPDF.Plugin.OCREngines
                             Marshal.FreeHGlobal(resultsPtr);
                         }
                     }
-                    ret = true;
+                    ret = Status == TOCR_OK;
                 }
                 return ret;
             }
@@ -519,6 +519,7 @@ namespace ScanToPDF.Plugin.OCREngines
                     {
                         Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError,
                             String.Format("[TOCR2] GetResultsEx failed"));
+                        exitCode = OCRRecognition.OCREngineExitCode.OCRFailure;
                     }
                 }
             }

@@ -1437,7 +1437,10 @@ namespace ScanToPDF.Plugin.OCREngines
                         }
                     }
                     else
+                    {
                         System.Diagnostics.Trace.WriteLineIf(plugInMain.ScanToPDFInstance.TraceSwitch.TraceError, "[TOCR3] GetResultsEx failed");
+                        returnCode = OCREngineExitCode.OCRFailure;
+                    }
                 }
             }
 
