@@ -914,7 +914,7 @@ namespace ScanToPDF
 				// false is returned.
 				long err =  1;
 				if(TraceSwitch.TraceVerbose) WriteLine(string.Format("MAPISendMail: {0}", attachPath));
-				if(EnvironmentHelper.IsWindows()) err = MAPI.SendMail(attachPath, string.Empty);
+				if(EnvironmentHelper.IsWindows()) err = MAPI.SendMail(attachPath, toAddress ?? string.Empty);
 				if(err == 0)
 				{
 					return true;
