@@ -423,6 +423,7 @@ namespace Text2 {
 						case (byte)'n':
 						case (byte)'N':
 							//Key value 'null'
+							dictionaryKey.Remove(0,dictionaryKey.Length);
 							continue;
 						case(byte)'/':
 							//Key value is name
