@@ -680,7 +680,7 @@ namespace Text2 {
 			byte[] dictValue = (byte[])dictionary[keyName];
 			if(dictValue!=null)
 			{
-				return (float)Single.Parse(Encoding.ASCII.GetString(dictValue));
+				return (float)Single.Parse(Encoding.ASCII.GetString(dictValue), System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return defaultValue;
 		}
