@@ -482,16 +482,21 @@ namespace Text2 {
 								//Key type is string value
 								int start1=pos;
 								int end1=pos;
+								int openParentheses = 0;
 								for(; pos < dictionary.Length; pos++)
 								{
-									// ')'
-									if(dictionary[pos]==0x29)
+									// '(' or ')': unescaped ones nest, the string ends at the one that closes the first
+									if(dictionary[pos]==0x28 || dictionary[pos]==0x29)
 									{
 										if((dictionary[pos-1]!=0x5C) || //'\'
 											(dictionary[pos-1]==0x5C && dictionary[pos-2]==0x5C)) //'\\'
 										{
-											end1=pos;
-											break;
+											openParentheses += dictionary[pos]==0x28 ? 1 : -1;
+											if(openParentheses==0)
+											{
+												end1=pos;
+												break;
+											}
 										}
 									}
 								}
