@@ -535,6 +535,7 @@ namespace Text2 {
 										if(dictionary[pos]==0x3C && dictionary[pos+1]==0x3C)
 										{
 											openMarkersCounter2++;				
+											pos++;	//a marker's second byte does not start the next one ('>>>>' is two markers)
 										}
 										// '>'
 										if(dictionary[pos]==0x3E && dictionary[pos+1]==0x3E)
@@ -545,6 +546,7 @@ namespace Text2 {
 												end2=pos+1;
 												break;
 											}
+											pos++;
 										}
 										pos++;
 									}
