@@ -754,8 +754,9 @@ namespace Text2 {
 					//'r'=0x72, 'R'=0x52
 					if(objectData[index]==0x52 || objectData[index]==0x72)
 					{
-						//It is indirect reference. Get object string
+						//It is indirect reference. Get object string, and of it the dictionary only (not a stream's bytes)
 						objectData = ResolveReference(objectData, pdfObjects, pdfReader);
+						objectData = GetDictionaryArray(objectData) ?? objectData;
 					}
 					break;
 				}
