@@ -223,6 +223,7 @@ namespace Text2 {
 				byte[] dictionaryMarker = new byte[2];
 				int dictionaryCounter = 0;
 				int dictionaryMarkerIndex = 0;
+				bool hexString = false;
 				try
 				{
 					while(true)
@@ -237,6 +238,19 @@ namespace Text2 {
 						dictionaryMarker[dictionaryMarkerIndex] = currentByte;
 						dictionaryMarkerIndex++;
 
+						//A lone '<' opens a hex string: its closing '>' does not start a marker ('<ab>>>' closes one dictionary)
+						if(dictionaryMarker[0]==0x3C && currentByte!=0x3C)
+						{
+							hexString = true;
+						}
+						if(hexString && PdfStringWriter.IsDelimiter(currentByte))
+						{
+							hexString = false;
+							if(currentByte==0x3E)
+							{
+								dictionaryMarker[1] = 0;
+							}
+						}
 						string dictionaryString = Encoding.ASCII.GetString(dictionaryMarker);
 						//A counted marker's bytes do not start the next one ('>>>>' is two markers)
 						if(dictionaryString == "<<")
@@ -307,6 +321,18 @@ namespace Text2 {
 
 			for(int i=0; i<objectData.Length-1; i++)
 			{
+				//A lone '<' opens a hex string: its closing '>' is no marker ('<ab>>>' closes one dictionary)
+				if(objectData[i]==0x3C && objectData[i+1]!=0x3C)
+				{
+					for(i++; i<objectData.Length-1 && !PdfStringWriter.IsDelimiter(objectData[i]); i++)
+					{
+					}
+					if(objectData[i]!=0x3E)
+					{
+						i--;	//a delimiter that closes no hex string is read as usual
+					}
+					continue;
+				}
 				// '<'
 				if(objectData[i]==0x3C && objectData[i+1]==0x3C)
 				{
@@ -531,6 +557,18 @@ namespace Text2 {
 									//Key value type is dictionary
 									while(pos<dictionary.Length)
 									{
+										//A lone '<' opens a hex string: its closing '>' is no marker ('<ab>>>' closes one dictionary)
+										if(dictionary[pos]==0x3C && dictionary[pos+1]!=0x3C)
+										{
+											for(pos++; pos<dictionary.Length-1 && !PdfStringWriter.IsDelimiter(dictionary[pos]); pos++)
+											{
+											}
+											if(dictionary[pos]==0x3E)
+											{
+												pos++;	//past the hex string; a delimiter that closes none is read as usual
+											}
+											continue;
+										}
 										// '<'
 										if(dictionary[pos]==0x3C && dictionary[pos+1]==0x3C)
 										{
