@@ -223,6 +223,7 @@ namespace Text2 {
 				byte[] dictionaryMarker = new byte[2];
 				int dictionaryCounter = 0;
 				int dictionaryMarkerIndex = 0;
+				bool hexString = false;
 				try
 				{
 					while(true)
@@ -237,6 +238,19 @@ namespace Text2 {
 						dictionaryMarker[dictionaryMarkerIndex] = currentByte;
 						dictionaryMarkerIndex++;
 
+						//A lone '<' opens a hex string: its closing '>' does not start a marker ('<ab>>>' closes one dictionary)
+						if(dictionaryMarker[0]==0x3C && currentByte!=0x3C)
+						{
+							hexString = true;
+						}
+						if(hexString && PdfStringWriter.IsDelimiter(currentByte))
+						{
+							hexString = false;
+							if(currentByte==0x3E)
+							{
+								dictionaryMarker[1] = 0;
+							}
+						}
 						string dictionaryString = Encoding.ASCII.GetString(dictionaryMarker);
 						//A counted marker's bytes do not start the next one ('>>>>' is two markers)
 						if(dictionaryString == "<<")
@@ -307,6 +321,18 @@ namespace Text2 {
 
 			for(int i=0; i<objectData.Length-1; i++)
 			{
+				//A lone '<' opens a hex string: its closing '>' is no marker ('<ab>>>' closes one dictionary)
+				if(objectData[i]==0x3C && objectData[i+1]!=0x3C)
+				{
+					for(i++; i<objectData.Length-1 && !PdfStringWriter.IsDelimiter(objectData[i]); i++)
+					{
+					}
+					if(objectData[i]!=0x3E)
+					{
+						i--;	//a delimiter that closes no hex string is read as usual
+					}
+					continue;
+				}
 				// '<'
 				if(objectData[i]==0x3C && objectData[i+1]==0x3C)
 				{
@@ -423,6 +449,7 @@ namespace Text2 {
 						case (byte)'n':
 						case (byte)'N':
 							//Key value 'null'
+							dictionaryKey.Remove(0,dictionaryKey.Length);
 							continue;
 						case(byte)'/':
 							//Key value is name
@@ -481,16 +508,21 @@ namespace Text2 {
 								//Key type is string value
 								int start1=pos;
 								int end1=pos;
+								int openParentheses = 0;
 								for(; pos < dictionary.Length; pos++)
 								{
-									// ')'
-									if(dictionary[pos]==0x29)
+									// '(' or ')': unescaped ones nest, the string ends at the one that closes the first
+									if(dictionary[pos]==0x28 || dictionary[pos]==0x29)
 									{
 										if((dictionary[pos-1]!=0x5C) || //'\'
 											(dictionary[pos-1]==0x5C && dictionary[pos-2]==0x5C)) //'\\'
 										{
-											end1=pos;
-											break;
+											openParentheses += dictionary[pos]==0x28 ? 1 : -1;
+											if(openParentheses==0)
+											{
+												end1=pos;
+												break;
+											}
 										}
 									}
 								}
@@ -525,10 +557,23 @@ namespace Text2 {
 									//Key value type is dictionary
 									while(pos<dictionary.Length)
 									{
+										//A lone '<' opens a hex string: its closing '>' is no marker ('<ab>>>' closes one dictionary)
+										if(dictionary[pos]==0x3C && dictionary[pos+1]!=0x3C)
+										{
+											for(pos++; pos<dictionary.Length-1 && !PdfStringWriter.IsDelimiter(dictionary[pos]); pos++)
+											{
+											}
+											if(dictionary[pos]==0x3E)
+											{
+												pos++;	//past the hex string; a delimiter that closes none is read as usual
+											}
+											continue;
+										}
 										// '<'
 										if(dictionary[pos]==0x3C && dictionary[pos+1]==0x3C)
 										{
 											openMarkersCounter2++;				
+											pos++;	//a marker's second byte does not start the next one ('>>>>' is two markers)
 										}
 										// '>'
 										if(dictionary[pos]==0x3E && dictionary[pos+1]==0x3E)
@@ -539,6 +584,7 @@ namespace Text2 {
 												end2=pos+1;
 												break;
 											}
+											pos++;
 										}
 										pos++;
 									}
@@ -679,7 +725,7 @@ namespace Text2 {
 			byte[] dictValue = (byte[])dictionary[keyName];
 			if(dictValue!=null)
 			{
-				return (float)Single.Parse(Encoding.ASCII.GetString(dictValue));
+				return (float)Single.Parse(Encoding.ASCII.GetString(dictValue), System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return defaultValue;
 		}
@@ -746,8 +792,9 @@ namespace Text2 {
 					//'r'=0x72, 'R'=0x52
 					if(objectData[index]==0x52 || objectData[index]==0x72)
 					{
-						//It is indirect reference. Get object string
+						//It is indirect reference. Get object string, and of it the dictionary only (not a stream's bytes)
 						objectData = ResolveReference(objectData, pdfObjects, pdfReader);
+						objectData = GetDictionaryArray(objectData) ?? objectData;
 					}
 					break;
 				}
