@@ -151,6 +151,26 @@ namespace ScanToPDF.Tests
             Assert.Contains("Encrypted:       yes", Run("pdfinfo", "-opw master \"" + pdf + "\""));
         }
 
+        // Appending to a file saved with the preferences' passwords: the stored passwords open it,
+        // and the new pages follow the old ones.
+        [Fact]
+        public void SaveAppendsToAPdfLockedWithThePreferencesPasswords()
+        {
+            string pdf = Path.Combine(dir, "locked-append.pdf");
+            ImportAndSave(pdf, (core, mf) =>
+            {
+                core.CoreSettings.PDFPreferences.UseSecurity = true;
+                core.CoreSettings.PDFPreferences.UserPassword = "user";
+                core.CoreSettings.PDFPreferences.MasterPassword = "master";
+                core.plugInShowAppendChoiceDialog += (s, e) =>
+                {
+                    e.Document.AppendChoice = AppendChoice.InsertAtEnd;
+                    e.JobDoneByPlugIn = true;
+                };
+            }, 2);
+            Assert.Contains("Pages:           6", Run("pdfinfo", "-opw master \"" + pdf + "\""));
+        }
+
         // A permission taken away without a password (no printing) still protects the saved file.
         [Fact]
         public void SaveWithoutPrintPermissionProtectsThePdf()

@@ -868,6 +868,7 @@ namespace Vallator.ToolKit.PDF
                 {
                     string exceptionType = null;
                     Exception ex = null;
+                    repeatOperation = false;
 
                     try
                     {
@@ -955,9 +956,9 @@ namespace Vallator.ToolKit.PDF
                             break;
                         }
 
-                        // The plugin answer overrides any retry just set by a password attempt, so
-                        // a supplied password is used only if the plugins also ask to repeat.
-                        repeatOperation = pdfLoadEventArgs.RepeatOperation;
+                        // The plugins can ask for a retry too; one just set by a password attempt
+                        // stays.
+                        repeatOperation = repeatOperation || pdfLoadEventArgs.RepeatOperation;
 
                         if (!repeatOperation && !string.IsNullOrEmpty(exceptionType) && (null != ex) && (null != this.PDFProgressEvent))
                         {
