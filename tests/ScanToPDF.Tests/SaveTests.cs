@@ -198,6 +198,20 @@ namespace ScanToPDF.Tests
             Assert.Contains("/GTS_PDFA1", File.ReadAllText(pdf, System.Text.Encoding.GetEncoding(28591)));
         }
 
+        // Splitting with the source to be deleted, where no page can be saved (the page's name
+        // is taken by a folder): the split fails and the source is kept.
+        [Fact]
+        public void SplitThatSavesNoPageKeepsTheSource()
+        {
+            string pdf = Path.Combine(dir, "scan.pdf");
+            File.WriteAllBytes(pdf, PdfDocumentTests.PdfOf("<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>"));
+            Directory.CreateDirectory(Path.Combine(dir, "scan001.pdf"));
+            var split = typeof(Vallator.ToolKit.PDF.PDFProducer).GetMethod("SplitPDFFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            Assert.False((bool)split.Invoke(null, new object[] { pdf, dir, "000", true, true }));
+            Assert.True(File.Exists(pdf));
+        }
+
         // File menu "View last saved file" and "Open save folder" hand the saved file and its
         // folder to the desktop's opener (the stand-in xdg-open of the program's folder records them).
         [Fact]

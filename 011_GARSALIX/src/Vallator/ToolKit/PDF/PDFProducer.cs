@@ -1669,9 +1669,9 @@ namespace Vallator.ToolKit.PDF
                 // because the imported pages are taken from it.
                 sourceFile.Dispose();
 
-                // The source is deleted even when some or all page saves failed, and any failure
-                // to delete is ignored.
-                if (deleteSource)
+                // The source is deleted once any page has saved, even when some page saves
+                // failed, and any failure to delete is ignored.
+                if (deleteSource && success)
                 {
                     try
                     {
