@@ -177,7 +177,11 @@ namespace Vallator.Twain
 			}
 			else if (Value is string) 
 			{
-				Marshal.StructureToPtr(Value, new IntPtr(memPtr), false);
+				// A string is a Str32 item: at most 32 ANSI characters and a terminating zero.
+				byte[] chars = System.Text.Encoding.Default.GetBytes((string) Value);
+				int length = Math.Min(chars.Length, 32);
+				Marshal.Copy(chars, 0, new IntPtr(memPtr), length);
+				*((byte *) memPtr + length) = 0;
 			}
 			else if (Value is TwFix32) 
 			{
