@@ -151,6 +151,26 @@ namespace ScanToPDF.Tests
             Assert.Contains("Encrypted:       yes", Run("pdfinfo", "-opw master \"" + pdf + "\""));
         }
 
+        // Appending to a file saved with the preferences' passwords: the stored passwords open it,
+        // and the new pages follow the old ones.
+        [Fact]
+        public void SaveAppendsToAPdfLockedWithThePreferencesPasswords()
+        {
+            string pdf = Path.Combine(dir, "locked-append.pdf");
+            ImportAndSave(pdf, (core, mf) =>
+            {
+                core.CoreSettings.PDFPreferences.UseSecurity = true;
+                core.CoreSettings.PDFPreferences.UserPassword = "user";
+                core.CoreSettings.PDFPreferences.MasterPassword = "master";
+                core.plugInShowAppendChoiceDialog += (s, e) =>
+                {
+                    e.Document.AppendChoice = AppendChoice.InsertAtEnd;
+                    e.JobDoneByPlugIn = true;
+                };
+            }, 2);
+            Assert.Contains("Pages:           6", Run("pdfinfo", "-opw master \"" + pdf + "\""));
+        }
+
         // A permission taken away without a password (no printing) still protects the saved file.
         [Fact]
         public void SaveWithoutPrintPermissionProtectsThePdf()
@@ -176,6 +196,20 @@ namespace ScanToPDF.Tests
             string meta = Run("pdfinfo", "-meta \"" + pdf + "\"");
             Assert.Contains("<pdfaid:part>1</pdfaid:part>", meta);
             Assert.Contains("/GTS_PDFA1", File.ReadAllText(pdf, System.Text.Encoding.GetEncoding(28591)));
+        }
+
+        // Splitting with the source to be deleted, where no page can be saved (the page's name
+        // is taken by a folder): the split fails and the source is kept.
+        [Fact]
+        public void SplitThatSavesNoPageKeepsTheSource()
+        {
+            string pdf = Path.Combine(dir, "scan.pdf");
+            File.WriteAllBytes(pdf, PdfDocumentTests.PdfOf("<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>"));
+            Directory.CreateDirectory(Path.Combine(dir, "scan001.pdf"));
+            var split = typeof(Vallator.ToolKit.PDF.PDFProducer).GetMethod("SplitPDFFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            Assert.False((bool)split.Invoke(null, new object[] { pdf, dir, "000", true, true }));
+            Assert.True(File.Exists(pdf));
         }
 
         // File menu "View last saved file" and "Open save folder" hand the saved file and its
