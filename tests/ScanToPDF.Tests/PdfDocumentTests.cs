@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using GARSALIX.Components.PDF4NET;
+using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.Barcodes;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
@@ -93,6 +94,20 @@ namespace ScanToPDF.Tests
                 File.Delete(path + "-000.png");
                 File.Delete(path + "-001.png");
             }
+        }
+
+        // A uniform opacity given to an image whose soft mask is stored unfiltered keeps the mask's
+        // cut-out and gives the other pixel the opacity (internal: nothing in the build calls it).
+        [Fact]
+        public void OpacityOnAnUnfilteredSoftMaskReadsBack()
+        {
+            PDFCosObject mask = new PDFCosObject();
+            mask.Stream = new byte[] { 0, 255 };
+            PDFCosObject image = new PDFCosObject();
+            image.Dictionary["/SMask"] = mask;
+            typeof(PDFDocument).Assembly.GetType("GARSALIX.Components.PDF4NET.PDFImageConverter")
+                .GetMethod("SetAlphaConstant", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { image, 0.5 });
+            Assert.Equal(new byte[] { 0, 128 }, mask.DecodedStream);
         }
 
         // A hidden layer nested in a shown one is listed as off, so a reader leaves its text out.

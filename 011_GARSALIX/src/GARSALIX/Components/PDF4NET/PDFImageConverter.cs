@@ -68,6 +68,7 @@ namespace GARSALIX.Components.PDF4NET
                     }
                 }
 				smask.Stream = PDFFilter.Encode(alphaData);
+                smask.Dictionary.SetValue("/Filter", "/FlateDecode");
                 // The re-encoded stream changes size, so /Length is written again to match it.
                 smask.Dictionary.SetValue("/Length", smask.Stream.Length);
             }
