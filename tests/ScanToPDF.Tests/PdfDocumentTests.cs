@@ -336,6 +336,16 @@ namespace ScanToPDF.Tests
             Assert.Equal(new byte[] { 4, 5, 6 }, attachment.FileData);
         }
 
+        // A document script first set long (stored compressed), then short, reads back the short
+        // one.
+        [Fact]
+        public void JavaScriptSetShortAfterLongReadsBack()
+        {
+            PDFJavaScript script = new PDFJavaScript(new string('a', 40));
+            script.Script = "short";
+            Assert.Equal("short", script.Script);
+        }
+
         // A portfolio loads when its attachments are left unloaded.
         [Fact]
         public void PortfolioLoadsWithoutItsAttachments()

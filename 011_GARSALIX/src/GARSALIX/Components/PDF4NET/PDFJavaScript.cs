@@ -144,6 +144,10 @@ namespace GARSALIX.Components.PDF4NET
 					scriptbytes = PDFIO.FlateEncode(scriptbytes);
 					jsAction.Dictionary.SetName("/Filter", "/FlateDecode");
 				}
+				else
+				{
+					jsAction.Dictionary.RemoveObject("/Filter");
+				}
 				jsAction.Stream = scriptbytes;
 			}
 		}
