@@ -150,6 +150,17 @@ namespace ScanToPDF.Tests
             Assert.Equal(NamedAction.LastPage, action.NamedAction);
         }
 
+        // A JavaScript action whose script is first set long (stored compressed), then short,
+        // reads back the short one.
+        [Fact]
+        public void JavaScriptActionSetShortAfterLongReadsBack()
+        {
+            PDFJavaScriptAction action = new PDFJavaScriptAction();
+            action.Script = new string('a', 40);
+            action.Script = "short";
+            Assert.Equal("short", action.Script);
+        }
+
         // A state set on a note is saved as names (/State /Accepted /StateModel /Review) and read back.
         [Fact]
         public void NoteStateIsSavedAsNames()

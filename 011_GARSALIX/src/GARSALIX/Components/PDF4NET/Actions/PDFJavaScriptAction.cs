@@ -90,8 +90,8 @@ namespace GARSALIX.Components.PDF4NET.Actions
 
                 byte[] data = UnicodeEncoding.BigEndianUnicode.GetBytes("\uFEFF" + value);
 
-                // A script short enough to be stored uncompressed does not remove a /Filter left
-                // behind by an earlier, longer script.
+                // A script short enough to be stored uncompressed removes the /Filter left behind
+                // by an earlier, longer script.
                 if (data.Length > 64)
                 {
                     cos.Stream = GARSALIX.Components.PDF4NET.PDFIO.FlateEncode(data);
@@ -101,6 +101,7 @@ namespace GARSALIX.Components.PDF4NET.Actions
                 else
                 {
                     cos.Stream = data;
+                    cos.Dictionary.RemoveObject("/Filter");
                 }
             }
         }  
