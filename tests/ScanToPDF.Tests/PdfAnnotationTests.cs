@@ -5,6 +5,7 @@ using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Actions;
 using GARSALIX.Components.PDF4NET.Annotations;
 using GARSALIX.Components.PDF4NET.Graphics;
+using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 using GARSALIX.Components.PDF4NET.PDFFile;
 using Xunit;
 
@@ -139,6 +140,17 @@ namespace ScanToPDF.Tests
                 PDFDocument document = new PDFDocument(stream);
                 Assert.Equal(PDFTextAnnotationState.Accepted, ((PDFTextAnnotation)document.Pages[0].Annotations[0]).State);
             }
+        }
+
+        // A Flash annotation whose poster is cleared shows no appearance, also once placed.
+        [Fact]
+        public void FlashAnnotationWithItsPosterClearedHasNoAppearance()
+        {
+            PDFFlashAnnotation flash = new PDFFlashAnnotation();
+            flash.Poster = new PDFFormXObject();
+            flash.Poster = null;
+            flash.DisplayRectangle = new DisplayRectangle(10, 10, 100, 100);
+            Assert.Null(flash.Appearance);
         }
 
         // A named action reads back the command that was set, stored as a name (/N /LastPage).

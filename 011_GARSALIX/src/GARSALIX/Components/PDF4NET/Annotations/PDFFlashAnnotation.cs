@@ -266,10 +266,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                             if (mkDictionary.Count == 0)
                                 RawAnnotation.RemoveObject("/MK");
                         }
+                        Appearance = null;
                     }
-                    // Set on both branches: even clearing the poster leaves the appearance marked
-                    // custom.
-                    isStandardAppearance = false;
+                    // A poster is a custom appearance; clearing it goes back to the standard
+                    // appearance, which without a poster is none.
+                    isStandardAppearance = poster == null;
                 }
             }
         }
