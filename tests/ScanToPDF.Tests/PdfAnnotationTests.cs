@@ -142,6 +142,22 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // The poster of a Flash annotation is saved as its appearance and read back as such.
+        [Fact]
+        public void FlashAnnotationPosterIsSavedAsItsAppearance()
+        {
+            PDFDocument document = new PDFDocument();
+            PDFFlashAnnotation flash = new PDFFlashAnnotation();
+            flash.Poster = new PDFFormXObject();
+            document.AddPage().Annotations.Add(flash);
+            using (MemoryStream stream = new MemoryStream())
+            {
+                document.Save(stream);
+                stream.Position = 0;
+                Assert.NotNull(new PDFDocument(stream).Pages[0].Annotations[0].Appearance);
+            }
+        }
+
         // A Flash annotation whose poster is cleared shows no appearance, also once placed.
         [Fact]
         public void FlashAnnotationWithItsPosterClearedHasNoAppearance()

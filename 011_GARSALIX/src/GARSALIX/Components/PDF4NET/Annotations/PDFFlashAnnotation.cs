@@ -254,7 +254,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
                         // Since this becomes the appearance, the flag below makes later moves only
                         // update its matrix instead of redrawing.
-                        appearance = new PDFAnnotationAppearance(poster.RawGraphicsContainer as PDFCosObject);
+                        Appearance = new PDFAnnotationAppearance(poster.RawGraphicsContainer as PDFCosObject);
                     }
                     else
                     {
