@@ -1414,7 +1414,7 @@ namespace GARSALIX.Components.PDF4NET {
         }
 
         public void DrawChord(PDFBrush brush, float left, float top, float width, float startAngle, float sweepAngle) {
-            PDFChord chordShape = new PDFChord(null, brush, top, left, width, width,
+            PDFChord chordShape = new PDFChord(null, brush, left, top, width, width,
                 startAngle,
                 sweepAngle);
             this.AddGraphic(chordShape);
