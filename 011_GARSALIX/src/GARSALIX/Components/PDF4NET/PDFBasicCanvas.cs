@@ -1126,46 +1126,46 @@ namespace GARSALIX.Components.PDF4NET {
         public void DrawRoundRectangle(PDFPen pen, PDFBrush brush, float left, float top, float width, float height,
             float ellipseWidth, float ellipseHeight) {
             PDFRoundRectangle roundRectangleShape = new PDFRoundRectangle(pen, brush,
-                top,
-                left, width, height, ellipseWidth, ellipseHeight, 0);
+                left,
+                top, width, height, ellipseWidth, ellipseHeight, 0);
             this.AddGraphic(roundRectangleShape);
         }
 
         public void DrawRoundRectangle(PDFPen pen, PDFBrush brush, float left, float top, float width, float height,
             float ellipseWidth, float ellipseHeight, float orientation) {
             PDFRoundRectangle roundRectangleShape = new PDFRoundRectangle(pen, brush,
-                top,
-                left, width, height, ellipseWidth, ellipseHeight, orientation);
+                left,
+                top, width, height, ellipseWidth, ellipseHeight, orientation);
             this.AddGraphic(roundRectangleShape);
         }
 
         public void DrawRoundRectangle(PDFPen pen, float left, float top, float width, float height, float ellipseWidth,
             float ellipseHeight) {
-            PDFRoundRectangle roundRectangleShape = new PDFRoundRectangle(pen, null, top,
-                left, width, height, ellipseWidth, ellipseHeight, 0);
+            PDFRoundRectangle roundRectangleShape = new PDFRoundRectangle(pen, null, left,
+                top, width, height, ellipseWidth, ellipseHeight, 0);
             this.AddGraphic(roundRectangleShape);
         }
 
         public void DrawRoundRectangle(PDFPen pen, float left, float top, float width, float height, float ellipseWidth,
             float ellipseHeight, float orientation) {
-            PDFRoundRectangle roundRectangleShape = new PDFRoundRectangle(pen, null, top,
-                left, width, height, ellipseWidth, ellipseHeight, orientation);
+            PDFRoundRectangle roundRectangleShape = new PDFRoundRectangle(pen, null, left,
+                top, width, height, ellipseWidth, ellipseHeight, orientation);
             this.AddGraphic(roundRectangleShape);
         }
 
         public void DrawRoundRectangle(PDFBrush brush, float left, float top, float width, float height,
             float ellipseWidth, float ellipseHeight) {
             PDFRoundRectangle roundRectangleShape = new PDFRoundRectangle(null, brush,
-                top,
-                left, width, height, ellipseWidth, ellipseHeight, 0);
+                left,
+                top, width, height, ellipseWidth, ellipseHeight, 0);
             this.AddGraphic(roundRectangleShape);
         }
 
         public void DrawRoundRectangle(PDFBrush brush, float left, float top, float width, float height,
             float ellipseWidth, float ellipseHeight, float orientation) {
             PDFRoundRectangle roundRectangleShape = new PDFRoundRectangle(null, brush,
-                top,
-                left, width, height, ellipseWidth, ellipseHeight, orientation);
+                left,
+                top, width, height, ellipseWidth, ellipseHeight, orientation);
             this.AddGraphic(roundRectangleShape);
         }
 
