@@ -136,6 +136,30 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A page with a layer, left to the end of a partial save (BeginSave, EndSave), keeps the
+        // layer's text.
+        [Fact]
+        public void LayerOfAPageSavedByEndSaveIsShown()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "p2-partial-" + Path.GetRandomFileName() + ".pdf");
+            PDFDocument document = new PDFDocument();
+            PDFLayer layer = document.AddPage().Canvas.Layers.Add("Layer");
+            layer.Canvas.DrawText("layer words", new PDFFont(FontFace.Helvetica, 24), null, new PDFBrush(new PDFRgbColor(Color.Black)), 50, 100, 0, TextAlign.TopLeft);
+            using (FileStream stream = File.Create(path))
+            {
+                document.BeginSave(stream);
+                document.EndSave();
+            }
+            try
+            {
+                Assert.Contains("layer words", Run("pdftotext", "\"" + path + "\" -"));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         // The barcode drawn at (100, 300) on a page, without its text, rendered at 144 dpi. It
         // draws itself through the page's canvas (internal: no canvas method in the build does it).
         private static Bitmap RenderedBarcode(PDFUnidimensionalBarcode barcode)

@@ -932,6 +932,7 @@ namespace GARSALIX.Components.PDF4NET {
 			}
 			for (int i = 0; i < Pages.Count; i++) {
 				if (!Pages[i].IsPartialSaved) {
+					PrepareLayers(i);
 					Pages[i].EmbedFontSubsets();
 					CompressPage(i, false);
 					Pages[i].IsPartialSaved = true;
