@@ -5,6 +5,7 @@ using GARSALIX.Components.PDF4NET;
 using GARSALIX.Components.PDF4NET.Actions;
 using GARSALIX.Components.PDF4NET.Annotations;
 using GARSALIX.Components.PDF4NET.Graphics;
+using GARSALIX.Components.PDF4NET.Graphics.Shapes;
 using GARSALIX.Components.PDF4NET.PDFFile;
 using Xunit;
 
@@ -141,6 +142,33 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // The poster of a Flash annotation is saved as its appearance and read back as such.
+        [Fact]
+        public void FlashAnnotationPosterIsSavedAsItsAppearance()
+        {
+            PDFDocument document = new PDFDocument();
+            PDFFlashAnnotation flash = new PDFFlashAnnotation();
+            flash.Poster = new PDFFormXObject();
+            document.AddPage().Annotations.Add(flash);
+            using (MemoryStream stream = new MemoryStream())
+            {
+                document.Save(stream);
+                stream.Position = 0;
+                Assert.NotNull(new PDFDocument(stream).Pages[0].Annotations[0].Appearance);
+            }
+        }
+
+        // A Flash annotation whose poster is cleared shows no appearance, also once placed.
+        [Fact]
+        public void FlashAnnotationWithItsPosterClearedHasNoAppearance()
+        {
+            PDFFlashAnnotation flash = new PDFFlashAnnotation();
+            flash.Poster = new PDFFormXObject();
+            flash.Poster = null;
+            flash.DisplayRectangle = new DisplayRectangle(10, 10, 100, 100);
+            Assert.Null(flash.Appearance);
+        }
+
         // A named action reads back the command that was set, stored as a name (/N /LastPage).
         [Fact]
         public void NamedActionReadsBackItsCommand()
@@ -148,6 +176,17 @@ namespace ScanToPDF.Tests
             PDFNamedAction action = new PDFNamedAction();
             action.NamedAction = NamedAction.LastPage;
             Assert.Equal(NamedAction.LastPage, action.NamedAction);
+        }
+
+        // A JavaScript action whose script is first set long (stored compressed), then short,
+        // reads back the short one.
+        [Fact]
+        public void JavaScriptActionSetShortAfterLongReadsBack()
+        {
+            PDFJavaScriptAction action = new PDFJavaScriptAction();
+            action.Script = new string('a', 40);
+            action.Script = "short";
+            Assert.Equal("short", action.Script);
         }
 
         // A state set on a note is saved as names (/State /Accepted /StateModel /Review) and read back.

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using GARSALIX.Components.PDF4NET;
+using GARSALIX.Components.PDF4NET.Cos;
 using GARSALIX.Components.PDF4NET.Graphics;
 using GARSALIX.Components.PDF4NET.Graphics.Barcodes;
 using GARSALIX.Components.PDF4NET.Graphics.Fonts;
@@ -95,6 +96,20 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A uniform opacity given to an image whose soft mask is stored unfiltered keeps the mask's
+        // cut-out and gives the other pixel the opacity (internal: nothing in the build calls it).
+        [Fact]
+        public void OpacityOnAnUnfilteredSoftMaskReadsBack()
+        {
+            PDFCosObject mask = new PDFCosObject();
+            mask.Stream = new byte[] { 0, 255 };
+            PDFCosObject image = new PDFCosObject();
+            image.Dictionary["/SMask"] = mask;
+            typeof(PDFDocument).Assembly.GetType("GARSALIX.Components.PDF4NET.PDFImageConverter")
+                .GetMethod("SetAlphaConstant", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { image, 0.5 });
+            Assert.Equal(new byte[] { 0, 128 }, mask.DecodedStream);
+        }
+
         // A hidden layer nested in a shown one is listed as off, so a reader leaves its text out.
         [Fact]
         public void HiddenLayerInsideAShownLayerIsNotShown()
@@ -114,6 +129,30 @@ namespace ScanToPDF.Tests
                 string text = Run("pdftotext", "\"" + path + "\" -");
                 Assert.Contains("shown words", text);
                 Assert.DoesNotContain("hidden words", text);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        // A page with a layer, left to the end of a partial save (BeginSave, EndSave), keeps the
+        // layer's text.
+        [Fact]
+        public void LayerOfAPageSavedByEndSaveIsShown()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "p2-partial-" + Path.GetRandomFileName() + ".pdf");
+            PDFDocument document = new PDFDocument();
+            PDFLayer layer = document.AddPage().Canvas.Layers.Add("Layer");
+            layer.Canvas.DrawText("layer words", new PDFFont(FontFace.Helvetica, 24), null, new PDFBrush(new PDFRgbColor(Color.Black)), 50, 100, 0, TextAlign.TopLeft);
+            using (FileStream stream = File.Create(path))
+            {
+                document.BeginSave(stream);
+                document.EndSave();
+            }
+            try
+            {
+                Assert.Contains("layer words", Run("pdftotext", "\"" + path + "\" -"));
             }
             finally
             {
@@ -319,6 +358,16 @@ namespace ScanToPDF.Tests
             attachment.Compress = false;
             attachment.FileData = new byte[] { 4, 5, 6 };
             Assert.Equal(new byte[] { 4, 5, 6 }, attachment.FileData);
+        }
+
+        // A document script first set long (stored compressed), then short, reads back the short
+        // one.
+        [Fact]
+        public void JavaScriptSetShortAfterLongReadsBack()
+        {
+            PDFJavaScript script = new PDFJavaScript(new string('a', 40));
+            script.Script = "short";
+            Assert.Equal("short", script.Script);
         }
 
         // A portfolio loads when its attachments are left unloaded.

@@ -254,7 +254,7 @@ namespace GARSALIX.Components.PDF4NET.Annotations
 
                         // Since this becomes the appearance, the flag below makes later moves only
                         // update its matrix instead of redrawing.
-                        appearance = new PDFAnnotationAppearance(poster.RawGraphicsContainer as PDFCosObject);
+                        Appearance = new PDFAnnotationAppearance(poster.RawGraphicsContainer as PDFCosObject);
                     }
                     else
                     {
@@ -266,10 +266,11 @@ namespace GARSALIX.Components.PDF4NET.Annotations
                             if (mkDictionary.Count == 0)
                                 RawAnnotation.RemoveObject("/MK");
                         }
+                        Appearance = null;
                     }
-                    // Set on both branches: even clearing the poster leaves the appearance marked
-                    // custom.
-                    isStandardAppearance = false;
+                    // A poster is a custom appearance; clearing it goes back to the standard
+                    // appearance, which without a poster is none.
+                    isStandardAppearance = poster == null;
                 }
             }
         }
