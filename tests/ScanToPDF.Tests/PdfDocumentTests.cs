@@ -204,6 +204,27 @@ namespace ScanToPDF.Tests
             }
         }
 
+        // A PDF/A save checks the fonts of an annotation's appearance: a Type 3 font, whose glyphs
+        // are procedures in the file, has no font descriptor and is not reported as missing one.
+        [Fact]
+        public void PdfASaveTakesAType3FontWithoutDescriptor()
+        {
+            using (MemoryStream stream = new MemoryStream(PdfOf(
+                "<< /Type /Catalog /Pages 2 0 R /OutputIntents [<< /S /GTS_PDFA1 /DestOutputProfile 7 0 R >>] >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [4 0 R] >>",
+                "<< /Type /Annot /Subtype /Square /Rect [10 10 50 50] /F 4 /AP << /N 5 0 R >> >>",
+                "<< /Type /XObject /Subtype /Form /BBox [0 0 40 40] /Resources << /Font << /F1 6 0 R >> >> /Length 0 >>\nstream\n\nendstream",
+                "<< /Type /Font /Subtype /Type3 /FontBBox [0 0 1 1] /FontMatrix [1 0 0 1 0 0] /CharProcs << >> /Encoding << /Differences [] >> /FirstChar 0 /LastChar 0 /Widths [0] >>",
+                "<< /N 3 /Length 0 >>\nstream\n\nendstream")))
+            using (MemoryStream saved = new MemoryStream())
+            {
+                PDFDocumentSaveOptions options = new PDFDocumentSaveOptions();
+                options.SaveFormat = PDFDocumentSaveFormat.PDFA1b;
+                new PDFDocument(stream).Save(saved, options);
+            }
+        }
+
         // The bytes of a PDF file holding the objects (numbered from 1, the first the catalog).
         internal static byte[] PdfOf(params string[] objects)
         {

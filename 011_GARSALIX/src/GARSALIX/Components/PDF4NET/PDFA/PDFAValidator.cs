@@ -753,6 +753,13 @@ namespace GARSALIX.Components.PDF4NET.PDFA
 
         private void CheckFont(PDFDictionary font)
         {
+            // A Type 3 font draws its glyphs with procedures in the file and has no descriptor or
+            // font file to check.
+            if (font.GetValue("/Subtype", "") == "/Type3")
+            {
+                return;
+            }
+
             PDFDictionary fontDescriptor =
                 font.GetValue("/FontDescriptor", (PDFDictionary)null);
 
