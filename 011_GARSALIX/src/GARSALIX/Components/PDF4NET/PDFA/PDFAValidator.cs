@@ -23,8 +23,8 @@ namespace GARSALIX.Components.PDF4NET.PDFA
         /// </summary>
         private HashSet<PDFDictionary> resourcesInProgress = new HashSet<PDFDictionary>();
         /// <summary>
-        /// Set by CheckOutputIntents and never reset by Clear, so on a reused instance a profile
-        /// found in an earlier document still counts for the next one.
+        /// Set by CheckOutputIntents and reset at the start of each validation, so on a reused
+        /// instance a profile found in an earlier document does not count for the next one.
         /// </summary>
         private bool hasRgbOutputProfile;
         private bool hasCmykOutputProfile;
@@ -39,6 +39,8 @@ namespace GARSALIX.Components.PDF4NET.PDFA
             // The same list instance is returned each call, so a caller that keeps a result sees
             // it cleared and refilled by the next validation.
             errors.Clear();
+            hasRgbOutputProfile = false;
+            hasCmykOutputProfile = false;
 
             // Any security manager counts as encryption, whatever permissions it grants.
             if (document.SecurityManager != null)
