@@ -217,20 +217,32 @@ namespace GARSALIX.Components.PDF4NET.PDFA
 
             if (pages != null)
             {
-                // Only the direct children of the root page tree node are visited; an entry that
-                // is not a stream object is skipped, so nested /Pages nodes are not descended
-                // into.
-                PDFArray kidsArray = pages.GetValue("/Kids", (PDFArray)null);
-
-                if (kidsArray != null)
+                // Page tree nodes are walked from the root: a kid of type /Pages is queued and its
+                // own kids visited in turn (once, should a node list an ancestor), every other kid
+                // is checked as a page. An entry that is not a stream object is skipped.
+                List<PDFDictionary> nodes = new List<PDFDictionary>();
+                nodes.Add(pages);
+                for (int n = 0; n < nodes.Count; n++)
                 {
-                    for (int i = 0; i < kidsArray.Length; i++)
-                    {
-                        PDFCosObject page = kidsArray[i] as PDFCosObject;
+                    PDFArray kidsArray = nodes[n].GetValue("/Kids", (PDFArray)null);
 
-                        if (page != null)
+                    if (kidsArray != null)
+                    {
+                        for (int i = 0; i < kidsArray.Length; i++)
                         {
-                            CheckPage(page.Dictionary);
+                            PDFCosObject page = kidsArray[i] as PDFCosObject;
+
+                            if (page != null)
+                            {
+                                if (page.Dictionary.GetValue("/Type", "") != "/Pages")
+                                {
+                                    CheckPage(page.Dictionary);
+                                }
+                                else if (!nodes.Contains(page.Dictionary))
+                                {
+                                    nodes.Add(page.Dictionary);
+                                }
+                            }
                         }
                     }
                 }
