@@ -190,7 +190,7 @@ namespace ScanToPDF.Tests
         }
 
         // A one-page PDF of the given objects (from 4 on), its page showing image 4 as /Im1.
-        private static Bitmap[] ImportedImages(params string[] images)
+        internal static Bitmap[] ImportedImages(params string[] images)
         {
             string[] objects = new string[3 + images.Length];
             objects[0] = "<< /Type /Catalog /Pages 2 0 R >>";

@@ -155,6 +155,18 @@ namespace ScanToPDF.Tests
             Assert.Equal("second", field.Value);
         }
 
+        // A Type 4 (PostScript calculator) tint transform of a Separation image gives the grey its
+        // code computes for the tint 0.2.
+        [Theory]
+        [InlineData("{ dup 0.5 gt { pop 1 } if dup 0.5 lt { pop 0.25 } if }", 64)]
+        public void Type4TintTransformGivesTheGreyItComputes(string code, int grey)
+        {
+            System.Drawing.Bitmap[] images = PdfDocumentTests.ImportedImages(
+                "<< /Type /XObject /Subtype /Image /Width 1 /Height 1 /ColorSpace [/Separation /Ink /DeviceGray 5 0 R] /BitsPerComponent 8 /Length 1 >>\nstream\n3\nendstream",
+                "<< /FunctionType 4 /Domain [0 1] /Range [0 1] /Length " + code.Length + " >>\nstream\n" + code + "\nendstream");
+            Assert.Equal(grey, images[0].GetPixel(0, 0).R);
+        }
+
         // The calibrated gray white (gray 1 at the D65 white point) is converted to RGB white.
         [Fact]
         public void CalGrayWhiteConvertsToRgbWhite()

@@ -374,8 +374,8 @@ namespace GARSALIX.Components.PDF4NET.Functions
 					{
 						byte[] c = Encoding.ASCII.GetBytes(iif[0]);
 						EvaluatePS(c, 0, stack, depth + 1);
-						iif.Clear();
 					}
+					iif.Clear();
 				}
 				else if (s == "ifelse")
 				{
