@@ -450,7 +450,17 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			}
 
 			int s = j;
-			while (j < psText.Length && !Cos.CosParserHelper.IsWhiteSpace(psText[j])) j++;
+			// A brace is a token of its own, also when it is written next to a number or an
+			// operator, as in "{pop 1}".
+			if (psText[j] == '{' || psText[j] == '}')
+			{
+				j++;
+			}
+			else
+			{
+				while (j < psText.Length && !Cos.CosParserHelper.IsWhiteSpace(psText[j])
+					&& psText[j] != '{' && psText[j] != '}') j++;
+			}
 			string token = Encoding.ASCII.GetString(psText, s, j - s);
 			return token;
 		}
