@@ -415,8 +415,11 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				{
 					int count2 = (int)stack.Pop();
 					int count1 = stack.Count;
+					// The top count2 items, listed from the top, are pushed again bottom one first.
+					double[] items = stack.ToArray();
 					for(int i = 0; i < count2; i++)
 					{
+						stack.Push(items[count2 - 1 - i]);
 					}
 				}
 				else if (s == "index")
