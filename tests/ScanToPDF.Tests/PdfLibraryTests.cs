@@ -161,6 +161,7 @@ namespace ScanToPDF.Tests
         [InlineData("{ dup 0.5 gt { pop 1 } if dup 0.5 lt { pop 0.25 } if }", 64)]
         [InlineData("{dup 0.5 lt {pop 0.75} {pop 0.25} ifelse}", 191)]
         [InlineData("{ 1 copy add }", 102)]
+        [InlineData("{ 0.5 1 index }", 51)]
         public void Type4TintTransformGivesTheGreyItComputes(string code, int grey)
         {
             System.Drawing.Bitmap[] images = PdfDocumentTests.ImportedImages(

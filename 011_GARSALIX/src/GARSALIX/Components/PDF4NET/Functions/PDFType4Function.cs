@@ -424,7 +424,9 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				}
 				else if (s == "index")
 				{
-					stack.Pop();
+					// n index pushes a copy of the item n places below the top (0 index is dup).
+					int n = (int)stack.Pop();
+					stack.Push(stack.ToArray()[n]);
 				}
 				else if (s == "roll")
 				{
