@@ -162,6 +162,7 @@ namespace ScanToPDF.Tests
         [InlineData("{dup 0.5 lt {pop 0.75} {pop 0.25} ifelse}", 191)]
         [InlineData("{ 1 copy add }", 102)]
         [InlineData("{ 0.5 1 index }", 51)]
+        [InlineData("{ 0.5 2 1 roll }", 51)]
         public void Type4TintTransformGivesTheGreyItComputes(string code, int grey)
         {
             System.Drawing.Bitmap[] images = PdfDocumentTests.ImportedImages(

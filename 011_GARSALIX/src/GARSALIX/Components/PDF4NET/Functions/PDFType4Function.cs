@@ -430,8 +430,12 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				}
 				else if (s == "roll")
 				{
-					stack.Pop();
-					stack.Pop();
+					// n j roll turns the top n items j places up: a b c 3 1 roll gives c a b.
+					int shift = (int)stack.Pop();
+					int rolled = (int)stack.Pop();
+					double[] items = new double[rolled];
+					for(int i = rolled - 1; i >= 0; i--) items[i] = stack.Pop();
+					for(int i = 0; i < rolled; i++) stack.Push(items[((i - shift) % rolled + rolled) % rolled]);
 				}
 				else
 				{
