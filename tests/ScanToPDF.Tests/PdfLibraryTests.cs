@@ -163,6 +163,7 @@ namespace ScanToPDF.Tests
         [InlineData("{ 1 copy add }", 102)]
         [InlineData("{ 0.5 1 index }", 51)]
         [InlineData("{ 0.5 2 1 roll }", 51)]
+        [InlineData("{ pop 8 -1 bitshift 8 div }", 128)]
         public void Type4TintTransformGivesTheGreyItComputes(string code, int grey)
         {
             System.Drawing.Bitmap[] images = PdfDocumentTests.ImportedImages(

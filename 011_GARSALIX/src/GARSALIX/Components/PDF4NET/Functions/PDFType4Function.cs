@@ -350,13 +350,14 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				{
 					int shift = (int)stack.Pop();
 					int v = (int)stack.Pop();
-					if (v > 0)
+					// A positive shift moves the bits left, a negative one right.
+					if (shift > 0)
 					{
 						stack.Push((int)(v << shift));
 					}
 					else
 					{
-						stack.Push((int)(v >> shift));
+						stack.Push((int)(v >> -shift));
 					}
 				}
 				else if (s == "true")
