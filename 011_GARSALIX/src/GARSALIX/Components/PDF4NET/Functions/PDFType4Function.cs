@@ -280,7 +280,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				else if (s == "cvi")
 				{
 					drb0 = stack.Pop();
-					stack.Push(System.Math.Round(drb0));
+					stack.Push(System.Math.Truncate(drb0));
 				}
 				else if (s == "cvr")
 				{
