@@ -165,6 +165,7 @@ namespace ScanToPDF.Tests
         [InlineData("{ 0.5 2 1 roll }", 51)]
         [InlineData("{ pop 8 -1 bitshift 8 div }", 128)]
         [InlineData("{ pop 0.75 cvi }", 0)]
+        [InlineData("{ pop 0.5 round }", 255)]
         public void Type4TintTransformGivesTheGreyItComputes(string code, int grey)
         {
             System.Drawing.Bitmap[] images = PdfDocumentTests.ImportedImages(

@@ -232,8 +232,9 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				}
 				else if (s == "round")
 				{
+					// A value halfway between two integers goes to the greater one.
 					drb0 = stack.Pop();
-					stack.Push(System.Math.Round(drb0));
+					stack.Push(System.Math.Floor(drb0 + 0.5));
 				}
 				else if (s == "truncate")
 				{
