@@ -166,6 +166,7 @@ namespace ScanToPDF.Tests
         [InlineData("{ pop 8 -1 bitshift 8 div }", 128)]
         [InlineData("{ pop 0.75 cvi }", 0)]
         [InlineData("{ pop 0.5 round }", 255)]
+        [InlineData("{ pop 1 1 atan 90 div }", 128)]
         public void Type4TintTransformGivesTheGreyItComputes(string code, int grey)
         {
             System.Drawing.Bitmap[] images = PdfDocumentTests.ImportedImages(

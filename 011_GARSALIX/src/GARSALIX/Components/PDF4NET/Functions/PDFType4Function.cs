@@ -258,9 +258,11 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				}
 				else if (s == "atan")
 				{
+					// num den atan gives the angle in degrees, from 0 up to 360.
 					drb1 = stack.Pop();
 					drb0 = stack.Pop();
-					stack.Push(System.Math.Atan2(drb0, drb1));
+					drb0 = System.Math.Atan2(drb0, drb1) * 180.0 / System.Math.PI;
+					stack.Push(drb0 < 0 ? drb0 + 360.0 : drb0);
 				}
 				else if (s == "exp")
 				{
