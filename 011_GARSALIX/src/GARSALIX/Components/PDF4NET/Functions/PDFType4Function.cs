@@ -232,8 +232,9 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				}
 				else if (s == "round")
 				{
+					// A value halfway between two integers goes to the greater one.
 					drb0 = stack.Pop();
-					stack.Push(System.Math.Round(drb0));
+					stack.Push(System.Math.Floor(drb0 + 0.5));
 				}
 				else if (s == "truncate")
 				{
@@ -257,9 +258,11 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				}
 				else if (s == "atan")
 				{
+					// num den atan gives the angle in degrees, from 0 up to 360.
 					drb1 = stack.Pop();
 					drb0 = stack.Pop();
-					stack.Push(System.Math.Atan2(drb0, drb1));
+					drb0 = System.Math.Atan2(drb0, drb1) * 180.0 / System.Math.PI;
+					stack.Push(drb0 < 0 ? drb0 + 360.0 : drb0);
 				}
 				else if (s == "exp")
 				{
@@ -280,7 +283,7 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				else if (s == "cvi")
 				{
 					drb0 = stack.Pop();
-					stack.Push(System.Math.Round(drb0));
+					stack.Push(System.Math.Truncate(drb0));
 				}
 				else if (s == "cvr")
 				{
@@ -350,13 +353,14 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				{
 					int shift = (int)stack.Pop();
 					int v = (int)stack.Pop();
-					if (v > 0)
+					// A positive shift moves the bits left, a negative one right.
+					if (shift > 0)
 					{
 						stack.Push((int)(v << shift));
 					}
 					else
 					{
-						stack.Push((int)(v >> shift));
+						stack.Push((int)(v >> -shift));
 					}
 				}
 				else if (s == "true")
@@ -374,8 +378,8 @@ namespace GARSALIX.Components.PDF4NET.Functions
 					{
 						byte[] c = Encoding.ASCII.GetBytes(iif[0]);
 						EvaluatePS(c, 0, stack, depth + 1);
-						iif.Clear();
 					}
+					iif.Clear();
 				}
 				else if (s == "ifelse")
 				{
@@ -415,18 +419,27 @@ namespace GARSALIX.Components.PDF4NET.Functions
 				{
 					int count2 = (int)stack.Pop();
 					int count1 = stack.Count;
+					// The top count2 items, listed from the top, are pushed again bottom one first.
+					double[] items = stack.ToArray();
 					for(int i = 0; i < count2; i++)
 					{
+						stack.Push(items[count2 - 1 - i]);
 					}
 				}
 				else if (s == "index")
 				{
-					stack.Pop();
+					// n index pushes a copy of the item n places below the top (0 index is dup).
+					int n = (int)stack.Pop();
+					stack.Push(stack.ToArray()[n]);
 				}
 				else if (s == "roll")
 				{
-					stack.Pop();
-					stack.Pop();
+					// n j roll turns the top n items j places up: a b c 3 1 roll gives c a b.
+					int shift = (int)stack.Pop();
+					int rolled = (int)stack.Pop();
+					double[] items = new double[rolled];
+					for(int i = rolled - 1; i >= 0; i--) items[i] = stack.Pop();
+					for(int i = 0; i < rolled; i++) stack.Push(items[((i - shift) % rolled + rolled) % rolled]);
 				}
 				else
 				{
@@ -450,7 +463,17 @@ namespace GARSALIX.Components.PDF4NET.Functions
 			}
 
 			int s = j;
-			while (j < psText.Length && !Cos.CosParserHelper.IsWhiteSpace(psText[j])) j++;
+			// A brace is a token of its own, also when it is written next to a number or an
+			// operator, as in "{pop 1}".
+			if (psText[j] == '{' || psText[j] == '}')
+			{
+				j++;
+			}
+			else
+			{
+				while (j < psText.Length && !Cos.CosParserHelper.IsWhiteSpace(psText[j])
+					&& psText[j] != '{' && psText[j] != '}') j++;
+			}
 			string token = Encoding.ASCII.GetString(psText, s, j - s);
 			return token;
 		}

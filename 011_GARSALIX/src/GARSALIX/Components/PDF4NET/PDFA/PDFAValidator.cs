@@ -23,8 +23,8 @@ namespace GARSALIX.Components.PDF4NET.PDFA
         /// </summary>
         private HashSet<PDFDictionary> resourcesInProgress = new HashSet<PDFDictionary>();
         /// <summary>
-        /// Set by CheckOutputIntents and never reset by Clear, so on a reused instance a profile
-        /// found in an earlier document still counts for the next one.
+        /// Set by CheckOutputIntents and reset at the start of each validation, so on a reused
+        /// instance a profile found in an earlier document does not count for the next one.
         /// </summary>
         private bool hasRgbOutputProfile;
         private bool hasCmykOutputProfile;
@@ -39,6 +39,8 @@ namespace GARSALIX.Components.PDF4NET.PDFA
             // The same list instance is returned each call, so a caller that keeps a result sees
             // it cleared and refilled by the next validation.
             errors.Clear();
+            hasRgbOutputProfile = false;
+            hasCmykOutputProfile = false;
 
             // Any security manager counts as encryption, whatever permissions it grants.
             if (document.SecurityManager != null)
@@ -215,20 +217,32 @@ namespace GARSALIX.Components.PDF4NET.PDFA
 
             if (pages != null)
             {
-                // Only the direct children of the root page tree node are visited; an entry that
-                // is not a stream object is skipped, so nested /Pages nodes are not descended
-                // into.
-                PDFArray kidsArray = pages.GetValue("/Kids", (PDFArray)null);
-
-                if (kidsArray != null)
+                // Page tree nodes are walked from the root: a kid of type /Pages is queued and its
+                // own kids visited in turn (once, should a node list an ancestor), every other kid
+                // is checked as a page. An entry that is not a stream object is skipped.
+                List<PDFDictionary> nodes = new List<PDFDictionary>();
+                nodes.Add(pages);
+                for (int n = 0; n < nodes.Count; n++)
                 {
-                    for (int i = 0; i < kidsArray.Length; i++)
-                    {
-                        PDFCosObject page = kidsArray[i] as PDFCosObject;
+                    PDFArray kidsArray = nodes[n].GetValue("/Kids", (PDFArray)null);
 
-                        if (page != null)
+                    if (kidsArray != null)
+                    {
+                        for (int i = 0; i < kidsArray.Length; i++)
                         {
-                            CheckPage(page.Dictionary);
+                            PDFCosObject page = kidsArray[i] as PDFCosObject;
+
+                            if (page != null)
+                            {
+                                if (page.Dictionary.GetValue("/Type", "") != "/Pages")
+                                {
+                                    CheckPage(page.Dictionary);
+                                }
+                                else if (!nodes.Contains(page.Dictionary))
+                                {
+                                    nodes.Add(page.Dictionary);
+                                }
+                            }
                         }
                     }
                 }
@@ -753,6 +767,13 @@ namespace GARSALIX.Components.PDF4NET.PDFA
 
         private void CheckFont(PDFDictionary font)
         {
+            // A Type 3 font draws its glyphs with procedures in the file and has no descriptor or
+            // font file to check.
+            if (font.GetValue("/Subtype", "") == "/Type3")
+            {
+                return;
+            }
+
             PDFDictionary fontDescriptor =
                 font.GetValue("/FontDescriptor", (PDFDictionary)null);
 
