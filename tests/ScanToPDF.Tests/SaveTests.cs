@@ -128,13 +128,25 @@ namespace ScanToPDF.Tests
         public void SaveAppendsToAnExistingPdf()
         {
             string pdf = Path.Combine(dir, "append.pdf");
-            ImportAndSave(pdf, (core, mf) =>
-                core.plugInShowAppendChoiceDialog += (s, e) =>
-                {
-                    e.Document.AppendChoice = AppendChoice.InsertAtEnd;
-                    e.JobDoneByPlugIn = true;
-                }, 2);
+            ImportAndSave(pdf, (core, mf) => AppendAtEnd(core), 2);
             Assert.Contains("Pages:           6", Run("pdfinfo", "\"" + pdf + "\""));
+        }
+
+        // The append choice that a plug-in gives in place of FileAppendDialog: after the old pages.
+        static void AppendAtEnd(ScanToPDFCore core)
+        {
+            core.plugInShowAppendChoiceDialog += (s, e) =>
+            {
+                e.Document.AppendChoice = AppendChoice.InsertAtEnd;
+                e.JobDoneByPlugIn = true;
+            };
+        }
+
+        static void UsePasswords(ScanToPDFCore core)
+        {
+            core.CoreSettings.PDFPreferences.UseSecurity = true;
+            core.CoreSettings.PDFPreferences.UserPassword = "user";
+            core.CoreSettings.PDFPreferences.MasterPassword = "master";
         }
 
         // The password option of the PDF preferences encrypts the saved file.
@@ -142,12 +154,7 @@ namespace ScanToPDF.Tests
         public void SaveWithPasswordEncryptsThePdf()
         {
             string pdf = Path.Combine(dir, "locked.pdf");
-            ImportAndSave(pdf, (core, mf) =>
-            {
-                core.CoreSettings.PDFPreferences.UseSecurity = true;
-                core.CoreSettings.PDFPreferences.UserPassword = "user";
-                core.CoreSettings.PDFPreferences.MasterPassword = "master";
-            });
+            ImportAndSave(pdf, (core, mf) => UsePasswords(core));
             Assert.Contains("Encrypted:       yes", Run("pdfinfo", "-opw master \"" + pdf + "\""));
         }
 
@@ -157,17 +164,7 @@ namespace ScanToPDF.Tests
         public void SaveAppendsToAPdfLockedWithThePreferencesPasswords()
         {
             string pdf = Path.Combine(dir, "locked-append.pdf");
-            ImportAndSave(pdf, (core, mf) =>
-            {
-                core.CoreSettings.PDFPreferences.UseSecurity = true;
-                core.CoreSettings.PDFPreferences.UserPassword = "user";
-                core.CoreSettings.PDFPreferences.MasterPassword = "master";
-                core.plugInShowAppendChoiceDialog += (s, e) =>
-                {
-                    e.Document.AppendChoice = AppendChoice.InsertAtEnd;
-                    e.JobDoneByPlugIn = true;
-                };
-            }, 2);
+            ImportAndSave(pdf, (core, mf) => { UsePasswords(core); AppendAtEnd(core); }, 2);
             Assert.Contains("Pages:           6", Run("pdfinfo", "-opw master \"" + pdf + "\""));
         }
 
