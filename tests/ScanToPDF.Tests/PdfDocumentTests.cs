@@ -243,17 +243,20 @@ namespace ScanToPDF.Tests
             }
         }
 
-        // A PDF/A save checks the fonts of an annotation's appearance: a Type 3 font, whose glyphs
-        // are procedures in the file, has no font descriptor and is not reported as missing one.
-        [Fact]
-        public void PdfASaveTakesAType3FontWithoutDescriptor()
+        // A PDF/A save checks the resources of an annotation's appearance: a Type 3 font, whose
+        // glyphs are procedures in the file, has no font descriptor and is not reported as missing
+        // one; a gray shading needs one output profile, here an RGB one, not a CMYK one as well.
+        [Theory]
+        [InlineData("/Font << /F1 6 0 R >>")]
+        [InlineData("/Shading << /Sh1 << /ShadingType 2 /ColorSpace /DeviceGray /Coords [0 0 40 0] /Function << /FunctionType 2 /Domain [0 1] /N 1 >> >> >>")]
+        public void PdfASaveTakesAType3FontWithoutDescriptorAndAGrayShading(string resources)
         {
             using (MemoryStream stream = new MemoryStream(PdfOf(
                 "<< /Type /Catalog /Pages 2 0 R /OutputIntents [<< /S /GTS_PDFA1 /DestOutputProfile 7 0 R >>] >>",
                 "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
                 "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [4 0 R] >>",
                 "<< /Type /Annot /Subtype /Square /Rect [10 10 50 50] /F 4 /AP << /N 5 0 R >> >>",
-                "<< /Type /XObject /Subtype /Form /BBox [0 0 40 40] /Resources << /Font << /F1 6 0 R >> >> /Length 0 >>\nstream\n\nendstream",
+                "<< /Type /XObject /Subtype /Form /BBox [0 0 40 40] /Resources << " + resources + " >> /Length 0 >>\nstream\n\nendstream",
                 "<< /Type /Font /Subtype /Type3 /FontBBox [0 0 1 1] /FontMatrix [1 0 0 1 0 0] /CharProcs << >> /Encoding << /Differences [] >> /FirstChar 0 /LastChar 0 /Widths [0] >>",
                 "<< /N 3 /Length 0 >>\nstream\n\nendstream")))
             using (MemoryStream saved = new MemoryStream())

@@ -1067,16 +1067,16 @@ namespace GARSALIX.Components.PDF4NET.PDFA
             string colorSpace =
                 shading.GetValue("/ColorSpace", "");
 
-            // DeviceGray is held to both rules here: it needs an RGB and a CMYK output profile,
-            // and it reports each missing one.
-            if (colorSpace == "/DeviceGray" || colorSpace == "/DeviceRGB")
+            // DeviceGray needs one output profile, RGB or CMYK: with neither, it reports both
+            // missing.
+            if ((colorSpace == "/DeviceGray" && !hasCmykOutputProfile) || colorSpace == "/DeviceRGB")
             {
                 if (!hasRgbOutputProfile)
                 {
                     errors.Add(PDFAValidationError.RgbOutputProfileIsMissing);
                 }
             }
-            if (colorSpace == "/DeviceGray" || colorSpace == "/DeviceCMYK")
+            if ((colorSpace == "/DeviceGray" && !hasRgbOutputProfile) || colorSpace == "/DeviceCMYK")
             {
                 if (!hasCmykOutputProfile)
                 {
