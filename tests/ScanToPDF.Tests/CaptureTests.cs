@@ -128,7 +128,8 @@ namespace ScanToPDF.Tests
         }
 
         // Import from folder takes the files of the import folder that the filter lets through,
-        // in the order set (names, descending), a PDF through the images of its pages.
+        // each once (b.png matches two of its patterns), in the order set (names, descending), a
+        // PDF through the images of its pages.
         [Fact]
         public void FolderImportFollowsTheFilterAndTheOrder()
         {
@@ -146,7 +147,7 @@ namespace ScanToPDF.Tests
                 var mf = ShellTests.Start(core);
                 var source = core.CoreSettings.CapturePreferences.ImportSourceDefinition;
                 source.Folder = Path.Combine(dir, "in");
-                source.FileFilter = "*.png;*.pdf";
+                source.FileFilter = "*.png;*.pdf;b*";
                 source.FileSortMode = FileCompareMode.Name;
                 source.AscendingSort = false;
 

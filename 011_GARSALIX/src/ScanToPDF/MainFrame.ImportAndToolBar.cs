@@ -328,8 +328,9 @@ namespace ScanToPDF
 							foreach (var f in matchingFiles)
 							{
 								// Entries with the directory attribute are dropped, so only files
-								// are imported.
-								if ((f.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
+								// are imported, and a file that an earlier filter matched is not
+								// taken again.
+								if ((f.Attributes & FileAttributes.Directory) != FileAttributes.Directory && !allFoundFiles.Exists(found => found.FullName == f.FullName))
 								{
 									foundFiles.Add(f);
 								}

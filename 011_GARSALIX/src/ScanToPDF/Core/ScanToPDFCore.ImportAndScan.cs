@@ -172,7 +172,7 @@ namespace ScanToPDF.Core
 
         /// <summary>
         /// Collects files for every ';'-separated filter, then sorts them. A file matching two
-        /// filters appears twice.
+        /// filters is taken once.
         /// </summary>
         private List<FileInfo> GetFilesUsingMultipleFilters(string sourceFolder)
         {
@@ -218,8 +218,8 @@ namespace ScanToPDF.Core
                                 List<FileInfo> tmpfile = new List<FileInfo>();
                                 foreach (FileInfo file in diImportsourceFolder.GetFiles(ff, option))
                                 {
-                                    // Only files
-                                    if ((file.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
+                                    // Only files, each once
+                                    if ((file.Attributes & FileAttributes.Directory) != FileAttributes.Directory && !alfoundFilePath.Exists(found => found.FullName == file.FullName))
                                         tmpfile.Add(file);
                                 }
                                 alfoundFilePath.AddRange(tmpfile);
