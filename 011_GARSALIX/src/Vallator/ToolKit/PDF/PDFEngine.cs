@@ -710,8 +710,8 @@ namespace Vallator.ToolKit.PDF {
         public override bool ValidatePreferences(ScanToPDF.Plugin.IScanToPDF scanToPDFInstance, PDFPreferences pdfPreferences, out string errorMsg) {
             errorMsg = null;
             if (pdfPreferences != null) {
-                // The preferences are stored and marked as validated even when validation fails,
-                // so a later build skips validation.
+                // The preferences are stored, and marked as validated only when they are valid,
+                // so a later build validates invalid preferences again.
                 this.ActivePDFPreferences = pdfPreferences;
                 this.ActivePDFPreferences.scanToPDFInstance = scanToPDFInstance;
                 bool ret = true;
@@ -728,7 +728,7 @@ namespace Vallator.ToolKit.PDF {
                         errorMsg = this.scanToPDFInstance.Localiser.ResourceString("Error.InvalidPreferences", errorText);
                     }
                 }
-                preferencesValidated = true;
+                preferencesValidated = ret;
                 return ret;
             }
             return false;
@@ -743,8 +743,8 @@ namespace Vallator.ToolKit.PDF {
             bool success = true;
             saveCancellationReason = ScanToPDF.Plugin.SaveCancellationReason.None;
             string errorMsg;
-            // Validation runs here only when it has not already run. A failure shows the error and
-            // cancels the save.
+            // Validation runs here only when it has not already passed. A failure shows the error
+            // and cancels the save.
             if (!this.preferencesValidated && !this.ValidatePreferences(this.scanToPDFInstance, pdfPreferences, out errorMsg)) {
                 if (!string.IsNullOrEmpty(errorMsg)) {
                     this.scanToPDFInstance.ScanToPDFUI.MessageBox(ScanToPDF.Plugin.MessageBoxType.Error, errorMsg, null);

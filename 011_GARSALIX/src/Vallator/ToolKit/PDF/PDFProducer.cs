@@ -96,9 +96,8 @@ namespace Vallator.ToolKit.PDF
                     }
                 }
 
-                // Set even when invalid, so a later build will not validate again and goes on with
-                // these preferences.
-                preferencesValidated = true;
+                // Set only when valid, so a later build validates invalid preferences again.
+                preferencesValidated = isValid;
 
                 return isValid;
             }
@@ -121,7 +120,7 @@ namespace Vallator.ToolKit.PDF
             saveCancellationReason = ScanToPDF.Plugin.SaveCancellationReason.None;
 
             string errorMsg = null;
-            // Validation runs here only when ValidatePreferences has not already been called. An
+            // Validation runs here only when ValidatePreferences has not already passed. An
             // earlier successful call leaves the preferences set then in force, and pdfPreferences
             // is ignored.
             if (!this.preferencesValidated && !ValidatePreferences(scanToPDFInstance, pdfPreferences, out errorMsg))
