@@ -69,50 +69,50 @@ namespace ScanToPDF.Translators
 			// construct the AppendChoice enum to/from string helper
 			string[] appendChoiceStrings = new string[]
 										   {
-											   ResourceMaster.LoadResourceString("AppendChoice.InsertAtStart.DisplayString", true),
-											   ResourceMaster.LoadResourceString("AppendChoice.InsertAtEnd.DisplayString", true),
-											   ResourceMaster.LoadResourceString("AppendChoice.InsertAfterPage.DisplayString", true),
-											   ResourceMaster.LoadResourceString("AppendChoice.OverWrite.DisplayString", true) 
+											   ResourceMaster.StaticResourceString("AppendChoice.InsertAtStart.DisplayString"),
+											   ResourceMaster.StaticResourceString("AppendChoice.InsertAtEnd.DisplayString"),
+											   ResourceMaster.StaticResourceString("AppendChoice.InsertAfterPage.DisplayString"),
+											   ResourceMaster.StaticResourceString("AppendChoice.OverWrite.DisplayString") 
 										   };
 			appendChoiceTranslator = new EnumHelper(typeof(AppendChoice), appendChoiceStrings);
 
 			// construct the SaveMode enum to/from string helper
 			string[] saveModeStrings = new string[]
 									   {
-										   ResourceMaster.LoadResourceString("SaveMode.OnePDFFilePerBatch.DisplayString", true),
-										   ResourceMaster.LoadResourceString("SaveMode.MultiplePDFFilePerBatch.DisplayString", true) 
+										   ResourceMaster.StaticResourceString("SaveMode.OnePDFFilePerBatch.DisplayString"),
+										   ResourceMaster.StaticResourceString("SaveMode.MultiplePDFFilePerBatch.DisplayString") 
 									   };
 			saveModeTranslator = new EnumHelper(typeof(SaveMode), saveModeStrings);
 
 			// construct the DisplayMode enum to/from string helper
 			string[] displayModeStrings = new string[]
 									   {
-										   ResourceMaster.LoadResourceString("DisplayMode.DisplayFullScreen.DisplayString", true),
-										   ResourceMaster.LoadResourceString("DisplayMode.DisplayOutlines.DisplayString", true),
-										   ResourceMaster.LoadResourceString("DisplayMode.DisplayThumbs.DisplayString", true),
-										   ResourceMaster.LoadResourceString("DisplayMode.DisplayNone.DisplayString", true) 
+										   ResourceMaster.StaticResourceString("DisplayMode.DisplayFullScreen.DisplayString"),
+										   ResourceMaster.StaticResourceString("DisplayMode.DisplayOutlines.DisplayString"),
+										   ResourceMaster.StaticResourceString("DisplayMode.DisplayThumbs.DisplayString"),
+										   ResourceMaster.StaticResourceString("DisplayMode.DisplayNone.DisplayString") 
 									   };
 			displayModeTranslator = new EnumHelper(typeof(GARSALIX.Components.PDF4NET.DisplayMode), displayModeStrings);
 
 			// construct the PageLayout enum to/from string helper
 			string[] pageLayoutStrings = new string[]
 									   {
-										   ResourceMaster.LoadResourceString("PageLayout.SinglePage.DisplayString", true),
-										   ResourceMaster.LoadResourceString("PageLayout.OneColumn.DisplayString", true),
-										   ResourceMaster.LoadResourceString("PageLayout.TwoColumnLeft.DisplayString", true),
-										   ResourceMaster.LoadResourceString("PageLayout.TwoColumnRight.DisplayString", true) 
+										   ResourceMaster.StaticResourceString("PageLayout.SinglePage.DisplayString"),
+										   ResourceMaster.StaticResourceString("PageLayout.OneColumn.DisplayString"),
+										   ResourceMaster.StaticResourceString("PageLayout.TwoColumnLeft.DisplayString"),
+										   ResourceMaster.StaticResourceString("PageLayout.TwoColumnRight.DisplayString") 
 									   };
 			pageLayoutTranslator = new EnumHelper(typeof(GARSALIX.Components.PDF4NET.PageLayout), pageLayoutStrings);
 
 			// construct the FileCompareMode enum to/from string helper
 			string[] fileCompareModeStrings = new string[]
 										   {
-											   ResourceMaster.LoadResourceString("FileCompareMode.None.DisplayString", true),
-											   ResourceMaster.LoadResourceString("FileCompareMode.Name.DisplayString", true),
-											   ResourceMaster.LoadResourceString("FileCompareMode.Size.DisplayString", true),
-											   ResourceMaster.LoadResourceString("FileCompareMode.CreationDate.DisplayString", true),
-											   ResourceMaster.LoadResourceString("FileCompareMode.LastAccessDate.DisplayString", true),
-											   ResourceMaster.LoadResourceString("FileCompareMode.LastWriteDate.DisplayString", true),
+											   ResourceMaster.StaticResourceString("FileCompareMode.None.DisplayString"),
+											   ResourceMaster.StaticResourceString("FileCompareMode.Name.DisplayString"),
+											   ResourceMaster.StaticResourceString("FileCompareMode.Size.DisplayString"),
+											   ResourceMaster.StaticResourceString("FileCompareMode.CreationDate.DisplayString"),
+											   ResourceMaster.StaticResourceString("FileCompareMode.LastAccessDate.DisplayString"),
+											   ResourceMaster.StaticResourceString("FileCompareMode.LastWriteDate.DisplayString"),
 										   };
 			fileCompareModeTranslator = new EnumHelper(typeof(FileCompareMode), fileCompareModeStrings);
 
